@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Albelia.SP.PartPlatform.DataService;
+using Albelia.PartPlatform.Common.Facade;
+using Albelia.PartPlatform.ServiceInterfaces.DataObjects;
+
+namespace Albelia.PartPlatform.Client.ExpertSystem
+{
+    /// <summary>
+    /// A plain holder of three ID lists. The fields stay null until a caller assigns them.
+    /// </summary>
+    public class CMatchIDCollections
+    {
+        public List<string> PartDefineIDList;
+        public List<string> BindIDTypeList;
+        public List<long> MatchRuleIdList;
+    }
+}

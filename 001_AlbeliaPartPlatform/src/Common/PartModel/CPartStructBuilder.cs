@@ -1,0 +1,955 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using quaveTia.Common;
+using Albelia.GraphicLib;
+using quaveTia;
+using MS.Script;
+using quaveTia.Common.Expressions;
+using System.Text.RegularExpressions;
+using System.Runtime.InteropServices;
+using Albelia.ScriptEngine;
+
+namespace Albelia.PartPlatform.Common.PartModel
+{
+    /// <summary>
+    /// 部件结构管理器 构建部件结构
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None)]
+    public class CPartStructBuilder : CBaseManager
+    {
+        #region 字段
+        /// <summary>
+        /// The order must match the numeric values of eSpaceSide from rssLeft to rssFront, because
+        /// SooDoit indexes this array with the cast enum value.
+        /// </summary>
+        private readonly static string[] ConstStrDefines = new string[]
+            {   "left_frame_thickness", "top_frame_thickness", "right_frame_thickness", 
+                "bottom_frame_thickness", "back_frame_thickness", "front_frame_thickness"  };
+
+        /// <summary>
+        /// One script control serves the whole recursive build. Every level resets it, so bindings
+        /// made before a recursive call are gone after it.
+        /// </summary>
+        private ScriptControl fso;
+        /// <summary>
+        /// When set, positions are computed, graphics parts are skipped and the descent stops at
+        /// IsBizDetail defines.
+        /// </summary>
+        private Boolean mispm = false;
+        private Boolean m_vb = false;
+        private IPartDefineQuery m_pdq;
+        /// <summary>
+        /// Brand ID whose constants are cached in m_OCBC.
+        /// </summary>
+        private string mmItemStr1 = string.Empty;
+        private CPartStructManager m_StructServ;
+        private Object m_OCBC;
+        #endregion
+        public CPartStructBuilder() { }
+        /// <param name="ASysConfigRole"></param>
+        /// <param name="AUserInfo"></param>
+        /// <param name="APartStructManager"></param>
+        /// <param name="ABrandID"></param>
+        /// <param name="ADataSvc"></param>
+        /// <param name="APartDefineQuery"></param>
+        public CPartStructBuilder(
+            ISysConfigRole ASysConfigRole,
+            IUserInfo AUserInfo,
+            CPartStructManager APartStructManager,
+            string ABrandID,
+            IDataAccess ADataSvc,
+            IPartDefineQuery APartDefineQuery)
+            : base(ASysConfigRole, ABrandID, ADataSvc)
+        {
+            this.m_UserInfo = AUserInfo;
+            this.m_pdq = APartDefineQuery;
+            this.fso = new ScriptControl();
+            this.m_StructServ = APartStructManager;
+            // Release applications turn on mispm and m_vb; otherwise m_vb keeps its default until
+            // BuildPartStruct sets it.
+            if (AUserInfo.AppType == EAppType.atRelease)
+            {
+                this.mispm = true;
+                this.m_vb = true;
+            }
+            else
+                this.mispm = false;
+        }
+        /// <summary>
+        /// 施工输出部件构建器
+        /// 强制读取工艺输出给施工的数据
+        /// </summary>
+        public void SetServerPartition()
+        {
+            this.mispm = true;
+            this.m_vb = true;
+            this.m_StructServ.SetServerPartition();
+        }
+        /// <summary>
+        /// 构建部件结构
+        /// </summary>
+        /// <param name="APart">要构建结构的部件</param>
+        /// <param name="APartDefine">部件定义对象</param>
+        /// <param name="abvert">显示虚拟件</param>
+        public void BuildPartStruct(IPart APart, IPartDefine APartDefine, bool abvert)
+        {
+            // Overwrites m_vb on every call, including a value set by SetServerPartition.
+            this.m_vb = abvert;
+            this.CheckErrors2((CPart)APart, APartDefine, null, null);
+        }
+        /// <summary>
+        /// 扩展构建部件结构
+        /// </summary>
+        /// <param name="AParent"></param>
+        /// <param name="ainfo"></param>
+        public void BuildPartStruct(IPart AParent, string ainfo)
+        {
+            CPart rsd = (CPart)AParent;
+            if (!string.IsNullOrEmpty(ainfo))
+            {
+                // Stored part data is read into the part, and its property tree is applied to the
+                // root. The tree is then handed down so children with matching names get their
+                // stored values.
+                CPartStream vixx = new CPartStream();
+                vixx.Data = ainfo;
+                vixx.ReadPart(rsd, m_pdq, null);
+                if (rsd.PropertyTree != null)
+                {
+                    rsd.PropertyTree.AssignToPart(rsd);
+                }
+            }
+
+            this.CheckErrors2(rsd, AParent.PartDefine, rsd.PropertyTree, null);
+            // The tree is dropped from the part once the build has used it.
+            rsd.PropertyTree = null;
+        }
+
+        #region 自定义计算
+        /// <summary>
+        /// 脚本
+        /// </summary>
+        /// <param name="apt"></param>
+        /// <param name="apd"></param>
+        /// <param name="IsOk">是否计算属性值</param>
+        /// <param name="IngErr">是否解析属性公式</param>
+        private void LoopandExt(IPart apt, IPartDefine apd, bool IsOk, bool IngErr)
+        {
+            // Walks the define and its whole prototype chain. Formulas starting with "@@" are name
+            // rules, filled by ReBStr when IngErr is set. Any other formula is a script, evaluated
+            // when IsOk is set.
+            fso.Reset();
+            fso.DutOt = apt;
+            fso.TickOutAll();
+
+            //找部件自身属性的定义 属性的名字（属性定义里头获取）
+            List<XItemRec> Bxd = null;
+            List<PCRMI> asz = null;
+            for (IPartDefine fx = apd; fx != null; fx = fx.Prototype)
+            {
+                for (int i = 0; i < fx.PropertyDefines.Count; i++)
+                {
+                    IPropertyDefine Aty = fx.PropertyDefines.Items(i);
+                    if (Aty.Formula != null && Aty.Formula != string.Empty)
+                    {
+                        if (Aty.Formula.StartsWith("@@"))
+                        {
+                            if (IngErr == true)
+                            {
+                                if (asz == null)
+                                    asz = new List<PCRMI>();
+                                PCRMI zz = new PCRMI();
+                                zz.pp = apt.Properties.ItemByName(Aty.Name);
+                                // Defined properties that the part does not have are skipped.
+                                if (zz.pp != null)
+                                {
+                                    zz.stritem = Aty.Formula;
+                                    asz.Add(zz);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (IsOk == true)
+                            {
+                                if (Bxd == null)
+                                    Bxd = new List<XItemRec>();
+                                XItemRec ADTemp = new XItemRec();
+                                ADTemp.pp = apt.Properties.ItemByName(Aty.Name);
+                                if (ADTemp.pp != null)
+                                {
+                                    ADTemp.calcau = fso.AddCalcItem(ADTemp.pp.Name);
+                                    ADTemp.calcau.InC("1", Aty.Formula);
+                                    Bxd.Add(ADTemp);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            // All script formulas are registered before any is evaluated. Each evaluated property
+            // becomes read-only for the user, and a failure is reported with the part and property
+            // name.
+            if (Bxd != null)
+            {
+                foreach (XItemRec sq in Bxd)
+                {
+                    try
+                    {
+                        sq.pp.Value = sq.calcau.Eval();
+                        sq.pp.IsReadOnlyForUser = true;
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new Exception("PartStructManager(). " + apt.Name + "." + sq.pp.Name);
+                    }
+                }
+            }
+            if (asz != null)
+            {
+                foreach (PCRMI sq in asz)
+                {
+                    try
+                    {
+                        sq.pp.StringValue = this.ReBStr(apt, sq.stritem);
+                        sq.pp.IsReadOnlyForUser = true;
+                    }
+                    catch (Exception ef)
+                    {
+                        throw new Exception("PartStructManager(). " + apt.Name + "." + sq.pp.Name + "; stritem=" + sq.stritem);
+                    }
+                }
+            }
+        }
+        #endregion
+        #region 批量移动
+        private void BatchMoveEle(IList<IPart> apl, CPart a)
+        {
+            if (apl == null)
+            {
+                return;
+            }
+            foreach (IPart ap in apl)
+            {
+                a.AddDiyElement(ap);
+            }
+        }
+        #endregion
+
+        #region SooDoit 生长骨架(本身，旁板，成品)
+        /// <summary>
+        /// 生长骨架(本身，旁板，成品)
+        /// </summary>
+        /// <param name="pa"></param>
+        private void SooDoit(CPart pa)
+        {
+            // Diy elements are cleared first so regrowing the skeleton adds no duplicates; a part
+            // without RootSpace ends with none.
+            pa.RemoveAllDiyElement();
+
+            if (pa.RootSpace != null)
+            {
+                double nsetx = 0;
+                double nsetz = 0;
+                double nsety = 0;
+                // Missing size properties leave a size of 0.
+                pa.Properties.SafeGetValue("x_len", ref nsetx);
+                pa.Properties.SafeGetValue("y_len", ref nsety);
+                pa.Properties.SafeGetValue("z_len", ref nsetz);
+
+                // Thicknesses are set only for the properties the part has; missing ones leave the
+                // space's current value.
+                for (eSpaceSide ind = eSpaceSide.rssLeft; ind <= eSpaceSide.rssFront; ind++)
+                {
+                    Double phitX = 0;
+                    if (pa.Properties.SafeGetValue(ConstStrDefines[(int)ind], ref phitX))
+                    {
+                        pa.RootSpace.SetSideThickness(ind, phitX);
+                    }
+                }
+
+                pa.RootSpace.SetSize(nsetx, nsetz, nsety);
+                ((ISubRootSpace)pa.RootSpace).GetSubParts(pa.AddDiyElement);
+            }
+
+
+            return;
+        }
+        #endregion
+        #region Matr3
+
+        private CMatrix3D Matr3(CPart pr, CMatrix3D mx)
+        {
+            double x = 0;
+            double z = 0;
+            double y = 0;
+            pr.Properties.SafeGetValue("x", ref x);
+            pr.Properties.SafeGetValue("y", ref y);
+            pr.Properties.SafeGetValue("z", ref z);
+
+            CMatrix3D mm = new CMatrix3D();
+            mm.CreateTransfMatrix(x, y, z);
+
+            // Matr3 only builds translations, so the product just adds the offsets. A parent at
+            // x=100 and a child with x=10, y=5 give the child a combined offset of (110, 5, 0).
+            if (mx != null) mm = mm.MulMatrix(mx);
+
+            return mm;
+        }
+        #endregion
+
+        #region CheckErrors2 递归告诉其儿子怎么做，位置与版本判断，命名不同特殊处理
+
+        private void CheckErrors2(CPart apa, IPartDefine pdpd, CPartPropertyTree appr, CMatrix3D mrx)
+        {
+            CMatrix3D mm = null;
+            //基础参数项目都不变的基础上，返回BrandConst
+
+            if (string.Equals(this.mmItemStr1, pdpd.BrandID) == false)
+            {
+                this.mmItemStr1 = pdpd.BrandID;
+                this.m_OCBC = this.m_pdq.GetBrandConstByID(this.mmItemStr1);
+            }
+            this.fso.ConstObject = m_OCBC;
+
+            // Old children are cleared so a rebuild does not add to them. Script formulas are
+            // computed before Matr3 and SooDoit because those read x, y, z, sizes and thicknesses
+            // from properties.
+            apa.RemoveAllElement();
+            this.LoopandExt(apa, pdpd, true, false);
+            if (this.mispm)
+            {
+                // The root gets no matrix, so only descendants store "__pos_matrix". It holds the
+                // parent's accumulated position, not this part's own.
+                if (mrx != null) apa.Properties.Add("__pos_matrix", mrx.GetString());
+                mm = Matr3(apa, mrx);
+            }
+            // With mispm set, a define marked IsBizDetail stops the descent: no skeleton and no
+            // children are built below it.
+            if (!this.mispm || (pdpd.IsBizDetail == false))
+            {
+
+                SooDoit(apa);      //开子树的骨架生长构建器
+                this.StartKey(apa, pdpd, appr, mm);
+            }
+            // "@@" name rules run last, after all children are built, so their placeholders read
+            // values computed above.
+            this.LoopandExt(apa, pdpd, false, true);
+        }
+        #endregion
+
+        #region StartKey 递归类树
+
+        /// <summary>
+        /// 递归类树
+        /// </summary>
+        /// <param name="APart"></param>
+        /// <param name="APartDefine"></param>
+        /// <param name="APartPropTree"></param>
+        /// <param name="AMatrix"></param>
+        private void StartKey(CPart APart, IPartDefine APartDefine, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
+        {
+            try
+            {
+                // The prototype is handled first on the same part, so the children of a base
+                // define are created before those of the derived define.
+                if (APartDefine.Prototype != null)
+                {
+                    this.StartKey(APart, APartDefine.Prototype, APartPropTree, AMatrix);
+                }
+
+                IPartStructModel wpm = null;
+                m_StructServ.GetPartStructModel(APartDefine, out wpm);
+
+                if (wpm != null && wpm.Count > 0)
+                {
+                    StepTo(APart, APartDefine, wpm, APartPropTree, AMatrix);
+                }
+                else
+                {
+                    // A define level with no structure model marks the part as detail, even when
+                    // another level in the chain had a model.
+                    APart.IsDetail = true;
+                }
+
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+        #endregion
+        #region 告诉儿子怎么做
+        /// <summary>
+        /// 递归用下 告诉儿子怎么做
+        /// </summary>
+        /// <param name="AChildren"></param>
+        /// <param name="APartDefine"></param>
+        /// <param name="AModel"></param>
+        /// <param name="APartPropTree"></param>
+        /// <param name="AMatrix"></param>
+        private void StepTo(CPart AChildren, IPartDefine APartDefine, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
+        {
+            try
+            {
+                if (AChildren != null && AModel != null && this.fso != null)
+                {
+                    this.fso.Reset();
+                    this.fso.SetPamp("Parent", AChildren);
+                    this.fso.SetPamp("P", AChildren);
+                    this.fso.SetPamp("p", AChildren);
+                    // Model items are created before the skeleton parts are matched to wildcard
+                    // items.
+                    this.AddToSomeList(AChildren, APartDefine, AModel, APartPropTree, AMatrix);
+                    this.GillPart(AChildren, AModel, APartPropTree, AMatrix);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+        #endregion
+        #region IsInhFrom
+        private Boolean IsInhFrom(IPartDefine A, IPartDefine B)
+        {
+            // True when A or any of its prototypes has B's ID; a null B never matches.
+            if (B == null)
+                return false;
+            while (A != null)
+            {
+                if (A.IdEquals(B.ID))
+                    return true;
+                A = A.Prototype;
+            }
+            return false;
+        }
+        #endregion
+        #region CakcPartA
+        /// <summary>
+        /// 此函数目前未用
+        /// </summary>
+        /// <param name="APart"></param>
+        /// <param name="APartDefine"></param>
+        /// <param name="AModel"></param>
+        /// <returns></returns>
+        private IPartStructItem CakcPartA(IPart APart, IPartDefine APartDefine, IPartStructModel AModel)
+        {
+            IPartStructItem AStructItem = null;
+            // Takes the first item whose define ID equals the given define's ID.
+            for (int i = 0; i < AModel.Count; i++)
+            {
+                if (AModel[i].ElementDefine.IdEquals(APartDefine.ID))
+                {
+                    AStructItem = AModel[i];
+                    break;
+                }
+            }
+            if (AStructItem != null)
+            {
+                this.fso.SetPamp("p", APart);
+                this.fso.SetPamp("Parent", APart);
+                this.fso.SetPamp("P", APart);
+                this.Xdream(AStructItem, APart, ref this.m_ErrorObj);
+            }
+
+            return AStructItem;
+        }
+        #endregion
+
+        #region   AddToSomeList2
+        private void AddToSomeList(CPart ART, IPartDefine APD, IPartStructModel ASM2, CPartPropertyTree Apptre, CMatrix3D Amatd)
+        {
+            CPart aprt;
+            IPartStructItem Sz;
+            CPartPropertyTree APT = null;
+            SortedList<string, object> Tmpslt = new SortedList<string, object>();
+
+            for (int i = 0; i < ASM2.Count; i++)
+            {
+                Sz = ASM2[i];
+                //是否为真实部件 通配符无处理意义
+                if (Sz != null && Sz.IsWildcard == false)
+                {
+                    if (Sz.ElementDefine != null || !string.IsNullOrEmpty(Sz.PropName))
+                    {
+
+                        //static为类型标识，按照类型标识提取条件
+                        // 动态类型改到此处。
+                        IPartDefine zxqq = Sz.ElementDefine;
+#region 功能开始
+                        IPartTemplate temxx = null;
+                        IPartProperty ppt = null;
+                        // The property's string value is taken as a part define ID, then as a
+                        // template ID. If neither exists, or the property is missing or empty, the
+                        // item's own ElementDefine is used. temxx is set only when a template was
+                        // found, and the part is then created from that template.
+                        if (!string.IsNullOrEmpty(Sz.PropName))
+                        {
+                            string str = string.Empty;
+                            if (ART.Properties.Find(Sz.PropName, out ppt) && ppt != null)
+                            {
+                                if (!string.IsNullOrEmpty(str = ppt.StringValue))
+                                {
+                                    IPartDefine fff = this.m_pdq.GetPartDefineByID(str, string.Empty);
+                                    if (fff == null)
+                                    {
+                                        temxx = this.m_pdq.GetPartTemplateByID(str, string.Empty);
+                                        if (temxx != null)
+                                            fff = temxx.PartDefine;
+                                    }
+
+                                    if (fff != null)
+                                        zxqq = fff;
+                                }
+                            }
+                        }
+#endregion
+                        //目前只支持部件模板没有定制
+                        if (zxqq != null)
+                        {
+                            //生成部件是必须要先构建所有环境变量
+                            //在构建树形结构
+                            //最后在构建逻辑判断。
+
+                            if (APD.Visible == true && Sz.IsShow == true && zxqq.Visible == false)
+                            {
+                                // A visible parent with a shown item whose define is not visible
+                                // is a configuration error and stops the whole build.
+                                throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", APD.Name, Sz.Remark, zxqq.Name)));
+                            }
+                            // With mispm set, graphics defines are always skipped, and virtual
+                            // ones are kept only when m_vb is set or the item is a temporary
+                            // variable.
+                            if (this.mispm)
+                            {
+
+
+                                if (Sz.IsTempVariable)
+                                { }
+                                else
+                                {
+                                    if (!m_vb)
+                                    {
+                                        if (zxqq.IsVirtual)
+                                            continue;
+                                    }
+                                }
+
+                                if (zxqq.IsGraphics)
+                                    continue;
+                            }
+                            else
+                            {
+                                // Without mispm, m_vb keeps shown, virtual, virtual pack group and
+                                // temporary variable items; otherwise only shown items are
+                                // created.
+                                if (m_vb)
+                                {
+                                    if (Sz.IsShow || zxqq.IsVirtual
+                                        || zxqq.ProductKind == EProductKind.pkVirtualPackGroup
+                                        || Sz.IsTempVariable)
+                                    {
+                                    }
+                                    else
+                                        continue;
+                                }
+                                else
+                                {
+                                    if (!Sz.IsShow)
+                                        continue;
+                                }
+                            }
+                             
+                            //创建件脚本计算逻辑条件
+                            this.fso.DeleteFiles();
+                            // The script control is shared by the whole recursive build, and the
+                            // previous item's recursive CheckErrors2 reset it. So the parent
+                            // aliases and all temporary variables are bound again for every item.
+                            // An item can only see temporary variables made by items earlier in
+                            // the model.
+                            this.fso.SetPamp("p", ART);
+                            this.fso.SetPamp("Parent", ART);
+                            this.fso.SetPamp("P", ART);
+
+                            //临时变量赋值
+                            for (int z = 0; z < Tmpslt.Count; z++)
+                            {
+                                this.fso.SetPamp(Tmpslt.Keys[z], Tmpslt.Values[z]);
+                            }
+
+                            //条件为真创建件,条件不为真不创建件，
+                            if (Sz.ExistCondtions == null || Sz.ExistCondtions.Trim().Equals(string.Empty)
+                                || this.ConDeMan(Sz.ExistCondtions, ref this.m_ErrorObj))
+                            {
+                                // An item whose define is the parent's own define creates nothing;
+                                // its property expressions are applied to the parent.
+                                if (zxqq.IdEquals(APD.ID))
+                                {
+                                    this.Xdream(Sz, ART, ref this.m_ErrorObj);
+                                }
+                                else
+                                {
+                                    aprt = null;
+
+                                    // An unnamed item always gets a new part. A named item reuses
+                                    // the parent's existing named element, unless the property
+                                    // that chose its define was modified; then the old part is
+                                    // removed and built again. A reused part keeps its values and
+                                    // gets no property tree values.
+                                    if (string.IsNullOrEmpty(Sz.Name) || ART.FindNamedElement(Sz.Name, out aprt) == false ||
+
+                                        ppt != null && ppt.IsModified == true)
+                                    {
+                                        if (aprt != null)       //部件被用户修改
+                                        {
+                                            //通过对part的两处保存还原形成被修改动作
+                                            ART.RemoveNamedElement(aprt);
+                                            aprt = null;
+                                        }
+                                        //否则默认构建
+                                        if (temxx != null)
+                                            aprt = (CPart)temxx.CreatePart();
+                                        else
+                                            aprt = (CPart)zxqq.CreatePart();
+                                        aprt.Name = Sz.Name;
+                                        if (!string.IsNullOrEmpty(aprt.Name))
+                                        {
+                                            ART.AddNamedElement(aprt);
+                                            if (Apptre != null
+                                                && Apptre.FindProperty(aprt.Name, out APT))
+                                            {
+                                                APT.AssignToPart(aprt);
+                                            }
+                                        }
+                                    }
+
+                                    aprt.DisplayName = Sz.DisplayName;
+                                    // Temporary variable parts are not added as elements. They
+                                    // still get their expressions and a full build, and later
+                                    // conditions can reference them by name.
+                                    if (Sz.IsTempVariable == false)
+                                    {
+                                        ART.AddElement(aprt);
+                                        if (zxqq.IsVirtual)
+                                        {
+                                            // A virtual part makes itself and every hidden
+                                            // ancestor, up to the first shown one, visible.
+                                            aprt.IsShow = true;
+                                            for (IPart fws = aprt.Parent; fws != null
+                                                && fws.IsShow == false; fws = fws.Parent)
+                                            {
+                                                fws.IsShow = true;
+                                            }
+                                        }
+                                        else
+                                            aprt.IsShow = Sz.IsShow;
+                                        aprt.IsDetail = true;
+                                    }
+                                    if (!string.IsNullOrEmpty(Sz.TempVariableName))
+                                    {
+                                        // SortedList.Add throws on a duplicate key, so two items
+                                        // in one model with the same temporary variable name fail
+                                        // the build.
+                                        Tmpslt.Add(Sz.TempVariableName, aprt);
+                                    }
+
+                                    this.Xdream(Sz, aprt, ref this.m_ErrorObj);
+
+                                    this.fso.DeleteFiles();
+
+                                    // The child receives the parent's accumulated matrix and the
+                                    // property tree entry matching its name, if any.
+                                    CheckErrors2(aprt, aprt.PartDefine, APT, Amatd);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region Wildcard
+        private IPartStructItem Wildcard(IPart e, IPartStructModel s1)
+        {
+            // Returns the first wildcard item whose define ID equals the part's define ID, or
+            // null.
+            for (int i = 0; i < s1.Count; i++)
+            {
+                if (s1[i].IsWildcard && s1[i].ElementDefine != null
+                    && s1[i].ElementDefine.IdEquals(e.PartDefineID))
+                {
+                    return s1[i];
+                }
+            }
+            return null;
+        }
+        #endregion
+
+        #region GillPart 即将告诉儿子递归类树
+        /// <summary>
+        /// 应用于骨架建立
+        /// </summary>
+        /// <param name="APart"></param>
+        /// <param name="AModel"></param>
+        /// <param name="APartPropTree"></param>
+        /// <param name="AMatrix"></param>
+        private void GillPart(CPart APart, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
+        {
+
+            // Diy parts come from SooDoit. Each gets its property tree values by name, but becomes
+            // a child only when a wildcard item has its define; without mispm the item must also
+            // be shown.
+            for (int i = 0; i < APart.DiyElementCount; i++)
+            {
+                IPart APTX = APart.GetDiyElement(i);
+                CPartPropertyTree APT = null;
+                if (APartPropTree != null && APartPropTree.FindProperty(APTX.Name, out APT))
+                {
+                    APT.AssignToPart(APTX);
+                }
+                IPartStructItem iij = this.Wildcard(APTX, AModel);
+                if (iij != null)
+                {
+                    if (mispm || iij.IsShow)
+                    {
+                        APTX.IsShow = iij.IsShow;
+                        APTX.IsDetail = true;
+                        // The previous diy part's recursive build reset the shared script control,
+                        // so the parent aliases are bound again before each wildcard item is
+                        // applied.
+                        fso.SetPamp("p", APart);
+                        fso.SetPamp("Parent", APart);
+                        fso.SetPamp("P", APart);
+                        this.Xdream(iij, APTX, ref this.m_ErrorObj);
+                        APart.AddElement(APTX);
+                        this.CheckErrors2((CPart)APTX, APTX.PartDefine, APT, AMatrix);
+                    }
+                }
+            }
+        }
+        #endregion
+        #region 2个申请对象的使用   XItemRec  内部方法
+        /// <summary>
+        /// Pairs a property with the script item that computes it.
+        /// </summary>
+        private class XItemRec
+        {
+            public IPartProperty pp;
+            public ScriptCalcItem calcau;//计算各条件属性
+        }
+        /// <summary>
+        /// 内部函数
+        /// </summary>
+        /// <param name="Ape">带条件的属性件</param>
+        /// <param name="ip">IPart部件</param>
+        /// <returns>返回拥有判定作用</returns>
+        private XItemRec ItemAndModify(CPropExpression Ape, IPart ip)
+        {
+            // Returns null when the expression has no entries or the part lacks the property;
+            // condition and expression pairs are added in their stored order.
+            if (Ape.Count > 0)
+            {
+                XItemRec Zd = new XItemRec();
+                Zd.pp = ip.Properties.ItemByName(Ape.PropName);
+                if (Zd.pp == null)
+                    return null;
+                Zd.pp.IsReadOnlyForUser = true;     //°此申请值被修改为只读属性
+                Zd.calcau = this.fso.AddCalcItem(Zd.pp.Name);
+                for (int i = 0; i < Ape.Count; i++)
+                {
+                    CConditionExpression cex = (CConditionExpression)Ape[i];
+                    Zd.calcau.InC(cex.Condition, cex.Expression);
+                }
+                return Zd;
+            }
+            return null;
+        }
+        #endregion
+        #region HasOverShape
+
+        private IPartShape HasOverShape(IPartShapeDefine sd)
+        {
+            IPartShape shp = sd.CreateShape();
+            for (int i = 0; i < sd.ParamDefineCount; i++)
+            {
+                IPluginParamDefine ppd = sd.ParamDefines(i);
+                // Each formula must evaluate to a boxed double; unboxing another numeric type,
+                // such as int, throws InvalidCastException.
+                shp.AddParam(ppd.Name, (double)fso.Eval(ppd.Formula));
+            }
+            return shp;
+        }
+        #endregion
+        #region BuildPartShapes
+        public void BuildPartShapes(IPart e, IPartDefine pd)
+        {
+            fso.Reset();
+            fso.SetPamp("this", e);
+            fso.DutOt = e;
+
+            // Shapes are rebuilt from scratch in define order; the path shape is computed last,
+            // with the same script bindings.
+            e.Shapes.Clear();
+            for (int i = 0; i < pd.ShapeDefines.Count; i++)
+            {
+                IPartShape rs = pd.ShapeDefines[i].CreateShape();
+                for (int j = 0; j < pd.ShapeDefines[i].ParamDefineCount; j++)
+                {
+                    IPluginParamDefine ppd = pd.ShapeDefines[i].ParamDefines(j);
+                    rs.AddParam(ppd.Name, (double)fso.Eval(ppd.Formula));
+                }
+                e.Shapes.Add(rs);
+            }
+            e.Shapes.Path = HasOverShape(pd.ShapeDefines.ShapePath);
+        }
+        #endregion
+        /// <summary>
+        /// 快速代码。计算条件属性与修改属性可以复用
+        /// </summary>
+        private void Xdream(IPartStructItem asi, IPart ap, ref IErrorMsg eobj)
+        {
+            // Binds "this" to the target part. All expressions are registered before any is
+            // evaluated. Each property is made read-only while it is registered, so it stays
+            // read-only even if evaluation fails. A failure message lists the part, its define,
+            // the item remark, the property, and every ancestor's name and define.
+            try
+            {
+                this.fso.SetPamp("this", ap);
+                this.fso.DutOt = ap;
+
+                if (asi.PropExpressions.Count > 0)
+                {
+                    this.fso.TickOutAll();
+                    List<XItemRec> xz_al = new List<XItemRec>();
+                    for (int i = 0; i < asi.PropExpressions.Count; i++)
+                    {
+                        XItemRec xqq = this.ItemAndModify((CPropExpression)asi.PropExpressions[i], ap);
+                        if (xqq != null)
+                        {
+                            xz_al.Add(xqq);
+                        }
+                    }
+                    for (int i = 0; i < xz_al.Count; i++)
+                    {
+                        try
+                        {
+                            xz_al[i].pp.Value = xz_al[i].calcau.Eval();
+                        }
+                        catch (System.Exception Ax)
+                        {
+                            string v_name = string.Empty;
+                            System.Text.StringBuilder Mssx = new System.Text.StringBuilder();
+                            Mssx.Append("PartStructManager.Xdream (). ");
+                            if (ap.Properties.SafeGetValue("name", ref v_name))
+                            {
+                                Mssx.Append("\n part name: " + v_name);
+                            }
+                            if (ap.PartDefine != null)
+                            {
+                                Mssx.Append("\n Part define name: " + ap.PartDefine.Name);
+                            }
+                            Mssx.Append("\n Remark: " + asi.Remark);
+                            Mssx.Append("\n property name: " + xz_al[i].pp.Name);
+                            Mssx.Append("\n" + Ax.Message);
+                            Mssx.Append("\n ============结构层次=============");
+                            for (IPart out_part = ap.Parent; out_part != null; out_part = out_part.Parent)
+                            {
+                                if (out_part.Properties.SafeGetValue("name", ref v_name))
+                                {
+                                    Mssx.Append("\n part name: " + v_name);
+                                }
+                                if (out_part.PartDefine != null)
+                                {
+                                    Mssx.Append("\n Part define name: " + out_part.PartDefine.Name);
+                                }
+                                Mssx.Append("\n----------");
+                            }
+                            throw new System.Exception(Mssx.ToString());
+                        }
+                    }
+                }
+            }
+            catch (System.Exception Ax)
+            {
+                throw new Exception(Ax.Message);
+            }
+        }
+        #region ConDeMan
+        private Boolean ConDeMan(string param1, ref IErrorMsg p_ErrorObj)
+        {
+            object r = null;
+            Boolean result = false;
+            try
+            {
+                if (param1 == null || param1 == string.Empty)
+                {
+                    result = false;
+                }
+                // Only Boolean and Int32 results count: a nonzero int is true, and any other type
+                // is false. A null result fails in GetType and is reported with the condition
+                // text, like a script error.
+                r = fso.Eval(param1);
+                if (r.GetType() == typeof(Boolean))
+                {
+                    result = (Boolean)r;
+                }
+                else if (r.GetType() == typeof(int))
+                {
+                    result = (int)r == 0 ? false : true;
+                }
+                else
+                {
+                    result = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                result = false;
+                throw new Exception(string.Format("{0},Error Msg:{1}", param1, ex.Message));
+            }
+            return result;
+        }
+        #endregion
+        #region ReBStr
+        private string ReBStr(IPart APart, string ANameRule)
+        {
+            string Mtc = ANameRule;
+            // Only rules starting with "@@" are rewritten; others are returned unchanged.
+            // Backslashes and every "@@" are removed, then each {name} is replaced by that
+            // property's string value, and unknown names stay as written. Example: "@@{w}x{h}"
+            // with w "600" and h "400" gives "600x400".
+            if (ANameRule.StartsWith("@@"))//代表字符拼凑属性名称
+            {
+                Mtc = Mtc.Replace("\\", "");
+                Mtc = Mtc.Replace("@@", "");
+
+                // A placeholder name may not contain braces or '^'.
+                string pattern = @"\{[^\{^\}]+\}";
+                MatchCollection resultsx = Regex.Matches(Mtc, pattern);
+                foreach (Match wm in resultsx)
+                {
+                    string rx = wm.ToString();
+                    string psz = rx.Substring(1, rx.Length - 2);
+                    IPartProperty ppty;
+                    if (APart.Properties.Find(psz, out ppty))
+                    {
+                        Mtc = Mtc.Replace(rx, ppty.StringValue);
+                    }
+                }
+            }
+            return Mtc;
+        }
+        #endregion
+
+        #region PCRMI
+        /// <summary>
+        /// Pairs a property with its raw "@@" rule.
+        /// </summary>
+        private class PCRMI
+        { public IPartProperty pp; public string stritem; }
+        #endregion
+    }
+}

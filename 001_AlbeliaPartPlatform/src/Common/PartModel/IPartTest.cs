@@ -1,0 +1,10 @@
+namespace Albelia.PartPlatform.Common.PartModel
+{
+    public interface IPartTest
+    {
+        /// <summary>
+        /// Takes no arguments and returns nothing.
+        /// </summary>
+        void hello();
+    }
+}

@@ -1,0 +1,25 @@
+namespace Albelia.PartPlatform.Common
+{
+    /// <summary>
+    /// 产品类别的枚举类型
+    /// </summary>
+    public enum EProductKind
+    {
+        /// <summary>
+        /// 零件类型
+        /// </summary>
+        Part,
+        /// <summary>
+        /// 产品类型
+        /// </summary>
+        Product,
+        /// <summary>
+        /// 产品零件组类型
+        /// </summary>
+        ProductGroup,
+        /// <summary>
+        /// 零件组类型
+        /// </summary>
+        PartGroup
+    }
+}

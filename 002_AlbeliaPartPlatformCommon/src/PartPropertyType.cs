@@ -1,0 +1,24 @@
+using System;
+
+namespace Albelia.PartPlatform.Common
+{
+    /// <summary>
+    /// 部件类型属性
+    /// </summary>
+    [Serializable]
+    public enum PartPropertyType
+    {
+        /// <summary>
+        /// 数值类型
+        /// </summary>
+        Number,
+        /// <summary>
+        /// 文本类型
+        /// </summary>
+        String,
+        /// <summary>
+        /// 布尔类型
+        /// </summary>
+        Boolean
+    }
+}

@@ -1,0 +1,12 @@
+using quaveTia.Common;
+
+namespace Albelia.Common.Client
+{
+    public class CAccountList : CBaseListEx<CAccountDefine>
+    {
+        public CAccountList()
+            : base()
+        {
+        }
+    }
+}

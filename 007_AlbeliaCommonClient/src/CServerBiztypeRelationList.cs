@@ -1,0 +1,11 @@
+using quaveTia.Common;
+
+namespace Albelia.Common.Client
+{
+    public class CServerBiztypeRelationList : CBaseListEx<CServerBiztypeRelationDefine>
+    {
+        public CServerBiztypeRelationList()
+        {   
+        }
+    }
+}

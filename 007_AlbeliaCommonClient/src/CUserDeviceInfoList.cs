@@ -1,0 +1,19 @@
+using quaveTia.Common;
+
+namespace Albelia.Common.Client
+{
+	/// <summary>
+	/// Typed list of CUserDeviceInfo objects.
+	/// </summary>
+	public class CUserDeviceInfoList : CBaseListEx<CUserDeviceInfo>
+	{
+		public CUserDeviceInfo FindObject(string ADeptCode)
+		{
+			CUserDeviceInfo Append = null;
+
+			int Count = this.Count;
+
+			return Append;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace Albelia.Common
+{
+    /// <summary>
+    /// 名称：零件目录权限项名
+    /// 用途：定义零件目录权限接口配置的KEY值
+    /// </summary>
+    public struct SPartDocRightKey
+    {
+        /// <summary>
+        /// 查询权限
+        /// </summary>
+        public const string Query = "p_query"; // key
+        /// <summary>
+        /// 编辑权限
+        /// </summary>
+        public const string Edit = "p_edit"; // key
+    }
+}

@@ -1,0 +1,56 @@
+using quaveTia.Common.Data;
+using quaveTia.Common.Service;
+using quaveTia.Common.Data.Builder;
+
+namespace Albelia.Common
+{
+    /// <summary>
+    /// 名称：权利对象表
+    /// </summary>
+    public struct TRightObjectTable
+    {
+        #region 变量
+
+        /// <summary>
+        /// 表名:"T_Base_RightObject"
+        /// </summary>
+        public static string TableName = "T_Base_RightObject";
+        /// <summary>
+        /// 行标识字:m_rid
+        /// </summary>
+        public static string RID = "m_rid";
+        /// <summary>
+        /// 序列号:m_sn
+        /// </summary>
+        public static string SN = "m_sn";
+        /// <summary>
+        /// 是否启用:m_is_activate
+        /// </summary>
+        public static string IsActivate = "m_is_activate";
+        /// <summary>
+        /// 应用系统:m_app_id
+        /// </summary>
+        public static string AppID = "m_app_id";
+        /// <summary>
+        /// 平台类型:m_platform_type
+        /// </summary>
+        public static string PlatformType = "m_platform_type";
+        /// <summary>
+        /// 权利对象编码:m_rightobject_code
+        /// </summary>
+        public static string RightObjectCode = "m_rightobject_code";
+        /// <summary>
+        /// 权利对象唯一键:m_key
+        /// </summary>
+        public static string Key = "m_key";
+        /// <summary>
+        /// 权利对象名称:m_name
+        /// </summary>
+        public static string Name = "m_name";
+        /// <summary>
+        /// 备注:m_remark
+        /// </summary>
+        public static string Remark = "m_remark";
+        #endregion
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Data;
+using quaveTia.Common;
+using quaveTia.ClientCore.Data;
+using Albelia.PartPlatform.Common.Interfaces;
+using quaveTia.Common.Data;
+using quaveTia.Environment;
+
+namespace TalbeRex
+{
+    /// <summary>
+    /// 离线订阅配置厂牌数据管理器
+    /// </summary>
+    public class CBrandConfigDataOfflineSubscribeManager : CDataSubscribeManager, IOfflineDataInstall
+    {
+        public CBrandConfigDataOfflineSubscribeManager(ISysConfigRole ASysConfigRole)
+            : base(ASysConfigRole)
+        {
+            this.m_SysConfigRole = ASysConfigRole;
+        }
+
+        /// <summary>
+        /// For a single brand, commits one table at a time, making one call per remaining milestone
+        /// row.
+        /// </summary>
+        public override bool InstallData(CDBInfo ADBInfo, string ASourceDBName, SBrandInfo ABrandInfo, out int AVersion)
+        {
+            bool DataInstallSuccess = false;
+            AVersion = 0;
+
+            LoadDataFile();
+
+            byte[] LastTime = GetSysData(typeof(IPartitionSubscribeService));
+
+            DataRowCollection rows = m_PublishTable.Rows;
+            DataRow row = rows.Find(new object[] { ASourceDBName, ABrandInfo.BrandID });
+
+            if (row != null)
+            {
+                byte[] LocalVersion = ExConvert.ToBytes(row[TPublishTable.RequestData]);
+                IPartitionSubscribeServiceV2  partitionSubscribeSvc = GetPartitionSvc(ADBInfo, EDataPublishMode.OffLine);
+                if (partitionSubscribeSvc != null)
+                {
+                    partitionSubscribeSvc.GetPublishTableLastTime(ref LocalVersion, ref LastTime);
+
+                    byte[] allbrand = ExConvert.ToBytes(row[TPublishTable.Data]);
+                    ExDataSet dataSet = ExDataSet.SetData(allbrand);
+                    allbrand = GetSourceData(ref LocalVersion, dataSet);
+
+                    ABrandInfo.BrandID= row[TPublishTable.BrandID].ToString();
+                    if (CheckMethodParameters(allbrand))
+                    {
+                        if (CCommonOperation.StringEquals(ABrandInfo.BrandID, "all"))
+                            partitionSubscribeSvc.ExecCommit(allbrand, ref LocalVersion, ref LastTime);
+                        else
+                        {
+                            ExDataSet ds = ExDataSet.SetData(allbrand);
+
+                            // At this point LocalVersion holds only the milestones of tables that
+                            // have newer rows, as set by GetSourceData. So every name here has a
+                            // matching table in ds.
+                            ExDataTable dt = ExDataTable.SetData(LocalVersion);
+                            foreach (DataRow dr in dt.Rows)
+                            {
+                                string tableName = dr[TDataRequestTableField.Name].ToString();
+                                // Each milestone row is wrapped in its own one-row table so each
+                                // commit sees only that table's version. LocalVersion is
+                                // overwritten on every pass and ends up holding the last table's
+                                // milestone.
+                                ExDataTable LocalVersion1 = new ExDataTable();
+                                LocalVersion1.CustomImportRow(dt.Columns,dr);
+                                LocalVersion = LocalVersion1.Vdata;
+                                ExDataTable table = (ExDataTable)ds.Tables[tableName];
+                                partitionSubscribeSvc.ExecCommit(table.Vdata, ref LocalVersion, ref LastTime);
+                            }
+                        }
+                    }
+                    // True whenever a row and a service were found, even if nothing was committed.
+                    DataInstallSuccess = true;
+                }
+            }
+            return DataInstallSuccess;
+        }
+
+        /// <summary>
+        /// Only the overload without a file path is supported.
+        /// </summary>
+        public override bool InstallData(CDBInfo ADBInfo, string ASourceDBName, ref SBrandInfo ABrandInfo, string ADataFilePath, out int AVersion)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Runtime.InteropServices;
+
+using quaveTia.Common;
+using Albelia.PartPlatform.Common;
+
+namespace Albelia.PartPlatform.Client
+{
+    /// <summary>
+    /// An out-of-range index returns null instead of throwing.
+    /// </summary>
+    [ClassInterface( ClassInterfaceType.None )]
+	public class CStatitemList : CBaseListEx<CStatItem>, IStatItemList
+	{
+
+		#region StatItemList 成员
+
+		public IStatItem this[ int AIndex ]
+		{
+			get
+			{
+				if ( AIndex >= 0 && AIndex < this.Count )
+				{
+					return base[ AIndex ];
+				}
+				return null;
+			}
+		}
+
+		#endregion
+	}
+}

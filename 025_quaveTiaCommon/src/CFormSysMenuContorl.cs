@@ -1,0 +1,40 @@
+using System;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+
+namespace quaveTia.Common
+{
+	public class CFormSysMenuContorl
+	{
+		[DllImport("user32.dll", SetLastError=true)]
+		public static extern IntPtr GetSystemMenu(IntPtr hwnd, bool bRevert);
+
+		[DllImport("user32.dll", SetLastError=true)]
+		public static extern int GetMenuItemCount(IntPtr hMenu);
+		
+		[DllImport("user32.dll", SetLastError=true)]
+		public static extern int RemoveMenu(IntPtr hMenu, int uPosition, int uFlags);
+
+		[DllImport("user32.dll")]
+		public static extern bool FlashWindow(IntPtr hWnd, bool bInvert);
+
+		/// <summary>
+		/// With this flag, RemoveMenu takes a zero-based position, not a command ID.
+		/// </summary>
+		const int MF_BYPOSITION = 0x400;
+
+		public static void DisableFormSysMenuCloseButton(Form form)
+		{
+			IntPtr hWnd = form.Handle;
+			//调取确定该窗体的系统菜单
+			IntPtr hMenu = GetSystemMenu(hWnd, false);
+			//获取菜单的个数
+			int menuCount = GetMenuItemCount(hMenu);
+			//删除菜单
+			RemoveMenu(hMenu, menuCount-1, MF_BYPOSITION);
+			// The last item is removed first, so position menuCount-2 still points at the same
+			// item when this runs.
+			RemoveMenu(hMenu, menuCount-2, MF_BYPOSITION);
+		}
+	}
+}

@@ -1,0 +1,1621 @@
+namespace quaveTia.Common.Data
+{
+    using quaveTia.Common;
+    using quaveTia.Common.Log;
+    using System;
+    using System.Data;
+    using System.IO;
+    using System.Text;
+
+    /// <summary>
+    /// Packs an ExDataTable into a byte packet and back. The DataPack layout is: a 20-byte fixed
+    /// header, one type byte per field, the length-prefixed field names, the table name, optional
+    /// attached data, then one record per row. Each record holds a state byte, an 8-byte field
+    /// length and the encoded fields.
+    /// </summary>
+    [Serializable]
+    public class DataPackerFormater : IDataPackerFormatter
+    {
+        private const byte c_bytArrFieldHeaderSize = 4;
+        private const byte c_bytFieldHeaderSize = 2;
+        private const byte c_bytImageFieldHeaderSize = 4;
+        private const byte c_bytRecordHeaderSize = 8;
+        /// <summary>
+        /// Every pack and unpack call overwrites this shared structure, so calls on one instance
+        /// must not overlap.
+        /// </summary>
+        private DataPackerStruct DataStruct = new DataPackerStruct();
+
+        public DataPackerFormater()
+        {
+        }
+
+        /// <summary>
+        /// Returns true only for a Modified row whose value in column AIndex differs between its
+        /// original and current versions. object.Equals compares boxed values, so two DBNulls or
+        /// two equal numbers count as unchanged.
+        /// </summary>
+        private bool CheckModifyState(DataRow ARow, int AIndex)
+        {
+            bool flag = false;
+            if (ARow.RowState == DataRowState.Modified)
+            {
+                flag = !object.Equals(ARow[AIndex, DataRowVersion.Original], ARow[AIndex, DataRowVersion.Current]);
+            }
+            return flag;
+        }
+
+        /// <summary>
+        /// Packs the table in the layout read by lngDataUnPack. p_EditState chooses every row
+        /// (ds_All) or only the changes (ds_AllChanged).
+        /// </summary>
+        public byte[] DataPack(ref ExDataTable p_ExDataTable, EditState p_EditState)
+        {
+            long num = 0L;
+            int num2 = 0;
+            int num3 = 0;
+            long num4 = 0L;
+            byte[][] bufferArray = new byte[p_ExDataTable.Rows.Count][];
+            byte[][] buffer2 = null;
+            byte[] buffer3 = null;
+            DataRow row = null;
+            StringBuilder builder = new StringBuilder();
+            ExDataTable table = new ExDataTable((IDataPackerFormatter)null);
+            if (p_ExDataTable != null)
+            {
+                this.DataStruct.PackerHeaderSize = 0;
+                this.DataStruct.PackerSize = 0L;
+                this.DataStruct.RowCount = p_ExDataTable.Rows.Count;
+                // The m_object column is never packed. FieldsCount, the type bytes and the names
+                // all leave it out.
+                if (p_ExDataTable.Columns.Contains("m_object"))
+                {
+                    this.DataStruct.FieldsCount = p_ExDataTable.Columns.Count - 1;
+                }
+                else
+                {
+                    this.DataStruct.FieldsCount = p_ExDataTable.Columns.Count;
+                }
+                buffer2 = new byte[this.DataStruct.FieldsCount + 2][];
+                this.DataStruct.FieldsType = new byte[this.DataStruct.FieldsCount];
+                this.DataStruct.FieldsName = null;
+                // Type codes 0 to 0x11 must stay in step with the decoding table in lngDataUnPack.
+                // The field names are appended in the same order as the type bytes.
+                for (int i = 0; i < p_ExDataTable.Columns.Count; i++)
+                {
+                    if (!CCommonOperation.SameText(p_ExDataTable.Columns[i].ColumnName, "m_object"))
+                    {
+                        if (p_ExDataTable.Columns[i].DataType == typeof(bool))
+                        {
+                            this.DataStruct.FieldsType[i] = 0;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(byte))
+                        {
+                            this.DataStruct.FieldsType[i] = 1;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(char))
+                        {
+                            this.DataStruct.FieldsType[i] = 2;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(DateTime))
+                        {
+                            this.DataStruct.FieldsType[i] = 3;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(decimal))
+                        {
+                            this.DataStruct.FieldsType[i] = 4;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(double))
+                        {
+                            this.DataStruct.FieldsType[i] = 5;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(short))
+                        {
+                            this.DataStruct.FieldsType[i] = 6;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(int))
+                        {
+                            this.DataStruct.FieldsType[i] = 7;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(long))
+                        {
+                            this.DataStruct.FieldsType[i] = 8;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(sbyte))
+                        {
+                            this.DataStruct.FieldsType[i] = 9;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(float))
+                        {
+                            this.DataStruct.FieldsType[i] = 10;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(string))
+                        {
+                            this.DataStruct.FieldsType[i] = 11;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(TimeSpan))
+                        {
+                            this.DataStruct.FieldsType[i] = 12;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(ushort))
+                        {
+                            this.DataStruct.FieldsType[i] = 13;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(uint))
+                        {
+                            this.DataStruct.FieldsType[i] = 14;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(ulong))
+                        {
+                            this.DataStruct.FieldsType[i] = 15;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(byte[]))
+                        {
+                            this.DataStruct.FieldsType[i] = 0x10;
+                        }
+                        else if (p_ExDataTable.Columns[i].DataType == typeof(object))
+                        {
+                            this.DataStruct.FieldsType[i] = 0x11;
+                        }
+                        // Names are joined with ';', so a column name must not contain ';'.
+                        builder.Append(p_ExDataTable.Columns[i].ColumnName);
+                        builder.Append(";");
+                    }
+                }
+                string s = builder.ToString();
+                // Drops only the trailing separator; an empty name list stays empty and is sent as
+                // a zero length.
+                if (s.EndsWith(";"))
+                {
+                    s = s.Substring(0, s.Length - 1);
+                }
+                // This is a byte count, not a character count, since non-ASCII names take several
+                // UTF-8 bytes. It goes in front of the names as a 4-byte int.
+                num3 = Encoding.UTF8.GetByteCount(s);
+                this.DataStruct.FieldsName = new byte[num3 + 4];
+                BitConverter.GetBytes(num3).CopyTo(this.DataStruct.FieldsName, 0);
+                Encoding.UTF8.GetBytes(s).CopyTo(this.DataStruct.FieldsName, 4);
+                // A blank or whitespace-only table name is sent as the single flag byte 1, with no
+                // length or text. A name is sent as flag 0, a 16-bit byte length and the UTF-8
+                // text. For example, "Orders" takes 1 + 2 + 6 = 9 bytes.
+                if (p_ExDataTable.TableName.Trim().Equals(string.Empty))
+                {
+                    this.DataStruct.TableName = new byte[1];
+                    this.DataStruct.TableName[0] = 1;
+                }
+                else
+                {
+                    num2 = Encoding.UTF8.GetByteCount(p_ExDataTable.TableName);
+                    this.DataStruct.TableName = new byte[num2 + 3];
+                    this.DataStruct.TableName[0] = 0;
+                    BitConverter.GetBytes((short)num2).CopyTo(this.DataStruct.TableName, 1);
+                    Encoding.UTF8.GetBytes(p_ExDataTable.TableName).CopyTo(this.DataStruct.TableName, 3);
+                }
+                byte[] buffer4 = null;
+                byte[] buffer5 = null;
+                // In this mode the packet holds only the change set from GetChanges. A null or
+                // empty change set returns null instead of a packet.
+                if (p_EditState == EditState.ds_AllChanged)
+                {
+                    table = p_ExDataTable.GetChanges(p_EditState);
+                    if ((table == null) || (table.Rows.Count == 0))
+                    {
+                        return null;
+                    }
+                    if (table.Columns.Contains("m_object"))
+                    {
+                        // m_object is dropped from the change set as well, since it was left out
+                        // of the names and types.
+                        table.Columns.Remove("m_object");
+                    }
+                    // The source's primary key is applied to the change set, matching columns by
+                    // name.
+                    if (p_ExDataTable.PrimaryKey.Length > 0)
+                    {
+                        DataColumn[] columnArray = new DataColumn[p_ExDataTable.PrimaryKey.Length];
+                        for (int j = 0; j < p_ExDataTable.PrimaryKey.Length; j++)
+                        {
+                            columnArray[j] = table.Columns[p_ExDataTable.PrimaryKey[j].ColumnName];
+                        }
+                        table.PrimaryKey = columnArray;
+                    }
+                    // The row count in the header must equal the number of rows actually written,
+                    // which here is the changes only.
+                    this.DataStruct.RowCount = table.Rows.Count;
+                }
+                else if (p_EditState == EditState.ds_All)
+                {
+                    // ds_All packs the source table itself, every row included, Deleted ones too.
+                    table = p_ExDataTable;
+                }
+                // Attached data is taken from the table being packed, which in ds_AllChanged mode
+                // is the change set.
+                this.DataStruct.AttachData = table.GetAttachData();
+                for (int k = 0; k < table.Rows.Count; k++)
+                {
+                    num = 0L;
+                    row = table.Rows[k];
+                    for (int m = 0; m < table.Columns.Count; m++)
+                    {
+                        if (!CCommonOperation.SameText(table.Columns[m].ColumnName, "m_object"))
+                        {
+                            if (table.Columns[m].DataType == typeof(string))
+                            {
+                                // A null field is written as the single byte 1; a present value
+                                // starts with flag 0.
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    string str2 = string.Empty;
+                                    str2 = this.GetFieldValue(row, m).ToString().Trim();
+                                    buffer5 = Encoding.UTF8.GetBytes(str2);
+                                    // Text fields are flag 0, a 16-bit length and the UTF-8 bytes,
+                                    // 3 + length in all; "abc" takes 6 bytes. The 16-bit prefix
+                                    // can express at most 65535 bytes. Values are trimmed, so
+                                    // leading and trailing whitespace does not survive.
+                                    buffer4 = new byte[2 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(bool))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer4 = new byte[2];
+                                    buffer4[0] = 0;
+                                    // True is sent as 1 and false as 0 after the flag.
+                                    if ((bool)this.GetFieldValue(row, m))
+                                    {
+                                        buffer4[1] = 1;
+                                    }
+                                    else
+                                    {
+                                        buffer4[1] = 0;
+                                    }
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(byte))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer4 = new byte[2];
+                                    buffer4[0] = 0;
+                                    buffer4[1] = (byte)this.GetFieldValue(row, m);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(char))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    // A char is sent as its two UTF-16 bytes after the flag.
+                                    buffer5 = BitConverter.GetBytes(Convert.ToChar(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(DateTime))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    string str3 = string.Empty;
+                                    // DateTime, decimal, double, float and TimeSpan values are
+                                    // sent as their ToString text in the current culture.
+                                    // lngDataUnPack parses them with its own current culture, so
+                                    // both ends need the same culture settings.
+                                    str3 = this.GetFieldValue(row, m).ToString().Trim();
+                                    buffer5 = Encoding.UTF8.GetBytes(str3);
+                                    buffer4 = new byte[2 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(decimal))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    string str4 = string.Empty;
+                                    str4 = this.GetFieldValue(row, m).ToString().Trim();
+                                    buffer5 = Encoding.UTF8.GetBytes(str4);
+                                    buffer4 = new byte[2 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(double))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    string str5 = string.Empty;
+                                    str5 = this.GetFieldValue(row, m).ToString().Trim();
+                                    buffer5 = Encoding.UTF8.GetBytes(str5);
+                                    buffer4 = new byte[2 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(short))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    // Fixed-size numbers are written as raw BitConverter bytes
+                                    // after the flag: 2 for short, 4 for int, 8 for long.
+                                    buffer5 = BitConverter.GetBytes(Convert.ToInt16(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(int))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer5 = BitConverter.GetBytes(Convert.ToInt32(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(long))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer5 = BitConverter.GetBytes(Convert.ToInt64(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(sbyte))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer5 = BitConverter.GetBytes((short)Convert.ToSByte(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(float))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    string str6 = string.Empty;
+                                    str6 = this.GetFieldValue(row, m).ToString().Trim();
+                                    buffer5 = Encoding.UTF8.GetBytes(str6);
+                                    buffer4 = new byte[2 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(TimeSpan))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    string str7 = string.Empty;
+                                    str7 = this.GetFieldValue(row, m).ToString().Trim();
+                                    buffer5 = Encoding.UTF8.GetBytes(str7);
+                                    buffer4 = new byte[2 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(ushort))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer5 = BitConverter.GetBytes(Convert.ToUInt16(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(uint))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer5 = BitConverter.GetBytes(Convert.ToUInt32(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(ulong))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    buffer5 = BitConverter.GetBytes(Convert.ToUInt64(this.GetFieldValue(row, m)));
+                                    buffer4 = new byte[buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(byte[]))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    // Binary values use a 32-bit length, so they are not held to
+                                    // the 16-bit limit of text fields. The layout is flag, 4-byte
+                                    // length, data; 10 bytes of data take 15.
+                                    buffer5 = (byte[])this.GetFieldValue(row, m);
+                                    buffer4 = new byte[4 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((uint)buffer5.Length).CopyTo(buffer4, 1);
+                                    Array.Copy(buffer5, 0, buffer4, 5, buffer5.Length);
+                                }
+                            }
+                            else if (table.Columns[m].DataType == typeof(object))
+                            {
+                                if (Convert.IsDBNull(this.GetFieldValue(row, m)))
+                                {
+                                    buffer4 = new byte[1];
+                                    buffer4[0] = 1;
+                                }
+                                else
+                                {
+                                    // Values in an object column must be byte[] or DBNull;
+                                    // anything else fails the cast.
+                                    buffer5 = (byte[])this.GetFieldValue(row, m);
+                                    buffer4 = new byte[4 + buffer5.Length + 1];
+                                    buffer4[0] = 0;
+                                    BitConverter.GetBytes((uint)buffer5.Length).CopyTo(buffer4, 1);
+                                    buffer5.CopyTo(buffer4, 5);
+                                }
+                            }
+                            // Slots 0 and 1 hold the state byte and the row length, so field m
+                            // goes to slot m + 2.
+                            buffer2[m + 2] = buffer4;
+                            num += buffer4.Length;
+                        }
+                    }
+                    // Each row is its field bytes plus an 8-byte length and a 1-byte state.
+                    // Example: an int value (flag + 4 bytes) and a null string (1 byte) give num =
+                    // 6 and a 15-byte row.
+                    num4 = num4 + num + 8L + 1L;
+                    // The state byte starts as 0, the Added code, and is overwritten for
+                    // Unchanged, Deleted and Modified rows.
+                    buffer2[0] = new byte[1];
+                    //Unchanged_3, Added_0, Deleted_1, Modified_2
+                    if (table.Rows[k].RowState == DataRowState.Unchanged)
+                    {
+                        buffer2[0][0] = 3;
+                    }
+                    else if (table.Rows[k].RowState == DataRowState.Added)
+                    {
+                        buffer2[0][0] = 0;
+                    }
+                    else if (table.Rows[k].RowState == DataRowState.Deleted)
+                    {
+                        buffer2[0][0] = 1;
+                    }
+                    else if (table.Rows[k].RowState == DataRowState.Modified)
+                    {
+                        buffer2[0][0] = 2;
+                    }
+                    // This counts the field bytes only, stored as an 8-byte long; the reader adds
+                    // 9 to reach the next row.
+                    buffer2[1] = BitConverter.GetBytes(num);
+                    // The row is assembled in slot order (state, length, fields), num + 9 bytes in
+                    // total.
+                    bufferArray[k] = CCommonOperation.CustomToArray(buffer2, num + 8L + 1L);
+                }
+                long index = 0L;
+                // The fixed part is 0x14 = 20 bytes: 4 for the header size, 8 for the packet size,
+                // 4 for the row count and 4 for the field count. Example: columns "Id;Name;Qty"
+                // take 11 bytes, or 15 with the prefix. Table name "Orders" takes 9 bytes with its
+                // flag and length. Together they give 20 + 3 + 15 + 9 = 47 before any attached
+                // data. The reader takes this value as the offset of the first row, so it must
+                // cover every byte before the rows.
+                this.DataStruct.PackerHeaderSize = (0x14 + this.DataStruct.FieldsType.Length) + this.DataStruct.FieldsName.Length + this.DataStruct.TableName.Length;
+                if (this.DataStruct.AttachData != null)
+                {
+                    this.DataStruct.PackerHeaderSize = this.DataStruct.PackerHeaderSize + this.DataStruct.AttachData.Length;
+                }
+                // Total packet size is the header plus every row, and the output array is
+                // allocated to exactly this size.
+                this.DataStruct.PackerSize = this.DataStruct.PackerHeaderSize + num4;
+                buffer3 = new byte[this.DataStruct.PackerSize];
+                //这里是包头大小
+                BitConverter.GetBytes(this.DataStruct.PackerHeaderSize).CopyTo(buffer3, 0);
+                //偏移4byte 这里是包大小
+                index += 4L;
+                BitConverter.GetBytes(this.DataStruct.PackerSize).CopyTo(buffer3, index);
+                //偏移12byte 这是行数
+                index += 8L;
+                BitConverter.GetBytes(this.DataStruct.RowCount).CopyTo(buffer3, index);
+                //偏移16byte
+                index += 4L;
+                //这是列数
+                BitConverter.GetBytes(this.DataStruct.FieldsCount).CopyTo(buffer3, index);
+                //偏移20byte
+                index += 4L;
+                //这是字段类型
+                this.DataStruct.FieldsType.CopyTo(buffer3, index);
+                index += this.DataStruct.FieldsType.Length;
+                //这是字段名
+                this.DataStruct.FieldsName.CopyTo(buffer3, index);
+                index += this.DataStruct.FieldsName.Length;
+                //这是表名
+                this.DataStruct.TableName.CopyTo(buffer3, index);
+                index += this.DataStruct.TableName.Length;
+                if (this.DataStruct.AttachData != null)
+                {
+                    this.DataStruct.AttachData.CopyTo(buffer3, index);
+                    index += this.DataStruct.AttachData.Length;
+                }
+                // Rows follow straight after the header and any attached data.
+                if (table.Rows.Count > 0)
+                {
+                    CCommonOperation.CustomCopyTo(bufferArray, 0, ref buffer3, index);
+                }
+            }
+            return buffer3;
+        }
+
+        private object GetFieldValue(DataRow ARow, int AIndex)
+        {
+            // A Deleted row has no current version, and reading it throws. Deleted rows are
+            // therefore packed with their original values.
+            if (ARow.RowState == DataRowState.Deleted)
+            {
+                return ARow[AIndex, DataRowVersion.Original];
+            }
+            return ARow[AIndex];
+        }
+
+        /// <summary>
+        /// Throws when count bytes from offset would run past the end of data, or when either value
+        /// is negative. It is written as offset &gt; Length - count so the check cannot overflow
+        /// for a huge count. Example: Length 100, offset 90, count 20 throws, since 90 &gt; 80.
+        /// </summary>
+        private static void CheckRange(byte[] data, long offset, long count)
+        {
+            if ((offset < 0L) || (count < 0L) || (offset > (data.Length - count)))
+            {
+                throw new ArgumentOutOfRangeException("count");
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds p_ExDataTable from a DataPack packet: columns, table name, attached data, rows
+        /// and their edit states. Returns 1 on success and -1 for null input or any failure.
+        /// </summary>
+        public long lngDataUnPack(byte[] p_DataArr, ref ExDataTable p_ExDataTable)
+        {
+            long num1 = -1L;
+            int num2 = 0;
+            int num3 = 0;
+            int num4 = 0;
+            if (p_DataArr != null)
+            {
+                try
+                {
+                    // Sort, filter and primary key refer to existing columns, so they are reset
+                    // before the rows and columns are cleared. The table's previous content is
+                    // gone even if the packet later fails to parse.
+                    p_ExDataTable.DefaultView.Sort = "";
+                    p_ExDataTable.DefaultView.RowFilter = "";
+                    p_ExDataTable.PrimaryKey = null;
+                    p_ExDataTable.Rows.Clear();
+                    p_ExDataTable.Columns.Clear();
+                    // BitConverter uses the machine's byte order, so the packing and unpacking
+                    // sides must share it. Layout: header size at 0, packet size at 4, row count
+                    // at 12, field count at 16, type bytes from 20.
+                    this.DataStruct.PackerHeaderSize = BitConverter.ToInt32(p_DataArr, 0);
+                    this.DataStruct.PackerSize = BitConverter.ToInt64(p_DataArr, 4);
+                    this.DataStruct.RowCount = BitConverter.ToInt32(p_DataArr, 12);
+                    this.DataStruct.FieldsCount = BitConverter.ToInt32(p_DataArr, 16);
+                    // The type bytes must lie inside the array before the name length after them
+                    // is read; a negative field count also throws here.
+                    CheckRange(p_DataArr, 20L, this.DataStruct.FieldsCount);
+                    this.DataStruct.FieldsType = new byte[this.DataStruct.FieldsCount];
+                    num4 = BitConverter.ToInt32(p_DataArr, 20 + this.DataStruct.FieldsCount);
+                    // 24 is the 20-byte fixed header plus the 4-byte name length.
+                    CheckRange(p_DataArr, 24L + this.DataStruct.FieldsCount, num4);
+                    this.DataStruct.FieldsName = new byte[num4];
+                    Array.Copy(p_DataArr, 24 + this.DataStruct.FieldsCount, this.DataStruct.FieldsName, 0, num4);
+                    // Names come back in packet order and are matched to the type bytes by
+                    // position.
+                    string str = Encoding.UTF8.GetString(this.DataStruct.FieldsName);
+                    string[] strArray = CCommonOperation.CustomSplit(str, ";");
+                    // This is the offset of the table-name flag: 20 fixed bytes, the type bytes,
+                    // the 4-byte name length and the names. Example: 3 columns with 11 bytes of
+                    // names gives 24 + 3 + 11 = 38.
+                    num3 = (0x18 + this.DataStruct.FieldsCount) + num4;
+                    if (p_DataArr[num3] == 0)
+                    {
+                        // The 16-bit name length is followed by the text, which starts at num3 +
+                        // 3.
+                        num2 = BitConverter.ToInt16(p_DataArr, num3 + 1);
+                        CheckRange(p_DataArr, num3 + 3L, num2);
+                        this.DataStruct.TableName = new byte[num2];
+                        Array.Copy(p_DataArr, num3 + 3, this.DataStruct.TableName, 0, num2);
+                        p_ExDataTable.TableName = Encoding.UTF8.GetString(this.DataStruct.TableName);
+                        num3 += 3;
+                    }
+                    else
+                    {
+                        // The packet carries no name, so the table keeps the TableName it already
+                        // had.
+                        num3++;
+                    }
+                    // Whatever lies between the end of the table name and PackerHeaderSize is the
+                    // attached data. With no table name, num2 is still 0 and num3 already points
+                    // past the flag byte. Example: header 47, three columns, 11 bytes of names and
+                    // a 6-byte table name give num3 = 24 + 3 + 11 + 3 = 41. Then 47 - 41 - 6 = 0,
+                    // so nothing is attached.
+                    if (((this.DataStruct.PackerHeaderSize - num3) - num2) > 0)
+                    {
+                        int num5 = num3 + num2;
+                        int num6 = this.DataStruct.PackerHeaderSize - num5;
+                        CheckRange(p_DataArr, num5, num6);
+                        byte[] data = new byte[num6];
+                        Array.Copy(p_DataArr, num5, data, 0, num6);
+                        p_ExDataTable.SetAttachData(data);
+                    }
+                    for (int i = 0; i < this.DataStruct.FieldsCount; i++)
+                    {
+                        this.DataStruct.FieldsType[i] = p_DataArr[20 + i];
+                        if (this.DataStruct.FieldsType[i] == 0)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(bool));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 1)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(byte));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 2)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(char));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 3)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(DateTime));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 4)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(decimal));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 5)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(double));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 6)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(short));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 7)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(int));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 8)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(long));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 9)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(sbyte));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 10)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(float));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 11)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(string));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 12)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(TimeSpan));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 13)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(ushort));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 14)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(uint));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 15)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(ulong));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 0x10)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(byte[]));
+                        }
+                        else if (this.DataStruct.FieldsType[i] == 0x11)
+                        {
+                            p_ExDataTable.Columns.Add(strArray[i], typeof(object));
+                        }
+                    }
+                    DataRow row = null;
+                    // Rows begin at PackerHeaderSize, so that value must account for every byte
+                    // before them.
+                    long num7 = this.DataStruct.PackerHeaderSize;
+                    byte num8 = 3;
+                    for (int j = 0; j < this.DataStruct.RowCount; j++)
+                    {
+                        // State codes are 0 Added, 1 Deleted, 2 Modified and 3 Unchanged.
+                        num8 = p_DataArr[num7];
+                        //这是列数据长度
+                        long num9 = BitConverter.ToInt64(p_DataArr, ((int)num7) + 1);
+                        // Only the row's declared length is range-checked here. The fields below
+                        // are walked by their own flags and lengths, and num9 is used again only
+                        // to step to the next row.
+                        CheckRange(p_DataArr, num7 + 9L, num9);
+                        row = p_ExDataTable.NewRow();
+                        // Field data starts after the state byte and the 8-byte length.
+                        int index = 9;
+                        for (int k = 0; k < this.DataStruct.FieldsCount; k++)
+                        {
+                            byte num13;
+                            byte[] dst;
+                            if (this.DataStruct.FieldsType[k] == 0)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer2 = new byte[1];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer2, 0L, 1L);
+                                    // Only the byte 1 reads as true; any other value gives false.
+                                    if (buffer2[0] == 1)
+                                    {
+                                        row[k] = true;
+                                    }
+                                    else
+                                    {
+                                        row[k] = false;
+                                    }
+                                    index = (index + 1) + 1;
+                                }
+                                else
+                                {
+                                    // A null field is just its flag byte, and the column stays
+                                    // DBNull.
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 1)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    dst = new byte[1];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), dst, 0L, 1L);
+                                    row[k] = dst[0];
+                                    index = (index + 1) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 2)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer4 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer4, 0L, 2L);
+                                    row[k] = BitConverter.ToChar(buffer4, 0);
+                                    index = (index + 2) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 3)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer5 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer5, 0L, 2L);
+                                    // For a text-encoded field, the 16-bit length is at index + 1,
+                                    // the text at index + 3, and the next field at index + 3 +
+                                    // length.
+                                    ushort num15 = BitConverter.ToUInt16(buffer5, 0);
+                                    dst = new byte[num15];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num15);
+                                    // Parsed with the current culture, which must match the
+                                    // culture the writer formatted with.
+                                    row[k] = DateTime.Parse(Encoding.UTF8.GetString(dst));
+                                    index = ((num15 + 2) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 4)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer6 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer6, 0L, 2L);
+                                    ushort num16 = BitConverter.ToUInt16(buffer6, 0);
+                                    dst = new byte[num16];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num16);
+                                    row[k] = decimal.Parse(Encoding.UTF8.GetString(dst));
+                                    index = ((num16 + 2) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 5)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer7 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer7, 0L, 2L);
+                                    ushort num17 = BitConverter.ToUInt16(buffer7, 0);
+                                    dst = new byte[num17];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num17);
+                                    row[k] = double.Parse(Encoding.UTF8.GetString(dst));
+                                    index = ((num17 + 2) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 6)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer8 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer8, 0L, 2L);
+                                    row[k] = BitConverter.ToInt16(buffer8, 0);
+                                    index = (index + 2) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 7)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer9 = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer9, 0L, 4L);
+                                    row[k] = BitConverter.ToInt32(buffer9, 0);
+                                    index = (index + 4) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 8)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer10 = new byte[8];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer10, 0L, 8L);
+                                    row[k] = BitConverter.ToInt64(buffer10, 0);
+                                    index = (index + 8) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 9)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer11 = new byte[1];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer11, 0L, 1L);
+                                    row[k] = buffer11[0];
+                                    index = (index + 1) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 10)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer12 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer12, 0L, 2L);
+                                    ushort num18 = BitConverter.ToUInt16(buffer12, 0);
+                                    dst = new byte[num18];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num18);
+                                    row[k] = float.Parse(Encoding.UTF8.GetString(dst));
+                                    index = ((num18 + 2) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 11)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer13 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer13, 0L, 2L);
+                                    ushort num19 = BitConverter.ToUInt16(buffer13, 0);
+                                    dst = new byte[num19];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num19);
+                                    string strA = Encoding.UTF8.GetString(dst);
+                                    { row[k] = strA; }
+                                    index = ((num19 + 2) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 12)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer15 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer15, 0L, 2L);
+                                    ushort num20 = BitConverter.ToUInt16(buffer15, 0);
+                                    dst = new byte[num20];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num20);
+                                    row[k] = TimeSpan.Parse(Encoding.UTF8.GetString(dst));
+                                    index = ((num20 + 2) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 13)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer16 = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer16, 0L, 2L);
+                                    row[k] = BitConverter.ToUInt16(buffer16, 0);
+                                    index = (index + 2) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 14)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer17 = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer17, 0L, 4L);
+                                    row[k] = BitConverter.ToUInt32(buffer17, 0);
+                                    index = (index + 4) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 15)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer18 = new byte[8];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer18, 0L, 8L);
+                                    row[k] = BitConverter.ToUInt64(buffer18, 0);
+                                    index = (index + 8) + 1;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 0x10)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer19 = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer19, 0L, 4L);
+                                    uint num21 = BitConverter.ToUInt32(buffer19, 0);
+                                    // The declared binary length is range-checked before its
+                                    // buffer is allocated.
+                                    CheckRange(p_DataArr, num7 + index + 5L, num21);
+                                    dst = new byte[num21];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 4L)) + 1, dst, 0L, (long)num21);
+                                    row[k] = dst;
+                                    index = ((((int)num21) + 4) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                            else if (this.DataStruct.FieldsType[k] == 0x11)
+                            {
+                                num13 = p_DataArr[((int)num7) + index];
+                                if (num13 == 0)
+                                {
+                                    byte[] buffer20 = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer20, 0L, 4L);
+                                    uint num22 = BitConverter.ToUInt32(buffer20, 0);
+                                    CheckRange(p_DataArr, num7 + index + 5L, num22);
+                                    dst = new byte[num22];
+                                    Array.Copy(p_DataArr, ((int)(num7 + index + 4L)) + 1, dst, 0L, (long)num22);
+                                    // Object columns get the raw byte[] back.
+                                    row[k] = dst;
+                                    index = ((((int)num22) + 4) + 1) + index;
+                                }
+                                else
+                                {
+                                    index++;
+                                }
+                            }
+                        }
+                        // The row enters as Added, and the recorded state is applied next.
+                        p_ExDataTable.Rows.Add(row);
+                        if (num8 == 2)
+                        {
+                            // SetModified is only allowed on an Unchanged row, hence AcceptChanges
+                            // first. The packet carries one value per field, so the restored row's
+                            // original version equals its current one.
+                            p_ExDataTable.Rows[j].AcceptChanges();
+                            p_ExDataTable.Rows[j].SetModified();
+                        }
+                        else if (num8 == 1)
+                        {
+                            // A row deleted while still Added would be dropped from the table
+                            // outright. So it is accepted first and then deleted. It then stays in
+                            // Rows as a Deleted row, which keeps Rows[j] pointing at the right row
+                            // for every later record. Its values are the original ones the packing
+                            // side read from its deleted row.
+                            p_ExDataTable.Rows[j].AcceptChanges();
+                            p_ExDataTable.Rows[j].Delete();
+                        }
+                        else if (num8 == 3)
+                        {
+                            // Unchanged rows are accepted; rows with state 0 stay Added.
+                            p_ExDataTable.Rows[j].AcceptChanges();
+                        }
+                        // The next row starts after the state byte, the 8-byte length and num9
+                        // field bytes.
+                        num7 = (num7 + num9) + 8L + 1L;
+                    }
+                    num1 = 1L;
+                }
+                catch (Exception exception)
+                {
+                    // On any failure the method returns -1 after logging only the exception
+                    // message. The table keeps whatever columns and rows were built before the
+                    // error.
+                    num1 = -1L;
+                    // Makes sure a log folder exists under the application base directory.
+                    var FPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");//创建日志目录
+                    if (!System.IO.Directory.Exists(FPath))
+                        System.IO.Directory.CreateDirectory(FPath);
+                    //创建文件名
+                    var fileName = System.IO.Path.Combine(FPath, "ErrorLog.txt");
+                    //创建一个写入器
+                    LogManagerHelper sw = new LogManagerHelper();
+                    sw.WriteErrorLog(exception.Message, true);
+                    sw = null;
+                }
+            }
+            return num1;
+        }
+
+        /// <summary>
+        /// Packs the table in a shorter layout than DataPack. There is no m_object handling, no
+        /// name-length prefix, no table name, no attached data and no row-state byte. Each row is
+        /// just a length followed by its fields.
+        /// </summary>
+        public byte[] NetPackToBDP(ref ExDataTable p_ExDataTable)
+        {
+            int num = 0;
+            long num2 = 0L;
+            byte[][] bufferArray = new byte[p_ExDataTable.Rows.Count][];
+            byte[][] buffer2 = new byte[p_ExDataTable.Columns.Count + 1][];
+            byte[] buffer3 = null;
+            DataRow row = null;
+            StringBuilder builder = new StringBuilder();
+            if (p_ExDataTable != null)
+            {
+                this.DataStruct.PackerHeaderSize = 0;
+                this.DataStruct.PackerSize = 0L;
+                this.DataStruct.RowCount = p_ExDataTable.Rows.Count;
+                this.DataStruct.FieldsCount = p_ExDataTable.Columns.Count;
+                this.DataStruct.FieldsType = new byte[p_ExDataTable.Columns.Count];
+                this.DataStruct.FieldsName = null;
+                for (int i = 0; i < p_ExDataTable.Columns.Count; i++)
+                {
+                    if (p_ExDataTable.Columns[i].DataType == typeof(bool))
+                    {
+                        this.DataStruct.FieldsType[i] = 0;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(byte))
+                    {
+                        this.DataStruct.FieldsType[i] = 1;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(char))
+                    {
+                        this.DataStruct.FieldsType[i] = 2;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(DateTime))
+                    {
+                        this.DataStruct.FieldsType[i] = 3;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(decimal))
+                    {
+                        this.DataStruct.FieldsType[i] = 4;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(double))
+                    {
+                        this.DataStruct.FieldsType[i] = 5;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(short))
+                    {
+                        this.DataStruct.FieldsType[i] = 6;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(int))
+                    {
+                        this.DataStruct.FieldsType[i] = 7;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(long))
+                    {
+                        this.DataStruct.FieldsType[i] = 8;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(sbyte))
+                    {
+                        this.DataStruct.FieldsType[i] = 9;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(float))
+                    {
+                        this.DataStruct.FieldsType[i] = 10;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(string))
+                    {
+                        this.DataStruct.FieldsType[i] = 11;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(TimeSpan))
+                    {
+                        this.DataStruct.FieldsType[i] = 12;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(ushort))
+                    {
+                        this.DataStruct.FieldsType[i] = 13;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(uint))
+                    {
+                        this.DataStruct.FieldsType[i] = 14;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(ulong))
+                    {
+                        this.DataStruct.FieldsType[i] = 15;
+                    }
+                    else if (p_ExDataTable.Columns[i].DataType == typeof(byte[]))
+                    {
+                        this.DataStruct.FieldsType[i] = 0x10;
+                    }
+                    builder.Append(p_ExDataTable.Columns[i].ColumnName);
+                    // The separator goes only between names, so no trailing ';' needs removing.
+                    if (i < (p_ExDataTable.Columns.Count - 1))
+                    {
+                        builder.Append(";");
+                    }
+                }
+                // Names are stored without a length prefix; their extent is implied only by
+                // PackerHeaderSize.
+                this.DataStruct.FieldsName = Encoding.UTF8.GetBytes(builder.ToString());
+                byte[] buffer4 = null;
+                byte[] buffer5 = null;
+                for (int j = 0; j < p_ExDataTable.Rows.Count; j++)
+                {
+                    num = 0;
+                    row = p_ExDataTable.Rows[j];
+                    for (int k = 0; k < this.DataStruct.FieldsCount; k++)
+                    {
+                        if (p_ExDataTable.Columns[k].DataType == typeof(string))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                string str = string.Empty;
+                                str = row[k].ToString().Trim();
+                                buffer5 = Encoding.UTF8.GetBytes(str);
+                                buffer4 = new byte[2 + buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(bool))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer4 = new byte[2];
+                                buffer4[0] = 0;
+                                if (((bool)row[k]))
+                                {
+                                    buffer4[1] = 1;
+                                }
+                                else
+                                {
+                                    buffer4[1] = 0;
+                                }
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(byte))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer4 = new byte[2];
+                                buffer4[0] = 0;
+                                buffer4[1] = (byte)(row[k]);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(char))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToChar(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(DateTime))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                string str2 = string.Empty;
+                                str2 = row[k].ToString().Trim();
+                                buffer5 = Encoding.UTF8.GetBytes(str2);
+                                buffer4 = new byte[2 + buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(decimal))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                string str3 = string.Empty;
+                                str3 = row[k].ToString().Trim();
+                                buffer5 = Encoding.UTF8.GetBytes(str3);
+                                buffer4 = new byte[2 + buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(double))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                string str4 = string.Empty;
+                                str4 = row[k].ToString().Trim();
+                                buffer5 = Encoding.UTF8.GetBytes(str4);
+                                buffer4 = new byte[2 + buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(short))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToInt16(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(int))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToInt32(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(long))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToInt64(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(sbyte))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes((short)Convert.ToSByte(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(float))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                string str5 = string.Empty;
+                                str5 = row[k].ToString().Trim();
+                                buffer5 = Encoding.UTF8.GetBytes(str5);
+                                buffer4 = new byte[2 + buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(TimeSpan))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                string str6 = string.Empty;
+                                str6 = row[k].ToString().Trim();
+                                buffer5 = Encoding.UTF8.GetBytes(str6);
+                                buffer4 = new byte[2 + buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
+                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(ushort))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToUInt16(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(uint))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToUInt32(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        else if (p_ExDataTable.Columns[k].DataType == typeof(ulong))
+                        {
+                            if (Convert.IsDBNull(row[k]))
+                            {
+                                buffer4 = new byte[1];
+                                buffer4[0] = 1;
+                            }
+                            else
+                            {
+                                buffer5 = BitConverter.GetBytes(Convert.ToUInt64(row[k]));
+                                buffer4 = new byte[buffer5.Length + 1];
+                                buffer4[0] = 0;
+                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                            }
+                        }
+                        // Slot 0 holds the row length, so field k goes to slot k + 1.
+                        buffer2[k + 1] = buffer4;
+                        num += buffer4.Length;
+                    }
+                    num2 = (num2 + num) + 8L;
+                    buffer2[0] = BitConverter.GetBytes(num);
+                    bufferArray[j] = CCommonOperation.CustomToArray(buffer2, num + 8);
+                }
+                buffer3 = new byte[num2];
+                long index = 0L;
+                // The header here is 20 fixed bytes, plus one type byte per column, plus the name
+                // bytes.
+                this.DataStruct.PackerHeaderSize = (0x14 + this.DataStruct.FieldsType.Length) + this.DataStruct.FieldsName.Length;
+                this.DataStruct.PackerSize = this.DataStruct.PackerHeaderSize + num2;
+                buffer3 = new byte[this.DataStruct.PackerSize];
+                BitConverter.GetBytes(this.DataStruct.PackerHeaderSize).CopyTo(buffer3, 0);
+                index += 4L;
+                BitConverter.GetBytes(this.DataStruct.PackerSize).CopyTo(buffer3, index);
+                index += 8L;
+                BitConverter.GetBytes(this.DataStruct.RowCount).CopyTo(buffer3, index);
+                index += 4L;
+                BitConverter.GetBytes(this.DataStruct.FieldsCount).CopyTo(buffer3, index);
+                index += 4L;
+                this.DataStruct.FieldsType.CopyTo(buffer3, index);
+                index += this.DataStruct.FieldsType.Length;
+                this.DataStruct.FieldsName.CopyTo(buffer3, index);
+                index += this.DataStruct.FieldsName.Length;
+                if (p_ExDataTable.Rows.Count > 0)
+                {
+                    CCommonOperation.CustomCopyTo(bufferArray, 0, ref buffer3, index);
+                }
+            }
+            return buffer3;
+        }
+    }
+}

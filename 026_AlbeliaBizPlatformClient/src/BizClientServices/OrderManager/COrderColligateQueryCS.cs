@@ -1,0 +1,9 @@
+namespace Albelia.BizPlatform.Client.BizClientServices.OrderManager
+{
+    /// <summary>
+    /// Has no members. With no access modifier it is internal to its assembly.
+    /// </summary>
+    class COrderColligateQueryCS
+    {
+    }
+}
