@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace Program.Tests
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void Placeholder() { Assert.True(true); }
+    }
+}
