@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using quaveTia.Common.Interface;
 using quaveTia.Common.Data;
 using quaveTia.Common.Utility;
 using quaveTia.Common.Utility.Interface;

@@ -270,7 +270,7 @@ namespace quaveTia.Common
                 AccountCode = ID.ToString("N");
                 UserName = Guid.NewGuid().ToString("N");
 
-                LUserInfo = new CLocalUserInfo(UserName, AccountCode, "", m_AppRole, SessionID);
+                LUserInfo = new CLocalUserInfo(UserName, AccountCode, "", m_AppRole, HelperManager);
                 LUserInfo.AccountCode = AccountCode;
                 LUserInfo.PlatformType = EPlatformType.Application;
 
@@ -279,7 +279,7 @@ namespace quaveTia.Common
                     // Every platform file is read with the same root element and the same
                     // remote-object path, so all three share one layout.
                     m_AppConfigManager = new CClientAppConfigManager(AppRole, AConfigFileName, "AlbeliaAppSettings",
-                        "AlbeliaAppSettings\\RemoteObjectSettings\\Object", SessionID);
+                        "AlbeliaAppSettings\\RemoteObjectSettings\\Object", HelperManager);
                 }
                 else
                 {
@@ -306,7 +306,7 @@ namespace quaveTia.Common
                 UserName = Guid.NewGuid().ToString("N");
 
 
-                LUserInfo = new CAssociator(UserName, AccountCode, "", AppRole ,SessionID);
+                LUserInfo = new CAssociator(UserName, AccountCode, "", AppRole ,HelperManager);
                 LUserInfo.AccountCode = AccountCode;
                 LUserInfo.PlatformType = EPlatformType.BizPlatform;
 
@@ -314,7 +314,7 @@ namespace quaveTia.Common
                 {
                     m_BizConfigManager = new CClientAppConfigManager(AppRole, AConfigFileName, "AlbeliaAppSettings",
                         "AlbeliaAppSettings\\RemoteObjectSettings\\Object", 
-                      SessionID);
+                      HelperManager);
                 }
                 else
                 {
@@ -341,7 +341,7 @@ namespace quaveTia.Common
                 AccountCode = ID.ToString("N");
                 UserName = Guid.NewGuid().ToString("N");
 
-                LUserInfo = new CAssociator(UserName, AccountCode, "", AppRole ,SessionID);
+                LUserInfo = new CAssociator(UserName, AccountCode, "", AppRole ,HelperManager);
                 LUserInfo.AccountCode = AccountCode;
                 LUserInfo.PlatformType = EPlatformType.PartPlatform;
 
@@ -350,7 +350,7 @@ namespace quaveTia.Common
 
                     m_PartConfigManager = new CClientAppConfigManager(AppRole, AConfigFileName, "AlbeliaAppSettings",
                         "AlbeliaAppSettings\\RemoteObjectSettings\\Object",
-                     SessionID);
+                     HelperManager);
                 }
                 else
                 {

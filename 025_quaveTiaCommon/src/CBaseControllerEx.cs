@@ -71,7 +71,7 @@ namespace quaveTia.Common
         }
         public CBaseControllerEx(ISysConfigRole ARole)
         {
-            m_Role = ARole;
+            m_SysConfigRole = ARole;
             Init();
         }
         #endregion

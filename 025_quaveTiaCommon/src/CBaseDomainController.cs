@@ -43,8 +43,8 @@ namespace quaveTia.Common
             if (lRemoteObject != null)
             {                  
                 //根据远程对象的获取方式来创建实体
-                if (lRemoteObject.ObjectType == eConfigObjectType.Local
-                    &&lRemoteObject.ServiceType == eConfigServiceType.WorkFlowEngine)
+                if (lRemoteObject.ObjectType == ServiceComponentType.Local
+                    &&lRemoteObject.ServiceType == EServiceType.Local)
                 {
                     lService = (IService) CreatorLocalObject(lRemoteObject, ref lErrorObj);
                 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Xml.Serialization;
 
-using quaveTia.Common.Xml;
 
 namespace quaveTia.Common
 {

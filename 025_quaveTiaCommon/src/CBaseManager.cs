@@ -51,6 +51,55 @@ namespace quaveTia.Common
         }
 
         /// <summary>
+        /// 系统配置角色
+        /// </summary>
+        public ISysConfigRole SysConfigRole
+        {
+            get { return m_SysConfigRole; }
+            set { m_SysConfigRole = value; }
+        }
+
+        /// <summary>
+        /// 当前用户
+        /// </summary>
+        public IUserInfo UserInfo
+        {
+            get { return m_UserInfo; }
+            set { m_UserInfo = value; }
+        }
+
+        /// <summary>
+        /// Helper的容器
+        /// </summary>
+        protected CHelperContainer HelperManager
+        {
+            get { return m_HelperContainer; }
+            set { m_HelperContainer = value; }
+        }
+
+        /// <summary>
+        /// 软件路径服务
+        /// </summary>
+        protected ConfigurationManagerHelper ConfigurationManager
+        {
+            get { return HelperManager.ConfigurationManager; }
+        }
+
+        /// <summary>
+        /// 软件路径服务
+        /// </summary>
+        protected CSoftPathConfigHelper SoftPathManger
+        {
+            get { return HelperManager.SoftPathManger; }
+        }
+
+        /// <summary>
+        /// 错误信息对象
+        /// </summary>
+        [NonSerialized()]
+        protected IErrorMsg m_ErrorObj = new CErrorMsg();
+
+        /// <summary>
         /// 语言类型
         /// </summary>
         protected enumConvertFlag LanagueType

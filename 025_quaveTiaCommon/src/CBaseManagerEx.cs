@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using quaveTia.Common.Utility.Interface;
-using quaveTia.Common.Interface;
 using quaveTia.Common.Data;
 
 namespace quaveTia.Common
@@ -323,7 +322,7 @@ namespace quaveTia.Common
             {
                 //进程内服务需要初始化数据访问服务
                 if (ARemoteObjConfig.ObjectType == ServiceComponentType.Inner
-                    && ARemoteObjConfig.ServiceType == ServiceType.Inility)
+                    && ARemoteObjConfig.ServiceType == EServiceType.Local)
                 {
                     m_DataSvc = GetDataSvc(SysConfigRole, ARemoteObjConfig, ref AErrorObj);
                     ARemoteObject.InitService(SysConfigRole, m_DataSvc);
@@ -508,9 +507,9 @@ namespace quaveTia.Common
             {
                 int vUserBrandDBID = ARemoteObjConfig.AppConfigManager.UserBrandDBID;
                 vResult = ARemoteObjConfig.AppConfigManager.GetSpecifityDBInfo(vUserBrandDBID);
-                if (ARemoteObjConfig.UserBrnadType == UserBrandType.AbstractBrand)
+                if (ARemoteObjConfig.UserBrnadType == EServiceType.Local)
                 {
-                    string vBrandPath = Solrivan.GetDLLParam.SoftPathManger.GetPartPlatformPath() + "\\brand\\";
+                    string vBrandPath = SoftPathManger.GetPartPlatformPath() + "\\brand\\";
                     string vFileName = string.Format("{0}.mdb", vResult.DBName);
                     // The Jet file path is applied only when "DBName" appears after position 0.
                     // For DBName "B01" the source becomes <platform path>\brand\B01.mdb.
@@ -534,7 +533,7 @@ namespace quaveTia.Common
                         ARemoteObjConfig.DBInfo.DBName = this.m_BrandID;
                         ARemoteObjConfig.DBInfo.DBMSID = EDatabaseName.MSACCESS;
                         ARemoteObjConfig.DBInfo.DBMSName = EDatabaseName.MSACCESS.ToString();
-                        ARemoteObjConfig.DBInfo.HostName = Solrivan.GetDLLParam.SoftPathManger.GetPartPlatformPath() + "\\brand";
+                        ARemoteObjConfig.DBInfo.HostName = SoftPathManger.GetPartPlatformPath() + "\\brand";
                         ARemoteObjConfig.DBInfo.OleProvider = "Microsoft.Jet.OLEDB.4.0";
                         string vFileName = System.IO.Path.Combine(ARemoteObjConfig.DBInfo.HostName, string.Format("{0}.mdb", this.m_BrandID));
                         ARemoteObjConfig.DBInfo.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source= " + vFileName + ";" + "Persist Security Info=True";
@@ -942,7 +941,7 @@ namespace quaveTia.Common
         {
             bool vResult = false;
             //检查是否有调试标志
-            string vBinPath = Solrivan.GetDLLParam.SoftPathManger.GetBinPath();
+            string vBinPath = SoftPathManger.GetBinPath();
 
             // Only the file's presence matters; its content is never read. For app name "Pos" the
             // file checked is <bin>\Config\Debug\Pos_Debug.dat.

@@ -20,6 +20,7 @@ namespace quaveTia.Common
 
         protected ExDataTable m_DataTable = new ExDataTable();
         private bool m_IsModified;
+        protected bool m_IsLoaded = false;
         /// <summary>
         /// 对象管理器拥有者
         /// </summary>
@@ -1078,9 +1079,9 @@ namespace quaveTia.Common
                 dcKeys[nIndex] = dt.Columns[m_DataTable.PrimaryKey[nIndex].ColumnName];
             }
             dt.PrimaryKey = dcKeys;
-            if (dt.Columns.Contains(this.m_CtrlItemName))
+            if (dt.Columns.Contains(m_CtrlItemName))
             {
-                dt.Columns.Remove(this.m_CtrlItemName);
+                dt.Columns.Remove(m_CtrlItemName);
             }
             // SetAdded and SetModified work only on an Unchanged row, so the imported row must
             // arrive Unchanged. Unchanged rows are packed with Vdata, all others with Delta.

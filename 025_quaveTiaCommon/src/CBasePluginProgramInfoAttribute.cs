@@ -6,7 +6,7 @@ namespace quaveTia.Common
     /// 类属性描述
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
-    public class CBasePluginProgramInfoAttribute : Attribute
+    public class CBasePluginProgramInfoAttribute : System.Attribute
     {
         #region Properties
         /// <summary>

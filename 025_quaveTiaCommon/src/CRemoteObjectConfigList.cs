@@ -1,4 +1,3 @@
-using quaveTia.Common.Xml;
 
 namespace quaveTia.Common
 {

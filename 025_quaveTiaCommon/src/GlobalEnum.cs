@@ -31,7 +31,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知类型
 		/// </summary>
-		UnKnow
+		UnKnow,
+		/// <summary>
+		/// 单机程序
+		/// </summary>
+		Standalone
 	}
 
 	/// <summary>
@@ -206,7 +210,8 @@ namespace quaveTia.Common
 		None = 0,
 		DataBase = 1,
 		File = 2,
-		MaintenanceManage = 3
+		MaintenanceManage = 3,
+		ConfigFile = File
 	}
 
 	/// <summary>
@@ -244,6 +249,7 @@ namespace quaveTia.Common
 	public enum EncodeMode
 	{
 		UniCode,
+		UnicodeCode = UniCode,
 		UTF8Code,
 		ASCII
 	}
@@ -285,7 +291,8 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知用户类型
 		/// </summary>
-		UnKnow
+		UnKnow,
+		RemoteUser = Associator
 	}
 	
 	/// <summary>
@@ -300,7 +307,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 标准模式
 		/// </summary>
-		Standard
+		Standard,
+		/// <summary>
+		/// 客户端/服务端服务程序模式
+		/// </summary>
+		cssvcexe
 	}
 
 	/// <summary>
@@ -543,6 +554,10 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 进行四舍五入
 		/// </summary>
-		rounding
+		rounding,
+		/// <summary>
+		/// 四舍六入五成双
+		/// </summary>
+		MidpointRoundingToEven
 	}
 }

@@ -230,7 +230,7 @@ namespace quaveTia.Common.Data
             catch (Exception ex)
             {
                 lngRet = -1;
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "AccessDataAccess.InitDataServices", ex.Message, ex, ref p_ErrorObj);
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "AccessDataAccess.InitDataServices", ex.Message, ex, ref p_ErrorObj, false);
             }
             return lngRet;
         }

@@ -1,7 +1,6 @@
 namespace quaveTia.Common.Data
 {
     using quaveTia.Common;
-    using quaveTia.Common.Log;
     using System;
     using System.Data;
     using System.IO;

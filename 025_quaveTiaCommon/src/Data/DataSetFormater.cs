@@ -126,7 +126,7 @@ namespace quaveTia.Common.Data
                 TableSizeArray = new long[DataStruct.TableCount];
 
                 //分包逻辑
-                ExDataTable tmpExDataTable = new ExDataTable(null);
+                ExDataTable tmpExDataTable = new ExDataTable((IDataPackerFormatter)null);
                 for (int i = 0; i < DataStruct.TableCount; i++)
                 {
                     if (p_ExDataSet.Tables[i] is ExDataTable)
@@ -264,7 +264,7 @@ namespace quaveTia.Common.Data
                     lngPacketAddress = DataStruct.PackerHeaderSize;
                     for (int i = 0; i < DataStruct.TableCount; i++)
                     {
-                        ExDataTable tmpTable = new ExDataTable(null);
+                        ExDataTable tmpTable = new ExDataTable((IDataPackerFormatter)null);
                         lngTableSize = BitConverter.ToInt64(DataStruct.TableSize, i * (int)c_bytTableAddressSize);
                         // Each size must fit in the remaining bytes, so a truncated or
                         // inconsistent packet returns -1 instead of reading past the end.

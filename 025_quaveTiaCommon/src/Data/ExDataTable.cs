@@ -101,6 +101,9 @@ namespace quaveTia.Common.Data {
                 m_IDataPackFormater = AIDataPackFormater;
             }
         }
+        public ExDataTable(String ATableName)
+            : this(ATableName, null) {
+        }
         public ExDataTable(String ATableName, IDataPackerFormatter AIDataPackFormater)
             : this(AIDataPackFormater) {
             // A null ATableName throws here; an empty one keeps the default table name.

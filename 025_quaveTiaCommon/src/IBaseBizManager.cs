@@ -1,0 +1,8 @@
+using System;
+
+namespace quaveTia.Common.Utility.Interface
+{
+	public interface IBaseBizManager
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace quaveTia.Common.Interfaces
+{
+	public interface IBaseOrganManagerService : IBaseManagerService, IService
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace quaveTia.Common
+{
+	/// <summary>
+	/// 客户端配置管理
+	/// </summary>
+	public interface IClientConfigManager
+	{
+		IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole);
+
+		CRemoteObjectConfig GetRemoteObjectConfig(ISysConfigRole ASysConfigRole, Type AType, DoExecLogin ALoginEvent, out IUserInfo AUserInfo);
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace quaveTia.Common
+{
+	public interface IRuleTranProgramMetaInfoList
+	{
+	}
+}

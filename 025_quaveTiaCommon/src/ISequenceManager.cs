@@ -1,0 +1,9 @@
+using System;
+
+namespace quaveTia.Common
+{
+	public interface ISequenceManager
+	{
+		bool ResetSequence(long AEntityID, string AParentID);
+	}
+}

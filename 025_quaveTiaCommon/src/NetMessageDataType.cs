@@ -1,0 +1,10 @@
+using System;
+
+namespace quaveTia.Common.Net
+{
+	public enum NetMessageDataType
+	{
+		UnKnow,
+		String
+	}
+}
