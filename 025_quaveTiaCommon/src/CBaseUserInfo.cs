@@ -362,6 +362,15 @@ namespace quaveTia.Common
         {
             get { return m_AppRole.AppType; }
         }
+
+        /// <summary>
+        /// 客户端信息
+        /// </summary>
+        public object ClientInfo
+        {
+            get { return m_ClientInfo; }
+        }
+        private CClientInfo m_ClientInfo = new CClientInfo();
         #endregion
 
         /// <summary>

@@ -226,5 +226,70 @@ namespace quaveTia.Common
 		}
 
 		#endregion
+
+		#region 027 调用的辅助方法
+
+		/// <summary>
+		/// 按当前界面语言取转换标志：zh-CN 为简体，其余为繁体（同 BaseObject.InitCultureInfo）
+		/// </summary>
+		public static enumConvertFlag InitCultureInfo()
+		{
+			System.Globalization.CultureInfo objCi = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+			if (objCi.ToString().Equals("zh-CN", StringComparison.OrdinalIgnoreCase))
+			{
+				return enumConvertFlag.SimplifiedChinese;
+			}
+			return enumConvertFlag.BIG5;
+		}
+
+		/// <summary>
+		/// 类型名（Type.Name，大小写不限，如 "Int64"、"string"）或 DbType 名转为 DbType；无法识别时为 String
+		/// </summary>
+		public static DbType ConvertDBType(string ATypeName)
+		{
+			DbType Result;
+			string Key = CheckString(ATypeName).Trim().ToLower();
+			if (!GetDataTableTypeTable().TryGetValue(Key, out Result))
+			{
+				if (Key.Length == 0 || !Enum.IsDefined(typeof(DbType), ATypeName.Trim()))
+				{
+					Result = DbType.String;
+				}
+				else
+				{
+					Result = (DbType)Enum.Parse(typeof(DbType), ATypeName.Trim());
+				}
+			}
+			return Result;
+		}
+
+		/// <summary>
+		/// DataColumn.DataType 转为参数的 DbType；表中没有的类型为 Object
+		/// </summary>
+		public static DbType GetDBParamType(Type AType)
+		{
+			DbType Result;
+			if (AType == null || !GetDataTableTypeTable().TryGetValue(AType.Name.ToLower(), out Result))
+			{
+				Result = DbType.Object;
+			}
+			return Result;
+		}
+
+		/// <summary>
+		/// 十六进制字符串转字节数组，如 "0aFF" 为 { 0x0A, 0xFF }
+		/// </summary>
+		public static byte[] StringToBytesByHex(string AHex)
+		{
+			AHex = CheckString(AHex);
+			byte[] Result = new byte[AHex.Length / 2];
+			for (int i = 0; i < Result.Length; i++)
+			{
+				Result[i] = Convert.ToByte(AHex.Substring(i * 2, 2), 16);
+			}
+			return Result;
+		}
+
+		#endregion
 	}
 }

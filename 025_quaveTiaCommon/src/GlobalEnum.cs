@@ -35,7 +35,10 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 单机程序
 		/// </summary>
-		Standalone
+		Standalone,
+		SERVER = Server,
+		AppWeb = WebClient,
+		AppService = Server
 	}
 
 	/// <summary>
@@ -148,7 +151,8 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知使用模式
 		/// </summary>
-		UnKnow
+		UnKnow,
+		SERVER = Server
 	}
 
 	/// <summary>
@@ -161,7 +165,8 @@ namespace quaveTia.Common
 		/// </summary>
 		Local, //本地
 		Remote, // 远程
-		Unknow //未知
+		Unknow, //未知
+		Data = Local
 	}
 
 	/// <summary>
@@ -240,7 +245,11 @@ namespace quaveTia.Common
 		INTERBASE = 14,
 		XMLFILE = 15,
 		DATASET = 16,
-		NONE = 255
+		NONE = 255,
+		Access = MSACCESS,
+		MS_ACCESS = MSACCESS,
+		SQL_SERVER = SQL2000,
+		MSSQLServer2000 = SQL2000
 	}
 
 	/// <summary>
@@ -292,7 +301,13 @@ namespace quaveTia.Common
 		/// 未知用户类型
 		/// </summary>
 		UnKnow,
-		RemoteUser = Associator
+		RemoteUser = Associator,
+		/// <summary>
+		/// 服务器端本地用户 (the server's own account)
+		/// </summary>
+		ServerLocal = 3,
+		SYS_USER = ServerLocal,
+		System = ServerLocal
 	}
 	
 	/// <summary>
@@ -311,7 +326,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 客户端/服务端服务程序模式
 		/// </summary>
-		cssvcexe
+		cssvcexe,
+		/// <summary>
+		/// 进程外服务模式
+		/// </summary>
+		OUT_PROCESS
 	}
 
 	/// <summary>
@@ -354,7 +373,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知平台
 		/// </summary>
-		Unkonw
+		Unkonw,
+		None = Application,
+		Front = Application,
+		Biz = BizPlatform,
+		Part = PartPlatform
 	}
 
 	/// <summary>
@@ -455,7 +478,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 独立用户
 		/// </summary>
-		SingleUser
+		SingleUser,
+		/// <summary>
+		/// 缺省账户
+		/// </summary>
+		Default
 
 	}
 

@@ -4,5 +4,6 @@ namespace quaveTia.Common
 {
 	public interface IGroupPolicyManager
 	{
+		object FindPolicy(string AGroupPolicyName, string APolicyName);
 	}
 }

@@ -16,5 +16,13 @@ namespace quaveTia.Common
 		IRole Role { get; }
 
 		ESysUserType UserType { get; set; }
+		string AppName { get; }
+		string UserID { get; set; }
+		string LoginName { get; set; }
+		string Password { get; set; }
+		ELocalUserKind LocalUserKind { get; set; }
+		EAppType AppType { get; }
+		IAppRole AppRole { get; }
+		object ClientInfo { get; }
 	}
 }

@@ -75,7 +75,8 @@ namespace quaveTia.Common
 		Local = 0,
 		Inner = Local,
 		Remote = 1,
-		UnKnow =2
+		UnKnow =2,
+		DLL = Local
 	}
 	#endregion
 

@@ -329,7 +329,7 @@ namespace quaveTia.Common
             if (DataSvc != null)
             {
                 IDataParameter[] lvDBParams = PreTransactSQL(ref ASQL, AParams);
-                long lvRes = DataSvc.GetDataTable(ASQL, out lvResult, lvDBParams);
+                long lvRes = DataSvc.GetDataTable(ASQL, ref lvResult, lvDBParams);
             }
             return lvResult;
         }
@@ -429,7 +429,7 @@ namespace quaveTia.Common
                 }
             }
             DataTable lvValue = null;
-            lvRet = (DataSvc.GetDataTable(lvSql.ToString(), out lvValue, lvList.ToArray()) > 0);
+            lvRet = (DataSvc.GetDataTable(lvSql.ToString(), ref lvValue, lvList.ToArray()) > 0);
             if (lvRet && lvValue.Rows.Count > 0)
             {
                 DataRow lvRow = lvValue.Rows[0];

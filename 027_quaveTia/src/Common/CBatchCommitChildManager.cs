@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Data;
-using OPLib;
 
 namespace quaveTia.Common
 {
@@ -170,7 +169,7 @@ namespace quaveTia.Common
                 foreach(IBatchCommitChild BatchCommitChildObj in BatchCommitChildObjs)
                         {
                             //执行批量添加子对象
-                            Result = BatchCommitChildObj.BatchAdd(ReturnTable,NewIDTable,ref ChildResultTable,ref AErrorObj);
+                            Result = BatchCommitChildObj.BatchAdd(ReturnTable,NewIDTable,out ChildResultTable,ref AErrorObj);
 
                             if (Result == true)
                             {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using quaveTia.Common.Interfaces;
-using quaveTia.Common.Consts;
 using quaveTia.Common.Data;
 namespace quaveTia.Common
 {
@@ -266,7 +265,7 @@ namespace quaveTia.Common
                 {
                     // Stops at the first failing child. Result rows from earlier children stay in
                     // AChildResultTable.
-                    if (AChild.BatchAdd(AParentTable, AParentIDTable, ref AChildAIDTable, ref AErrorObj) == false)
+                    if (AChild.BatchAdd(AParentTable, AParentIDTable, out AChildAIDTable, ref AErrorObj) == false)
                     {
                         IsOK = false;
                         break;

@@ -1,5 +1,4 @@
 using quaveTia.Common.Interfaces;
-using quaveTia.Common.DP;
 
 namespace quaveTia.Common
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Data;
+using Consts = quaveTia.Common;
 
 
 namespace quaveTia.Common
@@ -41,6 +42,7 @@ namespace quaveTia.Common
         private bool m_IsEnableCache = false;
 
         private string m_KeyName = string.Empty;
+        private bool m_IsLoaded = false;
         #endregion 私有变量
         #region 属性
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Security.Principal;
 
-using quaveTia.Common.Misc;
 using quaveTia.Common.Data;
 
 using DataTable = quaveTia.Common.Data.ExDataTable;

@@ -59,7 +59,7 @@ namespace quaveTia.Common
                 "m_app_name",
                 "m_op_key");
             IDataParameter[] parameters = null;
-            m_DataSvc.CreateDBParameters(2, ref  parameters);
+            m_DataSvc.CreateDBParameters(2, out  parameters);
             if (CCommonOperation.StringEquals(AKey, "OP_Login") ||
                 CCommonOperation.StringEquals(AKey, "OP_Logout"))
             {
@@ -72,7 +72,7 @@ namespace quaveTia.Common
             parameters[1].Value = AKey;
             DataTable AValue = null;
             if (m_DataSvc.Select("T_OP_Define",
-                "*", SQLFilter, ref AValue, parameters) > 0)
+                "*", SQLFilter, out AValue, parameters) > 0)
             {
                 if (AValue != null && AValue.Rows.Count > 0)
                 {
@@ -96,7 +96,7 @@ namespace quaveTia.Common
                 DataRow SLogRow = ATable.Rows[0];
                 string AppNameEn = SLogRow["m_app_name_en"].ToString();
                 IDataParameter[] parameters = null;
-                m_DataSvc.CreateDBParameters(1, ref parameters);
+                m_DataSvc.CreateDBParameters(1, out parameters);
                 parameters[0].Value = AppNameEn;
                 string SQL = string.Format("select  {0},{1}  from {2} where ({3} = ?)  ",
                     "m_app_id",

@@ -1,6 +1,5 @@
 using System;
 using quaveTia.Common;
-using OPLib;
 using System.Runtime.InteropServices;
 using System.EnterpriseServices;
 using quaveTia.Common.Interfaces;
@@ -182,7 +181,7 @@ namespace quaveTia.Services
             {
                 if (RemoteConfig.ObjectType == ServiceComponentType.Local && RemoteConfig.ServiceType == EServiceType.Data)
                 {
-                    Result = m_RemoteObject.CreatorLocalObject(RemoteConfig,out ErrorObj) ;
+                    Result = (IService)m_RemoteObject.CreatorLocalObject(RemoteConfig,ref ErrorObj) ;
 
                     if (Result != null)
                     {
@@ -195,7 +194,7 @@ namespace quaveTia.Services
                 }
                 else
                 {
-                    Result = (IService)m_RemoteObject.CreatorRemoteObject(AType, RemoteConfig, out ErrorObj);
+                    Result = (IService)m_RemoteObject.CreatorRemoteObject(AType, RemoteConfig, ref ErrorObj);
                 }
             }
             else
@@ -532,7 +531,7 @@ namespace quaveTia.Services
                     IOnlineUserService aOnlineUserSvc = FindOnlineUserSvc();
                     if(aOnlineUserSvc != null)
                     {
-                        Result = aOnlineUserSvc.IsUserOnline(_LoginInfo,out _ResponseData);
+                        Result = aOnlineUserSvc.IsUserOnline(_LoginInfo,ref _ResponseData);
                     }
                     else
                     {

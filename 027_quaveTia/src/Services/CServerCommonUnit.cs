@@ -4,7 +4,6 @@ using System.Security.Principal;
 using System.Security.Policy;
 using System.Diagnostics;
 
-using quaveTia.Common.Misc;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 

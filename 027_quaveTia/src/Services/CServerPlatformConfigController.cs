@@ -71,7 +71,7 @@ namespace quaveTia.Services
         {
             quaveTia.Common.ISysConfigRole aSysConfigRole = null;
 
-            quaveTia.Common.CAppType aAppType = AUserInfo.AppType;
+            quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
             quaveTia.Common.IAppConfigManager aAppConfigManager = null;
 
             aSysConfigRole = QueryConfigRole(AUserInfo, APlatformType);

@@ -47,7 +47,7 @@ namespace quaveTia.Services
             lock (m_Object)
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
-                quaveTia.Common.CAppType aAppType = AUserInfo.AppType;
+                quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
                 quaveTia.Common.EPlatformType aPlatformType;
 
                 System.Diagnostics.StackTrace aStackTrace = new StackTrace();
@@ -79,7 +79,7 @@ namespace quaveTia.Services
             lock (m_Object)
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
-                quaveTia.Common.CAppType aAppType = AUserInfo.AppType;
+                quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
                 quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.Biz;
 
                 System.Diagnostics.StackTrace aStackTrace = new StackTrace();
@@ -112,7 +112,7 @@ namespace quaveTia.Services
             lock (m_Object)
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
-                quaveTia.Common.CAppType aAppType = AUserInfo.AppType;
+                quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
                 quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.Biz;
 
                 object[] aClassObjs = AType.GetCustomAttributes(false);
@@ -135,7 +135,7 @@ namespace quaveTia.Services
             lock (m_Object)
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
-                quaveTia.Common.CAppType aAppType = AUserInfo.AppType;
+                quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
                 quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.Biz;
 
                 object[] aClassObjs = AType.GetCustomAttributes(false);

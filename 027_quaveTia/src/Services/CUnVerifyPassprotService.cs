@@ -2,7 +2,6 @@ using System;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using OPLib;
 
 namespace quaveTia.Services
 {

@@ -93,7 +93,7 @@ namespace quaveTia.Common.Services
                     IDataParameter[] paras = null;
                     IDataParameter para = null;
 
-                    m_DataSvc.CreateDBParameters(3, ref paras);
+                    m_DataSvc.CreateDBParameters(3, out paras);
 
                     para = paras[0];
                     para.ParameterName = "@database_name";
@@ -189,7 +189,7 @@ namespace quaveTia.Common.Services
 
                     // Parameters are created only after the kill loop, so the sp_who call and the
                     // kill statements run with a null parameter list.
-                    m_DataSvc.CreateDBParameters(3, ref paras);
+                    m_DataSvc.CreateDBParameters(3, out paras);
 
                     para = paras[0];
                     para.ParameterName = "@database_name";
@@ -251,7 +251,7 @@ namespace quaveTia.Common.Services
 
                     System.Data.DataTable m_SPResultTable = null;
 
-                    m_DataSvc.CreateDBParameters(3, ref paras);
+                    m_DataSvc.CreateDBParameters(3, out paras);
 
                     para = paras[0];
                     para.ParameterName = "@database_name";
@@ -315,7 +315,7 @@ namespace quaveTia.Common.Services
 
                     System.Data.DataTable m_SPResultTable = null;
 
-                    m_DataSvc.CreateDBParameters(3, ref paras);
+                    m_DataSvc.CreateDBParameters(3, out paras);
 
                     para = paras[0];
                     para.ParameterName = "@database_name";

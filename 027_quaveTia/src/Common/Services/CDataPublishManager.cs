@@ -62,7 +62,7 @@ namespace quaveTia.Common.Services
             //版本号
             long AVersion = ExConvert.ToInt64(ARow[TDataRequestTableField.LastRowVersion]);
             ExDataTable schemaTable = null;
-            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref schemaTable);
+            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out schemaTable);
             string ARowVersion = string.Empty;
             //当时rowversion类型时
             if (IsExistsRowversion(schemaTable))
@@ -76,7 +76,7 @@ namespace quaveTia.Common.Services
             string SQL = string.Empty;
             IDataParameter[] parameters = null;
             SQL = string.Format("select count(1) as m_count from {0} where ({1} > ?) ", QuoteName(ATableName), ARowVersion);
-            this.DataSvc.CreateDBParameters(1, ref parameters);
+            this.DataSvc.CreateDBParameters(1, out parameters);
             parameters[0].Value = AVersion;
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
             DataTable AValue = null;
@@ -127,7 +127,7 @@ namespace quaveTia.Common.Services
                             dataTable.Rows.Add(infoRow);
 
                             ExDataTable schemaInfo = null;
-                            if (this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref schemaInfo, ref m_ErrorObj))
+                            if (this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out schemaInfo, ref m_ErrorObj))
                             {
                                 dataSet.Tables.Add(schemaInfo);
                             }
@@ -216,7 +216,7 @@ namespace quaveTia.Common.Services
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
             string SQL = string.Empty;
             ExDataTable schemaTable =null;
-            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref schemaTable);
+            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out schemaTable);
             string ARowVersion = string.Empty;
             if (IsExistsRowversion(schemaTable))
             {
@@ -230,7 +230,7 @@ namespace quaveTia.Common.Services
             {
                 string AFieldNameList = this.GetFieldNameList(schemaTable);
                 SQL = string.Format("select top {0} {1} from {2} where ({3} > ?)  ", ACount.ToString(), AFieldNameList, QuoteName(ATableName), ARowVersion);
-                this.DataSvc.CreateDBParameters(1, ref parameters);
+                this.DataSvc.CreateDBParameters(1, out parameters);
                 parameters[0].Value = AVersion;
                 long ARecords = this.DataSvc.GetDataTable(SQL, ref ResultTable, ref m_ErrorObj, parameters);
                 if (ARecords > 0)
@@ -313,7 +313,7 @@ namespace quaveTia.Common.Services
         protected void SetPKFieldName(string  ATableName, ExDataTable AResultTable)
         {
             ExDataTable schemaTable =null;
-            if (this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref schemaTable, ref m_ErrorObj))
+            if (this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out schemaTable, ref m_ErrorObj))
             {
                 foreach (DataRow row in schemaTable.Rows)
                 {

@@ -7,7 +7,6 @@ using System.Data.OleDb;
 using System.EnterpriseServices;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.Security;
 
 
 namespace quaveTia.Common.Services
@@ -213,10 +212,10 @@ namespace quaveTia.Common.Services
                     // Zero affected rows counts as failure, so deleting a row that is already
                     // absent stops the batch.
                     sql = String.Format("delete from {0}  where {1} = ? ", QuoteName(ATable.TableName), "m_sync_id");
-                    DataSvc.CreateDBParameters(1, ref Params);
+                    DataSvc.CreateDBParameters(1, out Params);
                     Params[0].Value = ID;
                     Int64 RecordsAffected = 0;
-                    Result = (DataSvc.Execute(sql, ref RecordsAffected, ref AErrorObj, Params) > 0);
+                    Result = (DataSvc.Execute(sql, out RecordsAffected, ref AErrorObj, Params) > 0);
                     if (!Result)
                         break;
                     else
@@ -310,7 +309,7 @@ namespace quaveTia.Common.Services
                 Int64 RecordsAffected0 = 0;
 
                 // There is no transaction here. Rows applied before a failure stay applied.
-                Result = (DataSvc.Execute(sql, ref RecordsAffected0, ref m_ErrorObj, DataParams.ToArray()) > 0);
+                Result = (DataSvc.Execute(sql, out RecordsAffected0, ref m_ErrorObj, DataParams.ToArray()) > 0);
                 if (!Result)
                     break;
             }
@@ -324,7 +323,7 @@ namespace quaveTia.Common.Services
             String sql = String.Format("select count(1) as m_count from {0} where m_sync_id = ?",
                 QuoteName(ATableName));
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             DBParams[0].Value = ASyncID;
             DataTable Table = null;
             // If the count query returns no records, Result is false and the row is treated as
