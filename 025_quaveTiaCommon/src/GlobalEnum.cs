@@ -35,10 +35,7 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 单机程序
 		/// </summary>
-		Standalone,
-		SERVER = Server,
-		AppWeb = WebClient,
-		AppService = Server
+		Standalone
 	}
 
 	/// <summary>
@@ -151,8 +148,7 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知使用模式
 		/// </summary>
-		UnKnow,
-		SERVER = Server
+		UnKnow
 	}
 
 	/// <summary>
@@ -165,8 +161,7 @@ namespace quaveTia.Common
 		/// </summary>
 		Local, //本地
 		Remote, // 远程
-		Unknow, //未知
-		Data = Local
+		Unknow //未知
 	}
 
 	/// <summary>
@@ -373,11 +368,7 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知平台
 		/// </summary>
-		Unkonw,
-		None = Application,
-		Front = Application,
-		Biz = BizPlatform,
-		Part = PartPlatform
+		Unkonw
 	}
 
 	/// <summary>

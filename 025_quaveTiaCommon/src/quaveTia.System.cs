@@ -75,8 +75,7 @@ namespace quaveTia.Common
 		Local = 0,
 		Inner = Local,
 		Remote = 1,
-		UnKnow =2,
-		DLL = Local
+		UnKnow =2
 	}
 	#endregion
 

@@ -67,11 +67,11 @@ namespace quaveTia.Common
         {
             String m_FilePath = String.Empty;
 
-            if(AppRole.AppType == EAppType.AppWeb)
+            if(AppRole.AppType == EAppType.WebClient)
             {
                 m_FilePath = Path.Combine(GetWebBinPath(), "Config");
             }
-            else if(AppRole.AppType==EAppType.AppService)
+            else if(AppRole.AppType==EAppType.Server)
             {
                 m_FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
             }
@@ -99,12 +99,12 @@ namespace quaveTia.Common
         {
             String m_FilePath = String.Empty;
 
-            if (APlatformType == EPlatformType.None)
+            if (APlatformType == EPlatformType.Application)
             {
                 m_FilePath = m_SystemPathManager.GetAppPath(AppRole.AppName,AppRole.RegisterKey,AppRole.AppConfigKeyPath);
                 if (String.IsNullOrEmpty(m_FilePath))
                 {
-                    if (AppRole.AppType == EAppType.AppWeb)
+                    if (AppRole.AppType == EAppType.WebClient)
                     {
                         m_FilePath = Path.Combine(_GetConfigRoot(), String.Format(@"{0}", AppRole.AppName));
                     }
@@ -120,7 +120,7 @@ namespace quaveTia.Common
             {
                 // Web apps never ask CSoftPathConfigHelper for a platform folder; the folder is
                 // always under the config root.
-                if (AppRole.AppType == EAppType.AppWeb)
+                if (AppRole.AppType == EAppType.WebClient)
                 {
                     m_FilePath = Path.Combine(_GetConfigRoot(), String.Format(@"{0}", EPlatformType.BizPlatform.ToString()));
                 }
@@ -135,7 +135,7 @@ namespace quaveTia.Common
             }
             else if (APlatformType == EPlatformType.PartPlatform)
             {
-                if (AppRole.AppType == EAppType.AppWeb)
+                if (AppRole.AppType == EAppType.WebClient)
                 {
                     m_FilePath = Path.Combine(_GetConfigRoot(), String.Format(@"{0}", EPlatformType.PartPlatform.ToString()));
                 }
@@ -329,7 +329,7 @@ namespace quaveTia.Common
             // Tries <AppName>.ycf, then <AppName>.config, then the common config path. Only the
             // first two are checked for existence.
             String m_FilePath = String.Empty;
-            String m_RootPath = _GetPlatformPath(EPlatformType.None);
+            String m_RootPath = _GetPlatformPath(EPlatformType.Application);
             String m_AppConfigName = String.Format(@"{0}.ycf", AppRole.AppName);
             String m_AppConfigName2 = String.Format(@"{0}.config", AppRole.AppName);
             if (!String.IsNullOrEmpty(m_RootPath))
@@ -353,7 +353,7 @@ namespace quaveTia.Common
         public String GetUserAppConfigFilePath()
         {
             String m_FilePath = String.Empty;
-            String m_RootPath = _GetPlatformPath(EPlatformType.None);
+            String m_RootPath = _GetPlatformPath(EPlatformType.Application);
             String m_AppConfigName = String.Format(@"{0}.user", AppRole.AppName);
             if (!String.IsNullOrEmpty(m_RootPath))
             {

@@ -45,7 +45,7 @@ namespace quaveTia.Common
 					// Only an in-process DLL component is initialised here, with the user, the
 					// role and an SQLDataAccess built from the service's own DBInfo. Other
 					// component types are used as returned.
-					if (m_LocalSysLogSvc != null && loSvcConfig.ObjectType == ServiceComponentType.DLL)
+					if (m_LocalSysLogSvc != null && loSvcConfig.ObjectType == ServiceComponentType.Local)
 					{
 						IDataAccess loDataAccess = new SQLDataAccess( loSvcConfig.DBInfo, m_HelperContainer );
 						m_LocalSysLogSvc.InitService( m_UserInfo, m_SysConfigRole, loDataAccess );
@@ -63,7 +63,7 @@ namespace quaveTia.Common
 				if (loSvcConfig != null)
 				{
 					m_RemoteSysLogSvc = (IRemoteSystemLogService)this.GetServiceObject( loSvcConfig, typeof( IRemoteSystemLogService ) );
-					if (loSvcConfig.ObjectType == ServiceComponentType.DLL)
+					if (loSvcConfig.ObjectType == ServiceComponentType.Local)
 					{
 						IDataAccess loDataAccess = new SQLDataAccess( loSvcConfig.DBInfo, m_HelperContainer );
 						m_RemoteSysLogSvc.InitService( m_UserInfo, m_SysConfigRole, loDataAccess );

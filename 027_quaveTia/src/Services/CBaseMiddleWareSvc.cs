@@ -179,7 +179,7 @@ namespace quaveTia.Services
 
             if (RemoteConfig != null)
             {
-                if (RemoteConfig.ObjectType == ServiceComponentType.Local && RemoteConfig.ServiceType == EServiceType.Data)
+                if (RemoteConfig.ObjectType == ServiceComponentType.Local && RemoteConfig.ServiceType == EServiceType.Local)
                 {
                     Result = (IService)m_RemoteObject.CreatorLocalObject(RemoteConfig,ref ErrorObj) ;
 

@@ -169,7 +169,7 @@ namespace quaveTia.Services
 		private IPrincipal             m_Principal = null;
 		private List<string>           m_RoleList = new List<string>();
 		private ERunMode               m_RunMode = ERunMode.OUT_PROCESS;
-		private EAppType               m_AppType = EAppType.SERVER;
+		private EAppType               m_AppType = EAppType.Server;
 		private string                 m_ProcessID = string.Empty;
 		private string                 m_LocalServer = string.Empty;
 		private string                 m_RemoteServer = string.Empty;
@@ -241,11 +241,11 @@ namespace quaveTia.Services
 		{
 			m_HelperContainer = new CHelperContainer();
 			//解决Mobile客户端Role为空的问题
-			m_AppType = EAppType.SERVER;
+			m_AppType = EAppType.Server;
 			// "N" format gives 32 hex digits without hyphens.
 			m_AppID = Guid.NewGuid().ToString("N");
 			m_ProcessID = Guid.NewGuid().ToString("N");
-			m_RoleList.Add(EAppMode.SERVER.ToString());
+			m_RoleList.Add(EAppMode.Server.ToString());
 			m_Principal = m_HelperContainer.SecurityManager.GenericCustiomBuiltInRoleEnum(m_AppID, m_RoleList.ToArray());
 		
 			m_PlatformConfigManager = new CServerConfingAdapter();

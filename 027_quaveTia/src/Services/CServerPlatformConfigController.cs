@@ -77,7 +77,7 @@ namespace quaveTia.Services
             aSysConfigRole = QueryConfigRole(AUserInfo, APlatformType);
             if (aSysConfigRole == null)
             {
-                if (APlatformType == quaveTia.Common.EPlatformType.Front)
+                if (APlatformType == quaveTia.Common.EPlatformType.Application)
                 {
                     if (!m_AppConfigRoleList.ContainsKey(AUserInfo.AppRole.AppName))
                     {
@@ -89,7 +89,7 @@ namespace quaveTia.Services
                         aSysConfigRole = m_AppConfigRoleList[AUserInfo.AppRole.AppName];   
                     }
                 }
-                else if (APlatformType == quaveTia.Common.EPlatformType.Biz)
+                else if (APlatformType == quaveTia.Common.EPlatformType.BizPlatform)
                 {
                     if (!m_BizConfigRoleList.ContainsKey(AUserInfo.AppRole.AppName))
                     {
@@ -101,7 +101,7 @@ namespace quaveTia.Services
                         aSysConfigRole = m_BizConfigRoleList[AUserInfo.AppRole.AppName];
                     }
                 }
-                else if (APlatformType == quaveTia.Common.EPlatformType.Part)
+                else if (APlatformType == quaveTia.Common.EPlatformType.PartPlatform)
                 {
                     if (!m_PartConfigRoleList.ContainsKey(AUserInfo.AppRole.AppName))
                     {
@@ -145,12 +145,12 @@ namespace quaveTia.Services
 
         private void AddConfigManager(quaveTia.Common.IUserInfo AUserInfo, quaveTia.Common.IAppConfigManager AppConfigManager, quaveTia.Common.EPlatformType APlatformType)
         {
-            if (APlatformType == quaveTia.Common.EPlatformType.Front)
+            if (APlatformType == quaveTia.Common.EPlatformType.Application)
             {
                 this.CheckList(ref m_AppConfig);
                 m_AppConfig.Add(AUserInfo, AppConfigManager);
             }
-            else if (APlatformType == quaveTia.Common.EPlatformType.Biz)
+            else if (APlatformType == quaveTia.Common.EPlatformType.BizPlatform)
             {
                 this.CheckList(ref m_BizPlatformConfig);
                 m_BizPlatformConfig.Add(AUserInfo, AppConfigManager);
@@ -171,11 +171,11 @@ namespace quaveTia.Services
         private quaveTia.Common.ISysConfigRole QueryConfigRole(quaveTia.Common.IUserInfo AUserInfo, quaveTia.Common.EPlatformType APlatformType)
         {
             quaveTia.Common.ISysConfigRole aConfigRole = null;
-            if (APlatformType == quaveTia.Common.EPlatformType.Front)
+            if (APlatformType == quaveTia.Common.EPlatformType.Application)
             {
                 aConfigRole = QueryAppPlatformConfigRole(AUserInfo);
             }
-            else if (APlatformType == quaveTia.Common.EPlatformType.Biz)
+            else if (APlatformType == quaveTia.Common.EPlatformType.BizPlatform)
             {
                 aConfigRole = QueryBizPlatformConfigRole(AUserInfo);
             }

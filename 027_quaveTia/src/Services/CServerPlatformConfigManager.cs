@@ -80,7 +80,7 @@ namespace quaveTia.Services
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
                 quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
-                quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.Biz;
+                quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.BizPlatform;
 
                 System.Diagnostics.StackTrace aStackTrace = new StackTrace();
                 Type aRemoteObjectType = aStackTrace.GetFrame(1).GetMethod().DeclaringType;
@@ -113,7 +113,7 @@ namespace quaveTia.Services
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
                 quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
-                quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.Biz;
+                quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.BizPlatform;
 
                 object[] aClassObjs = AType.GetCustomAttributes(false);
                 foreach (Attribute aCustomAttribute in aClassObjs)
@@ -136,7 +136,7 @@ namespace quaveTia.Services
             {
                 quaveTia.Common.ISysConfigRole aResult = null;
                 quaveTia.Common.EAppType aAppType = AUserInfo.AppType;
-                quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.Biz;
+                quaveTia.Common.EPlatformType aPlatformType = quaveTia.Common.EPlatformType.BizPlatform;
 
                 object[] aClassObjs = AType.GetCustomAttributes(false);
                 foreach (Attribute aCustomAttribute in aClassObjs)
@@ -163,11 +163,11 @@ namespace quaveTia.Services
         {
             lock (m_Object)
             {
-                if (AConfigRole.PlatformType == quaveTia.Common.EPlatformType.Front)
+                if (AConfigRole.PlatformType == quaveTia.Common.EPlatformType.Application)
                 {
                     return PlatformConfigController.GetAppPlatformConfig(AConfigRole, AUserInfo);
                 }
-                else if (AConfigRole.PlatformType == quaveTia.Common.EPlatformType.Biz)
+                else if (AConfigRole.PlatformType == quaveTia.Common.EPlatformType.BizPlatform)
                 {
                     return PlatformConfigController.GetBizPlatformConfig(AConfigRole, AUserInfo);
                 }
