@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using quaveTia.Common;
+using quaveTia.Common.Attribute;
+using quaveTia.Services;
+using Xunit;
+
+namespace Program.Tests
+{
+	[CApplication(AppName = "Part027Server", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027Service
+	{
+	}
+
+	public class Part027Tests
+	{
+		private static string WriteServerConfig()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string file = Path.Combine(dir, "Part027Server.config");
+			File.WriteAllText(file,
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<configuration>
+  <configSections>
+    <section name=""AlbeliaAppSettings"" type=""System.Configuration.IgnoreSectionHandler"" />
+  </configSections>
+  <appSettings>
+    <add key=""ServerURL"" value=""127.0.0.1"" />
+    <add key=""IsCheckOnlineUser"" value=""true"" />
+  </appSettings>
+  <AlbeliaAppSettings>
+    <DBSettings>
+      <AppType Value=""Server"" DBInfoID=""2"" />
+      <DBInfo ID=""1"" DBMSID=""MSACCESS"" DBName=""Other"" />
+      <DBInfo ID=""2"" DBMSID=""MSACCESS"" DBName=""Part027"" />
+    </DBSettings>
+    <RemoteObjectSettings>
+      <Object Name=""IOnlineUserService"" Type=""Local"" ServerType=""Local"" Uri=""Part027@quaveTia.Common.Services.COnlineUserDBManager"" />
+    </RemoteObjectSettings>
+  </AlbeliaAppSettings>
+</configuration>");
+			return file;
+		}
+
+		[Fact]
+		public void ServerConfig_IsReadFromTheConfigFile()
+		{
+			string file = WriteServerConfig();
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027Service));
+			ISysConfigRole sysRole;
+			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027Service), file, out sysRole);
+			Assert.NotNull(user);
+			Assert.NotNull(sysRole);
+			IAppConfigManager config = CServerPlatformConfigManager.GetPlatformConfig(sysRole, user);
+			Assert.NotNull(config);
+			Assert.Equal("Part027", config.DBInfo.DBName);
+			Assert.True(config.IsCheckOnlineUser);
+			Assert.Equal("127.0.0.1", config.ServerURL);
+			Assert.NotNull(config.GetRemoteObjectConfig("IOnlineUserService"));
+		}
+	}
+}
