@@ -297,12 +297,9 @@ namespace quaveTia.Common
 		/// </summary>
 		UnKnow,
 		RemoteUser = Associator,
-		/// <summary>
-		/// 服务器端本地用户 (the server's own account)
-		/// </summary>
-		ServerLocal = 3,
-		SYS_USER = ServerLocal,
-		System = ServerLocal
+		ServerLocal = LocalUser,
+		SYS_USER = LocalUser,
+		System = LocalUser
 	}
 	
 	/// <summary>

@@ -13,6 +13,12 @@ namespace Program.Tests
 	{
 	}
 
+	[CApplication(AppName = "Part027User", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.PartPlatform)]
+	public class Part027UserService
+	{
+	}
+
 	public class Part027Tests
 	{
 		private static string WriteServerConfig()
@@ -59,6 +65,22 @@ namespace Program.Tests
 			Assert.True(config.IsCheckOnlineUser);
 			Assert.Equal("127.0.0.1", config.ServerURL);
 			Assert.NotNull(config.GetRemoteObjectConfig("IOnlineUserService"));
+		}
+
+		[Fact]
+		public void ServerUser_RegisteredBySysUser_IsTheRolesLocalUser()
+		{
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027UserService));
+			Assert.IsType<CServerAppRole>(role);
+			Assert.Equal("Part027User", role.AppName);
+			ISysConfigRole sysRole;
+			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027UserService), "", out sysRole);
+			Assert.NotNull(user);
+			Assert.Equal("Part027User", user.UserID);
+			Assert.Equal(EPlatformType.PartPlatform, sysRole.PlatformType);
+			Assert.Same(user, role.FindLocalUser());
+			CServerUserManager.UnRegisterUser(user);
+			Assert.Null(role.FindLocalUser());
 		}
 	}
 }
