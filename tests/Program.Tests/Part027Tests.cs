@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
+using quaveTia.Common.Data;
+using quaveTia.Common.Services;
 using quaveTia.Services;
 using Xunit;
 
@@ -81,6 +83,28 @@ namespace Program.Tests
 			Assert.Same(user, role.FindLocalUser());
 			CServerUserManager.UnRegisterUser(user);
 			Assert.Null(role.FindLocalUser());
+		}
+
+		[Fact]
+		public void Passport_IsIssued_VerifiedOnlyWithItsLatestTicket()
+		{
+			ExDataTable login = new ExDataTable("T_Login");
+			foreach (string name in new string[] { "m_app_id", "m_server_ip", "m_process_id", "m_machineid" })
+			{
+				login.Columns.Add(name, typeof(string));
+			}
+			login.Columns.Add("m_domainid", typeof(int));
+			login.Columns.Add("m_threadid", typeof(int));
+			login.Rows.Add("app027", "127.0.0.1", "p1", "m1", 1, 7);
+			IErrorMsg error = new CErrorMsg();
+			byte[] issued = CServerPassPortManager.GenericPassport("A027", "U027", login, ref error);
+			byte[] current = issued;
+			byte[] errorData;
+			Assert.True(CServerPassPortManager.VerifyPassport(ref current, out errorData));
+			Assert.False(CServerPassPortManager.VerifyPassport(ref issued, out errorData));
+			Assert.True(CServerPassPortManager.VerifyPassport(ref current, out errorData));
+			byte[] none = null;
+			Assert.True(new CUnVerifyPassprotService().VerifyPassport(ref none, out errorData));
 		}
 	}
 }
