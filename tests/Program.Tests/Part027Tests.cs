@@ -21,6 +21,18 @@ namespace Program.Tests
 	{
 	}
 
+	[CApplication(AppName = "Part027Rights", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.PartPlatform)]
+	public class Part027RightsService
+	{
+	}
+
+	[CApplication(AppName = "Part027Policy", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.PartPlatform)]
+	public class Part027PolicyService
+	{
+	}
+
 	public class Part027Tests
 	{
 		private static string WriteServerConfig()
@@ -105,6 +117,67 @@ namespace Program.Tests
 			Assert.True(CServerPassPortManager.VerifyPassport(ref current, out errorData));
 			byte[] none = null;
 			Assert.True(new CUnVerifyPassprotService().VerifyPassport(ref none, out errorData));
+		}
+
+		private static IAppRole RegisterServer(Type AType, out IUserInfo AUser, out ISysConfigRole ASysRole)
+		{
+			IAppRole role = CServerCommonUnit.GetAppRole(AType);
+			AUser = CServerCommonUnit.GetServerUserInfo(role, AType, "", out ASysRole);
+			return role;
+		}
+
+		[Fact]
+		public void Permission_IsCheckedAgainstTheRightTables_AndAdminRules()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			IAppRole role = RegisterServer(typeof(Part027RightsService), out user, out sysRole);
+			ExDataTable objects = new ExDataTable(TRightObjectTableV1.TableName);
+			objects.Columns.Add(TRightObjectTableV1.Key, typeof(string));
+			objects.Columns.Add("m_rightobj_code", typeof(string));
+			objects.Rows.Add("r_brand_manager", "B1");
+			objects.Rows.Add("r_order", "O1");
+			ExDataTable rights = new ExDataTable(TRightListTableV1.TableName);
+			rights.Columns.Add("m_rightobj_code", typeof(string));
+			rights.Columns.Add(TRightListTableV1.Key, typeof(string));
+			rights.Rows.Add("B1", "read");
+			ExDataSet set = new ExDataSet();
+			set.Tables.Add(objects);
+			set.Tables.Add(rights);
+			CPermissionController controller = new CPermissionController(role);
+			controller.SetRightObject(set);
+			Assert.True(controller.CheckPermission("r_brand_manager", "read"));
+			Assert.False(controller.CheckPermission("r_brand_manager", "write"));
+			Assert.False(controller.CheckPermission("r_order", "read"));
+			Assert.NotNull(controller.GetPermissionData("r_brand_manager"));
+			Assert.Null(controller.GetPermissionData("r_order"));
+
+			user.LoginName = "admin";
+			Assert.True(controller.CheckPermission("r_order", "read"));
+			user.LocalUserKind = ELocalUserKind.Default;
+			Assert.False(controller.CheckPermission("r_order", "read"));
+			Assert.True(controller.CheckPermission("r_brand_manager", "write"));
+		}
+
+		[Fact]
+		public void GroupPolicy_RegistersTheLoginPolicyFromPackedFlags()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			IAppRole role = RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			CServerGroupPolicyManager manager = (CServerGroupPolicyManager)role.GroupPolicyManager;
+			manager.InitService(sysRole, null);
+			CDataWrapHelper flags = new CDataWrapHelper();
+			flags.Add(LoginGroupPolicyKey.IsVerifyMachine, true);
+			flags.Add(LoginGroupPolicyKey.IsCheckAccountState, false);
+			flags.Add(LoginGroupPolicyKey.IsCheckAppDate, true);
+			flags.Add(LoginGroupPolicyKey.IsCheckAppState, false);
+			manager.RegeditGroupPolicy((object)flags.UserData);
+			CLoginPolicy policy = (CLoginPolicy)manager.FindGroupPolicy(GroupPolicyNameDefine.AppGroupPolicy);
+			Assert.True(policy.IsVerifyMachine);
+			Assert.False(policy.IsCheckAccountState);
+			Assert.True(policy.IsCheckAppDate);
+			Assert.False(policy.IsCheckAppState);
 		}
 	}
 }
