@@ -1,8 +1,11 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Linq;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
+using quaveTia.Common.Interfaces;
 using quaveTia.Common.Services;
 using quaveTia.Services;
 using Xunit;
@@ -31,6 +34,46 @@ namespace Program.Tests
 	[CPlatform(EPlatformType.PartPlatform)]
 	public class Part027PolicyService
 	{
+	}
+
+	/// <summary>
+	/// Paging provider over an in-memory table of keys 1..Count, as a server IPagingQueryService
+	/// answers: the total, the keys after BeginKey, and the rows after LastRowVersion.
+	/// </summary>
+	public class Part027PagingProvider : IPagingQueryService
+	{
+		public int Count = 25;
+
+		private ExDataTable Rows(long AAfter, long AAmount)
+		{
+			ExDataTable table = new ExDataTable("T_Item");
+			table.Columns.Add("m_id", typeof(long));
+			for (long id = AAfter + 1; id <= Count && id <= AAfter + AAmount; id++)
+			{
+				table.Rows.Add(id);
+			}
+			return table;
+		}
+
+		public byte[] GetAmount(byte[] AParamData, ref byte[] ARequestData, ref byte[] ASysData)
+		{
+			ExDataTable request = ExDataTable.SetData(ARequestData);
+			request.Rows[0][TDataRequestTableField.TotalAmount] = Count;
+			ARequestData = request.Vdata;
+			return null;
+		}
+
+		public byte[] RequestPrimaryKeyList(byte[] AParamData, ref byte[] ARequestData, ref byte[] ASysData)
+		{
+			IDataParameterList param = CDataParameterList.SetData(AParamData);
+			return Rows(Convert.ToInt64(param.Find("BeginKey").Value), Convert.ToInt64(param.Find("Amount").Value)).Vdata;
+		}
+
+		public byte[] RequestData(byte[] AParamData, ref byte[] ARequestData, ref byte[] ASysData)
+		{
+			DataRow request = ExDataTable.SetData(ARequestData).Rows[0];
+			return Rows(Convert.ToInt64(request[TDataRequestTableField.LastRowVersion]), Convert.ToInt64(request[TDataRequestTableField.Amount])).Vdata;
+		}
 	}
 
 	public class Part027Tests
@@ -178,6 +221,50 @@ namespace Program.Tests
 			Assert.False(policy.IsCheckAccountState);
 			Assert.True(policy.IsCheckAppDate);
 			Assert.False(policy.IsCheckAppState);
+		}
+
+		[Fact]
+		public void ClientDataTable_WrapsRows_TracksChanges_AndSorts()
+		{
+			DataTable source = new DataTable("T_Item");
+			source.Columns.Add("m_id", typeof(int));
+			source.Columns.Add("m_price", typeof(decimal));
+			source.Rows.Add(1, 12.50m);
+			source.Rows.Add(2, 3m);
+			CClientDataTable table = new CClientDataTable(source);
+			table.SetPrimaryKey("m_id");
+			Assert.Equal(12.5, table.Find(1).GetValue("m_price"));
+			Assert.False(table.IsModified);
+
+			IClientDataRow added = table.NewRow();
+			added.SetValue("m_id", 3);
+			added.SetValue("m_price", 1.0);
+			table.AddRow(added);
+			Assert.True(table.IsModified);
+			Assert.Equal(1, table.GetChanges((int)DataRowState.Added).RowCount);
+			table.Sort("m_id DESC");
+			Assert.Same(added, table.GetRow(0));
+
+			CClientDataTableList list = new CClientDataTableList();
+			list.Add(table);
+			Assert.Same(table, list.GetTable("t_item"));
+		}
+
+		[Fact]
+		public void PagingQuery_CountsPages_AndOpensALaterPageByKey()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			CPagingQueryController paging = new CPagingQueryController(sysRole, user, new Part027PagingProvider(), new CDataParameterList());
+			SRequestData request = new SRequestData();
+			request.TableName = "T_Item";
+			request.PageSize = 10;
+			paging.SetRequestData(request);
+			Assert.Equal(3, paging.GetPageAmount("m_id"));
+			ExDataTable last = paging[2];
+			Assert.Equal(new long[] { 21, 22, 23, 24, 25 }, last.Rows.Cast<DataRow>().Select(r => (long)r["m_id"]).ToArray());
+			Assert.Equal(10, paging[0].Rows.Count);
 		}
 	}
 }

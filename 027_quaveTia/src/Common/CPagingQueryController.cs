@@ -609,7 +609,7 @@ namespace quaveTia.Common
             if (m_CurrPage.PageCode != AIndex)
             {
                 // With the cache off, the page being left drops its rows and data packet before
-                // the switch.
+                // the switch, and is loaded again when it is next opened.
                 if (IsEnableCache == false)
                 {
                     if (m_CurrPage.Table != null)
@@ -618,6 +618,7 @@ namespace quaveTia.Common
                     }
                     m_CurrPage.Data = null;
                     m_CurrPage.Table = null;
+                    m_CurrPage.IsLoaded = false;
                 }
 
 
