@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -73,6 +74,37 @@ namespace Program.Tests
 		{
 			DataRow request = ExDataTable.SetData(ARequestData).Rows[0];
 			return Rows(Convert.ToInt64(request[TDataRequestTableField.LastRowVersion]), Convert.ToInt64(request[TDataRequestTableField.Amount])).Vdata;
+		}
+	}
+
+	/// <summary>
+	/// A child object of a batch commit as the server's services are: it hands its commit data to
+	/// a CBatchCommitChildManager and keeps the rows that reach it in place of a database.
+	/// </summary>
+	public class Part027BatchChild : IBatchCommitChild
+	{
+		public CBatchCommitChildManager Manager = new CBatchCommitChildManager();
+		public DataTable Added;
+		public DataTable Saved;
+
+		public Part027BatchChild() { Manager.Init(Name, null); }
+		public string Name { get { return "T_Child"; } }
+		public List<IBatchCommitChild> GetChildBatchCommit() { return null; }
+		public void SetCommitData(ExDataTable ATable) { Manager.SetCommitData(this, ATable); }
+		public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj) { return Manager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj); }
+		public bool BatchSave(ref IErrorMsg AErrorObj) { return Manager.BatchSave(this, ref AErrorObj); }
+		public bool BatchRemove(ref IErrorMsg AErrorObj) { return Manager.BatchRemove(this, ref AErrorObj); }
+		public bool BatchSaveToDB(DataTable ATable, ref IErrorMsg AErrorObj) { Saved = ATable; return true; }
+		public bool BatchRemoveFormDB(DataTable ATable, ref IErrorMsg AErrorObj) { return true; }
+
+		public bool BatchAddToDB(DataTable ATable, DataTable AParentTable, ExDataTable AParentIDTable, ref ExDataTable ANewIDTable, ref IErrorMsg AErrorObj)
+		{
+			Added = ATable;
+			foreach (DataRow row in ATable.Rows)
+			{
+				ANewIDTable.Rows.Add(row["m_rid"], 100L + (long)row["m_rid"], "N" + row["m_rid"]);
+			}
+			return true;
 		}
 	}
 
@@ -265,6 +297,36 @@ namespace Program.Tests
 			ExDataTable last = paging[2];
 			Assert.Equal(new long[] { 21, 22, 23, 24, 25 }, last.Rows.Cast<DataRow>().Select(r => (long)r["m_id"]).ToArray());
 			Assert.Equal(10, paging[0].Rows.Count);
+		}
+
+		[Fact]
+		public void BatchCommitChild_HandsAddedAndModifiedRowsOn_AndReturnsTheNewIDs()
+		{
+			ExDataTable rows = new ExDataTable("T_Child");
+			rows.Columns.Add("m_rid", typeof(long));
+			rows.Columns.Add("m_name", typeof(string));
+			rows.Rows.Add(1L, "old");
+			rows.AcceptChanges();
+			rows.Rows[0]["m_name"] = "changed";
+			rows.Rows.Add(2L, "new");
+			ExDataTable child = new ExDataTable();
+			child.Columns.Add("m_1", typeof(byte[]));
+			child.Rows.Add(rows.Delta);
+			ExDataTable commit = new ExDataTable();
+			commit.Columns.Add("m_1", typeof(string));
+			commit.Columns.Add("m_2", typeof(byte[]));
+			commit.Rows.Add("T_Child", child.Vdata);
+
+			Part027BatchChild target = new Part027BatchChild();
+			target.SetCommitData(commit);
+			IErrorMsg error = new CErrorMsg();
+			ExDataTable result;
+			Assert.True(target.BatchAdd(null, null, out result, ref error));
+			Assert.Equal("new", target.Added.Rows[0]["m_name"]);
+			ExDataTable newIDs = ExDataTable.SetData(ExConvert.ToBytes(result.Rows[0]["m_1"]));
+			Assert.Equal(102L, newIDs.Rows[0]["m_NewRID"]);
+			Assert.True(target.BatchSave(ref error));
+			Assert.Equal("changed", target.Saved.Rows[0]["m_name"]);
 		}
 	}
 }
