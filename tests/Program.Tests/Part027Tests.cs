@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
@@ -44,11 +45,12 @@ namespace Program.Tests
 	public class Part027PagingProvider : IPagingQueryService
 	{
 		public int Count = 25;
+		public string KeyName = "m_id";
 
 		private ExDataTable Rows(long AAfter, long AAmount)
 		{
 			ExDataTable table = new ExDataTable("T_Item");
-			table.Columns.Add("m_id", typeof(long));
+			table.Columns.Add(KeyName, typeof(long));
 			for (long id = AAfter + 1; id <= Count && id <= AAfter + AAmount; id++)
 			{
 				table.Rows.Add(id);
@@ -106,6 +108,34 @@ namespace Program.Tests
 			}
 			return true;
 		}
+	}
+
+	/// <summary>
+	/// The data sync services of one table: Part027PagingProvider publishes, this subscriber keeps
+	/// the keys it is given.
+	/// </summary>
+	public class Part027SyncServices : IDataSyncServiceFactory, IDataSubscribeService
+	{
+		public List<long> Committed = new List<long>();
+
+		public IPagingQueryService CreatePagingQueryService() { return new Part027PagingProvider { Count = 450, KeyName = TDataRequestTableField.LastRowVersion }; }
+		public IDataSubscribeService CreateDataSubscribeService() { return this; }
+		public void GetPublishTableLastTime(byte[] AParamData, ref byte[] ARequestTableData, ref byte[] ASysData) { }
+
+		public void ExecCommit(byte[] AParamData, byte[] AData, ref byte[] ARequestTableData, ref byte[] ASysData)
+		{
+			lock (Committed)
+			{
+				Committed.AddRange(ExDataTable.SetData(AData).Rows.Cast<DataRow>().Select(r => (long)r[TDataRequestTableField.LastRowVersion]));
+			}
+		}
+
+		public void InitService(IUserInfo AUserInfo, string ABrandID, IDataAccess ADataAccess) { }
+		public void InitService(IUserInfo AUserInfo, string ABrandID) { }
+		public void InitService(IUserInfo AUserInfo) { }
+		public void InitService(IUserInfo AUserInfo, ISysConfigRole ASysConfigRole, IDataAccess ADataAccess) { }
+		public void InitService(ISysConfigRole ASysConfigRole, IDataAccess ADataAccess) { }
+		public int Nothing() { return 0; }
 	}
 
 	public class Part027Tests
@@ -327,6 +357,32 @@ namespace Program.Tests
 			Assert.Equal(102L, newIDs.Rows[0]["m_NewRID"]);
 			Assert.True(target.BatchSave(ref error));
 			Assert.Equal("changed", target.Saved.Rows[0]["m_name"]);
+		}
+
+		[Fact]
+		public void DataSync_RunFromTheThreadPool_CommitsEveryPageThenReportsTheTable()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			Part027SyncServices services = new Part027SyncServices();
+			CDataSyncEngine engine = new CDataSyncEngine(sysRole, user, new CDataParameterList());
+			engine.RegisterDataSyncService(services);
+			ManualResetEvent done = new ManualResetEvent(false);
+			engine.RegisterSyncCompletedEvent((AIsOk, AError) => done.Set());
+			ExDataTable enable = new ExDataTable(TDataRequestTableField.TableName);
+			enable.Columns.Add(TDataRequestTableField.Name, typeof(string));
+			foreach (string name in new string[] { TDataRequestTableField.LastRowVersion, TDataRequestTableField.ProviderMaxRowVersion, TDataRequestTableField.Amount, TDataRequestTableField.TotalAmount })
+			{
+				enable.Columns.Add(name, typeof(long));
+			}
+			enable.Rows.Add("T_Item", 0L, 0L, 0L, 0L);
+
+			CExThreadPool.SetMaxThreads(2, 0);
+			Assert.True(CExThreadPool.QueueUserWorkItem(AState => engine.Start((ExDataTable)AState, true), enable));
+			Assert.True(done.WaitOne(20000));
+			engine.EndTask();
+			Assert.Equal(Enumerable.Range(1, 450).Select(i => (long)i), services.Committed);
 		}
 	}
 }

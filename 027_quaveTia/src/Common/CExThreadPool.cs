@@ -131,6 +131,7 @@ namespace quaveTia.Common
             else if (CExThreadPool.m_MaxWorkThreads - CExThreadPool.m_ThreadPool.Count > 0)
             {
                 _Thread = AddItem(callBack, state);
+                _Result = true;
             }
             else
             {
