@@ -458,14 +458,17 @@ namespace quaveTia.Common
         /// <returns>是否相等</returns>
         public int CompareTo(object obj)
         {
-            // Returns 0 when Equals is true and -1 for any other object, null included. It never
-            // returns a positive value.
+            // Returns 0 when Equals is true. Other users are ordered by creation, so a sorted list
+            // keyed on users finds every one of them; null and other objects give -1.
             if (this.Equals(obj))
             {
                 return 0;
             }
-            return -1;
+            CBaseUserInfo other = obj as CBaseUserInfo;
+            return (other == null || m_InstanceNo < other.m_InstanceNo) ? -1 : 1;
         }
+        private readonly long m_InstanceNo = System.Threading.Interlocked.Increment(ref m_InstanceCount);
+        private static long m_InstanceCount;
 
         #endregion
     }

@@ -138,9 +138,21 @@ namespace Program.Tests
 		public int Nothing() { return 0; }
 	}
 
+	[CApplication(AppName = "Part027Middle", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027MiddleWareSvc : CBaseMiddleWareSvc
+	{
+		public void Open(string AConfigFile)
+		{
+			Init(CServerCommonUnit.GetAppRole(GetType()), GetType(), AConfigFile);
+		}
+
+		public IUserInfo User { get { return m_UserInfo; } }
+	}
+
 	public class Part027Tests
 	{
-		private static string WriteServerConfig()
+		private static string WriteServerConfig(string AEnableTicket)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -154,6 +166,7 @@ namespace Program.Tests
   <appSettings>
     <add key=""ServerURL"" value=""127.0.0.1"" />
     <add key=""IsCheckOnlineUser"" value=""true"" />
+    <add key=""EnableTicket"" value=""" + AEnableTicket + @""" />
   </appSettings>
   <AlbeliaAppSettings>
     <DBSettings>
@@ -172,7 +185,7 @@ namespace Program.Tests
 		[Fact]
 		public void ServerConfig_IsReadFromTheConfigFile()
 		{
-			string file = WriteServerConfig();
+			string file = WriteServerConfig("false");
 			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027Service));
 			ISysConfigRole sysRole;
 			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027Service), file, out sysRole);
@@ -184,6 +197,16 @@ namespace Program.Tests
 			Assert.True(config.IsCheckOnlineUser);
 			Assert.Equal("127.0.0.1", config.ServerURL);
 			Assert.NotNull(config.GetRemoteObjectConfig("IOnlineUserService"));
+
+			// Every service instance registers its own server user and config; each must still
+			// be found after later ones.
+			List<IUserInfo> users = new List<IUserInfo> { user };
+			for (int i = 0; i < 4; i++)
+			{
+				ISysConfigRole later;
+				users.Add(CServerCommonUnit.GetServerUserInfo(role, typeof(Part027Service), file, out later));
+			}
+			Assert.All(users, AUser => Assert.NotNull(CServerPlatformConfigManager.GetPlatformConfig(sysRole, AUser)));
 		}
 
 		[Fact]
@@ -383,6 +406,20 @@ namespace Program.Tests
 			Assert.True(done.WaitOne(20000));
 			engine.EndTask();
 			Assert.Equal(Enumerable.Range(1, 450).Select(i => (long)i), services.Committed);
+		}
+
+		[Fact]
+		public void MiddleWare_Init_RegistersTheServer_AndTakesTheTicketServiceOnlyWhenEnabled()
+		{
+			Part027MiddleWareSvc service = new Part027MiddleWareSvc();
+			service.Open(WriteServerConfig("false"));
+			Assert.Equal("Part027Middle", service.User.UserID);
+			Assert.IsType<CUnVerifyPassprotService>(service.UserPassportService);
+			byte[] none = null;
+			byte[] errorData;
+			Assert.True(service.VerifyPassport(ref none, out errorData));
+			// With tickets on, the passport service must come from the config; none is configured.
+			Assert.ThrowsAny<Exception>(() => new Part027MiddleWareSvc().Open(WriteServerConfig("true")));
 		}
 	}
 }
