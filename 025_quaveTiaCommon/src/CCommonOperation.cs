@@ -112,14 +112,17 @@ namespace quaveTia.Common
 		}
 
 		/// <summary>
-		/// 将ASource中自AStartIndex起的各段字节依次复制到ATarget的ATargetIndex处
+		/// 将ASource中自AStartIndex起的各段字节(空段跳过)依次复制到ATarget的ATargetIndex处
 		/// </summary>
 		public static void CustomCopyTo(byte[][] ASource, int AStartIndex, ref byte[] ATarget, long ATargetIndex)
 		{
 			for (int i = AStartIndex; i < ASource.Length; i++)
 			{
-				ASource[i].CopyTo(ATarget, ATargetIndex);
-				ATargetIndex += ASource[i].Length;
+				if (ASource[i] != null)
+				{
+					ASource[i].CopyTo(ATarget, ATargetIndex);
+					ATargetIndex += ASource[i].Length;
+				}
 			}
 		}
 

@@ -1,0 +1,92 @@
+using System;
+using System.Data;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void TablePackedToBytesAndBack()
+        {
+            ExDataTable source = new ExDataTable("T_Item");
+            source.Columns.Add("m_id", typeof(int));
+            source.Columns.Add("m_name", typeof(string));
+            source.Columns.Add("m_price", typeof(double));
+            source.Rows.Add(1, "board", 12.5);
+            source.Rows.Add(2, "门板", 0.25);
+
+            ExDataTable target = new ExDataTable();
+            target.Vdata = source.Vdata;
+
+            Assert.Equal("T_Item", target.TableName);
+            Assert.Equal(2, target.Rows.Count);
+            Assert.Equal("门板", target.Rows[1]["m_name"]);
+            Assert.Equal(12.5, Convert.ToDouble(target.Rows[0]["m_price"]));
+        }
+
+        [Fact]
+        public void DeltaCarriesOnlyChangedRows()
+        {
+            ExDataTable source = new ExDataTable("T_Item");
+            source.Columns.Add("m_id", typeof(int));
+            source.Rows.Add(1);
+            source.Rows.Add(2);
+            source.AcceptChanges();
+            source.Rows[1]["m_id"] = 3;
+
+            ExDataTable target = new ExDataTable();
+            target.Vdata = source.Delta;
+
+            Assert.Single(target.Rows);
+            Assert.Equal(3, Convert.ToInt32(target.Rows[0]["m_id"]));
+        }
+
+        [Fact]
+        public void ErrorsCollectedAndCarriedAsBytes()
+        {
+            ErrorManagerHelper manager = new ErrorManagerHelper();
+            IErrorMsg errors = new CErrorMsg();
+            Assert.True(errors.IsOK);
+
+            manager.SetDynamicErrorMsgEntity("Error_SysException", "Test.Source", "disk full", new Exception("disk full"), ref errors, false);
+
+            Assert.False(errors.IsOK);
+            Assert.Equal(1, errors.Count);
+            CErrorMsg copy = CCommonOperation.DeserializeErrorObj(CCommonOperation.SerializeErrorObj(errors));
+            Assert.False(copy.IsOK);
+            Assert.Equal("Error_SysException", copy[0].ErrorName);
+        }
+
+        [Fact]
+        public void DesStringRoundTripAndMd5()
+        {
+            DESEncryptHelper des = new DESEncryptHelper("12345678", "abcdefgh", EncodeMode.UTF8Code);
+            string secret = des.EncryptString("password 密码");
+            Assert.NotEqual("password 密码", secret);
+            Assert.Equal("password 密码", des.DecryptString(secret));
+
+            Assert.Equal("900150983CD24FB0D6963F7D28E17F72", des.Get_MD5_Method2("abc"));
+        }
+
+        [Fact]
+        public void AesThroughWelneTixAndTmpEas()
+        {
+            WelneTix.myAES aes = new WelneTix.myAES();
+            byte[] sealedText = aes.bGetEncryptAES("key-1", "token text");
+            Assert.Equal("token text", new TmpEAS.ClassEAS().bGetDncryptAES("key-1", sealedText));
+            Assert.ThrowsAny<Exception>(() => aes.bGetDncryptAES("key-2", sealedText));
+        }
+
+        [Fact]
+        public void PriceUnitExpressions()
+        {
+            Assert.Equal(14.0, CRpnExpression.GetValue("2+3*4"));
+            Assert.Equal(20.0, CRpnExpression.GetValue("(2+3)*4"));
+            Assert.Equal(0.3m, CRpnExpression.GetValueByMoney("0.1+0.2"));
+            Assert.False(CRpnExpression.IsRight("2+*3"));
+        }
+    }
+}
