@@ -2057,7 +2057,7 @@ namespace quaveTia.Common.Data
             try
             {
                 //创建JetEngine的实例,要强制转化为object类型，否则就作为dynamic来对待了   
-                object JetEngine = (object) Activator.CreateInstance(Type.GetTypeFromProgID("JRO.JetEngine"));
+                object JetEngine = new JRO.JetEngine(); // Mono activates no ProgID; stubs/JRO stands in.
 
                 string sourceDB = m_DBInfo.FileName;
 
@@ -2077,7 +2077,7 @@ namespace quaveTia.Common.Data
                                                  System.Reflection.BindingFlags.InvokeMethod, null, JetEngine, obj);
 
                 //压缩的目的是删除已经删除的记录。但记录删除并没有从文件中真正删除。压缩时新建了一个mdb文件。此时要删掉原来的文件。JetEngine使用完毕后要释放内存。     
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(JetEngine);
+                // The JRO stand-in is a managed object: there is no COM reference to release.
                 JetEngine = null;
 
 

@@ -1,0 +1,172 @@
+// Stand-in for System.Data.OleDb.OleDbConnection (Jet and SQL Server OLE DB providers), which Mono
+// does not implement. It opens an SQLite file through Mono.Data.Sqlite instead:
+//   - a Jet string (Data Source=<file>.mdb/.dat, no Initial Catalog) opens the SQLite file at that
+//     path, which must exist (ADOX.CatalogClass.Create makes one);
+//   - a SQL Server string (Initial Catalog=X or Database=X) opens <dir>/X.db, created when missing,
+//     where <dir> is the PROGRAM_SQLITE_DIR environment variable, else the appSettings key
+//     "SqliteDir", else the application base directory.
+using System.Configuration;
+using System.Data.Common;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace System.Data.OleDb
+{
+    public sealed class OleDbConnection : DbConnection
+    {
+        private string m_ConnectionString;
+        private SqliteConnection m_Inner;
+
+        static OleDbConnection()
+        {
+            OleDbSql.RegisterFunctions();
+        }
+
+        public OleDbConnection()
+        {
+        }
+
+        public OleDbConnection(string connectionString)
+        {
+            m_ConnectionString = connectionString;
+        }
+
+        internal SqliteConnection Inner
+        {
+            get { return m_Inner; }
+        }
+
+        public override string ConnectionString
+        {
+            get { return m_ConnectionString ?? string.Empty; }
+            set { m_ConnectionString = value; }
+        }
+
+        public override string Database
+        {
+            get { return Path.GetFileNameWithoutExtension(DataSource); }
+        }
+
+        /// <summary>The SQLite file this connection string stands for.</summary>
+        public override string DataSource
+        {
+            get
+            {
+                bool isCatalog;
+                return GetFilePath(ConnectionString, out isCatalog);
+            }
+        }
+
+        public override string ServerVersion
+        {
+            get { return m_Inner == null ? string.Empty : m_Inner.ServerVersion; }
+        }
+
+        public override ConnectionState State
+        {
+            get { return m_Inner == null ? ConnectionState.Closed : m_Inner.State; }
+        }
+
+        public override void Open()
+        {
+            if (m_Inner == null)
+            {
+                bool isCatalog;
+                SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
+                builder.DataSource = GetFilePath(ConnectionString, out isCatalog);
+                builder.FailIfMissing = !isCatalog;
+                m_Inner = new SqliteConnection(builder.ToString());
+            }
+            m_Inner.Open();
+            using (SqliteCommand command = m_Inner.CreateCommand())
+            {
+                command.CommandText = OleDbSql.SysObjectsView;
+                command.ExecuteNonQuery();
+            }
+        }
+
+        public override void Close()
+        {
+            if (m_Inner != null)
+            {
+                m_Inner.Close();
+            }
+        }
+
+        public override void ChangeDatabase(string databaseName)
+        {
+            throw new NotSupportedException("ChangeDatabase");
+        }
+
+        /// <summary>Answers Tables, Columns, Primary_Keys and Provider_Types from the SQLite catalog.</summary>
+        public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
+        {
+            if (State != ConnectionState.Open)
+            {
+                throw new InvalidOperationException("The connection is not open.");
+            }
+            return OleDbSchemaTables.Get(m_Inner, schema, restrictions);
+        }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            // SQLite knows only a deferred (ReadCommitted here) and an immediate (Serializable) start.
+            IsolationLevel level = isolationLevel == IsolationLevel.Serializable ? IsolationLevel.Serializable : IsolationLevel.ReadCommitted;
+            return new OleDbTransaction(this, m_Inner.BeginTransaction(level), isolationLevel);
+        }
+
+        protected override DbCommand CreateDbCommand()
+        {
+            OleDbCommand command = new OleDbCommand();
+            command.Connection = this;
+            return command;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && m_Inner != null)
+            {
+                m_Inner.Dispose();
+                m_Inner = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        private static string GetFilePath(string connectionString, out bool isCatalog)
+        {
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
+            builder.ConnectionString = connectionString;
+            string catalog = GetValue(builder, "Initial Catalog");
+            if (catalog.Length == 0)
+            {
+                catalog = GetValue(builder, "Database");
+            }
+            isCatalog = catalog.Length > 0;
+            if (isCatalog)
+            {
+                string folder = Environment.GetEnvironmentVariable("PROGRAM_SQLITE_DIR");
+                if (string.IsNullOrEmpty(folder))
+                {
+                    folder = ConfigurationManager.AppSettings["SqliteDir"];
+                }
+                if (string.IsNullOrEmpty(folder))
+                {
+                    folder = AppDomain.CurrentDomain.BaseDirectory;
+                }
+                return Path.Combine(folder, catalog + ".db");
+            }
+            string file = GetValue(builder, "Data Source");
+            if (Path.DirectorySeparatorChar == '/')
+            {
+                file = file.Replace('\\', '/');
+            }
+            return file;
+        }
+
+        private static string GetValue(DbConnectionStringBuilder builder, string key)
+        {
+            object value;
+            return builder.TryGetValue(key, out value) && value != null ? value.ToString().Trim() : string.Empty;
+        }
+    }
+}
