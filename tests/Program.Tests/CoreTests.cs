@@ -88,5 +88,47 @@ namespace Program.Tests
             Assert.Equal(0.3m, CRpnExpression.GetValueByMoney("0.1+0.2"));
             Assert.False(CRpnExpression.IsRight("2+*3"));
         }
+        [Fact]
+        public void ConfigWrittenAndReadBack()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
+            System.IO.File.WriteAllText(file, "<?xml version=\"1.0\"?><configuration><appSettings><add key=\"Version\" value=\"1\" /></appSettings></configuration>");
+            try
+            {
+                ConfigurationManagerHelper.SaveConfig("Version", "2", file);
+                ConfigurationManagerHelper.SaveConfig("IsCheckOnlineUser", "true", file);
+
+                Assert.Equal("2", ConfigurationManagerHelper.GetAppSettingsValue(file, "Version"));
+                Assert.True(CCommonOperation.ToBool(ConfigurationManagerHelper.GetAppSettingsValue(file, "IsCheckOnlineUser")));
+                Assert.Equal("-99", ConfigurationManagerHelper.GetAppSettingsValue(file, "Missing"));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void DBInfoConnectionStringsByDbms()
+        {
+            CDBInfo access = new CDBInfo();
+            access.DBMSID = EDatabaseName.MSACCESS;
+            access.OleProvider = "Microsoft.Jet.OLEDB.4.0";
+            access.FileName = "BaseData.mdb";
+            Assert.Equal("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=BaseData.mdb;Persist Security Info=True", access.ConnectionString);
+
+            CDBInfo sql = new CDBInfo();
+            sql.DBMSID = EDatabaseName.SQL2000;
+            sql.OleProvider = "SQLOLEDB";
+            sql.HostName = "127.0.0.1";
+            sql.DBName = "Sales";
+            sql.UserName = "u";
+            sql.PassWord = "p";
+            sql.MaxPoolSize = 0;
+            Assert.Contains("Initial Catalog=Sales;User ID=u;Password=p", sql.CreateConnectionString());
+            Assert.DoesNotContain("MaxPoolSize", sql.CreateConnectionString());
+            sql.MaxPoolSize = 5;
+            Assert.Contains("MaxPoolSize=5", sql.CreateConnectionString());
+        }
     }
 }
