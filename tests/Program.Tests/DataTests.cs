@@ -1,0 +1,235 @@
+using System;
+using System.Data;
+using System.IO;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The IDataAccess jobs on SQLite files through the OleDb, ADOX and JRO stand-ins.</summary>
+    public class DataTests : IDisposable
+    {
+        private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "DataTests_" + Guid.NewGuid().ToString("N"));
+        private readonly CHelperContainer m_Helpers = new CHelperContainer();
+
+        public DataTests()
+        {
+            Directory.CreateDirectory(m_Dir);
+            // The OleDb stand-in keeps SQL Server catalogs as <dir>/<catalog>.db.
+            Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", m_Dir);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", null);
+        }
+
+        /// <summary>A SQL Server catalog as the login view opens it, with the server's tables from start/Server/schema.sql.</summary>
+        private SQLDataAccess OpenSql()
+        {
+            IErrorMsg error = new CErrorMsg();
+            string connection = "Provider=SQLOLEDB.1;Data Source=127.0.0.1;Initial Catalog=Main;User ID=sa;Password=";
+            SQLDataAccess svc = new SQLDataAccess("Tests", "Main", connection, EDatabaseName.OLEDB, false, ref error, m_Helpers);
+            Assert.True(svc.StartService(ref error) && error.IsOK);
+            long affected;
+            Assert.Equal(1, svc.Execute(File.ReadAllText(SchemaFile()), out affected));
+            Assert.Equal(1, svc.Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int)", out affected));
+            return svc;
+        }
+
+        private static string SchemaFile()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "start/Server/schema.sql")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            return Path.Combine(dir, "start/Server/schema.sql");
+        }
+
+        /// <summary>An Access file made the way the data manager makes one (CheckDataBaseAndCreate, CheckDataBase).</summary>
+        private AccessDataAccess NewAccess(string name)
+        {
+            AccessDataAccess svc = OpenAccess(name);
+            Assert.True(svc.CreateDataBase(m_Dir + "/" + name + ".mdb"));
+            Assert.True(svc.CheckDataBase(m_Dir + "/" + name + ".mdb"));
+            svc.Dispose();
+            return OpenAccess(name);
+        }
+
+        /// <summary>A service over an Access file, one per call as the DB managers make them; its schema is read once.</summary>
+        private AccessDataAccess OpenAccess(string name)
+        {
+            CDBInfo info = new CDBInfo();
+            info.DBMSID = EDatabaseName.MSACCESS;
+            info.OleProvider = "Microsoft.Jet.OLEDB.4.0";
+            info.FileName = m_Dir + "/" + name + ".mdb";
+            return new AccessDataAccess(info, m_Helpers);
+        }
+
+        private static IDataParameter[] Fields(IDataAccess svc, params object[] nameValues)
+        {
+            IDataParameter[] fields;
+            svc.CreateDBParameters(nameValues.Length / 2, out fields);
+            for (int i = 0; i < fields.Length; i++)
+            {
+                fields[i].ParameterName = (string)nameValues[2 * i];
+                fields[i].Value = nameValues[2 * i + 1];
+            }
+            return fields;
+        }
+
+        [Fact]
+        public void SqlInsertSelectUpdateDelete()
+        {
+            using (SQLDataAccess svc = OpenSql())
+            {
+                Assert.Equal(1, svc.Insert("T_Item", Fields(svc, "m_name", "board", "m_qty", 3)));
+                Assert.Equal(1, svc.Insert("T_Item", Fields(svc, "m_name", "door", "m_qty", 5)));
+                Assert.Equal(2, svc.GetIdentity(EDatabaseName.OLEDB, "T_Item", Identity_Scope.IDENTITY));
+
+                Assert.Equal(1, svc.Update("T_Item", "m_name = ?", Fields(svc, "m_qty", 7), Fields(svc, "p", "door")));
+                Assert.Equal(1, svc.Delete("T_Item", "m_qty < ?", Fields(svc, "p", 4)));
+
+                DataTable rows;
+                Assert.Equal(1, svc.Select("T_Item", "m_name, m_qty", "m_qty > ?", out rows, Fields(svc, "p", 0)));
+                Assert.Single(rows.Rows);
+                Assert.Equal("door", rows.Rows[0]["m_name"]);
+                Assert.Equal(7L, Convert.ToInt64(rows.Rows[0]["m_qty"]));
+
+                DataTable count = null;
+                Assert.Equal(1, svc.GetDataTable("select count(1) as n from T_Item", ref count));
+                Assert.Equal(1L, Convert.ToInt64(count.Rows[0]["n"]));
+            }
+        }
+
+        [Fact]
+        public void SqlTransactionCommittedOrCancelled()
+        {
+            using (SQLDataAccess svc = OpenSql())
+            {
+                Assert.Equal(1, svc.BeginTrans());
+                svc.Insert("T_Item", Fields(svc, "m_name", "kept", "m_qty", 1));
+                Assert.Equal(1, svc.CommitAndReserveService());
+
+                Assert.Equal(1, svc.BeginTrans());
+                svc.Insert("T_Item", Fields(svc, "m_name", "dropped", "m_qty", 2));
+                svc.CancelTrans();
+
+                DataTable rows;
+                svc.Select("T_Item", "m_name", "", out rows, null);
+                Assert.Single(rows.Rows);
+                Assert.Equal("kept", rows.Rows[0]["m_name"]);
+            }
+        }
+
+        [Fact]
+        public void SequencesMadeAndReset()
+        {
+            using (SQLDataAccess svc = OpenSql())
+            {
+                Assert.Equal("01001", svc.MakeSequence(7, "01", 3, DBFieldDataType.String));
+                Assert.Equal("01002", svc.MakeSequence(7, "01", 3, DBFieldDataType.String));
+                Assert.Equal("01001001", svc.MakeSequence(7, "01001", 3, DBFieldDataType.String));
+                Assert.Equal("1", svc.MakeSequence(8, "", 0, DBFieldDataType.Int32));
+
+                Assert.True(((ISequenceManager)svc).ResetSequence(7, "01"));
+                Assert.Equal("01001", svc.MakeSequence(7, "01", 3, DBFieldDataType.String));
+                Assert.Equal("2", svc.MakeSequence(8, "", 0, DBFieldDataType.Int32));
+            }
+        }
+
+        [Fact]
+        public void FailingStatementReportedNotThrown()
+        {
+            using (SQLDataAccess svc = OpenSql())
+            {
+                IErrorMsg error = new CErrorMsg();
+                long affected;
+                Assert.Equal(-1, svc.Execute("insert into T_Missing (m_name) values (?)", out affected, ref error, Fields(svc, "m_name", "x")));
+                Assert.False(error.IsOK);
+
+                error = new CErrorMsg();
+                DataTable rows;
+                Assert.Equal(-1, svc.Select("T_Item", "m_none", "", out rows, null, ref error));
+                Assert.False(error.IsOK);
+            }
+        }
+
+        [Fact]
+        public void AccessTableSchemaCopiedCheckedAndCompressed()
+        {
+            long affected;
+            NewAccess("Source").Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int)", out affected);
+            NewAccess("Target").Dispose();
+            ExDataTable schema;
+            Assert.True(OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema));
+            Assert.True(OpenAccess("Target").CheckTableSchema(schema));
+
+            OpenAccess("Source").Execute("alter table T_Item add m_note varchar(20)", out affected);
+            OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
+            Assert.True(OpenAccess("Target").CheckTableSchema(schema));
+
+            using (AccessDataAccess target = OpenAccess("Target"))
+            {
+                ExDataTable created;
+                Assert.True(target.GetSpecifyTableSchemaInfo("T_Item", out created));
+                Assert.Equal(new[] { "m_name", "m_note", "m_qty", "m_rid" }, Array.ConvertAll(created.Select("", "FieldName"), r => (string)r["FieldName"]));
+                Assert.Equal("True", created.Rows.Find("m_rid")[SchemaTableFieldDefine.IsIdentity]);
+
+                ExDataTable tables;
+                Assert.True(target.GetUserTables(out tables));
+                Assert.Equal(2, tables.Select("TABLE_NAME in ('T_Item', 'T_Base_Sequence')").Length);
+
+                target.Insert("T_Item", Fields(target, "m_name", "board"));
+                Assert.True(target.CompressDB(EDBCompressFlag.DB));
+                DataTable rows;
+                Assert.Equal(1, target.Select("T_Item", "m_name", "", out rows, null));
+                Assert.Equal("board", rows.Rows[0]["m_name"]);
+            }
+        }
+
+        [Fact]
+        public void ExDataTableChangesWrittenBack()
+        {
+            using (AccessDataAccess svc = NewAccess("Changes"))
+            {
+                long affected;
+                svc.Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int)", out affected);
+                svc.Insert("T_Item", Fields(svc, "m_name", "board", "m_qty", 3));
+
+                // Client: edits the table it was sent and hands back only the changes.
+                ExDataTable selected;
+                svc.Select("T_Item", "*", "", out selected, null);
+                ExDataTable table = ExDataTable.SetData(selected.Vdata);
+                table.AcceptChanges();
+                table.Rows[0]["m_qty"] = 9;
+                table.Rows.Add(null, "door", 4);
+                byte[] delta = table.GetChanges(EditState.ds_AllChanged).Vdata;
+
+                // Server: writes each change through IDataAccess, as the DB managers do.
+                ExDataTable changes = ExDataTable.SetData(delta);
+                IDataAccess data = svc;
+                foreach (DataRow row in changes.Rows)
+                {
+                    if (row.RowState == DataRowState.Modified)
+                    {
+                        long rid = Convert.ToInt64(row["m_rid"]);
+                        Assert.Equal(1, data.Update("T_Item", "m_rid = ?", changes.GetModifiedField(row, rid), Fields(svc, "p", rid)));
+                    }
+                    else if (row.RowState == DataRowState.Added)
+                    {
+                        Assert.Equal(1, data.Insert("T_Item", data.GetInsertFields("T_Item", row)));
+                    }
+                }
+
+                DataTable rows;
+                svc.Select("T_Item", "m_name, m_qty", "", out rows, null);
+                Assert.Equal(2, rows.Rows.Count);
+                Assert.Equal(9L, Convert.ToInt64(rows.Rows[0]["m_qty"]));
+                Assert.Equal("door", rows.Rows[1]["m_name"]);
+            }
+        }
+    }
+}
