@@ -161,8 +161,9 @@ namespace Program.Tests
         public void AccessTableSchemaCopiedCheckedAndCompressed()
         {
             long affected;
-            NewAccess("Source").Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int)", out affected);
+            NewAccess("Source").Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_time datetime)", out affected);
             NewAccess("Target").Dispose();
+            NewAccess("Synced").Dispose();
             ExDataTable schema;
             Assert.True(OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema));
             Assert.True(OpenAccess("Target").CheckTableSchema(schema));
@@ -170,12 +171,17 @@ namespace Program.Tests
             OpenAccess("Source").Execute("alter table T_Item add m_note varchar(20)", out affected);
             OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
             Assert.True(OpenAccess("Target").CheckTableSchema(schema));
+            OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
+            Assert.True(OpenAccess("Synced").CheckTableSchemaBySync(schema));
+            Assert.True(OpenAccess("Synced").GetSpecifyTableSchemaInfo("T_Item", out schema));
+            Assert.NotNull(schema.Rows.Find("m_sync_id"));
+            Assert.NotNull(schema.Rows.Find("m_row_version"));
 
             using (AccessDataAccess target = OpenAccess("Target"))
             {
                 ExDataTable created;
                 Assert.True(target.GetSpecifyTableSchemaInfo("T_Item", out created));
-                Assert.Equal(new[] { "m_name", "m_note", "m_qty", "m_rid" }, Array.ConvertAll(created.Select("", "FieldName"), r => (string)r["FieldName"]));
+                Assert.Equal(new[] { "m_name", "m_note", "m_rid", "m_time" }, Array.ConvertAll(created.Select("", "FieldName"), r => (string)r["FieldName"]));
                 Assert.Equal("True", created.Rows.Find("m_rid")[SchemaTableFieldDefine.IsIdentity]);
 
                 ExDataTable tables;
