@@ -4,12 +4,16 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
 {
     public sealed class OleDbCommand : DbCommand
     {
+        // CREATE DATABASE [name] ... (T-SQL) makes a new catalog file; SQLite has no such statement.
+        private static readonly Regex s_CreateDatabase = new Regex(@"^\s*create\s+database\s+\[((?:[^\]]|\]\])+)\]", RegexOptions.IgnoreCase);
+
         private OleDbConnection m_Connection;
         private OleDbTransaction m_Transaction;
         private readonly OleDbParameterCollection m_Parameters = new OleDbParameterCollection();
@@ -71,6 +75,12 @@ namespace System.Data.OleDb
 
         public override int ExecuteNonQuery()
         {
+            Match createDatabase = s_CreateDatabase.Match(m_CommandText);
+            if (createDatabase.Success && m_Connection != null && m_Connection.State == ConnectionState.Open)
+            {
+                m_Connection.CreateCatalog(createDatabase.Groups[1].Value.Replace("]]", "]"));
+                return -1;
+            }
             using (SqliteCommand command = CreateSqliteCommand())
             {
                 return command.ExecuteNonQuery();

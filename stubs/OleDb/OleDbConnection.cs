@@ -4,7 +4,8 @@
 //     path, which must exist (ADOX.CatalogClass.Create makes one);
 //   - a SQL Server string (Initial Catalog=X or Database=X) opens <dir>/X.db, created when missing,
 //     where <dir> is the PROGRAM_SQLITE_DIR environment variable, else the appSettings key
-//     "SqliteDir", else the application base directory.
+//     "SqliteDir", else the application base directory. There, sysdatabases lists the folder's
+//     catalogs and CREATE DATABASE [X] (see OleDbCommand) makes <dir>/X.db.
 using System.Configuration;
 using System.Data.Common;
 using System.IO;
@@ -69,18 +70,51 @@ namespace System.Data.OleDb
 
         public override void Open()
         {
+            bool isCatalog;
+            string file = GetFilePath(ConnectionString, out isCatalog);
             if (m_Inner == null)
             {
-                bool isCatalog;
                 SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
-                builder.DataSource = GetFilePath(ConnectionString, out isCatalog);
+                builder.DataSource = file;
                 builder.FailIfMissing = !isCatalog;
                 m_Inner = new SqliteConnection(builder.ToString());
             }
             m_Inner.Open();
             using (SqliteCommand command = m_Inner.CreateCommand())
             {
-                command.CommandText = OleDbSql.SysObjectsView;
+                command.CommandText = OleDbSql.CatalogViews;
+                command.ExecuteNonQuery();
+                // sysdatabases: the catalogs (*.db files) in this catalog's folder.
+                command.CommandText = "DROP TABLE IF EXISTS temp.sysdatabases; CREATE TEMP TABLE sysdatabases (name TEXT)";
+                command.ExecuteNonQuery();
+                if (isCatalog)
+                {
+                    foreach (string catalog in Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(file)), "*.db"))
+                    {
+                        AddCatalog(Path.GetFileNameWithoutExtension(catalog));
+                    }
+                }
+            }
+        }
+
+        /// <summary>CREATE DATABASE: a new empty catalog file beside this one.</summary>
+        internal void CreateCatalog(string name)
+        {
+            string file = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(DataSource)), name + ".db");
+            if (File.Exists(file))
+            {
+                throw new InvalidOperationException("Database '" + name + "' already exists.");
+            }
+            SqliteConnection.CreateFile(file);
+            AddCatalog(name);
+        }
+
+        private void AddCatalog(string name)
+        {
+            using (SqliteCommand command = m_Inner.CreateCommand())
+            {
+                command.CommandText = "INSERT INTO temp.sysdatabases (name) VALUES (?)";
+                command.Parameters.Add(new SqliteParameter { Value = name });
                 command.ExecuteNonQuery();
             }
         }

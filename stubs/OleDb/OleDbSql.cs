@@ -1,6 +1,8 @@
 // Stand-in part of System.Data.OleDb: the T-SQL/Jet forms that the project's SQL uses and SQLite
 // lacks, bridged for the OleDbCommand stand-in. The text is otherwise handed on as it is.
+using System.Collections.Generic;
 using System.Globalization;
+using System.Text;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
@@ -8,22 +10,47 @@ namespace System.Data.OleDb
 {
     internal static class OleDbSql
     {
-        /// <summary>sysobjects (name, xtype, id, schema_ver) answered from the SQLite catalog.</summary>
-        internal const string SysObjectsView =
+        private const string Tables = "FROM main.sqlite_master m WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%'";
+        private const string HasKey = " AND EXISTS (SELECT 1 FROM pragma_table_info(m.name) WHERE pk > 0)";
+        private const string Counter = "(p.pk = 1 AND upper(p.type) = 'INTEGER' AND upper(m.sql) LIKE '%AUTOINCREMENT%')";
+
+        /// <summary>
+        /// The SQL Server catalog tables the given SQL reads, answered from the SQLite catalog:
+        /// sysobjects (name, xtype, id, parent_obj, schema_ver; a 'PK' row per keyed table),
+        /// syscolumns (id, name, colid, colorder, xusertype, length, xscale, PRECISION, IsIdentity),
+        /// systypes, sysindexes and sysindexkeys (the primary key as index 1).
+        /// </summary>
+        internal const string CatalogViews =
             "CREATE TEMP VIEW IF NOT EXISTS sysobjects AS SELECT name, "
-            + "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'TR' END AS xtype, rowid AS id, "
+            + "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'TR' END AS xtype, rowid AS id, 0 AS parent_obj, "
             + "(SELECT schema_version FROM pragma_schema_version) AS schema_ver "
-            + "FROM main.sqlite_master WHERE type IN ('table', 'view', 'trigger') AND name NOT LIKE 'sqlite%'";
+            + "FROM main.sqlite_master WHERE type IN ('table', 'view', 'trigger') AND name NOT LIKE 'sqlite%' "
+            + "UNION ALL SELECT 'PK_' || m.name, 'PK', NULL, m.rowid, NULL " + Tables + HasKey + ";"
+            + "CREATE TEMP VIEW IF NOT EXISTS syscolumns AS SELECT m.rowid AS id, p.name AS name, p.cid + 1 AS colid, p.cid + 1 AS colorder, "
+            + "CASE WHEN " + Counter + " THEN 'int' ELSE OLEDB_SQLTYPE(p.type, 'name') END AS xusertype, OLEDB_SQLTYPE(p.type, 'length') AS length, "
+            + "OLEDB_SQLTYPE(p.type, 'scale') AS xscale, OLEDB_SQLTYPE(p.type, 'precision') AS PRECISION, " + Counter + " AS IsIdentity "
+            + "FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%';"
+            + "CREATE TEMP VIEW IF NOT EXISTS systypes AS SELECT DISTINCT xusertype AS name, xusertype FROM syscolumns;"
+            + "CREATE TEMP VIEW IF NOT EXISTS sysindexes AS SELECT 'PK_' || m.name AS name, 1 AS indid, m.rowid AS id " + Tables + HasKey + ";"
+            + "CREATE TEMP VIEW IF NOT EXISTS sysindexkeys AS SELECT m.rowid AS id, 1 AS indid, p.cid + 1 AS colid "
+            + "FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%' AND p.pk > 0";
 
         private static readonly Regex s_Top = new Regex(@"^\s*select\s+(distinct\s+)?top\s+(\d+)\s+", RegexOptions.IgnoreCase);
         private static readonly Regex s_LeftRight = new Regex(@"\b(left|right)\s*\(", RegexOptions.IgnoreCase);
         private static readonly Regex s_Identity = new Regex(@"@@identity\b|\bscope_identity\s*\(\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex s_Select = new Regex(@"^\s*select\s+(distinct\s+)?", RegexOptions.IgnoreCase);
+        private static readonly Regex s_Alias = new Regex(@"^\s*([A-Za-z_]\w*)\s*=(?!=)\s*");
+        private static readonly Regex s_FromAt = new Regex(@"\G\s+from\b", RegexOptions.IgnoreCase);
+        private static readonly Regex s_ColumnProperty = new Regex(@"\bCOLUMNPROPERTY\s*\(\s*(\w+)\.id\s*,\s*\1\.name\s*,\s*'(\w+)'\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex s_Declared = new Regex(@"^([a-z ]*?)\s*(?:\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\))?$");
         private static readonly Regex s_IdentityKey = new Regex(@"\bint\s+identity\s*\(\s*1\s*,\s*1\s*\)\s+primary\s+key\b", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// "SELECT [DISTINCT] TOP n ..." becomes "SELECT [DISTINCT] ... LIMIT n"; LEFT( and RIGHT(, which
         /// SQLite reads as join words, call OLEDB_LEFT/OLEDB_RIGHT; @@IDENTITY and SCOPE_IDENTITY()
-        /// read last_insert_rowid(); "int IDENTITY(1,1) PRIMARY KEY" numbers rows as SQLite does.
+        /// read last_insert_rowid(); "int IDENTITY(1,1) PRIMARY KEY" numbers rows as SQLite does;
+        /// "SELECT name = expr, ..." becomes "SELECT expr AS name, ..."; COLUMNPROPERTY(a.id, a.name,
+        /// 'P') reads column P of syscolumns a.
         /// </summary>
         internal static string Translate(string sql)
         {
@@ -35,11 +62,51 @@ namespace System.Data.OleDb
             }
             sql = s_LeftRight.Replace(sql, "OLEDB_$1(");
             sql = s_Identity.Replace(sql, "last_insert_rowid()");
+            sql = s_ColumnProperty.Replace(RewriteAliases(sql), "$1.$2");
             return s_IdentityKey.Replace(sql, "INTEGER PRIMARY KEY AUTOINCREMENT");
+        }
+
+        /// <summary>The items of the outer select list written "name = expr" (T-SQL) are written "expr AS name".</summary>
+        private static string RewriteAliases(string sql)
+        {
+            Match select = s_Select.Match(sql);
+            if (!select.Success)
+            {
+                return sql;
+            }
+            StringBuilder result = new StringBuilder(select.Value);
+            int depth = 0;
+            int itemStart = select.Length;
+            bool quoted = false;
+            for (int i = select.Length; ; i++)
+            {
+                bool end = i == sql.Length || (!quoted && depth == 0 && s_FromAt.IsMatch(sql, i));
+                if (end || (!quoted && depth == 0 && sql[i] == ','))
+                {
+                    string item = sql.Substring(itemStart, i - itemStart);
+                    Match alias = s_Alias.Match(item);
+                    result.Append(alias.Success ? item.Substring(alias.Length).TrimEnd() + " AS " + alias.Groups[1].Value : item);
+                    if (end)
+                    {
+                        return result.Append(sql.Substring(i)).ToString();
+                    }
+                    result.Append(',');
+                    itemStart = i + 1;
+                }
+                else if (sql[i] == '\'')
+                {
+                    quoted = !quoted;
+                }
+                else if (!quoted)
+                {
+                    depth += sql[i] == '(' ? 1 : sql[i] == ')' ? -1 : 0;
+                }
+            }
         }
 
         internal static void RegisterFunctions()
         {
+            SqliteFunction.RegisterFunction(typeof(SqlTypeFunction));
             SqliteFunction.RegisterFunction(typeof(LenFunction));
             SqliteFunction.RegisterFunction(typeof(LeftFunction));
             SqliteFunction.RegisterFunction(typeof(RightFunction));
@@ -119,6 +186,58 @@ namespace System.Data.OleDb
                     return 0;
                 }
                 return text.IndexOf(find, start - 1, StringComparison.OrdinalIgnoreCase) + 1;
+            }
+        }
+
+        /// <summary>
+        /// OLEDB_SQLTYPE(declared type, 'name' | 'length' | 'precision' | 'scale'): the SQL Server
+        /// type name, byte length, precision and scale of a declared column type, e.g. nvarchar(50)
+        /// gives nvarchar, 100, 50, 0 and decimal(18,2) gives decimal, 9, 18, 2.
+        /// </summary>
+        [SqliteFunction(Name = "OLEDB_SQLTYPE", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private sealed class SqlTypeFunction : SqliteFunction
+        {
+            // Fixed types: byte length, precision.
+            private static readonly Dictionary<string, int[]> s_Fixed = new Dictionary<string, int[]>
+            {
+                { "bit", new[] { 1, 1 } }, { "tinyint", new[] { 1, 3 } }, { "smallint", new[] { 2, 5 } }, { "int", new[] { 4, 10 } },
+                { "bigint", new[] { 8, 19 } }, { "real", new[] { 4, 24 } }, { "float", new[] { 8, 53 } }, { "money", new[] { 8, 19 } },
+                { "smallmoney", new[] { 4, 10 } }, { "datetime", new[] { 8, 23 } }, { "smalldatetime", new[] { 4, 16 } },
+                { "uniqueidentifier", new[] { 16, 0 } }, { "timestamp", new[] { 8, 0 } }, { "text", new[] { 16, 2147483647 } },
+                { "ntext", new[] { 16, 1073741823 } }, { "image", new[] { 16, 2147483647 } },
+            };
+
+            public override object Invoke(object[] args)
+            {
+                Match declared = s_Declared.Match(IsNull(args[0]) ? string.Empty : Text(args[0]).Trim().ToLowerInvariant());
+                string name = declared.Groups[1].Value == "integer" ? "int" : declared.Groups[1].Value;
+                int size = declared.Groups[2].Success ? int.Parse(declared.Groups[2].Value, CultureInfo.InvariantCulture) : 0;
+                int scale = declared.Groups[3].Success ? int.Parse(declared.Groups[3].Value, CultureInfo.InvariantCulture) : 0;
+                int length = 0;
+                int precision = 0;
+                int[] known;
+                if (name == "decimal" || name == "numeric")
+                {
+                    precision = size > 0 ? size : 18;
+                    length = precision <= 9 ? 5 : precision <= 19 ? 9 : precision <= 28 ? 13 : 17;
+                }
+                else if (name.EndsWith("char", StringComparison.Ordinal) || name.EndsWith("binary", StringComparison.Ordinal))
+                {
+                    precision = size > 0 ? size : 1;
+                    length = name.StartsWith("n", StringComparison.Ordinal) ? 2 * precision : precision;
+                }
+                else if (s_Fixed.TryGetValue(name, out known))
+                {
+                    length = known[0];
+                    precision = known[1];
+                }
+                switch (Text(args[1]))
+                {
+                    case "name": return name;
+                    case "length": return length;
+                    case "scale": return scale;
+                    default: return precision;
+                }
             }
         }
     }

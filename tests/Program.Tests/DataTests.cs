@@ -25,13 +25,20 @@ namespace Program.Tests
             Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", null);
         }
 
-        /// <summary>A SQL Server catalog as the login view opens it, with the server's tables from start/Server/schema.sql.</summary>
-        private SQLDataAccess OpenSql()
+        /// <summary>A SQL Server catalog opened as the login view opens one.</summary>
+        private SQLDataAccess OpenSql(string catalog)
         {
             IErrorMsg error = new CErrorMsg();
-            string connection = "Provider=SQLOLEDB.1;Data Source=127.0.0.1;Initial Catalog=Main;User ID=sa;Password=";
-            SQLDataAccess svc = new SQLDataAccess("Tests", "Main", connection, EDatabaseName.OLEDB, false, ref error, m_Helpers);
+            string connection = "Provider=SQLOLEDB.1;Data Source=127.0.0.1;Initial Catalog=" + catalog + ";User ID=sa;Password=";
+            SQLDataAccess svc = new SQLDataAccess("Tests", catalog, connection, EDatabaseName.OLEDB, false, ref error, m_Helpers);
             Assert.True(svc.StartService(ref error) && error.IsOK);
+            return svc;
+        }
+
+        /// <summary>The server's catalog with its tables from start/Server/schema.sql, and a table of items.</summary>
+        private SQLDataAccess OpenSql()
+        {
+            SQLDataAccess svc = OpenSql("Main");
             long affected;
             Assert.Equal(1, svc.Execute(File.ReadAllText(SchemaFile()), out affected));
             Assert.Equal(1, svc.Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int)", out affected));
@@ -154,6 +161,42 @@ namespace Program.Tests
                 DataTable rows;
                 Assert.Equal(-1, svc.Select("T_Item", "m_none", "", out rows, null, ref error));
                 Assert.False(error.IsOK);
+            }
+        }
+
+        [Fact]
+        public void SqlDatabaseCreatedAndTableSchemaCopied()
+        {
+            using (SQLDataAccess master = OpenSql("master"))
+            {
+                Assert.False(master.CheckDataBase("Copy"));
+                Assert.True(master.CreateDataBase("Copy"));
+                Assert.True(master.CheckDataBase("Copy"));
+            }
+            using (SQLDataAccess source = OpenSql())
+            using (SQLDataAccess copy = OpenSql("Copy"))
+            {
+                ExDataTable schema;
+                Assert.True(source.GetSpecifyTableSchemaInfo("T_Item", out schema));
+                Assert.True(copy.CheckTableSchema(schema));
+                long affected;
+                source.Execute("alter table T_Item add m_note nvarchar(20)", out affected);
+                source.GetSpecifyTableSchemaInfo("T_Item", out schema);
+                Assert.True(copy.CheckTableSchema(schema));
+
+                ExDataTable created;
+                Assert.True(copy.GetSpecifyTableSchemaInfo("T_Item", out created));
+                Assert.Equal(4, created.Rows.Count);
+                DataRow key = created.Rows.Find("m_rid");
+                Assert.Equal("true", key["IsIdentity"]);
+                Assert.Equal("true", key["PrimaryKey"]);
+                DataRow note = created.Rows.Find("m_note");
+                Assert.Equal("nvarchar", note["Type"]);
+                Assert.Equal(40L, Convert.ToInt64(note["TypeSize"]));
+
+                ExDataTable tables;
+                Assert.True(copy.GetUserTables(out tables));
+                Assert.Equal("T_Item", Assert.Single(tables.Select()).ItemArray[0]);
             }
         }
 
