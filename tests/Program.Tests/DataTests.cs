@@ -205,31 +205,29 @@ namespace Program.Tests
         {
             long affected;
             NewAccess("Source").Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_time datetime)", out affected);
-            NewAccess("Target").Dispose();
-            NewAccess("Synced").Dispose();
             ExDataTable schema;
-            Assert.True(OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema));
-            Assert.True(OpenAccess("Target").CheckTableSchema(schema));
-
-            OpenAccess("Source").Execute("alter table T_Item add m_note varchar(20)", out affected);
-            OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
-            Assert.True(OpenAccess("Target").CheckTableSchema(schema));
-            OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
-            Assert.True(OpenAccess("Synced").CheckTableSchemaBySync(schema));
-            Assert.True(OpenAccess("Synced").GetSpecifyTableSchemaInfo("T_Item", out schema));
-            Assert.NotNull(schema.Rows.Find("m_sync_id"));
-            Assert.NotNull(schema.Rows.Find("m_row_version"));
-
-            using (AccessDataAccess target = OpenAccess("Target"))
+            using (AccessDataAccess target = NewAccess("Target"))
+            using (AccessDataAccess synced = NewAccess("Synced"))
             {
+                Assert.True(OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema));
+                Assert.True(target.CheckTableSchema(schema));
+                OpenAccess("Source").Execute("alter table T_Item add m_note varchar(20)", out affected);
+                OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
+                Assert.True(target.CheckTableSchema(schema));
+
                 ExDataTable created;
                 Assert.True(target.GetSpecifyTableSchemaInfo("T_Item", out created));
                 Assert.Equal(new[] { "m_name", "m_note", "m_rid", "m_time" }, Array.ConvertAll(created.Select("", "FieldName"), r => (string)r["FieldName"]));
                 Assert.Equal("True", created.Rows.Find("m_rid")[SchemaTableFieldDefine.IsIdentity]);
-
                 ExDataTable tables;
                 Assert.True(target.GetUserTables(out tables));
                 Assert.Equal(2, tables.Select("TABLE_NAME in ('T_Item', 'T_Base_Sequence')").Length);
+
+                OpenAccess("Source").GetSpecifyTableSchemaInfo("T_Item", out schema);
+                Assert.True(synced.CheckTableSchemaBySync(schema));
+                Assert.True(synced.GetSpecifyTableSchemaInfo("T_Item", out schema));
+                Assert.NotNull(schema.Rows.Find("m_sync_id"));
+                Assert.NotNull(schema.Rows.Find("m_row_version"));
 
                 target.Insert("T_Item", Fields(target, "m_name", "board"));
                 Assert.True(target.CompressDB(EDBCompressFlag.DB));

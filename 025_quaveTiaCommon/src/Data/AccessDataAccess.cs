@@ -35,8 +35,8 @@ namespace quaveTia.Common.Data
         private ExDataTable m_SchemaResult;
 
         /// <summary>
-        /// GetDbInfo reloads only while this is false. AddColumn, DeleteField and UpdateFieldSchema
-        /// set it back to false so the next read sees the altered layout.
+        /// GetDbInfo reloads only while this is false. AddColumn, DeleteField, UpdateFieldSchema and
+        /// the CreateTable methods set it back to false so the next read sees the altered layout.
         /// </summary>
         private bool m_IsLoadSchemaInfo;
 
@@ -1455,6 +1455,7 @@ namespace quaveTia.Common.Data
 
                 lngCount = 0;
                 lngRet = Execute(SqlUpdateString.ToString(), out lngCount) > 0;
+                m_IsLoadSchemaInfo = false;
 
 
             }
@@ -1589,6 +1590,7 @@ namespace quaveTia.Common.Data
 
                 lngCount = 0;
                 lngRet = Execute(SqlUpdateString.ToString(), out lngCount) > 0;
+                m_IsLoadSchemaInfo = false;
 
 
             }
