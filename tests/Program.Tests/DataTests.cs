@@ -22,7 +22,7 @@ namespace Program.Tests
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", null);
+            Directory.Delete(m_Dir, true);
         }
 
         /// <summary>A SQL Server catalog opened as the login view opens one.</summary>
@@ -41,7 +41,7 @@ namespace Program.Tests
             SQLDataAccess svc = OpenSql("Main");
             long affected;
             Assert.Equal(1, svc.Execute(File.ReadAllText(SchemaFile()), out affected));
-            Assert.Equal(1, svc.Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int)", out affected));
+            Assert.Equal(1, svc.Execute("create table T_Item (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name varchar(50), m_qty int, m_time datetime)", out affected));
             return svc;
         }
 
@@ -186,7 +186,7 @@ namespace Program.Tests
 
                 ExDataTable created;
                 Assert.True(copy.GetSpecifyTableSchemaInfo("T_Item", out created));
-                Assert.Equal(4, created.Rows.Count);
+                Assert.Equal(5, created.Rows.Count);
                 DataRow key = created.Rows.Find("m_rid");
                 Assert.Equal("true", key["IsIdentity"]);
                 Assert.Equal("true", key["PrimaryKey"]);
@@ -197,6 +197,12 @@ namespace Program.Tests
                 ExDataTable tables;
                 Assert.True(copy.GetUserTables(out tables));
                 Assert.Equal("T_Item", Assert.Single(tables.Select()).ItemArray[0]);
+
+                source.GetSpecifyTableSchemaInfo("T_Item", out schema);
+                Assert.True(OpenSql("Synced").CheckTableSchemaBySync(schema));
+                Assert.True(OpenSql("Synced").GetSpecifyTableSchemaInfo("T_Item", out created));
+                Assert.NotNull(created.Rows.Find("m_sync_id"));
+                Assert.NotNull(created.Rows.Find("m_row_version"));
             }
         }
 
