@@ -145,6 +145,8 @@ namespace Program.Tests
                 Assert.Equal("01001", svc.MakeSequence(7, "01", 3, DBFieldDataType.String));
                 Assert.Equal("2", svc.MakeSequence(8, "", 0, DBFieldDataType.Int32));
             }
+            // An Access file gets its T_Base_Sequence from CheckDataBase.
+            Assert.Equal("01001", NewAccess("Sequence").MakeSequence(7, "01", 3, DBFieldDataType.String));
         }
 
         [Fact]
@@ -162,6 +164,13 @@ namespace Program.Tests
                 Assert.Equal(-1, svc.Select("T_Item", "m_none", "", out rows, null, ref error));
                 Assert.False(error.IsOK);
             }
+
+            // A read-only service refuses updates and deletes.
+            IErrorMsg refused = new CErrorMsg();
+            string connection = "Provider=SQLOLEDB.1;Data Source=127.0.0.1;Initial Catalog=Main;User ID=sa;Password=";
+            SQLDataAccess readOnly = new SQLDataAccess("Tests", "Main", connection, EDatabaseName.OLEDB, true, ref refused, m_Helpers);
+            Assert.Equal(-1, readOnly.Delete("T_Item", "", null, ref refused));
+            Assert.False(refused.IsOK);
         }
 
         [Fact]
