@@ -421,5 +421,32 @@ namespace Program.Tests
 			// With tickets on, the passport service must come from the config; none is configured.
 			Assert.ThrowsAny<Exception>(() => new Part027MiddleWareSvc().Open(WriteServerConfig("true")));
 		}
+
+		[Fact]
+		public void ServerDataSvcManager_KeepsOneServicePerThread()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N") + ".mdb");
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = file;
+			using (AccessDataAccess creator = new AccessDataAccess(info, new CHelperContainer()))
+			{
+				Assert.True(creator.CreateDataBase(file));
+			}
+			CServerDataSvcManager manager = new CServerDataSvcManager();
+			IErrorMsg error = new CErrorMsg();
+			string connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file;
+			IDataAccess service = manager.CreateDataSvc("Part027", "Main", connection, EDatabaseName.Access, false, ref error);
+			Assert.True(error.IsOK);
+			Assert.Same(service, manager.GetDataSvc("Part027", "Main", ref error));
+			IDataAccess seen = service;
+			Thread other = new Thread(() => { IErrorMsg otherError = new CErrorMsg(); seen = manager.GetDataSvc("Part027", "Main", ref otherError); });
+			other.Start();
+			other.Join();
+			Assert.Null(seen);
+			manager.Remove(service, ref error);
+			Assert.Null(manager.GetDataSvc("Part027", "Main", ref error));
+			File.Delete(file);
+		}
 	}
 }
