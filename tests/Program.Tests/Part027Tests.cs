@@ -150,6 +150,24 @@ namespace Program.Tests
 		public IUserInfo User { get { return m_UserInfo; } }
 	}
 
+	/// <summary>A batch-commit master as the server's services are, keeping what reaches it.</summary>
+	public class Part027BatchMaster : IBatchCommitMaster
+	{
+		public DataTable Added, Removed, Saved;
+
+		public void BatchSaveEntry(ref byte[] AData, ref IErrorMsg AErrorObj) { }
+		public List<IBatchCommitChild> GetChildBatchCommit() { return null; }
+		public bool BatchSaveToDB(DataTable ATable, ref IErrorMsg AErrorObj) { Saved = ATable; return true; }
+		public bool BatchRemoveFormDB(DataTable ATable, ref IErrorMsg AErrorObj) { Removed = ATable; return true; }
+
+		public bool BatchAddToDB(DataTable ATable, ref ExDataTable NewIDTable, ref IErrorMsg AErrorObj)
+		{
+			Added = ATable;
+			NewIDTable.Rows.Add(ATable.Rows[0]["m_rid"], 500L, "N500");
+			return true;
+		}
+	}
+
 	public class Part027Tests
 	{
 		private static string WriteServerConfig(string AEnableTicket)
@@ -446,6 +464,48 @@ namespace Program.Tests
 			Assert.Null(seen);
 			manager.Remove(service, ref error);
 			Assert.Null(manager.GetDataSvc("Part027", "Main", ref error));
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void BatchCommitManager_SplitsTheMasterChanges_AndReturnsTheNewIDs()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			string file = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N") + ".mdb");
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = file;
+			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
+			Assert.True(data.CreateDataBase(file));
+			CBatchCommitManager manager = new CBatchCommitManager();
+			manager.InitService(sysRole, data);
+
+			ExDataTable rows = new ExDataTable("T_Master");
+			rows.Columns.Add("m_rid", typeof(long));
+			rows.Columns.Add("m_name", typeof(string));
+			rows.Rows.Add(1L, "kept");
+			rows.Rows.Add(2L, "gone");
+			rows.AcceptChanges();
+			rows.Rows[0]["m_name"] = "changed";
+			rows.Rows[1].Delete();
+			rows.Rows.Add(3L, "new");
+			ExDataTable package = new ExDataTable();
+			package.Columns.Add("m_1", typeof(byte[]));
+			package.Rows.Add(rows.Delta);
+			byte[] packed = package.Vdata;
+			IErrorMsg error = new CErrorMsg();
+			Part027BatchMaster master = new Part027BatchMaster();
+			manager.BatchSaveEntry(master, null, ref packed, ref error);
+
+			Assert.True(error.IsOK);
+			Assert.Equal("new", master.Added.Rows[0]["m_name"]);
+			Assert.Equal(2L, master.Removed.Rows[0]["m_rid", DataRowVersion.Original]);
+			Assert.Equal("changed", master.Saved.Rows[0]["m_name"]);
+			ExDataTable newIDs = ExDataTable.SetData(ExConvert.ToBytes(ExDataTable.SetData(packed).Rows[0]["m_1"]));
+			Assert.Equal(500L, newIDs.Rows[0]["m_NewRID"]);
+			data.Dispose();
 			File.Delete(file);
 		}
 	}
