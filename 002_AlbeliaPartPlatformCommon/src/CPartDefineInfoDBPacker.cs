@@ -270,7 +270,7 @@ namespace Albelia.PartPlatform.Common
             }
             catch (Exception exception)
             {
-                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, out AErrorObj);
+                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, ref AErrorObj);
             }
         }
 
@@ -302,7 +302,7 @@ namespace Albelia.PartPlatform.Common
             }
             catch (Exception exception)
             {
-                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.GetDBValue()", exception.Message, exception, out AErrorObj, false);
+                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.GetDBValue()", exception.Message, exception, ref AErrorObj, false);
             }
         }
 
@@ -352,7 +352,7 @@ namespace Albelia.PartPlatform.Common
             }
             catch (Exception exception)
             {
-                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, out AErrorObj);
+                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, ref AErrorObj);
             }
         }
 
@@ -395,7 +395,7 @@ namespace Albelia.PartPlatform.Common
             }
             catch (Exception exception)
             {
-                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, out AErrorObj);
+                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, ref AErrorObj);
             }
         }
 
@@ -416,7 +416,7 @@ namespace Albelia.PartPlatform.Common
                 string str = "select  \r\n                                    b.m_id as FactID,\r\n                                    b.m_name as FactName,\r\n                                    b.m_arg as FactArg,\r\n                                    b.m_arg_order as FactArgOrder,\r\n                                    a.m_fact_propName as FactPropName,\r\n                                    a.m_fact_propValue as FactPropValue,\r\n                                    a.m_fact_isConclusion as FactIsConclusion,\r\n                                    a.m_id as RuleFactID\r\n                                                    from (T_Expert_RuleFact as a inner join T_Expert_Fact as b \r\n\t                                    \t\t\t                                    on a.m_fact_id = b.m_id )\r\n                                                    \t\t\t                            where a.m_rule_id = ?";
                 DataTable AV_Table = null;
                 long result = 0L;
-                result = this.m_DataAccess.GetDataTable(str, out AV_Table, out this.m_ErrorObj, p);
+                result = this.m_DataAccess.GetDataTable(str, ref AV_Table, ref this.m_ErrorObj, p);
                 if (result > 0L)
                 {
                     DataRow row = null;
@@ -493,7 +493,7 @@ namespace Albelia.PartPlatform.Common
             }
             catch (Exception exception)
             {
-                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, out AErrorObj);
+                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, ref AErrorObj);
             }
         }
 
@@ -535,7 +535,7 @@ namespace Albelia.PartPlatform.Common
             }
             catch (Exception exception)
             {
-                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, out AErrorObj);
+                this.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exception.Message, exception, ref AErrorObj);
             }
         }
     }

@@ -20,6 +20,7 @@ namespace Albelia.PartPlatform.Common
         /// <summary>
         /// 零件组类型
         /// </summary>
-        PartGroup
+        PartGroup,
+        pkVirtualPackGroup
     }
 }

@@ -19,6 +19,21 @@ namespace Albelia.PartPlatform.Common
         /// <summary>
         /// 布尔类型
         /// </summary>
-        Boolean
+        Boolean,
+        Reference,
+        NumberProperty = Number,
+        pptNumber = Number,
+        ptNumber = Number,
+        NUMBER = Number,
+        StringProperty = String,
+        ptString = String,
+        STRING = String,
+        BooleanProperty = Boolean,
+        pptBoolean = Boolean,
+        ptBoolean = Boolean,
+        Bool = Boolean,
+        BOOLEAN = Boolean,
+        ptReference = Reference,
+        ReferenceProperty = Reference
     }
 }

@@ -25,5 +25,6 @@ namespace Albelia.PartPlatform.Common
         Number,  // 数值类型
         String,  // 文本类型
         Boolean, // 布尔类型
+        Integer = Number,
     }
 }

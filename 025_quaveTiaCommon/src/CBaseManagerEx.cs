@@ -1062,6 +1062,10 @@ namespace quaveTia.Common
         protected static readonly object m_SysDataObj = new object();
         #endregion
 
+        /// <summary>
+        /// 列表是否已经加载
+        /// </summary>
+        protected bool m_IsLoaded;
     }
 
 }

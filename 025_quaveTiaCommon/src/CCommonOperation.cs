@@ -229,5 +229,15 @@ namespace quaveTia.Common
 		}
 
 		#endregion
+		/// <summary>
+		/// 将时间戳(rowversion)字节数组按高位在前转为长整数
+		/// </summary>
+		public static long GetRowVersion(byte[] ATimeStamp)
+		{
+			long Result = 0;
+			foreach (byte b in ATimeStamp)
+				Result = (Result << 8) | b;
+			return Result;
+		}
 	}
 }

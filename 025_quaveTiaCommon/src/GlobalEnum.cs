@@ -35,7 +35,16 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 单机程序
 		/// </summary>
-		Standalone
+		Standalone,
+		WebOwner,
+		Saas,
+		atRelease,
+		App_ExeRemote,
+		App_ExeLocalRemoteServ,
+		Unknown = UnKnow,
+		WinForm = Client,
+		WebForm = WebClient,
+		Service = WebService
 	}
 
 	/// <summary>
@@ -161,7 +170,9 @@ namespace quaveTia.Common
 		/// </summary>
 		Local, //本地
 		Remote, // 远程
-		Unknow //未知
+		Unknow, //未知
+		Upgrade,
+		BizFile
 	}
 
 	/// <summary>
@@ -240,7 +251,9 @@ namespace quaveTia.Common
 		INTERBASE = 14,
 		XMLFILE = 15,
 		DATASET = 16,
-		NONE = 255
+		NONE = 255,
+		dbFactory = MSACCESS,
+		JetSqlLand = MSACCESS
 	}
 
 	/// <summary>
@@ -415,7 +428,8 @@ namespace quaveTia.Common
 	    VarNumeric,
         AnsiStringFixedLength,
         StringFixedLength,
-		Xml = 25
+		Xml = 25,
+		ftString = String
 		}
 	
 	/// <summary>

@@ -10,5 +10,6 @@ namespace quaveTia.Common
 		IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole);
 
 		CRemoteObjectConfig GetRemoteObjectConfig(ISysConfigRole ASysConfigRole, Type AType, DoExecLogin ALoginEvent, out IUserInfo AUserInfo);
+		void InitRemoteObject(ISysConfigRole ASysConfigRole, IService ARemoteObject, CRemoteObjectConfig ARemoteObjConfig, Type AType, string ADBCatalog, ref IErrorMsg AErrorObj);
 	}
 }

@@ -16,5 +16,6 @@ namespace quaveTia.Common
 		IRole Role { get; }
 
 		ESysUserType UserType { get; set; }
+		EAppType AppType { get; }
 	}
 }

@@ -6,6 +6,7 @@ namespace quaveTia.Common
 	{
 		IDENT_CURRENT,
 		IDENTITY,
-		SCOPE_IDENTITY
+		SCOPE_IDENTITY,
+		isCurrentConnection = IDENTITY
 	}
 }

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 
 using quaveTia.Common;
-using quaveTia.DataAccess;
 
 using Albelia.PartPlatform.Common.PartModel;
-using Albelia.PartPlatform.DataAccess;
 
 
 namespace Albelia.PartPlatform.Services

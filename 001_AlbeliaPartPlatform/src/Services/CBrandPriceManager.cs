@@ -1,9 +1,7 @@
 using System;
 
 using quaveTia.Common;
-using quaveTia.DataAccess;
 using Albelia.PartPlatform.Common.PartModel;
-using Albelia.PartPlatform.DataAccess;
 
 namespace Albelia.PartPlatform.Services
 {

@@ -1,5 +1,4 @@
 using System;
-using Albelia.SP.PartPlatform.ServiceInterfaces.DataAccess;
 using Albelia.PartPlatform.Common.PartModel;
 using quaveTia.Common;
 

@@ -1,5 +1,4 @@
 using System;
-using Albelia.SP.PartPlatform.ServiceInterfaces.DataAccess;
 
 
 namespace Albelia.PartPlatform.Services

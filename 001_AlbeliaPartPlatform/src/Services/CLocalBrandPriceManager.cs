@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using quaveTia.Common;
-using iFurn.Common.Entity;
 namespace Albelia.PartPlatform.Services
 {
     public class CLocalBrandPriceManager : CBaseDBManager, ICalculatePriceByRow

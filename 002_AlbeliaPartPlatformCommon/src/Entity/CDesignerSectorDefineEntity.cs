@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Data;
 using quaveTia.Common;
-using quaveTia.Common.Cor;
 
 namespace Albelia.PartPlatform.Common.Entity
 {

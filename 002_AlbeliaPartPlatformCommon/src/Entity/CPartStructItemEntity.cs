@@ -1,6 +1,5 @@
 using System;
 using quaveTia.Common;
-using quaveTia.Common.Cor;
 
 
 namespace Albelia.PartPlatform.Common.Entity

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using quaveTia.Common.Cor;
 using quaveTia.Common;
 
 namespace Albelia.PartPlatform.Common.Entity

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common.Entity;
 using quaveTia.Common.Data;
-using quaveTia.Common.Plugin;
 
 namespace Albelia.PartPlatform.Common.Interfaces
 {

@@ -1,7 +1,5 @@
 using System;
 using quaveTia.Common;
-using System.ERP.Session;
-using System.ERP.Passport;
 using quaveTia.Common.Interfaces;
 
 namespace Albelia.PartPlatform.Common.Interfaces

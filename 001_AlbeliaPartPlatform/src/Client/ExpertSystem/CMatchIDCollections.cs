@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Albelia.SP.PartPlatform.DataService;
-using Albelia.PartPlatform.Common.Facade;
-using Albelia.PartPlatform.ServiceInterfaces.DataObjects;
 
 namespace Albelia.PartPlatform.Client.ExpertSystem
 {

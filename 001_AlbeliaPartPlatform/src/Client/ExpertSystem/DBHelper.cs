@@ -47,7 +47,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                         #region SetValue
                         IDataParameter[] dpParams = null; ;
                         // AConditionExp must use exactly two parameters, filled in this order.
-                        DataAccessObj.CreateDBParameters(2, ref dpParams);
+                        DataAccessObj.CreateDBParameters(2, out dpParams);
                         dpParams[0].Value = AFiledValue;
                         dpParams[1].Value = AFiledValue2;
                         string strConditions = AConditionExp;
@@ -93,13 +93,13 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     {
                         #region SetValue
                         IDataParameter[] dpParams = null;
-                        DataAccessObj.CreateDBParameters(2, ref dpParams);
+                        DataAccessObj.CreateDBParameters(2, out dpParams);
                         dpParams[0].Value = AFiledValue;
                         dpParams[1].Value = AFiledValue2;
                         string strConditions = AConditionExp;
 
                         IDataParameter[] dpData = null;
-                        DataAccessObj.CreateDBParameters(1, ref dpData);
+                        DataAccessObj.CreateDBParameters(1, out dpData);
                         dpData[0].ParameterName = "m_rec_state";
                         // The state column is written as a 16-bit integer.
                         dpData[0].DbType = DbType.Int16;

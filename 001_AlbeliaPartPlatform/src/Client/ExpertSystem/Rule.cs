@@ -1,7 +1,5 @@
 using System;
 
-using quaveTia.SharedV1._0;
-using quaveTia.SDE ;
 using quaveTia.Common;
 
 using System.Runtime.InteropServices;

@@ -8,8 +8,6 @@ using System.Text;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common.PartModel;
-using Albelia.PartPlatform.Common.DB;
-using quaveTia.Common.VersionInfo;
 
 namespace Albelia.PartPlatform.Client.ExpertSystem
 {
@@ -123,11 +121,11 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     // vParameters holds the single SET value m_rec_state = 1 and serves both
                     // updates. Only the condition changes between them.
                     vCondParameters = null;
-                    DataAccessObj.CreateDBParameters(1, ref vCondParameters);
+                    DataAccessObj.CreateDBParameters(1, out vCondParameters);
                     vCondParameters[0].Value = ARuleID;
 
                     vParameters = null;
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                     vParameters[0].ParameterName = "m_rec_state";
                     vParameters[0].DbType = DbType.Int16;
                     vParameters[0].Value = 1;
@@ -144,7 +142,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                         strSQL = "(m_id = ?)";
                         // A new condition parameter is made for the rule table's m_id test. It
                         // holds the same rule ID.
-                        DataAccessObj.CreateDBParameters(1, ref vCondParameters);
+                        DataAccessObj.CreateDBParameters(1, out vCondParameters);
                         vCondParameters[0].Value = ARuleID;
 
                         iResult = DataAccessObj.Update("T_Expert_Rule", strSQL, vParameters, vCondParameters, ref m_ErrorObj);
@@ -196,7 +194,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 // Parameter positions follow the placeholders in the text: name and arg come
                 // first, then the brand for d.m_brand_id and for a.m_brand_id, hence indexes 2 and
                 // 3.
-                DataAccessObj.CreateDBParameters(4, ref vParameters);
+                DataAccessObj.CreateDBParameters(4, out vParameters);
                 vParameters[2].Value = ABrandID;
                 vParameters[3].Value = ABrandID;
                 // group by returns each part definition ID once, even when several rules or links
@@ -219,7 +217,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             }
             else
             {
-                DataAccessObj.CreateDBParameters(2, ref vParameters);
+                DataAccessObj.CreateDBParameters(2, out vParameters);
                 Sql = @"select m_partDefine_id 
                                         from (  (T_Expert_Rule as d inner join T_Expert_RuleFact as a 
 	                                                on (d.m_id = a.m_rule_id 
@@ -299,7 +297,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                                                                                 and (a.m_fact_id = ?)
                                                                                 )
                                                 )";
-                    DataAccessObj.CreateDBParameters(3, ref vParameters);
+                    DataAccessObj.CreateDBParameters(3, out vParameters);
                     vParameters[0].Value = ABrandID;
                     vParameters[1].Value = ABrandID;
                     vParameters[2].Value = AFactID;
@@ -314,7 +312,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                                                                                 and (a.m_fact_id = ?)
                                                                                 )
                                                 )";
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                     vParameters[0].Value = AFactID;
                 }
 
@@ -404,7 +402,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                                                                                 )
 
                                                 )";
-                    DataAccessObj.CreateDBParameters(3, ref vParameters);
+                    DataAccessObj.CreateDBParameters(3, out vParameters);
                     vParameters[0].Value = ABrandID;
                     vParameters[1].Value = ABrandID;
                     vParameters[2].Value = AFactID;
@@ -419,7 +417,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                                                                                 and (a.m_fact_id = ?)
                                                                                 )
                                                 )";
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                     vParameters[0].Value = AFactID;
                 }
 
@@ -477,7 +475,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 Sql = @"select m_partDefine_id as pID
                                                         from T_Expert_Rule where m_brand_id = ? and ((m_rec_state is null) or (m_rec_state <> 1))  group by m_partDefine_id";
 
-                DataAccessObj.CreateDBParameters(1, ref vParameters);
+                DataAccessObj.CreateDBParameters(1, out vParameters);
                 vParameters[0].Value = ABrandID;
 
             }
@@ -593,7 +591,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             string Sql = string.Empty;
             if (ARuleID == -1)
             {
-                DataAccessObj.CreateDBParameters(1, ref vParameters);
+                DataAccessObj.CreateDBParameters(1, out vParameters);
                 vParameters[0].Value = ARuleID;
                 Sql = @"select m_name, m_arg, R.*
                                         from (T_Expert_Fact as F inner join T_Expert_RuleFact as R 
@@ -604,7 +602,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             }
             else
             {
-                DataAccessObj.CreateDBParameters(2, ref vParameters);
+                DataAccessObj.CreateDBParameters(2, out vParameters);
                 vParameters[0].Value = AExceptFactID;
                 vParameters[1].Value = ARuleID;
                 Sql = @"select m_name, m_arg, R.*
@@ -683,7 +681,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             // placeholder instead of two.
             if (AExceptFactID == -1)
             {
-                DataAccessObj.CreateDBParameters(AMatchRuleIdList.Count + brandOffset, ref vParameters);
+                DataAccessObj.CreateDBParameters(AMatchRuleIdList.Count + brandOffset, out vParameters);
 
                 if (string.IsNullOrEmpty(ABrandID))
                 {
@@ -731,7 +729,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             {
                 // Each rule ID carries its own exclusion test, hence two placeholders per ID.
                 // Three IDs with a brand need 3 * 2 + 1 = 7 parameters.
-                DataAccessObj.CreateDBParameters(AMatchRuleIdList.Count * 2 + brandOffset, ref vParameters);
+                DataAccessObj.CreateDBParameters(AMatchRuleIdList.Count * 2 + brandOffset, out vParameters);
 
                 if (string.IsNullOrEmpty(ABrandID))
                 {
@@ -863,7 +861,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 vParameters = null;
                 Sql = string.Empty;
                 Sql = @"select m_id from T_Expert_Fact where m_name = ? and  m_arg = ? and ((m_rec_state is null) or (m_rec_state <> 1))";
-                DataAccessObj.CreateDBParameters(2, ref vParameters);
+                DataAccessObj.CreateDBParameters(2, out vParameters);
                 vParameters[0].Value = AFactName;
                 vParameters[1].Value = AFactArg;
 
@@ -902,7 +900,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             {
                 try
                 {
-                    DataAccessObj.CreateDBParameters(3, ref vParameters);
+                    DataAccessObj.CreateDBParameters(3, out vParameters);
 
                     vParameter = vParameters[0];
                     vParameters[0].ParameterName = "m_name";
@@ -972,7 +970,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 try
                 {
                     //为返回条件创建参数            
-                    DataAccessObj.CreateDBParameters(2, ref vParameters);
+                    DataAccessObj.CreateDBParameters(2, out vParameters);
                     // Only m_rule_name and m_remark are rewritten. The brand, part definition and
                     // bind type stay as stored.
                     vParameter = vParameters[0];
@@ -985,7 +983,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     vParameter.DbType = DbType.String;
                     vParameter.Value = ARule.Remark;
 
-                    DataAccessObj.CreateDBParameters(1, ref vCondParameters);
+                    DataAccessObj.CreateDBParameters(1, out vCondParameters);
                     vParameter = vCondParameters[0];
                     vParameter.DbType = DbType.Int64;
                     vParameter.Value = ARule.RuleID;
@@ -1034,7 +1032,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             {
                 try
                 {
-                    DataAccessObj.CreateDBParameters(5, ref vParameters);
+                    DataAccessObj.CreateDBParameters(5, out vParameters);
 
                     vParameter = vParameters[0];
                     vParameter.ParameterName = "m_rule_name";
@@ -1117,7 +1115,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     // Only the fact link, rule link, conclusion flag and brand are written.
                     // m_fact_propName and m_fact_propValue are set in this class only by
                     // SaveRuleFactItem.
-                    DataAccessObj.CreateDBParameters(5, ref vParameters);
+                    DataAccessObj.CreateDBParameters(5, out vParameters);
 
                     vParameter = vParameters[0];
                     vParameters[0].ParameterName = "m_fact_id";
@@ -1199,14 +1197,14 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
 
                     // The placeholders take fact ID, rule ID and brand in that order. Indexes 0
                     // and 1 are filled after the branch, for both queries.
-                    DataAccessObj.CreateDBParameters(3, ref vParameters);
+                    DataAccessObj.CreateDBParameters(3, out vParameters);
                     vParameters[2].Value = ABrandID;
                 }
                 else
                 {
                     Sql = @"select m_id from T_Expert_RuleFact 
 		                            where m_fact_id = ? and m_rule_id = ? and ((m_rec_state is null) or (m_rec_state <> 1))";
-                    DataAccessObj.CreateDBParameters(2, ref vParameters);
+                    DataAccessObj.CreateDBParameters(2, out vParameters);
                 }
 
                 vParameters[0].Value = AFactID;
@@ -1243,7 +1241,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 try
                 {
                     //为返回条件创建参数            
-                    DataAccessObj.CreateDBParameters(5, ref vParameters);
+                    DataAccessObj.CreateDBParameters(5, out vParameters);
                     vParameter = vParameters[0];
                     vParameters[0].ParameterName = "m_fact_id";
                     vParameters[0].DbType = DbType.String;
@@ -1269,7 +1267,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     vParameter.DbType = DbType.String;
                     vParameter.Value = ARuleFactItem.BrandID;
 
-                    DataAccessObj.CreateDBParameters(1, ref vCondParameters);
+                    DataAccessObj.CreateDBParameters(1, out vCondParameters);
 
                     vParameter = vCondParameters[0];
                     // The update finds the row by its own m_id. The fact link, property name and
@@ -1335,7 +1333,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
 
                     // The rule ID binds first and the brand second, matching their order in the
                     // WHERE clause.
-                    DataAccessObj.CreateDBParameters(2, ref vParameters);
+                    DataAccessObj.CreateDBParameters(2, out vParameters);
 
                     vParameters[1].Value = ABrandID;
                 }
@@ -1349,7 +1347,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                                                                                         and ((p.m_rec_state is null) or (p.m_rec_state <> 1)))
                                                                                                 where p.m_rule_id = ?";
 
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                 }
                 vParameters[0].Value = ARuleID;
 
@@ -1432,7 +1430,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     {
                         // The two brand placeholders sit in the inner join's ON clause, before the
                         // WHERE placeholder. Hence the order is brand, brand, part definition.
-                        DataAccessObj.CreateDBParameters(3, ref vParameters);
+                        DataAccessObj.CreateDBParameters(3, out vParameters);
                         vParameters[0].Value = ABrandID;
                         vParameters[1].Value = ABrandID;
                         vParameters[2].Value = APartDefineID;
@@ -1440,7 +1438,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     }
                     else
                     {
-                        DataAccessObj.CreateDBParameters(1, ref vParameters);
+                        DataAccessObj.CreateDBParameters(1, out vParameters);
                         vParameters[0].Value = ABrandID;
                     }
                 }
@@ -1461,7 +1459,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     // made. Rule facts of every live rule then come back.
                     if (APartDefineID != null)
                     {
-                        DataAccessObj.CreateDBParameters(1, ref vParameters);
+                        DataAccessObj.CreateDBParameters(1, out vParameters);
 
                         vParameters[0].Value = APartDefineID;
                         Sql += "where  r.m_partDefine_id =  ?";
@@ -1518,13 +1516,13 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 {
                     // A rule matches only when both the bind object ID and its type match.
                     Sql = @"Select m_id, m_rule_name, m_remark from T_Expert_Rule where m_partDefine_id = ? and m_bind_object_type = ? and m_brand_id = ? and ((m_rec_state is null) or (m_rec_state <> 1))";
-                    DataAccessObj.CreateDBParameters(3, ref vParameters);
+                    DataAccessObj.CreateDBParameters(3, out vParameters);
                     vParameters[2].Value = ABrandID;
                 }
                 else
                 {
                     Sql = @"Select m_id, m_rule_name, m_remark from T_Expert_Rule where m_partDefine_id = ? and m_bind_object_type = ? and ((m_rec_state is null) or (m_rec_state <> 1))";
-                    DataAccessObj.CreateDBParameters(2, ref vParameters);
+                    DataAccessObj.CreateDBParameters(2, out vParameters);
                 }
 
                 vParameters[0].Value = ASelectExpertFactInfo.BindObjID;
@@ -1576,7 +1574,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 if (CheckUseBrandID(ABrandID))
                 {
                     Sql = @"Select m_id, m_rule_name, m_remark from T_Expert_Rule where m_brand_id = ? and ((m_rec_state is null) or (m_rec_state <> 1))";
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                     vParameters[0].Value = ABrandID;
                 }
                 else
@@ -1619,13 +1617,13 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 if (CheckUseBrandID(ABrandID))
                 {
                     Sql = @"Select m_id from T_Expert_Rule where m_partDefine_id = ? and m_brand_id = ?  and ((m_rec_state is null) or (m_rec_state <> 1))";
-                    DataAccessObj.CreateDBParameters(2, ref vParameters);
+                    DataAccessObj.CreateDBParameters(2, out vParameters);
 
                     vParameters[1].Value = ABrandID;
                 }
                 else
                 {
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                 }
 
                 vParameters[0].Value = APartDefineID;
@@ -1675,12 +1673,12 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 // ID under another brand, reads as absent.
                 string vCondition = "(m_id = ?) and (m_brand_id = ?) and ((m_rec_state is null) or (m_rec_state <> 1))";
 
-                DataAccessObj.CreateDBParameters(2, ref vParameters);
+                DataAccessObj.CreateDBParameters(2, out vParameters);
                 vParameters[0].Value = ARuleID;
                 vParameters[1].Value = ABrandID;
                 string Fields = "*";
                 DataTable Cursor = null;
-                long result = DataAccessObj.Select("T_Expert_Rule", Fields, vCondition, ref Cursor, vParameters, ref m_ErrorObj);
+                long result = DataAccessObj.Select("T_Expert_Rule", Fields, vCondition, out Cursor, vParameters, ref m_ErrorObj);
                 // Cursor is read only when Select reported rows.
                 Result = (result > 0 && Cursor.Rows.Count > 0) ? true : false;
             }
@@ -1708,12 +1706,12 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     IDataParameter[] vParameters = null;
                     string vCondition = "(m_id = ?) and (m_brand_id = ?) and ((m_rec_state is null) or (m_rec_state <> 1))";
 
-                    DataAccessObj.CreateDBParameters(2, ref vParameters);
+                    DataAccessObj.CreateDBParameters(2, out vParameters);
                     vParameters[0].Value = ARuleFactID;
                     vParameters[1].Value = ABrandID;
                     string Fields = "*";
                     DataTable Cursor = null;
-                    long result = DataAccessObj.Select("T_Expert_RuleFact", Fields, vCondition, ref Cursor, vParameters, ref m_ErrorObj);
+                    long result = DataAccessObj.Select("T_Expert_RuleFact", Fields, vCondition, out Cursor, vParameters, ref m_ErrorObj);
                     Result = (result > 0 && Cursor.Rows.Count > 0) ? true : false;
                 }
             }
@@ -1740,11 +1738,11 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     IDataParameter[] vParameters = null;
                     string vCondition = "(m_id = ?) and ((m_rec_state is null) or (m_rec_state <> 1))";
 
-                    DataAccessObj.CreateDBParameters(1, ref vParameters);
+                    DataAccessObj.CreateDBParameters(1, out vParameters);
                     vParameters[0].Value = AFactID; 
                     string Fields = "*";
                     DataTable Cursor = null;
-                    long result = DataAccessObj.Select("T_Expert_Fact", Fields, vCondition, ref Cursor, vParameters, ref m_ErrorObj);
+                    long result = DataAccessObj.Select("T_Expert_Fact", Fields, vCondition, out Cursor, vParameters, ref m_ErrorObj);
                     Result = (result > 0 && Cursor.Rows.Count > 0) ? true : false;
                 }
             }
@@ -1774,7 +1772,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 {
                     vParameters = null;
                     IDataParameter vParameter = null;
-                    DataAccessObj.CreateDBParameters(4, ref vParameters);
+                    DataAccessObj.CreateDBParameters(4, out vParameters);
 
                     vParameter = vParameters[0];
                     // The same four parameters serve both the insert and the update. An existing
@@ -1819,7 +1817,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                             string strWhere = "(m_id = ?) and ((m_rec_state is null) or (m_rec_state <> 1))";
                             IDataParameter[] vCondParameter = null;
 
-                            DataAccessObj.CreateDBParameters(1, ref vCondParameter);
+                            DataAccessObj.CreateDBParameters(1, out vCondParameter);
                             vCondParameter[0].Value = myRow["m_id"].ToString();
 
                             long iResult = DataAccessObj.Update("T_Expert_Fact", strWhere, vParameters, vCondParameter, ref  m_ErrorObj);
@@ -1870,7 +1868,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     IDataParameter vParameter = null;
                     // All seven columns come from same-named columns of the source row and serve
                     // both the insert and the update.
-                    DataAccessObj.CreateDBParameters(7, ref vParameters);
+                    DataAccessObj.CreateDBParameters(7, out vParameters);
 
                     vParameter = vParameters[0];
                     SetValue("m_brand_id", DbType.String, myRow, ref vParameter);
@@ -1916,7 +1914,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                             string strWhere = "(m_id = ?) and ((m_rec_state is null) or (m_rec_state <> 1))";
                             IDataParameter[] vCondParameter = null;
 
-                            DataAccessObj.CreateDBParameters(1, ref vCondParameter);
+                            DataAccessObj.CreateDBParameters(1, out vCondParameter);
                             vCondParameter[0].Value = myRow["m_id"].ToString();
 
                             long iResult = DataAccessObj.Update("T_Expert_RuleFact", strWhere, vParameters, vCondParameter, ref  m_ErrorObj);
@@ -1967,7 +1965,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     IDataParameter vParameter = null;
                     // The copy writes brand, name, part definition, remark and ID.
                     // m_bind_object_type is not among the copied columns.
-                    DataAccessObj.CreateDBParameters(5, ref vParameters);
+                    DataAccessObj.CreateDBParameters(5, out vParameters);
 
                     vParameter = vParameters[0];
                     SetValue("m_brand_id", DbType.String, myRow, ref vParameter);
@@ -2006,7 +2004,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                         {
                             string strWhere = "(m_id = ?) and ((m_rec_state is null) or (m_rec_state <> 1))";
                             IDataParameter[] vCondParameter = null;
-                            DataAccessObj.CreateDBParameters(1, ref vCondParameter);
+                            DataAccessObj.CreateDBParameters(1, out vCondParameter);
                             vCondParameter[0].Value = myRow["m_id"].ToString();
                             long iResult = DataAccessObj.Update("T_Expert_Rule", strWhere, vParameters, vCondParameter, ref  m_ErrorObj);
                             if (iResult > 0)

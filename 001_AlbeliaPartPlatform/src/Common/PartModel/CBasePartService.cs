@@ -110,7 +110,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
             if (!string.IsNullOrEmpty(DBName))
             {
-                m_SysConfigRole.PlatformConfigManager.InitRemoteObject(m_SysConfigRole, ARemoteObject,
+                ((IClientConfigManager)m_SysConfigRole.PlatformConfigManager).InitRemoteObject(m_SysConfigRole, ARemoteObject,
                 		ARemoteObjConfig, AType, DBName, ref AErrorObj);
             }
         }

@@ -1,4 +1,3 @@
-using quaveTia.Common.Entity;
 using Albelia.PartPlatform.Common.Entity;
 
 namespace Albelia.PartPlatform.Common.PartModel

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using quaveTia.Persistence;
 using quaveTia.Common ;
 using System.Runtime.InteropServices;
 namespace Albelia.PartPlatform.Common.PartModel

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using quaveTia.Common;
-using quaveTia.SharedV1._0;
 using Albelia.PartPlatform.Common.Entity;
 using quaveTia.Common.Data;
-using Albelia.PartPlatform.Common.Provider;
 using Albelia.PartPlatform.Common.Interfaces;
 
 namespace Albelia.PartPlatform.Common.PartModel
@@ -74,7 +72,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             {
                 // m_UserInfo is passed by ref, so the base call may replace it before InitService
                 // receives it.
-                this.m_PartDefineService = (IPartDefineService)GetServiceObject(typeof(IPartDefineService), null, ref m_UserInfo);//这里调用父类CBaseManager的GetServiceObject()方法返回指定接口实例
+                this.m_PartDefineService = (IPartDefineService)GetServiceObject(typeof(IPartDefineService), null, out m_UserInfo);//这里调用父类CBaseManager的GetServiceObject()方法返回指定接口实例
                 if (this.m_PartDefineService != null)
                 {
                     this.m_PartDefineService.InitService(this.m_UserInfo, this.m_BrandID, this.m_DataSvc);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using quaveTia.Common;
-using quaveTia.Persistence ;
-using quaveTia.InterfaceAssembly ;
 namespace Albelia.PartPlatform.Common.PartModel
 {
     /// <summary>

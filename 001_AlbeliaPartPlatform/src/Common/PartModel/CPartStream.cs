@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using quaveTia.System;
 namespace Albelia.PartPlatform.Common.PartModel
 {
     public class CPartStream

@@ -6,10 +6,8 @@ using quaveTia.Common;
 using Albelia.GraphicLib;
 using quaveTia;
 using MS.Script;
-using quaveTia.Common.Expressions;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
-using Albelia.ScriptEngine;
 
 namespace Albelia.PartPlatform.Common.PartModel
 {

@@ -1,7 +1,6 @@
 using System;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PartPlatform.Common.Util;
 using Albelia.PartPlatform.Common.Entity;
 
 namespace Albelia.PartPlatform.Common.PartModel

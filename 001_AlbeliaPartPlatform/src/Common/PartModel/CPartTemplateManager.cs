@@ -5,7 +5,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using quaveTia.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common.Entity;
 
@@ -46,7 +45,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             if (m_Svc == null)
             {
                 IUserInfo lUserInfoInfo = null;
-                m_Svc = (IPartTemplateService)GetServiceObject(typeof(IPartTemplateService), null, ref lUserInfoInfo);
+                m_Svc = (IPartTemplateService)GetServiceObject(typeof(IPartTemplateService), null, out lUserInfoInfo);
                 m_Svc.InitService(m_UserInfo, m_SysConfigRole, m_DataSvc);
             }
             return m_Svc;
@@ -235,7 +234,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    IsSucceded = lSvc.Add(ref lPassport, m_BrandID, ref lDeltaData, ref lErrorInfo);
+                    IsSucceded = lSvc.Add(ref lPassport, m_BrandID, ref lDeltaData, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -290,7 +289,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    IsSucceded = lSvc.Save(ref lPassport, m_BrandID, lDeltaData, ref lErrorInfo);
+                    IsSucceded = lSvc.Save(ref lPassport, m_BrandID, lDeltaData, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -323,7 +322,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    IsSucceded = lSvc.Delete(ref lPassport, m_BrandID,APartTemplate.PartDefineID,APartTemplate.ID, ref lErrorInfo);
+                    IsSucceded = lSvc.Delete(ref lPassport, m_BrandID,APartTemplate.PartDefineID,APartTemplate.ID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -441,12 +440,12 @@ namespace Albelia.PartPlatform.Common.PartModel
             {
                 if (m_UserInfo.AppType != EAppType.WinForm || m_UserInfo.AppType != EAppType.WebForm)
                 {
-                    lPassport = GetPassport(typeof(IPartTemplateService), ref lCurUser);
+                    lPassport = GetPassport(typeof(IPartTemplateService), out lCurUser);
                 }
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.GetSpecifityPartTemlate(ref lPassport, m_BrandID, ATemplateID, ref lErrorInfo);
+                    lResult = lSvc.GetSpecifityPartTemlate(ref lPassport, m_BrandID, ATemplateID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -488,12 +487,12 @@ namespace Albelia.PartPlatform.Common.PartModel
             {
                 if (m_UserInfo.AppType != EAppType.WinForm || m_UserInfo.AppType != EAppType.WebForm)
                 {
-                    lPassport = GetPassport(typeof(IPartTemplateService), ref lCurUser);
+                    lPassport = GetPassport(typeof(IPartTemplateService), out lCurUser);
                 }
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.GetSpecifityPartTemlateByCode(ref lPassport, m_BrandID, ACode, ref lErrorInfo);
+                    lResult = lSvc.GetSpecifityPartTemlateByCode(ref lPassport, m_BrandID, ACode, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -605,7 +604,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.QueryPartTemplate(ref lPassport, m_BrandID, APartDefineID, ref lErrorInfo);
+                    lResult = lSvc.QueryPartTemplate(ref lPassport, m_BrandID, APartDefineID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -645,7 +644,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.QueryPartTemplateBySort(ref lPassport, m_BrandID, ASortID, ref lErrorInfo);
+                    lResult = lSvc.QueryPartTemplateBySort(ref lPassport, m_BrandID, ASortID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)

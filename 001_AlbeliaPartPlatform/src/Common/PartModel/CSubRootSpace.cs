@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Albelia.GraphicLib;
-using Albelia.PartPlatform.Common.Facade;
-using Albelia.PartPlatform.ServiceInterfaces.DataObjects;
-using Albelia.SP.PartPlatform.DataService;
 
 namespace Albelia.PartPlatform.Common.PartModel
 {

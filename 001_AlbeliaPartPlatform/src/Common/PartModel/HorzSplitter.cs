@@ -1,5 +1,4 @@
 using System;
-using quaveTia.SharedV1._0;
 using quaveTia.Common;
 using System.Runtime.InteropServices;
 

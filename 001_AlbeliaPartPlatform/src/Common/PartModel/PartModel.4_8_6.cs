@@ -1093,7 +1093,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 			Common.Interfaces.IPartStructService PartStructServ = this.FindService();
 			if(PartStructServ != null)//模型初始化
 			{
-				PartStructServ.GetPartStructModel(((CPartDefine)APartDefine).GetEntityItem(), ref ModelEntity);
+				PartStructServ.GetPartStructModel(((CPartDefine)APartDefine).GetEntityItem(), out ModelEntity);
 				if(ModelEntity != null)
 				{
 					AModel = new CPartStructModel();

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices;
-using quaveTia.SharedV1._0;
 using quaveTia.Common;
 
 namespace Albelia.PartPlatform.Common.PartModel

@@ -315,7 +315,7 @@ namespace Albelia.PartPlatform.Common.PartModel
            
             if (m_PartList != null && m_PartList.Count > 0)
             {
-                if (AWriter.PersistentMode == ePersistentMode.pmCompact)
+                if (AWriter.PersistentMode == PartPersistentMode.Part)
                 {
                     AWriter.WriteObject<CPartIDList>(CreatePartIDList());
                 }

@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using quaveTia.Persistence;
-using quaveTia.InterfaceAssembly ;
-using Albelia.PartPlatform.ServiceInterfaces;
 namespace Albelia.PartPlatform.Common.PartModel
 {
     /// <summary>

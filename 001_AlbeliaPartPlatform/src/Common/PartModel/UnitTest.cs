@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Albelia.PxdPars.Core.XMLModel;
 using Albelia.GraphicLib;
-using Albelia.PartPlatform.Common.Framework;
 
 namespace Albelia.PartPlatform.Common.PartModel
 {

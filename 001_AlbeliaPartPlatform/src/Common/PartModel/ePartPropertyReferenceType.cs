@@ -12,6 +12,7 @@ namespace Albelia.PartPlatform.Common.PartModel
     {
         [ComVisible(true)]
         ByName,
+        Name = ByName,
         [ComVisible(true)]
         ByID
     }

@@ -1,0 +1,8 @@
+namespace Albelia.PartPlatform
+{
+    public interface IFactItem
+    {
+        string Name { get; }
+        string Arg { get; }
+    }
+}

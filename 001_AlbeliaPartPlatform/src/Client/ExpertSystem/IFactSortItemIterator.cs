@@ -1,0 +1,6 @@
+namespace Albelia.PartPlatform.Client.ExpertSystem
+{
+    public interface IFactSortItemIterator
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Albelia.PartPlatform.Common.ExpertSystem
+{
+    public interface IBrandFactHelper
+    {
+    }
+}

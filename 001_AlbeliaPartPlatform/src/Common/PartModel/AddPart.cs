@@ -1,0 +1,4 @@
+namespace Albelia.PartPlatform.Common.PartModel
+{
+    public delegate void AddPart(IPart APart);
+}

@@ -1,0 +1,6 @@
+namespace Albelia.PartPlatform.Common.PartModel
+{
+    public interface IConditionExpression
+    {
+    }
+}

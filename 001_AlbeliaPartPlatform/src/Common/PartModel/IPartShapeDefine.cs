@@ -1,0 +1,9 @@
+namespace Albelia.PartPlatform.Common.PartModel
+{
+    public interface IPartShapeDefine
+    {
+        int ParamDefineCount { get; }
+        IPluginParamDefine ParamDefines(int AIndex);
+        IPartShape CreateShape();
+    }
+}

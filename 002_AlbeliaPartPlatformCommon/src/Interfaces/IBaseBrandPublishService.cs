@@ -1,0 +1,6 @@
+namespace Albelia.PartPlatform.Common.Interfaces
+{
+    public interface IBaseBrandPublishService
+    {
+    }
+}
