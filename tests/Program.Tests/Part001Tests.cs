@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using Albelia.PartPlatform.Common;
+using Albelia.PartPlatform.Common.PartModel;
+using quaveTia.Common;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class Part001Tests
+    {
+        /// <summary>
+        /// The signed-in user of a client application, as the login would yield it.
+        /// </summary>
+        private class ClientUser : RealProxy
+        {
+            public ClientUser() : base(typeof(IUserInfo)) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                IMethodCallMessage call = (IMethodCallMessage)msg;
+                object result = call.MethodName == "get_AppType" ? (object)EAppType.Client : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>
+        /// Finds the defines a test made; the brand has no constants.
+        /// </summary>
+        private class DefineQuery : IPartDefineQuery
+        {
+            public readonly List<IPartDefine> Defines = new List<IPartDefine>();
+
+            public IPartDefine GetPartDefineByID(string AID, string ABrandID)
+            {
+                return Defines.Find(d => d.IdEquals(AID));
+            }
+
+            public IPartTemplate GetPartTemplateByID(string AID, string ABrandID)
+            {
+                return null;
+            }
+
+            public IPropertyAccess GetBrandConstByID(string ABrandID)
+            {
+                return null;
+            }
+        }
+
+        private static CPartDefine NewDefine(CPartDefineManager AManager, string AName)
+        {
+            CPartDefine define = (CPartDefine)AManager.CreatePartDefine();
+            define.ID = Guid.NewGuid().ToString();
+            define.Name = AName;
+            define.Code = AName.ToUpper();
+            define.Visible = true;
+            define.AddNumberPropDefine("x", "", "", 0, true);
+            define.AddNumberPropDefine("x_len", "Width", "Size", 600, true);
+            return define;
+        }
+
+        private static void AddTextAndFlag(CPartDefine ADefine)
+        {
+            CPropertyDefine colour = new CPropertyDefine();
+            colour.Name = "colour";
+            colour.PropertyType = PartPropertyType.String;
+            colour.DefaultValue = "oak";
+            colour.Visible = true;
+            ADefine.AddPropDefine(colour);
+            CPropertyDefine glass = new CPropertyDefine();
+            glass.Name = "glass";
+            glass.PropertyType = PartPropertyType.Boolean;
+            glass.DefaultValue = false;
+            glass.Visible = true;
+            ADefine.AddPropDefine(glass);
+        }
+
+        [Fact]
+        public void PartDefineCreatesPartsWithTypedProperties()
+        {
+            CPartDefineManager manager = new CPartDefineManager(null, null, null, "B1", null);
+            CPartDefine door = NewDefine(manager, "door");
+            AddTextAndFlag(door);
+
+            IPart part = door.CreatePart();
+
+            Assert.Equal("B1", ((CPart)part).BrandID);
+            Assert.Equal(600.0, part.Properties["x_len"]);
+            Assert.Equal("oak", part.Properties.ItemByName("colour").StringValue);
+            Assert.False(part.Properties.ItemByName("glass").BooleanValue);
+            Assert.Equal("door", part.Properties.ItemByName("name").StringValue);
+            Assert.Equal("DOOR", part.Properties.ItemByName("code").StringValue);
+
+            part.Properties["x_len"] = 720.0;
+            ((CPart)part).SetPropValue("colour", "walnut");
+            part.Properties.ItemByName("glass").StringValue = "True";
+            object width;
+            Assert.True(((CPart)part).GetPropValue("x_len", out width));
+            Assert.Equal(720.0, width);
+            Assert.Equal("walnut", part.Properties["colour"]);
+            Assert.True(part.Properties.ItemByName("glass").BooleanValue);
+            Assert.True(part.Properties.ItemByName("x_len").IsModified);
+        }
+    }
+}
