@@ -103,5 +103,55 @@ namespace Program.Tests
             Assert.True(part.Properties.ItemByName("glass").BooleanValue);
             Assert.True(part.Properties.ItemByName("x_len").IsModified);
         }
+
+        [Fact]
+        public void StructureBuiltFromFormulasAndConditions()
+        {
+            CPartDefineManager manager = new CPartDefineManager(null, null, null, "B1", null);
+            CPartDefine cabinet = NewDefine(manager, "cabinet");
+            CPropertyDefine depth = new CPropertyDefine();
+            depth.Name = "y_len";
+            depth.PropertyType = PartPropertyType.Number;
+            depth.DefaultValue = 0.0;
+            depth.Formula = "x_len / 2 + 18";
+            cabinet.AddPropDefine(depth);
+            CPartDefine side = NewDefine(manager, "side");
+            side.PartStructModel = new CPartStructModel();
+            CPartDefine shelf = NewDefine(manager, "shelf");
+            shelf.PartStructModel = new CPartStructModel();
+
+            CPartStructItem sideItem = new CPartStructItem(null, cabinet, side);
+            sideItem.Name = "left";
+            CPropExpression sideWidth = (CPropExpression)sideItem.AddPropExpression("x_len");
+            sideWidth.Add("P.x_len > 1000", "P.x_len - 36");
+            sideWidth.Add("1", "18");
+            CPartStructItem shelfItem = new CPartStructItem(null, cabinet, shelf);
+            shelfItem.Name = "shelf";
+            shelfItem.ExistCondtions = "Parent.x_len > 1000";
+            ((CPropExpression)shelfItem.AddPropExpression("x")).Add("this.x_len > 500", "Parent.y_len");
+            CPartStructModel model = new CPartStructModel();
+            model.Add(sideItem);
+            model.Add(shelfItem);
+            cabinet.PartStructModel = model;
+
+            CPartStructManager structs = new CPartStructManager(null, null, manager, null, "B1", null);
+            DefineQuery query = new DefineQuery();
+            IUserInfo user = (IUserInfo)new ClientUser().GetTransparentProxy();
+            CPartStructBuilder builder = new CPartStructBuilder(null, user, structs, "B1", null, query);
+
+            IPart part = cabinet.CreatePart();
+            builder.BuildPartStruct(part, cabinet, false);
+            Assert.Equal(318.0, part.Properties["y_len"]);
+            Assert.Equal(1, part.ElementCount);
+            Assert.Equal("left", part.Elements(0).Name);
+            Assert.Equal(18.0, part.Elements(0).Properties["x_len"]);
+            Assert.True(part.Elements(0).Properties.ItemByName("x_len").IsReadOnlyForUser);
+
+            part.Properties["x_len"] = 1200.0;
+            builder.BuildPartStruct(part, cabinet, false);
+            Assert.Equal(2, part.ElementCount);
+            Assert.Equal(1164.0, part.Elements(0).Properties["x_len"]);
+            Assert.Equal(618.0, part.Elements(1).Properties["x"]);
+        }
     }
 }
