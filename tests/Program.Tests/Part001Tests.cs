@@ -153,5 +153,40 @@ namespace Program.Tests
             Assert.Equal(1164.0, part.Elements(0).Properties["x_len"]);
             Assert.Equal(618.0, part.Elements(1).Properties["x"]);
         }
+
+        [Fact]
+        public void SpaceSplitByScalesAndByCount()
+        {
+            RootSpace root = new RootSpace();
+            root.SetSize(1000, 800, 500);
+            root.Split(new string[] { "1", "1", "1" }, 0, eDivideOrientation.soVert, false);
+            Assert.Equal(3, root.SubSpaceCount);
+            Assert.Equal(new[] { 333.0, 333.0, 334.0 }, new[] { root.GetChildSpaces(0).Size, root.GetChildSpaces(1).Size, root.GetChildSpaces(2).Size });
+            Assert.Equal(333.0, root.GetSplitters(0).Pos);
+
+            Space middle = root.GetChildSpaces(1);
+            middle.Split(new string[] { "300mm", "1" }, 18, eDivideOrientation.soHorz, false);
+            Assert.Equal(300.0, middle.GetChildSpaces(0).Size);
+            Assert.Equal(500.0, middle.GetChildSpaces(1).Size);
+
+            Space right = root.GetChildSpaces(2);
+            right.Split(3, 20, eDivideOrientation.soHorz, false);
+            Assert.Equal(new[] { 267.0, 267.0, 266.0 }, new[] { right.GetChildSpaces(0).Size, right.GetChildSpaces(1).Size, right.GetChildSpaces(2).Size });
+
+            root.SetSize(1200, 800, 500);
+            root.AdjustChildSpaceSize();
+            Assert.Equal(400.0, root.GetChildSpaces(2).Size);
+
+            // CSplitSpace (internal): the last piece takes the remainder; a length below the count fails.
+            System.Reflection.MethodInfo split = typeof(RootSpace).Assembly
+                .GetType("Albelia.PartPlatform.Common.PartModel.CSplitSpace").GetMethod("Split");
+            object[] args = { 10.0, 3, 2, null };
+            Assert.True((bool)split.Invoke(null, args));
+            Assert.Equal(new List<double> { 3, 3, 4 }, (List<double>)args[3]);
+            args = new object[] { 10.0, 4, 1, null };
+            split.Invoke(null, args);
+            Assert.Equal(new List<double> { 2.5, 2.5, 2.5, 2.5 }, (List<double>)args[3]);
+            Assert.False((bool)split.Invoke(null, new object[] { 2.0, 3, 2, null }));
+        }
     }
 }
