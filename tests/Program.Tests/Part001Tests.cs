@@ -188,5 +188,37 @@ namespace Program.Tests
             Assert.Equal(new List<double> { 2.5, 2.5, 2.5, 2.5 }, (List<double>)args[3]);
             Assert.False((bool)split.Invoke(null, new object[] { 2.0, 3, 2, null }));
         }
+
+        [Fact]
+        public void PartSavedToXmlAndReadBack()
+        {
+            UnitTest query = new UnitTest();
+            CPartDefine define = NewDefine(new CPartDefineManager(null, null, null, "B1", null), "cabinet");
+            query.ParDefine = define;
+            IPart part = define.CreatePart();
+            IPart door = define.CreatePart();
+            door.Name = "door";
+            door.Properties["x_len"] = 450.0;
+            ((CPart)part).AddNamedElement((CPart)door);
+            RootSpace space = new RootSpace();
+            space.SetSize(800, 400, 400);
+            space.Split(new string[] { "1", "2" }, 18, eDivideOrientation.soHorz, true);
+            door.RootSpace = space;
+
+            CPartStream writer = new CPartStream();
+            writer.WritePart(part, PartPersistentMode.Part);
+            Assert.Contains("door", writer.Data);
+
+            CPartStream reader = new CPartStream();
+            reader.Data = writer.Data;
+            IPart copy = reader.ReadPart(define.CreatePart(), query, null);
+            IPart doorCopy = copy.NamedElements(0);
+            Assert.Equal("door", doorCopy.Name);
+            Assert.Equal(450.0, doorCopy.Properties["x_len"]);
+            Assert.Equal(2, doorCopy.RootSpace.SubSpaceCount);
+            doorCopy.RootSpace.SetSize(800, 700, 400);
+            doorCopy.RootSpace.AdjustChildSpaceSize();
+            Assert.Equal(467.0, doorCopy.RootSpace.GetChildSpaces(1).Size);
+        }
     }
 }
