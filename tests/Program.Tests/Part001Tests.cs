@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Albelia.PartPlatform.Common;
+using Albelia.PartPlatform.Common.ExpertSystem;
 using Albelia.PartPlatform.Common.PartModel;
 using quaveTia.Common;
 using Xunit;
@@ -219,6 +220,42 @@ namespace Program.Tests
             doorCopy.RootSpace.SetSize(800, 700, 400);
             doorCopy.RootSpace.AdjustChildSpaceSize();
             Assert.Equal(467.0, doorCopy.RootSpace.GetChildSpaces(1).Size);
+        }
+
+        [Fact]
+        public void FactQueriesToXmlAndBack()
+        {
+            CBrandFactHelper facts = new CBrandFactHelper();
+            IBrandFact door = facts.Add("door", "B1", "w=600;h=720");
+            door.Atributes[CFactsQueryAttributeNameDictionary.Color] = "oak";
+            facts.Add("drawer", "B1", "w=450");
+            string xml = facts.ToString();
+
+            CBrandFactHelper copy = new CBrandFactHelper();
+            Assert.True(copy.LoadString(xml));
+            Assert.Equal(2, copy.Count);
+            CBrandFact doorCopy = copy.Find("DOOR");
+            Assert.Equal("w=600;h=720", doorCopy.Facts());
+            Assert.Equal("B1", doorCopy.BrandID);
+            Assert.Equal("oak", doorCopy.Atributes[CFactsQueryAttributeNameDictionary.Color]);
+            Assert.Contains("facts=\"w=450\"", copy.GetQueryFacts(copy.Items("drawer")));
+        }
+
+        [Fact]
+        public void ZipAndUnzip()
+        {
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(new string('a', 2000) + "门板");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "part.zip");
+            byte[] zipped;
+            Assert.True(CZipFileClass.ZipFile(data, file, out zipped));
+            Assert.True(zipped.Length < data.Length);
+
+            byte[] fromBytes, fromFile;
+            Assert.True(CUnZipFileClass.UnZipFile(zipped, out fromBytes));
+            Assert.True(CUnZipFileClass.UnZipFile(file, out fromFile));
+            Assert.Equal(data, fromBytes);
+            Assert.Equal(data, fromFile);
+            System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(file), true);
         }
     }
 }
