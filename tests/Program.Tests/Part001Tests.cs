@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using Albelia.GraphicLib;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.ExpertSystem;
 using Albelia.PartPlatform.Common.PartModel;
@@ -17,12 +18,14 @@ namespace Program.Tests
         /// </summary>
         private class ClientUser : RealProxy
         {
-            public ClientUser() : base(typeof(IUserInfo)) { }
+            private readonly EAppType m_AppType;
+
+            public ClientUser(EAppType AAppType) : base(typeof(IUserInfo)) { m_AppType = AAppType; }
 
             public override IMessage Invoke(IMessage msg)
             {
                 IMethodCallMessage call = (IMethodCallMessage)msg;
-                object result = call.MethodName == "get_AppType" ? (object)EAppType.Client : null;
+                object result = call.MethodName == "get_AppType" ? (object)m_AppType : null;
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
@@ -137,7 +140,7 @@ namespace Program.Tests
 
             CPartStructManager structs = new CPartStructManager(null, null, manager, null, "B1", null);
             DefineQuery query = new DefineQuery();
-            IUserInfo user = (IUserInfo)new ClientUser().GetTransparentProxy();
+            IUserInfo user = (IUserInfo)new ClientUser(EAppType.Client).GetTransparentProxy();
             CPartStructBuilder builder = new CPartStructBuilder(null, user, structs, "B1", null, query);
 
             IPart part = cabinet.CreatePart();
@@ -153,6 +156,15 @@ namespace Program.Tests
             Assert.Equal(2, part.ElementCount);
             Assert.Equal(1164.0, part.Elements(0).Properties["x_len"]);
             Assert.Equal(618.0, part.Elements(1).Properties["x"]);
+            Assert.False(part.Elements(1).Properties.FindIndex("__pos_matrix", out int index));
+
+            // A release build places each child: it carries its parent's position.
+            IUserInfo release = (IUserInfo)new ClientUser(EAppType.atRelease).GetTransparentProxy();
+            part.Properties["x"] = 100.0;
+            new CPartStructBuilder(null, release, structs, "B1", null, query).BuildPartStruct(part, cabinet, false);
+            CMatrix3D placed = new CMatrix3D();
+            placed.CreateTransfMatrix(100, 0, 0);
+            Assert.Equal(placed.GetString(), part.Elements(1).Properties["__pos_matrix"]);
         }
 
         [Fact]
