@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Albelia.GraphicLib;
+using Albelia.PartPlatform.Client.ExpertSystem;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.ExpertSystem;
 using Albelia.PartPlatform.Common.PartModel;
 using quaveTia.Common;
+using quaveTia.Common.Data;
 using Xunit;
 
 namespace Program.Tests
@@ -268,6 +270,54 @@ namespace Program.Tests
             Assert.Equal(data, fromBytes);
             Assert.Equal(data, fromFile);
             System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(file), true);
+        }
+
+        [Fact]
+        public void NavigatorMatchesRulesHoldingEveryFact()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            string connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file;
+            new ADOX.CatalogClass().Create(connection);
+            AccessDataAccess data = new AccessDataAccess(CDBInfo.CreateInstance(connection), new CHelperContainer());
+            long rows;
+            foreach (string sql in new[] {
+                "create table T_Expert_Fact (m_id integer, m_name varchar(50), m_arg varchar(50), m_arg_order integer, m_rec_state integer)",
+                "create table T_Expert_Rule (m_id integer, m_name varchar(50), m_brand_id varchar(50), m_partDefine_id varchar(50), m_bind_object_type varchar(50), m_rec_state integer)",
+                "create table T_Expert_RuleFact (m_id integer, m_rule_id integer, m_fact_id integer, m_brand_id varchar(50), m_fact_propName varchar(50), m_fact_propValue varchar(50), m_fact_isConclusion integer, m_rec_state integer)",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (1, 'kind', 'door')",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (2, 'w', '600')",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (3, 'glass', 'yes')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_partDefine_id, m_bind_object_type) values (10, 'B1', 'PD-DOOR', 'T_Model_PartDefine')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_partDefine_id, m_bind_object_type) values (11, 'B1', 'TP-GLASS', 'T_Model_PartTemplete')",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (100, 10, 1, 'B1')",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (101, 10, 2, 'B1')",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (102, 11, 1, 'B1')",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (103, 11, 3, 'B1')" })
+            {
+                data.Execute(sql, out rows);
+            }
+            ExpertSystemNavigator navigator = new ExpertSystemNavigator(new RuleFactDBHelper(data), new System.Collections.ArrayList(), new System.Collections.ArrayList());
+
+            CRuleTag both = navigator.MatchRule((CRuleTag)null, "B1", "kind=door", false);
+            Assert.Equal(new List<long> { 10, 11 }, both.RuleIDList);
+            System.Data.DataTable spare = navigator.GetSpareFacts(both, "B1");
+            Assert.Equal(2, spare.Rows.Count);
+
+            navigator.Reset();
+            CRuleTag narrowed = navigator.MatchRule(both, "B1", "glass=yes", false);
+            Assert.Equal(new List<long> { 11 }, narrowed.RuleIDList);
+            System.Data.DataTable bound = navigator.GetMatRuleTable();
+            Assert.Equal("TP-GLASS", bound.Rows[0]["BindID"]);
+            Assert.Equal("T_Model_PartTemplete", bound.Rows[0]["BindIDType"]);
+            Assert.Equal(2, narrowed.SelectFacts.Count);
+
+            navigator.Reset();
+            Assert.Empty(navigator.MatchRule((CRuleTag)null, "B1", "kind=door;w=800", false).RuleIDList);
+            navigator.Reset();
+            Assert.Equal(new List<long> { 10 }, navigator.MatchRule((CRuleTag)null, "B1", "kind=door;w=600;h=1", true).RuleIDList);
+            navigator.Reset();
+            Assert.Equal(new List<string> { "PD-DOOR" }, navigator.MatchRule(new List<string> { "pd-door" }, "B1", "kind=door", false).BindIDList);
+            System.IO.File.Delete(file);
         }
     }
 }
