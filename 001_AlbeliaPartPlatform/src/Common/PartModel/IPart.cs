@@ -9,6 +9,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         bool IdEquals(string AID);
         IPartPropertyList Properties { get; }
         IPartDefine PartDefine { get; }
+        string BrandID { get; }
         string PartDefineID { get; }
         IPart Parent { get; }
         void SetParent(IPart AParent);
