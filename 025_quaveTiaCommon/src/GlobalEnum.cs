@@ -35,7 +35,16 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 单机程序
 		/// </summary>
-		Standalone
+		Standalone,
+		WebOwner,
+		Saas,
+		atRelease,
+		App_ExeRemote,
+		App_ExeLocalRemoteServ,
+		Unknown = UnKnow,
+		WinForm = Client,
+		WebForm = WebClient,
+		Service = WebService
 	}
 
 	/// <summary>
@@ -161,7 +170,9 @@ namespace quaveTia.Common
 		/// </summary>
 		Local, //本地
 		Remote, // 远程
-		Unknow //未知
+		Unknow, //未知
+		Upgrade,
+		BizFile
 	}
 
 	/// <summary>
@@ -244,7 +255,9 @@ namespace quaveTia.Common
 		Access = MSACCESS,
 		MS_ACCESS = MSACCESS,
 		SQL_SERVER = SQL2000,
-		MSSQLServer2000 = SQL2000
+		MSSQLServer2000 = SQL2000,
+		dbFactory = MSACCESS,
+		JetSqlLand = MSACCESS
 	}
 
 	/// <summary>
@@ -426,7 +439,8 @@ namespace quaveTia.Common
 	    VarNumeric,
         AnsiStringFixedLength,
         StringFixedLength,
-		Xml = 25
+		Xml = 25,
+		ftString = String
 		}
 	
 	/// <summary>
