@@ -321,7 +321,7 @@ namespace quaveTia.Common
             lock (m_SysDataObj)
             {
                 //进程内服务需要初始化数据访问服务
-                if (ARemoteObjConfig.ObjectType == ServiceComponentType.Inner
+                if (ARemoteObjConfig.ObjectType == ServiceComponentType.Local
                     && ARemoteObjConfig.ServiceType == EServiceType.Local)
                 {
                     m_DataSvc = GetDataSvc(SysConfigRole, ARemoteObjConfig, ref AErrorObj);

@@ -40,15 +40,30 @@ namespace quaveTia.Common
 			switch (AFlag)
 			{
 				case enumConvertFlag.SimplifiedChinese:
-					return Strings.StrConv(ASource, VbStrConv.SimplifiedChinese, 0x0804);
+					return ChineseConvert(ASource, VbStrConv.SimplifiedChinese);
 				case enumConvertFlag.BIG5:
-					return Strings.StrConv(ASource, VbStrConv.TraditionalChinese, 0x0804);
+					return ChineseConvert(ASource, VbStrConv.TraditionalChinese);
 				case enumConvertFlag.DBC_case:
 					return Strings.StrConv(ASource, VbStrConv.Narrow, 0);
 				case enumConvertFlag.SBC_case:
 					return Strings.StrConv(ASource, VbStrConv.Wide, 0);
 				default:
 					return Strings.StrConv(ASource, VbStrConv.ProperCase, 0);
+			}
+		}
+
+		/// <summary>
+		/// 简繁转换；平台不提供简繁转换(如Mono)时原样返回
+		/// </summary>
+		private static string ChineseConvert(string ASource, VbStrConv AConversion)
+		{
+			try
+			{
+				return Strings.StrConv(ASource, AConversion, 0x0804);
+			}
+			catch (PlatformNotSupportedException)
+			{
+				return ASource;
 			}
 		}
 

@@ -73,7 +73,6 @@ namespace quaveTia.Common
 	public enum ServiceComponentType
 	{
 		Local = 0,
-		Inner = Local,
 		Remote = 1,
 		UnKnow =2
 	}

@@ -81,6 +81,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TextConvertedOrKeptWhereThePlatformCannot()
+        {
+            Assert.Equal("ａｂ", CCommonOperation.mthCustomConvert("ab", enumConvertFlag.SBC_case));
+            Assert.Equal("ab", CCommonOperation.mthCustomConvert("ａｂ", enumConvertFlag.DBC_case));
+            Assert.Equal(2, CCommonOperation.LanguageConvert("门板").Length);
+        }
+
+        [Fact]
         public void PriceUnitExpressions()
         {
             Assert.Equal(14.0, CRpnExpression.GetValue("2+3*4"));
