@@ -45,7 +45,7 @@ namespace Program.Tests
             return svc;
         }
 
-        private static string SchemaFile()
+        internal static string SchemaFile()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "start/Server/schema.sql")))

@@ -10,6 +10,7 @@ using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Services;
 using quaveTia.Services;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Program.Tests
@@ -184,6 +185,7 @@ namespace Program.Tests
   <appSettings>
     <add key=""ServerURL"" value=""127.0.0.1"" />
     <add key=""IsCheckOnlineUser"" value=""true"" />
+    <add key=""IsWriteLocalSystemLog"" value=""true"" />
     <add key=""EnableTicket"" value=""" + AEnableTicket + @""" />
   </appSettings>
   <AlbeliaAppSettings>
@@ -193,7 +195,7 @@ namespace Program.Tests
       <DBInfo ID=""2"" DBMSID=""MSACCESS"" DBName=""Part027"" />
     </DBSettings>
     <RemoteObjectSettings>
-      <Object Name=""IOnlineUserService"" Type=""Local"" ServerType=""Local"" Uri=""Part027@quaveTia.Common.Services.COnlineUserDBManager"" />
+      <Object Name=""IOnlineUserService"" Type=""Local"" ServerType=""Local"" Uri=""Program@quaveTia.Common.Services.COnlineUserDBManager"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>");
@@ -507,6 +509,96 @@ namespace Program.Tests
 			Assert.Equal(500L, newIDs.Rows[0]["m_NewRID"]);
 			data.Dispose();
 			File.Delete(file);
+		}
+		/// <summary>A server database: an Access file (SQLite underneath) with the tables of start/Server/schema.sql.</summary>
+		private static AccessDataAccess OpenServerData()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N") + ".mdb");
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = file;
+			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
+			Assert.True(data.CreateDataBase(file));
+			long affected;
+			data.Execute(File.ReadAllText(DataTests.SchemaFile()), out affected);
+			return data;
+		}
+
+		/// <summary>The login info a client's system data carries.</summary>
+		private static ExDataTable LoginInfo()
+		{
+			ExDataTable login = new ExDataTable("T_Login");
+			string[] names = { "m_app_id", "m_app_name", "m_name_cn", "m_host_name", "m_ip", "m_net_address", "m_machineid", "m_account_code", "m_login_name", "m_server_ip" };
+			foreach (string name in names)
+			{
+				login.Columns.Add(name, typeof(string));
+			}
+			login.Rows.Add("app027", "Part027", "", "h027", "127.0.0.1", "00-11", "m027", "A027", "u027", "127.0.0.1");
+			return login;
+		}
+
+		[Fact]
+		public void SystemLog_RowBuiltFromTheLoginInfo_IsWrittenAndReadBack()
+		{
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027Service));
+			ISysConfigRole sysRole;
+			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027Service), WriteServerConfig("false"), out sysRole);
+			byte[] row = new CSystemLogController(sysRole).GetSystemLogTable(LoginInfo(), "OP_Login").Vdata;
+			using (AccessDataAccess data = OpenServerData())
+			{
+				ILocalSystemLogService service = new CSystemLogDBManager();
+				service.InitService(user, sysRole, data);
+				byte[] sysData = null;
+				Assert.True(service.WriteSystemLog(ref row, ref sysData));
+				IDataParameter[] key;
+				data.CreateDBParameters(1, out key);
+				key[0].Value = "OP_Login";
+				DataTable saved;
+				Assert.Equal(1, data.Select("T_System_Log", "*", "m_op_key = ?", out saved, key));
+				Assert.Equal("u027", saved.Rows[0]["m_login_name"]);
+				Assert.Equal("m027", saved.Rows[0]["m_machine_code"]);
+				Assert.Equal("127.0.0.1", saved.Rows[0]["m_login_server"]);
+			}
+		}
+
+		[Fact]
+		public void OnlineUser_IsOnlineFromRegisterUntilUnregister()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			using (AccessDataAccess data = OpenServerData())
+			{
+				IOnlineUserService service = new COnlineUserDBManager();
+				service.InitService(user, sysRole, data);
+				byte[] login = LoginInfo().Vdata;
+				byte[] sysData = null;
+				Assert.False(service.IsUserOnline(login, ref sysData));
+				Assert.True(service.RegistOnlineUser(login, ref sysData));
+				Assert.True(service.RegistOnlineUser(login, ref sysData));
+				Assert.True(service.IsUserOnline(login, ref sysData));
+				Assert.True(service.UnRegisterOnlineUser(login, ref sysData));
+				Assert.False(service.IsUserOnline(login, ref sysData));
+			}
+		}
+
+		[Fact]
+		public void MiddleWare_GetServiceObject_CreatesTheLocalServiceFromTheServerFolder()
+		{
+			// The server joins HKLM\SoftWare\PridaLin\Server "Path" and the config's Uri with '\';
+			// Mono reads such a path only when MONO_IOMAP=all is set at its start (Program.Tests.runsettings).
+			RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Server");
+			key.SetValue("Path", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
+			try
+			{
+				Part027MiddleWareSvc service = new Part027MiddleWareSvc();
+				service.Open(WriteServerConfig("false"));
+				Assert.IsType<COnlineUserDBManager>(service.GetServiceObject(typeof(IOnlineUserService)));
+			}
+			finally
+			{
+				key.DeleteValue("Path");
+			}
 		}
 	}
 }
