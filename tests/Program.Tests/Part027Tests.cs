@@ -149,6 +149,19 @@ namespace Program.Tests
 		}
 
 		public IUserInfo User { get { return m_UserInfo; } }
+
+		public bool WriteSystemLog(byte[] ALoginInfo, string AOPKey)
+		{
+			DataWrapSvc.AddLoginInfo(ALoginInfo);
+			return WriteSystemLog(AOPKey);
+		}
+	}
+
+	/// <summary>A server of its own for the log test: a server application reads its services from its first config.</summary>
+	[CApplication(AppName = "Part027Log", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027LogMiddleWareSvc : Part027MiddleWareSvc
+	{
 	}
 
 	/// <summary>A batch-commit master as the server's services are, keeping what reaches it.</summary>
@@ -171,7 +184,7 @@ namespace Program.Tests
 
 	public class Part027Tests
 	{
-		private static string WriteServerConfig(string AEnableTicket)
+		private static string WriteServerConfig(string AEnableTicket, string ADataFile = "")
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -192,10 +205,11 @@ namespace Program.Tests
     <DBSettings>
       <AppType Value=""Server"" DBInfoID=""2"" />
       <DBInfo ID=""1"" DBMSID=""MSACCESS"" DBName=""Other"" />
-      <DBInfo ID=""2"" DBMSID=""MSACCESS"" DBName=""Part027"" />
+      <DBInfo ID=""2"" DBMSID=""MSACCESS"" DBName=""Part027"" OleProvider=""Microsoft.Jet.OLEDB.4.0"" FileName=""" + ADataFile + @""" />
     </DBSettings>
     <RemoteObjectSettings>
       <Object Name=""IOnlineUserService"" Type=""Local"" ServerType=""Local"" Uri=""Program@quaveTia.Common.Services.COnlineUserDBManager"" />
+      <Object Name=""ILocalSystemLogService"" Type=""Local"" ServerType=""Local"" Uri=""Program@quaveTia.Common.CSystemLogDBManager"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>");
@@ -511,14 +525,14 @@ namespace Program.Tests
 			File.Delete(file);
 		}
 		/// <summary>A server database: an Access file (SQLite underneath) with the tables of start/Server/schema.sql.</summary>
-		private static AccessDataAccess OpenServerData()
+		private static AccessDataAccess OpenServerData(out string AFile)
 		{
-			string file = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N") + ".mdb");
+			AFile = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N") + ".mdb");
 			CDBInfo info = new CDBInfo();
 			info.DBMSID = EDatabaseName.MSACCESS;
-			info.FileName = file;
+			info.FileName = AFile;
 			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
-			Assert.True(data.CreateDataBase(file));
+			Assert.True(data.CreateDataBase(AFile));
 			long affected;
 			data.Execute(File.ReadAllText(DataTests.SchemaFile()), out affected);
 			return data;
@@ -537,19 +551,37 @@ namespace Program.Tests
 			return login;
 		}
 
-		[Fact]
-		public void SystemLog_RowBuiltFromTheLoginInfo_IsWrittenAndReadBack()
+		/// <summary>
+		/// Runs AAction with HKLM\SoftWare\PridaLin\Server "Path" naming the folder of Program.dll, where the
+		/// server loads its local services from. The server joins it and the config's Uri with '\';
+		/// Mono reads such a path only when MONO_IOMAP=all is set at its start (Program.Tests.runsettings).
+		/// </summary>
+		private static void InServerFolder(Action AAction)
 		{
-			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027Service));
-			ISysConfigRole sysRole;
-			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027Service), WriteServerConfig("false"), out sysRole);
-			byte[] row = new CSystemLogController(sysRole).GetSystemLogTable(LoginInfo(), "OP_Login").Vdata;
-			using (AccessDataAccess data = OpenServerData())
+			RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Server");
+			key.SetValue("Path", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
+			try
 			{
-				ILocalSystemLogService service = new CSystemLogDBManager();
-				service.InitService(user, sysRole, data);
-				byte[] sysData = null;
-				Assert.True(service.WriteSystemLog(ref row, ref sysData));
+				AAction();
+			}
+			finally
+			{
+				key.DeleteValue("Path");
+			}
+		}
+
+		[Fact]
+		public void SystemLog_WrittenByTheMiddleWare_IsReadBackFromTheServerDatabase()
+		{
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				InServerFolder(() =>
+				{
+					Part027MiddleWareSvc service = new Part027LogMiddleWareSvc();
+					service.Open(WriteServerConfig("false", file));
+					Assert.True(service.WriteSystemLog(LoginInfo().Vdata, "OP_Login"));
+				});
 				IDataParameter[] key;
 				data.CreateDBParameters(1, out key);
 				key[0].Value = "OP_Login";
@@ -559,6 +591,7 @@ namespace Program.Tests
 				Assert.Equal("m027", saved.Rows[0]["m_machine_code"]);
 				Assert.Equal("127.0.0.1", saved.Rows[0]["m_login_server"]);
 			}
+			File.Delete(file);
 		}
 
 		[Fact]
@@ -567,7 +600,8 @@ namespace Program.Tests
 			IUserInfo user;
 			ISysConfigRole sysRole;
 			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
-			using (AccessDataAccess data = OpenServerData())
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
 			{
 				IOnlineUserService service = new COnlineUserDBManager();
 				service.InitService(user, sysRole, data);
@@ -580,25 +614,18 @@ namespace Program.Tests
 				Assert.True(service.UnRegisterOnlineUser(login, ref sysData));
 				Assert.False(service.IsUserOnline(login, ref sysData));
 			}
+			File.Delete(file);
 		}
 
 		[Fact]
 		public void MiddleWare_GetServiceObject_CreatesTheLocalServiceFromTheServerFolder()
 		{
-			// The server joins HKLM\SoftWare\PridaLin\Server "Path" and the config's Uri with '\';
-			// Mono reads such a path only when MONO_IOMAP=all is set at its start (Program.Tests.runsettings).
-			RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Server");
-			key.SetValue("Path", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
-			try
+			InServerFolder(() =>
 			{
 				Part027MiddleWareSvc service = new Part027MiddleWareSvc();
 				service.Open(WriteServerConfig("false"));
 				Assert.IsType<COnlineUserDBManager>(service.GetServiceObject(typeof(IOnlineUserService)));
-			}
-			finally
-			{
-				key.DeleteValue("Path");
-			}
+			});
 		}
 	}
 }
