@@ -289,7 +289,7 @@ namespace quaveTia.Common
                     }
                     if (CheckKey(keys, "IsCheckOnlineUser"))
                     {
-                        aCfg.IsWriteLocalSystemLog = CCommonOperation.ToBool(ConfigurationManagerHelper.GetAppSettingsValue(m_ConfigFileName, "IsCheckOnlineUser"));
+                        aCfg.IsCheckOnlineUser = CCommonOperation.ToBool(ConfigurationManagerHelper.GetAppSettingsValue(m_ConfigFileName, "IsCheckOnlineUser"));
                     }
                     //读取是否记录操作日志配置
                     if (CheckKey(keys, "IsHasLog"))
