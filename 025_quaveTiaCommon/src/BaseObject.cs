@@ -12,7 +12,7 @@ namespace quaveTia.Common
     /// stay at their defaults there.
     /// </summary>
     [Serializable] 
-    public class BaseObject : IDisposable
+    public class BaseObject : MarshalByRefObject, IDisposable
     {
         #region 构造函数
 

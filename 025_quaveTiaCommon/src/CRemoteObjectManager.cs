@@ -140,7 +140,7 @@ namespace quaveTia.Common
                 BinPath = SoftPathConfigHelper.GetBinPath();
                 if (string.IsNullOrEmpty(BinPath))
                 {
-                    BinPath = System.AppDomain.CurrentDomain.BaseDirectory;
+                    BinPath = System.AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + "\\";
                 }
                 else
                 {

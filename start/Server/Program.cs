@@ -1,0 +1,104 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Remoting.Lifetime;
+using System.Threading;
+using Microsoft.Win32;
+using quaveTia.Common;
+using quaveTia.Common.Attribute;
+using quaveTia.Common.Data;
+using quaveTia.Services;
+
+namespace Server
+{
+	/// <summary>
+	/// The application server start: a middleware service of its own that reads Server.config,
+	/// creates the database from schema.sql when its file is missing, and publishes over .NET
+	/// Remoting (TCP on the ServerURL setting, port ServerPort) each service its RemoteObjectSettings
+	/// name, created and initialised by the middleware's GetServiceObject, at the address a client
+	/// builds from the same Uri (CBaseDomainController.CreatorRemoteObject).
+	/// </summary>
+	[CApplication(AppName = "Server", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class CServerHost : CBaseMiddleWareSvc
+	{
+		private string m_ConfigFile;
+		private TcpChannel m_Channel;
+		private readonly ClientSponsor m_Sponsor = new ClientSponsor();
+		private readonly Dictionary<string, MarshalByRefObject> m_Services = new Dictionary<string, MarshalByRefObject>();
+
+		public static void Main(string[] AArgs)
+		{
+			string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config");
+			CServerHost host = new CServerHost();
+			host.Start(config, Convert.ToInt32(ConfigurationManagerHelper.GetAppSettingsValue(config, "ServerPort")));
+			foreach (string uri in host.m_Services.Keys)
+			{
+				Console.WriteLine("{0}/{1}", host.m_Channel.GetUrlsForUri("")[0].TrimEnd('/'), uri);
+			}
+			Thread.Sleep(Timeout.Infinite);
+		}
+
+		public void Start(string AConfigFile, int APort)
+		{
+			m_ConfigFile = AConfigFile;
+			// The server loads its services from <HKLM\SoftWare\PridaLin\Server Path>\<asm>.dll.
+			Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Server").SetValue("Path", Path.GetDirectoryName(typeof(CBaseMiddleWareSvc).Assembly.Location));
+			Init(CServerCommonUnit.GetAppRole(GetType()), GetType(), AConfigFile);
+			CServerAppConfigManager config = (CServerAppConfigManager)m_SysConfigRole.PlatformConfigManager.GetPlatformConfig(m_SysConfigRole, m_UserInfo);
+
+			Hashtable properties = new Hashtable();
+			properties["name"] = string.Empty;
+			properties["port"] = APort;
+			properties["bindTo"] = config.ServerURL;
+			m_Channel = new TcpChannel(properties, null, null);
+			ChannelServices.RegisterChannel(m_Channel, false);
+			foreach (CRemoteObjectConfig item in config.RemoteObjectManager)
+			{
+				string[] uri = CCommonOperation.CustomSplit(item.Uri, "@");
+				string objectUri = Path.GetFileName(uri[0].Replace('\\', '/')) + "/" + uri[1];
+				if (!m_Services.ContainsKey(objectUri))
+				{
+					Type type = Array.Find(typeof(IService).Assembly.GetExportedTypes(), t => t.IsInterface && t.Name == item.Name);
+					MarshalByRefObject service = (MarshalByRefObject)GetServiceObject(type);
+					RemotingServices.Marshal(service, objectUri);
+					m_Sponsor.Register(service);
+					m_Services.Add(objectUri, service);
+				}
+			}
+		}
+
+		public void Stop()
+		{
+			foreach (MarshalByRefObject service in m_Services.Values)
+			{
+				m_Sponsor.Unregister(service);
+				RemotingServices.Disconnect(service);
+			}
+			m_Services.Clear();
+			ChannelServices.UnregisterChannel(m_Channel);
+		}
+
+		/// <summary>
+		/// The data access of the config's DBInfo, its file taken beside the config when the path is
+		/// relative, and created with the tables of schema.sql when it is missing.
+		/// </summary>
+		protected override IDataAccess GetDataSvc(ISysConfigRole ASysConfigRole, IUserInfo AUserInfo, ref IErrorMsg AErrorObj)
+		{
+			CDBInfo info = CServerPlatformConfigManager.GetPlatformConfig(ASysConfigRole, AUserInfo).DBInfo;
+			info.FileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(m_ConfigFile)), info.FileName);
+			bool isNew = !File.Exists(info.FileName);
+			AccessDataAccess data = (AccessDataAccess)CServerCommonUnit.GetDataSvc(ASysConfigRole, AUserInfo, null, ref AErrorObj);
+			if (isNew && data.CreateDataBase(info.FileName, ref AErrorObj))
+			{
+				long affected;
+				data.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")), out affected);
+			}
+			return data;
+		}
+	}
+}
