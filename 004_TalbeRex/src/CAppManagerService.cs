@@ -16,15 +16,14 @@ namespace TalbeRex
     public class CAppManagerService : CBaseClientManager
     {
         /// <summary>
-        /// The lookup uses the MILETEC interface type, but the result is cast to
-        /// IAppDefineManagerService, so the object must implement both. The same type also keys the
+        /// The lookup type is also the cast type, IAppDefineManagerService; the same type keys the
         /// sys data.
         /// </summary>
         private Type ManagerObjType
         {
             get 
             {
-                return typeof(IYRSAppDefineManagerService);
+                return typeof(IAppDefineManagerService);
             }
         }
 
@@ -32,7 +31,7 @@ namespace TalbeRex
         {
             get 
             {
-                return typeof(IYRSAppDefineQueryService);
+                return typeof(IAppDefineQueryService);
             }
         }
 

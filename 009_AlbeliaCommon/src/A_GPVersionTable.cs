@@ -1,7 +1,5 @@
 using System;
 using quaveTia.Common.Data;
-using quaveTia.Common.Service;
-using quaveTia.Common.Data.Builder;
 
 namespace Albelia.Common
 {

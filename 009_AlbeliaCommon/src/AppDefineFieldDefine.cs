@@ -1,13 +1,11 @@
 using quaveTia.Common.Data;
-using quaveTia.Common.Service;
-using quaveTia.Common.Data.Builder;
 
 namespace Albelia.Common
 {
 	/// <summary>
 	/// 应用定义表字段定义
 	/// </summary>
-	public static class AppDefineFieldDefine
+	public static class TAppDefineTable
 	{
 		/// <summary>
 		/// 表名:"T_Base_AppDefine"
@@ -21,23 +19,23 @@ namespace Albelia.Common
 		/// <summary>
 		/// 行标识字:m_rid
 		/// </summary>
-        public const string RId = "m_rid";
+        public const string RID = "m_rid";
 		/// <summary>
 		/// 应用编码:m_app_id
 		/// </summary>
-        public const string App_id = "m_app_id";
+        public const string AppID = "m_app_id";
 		/// <summary>
 		/// 中文简称:m_name_cn
 		/// </summary>
-        public const string Name_cn = "m_name_cn";
+        public const string NameCN = "m_name_cn";
 		/// <summary>
 		/// 英文简称:m_name_en
 		/// </summary>
-        public const string Name_en = "m_name_en";
+        public const string NameEN = "m_name_en";
 		/// <summary>
 		/// 能否包含模块:m_hasmodule
 		/// </summary>
-        public const string Hasmodule = "m_hasmodule";
+        public const string HasModule = "m_hasmodule";
 		/// <summary>
 		/// 摘要:m_summarize
 		/// </summary>
@@ -53,6 +51,6 @@ namespace Albelia.Common
 		/// <summary>
 		/// 附加配置:m_attach
 		/// </summary>
-        public const string AppLicenses = "m_attach";
+        public const string Attach = "m_attach";
 	}
 }

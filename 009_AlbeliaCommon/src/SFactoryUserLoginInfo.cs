@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using quaveTia.Common;
-using quaveTia.Common.Data.Builder;
 using quaveTia.Common.Data;
 
 namespace Albelia.Common

@@ -1,6 +1,4 @@
 using quaveTia.Common.Data;
-using quaveTia.Common.Service;
-using quaveTia.Common.Data.Builder;
 
 namespace Albelia.Common
 {

@@ -1,13 +1,11 @@
 using quaveTia.Common.Data;
-using quaveTia.Common.Service;
-using quaveTia.Common.Data.Builder;
 
 namespace Albelia.Common
 {
     /// <summary>
     /// 名称：安装实例表
     /// </summary>    
-    public struct TUserAppProduct
+    public struct TUserAppProductTable
     {
         /// <summary>表名：T_UserAppProduct </summary>
         public const string TableName = "T_UserAppProduct";
@@ -18,7 +16,7 @@ namespace Albelia.Common
         /// <summary>字段名：机构编码</summary>
         public const string OrganCode = "m_organ_code";
         /// <summary>字段名：用户应用编码</summary>
-        public const string UserAppID = "m_user_app_id";
+        public const string ID = "m_user_app_id";
         /// <summary>字段名：用户编码</summary>
         public const string UserID = "m_user_id";
         /// <summary>字段名：应用编码</summary>

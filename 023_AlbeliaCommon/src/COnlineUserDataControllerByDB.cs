@@ -68,7 +68,7 @@ namespace Albelia.Common
                     lParameters = null;
 
                     // An empty filter with no parameters selects every row.
-                    this.DataSvc.Select(TOnlineUser.TableName, "*", lFilter, ref lReturnValue, lParameters);
+                    this.DataSvc.Select(TOnlineUser.TableName, "*", lFilter, out lReturnValue, lParameters);
                 }
                 finally
                 {
@@ -126,7 +126,7 @@ namespace Albelia.Common
 
                     lQueryResult = null;
                     // A failed or empty select leaves the count at 0.
-                    if (this.DataSvc.Select(TOnlineUser.TableName, lFieldList, lFilter.ToString(), ref lQueryResult, lParameters.ToArray()) > 0)
+                    if (this.DataSvc.Select(TOnlineUser.TableName, lFieldList, lFilter.ToString(), out lQueryResult, lParameters.ToArray()) > 0)
                     {
                         if (lQueryResult != null)
                         {
@@ -185,7 +185,7 @@ namespace Albelia.Common
                         lParameters.Add(base.ConvertDBParameter(lParameter));
                     }
                     
-                    this.DataSvc.Select(TOnlineUser.TableName, lFieldList, lFilter.ToString(), ref lReturnValue, lParameters.ToArray( ));
+                    this.DataSvc.Select(TOnlineUser.TableName, lFieldList, lFilter.ToString(), out lReturnValue, lParameters.ToArray( ));
                 }
                 finally
                 {
@@ -644,7 +644,7 @@ namespace Albelia.Common
             IDataParameter[] lParams = null;
             // The placeholders are positional, so values are assigned in the order the filter
             // names the columns.
-            this.DataSvc.CreateDBParameters(4, ref lParams);
+            this.DataSvc.CreateDBParameters(4, out lParams);
 
             lParams[0].Value = ALoginInfo.AppID;
             lParams[1].Value = ALoginInfo.LoginName;

@@ -38,11 +38,11 @@ namespace Albelia.Common
             // 从T_Base_AppDefine表中获取m_attach值，如果数据集中有T_AppUserLicenses表时绑定
             string LWhere = String.Format("({0} = ?)", "m_app_id");
             IDataParameter[] LParams = null;
-            DataSvc.CreateDBParameters(1, ref LParams);
+            DataSvc.CreateDBParameters(1, out LParams);
             LParams[0].Value = AppID;
             string LFields = "m_attach";
             DataTable LTable = null;
-            if ((DataSvc.Select("T_Base_AppDefine", LFields, LWhere, ref LTable, LParams) > 0) &&
+            if ((DataSvc.Select("T_Base_AppDefine", LFields, LWhere, out LTable, LParams) > 0) &&
                 (LTable != null))
             {
                 if (LTable.Rows.Count > 0)
@@ -74,12 +74,12 @@ namespace Albelia.Common
             // 从数据库T_Base_ServerDefine表中查看这个服务器是什么类型的
             string LWhere = String.Format("({0} = ?) and ({1} = ?)", "m_ip", "m_is_login_server");
             IDataParameter[] LParams = null;
-            DataSvc.CreateDBParameters(2, ref LParams);
+            DataSvc.CreateDBParameters(2, out LParams);
             LParams[0].Value = LServer[1];
             LParams[1].Value = true;
             string LFields = "m_server_kind";
             DataTable LTable = null;
-            if ((DataSvc.Select("T_Base_ServerDefine", LFields, LWhere, ref LTable, LParams) > 0) &&
+            if ((DataSvc.Select("T_Base_ServerDefine", LFields, LWhere, out LTable, LParams) > 0) &&
                 (LTable != null))
             {
                 if (LTable.Rows.Count > 0)

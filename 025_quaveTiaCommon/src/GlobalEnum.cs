@@ -350,7 +350,9 @@ namespace quaveTia.Common
 		/// <summary>
 		/// web服务器
 		/// </summary>
-		Web_Server
+		Web_Server,
+		skNone,
+		ServerKindLan = Lan_Server
 	}
 
 	/// <summary>
@@ -440,7 +442,14 @@ namespace quaveTia.Common
         AnsiStringFixedLength,
         StringFixedLength,
 		Xml = 25,
-		ftString = String
+		ftString = String,
+		dtString = String,
+		DBTypeString = String,
+		Long = Int64,
+		ftLong = Int64,
+		ftAutoAdd = Int64,
+		AUTOINC = Int64,
+		ftBCD = Decimal
 		}
 	
 	/// <summary>

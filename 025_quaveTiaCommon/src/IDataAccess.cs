@@ -83,11 +83,11 @@ namespace quaveTia.Common
 
 		long GetDataTable_SP(string AStoreProcessName, out ExDataTable dtbResult, ref IErrorMsg p_ErrorObj, params IDataParameter[] p_Params);
 
-		long GetIdentity(EDatabaseName p_DataBaseType, string p_strTableName, Identity_Scope p_Identity_Scope);
+		long GetIdentity(EDatabaseName p_DataBaseType, string p_strTableName, Identity_Scope p_Identity_Scope = Identity_Scope.SCOPE_IDENTITY);
 
 		IDataParameter[] GetInsertFields(string ATableName, DataRow ARow);
 
-		string MakeSequence(long p_lngm_entityID, string p_strm_parentCode, int p_lngWidth, DBFieldDataType p_DataType);
+		string MakeSequence(long p_lngm_entityID, string p_strm_parentCode = "", int p_lngWidth = 0, DBFieldDataType p_DataType = DBFieldDataType.String);
 
 		bool GetSpecifyTableSchemaInfo(string ATableName, out ExDataTable AdtbResult);
 

@@ -7,6 +7,15 @@ namespace quaveTia.Common
 		IDENT_CURRENT,
 		IDENTITY,
 		SCOPE_IDENTITY,
-		isCurrentConnection = IDENTITY
+		isCurrentConnection = IDENTITY,
+		isTable = IDENT_CURRENT,
+		IdentityCurrent = IDENT_CURRENT,
+		Session = IDENTITY,
+		LastExecute = IDENTITY,
+		Scope_Identity = SCOPE_IDENTITY,
+		Identity_Scope_Self = SCOPE_IDENTITY,
+		LocalScope = SCOPE_IDENTITY,
+		lcLocal = SCOPE_IDENTITY,
+		isScope = SCOPE_IDENTITY
 	}
 }

@@ -5,7 +5,6 @@ using quaveTia.Common;
 using System.Runtime.InteropServices;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using Albelia.Common.SP.ResultDefine;
 
 namespace Albelia.Common.Services
 {
@@ -44,7 +43,7 @@ namespace Albelia.Common.Services
             DataSvc.CreateDBParameters(1, out v_Params);
             v_Params[0].Value = AAppDefineID;
             ExDataTable v_Table = null;
-            if (DataSvc.GetDataTable(v_SQL, out v_Table, out AErrorObj, v_Params) > 0)
+            if (DataSvc.GetDataTable(v_SQL, ref v_Table, ref AErrorObj, v_Params) > 0)
             {
                 v_Result = v_Table.Vdata;
             }
@@ -63,7 +62,7 @@ namespace Albelia.Common.Services
             // current at that moment.
             m_BatchCommitManager.Init(Name, DataSvc);
             v_Result = m_BatchCommitManager.BatchAdd(this, AParentTable,
-                AParentIDTable, ref AResultTable, ref AErrorObj);
+                AParentIDTable, out AResultTable, ref AErrorObj);
             return v_Result;
         }
 
@@ -134,7 +133,7 @@ namespace Albelia.Common.Services
                         }
                         SetValue("m_isauthorize", DbType.Boolean, v_Row, ref v_Param);
                         v_Result = DataSvc.Insert("T_Base_ModuleDefine", v_Params
-                            , out AErrorObj) > 0;
+                            , ref AErrorObj) > 0;
                         if (!v_Result)
                             break;
 
@@ -142,7 +141,7 @@ namespace Albelia.Common.Services
                         v_NewRow["m_OldRID"] = v_Row["m_rid"];
                         // The identity is read straight after this row's insert, before the next
                         // row is inserted.
-                        v_NewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Common, "T_Base_ModuleDefine");
+                        v_NewRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, "T_Base_ModuleDefine");
                         v_NewRow["m_ID"] = v_ModuleID;
                         v_NewRow["m_ParentID"] = v_Row["m_app_id"];
                         ANewIDTable.Rows.Add(v_NewRow);
@@ -171,7 +170,7 @@ namespace Albelia.Common.Services
             DataSvc.CreateDBParameters(1, out v_Params);
             v_Params[0].Value = AppID;
             v_Result = DataSvc.Delete("T_Base_ModuleDefine", v_WhereSQL,
-                v_Params, out AErrorObj) > 0;
+                v_Params, ref AErrorObj) > 0;
             return v_Result;
         }
 
@@ -190,7 +189,7 @@ namespace Albelia.Common.Services
                     long v_OldRID = ExConvert.ToInt64(v_Row["m_rid", DataRowVersion.Original]);
                     v_Params[0].Value = v_OldRID;
                     v_Result = DataSvc.Delete("T_Base_ModuleDefine", v_WhereSQL
-                        , v_Params, out AErrorObj) > 0;
+                        , v_Params, ref AErrorObj) > 0;
                     if (!v_Result)
                         break;
                 }
@@ -235,7 +234,7 @@ namespace Albelia.Common.Services
                             v_ModParms[0].Value = v_OldRID;
 
                             v_Result = DataSvc.Update("T_Base_ModuleDefine", v_WhereSQL, v_Params,
-                                v_ModParms, out AErrorObj) > 0;
+                                v_ModParms, ref AErrorObj) > 0;
                             if (!v_Result)
                                 break;
                         }

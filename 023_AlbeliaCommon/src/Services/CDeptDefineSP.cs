@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 
 using quaveTia.Common;
-using quaveTia.Common.Exception;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Data;
 
@@ -14,7 +13,7 @@ namespace Albelia.Common.Services
 	/// 部门业务逻辑定义
 	/// </summary>
 	public class CDeptDefineSP : CBaseDBManager
-		, IDepartmentManagerService
+		, IDepartmentManagerService, IDepartmentQueryService
 		, IBatchCommitMaster, IBatchCommitChild
 	{
 		#region 批量提交初始化
@@ -121,7 +120,7 @@ namespace Albelia.Common.Services
 						// GetIdentity is read right after this row's Insert, so it picks up the
 						// key just created. Moving it after a later insert would map the wrong
 						// row.
-						NewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.CurrDB, TDepartmentDefine.TableName);
+						NewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TDepartmentDefine.TableName);
 						NewIDRow["m_ID"] = deptCode;
 						nidTable.Rows.Add(NewIDRow);
 					}
@@ -356,7 +355,7 @@ namespace Albelia.Common.Services
 					//生成新ID
 					DataRow NewIDRow = ANewIDTable.NewRow();
 					NewIDRow["m_OldRID"] = Row[CBaseOrganDefine.RID];
-					NewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.CurrDB, TDepartmentDefine.TableName);
+					NewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TDepartmentDefine.TableName);
 					NewIDRow["m_ID"] = deptCode;
 					ANewIDTable.Rows.Add(NewIDRow);
 				}
@@ -490,7 +489,7 @@ namespace Albelia.Common.Services
 						//生成新ID
 						DataRow NewRow = NewIDTable.NewRow();
 						NewRow["m_OldRID"] = Row[CBaseOrganDefine.RID];
-						NewRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.CurrDB, TDepartmentDefine.TableName);
+						NewRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TDepartmentDefine.TableName);
 						NewRow["m_ID"] = deptCode;
 						NewIDTable.Rows.Add(NewRow);
 					}

@@ -3,7 +3,6 @@ using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Data;
-using quaveTia.Common.Wcf;
 using System.Collections.Generic;
 
 namespace Albelia.Common.Services
@@ -51,7 +50,7 @@ namespace Albelia.Common.Services
 
             //Part 2: Organize query parameters.
             IDataParameter[] vPars = null;
-            DataSvc.CreateDBParameters(1, ref vPars);
+            DataSvc.CreateDBParameters(1, out vPars);
             vPars[0].Value = AOrganCode;
 
             //Part 3: Execute query.
@@ -59,7 +58,7 @@ namespace Albelia.Common.Services
             string vFieldNames = "*";
             // A select that returns no rows gives null rather than an empty table, so callers must
             // treat null as "no data".
-            bool vOK = DataSvc.Select(TDepartmentPostDefine.TableName, vFieldNames, vSQLText, ref vTable, vPars) > 0;
+            bool vOK = DataSvc.Select(TDepartmentPostDefine.TableName, vFieldNames, vSQLText, out vTable, vPars) > 0;
             if ((vOK) && (vTable != null))
             {
                 vResult = vTable.Vdata;
@@ -74,13 +73,13 @@ namespace Albelia.Common.Services
             string vSQLText = string.Format("({0} = ?) and ({1} = ?)",
                 CBaseOrganDefine.OrganCode, TDepartmentPostDefine.DepartmentCode);
             IDataParameter[] vPars = null;
-            DataSvc.CreateDBParameters(2, ref vPars);
+            DataSvc.CreateDBParameters(2, out vPars);
             vPars[0].Value = AOrganCode;
             vPars[1].Value = ADeptCode;
 
             ExDataTable vTable = null;
             string vFieldNames = "*";
-            bool vOK = DataSvc.Select(TDepartmentPostDefine.TableName, vFieldNames, vSQLText, ref vTable, vPars) > 0;
+            bool vOK = DataSvc.Select(TDepartmentPostDefine.TableName, vFieldNames, vSQLText, out vTable, vPars) > 0;
             if ((vOK) && (vTable != null))
             {
                 vResult = vTable.Vdata;
@@ -104,7 +103,7 @@ namespace Albelia.Common.Services
                 TDepartmentEmployeeRelationDefine.PostCode, TEmployeeDefine.PostCode,
                 TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode);
             IDataParameter[] vPars = null;
-            DataSvc.CreateDBParameters(2, ref vPars);
+            DataSvc.CreateDBParameters(2, out vPars);
             vPars[0].Value = AOrganCode;
             vPars[1].Value = ADeptCode;
 
@@ -132,7 +131,7 @@ namespace Albelia.Common.Services
                 TDepartmentEmployeeRelationDefine.PostCode, TEmployeeDefine.PostCode,
                 TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode, TDepartmentEmployeeRelationDefine.PostCode);
             IDataParameter[] vPars = null;
-            DataSvc.CreateDBParameters(3, ref vPars);
+            DataSvc.CreateDBParameters(3, out vPars);
             vPars[0].Value = AOrganCode;
             vPars[1].Value = ADeptCode;
             vPars[2].Value = APostCode;
@@ -264,7 +263,7 @@ namespace Albelia.Common.Services
             bool vResult = false;
             IDataParameter[] vDataField = null;
             IDataParameter vParam = null;
-            DataSvc.CreateDBParameters(4, ref vDataField);
+            DataSvc.CreateDBParameters(4, out vDataField);
 
             vParam = vDataField[0];
             // Insert takes each parameter's name as the target column, so these names must match
@@ -302,7 +301,7 @@ namespace Albelia.Common.Services
                 TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode,
                 TDepartmentEmployeeRelationDefine.PostCode, TDepartmentEmployeeRelationDefine.EmployeeCode);
             IDataParameter[] vPars = null;
-            DataSvc.CreateDBParameters(4, ref vPars);
+            DataSvc.CreateDBParameters(4, out vPars);
             vPars[0].Value = AOrganCode;
             vPars[1].Value = ADeptCode;
             vPars[2].Value = APostCode;
@@ -652,7 +651,7 @@ namespace Albelia.Common.Services
                     // (m_OldRID 5, m_NewRID 1001).
                     DataRow vNewRow = ANewIDTable.NewRow();
                     vNewRow["m_OldRID"] = vRow[CBaseOrganDefine.RID];
-                    vNewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.BVData, TDepartmentPostDefine.TableName);
+                    vNewRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TDepartmentPostDefine.TableName);
                     ANewIDTable.Rows.Add(vNewRow);
                 }
             }
@@ -669,7 +668,7 @@ namespace Albelia.Common.Services
             bool vResult = false;
             string vSQLText = string.Format("{0} = ?", CBaseOrganDefine.RID);
             IDataParameter[] vDataField = null;
-            DataSvc.CreateDBParameters(1, ref vDataField);
+            DataSvc.CreateDBParameters(1, out vDataField);
             long vRID;
             foreach (DataRow vRow in ATable.Rows)
             {
@@ -697,7 +696,7 @@ namespace Albelia.Common.Services
             bool vResult = false;
             string vSQLText = string.Format("{0} = ?", CBaseOrganDefine.RID);
             IDataParameter[] vDataParam = null;
-            DataSvc.CreateDBParameters(1, ref vDataParam);
+            DataSvc.CreateDBParameters(1, out vDataParam);
             IDataParameter[] vDataField = null;
             long vRID;
             foreach (DataRow vRow in ATable.Rows)
@@ -752,7 +751,7 @@ namespace Albelia.Common.Services
             // The out parameter is cleared first so it is assigned even if the manager fails.
             AResultTable = null;
 
-            vResult = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            vResult = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return vResult;
         }
 
@@ -808,7 +807,7 @@ namespace Albelia.Common.Services
                     // as 1001 yields (5, 1001). Keep GetIdentity directly after its Insert.
                     DataRow vNewRow = NewIDTable.NewRow();
                     vNewRow["m_OldRID"] = vRow[CBaseOrganDefine.RID];
-                    vNewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.BVData, TDepartmentPostDefine.TableName);
+                    vNewRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TDepartmentPostDefine.TableName);
                     NewIDTable.Rows.Add(vNewRow);
                 }
             }

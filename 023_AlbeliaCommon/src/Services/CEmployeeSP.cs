@@ -5,7 +5,6 @@ using System.Data;
 using quaveTia.Common;
 using Albelia.Common.Services;
 using quaveTia.Common.Data;
-using quaveTia.DrectoryAccess;
 using quaveTia.Common.Interfaces;
 
 namespace Albelia.Common.Services
@@ -14,7 +13,7 @@ namespace Albelia.Common.Services
     ///“CEmployeeSP”类
     ///实现CEmployeeSP数据业务处理功能Service
     /// </summary>
-    public class CEmployeeSP : CBaseDBManager, IEmployeeManagerService, IBatchCommitMaster
+    public class CEmployeeSP : CBaseDBManager, IEmployeeManagerService, IEmployeeQueryService, IBatchCommitMaster
     {
         // 批量更新支持抽象类
         private CBatchCommitManager m_BatchCommitManager;	
@@ -61,7 +60,7 @@ namespace Albelia.Common.Services
             String sqlWhere = string.Format("({0} = ?) ", CBaseOrganDefine.OrganCode);
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref AParameters);
+            this.DataSvc.CreateDBParameters(1, out AParameters);
             AParameters[0].Value = AOrganCode;
             ExDataTable table = null;
             string strField = "*";
@@ -88,7 +87,7 @@ namespace Albelia.Common.Services
 			bool result = false;
 			ExDataTable NewIDTable = null;
 
-            GetErrorObj(out m_ErrorObj);
+            GetErrorObj(ref m_ErrorObj);
 
 			object[] parameters = new object[1];
 			parameters[0] = AData;
@@ -119,7 +118,7 @@ namespace Albelia.Common.Services
                         //得到新添加人员的ID
                         DataRow newIdRow = NewIDTable.NewRow();
                         newIdRow["m_OldRID"] = dr[CBaseOrganDefine.RID];
-                        newIdRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Source, TEmployeeDefine.TableName, Identity_Scope.Session);
+                        newIdRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TEmployeeDefine.TableName, Identity_Scope.Session);
 						newIdRow["m_ID"] = code; 
 						NewIDTable.Rows.Add(newIdRow);
                     }
@@ -152,7 +151,7 @@ namespace Albelia.Common.Services
 		{
 			bool result = false;
 
-			IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+			IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
 			BeginTransactSystemData(ASysData);
 			try
 			{
@@ -182,7 +181,7 @@ namespace Albelia.Common.Services
 		{
 			bool result = false;
 
-			IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+			IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
 			BeginTransactSystemData(ASysData);
 			try
 			{
@@ -222,7 +221,7 @@ namespace Albelia.Common.Services
 		{
 			bool result = false;
 
-			IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+			IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
 			BeginTransactSystemData(ASysData);
 			try
             {
@@ -266,7 +265,7 @@ namespace Albelia.Common.Services
 		{
 			byte[] result = null;
 
-            IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+            IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
             BeginTransactSystemData(ASysData);
             try
             {
@@ -295,7 +294,7 @@ namespace Albelia.Common.Services
 		{
 			byte[] result = null;
 
-            IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+            IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
             BeginTransactSystemData(ASysData);
             try
             {
@@ -331,7 +330,7 @@ namespace Albelia.Common.Services
 		public bool BatchSave(ref byte[] AData, ref byte[] ASysData) 
 		{
 			bool result = false;
-			IErrorMsg ErrorMessage = GetErrorObj(out m_ErrorObj);
+			IErrorMsg ErrorMessage = GetErrorObj(ref m_ErrorObj);
 			BeginTransactSystemData(ASysData);
 			try 
 			{
@@ -384,7 +383,7 @@ namespace Albelia.Common.Services
 				//得到新添加人员的ID
 				DataRow newIdRow = NewIDTable.NewRow();
 				newIdRow["m_OldRID"] = dr[CBaseOrganDefine.RID];
-                newIdRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Source, TEmployeeDefine.TableName, Identity_Scope.Session);
+                newIdRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TEmployeeDefine.TableName, Identity_Scope.Session);
 				newIdRow["m_ID"] = code; 
                 NewIDTable.Rows.Add(newIdRow);
             }
@@ -404,7 +403,7 @@ namespace Albelia.Common.Services
 			string sqlWhere = string.Format("{0} = ?",CBaseOrganDefine.RID);
             //--设置参数
             IDataParameter[] AParameters = null;
-            DataSvc.CreateDBParameters(1, ref AParameters);
+            DataSvc.CreateDBParameters(1, out AParameters);
             System.Int64 rid;
 			{
 				foreach (DataRow dr in ATable.Rows) 
@@ -432,7 +431,7 @@ namespace Albelia.Common.Services
 			string sqlWhere = string.Format("{0} = ?",CBaseOrganDefine.RID);
             //--设置参数
             IDataParameter[] AParameters = null;
-            DataSvc.CreateDBParameters(1, ref AParameters);
+            DataSvc.CreateDBParameters(1, out AParameters);
             IDataParameter[] DataBaseParameters = null;
             //----
             System.Int64 rid;

@@ -250,7 +250,7 @@ namespace Albelia.Common.Services
                         tmpRow["m_OldRID"] = row[TGroupRoleRelation.RID];
                         // Read straight after the insert so the last-executed identity belongs to
                         // this row.
-                        tmpRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.quaveTiaBaseDB, TGroupRoleRelation.TableName, Identity_Scope.LastExecute);
+                        tmpRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TGroupRoleRelation.TableName, Identity_Scope.LastExecute);
                         // Each entry pairs the incoming RID, the database identity and the
                         // sequence ID, for example (5, 880, 1203).
                         tmpRow["m_ID"] = Rid;

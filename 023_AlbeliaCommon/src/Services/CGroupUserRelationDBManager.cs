@@ -44,13 +44,13 @@ namespace Albelia.Common.Services
             //构造过滤参数
             IDataParameter[] p = null;
             // Values follow the order of the "?" markers: organisation, then user group code.
-            DataSvc.CreateDBParameters(2, ref p);
+            DataSvc.CreateDBParameters(2, out p);
             p[0].Value = AOrganCode;
             p[1].Value = AUserGroupCode;
             //查询内容
             string SelectFields = "*";
             //查询数据表
-            DataSvc.Select(TGroupUserRelation.TableName, SelectFields, SQLFilter, ref Result, p);
+            DataSvc.Select(TGroupUserRelation.TableName, SelectFields, SQLFilter, out Result, p);
             return Result;
         }
         //从数据库中取得数据
@@ -64,13 +64,13 @@ namespace Albelia.Common.Services
             //构造过滤参数
             IDataParameter[] p = null;
             // Values follow the order of the "?" markers: organisation, then account code.
-            DataSvc.CreateDBParameters(2, ref p);
+            DataSvc.CreateDBParameters(2, out p);
             p[0].Value = AOrganCode;
             p[1].Value = AccountCode;
             //查询内容
             string SelectFields = "*";
             //查询数据表
-            DataSvc.Select(TGroupUserRelation.TableName, SelectFields, SQLFilter, ref Result, p);
+            DataSvc.Select(TGroupUserRelation.TableName, SelectFields, SQLFilter, out Result, p);
             return Result;
         }
         internal bool Add(DataRow ARow)
@@ -102,7 +102,7 @@ namespace Albelia.Common.Services
                                 TGroupUserRelation.AccountCode);
                 //创建参数
                 IDataParameter[] p = null;
-                DataSvc.CreateDBParameters(3, ref p);
+                DataSvc.CreateDBParameters(3, out p);
                 // Original values are used so a row edited in memory still deletes the stored
                 // link, and a deleted row can still be read.
                 p[0].Value = ARow[TGroupUserRelation.OrganCode, DataRowVersion.Original];
@@ -149,7 +149,7 @@ namespace Albelia.Common.Services
                         newRow["m_OldRID"] = row[TGroupUserRelation.RID];
                         // Read straight after this row's insert so the scoped identity belongs to
                         // it.
-                        newRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.dnAccount, TGroupUserRelation.TableName, Identity_Scope.isScope);
+                        newRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TGroupUserRelation.TableName, Identity_Scope.isScope);
                         // m_ID records the GroupUserID alongside the old-to-new RID pair.
                         newRow["m_ID"] = lastSeqValue;
                         ANewIDTable.Rows.Add(newRow);
@@ -163,7 +163,7 @@ namespace Albelia.Common.Services
             bool Result = false;
             string Filter = string.Format("{0} = ?", TGroupUserRelation.RID);
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             long RID;
             foreach (DataRow row in ATable.Rows)
             {
@@ -181,7 +181,7 @@ namespace Albelia.Common.Services
             bool Result = false;
             string Filter = string.Format("{0} = ?", TGroupUserRelation.RID);
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             IDataParameter[] UpdateFields = null;
             long RID;
             foreach (DataRow row in ATable.Rows)
@@ -216,7 +216,7 @@ namespace Albelia.Common.Services
         {
             bool Result = false;
             AResultTable = null;
-            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return Result;
         }
 

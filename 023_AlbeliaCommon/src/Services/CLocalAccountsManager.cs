@@ -4,9 +4,6 @@ using quaveTia.Common.Data;
 using quaveTia.Common;
 using quaveTia.Common.Interfaces;
 using System.Data;
-using quaveTia.DrectoryAccess;
-using quaveTia.Common.Utility.SecurityHelper;
-using quaveTia.Common.Utility.RuntimeHelper;
 
 namespace Albelia.Common.Services
 {
@@ -53,7 +50,7 @@ namespace Albelia.Common.Services
                         //--查询
                         string sqlTxt = string.Format("select * from {0}", SystemOptionalTableFieldDefine.TableName);
                         DataTable table = null;
-                        bool res = (DataSvc.GetDataTable(sqlTxt, out table, ref AErrorObj, DataParameters) > 0);
+                        bool res = (DataSvc.GetDataTable(sqlTxt, ref table, ref AErrorObj, DataParameters) > 0);
                         if (res && table.Rows.Count > 0)
                         {
                             result = ExConvert.ToBoolean(table.Rows[0][SystemOptionalTableFieldDefine.IsManagerByuser]);
@@ -97,7 +94,7 @@ namespace Albelia.Common.Services
         {
             bool result = false;
 
-            IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+            IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
             BeginTransactSystemData(ASysData);
             try
             {
@@ -130,7 +127,7 @@ namespace Albelia.Common.Services
             AErrorData = null;
             AES = null;
             ATableDate = null;
-            IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+            IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
             try
             {
                 result = true;
@@ -158,7 +155,7 @@ namespace Albelia.Common.Services
         {
             bool result = false;
 
-            IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+            IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
             try
             {
                 result = true;

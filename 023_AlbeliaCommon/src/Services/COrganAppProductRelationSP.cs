@@ -140,7 +140,7 @@ namespace Albelia.Common.Services
                     DataRow newRow = ANewIDTable.NewRow();
                     newRow["m_OldRID"] = row[TOrganAppProductRelation.RID];
                     // Read straight after the insert so the identity belongs to this row.
-                    newRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.BPMS, TOrganAppProductRelation.TableName);
+                    newRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganAppProductRelation.TableName);
                     ANewIDTable.Rows.Add(newRow);
                 }
             }

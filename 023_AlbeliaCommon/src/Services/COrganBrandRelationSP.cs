@@ -37,11 +37,11 @@ namespace Albelia.Common.Services
             // with no joined names.
             string vWhere = string.Format("({0} = ?)", TOrganBrandRelation.OrganCode);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = AOrganCode;
 
             string vFieldsStr = "*";
-            this.DataSvc.Select(TOrganBrandRelation.TableName, vFieldsStr, vWhere, ref vTable, vParams);
+            this.DataSvc.Select(TOrganBrandRelation.TableName, vFieldsStr, vWhere, out vTable, vParams);
 
             return vTable;
         }
@@ -55,11 +55,11 @@ namespace Albelia.Common.Services
             ExDataTable vTable = null;
             string vWhere = string.Format("({0} = ?)", TOrganBrandRelation.BrandID);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = ABrandID;
 
             string vFieldsStr = "*";
-            this.DataSvc.Select(TOrganBrandRelation.TableName, vFieldsStr, vWhere, ref vTable, vParams);
+            this.DataSvc.Select(TOrganBrandRelation.TableName, vFieldsStr, vWhere, out vTable, vParams);
             return vTable;
         }
 
@@ -168,7 +168,7 @@ namespace Albelia.Common.Services
                         vNewRow["m_OldRID"] = vRow[TOrganBrandRelation.RID];
                         // Must follow this row's insert directly, before the next insert changes
                         // the scope identity.
-                        vNewRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.UserData, TOrganBrandRelation.TableName, Identity_Scope.Scope_Identity);
+                        vNewRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganBrandRelation.TableName, Identity_Scope.Scope_Identity);
                         ANewIDTable.Rows.Add(vNewRow);
                     }
                 }
@@ -184,7 +184,7 @@ namespace Albelia.Common.Services
             bool result = false;
             string vWhere = string.Format("{0} = ?", TOrganBrandRelation.RID);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             long vRID;
             foreach (DataRow vRow in ATable.Rows)
             {
@@ -211,7 +211,7 @@ namespace Albelia.Common.Services
             string vWhere = string.Format("{0} = ?", TOrganBrandRelation.RID);
 
             IDataParameter[] vWhereParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vWhereParams);
+            this.DataSvc.CreateDBParameters(1, out vWhereParams);
 
             IDataParameter[] vParams = null;
             long vRID;
@@ -258,7 +258,7 @@ namespace Albelia.Common.Services
             // Assigned first because an out parameter cannot be passed by ref until it has a
             // value.
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return result;
         }
 

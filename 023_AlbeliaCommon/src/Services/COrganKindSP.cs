@@ -6,7 +6,6 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using Albelia.Common.Services;
-using Albelia.Common.ServiceInterfaces.Interfaces;
 
 namespace Albelia.Common.Services
 {
@@ -14,7 +13,7 @@ namespace Albelia.Common.Services
     /// Service for organisation categories. As batch-commit master it has no child items, because
     /// GetChildBatchCommit always returns an empty list.
     /// </summary>
-    public class COrganKindSP : CBaseDBManager, IOrganKindManagerService, IBatchCommitMaster
+    public class COrganKindSP : CBaseDBManager, IOrganKindManagerService, IOrganKindQueryService, IBatchCommitMaster
     {
         private CBatchCommitManager m_BatchCommitManager;
 
@@ -91,7 +90,7 @@ namespace Albelia.Common.Services
                         NewIDRow["m_OldRID"] = OneRow[TOrganKindDefine.RID];
                         // The identity must be read right after this row's insert, before the next
                         // insert replaces it.
-                        NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.DBName, TOrganKindDefine.TableName, Identity_Scope.isTable);
+                        NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganKindDefine.TableName, Identity_Scope.isTable);
                         NewIDRow["m_ID"] = NewCode;
 
                         NewIDTable.Rows.Add(NewIDRow);
@@ -324,7 +323,7 @@ namespace Albelia.Common.Services
 
                     NewIDRow["m_OldRID"] = OneRow[TOrganKindDefine.RID];
                     // Read right after this row's insert so the identity belongs to this row.
-                    NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.DBName, TOrganKindDefine.TableName, Identity_Scope.isTable);
+                    NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganKindDefine.TableName, Identity_Scope.isTable);
                     NewIDRow["m_ID"] = NewCode;
 
                     NewIDTable.Rows.Add(NewIDRow);
@@ -342,7 +341,7 @@ namespace Albelia.Common.Services
 
             string Filter = string.Format("{0} = ?", TOrganKindDefine.RID);
             IDataParameter[] Parameters = null;
-            DataSvc.CreateDBParameters(1, ref Parameters);
+            DataSvc.CreateDBParameters(1, out Parameters);
             long RID;
             foreach (DataRow OneRow in ATable.Rows)
             {
@@ -370,7 +369,7 @@ namespace Albelia.Common.Services
             string Filter = string.Format("{0} = ?", TOrganKindDefine.RID);
             IDataParameter[] Parameters = null;
             // One parameter array is reused for every row; its value is overwritten on each pass.
-            DataSvc.CreateDBParameters(1, ref Parameters);
+            DataSvc.CreateDBParameters(1, out Parameters);
             IDataParameter[] UpdateFields = null;
 
             long RID;

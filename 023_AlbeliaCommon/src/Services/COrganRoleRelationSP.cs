@@ -49,7 +49,7 @@ namespace Albelia.Common.Services
                                                                         TOrganRoleRelation.OrganCode, CBaseOrganDefine.OrganCode, TOrganRoleRelation.OrganCode);
 
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = AOrganCode;
 
             this.DataSvc.GetDataTable(vSQL, ref vTable, vParams);
@@ -64,11 +64,11 @@ namespace Albelia.Common.Services
             ExDataTable vTable = null;
             string vWhere = string.Format("({0} = ?)", TOrganRoleRelation.RoleCode);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = ARoleCode;
 
             string vFieldsStr = "*";
-            this.DataSvc.Select(TOrganRoleRelation.TableName, vFieldsStr, vWhere, ref vTable, vParams);
+            this.DataSvc.Select(TOrganRoleRelation.TableName, vFieldsStr, vWhere, out vTable, vParams);
             return vTable;
         }
 
@@ -172,7 +172,7 @@ namespace Albelia.Common.Services
                         vNewRow["m_OldRID"] = vRow[TOrganRoleRelation.RID];
                         // Read right after this row's insert and before the next one, so the scope
                         // identity belongs to this row.
-                        vNewRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.UserData, TOrganRoleRelation.TableName, Identity_Scope.Scope_Identity);
+                        vNewRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganRoleRelation.TableName, Identity_Scope.Scope_Identity);
                         ANewIDTable.Rows.Add(vNewRow);
                     }
                 }
@@ -189,7 +189,7 @@ namespace Albelia.Common.Services
             bool result = false;
             string vWhere = string.Format("{0} = ?", TOrganRoleRelation.RID);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             long vRID;
             foreach (DataRow vRow in ATable.Rows)
             {
@@ -217,7 +217,7 @@ namespace Albelia.Common.Services
             string vWhere = string.Format("{0} = ?", TOrganRoleRelation.RID);
 
             IDataParameter[] vWhereParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vWhereParams);
+            this.DataSvc.CreateDBParameters(1, out vWhereParams);
 
             IDataParameter[] vParams = null;
             long vRID;
@@ -263,7 +263,7 @@ namespace Albelia.Common.Services
             bool result = false;
             // An out parameter must be assigned before it can be passed on by ref.
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return result;
         }
 

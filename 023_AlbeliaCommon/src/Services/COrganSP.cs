@@ -147,7 +147,7 @@ namespace Albelia.Common.Services
                         vNewIDRow["m_OldRID"] = vRow[CBaseOrganDefine.RID];
                         // The identity is read right after its own insert, before the next insert
                         // replaces it.
-                        vNewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.DB_MASTER, TOrganDefine.TableName, Identity_Scope.Identity_Scope_Self);
+                        vNewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganDefine.TableName, Identity_Scope.Identity_Scope_Self);
                         vNewIDRow["m_ID"] = vNewOrganCode;
                         vNewIDTable.Rows.Add(vNewIDRow);
                     }
@@ -425,7 +425,7 @@ namespace Albelia.Common.Services
                             break;
                         vNewIDRow = NewIDTable.NewRow();
                         vNewIDRow["m_OldRID"] = vRow[CBaseOrganDefine.RID];
-                        vNewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.DB_MASTER, TOrganDefine.TableName, Identity_Scope.Identity_Scope_Self);
+                        vNewIDRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganDefine.TableName, Identity_Scope.Identity_Scope_Self);
                         vNewIDRow["m_ID"] = vNewOrganCode;
                         NewIDTable.Rows.Add(vNewIDRow);
                     }

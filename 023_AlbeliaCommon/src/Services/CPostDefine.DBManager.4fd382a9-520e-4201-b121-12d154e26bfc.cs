@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using System.Data;
-using Albelia.Common.SP.ProcessPars;
-using Albelia.Common.SP.ResultDefine;
 using quaveTia.Common.Interfaces;
 
 namespace Albelia.Common.Services
@@ -113,7 +111,7 @@ namespace Albelia.Common.Services
                         v_NewRow["m_OldRID"] = v_Row[CBaseOrganDefine.RID];
                         // The identity is read straight after this row's insert, before the next
                         // insert, so it belongs to this row.
-                        v_NewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Common, TPostDefine.TableName);
+                        v_NewRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TPostDefine.TableName);
                         v_NewRow["m_ID"] = v_PostCode;
                         v_NewIDTable.Rows.Add(v_NewRow);
                     }
@@ -454,7 +452,7 @@ namespace Albelia.Common.Services
                         }
                         DataRow v_NewRow = ANewIDTable.NewRow();
                         v_NewRow["m_OldRID"] = v_Row[CBaseOrganDefine.RID];
-                        v_NewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Common, TPostDefine.TableName);
+                        v_NewRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TPostDefine.TableName);
                         v_NewRow["m_ID"] = v_PostCode;
                         ANewIDTable.Rows.Add(v_NewRow);
                     }
@@ -534,7 +532,7 @@ namespace Albelia.Common.Services
             bool v_Result = false;
             AResultTable = null;
             v_Result = m_BatchCommitManager.BatchAdd(this, AParentTable,
-                AParentIDTable, ref AResultTable, ref AErrorObj);
+                AParentIDTable, out AResultTable, ref AErrorObj);
             return v_Result;
         }
 
@@ -593,7 +591,7 @@ namespace Albelia.Common.Services
                             }
                             DataRow v_NewRow = NewIDTable.NewRow();
                             v_NewRow["m_OldRID"] = v_Row[CBaseOrganDefine.RID];
-                            v_NewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Common, TPostDefine.TableName);
+                            v_NewRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TPostDefine.TableName);
                             v_NewRow["m_ID"] = v_PostCode;
                             NewIDTable.Rows.Add(v_NewRow);
                         }

@@ -127,7 +127,7 @@ namespace Albelia.Common.Services
                     // Read straight after the insert so the last-executed identity belongs to this
                     // row. For example, a row sent with RID 7 that gets identity 1042 adds the
                     // pair (7, 1042) to ANewIDTable.
-                    tmpRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.quaveTiaBaseDB, TDepartmentEmployeeRelationDefine.TableName, Identity_Scope.LastExecute);
+                    tmpRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TDepartmentEmployeeRelationDefine.TableName, Identity_Scope.LastExecute);
                     ANewIDTable.Rows.Add(tmpRow);
                 }
             }

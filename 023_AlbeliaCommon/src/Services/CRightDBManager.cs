@@ -38,11 +38,11 @@ namespace Albelia.Common.Services
             ExDataTable vTable = null;
             string vWhere = string.Format("({0} = ?) ", TRightListTable.RightObjectCode);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = ARightObjectCode;
 
             string vFieldsStr = "*";
-            this.DataSvc.Select(TRightListTable.TableName, vFieldsStr, vWhere, ref vTable, vParams);
+            this.DataSvc.Select(TRightListTable.TableName, vFieldsStr, vWhere, out vTable, vParams);
             return vTable;
         }
 
@@ -60,7 +60,7 @@ namespace Albelia.Common.Services
 
 
             string vFieldsStr = "*";
-            long vValue = this.DataSvc.Select(TRightListTable.TableName, vFieldsStr, vWhere, ref vTable, vParams);
+            long vValue = this.DataSvc.Select(TRightListTable.TableName, vFieldsStr, vWhere, out vTable, vParams);
 
             if(vValue > 0)
             {
@@ -154,7 +154,7 @@ namespace Albelia.Common.Services
                             vNewRow["m_OldRID"] = vRow[TRightListTable.RID];
                             // Read right after this row's insert, before the next one, so the
                             // scope identity is this row's.
-                            vNewRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.UserData, TRightListTable.TableName, Identity_Scope.Scope_Identity);
+                            vNewRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TRightListTable.TableName, Identity_Scope.Scope_Identity);
                             vNewRow["m_ID"] = vID;
                             ANewIDTable.Rows.Add(vNewRow);
                         }
@@ -169,7 +169,7 @@ namespace Albelia.Common.Services
             bool result = false;
             string vWhere = string.Format("{0} = ?", TRightListTable.RID);
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             long vRID;
             foreach (DataRow vRow in ATable.Rows)
             {
@@ -196,7 +196,7 @@ namespace Albelia.Common.Services
             string vWhere = string.Format("{0} = ?", TRightListTable.RID);
 
             IDataParameter[] vWhereParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vWhereParams);
+            this.DataSvc.CreateDBParameters(1, out vWhereParams);
 
             IDataParameter[] vParams = null;
             long vRID;
@@ -227,7 +227,7 @@ namespace Albelia.Common.Services
         {
             bool result = false;
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return result;
         }
 

@@ -149,7 +149,7 @@ namespace Albelia.Common.Services
                     //增加新增加的ID行
                     newRow = NewIDTable.NewRow();
                     newRow["m_OldRID"] = row[TRoleTable.RID];
-                    newRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.dnAccount, TRoleTable.TableName, Identity_Scope.isScope);
+                    newRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TRoleTable.TableName, Identity_Scope.isScope);
                     // m_ID carries the new role code next to the RID pair, e.g. old RID 5, new RID
                     // 57, code 1003.
                     newRow["m_ID"] = lastSeqValue;
@@ -163,7 +163,7 @@ namespace Albelia.Common.Services
             bool Result = false;
             string Filter = string.Format("{0} = ?", TRoleTable.RID);
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             long RID;
             foreach (DataRow row in ATable.Rows)
             {
@@ -179,7 +179,7 @@ namespace Albelia.Common.Services
             bool Result = false;
             string Filter = string.Format("{0} = ?", TRoleTable.RID);
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             IDataParameter[] UpdateFields = null;
             long RID;
             foreach (DataRow row in ATable.Rows)

@@ -3,7 +3,6 @@ using System.Data;
 
 using quaveTia.Common;
 using Albelia.Common.Services;
-using Albelia.Common.Services.Helper;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using System.Collections.Generic;
@@ -57,7 +56,7 @@ namespace Albelia.Common.Services {
                 TRolePostRelationDefine.PostCode);
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(3, ref AParameters);
+            this.DataSvc.CreateDBParameters(3, out AParameters);
             AParameters[0].Value = AOrganCode;
             AParameters[1].Value = ADeptCode;
             AParameters[2].Value = APostCode;
@@ -83,7 +82,7 @@ namespace Albelia.Common.Services {
                 TRolePostRelationDefine.RoleCode);
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(2, ref AParameters);
+            this.DataSvc.CreateDBParameters(2, out AParameters);
             AParameters[0].Value = AOrganCode;
             AParameters[1].Value = ARole;
             //-----------
@@ -98,7 +97,7 @@ namespace Albelia.Common.Services {
             bool result = false;
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(4, ref AParameters);
+            this.DataSvc.CreateDBParameters(4, out AParameters);
             
             //--------
             IDataParameter curParameter = AParameters[0];
@@ -135,7 +134,7 @@ namespace Albelia.Common.Services {
                 TRolePostRelationDefine.RoleCode);
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(4, ref AParameters);
+            this.DataSvc.CreateDBParameters(4, out AParameters);
             AParameters[0].Value = AOrganCode;
             AParameters[1].Value = ADeptCode;
             AParameters[2].Value = APostCode;
@@ -155,7 +154,7 @@ namespace Albelia.Common.Services {
                                 TRolePostRelationDefine.PostCode);
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(3, ref AParameters);
+            this.DataSvc.CreateDBParameters(3, out AParameters);
             AParameters[0].Value = AOrganCode;
             AParameters[1].Value = ADeptCode;
             AParameters[2].Value = APostCode;
@@ -172,7 +171,7 @@ namespace Albelia.Common.Services {
                                 TRolePostRelationDefine.RoleCode);
             //--设置参数
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(2, ref AParameters);
+            this.DataSvc.CreateDBParameters(2, out AParameters);
             AParameters[0].Value = AOrganCode;
             AParameters[1].Value = ARole;
             result = (this.DataSvc.Delete(TRolePostRelationDefine.TableName, condition, AParameters) > 0);
@@ -200,7 +199,7 @@ namespace Albelia.Common.Services {
                 DataRow newIdRow = ANewIDTable.NewRow();
                 newIdRow["m_OldRID"] = dr[CBaseOrganDefine.RID];
                 newIdRow["m_NewRID"] =
-                 this.DataSvc.GetIdentity(EDatabaseName.Source, TRolePostRelationDefine.TableName, Identity_Scope.Session);
+                 this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TRolePostRelationDefine.TableName, Identity_Scope.Session);
                 ANewIDTable.Rows.Add(newIdRow);
 
             }
@@ -213,7 +212,7 @@ namespace Albelia.Common.Services {
             bool result = false;
             string condition = string.Format("{0} = ?", CBaseOrganDefine.RID);
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref AParameters);
+            this.DataSvc.CreateDBParameters(1, out AParameters);
 
             long rid = 0;
             foreach (DataRow dr in ATable.Rows)
@@ -233,7 +232,7 @@ namespace Albelia.Common.Services {
             bool result = false;
             string condition = string.Format("{0} = ?", CBaseOrganDefine.RID);
             IDataParameter[] AParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref AParameters);
+            this.DataSvc.CreateDBParameters(1, out AParameters);
             IDataParameter[] DataBaseParameters = null;
 
             long rid = 0;
@@ -283,7 +282,7 @@ namespace Albelia.Common.Services {
         {
             bool result = false;
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return result;
         }
 
@@ -328,7 +327,7 @@ namespace Albelia.Common.Services {
 		public byte[] QueryDeptPostByRole(string AOrganCode, long ARoleCode, ref byte[] ASysData)
 		{
 			byte[] result = null;
-			IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+			IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
 			BeginTransactSystemData(ASysData);
 			try
 			{
@@ -363,7 +362,7 @@ namespace Albelia.Common.Services {
 		public byte[] QueryRoleByDeptPost(string AOrganCode, string ADeptCode, string APostCode, ref byte[] ASysData)
 		{
 			byte[] result = null;
-			IErrorMsg errorMessage = GetErrorObj(out m_ErrorObj);
+			IErrorMsg errorMessage = GetErrorObj(ref m_ErrorObj);
 			BeginTransactSystemData(ASysData);
 			try
 			{

@@ -41,13 +41,13 @@ namespace Albelia.Common.Services
             IDataParameter[] p = null;
             // The "?" markers are positional, so values must be set in the same order as the
             // columns in the filter: organisation first, then department.
-            DataSvc.CreateDBParameters(2, ref p);
+            DataSvc.CreateDBParameters(2, out p);
             p[0].Value = AOrganCode;
             p[1].Value = ADeptCode;
             //查询内容
             string SelectFields = "*";
             //查询数据表
-            DataSvc.Select(TRoleDeptRelationDefine.TableName, SelectFields, SQLFilter, ref Result, p);
+            DataSvc.Select(TRoleDeptRelationDefine.TableName, SelectFields, SQLFilter, out Result, p);
             // Stays null if Select fills nothing; the public wrapper checks for that before
             // packing.
             return Result;
@@ -63,13 +63,13 @@ namespace Albelia.Common.Services
             //构造过滤参数
             IDataParameter[] p = null;
             // Same positional order as the filter: organisation, then role code.
-            DataSvc.CreateDBParameters(2, ref p);
+            DataSvc.CreateDBParameters(2, out p);
             p[0].Value = AOrganCode;
             p[1].Value = ARoleCode;
             //查询内容
             string SelectFields = "*";
             //查询数据表
-            DataSvc.Select(TRoleDeptRelationDefine.TableName, SelectFields, SQLFilter, ref Result, p);
+            DataSvc.Select(TRoleDeptRelationDefine.TableName, SelectFields, SQLFilter, out Result, p);
             return Result;
         }
         /// <summary>
@@ -82,7 +82,7 @@ namespace Albelia.Common.Services
             //创建参数数组
             IDataParameter[] Params = null;
             IDataParameter ModifyParam = null;
-            DataSvc.CreateDBParameters(3,ref Params);
+            DataSvc.CreateDBParameters(3,out Params);
             //设置参数
             //- 帐套编码参数信息
             ModifyParam = Params[0];
@@ -117,7 +117,7 @@ namespace Albelia.Common.Services
                         TRoleDeptRelationDefine.RoleCode);
             //构造过滤参数
             IDataParameter[] p = null;
-            DataSvc.CreateDBParameters(3, ref p);
+            DataSvc.CreateDBParameters(3, out p);
             p[0].Value = AOrganCode;
             p[1].Value = ADeptCode;
             p[2].Value = ARoleCode;
@@ -138,7 +138,7 @@ namespace Albelia.Common.Services
                         TRoleDeptRelationDefine.DepartmentCode);
             //构造过滤参数
             IDataParameter[] p = null;
-            DataSvc.CreateDBParameters(2, ref p);
+            DataSvc.CreateDBParameters(2, out p);
             p[0].Value = AOrganCode;
             p[1].Value = ADeptCode;
             //删除数据
@@ -154,7 +154,7 @@ namespace Albelia.Common.Services
                         TRoleDeptRelationDefine.RoleCode);
             //构造过滤参数
             IDataParameter[] p = null;
-            DataSvc.CreateDBParameters(2, ref p);
+            DataSvc.CreateDBParameters(2, out p);
             p[0].Value = AOrganCode;
             p[1].Value = ARole;
             //删除行数据
@@ -190,7 +190,7 @@ namespace Albelia.Common.Services
                     newRow["m_OldRID"] = row[CBaseOrganDefine.RID];
                     // Read straight after this row's insert, because the scoped identity belongs
                     // to the latest insert.
-                    newRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.dnAccount, TRoleDeptRelationDefine.TableName, Identity_Scope.isScope);
+                    newRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TRoleDeptRelationDefine.TableName, Identity_Scope.isScope);
                     ANewIDTable.Rows.Add(newRow);
                 }
             }
@@ -201,7 +201,7 @@ namespace Albelia.Common.Services
             bool Result = false;
             string Filter = string.Format("{0} = ?", CBaseOrganDefine.RID);
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             long RID;
             foreach (DataRow row in ATable.Rows)
             {
@@ -220,7 +220,7 @@ namespace Albelia.Common.Services
             bool Result = false;
             string Filter = string.Format("{0} = ?", CBaseOrganDefine.RID);
             IDataParameter[] DBParams = null;
-            DataSvc.CreateDBParameters(1, ref DBParams);
+            DataSvc.CreateDBParameters(1, out DBParams);
             IDataParameter[] UpdateFields = null;
             long RID;
             foreach (DataRow row in ATable.Rows)
@@ -256,7 +256,7 @@ namespace Albelia.Common.Services
         {
             bool Result = false;
             AResultTable = null;
-            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
             return Result;
         }
 

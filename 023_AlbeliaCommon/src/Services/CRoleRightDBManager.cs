@@ -119,7 +119,7 @@ namespace Albelia.Common.Services
                     vRow["m_OldRID"] = vRow1[TRoleRightList.RID];
                     // The identity is read right after its own insert, before the next insert
                     // replaces it.
-                    vRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.DB_MASTER, TRoleRightList.TableName, Identity_Scope.Identity_Scope_Self);
+                    vRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TRoleRightList.TableName, Identity_Scope.Identity_Scope_Self);
                     ANewIDTable.Rows.Add(vRow);
                 }
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.Utils;
 using quaveTia.Common.Interfaces;
 
 namespace Albelia.Common.Services
@@ -63,7 +62,7 @@ namespace Albelia.Common.Services
             string lvWhere = string.Format("({0} = ?)"
                 , TRoleRightsRelationTable.RightobjCode);
             IDataParameter[] lvParams = null;
-            this.DataSvc.CreateDBParameters(1, ref lvParams);
+            this.DataSvc.CreateDBParameters(1, out lvParams);
             lvParams[0].Value = ARightObjectCode;
 
             string lvColumns = "*";
@@ -83,7 +82,7 @@ namespace Albelia.Common.Services
             string lvWhere = string.Format("({0} = ?)"
                 , TRoleRightsRelationTable.RoleCode);
             IDataParameter[] lvParams = null;
-            this.DataSvc.CreateDBParameters(1, ref lvParams);
+            this.DataSvc.CreateDBParameters(1, out lvParams);
             lvParams[0].Value = ARoleCode;
 
             string lvColumns = "*";
@@ -128,9 +127,9 @@ namespace Albelia.Common.Services
                TRoleRightList.RoleCode, TRoleRightList.RoleCode,
                TRoleRightList.RightObjectCode,TRoleRightList.RightObjectCode);
             IDataParameter[] lvParams = null;
-            this.DataSvc.CreateDBParameters(1, ref lvParams);
+            this.DataSvc.CreateDBParameters(1, out lvParams);
             lvParams[0].Value = ARoleCode;
-            DataSvc.GetDataTable(lvSql, out lvRet, lvParams);
+            DataSvc.GetDataTable(lvSql, ref lvRet, lvParams);
             return lvRet;
         }
 
@@ -143,7 +142,7 @@ namespace Albelia.Common.Services
                 , TRoleRightList.RightObjectCode
                 );
             IDataParameter[] lvParams = null;
-            this.DataSvc.CreateDBParameters(2, ref lvParams);
+            this.DataSvc.CreateDBParameters(2, out lvParams);
             lvParams[0].Value = ARoleCode;
             lvParams[1].Value = ARightObjectCode;
 
@@ -276,7 +275,7 @@ namespace Albelia.Common.Services
                         // child rows.
                         lvNewIdRow["m_OldRID"] = lvRow[TRoleRightsRelationTable.RID];
                         lvNewIdRow["m_NewRID"] = DataSvc.GetIdentity(
-                            EDatabaseName.UserDB, TRoleRightsRelationTable.TableName, Identity_Scope.IdentityCurrent);
+                            DataSvc.CurrDataBase, TRoleRightsRelationTable.TableName, Identity_Scope.IdentityCurrent);
 
                         ANewIDTable.Rows.Add(lvNewIdRow);
                     }
@@ -298,7 +297,7 @@ namespace Albelia.Common.Services
             string lvWhere = string.Format("{0} = ?"
                 , TRoleRightsRelationTable.RID);
 
-            this.DataSvc.CreateDBParameters(1, ref lvDBParams);
+            this.DataSvc.CreateDBParameters(1, out lvDBParams);
 
             foreach (DataRow lvRow in ATable.Rows)
             {
@@ -327,7 +326,7 @@ namespace Albelia.Common.Services
                 , TRoleRightsRelationTable.RID);
 
             IDataParameter[] lvDbParams = null;
-            this.DataSvc.CreateDBParameters(1, ref lvDbParams);
+            this.DataSvc.CreateDBParameters(1, out lvDbParams);
 
             IDataParameter[] lvUpdateParams = null;
             foreach (DataRow lvRow in ATable.Rows)

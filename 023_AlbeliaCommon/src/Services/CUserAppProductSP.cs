@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.Utils;
 using quaveTia.Common.Interfaces;
 using Albelia.Common;
 using Albelia.Common.Services;
@@ -55,7 +54,7 @@ namespace Albelia.Common.Services
 
             // Parameters are positional: their values must follow the order of the "?"
             // placeholders in the where clause.
-            this.DataSvc.CreateDBParameters(2, ref lvDBParams);
+            this.DataSvc.CreateDBParameters(2, out lvDBParams);
             lvDBParams[0].Value = AOrganCode;
             lvDBParams[1].Value = AUserID;
 
@@ -165,7 +164,7 @@ namespace Albelia.Common.Services
             if (ATable != null && ATable.Rows.Count > 0)
             {
                 IDataParameter[] lvParams = null;
-                this.DataSvc.CreateDBParameters(12, ref lvParams);
+                this.DataSvc.CreateDBParameters(12, out lvParams);
                 foreach (DataRow lvRow in ATable.Rows)
                 {
                     try
@@ -222,7 +221,7 @@ namespace Albelia.Common.Services
                                     // The identity must be read right after this row's insert,
                                     // before the next one, so that the new RID pairs with the
                                     // client m_rid above.
-                                    lvNewIdRow["m_NewRID"] = this.DataSvc.GetIdentity(EDatabaseName.UserDB, TUserAppProductTable.TableName, Identity_Scope.IdentityCurrent);
+                                    lvNewIdRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserAppProductTable.TableName, Identity_Scope.IdentityCurrent);
                                     lvNewIdRow["m_ID"] = lvID;
 
                                     lvNewIdRow["m_user_id"] = lvUserID;
@@ -262,7 +261,7 @@ namespace Albelia.Common.Services
                 , TUserAppProductTable.OrganCode
                 , TUserAppProductTable.UserID);
 
-            this.DataSvc.CreateDBParameters(2, ref lvDBParams);
+            this.DataSvc.CreateDBParameters(2, out lvDBParams);
             lvDBParams[0].Value = AOrganCode;
             lvDBParams[1].Value = AUserID;
 
@@ -283,7 +282,7 @@ namespace Albelia.Common.Services
                 , TUserAppProductTable.RID
                 , string.Empty);
 
-            this.DataSvc.CreateDBParameters(1, ref lvDBParams);
+            this.DataSvc.CreateDBParameters(1, out lvDBParams);
 
             foreach (DataRow lvRow in ATable.Rows)
             {
@@ -325,7 +324,7 @@ namespace Albelia.Common.Services
                     IDataParameter[] lvDbParams = null;
 
                     string lvWhere = string.Format("{0} = ?", TUserAppProductTable.RID);
-                    this.DataSvc.CreateDBParameters(1, ref lvDbParams);
+                    this.DataSvc.CreateDBParameters(1, out lvDbParams);
 
                     foreach (DataRow lvRow in lvUpdateTable.Rows)
                     {

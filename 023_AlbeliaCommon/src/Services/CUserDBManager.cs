@@ -85,7 +85,7 @@ namespace Albelia.Common.Services
 					IDataParameter[] AParams = null;
 					IDataParameter AParam = null;
 
-					DataSvc.CreateDBParameters(1, ref AParams);
+					DataSvc.CreateDBParameters(1, out AParams);
 
 					AParam = AParams[0];
 					ANewPsw = GetPassword(ANewPsw);
@@ -93,7 +93,7 @@ namespace Albelia.Common.Services
 					AParam.DbType = DbType.String;
 					AParam.Value = ANewPsw;
 
-					DataSvc.CreateDBParameters(1, ref AFilterParams);
+					DataSvc.CreateDBParameters(1, out AFilterParams);
 					AFilterParams[0].Value = AAccountCode;
 
 					FResult = DataSvc.Update(TUserInfoTable.TableName, ASqlFilter, AParams, AFilterParams) > 0;
@@ -107,7 +107,7 @@ namespace Albelia.Common.Services
 		{
 			string FResult = string.Empty;
 			FResult = m_HelperContainer.SecurityManager.DecryptString(APsw);
-			FResult = m_HelperContainer.SecurityManager.EncryStringByMD5(FResult);
+			FResult = m_HelperContainer.SecurityManager.EncryStringByMD5(FResult, EncodeMode.UTF8Code);
 			return FResult;
 		}
 
@@ -119,13 +119,13 @@ namespace Albelia.Common.Services
 			string ASqlFilter = string.Format("({0} = ?) and ({1} = ?) ", TUserInfoTable.AccountCode, TUserInfoTable.UserPassword);
 
 			IDataParameter[] AFilterParams = null;
-			DataSvc.CreateDBParameters(2, ref AFilterParams);
+			DataSvc.CreateDBParameters(2, out AFilterParams);
 			AFilterParams[0].Value = AccountCode;
 			AFilterParams[1].Value = APsw;
 
 			string ASelectFields = string.Format("count(1) as {0}", "m_count");
 			DataTable ATable = null;
-			bool FRetValue = DataSvc.Select(TUserInfoTable.TableName, ASelectFields, ASqlFilter, ref ATable, AFilterParams) > 0;
+			bool FRetValue = DataSvc.Select(TUserInfoTable.TableName, ASelectFields, ASqlFilter, out ATable, AFilterParams) > 0;
 
 			if (FRetValue && ATable != null && ATable.Rows.Count > 0)
 			{
@@ -154,13 +154,13 @@ namespace Albelia.Common.Services
 			string ASqlFilter = string.Format("({0} = ?) ", TUserInfoTable.OrganCode);
 
 			IDataParameter[] AParams = null;
-			DataSvc.CreateDBParameters(1, ref AParams);
+			DataSvc.CreateDBParameters(1, out AParams);
 			AParams[0].Value = AOrganCode;
 
 			ExDataTable ATable = null;
 
 			string ASelectFields = "*";
-			bool FRetValue = DataSvc.Select(TUserInfoTable.TableName, ASelectFields, ASqlFilter, ref ATable, AParams) > 0;
+			bool FRetValue = DataSvc.Select(TUserInfoTable.TableName, ASelectFields, ASqlFilter, out ATable, AParams) > 0;
 
 			if (FRetValue && (ATable != null))
 			{
@@ -177,13 +177,13 @@ namespace Albelia.Common.Services
 			string ASqlFilter = string.Format("({0} = ?)", TUserInfoTable.LoginName);
 
 			IDataParameter[] AParams = null;
-			DataSvc.CreateDBParameters(1, ref AParams);
+			DataSvc.CreateDBParameters(1, out AParams);
 			AParams[0].Value = ALoginName;
 
 			string ASelectFields = string.Format("count(1) as {0}", "m_count");
 			ExDataTable ATable = null;
 
-			if (DataSvc.Select(TUserInfoTable.TableName, ASelectFields, ASqlFilter, ref ATable, AParams) > 0)
+			if (DataSvc.Select(TUserInfoTable.TableName, ASelectFields, ASqlFilter, out ATable, AParams) > 0)
 			{
 				if (ATable != null && ATable.Rows.Count > 0)
 				{
@@ -202,14 +202,14 @@ namespace Albelia.Common.Services
 
 			IDataParameter AParam = null;
 
-			DataSvc.CreateDBParameters(1, ref AParams);
+			DataSvc.CreateDBParameters(1, out AParams);
 			AParam = AParams[0];
 			AParam.ParameterName = TUserInfoTable.UserPassword;
 			AParam.DbType = DbType.String;
 			AParam.Value = APassword;
 
 			IDataParameter[] ASystemFilterParams = null;
-			DataSvc.CreateDBParameters(1, ref ASystemFilterParams);
+			DataSvc.CreateDBParameters(1, out ASystemFilterParams);
 			ASystemFilterParams[0].Value = ALoginName;
 			FResult = DataSvc.Update(TUserInfoTable.TableName, ASqlFilter, AParams, ASystemFilterParams, ref AErrorObj) > 0;
 
@@ -267,7 +267,7 @@ namespace Albelia.Common.Services
 							pNewIDTable.Columns.Add(TUserInfoTable.UserID, typeof(string));
 						}
 						rowNewID["m_OldRID"] = rowData[TUserInfoTable.RID];
-						rowNewID["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.OracleDataBase, TUserInfoTable.TableName, Identity_Scope.LocalScope);
+						rowNewID["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserInfoTable.TableName, Identity_Scope.LocalScope);
 						rowNewID["m_ID"] = FAccountCode;
 						rowNewID[TUserInfoTable.UserID] = FUserID;
 						pNewIDTable.Rows.Add(rowNewID);
@@ -823,7 +823,7 @@ namespace Albelia.Common.Services
 
 					DataRow rowNewID = NewIDTable.NewRow();
 					rowNewID["m_OldRID"] = rowData[TUserInfoTable.RID];
-					rowNewID["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.OracleDataBase, TUserInfoTable.TableName, Identity_Scope.LocalScope);
+					rowNewID["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserInfoTable.TableName, Identity_Scope.LocalScope);
 					rowNewID["m_ID"] = FAccountCode;
 					rowNewID[TUserInfoTable.UserID] = FUserID;
 					NewIDTable.Rows.Add(rowNewID);
@@ -841,7 +841,7 @@ namespace Albelia.Common.Services
 
 			string ASqlFilter = string.Format("{0} = ?", TUserInfoTable.RID);
 			IDataParameter[] FFilterParams = null;
-			DataSvc.CreateDBParameters(1, ref FFilterParams);
+			DataSvc.CreateDBParameters(1, out FFilterParams);
 
 			if (ATable != null && ATable.Rows.Count > 0)
 			{
@@ -879,7 +879,7 @@ namespace Albelia.Common.Services
 			bool FResult = false;
 			string ASqlFilter = string.Format("{0} = ?", TUserInfoTable.RID);
 			IDataParameter[] FFilterParams = null;
-			DataSvc.CreateDBParameters(1, ref FFilterParams);
+			DataSvc.CreateDBParameters(1, out FFilterParams);
 
 			IDataParameter[] FModifiedParams = null;
 

@@ -111,7 +111,7 @@ namespace Albelia.Common.Services
                             DataRow newRow = ndt.NewRow();
                             newRow["m_OldRID"] = row[TUserGroup.RID];
                             // Read straight after the insert so it returns this row's identity.
-                            newRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.BPMS, TUserGroup.TableName);
+                            newRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserGroup.TableName);
                             newRow["m_ID"] = ID;
                             ndt.Rows.Add(newRow);
      
@@ -136,7 +136,7 @@ namespace Albelia.Common.Services
                 else
                 {
                     AData = null;
-                    RollBack();
+                    RollBack(null);
                 }
             }
 
@@ -613,7 +613,7 @@ namespace Albelia.Common.Services
                     DataRow newRow = NewIDTable.NewRow();
                     newRow["m_OldRID"] = row[TUserGroup.RID];
                     // Read straight after the insert so the identity belongs to this row.
-                    newRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.BPMS, TUserGroup.TableName);
+                    newRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserGroup.TableName);
                     newRow["m_ID"] = ID;
                     NewIDTable.Rows.Add(newRow);
                 }

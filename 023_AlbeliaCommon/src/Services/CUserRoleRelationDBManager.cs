@@ -6,7 +6,6 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using Albelia.Common.Services;
-using Albelia.Common.ServiceInterfaces.Interfaces;
 
 namespace Albelia.Common.Services
 {
@@ -52,7 +51,7 @@ namespace Albelia.Common.Services
                                        TUserInfoTable.AccountCode, TUserRoleRelationTable.OrganCode,
                                        TUserRoleRelationTable.AccountCode);
             IDataParameter[] AParameters = null;
-            DataSvc.CreateDBParameters(2, ref AParameters);
+            DataSvc.CreateDBParameters(2, out AParameters);
             // Values are positional, so their order must match the "?" order: organ code first,
             // then account code.
             AParameters[0].Value = AOrganCode;
@@ -71,14 +70,14 @@ namespace Albelia.Common.Services
             string Filter = string.Format("({0} = ?) and ({1} = ?)", TUserRoleRelationTable.OrganCode,
                                           TUserRoleRelationTable.RoleCode);
             IDataParameter[] Parameters = null;
-            DataSvc.CreateDBParameters(2, ref Parameters);
+            DataSvc.CreateDBParameters(2, out Parameters);
             Parameters[0].Value = AOrganCode;
             Parameters[1].Value = ARoleCode;
 
             string Fields = "*";
 
             // Returns only relation columns, without names joined in.
-            DataSvc.Select(TUserRoleRelationTable.TableName, Fields, Filter, ref Result, Parameters);
+            DataSvc.Select(TUserRoleRelationTable.TableName, Fields, Filter, out Result, Parameters);
 
             return Result;
         }
@@ -120,7 +119,7 @@ namespace Albelia.Common.Services
                                               TUserRoleRelationTable.OrganCode, TUserRoleRelationTable.AccountCode,
                                               TUserRoleRelationTable.RoleCode);
                 IDataParameter[] Parameters = null;
-                DataSvc.CreateDBParameters(3, ref Parameters);
+                DataSvc.CreateDBParameters(3, out Parameters);
                 // Original values are used so the match works for deleted rows and for rows whose
                 // key was edited.
                 Parameters[0].Value = ARow[TUserRoleRelationTable.OrganCode, DataRowVersion.Original];
@@ -267,7 +266,7 @@ namespace Albelia.Common.Services
                         NewIDRow["m_OldRID"] = OneRow[TUserRoleRelationTable.RID];
                         // Read right after this row's insert, before the next one replaces the
                         // identity.
-                        NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.DBName, TUserRoleRelationTable.TableName,
+                        NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserRoleRelationTable.TableName,
                                                     Identity_Scope.isTable);
                         NewIDRow["m_ID"] = NewID;
                         NewIDRow[TUserRoleRelationTable.AccountCode] = AccountCode;
@@ -289,7 +288,7 @@ namespace Albelia.Common.Services
 
             string Filter = string.Format("{0} = ?", TUserRoleRelationTable.RID);
             IDataParameter[] Parameters = null;
-            DataSvc.CreateDBParameters(1, ref Parameters);
+            DataSvc.CreateDBParameters(1, out Parameters);
             long RID;
             foreach (DataRow OneRow in ATable.Rows)
             {
@@ -316,7 +315,7 @@ namespace Albelia.Common.Services
 
             string Filter = string.Format("{0} = ?", TUserRoleRelationTable.RID);
             IDataParameter[] Parameters = null;
-            DataSvc.CreateDBParameters(1, ref Parameters);
+            DataSvc.CreateDBParameters(1, out Parameters);
             IDataParameter[] UpdateFields = null;
 
             long RID;
@@ -367,7 +366,7 @@ namespace Albelia.Common.Services
 
             // Cleared before the manager fills it, so on failure the caller may get null.
             AResultTable = null;
-            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, ref AResultTable, ref AErrorObj);
+            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
 
             return Result;
         }

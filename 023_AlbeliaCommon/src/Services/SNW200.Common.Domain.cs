@@ -3,7 +3,6 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using System.Data;
 using quaveTia.Common.Interfaces;
-using Albelia.Common.Interfaces;
 using System.Collections.Generic;
 
 namespace Albelia.Common.Services
@@ -54,7 +53,7 @@ namespace Albelia.Common.Services
             IDataParameter[] ADBParameter = null;
             string AFieldsList = "*";
             ExDataTable ADataTable = null;
-            if (DataSvc.Select(TRightObjectTable.TableName, AFieldsList, AWhere, ref ADataTable, ADBParameter) > 0)
+            if (DataSvc.Select(TRightObjectTable.TableName, AFieldsList, AWhere, out ADataTable, ADBParameter) > 0)
             {
                 // Tables are named so the client can find them in the set by name.
                 ADataTable.TableName = TRightObjectTable.TableName;
@@ -75,7 +74,7 @@ namespace Albelia.Common.Services
             string AWhere = "";
             IDataParameter[] ADBParameter = null;
             string AFieldsList = "*";
-            DataSvc.Select(TRightListTable.TableName, AFieldsList, AWhere, ref ADataTable, ADBParameter);
+            DataSvc.Select(TRightListTable.TableName, AFieldsList, AWhere, out ADataTable, ADBParameter);
             return ADataTable;
         }
         /// <summary>
@@ -88,11 +87,11 @@ namespace Albelia.Common.Services
             string AWhere = string.Empty;
             AWhere = string.Format("({0} = ?)", TRightObjectTable.AppID);
             IDataParameter[] ADBParameter = null;
-            DataSvc.CreateDBParameters(1, ref ADBParameter);
+            DataSvc.CreateDBParameters(1, out ADBParameter);
             ADBParameter[0].Value = AppID;
             string AFieldsList = "*";
             ExDataTable ADataTable = null;
-            if (DataSvc.Select(TRightObjectTable.TableName, AFieldsList, AWhere, ref ADataTable, ADBParameter) > 0)
+            if (DataSvc.Select(TRightObjectTable.TableName, AFieldsList, AWhere, out ADataTable, ADBParameter) > 0)
             {
                 ADataTable.TableName = TRightObjectTable.TableName;
                 ADataSet = new ExDataSet();
@@ -119,7 +118,7 @@ namespace Albelia.Common.Services
                 TRightObjectTable.TableName, TRightListTable.TableName, TRightObjectTable.RightObjectCode,
                 TRightListTable.RightObjectCode, TRightObjectTable.AppID, TRightObjectTable.AppID, TRightObjectTable.AppID);
             IDataParameter[] ADBParameter = null;
-            this.DataSvc.CreateDBParameters(1, ref ADBParameter);
+            this.DataSvc.CreateDBParameters(1, out ADBParameter);
             ADBParameter[0].Value = AppID;
             this.DataSvc.GetDataTable(ASQLString, ref ADataTable, ADBParameter);
             return ADataTable;
@@ -139,20 +138,20 @@ namespace Albelia.Common.Services
                 AWhere = string.Format("({0} = ?) and ({1} is null or {2} = '')", TRightObjectTable.PlatformType, TRightObjectTable.AppID, TRightObjectTable.AppID);
                 // Parameters bind to the "?" placeholders by position, so their order must match
                 // the order in AWhere.
-                this.DataSvc.CreateDBParameters(1, ref ADBParameter);
+                this.DataSvc.CreateDBParameters(1, out ADBParameter);
                 ADBParameter[0].Value = APlatformTypeID;
             }
             else
             {
                 AWhere = string.Format("({0} = ?) and ({1} = ?)", TRightObjectTable.PlatformType, TRightObjectTable.AppID);
-                this.DataSvc.CreateDBParameters(2, ref ADBParameter);
+                this.DataSvc.CreateDBParameters(2, out ADBParameter);
                 ADBParameter[0].Value = APlatformTypeID;
                 ADBParameter[1].Value = AppID;
             }
 
             string AFieldsList = "*";
             ExDataTable ADataTable = null;
-            bool AResult = DataSvc.Select(TRightObjectTable.TableName, AFieldsList, AWhere, ref ADataTable, ADBParameter) > 0;
+            bool AResult = DataSvc.Select(TRightObjectTable.TableName, AFieldsList, AWhere, out ADataTable, ADBParameter) > 0;
             if (AResult)
             {
                 if (ADataTable != null)
@@ -184,7 +183,7 @@ namespace Albelia.Common.Services
                 TRightListTable.RightObjectCode, TRightObjectTable.PlatformType, TRightObjectTable.AppID,
                 TRightObjectTable.AppID, TRightObjectTable.AppID);
             IDataParameter[] ADBParameter = null;
-            this.DataSvc.CreateDBParameters(2, ref ADBParameter);
+            this.DataSvc.CreateDBParameters(2, out ADBParameter);
             ADBParameter[0].Value = APlatformTypeID;
             ADBParameter[1].Value = AppID;
             this.DataSvc.GetDataTable(ASQLString, ref ADataTable, ADBParameter);
@@ -305,7 +304,7 @@ namespace Albelia.Common.Services
                     ADataRow = NewIDTable.NewRow();
                     ADataRow["m_OldRID"] = row[TRightObjectTable.RID];
                     // The identity is read right after the insert so that it belongs to this row.
-                    ADataRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.DB_RBAC, TRightObjectTable.TableName, Identity_Scope.lcLocal);
+                    ADataRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TRightObjectTable.TableName, Identity_Scope.lcLocal);
                     ADataRow["m_ID"] = AID;
                     NewIDTable.Rows.Add(ADataRow);
                 }
@@ -317,7 +316,7 @@ namespace Albelia.Common.Services
             bool AResult = false;
             string AWhere = string.Format("{0} = ?", TRightObjectTable.RID);
             IDataParameter[] ADBParameter = null;
-            DataSvc.CreateDBParameters(1, ref ADBParameter);
+            DataSvc.CreateDBParameters(1, out ADBParameter);
             long ARID;
             foreach (DataRow row in ATable.Rows)
             {
@@ -336,7 +335,7 @@ namespace Albelia.Common.Services
             bool AResult = false;
             string AWhere = string.Format("{0} = ?", TRightObjectTable.RID);
             IDataParameter[] ADBParameter = null;
-            DataSvc.CreateDBParameters(1, ref ADBParameter);
+            DataSvc.CreateDBParameters(1, out ADBParameter);
             long ARID;
             IDataParameter[] AModifiedField = null;
             foreach (DataRow row in ATable.Rows)
@@ -388,7 +387,7 @@ namespace Albelia.Common.Services
     /// <summary>
     /// 系统定义管理业务逻辑控制器。
     /// </summary>
-    public class CAppDefineDBManager : CBaseDBManager, IAppLicensesService, IYRSAppDefineManagerService, IYRSAppDefineQueryService
+    public class CAppDefineDBManager : CBaseDBManager, IAppLicensesService, IAppDefineManagerService, IAppDefineQueryService, IBatchCommitMaster
     {
         #region fields
         #region variables
@@ -518,7 +517,7 @@ namespace Albelia.Common.Services
 
                     // One array of five parameters is reused for every row; each slot's name, type
                     // and value are overwritten before each insert.
-                    DataSvc.CreateDBParameters(5, ref ADBParameter);
+                    DataSvc.CreateDBParameters(5, out ADBParameter);
 
                     String AID;
                     DataRow ADataRow;
@@ -547,7 +546,7 @@ namespace Albelia.Common.Services
                                 break;
                             ADataRow = ANewIDTable.NewRow();
                             ADataRow[TPublicDefine.OldRID] = row[TAppDefineTable.RID];
-                            ADataRow[TPublicDefine.NewRID] = DataSvc.GetIdentity(TPublicDefine.DatabaseName, TAppDefineTable.TableName, Identity_Scope.lcLocal);
+                            ADataRow[TPublicDefine.NewRID] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TAppDefineTable.TableName, Identity_Scope.lcLocal);
                             ADataRow[TPublicDefine.ID] = AID;
                             ANewIDTable.Rows.Add(ADataRow);
                             // Marks the mapping row as unchanged, so it is not treated as a
@@ -570,7 +569,7 @@ namespace Albelia.Common.Services
             bool AResult = false;
             IDataParameter[] ADBParameter = null;
             string AWhere = string.Format("({0} = ?) ", TAppDefineTable.RID);
-            DataSvc.CreateDBParameters(1, ref ADBParameter);
+            DataSvc.CreateDBParameters(1, out ADBParameter);
             String AID;
             long ARID;
             foreach (DataRow row in ATable.Rows)
@@ -616,7 +615,7 @@ namespace Albelia.Common.Services
                     IDataParameter[] AModified = null;
                     IDataParameter[] AWhereParameter = null;
                     string AWhere = string.Format("{0} = ?", TAppDefineTable.RID);
-                    DataSvc.CreateDBParameters(1, ref AWhereParameter);
+                    DataSvc.CreateDBParameters(1, out AWhereParameter);
                     long ARID;
                     foreach (DataRow row in AChanges.Rows)
                     {
@@ -671,14 +670,14 @@ namespace Albelia.Common.Services
                 IDataParameter[] ADBParameter = null;
                 IDataParameter[] AWhereParameter = null;
                 IDataParameter AParameter = null;
-                DataSvc.CreateDBParameters(1, ref ADBParameter);
+                DataSvc.CreateDBParameters(1, out ADBParameter);
                
                 AParameter = ADBParameter[0];
                 AParameter.ParameterName = TAppDefineTable.Attach;
                 AParameter.DbType = DbType.Binary;
                 AParameter.Value = AData;
 
-                DataSvc.CreateDBParameters(1, ref AWhereParameter);
+                DataSvc.CreateDBParameters(1, out AWhereParameter);
                 AWhereParameter[0].Value = AppID;
 
                 AResult = DataSvc.Update(TAppDefineTable.TableName, AWhere, ADBParameter, AWhereParameter) > 0;

@@ -1,0 +1,6 @@
+namespace quaveTia.Common.Interfaces
+{
+	public interface IDepartmentQueryService : IBaseOrganQueryService, IBaseQueryService, IService
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace quaveTia.Common.Interfaces
+{
+	public interface IEmployeeQueryService : IBaseOrganQueryService, IBaseQueryService, IService
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace quaveTia.Common.Interfaces
+{
+	public interface IPostDefineQueryService : IBaseOrganQueryService, IBaseQueryService, IService
+	{
+	}
+}
