@@ -6,3 +6,132 @@ CREATE TABLE IF NOT EXISTS T_Base_Sequence (
     m_parentCode varchar(50),
     m_CodeSequence int
 );
+
+-- 023 organisations (009 TOrganDefine.cs): COrganSP, COrganKindSP, CDeptDefineSP, CDeptPostSP,
+-- CPostDefineSP, CEmployeeSP, CPostEmployeeRelationSP, CRoleDeptRelationSP, CRoleDeptPostRelationSP.
+CREATE TABLE IF NOT EXISTS T_Organ (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_parent_code varchar(50),
+    m_name varchar(100), m_full_name varchar(200), m_display_name varchar(100), m_kind_code varchar(50),
+    m_address varchar(200), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_OrganKindDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_kind_code varchar(50), m_name varchar(100), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Department (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_parent_code varchar(50),
+    m_department_code varchar(50), m_name varchar(100), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_PostDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_post_code varchar(50),
+    m_name varchar(100), m_is_default bit, m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_DepartmentPost (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_department_code varchar(50),
+    m_post_code varchar(50), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Employee (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_department_code varchar(50),
+    m_post_code varchar(50), m_employee_code varchar(50), m_name varchar(100), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_DepartmentEmployeeRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_department_post_id int,
+    m_department_code varchar(50), m_post_code varchar(50), m_employee_code varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_RoleDeptRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_department_code varchar(50),
+    m_role_code varchar(50), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_RolePostRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_department_code varchar(50),
+    m_post_code varchar(50), m_role_code varchar(50), m_remark varchar(255)
+);
+
+-- 023 roles, rights and groups (009 TRoleTable, TRightObjectTable, TRightListTable, TRoleRightList,
+-- TRoleRightsRelationTable, TUserGroup, TGroup*Relation, TUserRoleRelationTable, TOrganRoleRelation).
+CREATE TABLE IF NOT EXISTS T_Base_Role (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_app_id varchar(50), m_role_code varchar(50),
+    m_name varchar(100), m_type int, m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Base_RightObject (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_is_activate bit, m_app_id varchar(50), m_platform_type int,
+    m_rightobject_code varchar(50), m_key varchar(100), m_name varchar(100), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Base_RightList (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_is_activate bit, m_rightobject_code varchar(50),
+    m_right_code varchar(50), m_key varchar(100), m_name varchar(100), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Base_RoleRightList (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_role_code varchar(50), m_rightobj_code varchar(50), m_right_code varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_Base_RoleRightsRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_role_code varchar(50), m_rightobj_code varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_Base_UserGroup (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_usergroup_code int,
+    m_name varchar(100), m_status int, m_describe varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Base_GroupRoleRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_grouprole_id int,
+    m_usergroup_code int, m_role_code varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_Base_GroupUserRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_groupuser_id int,
+    m_usergroup_code int, m_account_code varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_Base_UserRoleRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_userrole_id int,
+    m_role_code varchar(50), m_account_code varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_OrganRoleRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_role_code varchar(50)
+);
+
+-- 023 users, products and brands (009 TUserInfoTable, TUserAppProduct.cs, TOrganAppProductRelation,
+-- TOrganBrandRelation, TBrandofCommon); 025 SystemOptionalTableFieldDefine (CLocalAccountsManager).
+CREATE TABLE IF NOT EXISTS T_Base_UserInfo (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_user_id varchar(50),
+    m_account_code varchar(50), m_login_name varchar(50), m_fullname varchar(100), m_employee_code varchar(50),
+    m_password varchar(100), m_area_id varchar(50), m_server_id varchar(50), m_type int, m_status int,
+    m_remark varchar(255), m_brand_id varchar(50), m_catalog_id varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_UserAppProduct (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_user_app_id varchar(50),
+    m_user_id varchar(50), m_app_id varchar(50), m_activate_brand varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_OrganAppProductRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_app_id varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_OrganBrandRelation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_organ_code varchar(50), m_brand_id varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_BrandList (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_order int, m_brand_id varchar(50), m_brand_name varchar(100),
+    m_name_en varchar(100), m_brand_product_type int, m_is_display bit, m_is_beforehandload bit, m_rec_state int, m_time datetime
+);
+CREATE TABLE IF NOT EXISTS T_System_Optional (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_is_managerbyuser bit
+);
+
+-- 023 applications, modules and their licences (009 AppDefineFieldDefine.cs, ModuleDefineFieldDefine;
+-- m_attach holds the ExDataSet with T_AppUserLicenses that COnlineUserManager reads).
+CREATE TABLE IF NOT EXISTS T_Base_AppDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_app_id varchar(50), m_name_cn varchar(100), m_name_en varchar(100),
+    m_hasmodule bit, m_summarize varchar(255), m_group_policy blob, m_certificate_policy blob, m_attach blob
+);
+CREATE TABLE IF NOT EXISTS T_Base_ModuleDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_app_id varchar(50), m_module_id varchar(50), m_name_en varchar(100),
+    m_name_cn varchar(100), m_summarize varchar(255), m_hascheck bit, m_isauthorize bit, m_service_id varchar(50)
+);
+
+-- Online users: 023 COnlineUserDataControllerByDB and 027 COnlineUserDBManager; login servers (009 TServerDefine).
+CREATE TABLE IF NOT EXISTS T_OnlineUser (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_app_id varchar(50), m_app_name varchar(100), m_app_name_en varchar(100),
+    m_app_name_cn varchar(100), m_login_name varchar(50), m_account_code varchar(50), m_user_ip varchar(50),
+    m_ip varchar(50), m_host_name varchar(100), m_net_address varchar(50), m_machine_code varchar(100),
+    m_login_server varchar(100), m_is_lan_user bit, m_login_date datetime, m_rec_state int, m_time datetime
+);
+CREATE TABLE IF NOT EXISTS T_Base_ServerDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_server_id varchar(50), m_key varchar(50), m_type int,
+    m_server_kind int, m_ip varchar(50), m_protocol varchar(20), m_port int, m_url varchar(255), m_description varchar(255),
+    m_is_login_server bit, m_is_default bit, m_platform_type int, m_remark varchar(255)
+);

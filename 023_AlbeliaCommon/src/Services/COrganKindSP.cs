@@ -69,7 +69,7 @@ namespace Albelia.Common.Services
                             Result = false;
                             break;
                         }
-                        OneRow[TPostDefine.PostCode] = NewCode;
+                        OneRow[TOrganKindDefine.KindCode] = NewCode;
 
                         UpdateFields = DataSvc.GetInsertFields(TOrganKindDefine.TableName, OneRow);
 
@@ -169,7 +169,7 @@ namespace Albelia.Common.Services
                         // An empty payload never reaches the database and returns false.
                         if (RemovedTable != null && RemovedTable.Rows.Count > 0)
                         {
-                            RemovedTable.TableName = TPostDefine.TableName;
+                            RemovedTable.TableName = TOrganKindDefine.TableName;
                             Result = BatchRemoveFormDB(RemovedTable, CBaseOrganDefine.RID);
                         }
                     }
@@ -202,7 +202,7 @@ namespace Albelia.Common.Services
                         ExDataTable ModifiedTable = ExDataTable.SetData(AData);
                         if (ModifiedTable != null && ModifiedTable.Rows.Count > 0)
                         {
-                            ModifiedTable.TableName = TPostDefine.TableName;
+                            ModifiedTable.TableName = TOrganKindDefine.TableName;
                             Result = BatchSaveToDB(ModifiedTable, CBaseOrganDefine.RID);
                         }
                     }

@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Albelia.Common;
+using Albelia.Common.Services;
+using quaveTia.Common;
+using quaveTia.Common.Attribute;
+using quaveTia.Common.Data;
+using quaveTia.Services;
+using Xunit;
+
+namespace Program.Tests
+{
+	[CApplication(AppName = "Part023Server", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part023Server
+	{
+	}
+
+	/// <summary>
+	/// The 023 server services, each initialised as the server does it (its role and server user)
+	/// over one database built from start/Server/schema.sql.
+	/// </summary>
+	public class Part023Tests : IDisposable
+	{
+		private readonly string m_File = Path.Combine(Path.GetTempPath(), "part023_" + Guid.NewGuid().ToString("N") + ".mdb");
+		private readonly AccessDataAccess m_Data;
+		private readonly IUserInfo m_User;
+		private readonly ISysConfigRole m_Role;
+
+		public Part023Tests()
+		{
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = m_File;
+			m_Data = new AccessDataAccess(info, new CHelperContainer());
+			Assert.True(m_Data.CreateDataBase(m_File));
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "start/Server/schema.sql")))
+			{
+				dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+			}
+			long affected;
+			Assert.Equal(1, m_Data.Execute(File.ReadAllText(Path.Combine(dir, "start/Server/schema.sql")), out affected));
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part023Server));
+			m_User = CServerCommonUnit.GetServerUserInfo(role, typeof(Part023Server), "", out m_Role);
+		}
+
+		public void Dispose()
+		{
+			m_Data.Dispose();
+			File.Delete(m_File);
+		}
+
+		private T Service<T>() where T : CBaseDBManager, new()
+		{
+			T service = new T();
+			service.InitService(m_User, m_Role, m_Data);
+			return service;
+		}
+
+		/// <summary>A client table: the named columns (string unless a value says otherwise) and rows.</summary>
+		private static ExDataTable Table(string AName, string AColumns, params object[][] ARows)
+		{
+			ExDataTable table = new ExDataTable(AName);
+			string[] columns = AColumns.Split(',');
+			for (int i = 0; i < columns.Length; i++)
+			{
+				object sample = ARows.Select(r => r[i]).FirstOrDefault(v => v != null);
+				table.Columns.Add(columns[i], sample == null ? typeof(string) : sample.GetType());
+			}
+			foreach (object[] row in ARows)
+			{
+				table.Rows.Add(row);
+			}
+			return table;
+		}
+
+		private static object[] Row(params object[] AValues)
+		{
+			return AValues;
+		}
+
+		private static string[] Column(byte[] AData, string AName)
+		{
+			return ExDataTable.SetData(AData).Rows.Cast<DataRow>().Select(r => r[AName].ToString()).OrderBy(v => v).ToArray();
+		}
+
+		[Fact]
+		public void Organs_GetCodesUnderTheirParent_AndKindsAreKeptApart()
+		{
+			COrganSP organs = Service<COrganSP>();
+			byte[] sys = null;
+			byte[] data = Table("T_Organ", "m_rid,m_organ_code,m_parent_code,m_name", Row(-1L, null, "", "Head")).Vdata;
+			Assert.True(organs.Add(ref data, ref sys));
+			Assert.Equal(new[] { "001" }, Column(data, "m_ID"));
+			data = Table("T_Organ", "m_rid,m_organ_code,m_parent_code,m_name", Row(-1L, null, "001", "Branch"), Row(-2L, null, "", "Other")).Vdata;
+			Assert.True(organs.Add(ref data, ref sys));
+			Assert.Equal(new[] { "001001", "002" }, Column(data, "m_ID"));
+			Assert.Equal(new[] { "Branch", "Head" }, Column(organs.QueryChildOrgan("001", ref sys), "m_name"));
+			Assert.Equal(new[] { "Branch" }, Column(organs.QueryOrgan("001001", ref sys), "m_name"));
+
+			COrganKindSP kinds = Service<COrganKindSP>();
+			data = Table("T_OrganKindDefine", "m_rid,m_kind_code,m_name", Row(-1L, null, "Factory")).Vdata;
+			Assert.True(kinds.Add(ref data, ref sys));
+			Assert.Equal(new[] { "01" }, Column(data, "m_ID"));
+			Assert.Equal(new[] { "1" }, Column(data, "m_NewRID"));
+			Assert.Equal(new[] { "01" }, Column(kinds.Load(ref sys), "m_kind_code"));
+		}
+	}
+}
