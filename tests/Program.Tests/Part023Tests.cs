@@ -84,7 +84,7 @@ namespace Program.Tests
 
 		private static string[] Column(byte[] AData, string AName)
 		{
-			return ExDataTable.SetData(AData).Rows.Cast<DataRow>().Select(r => r[AName].ToString()).OrderBy(v => v).ToArray();
+			return AData == null ? new string[0] : ExDataTable.SetData(AData).Rows.Cast<DataRow>().Select(r => r[AName].ToString()).OrderBy(v => v).ToArray();
 		}
 
 		[Fact]
@@ -107,6 +107,38 @@ namespace Program.Tests
 			Assert.Equal(new[] { "01" }, Column(data, "m_ID"));
 			Assert.Equal(new[] { "1" }, Column(data, "m_NewRID"));
 			Assert.Equal(new[] { "01" }, Column(kinds.Load(ref sys), "m_kind_code"));
+		}
+
+		[Fact]
+		public void Departments_Posts_AndEmployees_AreLinkedThroughTheirRelations()
+		{
+			byte[] sys = null;
+			CDeptDefineSP depts = Service<CDeptDefineSP>();
+			byte[] data = Table("T_Department", "m_rid,m_organ_code,m_parent_code,m_department_code,m_name", Row(-1L, "001", "", null, "Sales")).Vdata;
+			Assert.True(depts.Add(ref data, ref sys));
+			Assert.Equal(new[] { "001" }, Column(depts.Select("001", ref sys), "m_department_code"));
+
+			CPostDefineSP posts = Service<CPostDefineSP>();
+			data = Table("T_PostDefine", "m_rid,m_organ_code,m_post_code,m_name", Row(-1L, "001", null, "Clerk")).Vdata;
+			Assert.True(posts.Add(ref data, ref sys));
+			Assert.Equal(new[] { "1" }, Column(data, "m_ID"));
+			Assert.Equal(new[] { "Clerk", "default" }, Column(posts.Select("001", ref sys), "m_name"));
+
+			CEmployeeSP employees = Service<CEmployeeSP>();
+			data = Table("T_Employee", "m_rid,m_organ_code,m_department_code,m_post_code,m_employee_code,m_name", Row(-1L, "001", "001", "1", null, "Ann")).Vdata;
+			Assert.True(employees.Add(ref data, ref sys));
+			Assert.Equal(new[] { "0001" }, Column(data, "m_ID"));
+
+			CDeptPostSP deptPosts = Service<CDeptPostSP>();
+			data = Table("T_DepartmentPost", "m_organ_code,m_department_code,m_post_code", Row("001", "001", "1")).Vdata;
+			Assert.True(deptPosts.Add(ref data, ref sys));
+			Assert.Equal(new[] { "1" }, Column(deptPosts.QueryPostByDept("001", "001", ref sys), "m_post_code"));
+			byte[] link = Table("T_DepartmentEmployeeRelation", "m_organ_code,m_department_code,m_post_code,m_employee_code", Row("001", "001", "1", "0001")).Vdata;
+			Assert.True(deptPosts.AddEmployee(link, ref sys));
+			Assert.Equal(new[] { "Ann" }, Column(deptPosts.QueryEmployeeByPost("001", "001", "1", ref sys), "m_name"));
+			Assert.Equal(new[] { "001" }, Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
+			Assert.True(deptPosts.RemoveEmployee(link, ref sys));
+			Assert.Empty(Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
 		}
 	}
 }
