@@ -87,6 +87,19 @@ namespace Program.Tests
 			return AData == null ? new string[0] : ExDataTable.SetData(AData).Rows.Cast<DataRow>().Select(r => r[AName].ToString()).OrderBy(v => v).ToArray();
 		}
 
+		/// <summary>A batch-commit package as the clients send it: the master rows' changes, then the children's.</summary>
+		private static byte[] Package(ExDataTable AMaster, params ExDataTable[] AChildren)
+		{
+			ExDataTable commit = Table("", "m_1,m_2", Row("", new byte[0]));
+			commit.Clear();
+			foreach (ExDataTable child in AChildren)
+			{
+				ExDataTable delta = Table("", "m_1", Row(child.Delta));
+				commit.Rows.Add(child.TableName, delta.Vdata);
+			}
+			return Table("", "m_1,m_2", Row(AMaster.Delta, commit.Vdata)).Vdata;
+		}
+
 		[Fact]
 		public void Organs_GetCodesUnderTheirParent_AndKindsAreKeptApart()
 		{
@@ -139,6 +152,37 @@ namespace Program.Tests
 			Assert.Equal(new[] { "001" }, Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
 			Assert.True(deptPosts.RemoveEmployee(link, ref sys));
 			Assert.Empty(Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
+		}
+
+		[Fact]
+		public void Roles_Groups_AndRightObjects_AreSavedInBatches_AndFoundThroughTheirRelations()
+		{
+			byte[] sys = null;
+			CRoleDBManager roles = Service<CRoleDBManager>();
+			byte[] data = Package(Table(TRoleTable.TableName, "m_rid,m_app_id,m_role_code,m_name", Row(-1L, "app", null, "Clerk")));
+			Assert.True(roles.BatchSave(ref data, ref sys));
+			Assert.Equal(new[] { "1" }, Column(roles.Load(ref sys), "m_role_code"));
+
+			CUserGroupDBManager groups = Service<CUserGroupDBManager>();
+			data = Table(TUserGroup.TableName, "m_rid,m_organ_code,m_usergroup_code,m_name", Row(-1L, "001", 0L, "Desk")).Vdata;
+			Assert.True(groups.Add(ref data, ref sys));
+			Assert.Equal(new[] { "1" }, Column(data, "m_ID"));
+			Assert.True(groups.AddUser(Table("", "m_organ_code,m_usergroup_code,m_account_code", Row("001", 1L, "A1")).Vdata, ref sys));
+			Assert.True(groups.AddRole(Table("", "m_organ_code,m_usergroup_code,m_role_code", Row("001", 1L, "1")).Vdata, ref sys));
+			Assert.Equal(new[] { "A1" }, Column(Service<CGroupUserRelationDBManager>().QueryUserByUserGroup("001", 1, ref sys), "m_account_code"));
+			Assert.Equal(new[] { "1" }, Column(Service<CGroupRoleRelationDBManager>().QueryRoleByUserGroup("001", 1, ref sys), "m_role_code"));
+			Assert.Equal(new[] { "1" }, Column(groups.QueryGroupByRole("001", 1, ref sys), "m_usergroup_code"));
+
+			CRightObjectDBManager objects = Service<CRightObjectDBManager>();
+			data = Package(Table(TRightObjectTable.TableName, "m_rid,m_app_id,m_platform_type,m_rightobject_code,m_key,m_name", Row(-1L, "app", 1, 0L, "r_order", "Orders")));
+			Assert.True(objects.BatchSave(ref data, ref sys));
+			ExDataTable noObjects = Table(TRightObjectTable.TableName, "m_rid", Row(0L));
+			noObjects.AcceptChanges();
+			data = Package(noObjects, Table(TRightListTable.TableName, "m_rid,m_rightobject_code,m_right_code,m_key,m_name", Row(-1L, "1", 0L, "read", "Read")));
+			Assert.True(objects.BatchSave(ref data, ref sys));
+			ExDataSet set = ExDataSet.SetData(objects.QueryRightObject(1, "app", ref sys));
+			Assert.Equal("r_order", set.Tables[TRightObjectTable.TableName].Rows[0]["m_key"]);
+			Assert.Equal(new[] { "read" }, Column(Service<CRightDBManager>().QueryRightByObject(1, ref sys), "m_key"));
 		}
 	}
 }
