@@ -87,17 +87,24 @@ namespace Program.Tests
 			return AData == null ? new string[0] : ExDataTable.SetData(AData).Rows.Cast<DataRow>().Select(r => r[AName].ToString()).OrderBy(v => v).ToArray();
 		}
 
-		/// <summary>A batch-commit package as the clients send it: the master rows' changes, then the children's.</summary>
-		private static byte[] Package(ExDataTable AMaster, params ExDataTable[] AChildren)
+		/// <summary>
+		/// A change package as the client managers send it (CBaseManagerTemplateEx.GetChanges): m_1 the
+		/// rows' delta, m_2 one (name, package) row per child manager.
+		/// </summary>
+		private static ExDataTable Changes(ExDataTable ARows, params ExDataTable[] AChildren)
 		{
-			ExDataTable commit = Table("", "m_1,m_2", Row("", new byte[0]));
-			commit.Clear();
+			ExDataTable children = Table("", "m_1,m_2", Row("", new byte[0]));
+			children.Clear();
 			foreach (ExDataTable child in AChildren)
 			{
-				ExDataTable delta = Table("", "m_1", Row(child.Delta));
-				commit.Rows.Add(child.TableName, delta.Vdata);
+				children.Rows.Add(child.TableName, child.Vdata);
 			}
-			return Table("", "m_1,m_2", Row(AMaster.Delta, commit.Vdata)).Vdata;
+			return Table(ARows.TableName, "m_1,m_2", Row(ARows.Delta, children.Vdata));
+		}
+
+		private static ExDataTable None(string ATableName)
+		{
+			return Changes(Table(ATableName, "m_rid"));
 		}
 
 		[Fact]
@@ -159,7 +166,7 @@ namespace Program.Tests
 		{
 			byte[] sys = null;
 			CRoleDBManager roles = Service<CRoleDBManager>();
-			byte[] data = Package(Table(TRoleTable.TableName, "m_rid,m_app_id,m_role_code,m_name", Row(-1L, "app", null, "Clerk")));
+			byte[] data = Changes(Table(TRoleTable.TableName, "m_rid,m_app_id,m_role_code,m_name", Row(-1L, "app", null, "Clerk"))).Vdata;
 			Assert.True(roles.BatchSave(ref data, ref sys));
 			Assert.Equal(new[] { "1" }, Column(roles.Load(ref sys), "m_role_code"));
 
@@ -174,15 +181,83 @@ namespace Program.Tests
 			Assert.Equal(new[] { "1" }, Column(groups.QueryGroupByRole("001", 1, ref sys), "m_usergroup_code"));
 
 			CRightObjectDBManager objects = Service<CRightObjectDBManager>();
-			data = Package(Table(TRightObjectTable.TableName, "m_rid,m_app_id,m_platform_type,m_rightobject_code,m_key,m_name", Row(-1L, "app", 1, 0L, "r_order", "Orders")));
+			data = Changes(Table(TRightObjectTable.TableName, "m_rid,m_app_id,m_platform_type,m_rightobject_code,m_key,m_name", Row(-1L, "app", 1, 0L, "r_order", "Orders"))).Vdata;
 			Assert.True(objects.BatchSave(ref data, ref sys));
 			ExDataTable noObjects = Table(TRightObjectTable.TableName, "m_rid", Row(0L));
 			noObjects.AcceptChanges();
-			data = Package(noObjects, Table(TRightListTable.TableName, "m_rid,m_rightobject_code,m_right_code,m_key,m_name", Row(-1L, "1", 0L, "read", "Read")));
+			data = Changes(noObjects, Changes(Table(TRightListTable.TableName, "m_rid,m_rightobject_code,m_right_code,m_key,m_name", Row(-1L, "1", 0L, "read", "Read")))).Vdata;
 			Assert.True(objects.BatchSave(ref data, ref sys));
 			ExDataSet set = ExDataSet.SetData(objects.QueryRightObject(1, "app", ref sys));
 			Assert.Equal("r_order", set.Tables[TRightObjectTable.TableName].Rows[0]["m_key"]);
 			Assert.Equal(new[] { "read" }, Column(Service<CRightDBManager>().QueryRightByObject(1, ref sys), "m_key"));
 		}
+
+		[Fact]
+		public void OrganProducts_Brands_AndRoles_AreSavedWithTheOrgan_AndTheBrandListIsServed()
+		{
+			byte[] sys = null;
+			byte[] data = Changes(Table(TRoleTable.TableName, "m_rid,m_app_id,m_role_code,m_name", Row(-1L, "app", null, "Clerk"))).Vdata;
+			Assert.True(Service<CRoleDBManager>().BatchSave(ref data, ref sys));
+			COrganSP organs = Service<COrganSP>();
+			ExDataTable depts = Changes(Table(TDepartmentDefine.TableName, "m_rid"),
+				Changes(Table(TDepartmentPostDefine.TableName, "m_rid"), None(TDepartmentEmployeeRelationDefine.TableName), None(TRolePostRelationDefine.TableName)),
+				None(TRoleDeptRelationDefine.TableName));
+			data = Changes(Table(TOrganDefine.TableName, "m_rid,m_organ_code,m_parent_code,m_name", Row(-1L, null, "", "Head")),
+				depts, None(TPostDefine.TableName),
+				Changes(Table(TOrganRoleRelation.TableName, "m_rid,m_organ_code,m_role_code", Row(-1L, "001", "1"))),
+				Changes(Table(TOrganAppProductRelation.TableName, "m_rid,m_organ_code,m_app_id", Row(-1L, "001", "app"))),
+				Changes(Table(TOrganBrandRelation.TableName, "m_rid,m_organ_code,m_brand_id", Row(-1L, "001", "B1")))).Vdata;
+			Assert.True(organs.BatchSave(ref data, ref sys));
+			Assert.Equal(new[] { "Head" }, Column(organs.QueryOrgan("001", ref sys), "m_name"));
+			COrganAppProductRelationSP products = Service<COrganAppProductRelationSP>();
+			Assert.Equal(new[] { "app" }, Column(products.QueryAppProductByOrgan("001", ref sys), "m_app_id"));
+			Assert.Equal(new[] { "001" }, Column(products.QueryOrganByAppProduct("app", ref sys), "m_organ_code"));
+			Assert.Equal(new[] { "B1" }, Column(Service<COrganBrandRelationSP>().QueryBrandByOrgan("001", ref sys), "m_brand_id"));
+			ExDataTable roles = ExDataTable.SetData(Service<COrganRoleRelationSP>().QueryRoleByOrgan("001", ref sys));
+			Assert.Equal("Clerk", roles.Rows[0]["m_role_name"]);
+			Assert.Equal("Head", roles.Rows[0]["m_organ_name"]);
+
+			long affected;
+			Assert.Equal(1, m_Data.Execute("insert into T_BrandList (m_brand_id, m_brand_name) values ('B1', 'Oak')", out affected));
+			Assert.Equal(new[] { "Oak" }, Column(Service<CBrandQueryServiceSP>().QueryBrandList(ref sys), "m_brand_name"));
+		}
+
+		[Fact]
+		public void Users_AreAddedWithTheirRolesAndProducts_AndChangeTheirPasswordOnlyWithTheOldOne()
+		{
+			byte[] sys = null;
+			SecurityHelper security = new CHelperContainer().SecurityManager;
+			string stored = security.EncryStringByMD5("old", EncodeMode.UTF8Code);
+			byte[] data = Changes(Table(TRoleTable.TableName, "m_rid,m_app_id,m_role_code,m_name", Row(-1L, "app", null, "Clerk"))).Vdata;
+			Assert.True(Service<CRoleDBManager>().BatchSave(ref data, ref sys));
+			CUserDBManager users = Service<CUserDBManager>();
+			string columns = "m_rid,m_organ_code,m_login_name,m_password,m_account_code,m_user_id,m_catalog_id";
+			data = Changes(Table(TUserInfoTable.TableName, columns, Row(-1L, "001", "ann", stored, null, null, null)),
+				Changes(Table(TUserRoleRelationTable.TableName, "m_rid,m_organ_code,m_role_code,m_userrole_id,m_account_code", Row(-1L, "001", "1", 0, null))),
+				Changes(Table(TUserAppProductTable.TableName, "m_rid,m_organ_code,m_user_app_id,m_user_id,m_app_id", Row(-1L, "001", null, null, "app")))).Vdata;
+			Assert.True(users.BatchSave(ref data, ref sys));
+			ExDataTable added = ExDataTable.SetData(users.Select("001", ref sys));
+			Assert.Equal("0001", added.Rows[0]["m_account_code"]);
+			string userID = added.Rows[0]["m_user_id"].ToString();
+			Assert.Equal(new[] { "1" }, Column(Service<CUserRoleRelationDBManager>().QueryRoleByUser("001", "0001", ref sys), "m_role_code"));
+			Assert.Equal(new[] { "app" }, Column(Service<CUserAppProductSP>().Select("001", userID, ref sys), "m_app_id"));
+
+			// A second user under a login name already taken is refused.
+			data = Changes(Table(TUserInfoTable.TableName, columns, Row(-1L, "001", "ann", stored, null, null, null))).Vdata;
+			users.BatchSave(ref data, ref sys);
+			Assert.Single(Column(users.Select("001", ref sys), "m_login_name"));
+
+			Func<string, string, bool> change = (AOld, ANew) =>
+			{
+				byte[] request = Table("", "m_account_code,m_old_psw,m_new_psw", Row("0001", security.EncryptString(AOld), security.EncryptString(ANew))).Vdata;
+				byte[] changeSys = null;
+				return users.ChangePsw(request, ref changeSys);
+			};
+			Assert.False(change("wrong", "new"));
+			Assert.True(change("old", "new"));
+			Assert.False(change("old", "newer"));
+			Assert.True(change("new", "newer"));
+		}
 	}
 }
+

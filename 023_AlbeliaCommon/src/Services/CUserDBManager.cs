@@ -938,7 +938,6 @@ namespace Albelia.Common.Services
 			try
 			{
 				RetObj = _ChangePsw(AData, out AErrorMsg);
-				RetObj = true;
 			}
 			catch (Exception ex)
 			{
