@@ -258,6 +258,24 @@ namespace Program.Tests
 			Assert.False(change("old", "newer"));
 			Assert.True(change("new", "newer"));
 		}
+
+		[Fact]
+		public void Applications_AreSavedWithTheirModules_AndKeepTheirLicences()
+		{
+			byte[] sys = null;
+			CAppDefineDBManager apps = Service<CAppDefineDBManager>();
+			byte[] data = Changes(Table(TAppDefineTable.TableName, "m_rid,m_app_id,m_name_cn,m_name_en,m_hasmodule,m_group_policy", Row(-1L, null, "Tool", "Tool", true, new byte[] { 1 })),
+				Changes(Table("T_Base_ModuleDefine", "m_rid,m_app_id,m_name_cn,m_name_en,m_summarize,m_hascheck,m_isauthorize", Row(-1L, "-1", "", "Print", "", false, true)))).Vdata;
+			Assert.True(apps.SaveAppDefine(ref data, ref sys));
+			string appID = Column(apps.Load(ref sys), "m_app_id").Single();
+			ExDataTable modules = ExDataTable.SetData(apps.QueryModuleList(appID, ref sys));
+			Assert.Equal("Print", modules.Rows[0]["m_name_cn"]);
+			Assert.Equal(true, Convert.ToBoolean(modules.Rows[0]["m_isauthorize"]));
+			Assert.Equal(modules.Rows[0]["m_module_id"], ExDataTable.SetData(Service<CAppModuleDefineDBManager>().Select(appID, ref sys)).Rows[0]["m_module_id"]);
+
+			Assert.True(apps.SaveLicenses(appID, new byte[] { 7, 8 }, ref sys));
+			Assert.Equal(new byte[] { 7, 8 }, ExDataTable.SetData(apps.Load(ref sys)).Rows[0]["m_attach"]);
+		}
 	}
 }
 
