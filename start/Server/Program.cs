@@ -57,13 +57,14 @@ namespace Server
 			properties["bindTo"] = config.ServerURL;
 			m_Channel = new TcpChannel(properties, null, null);
 			ChannelServices.RegisterChannel(m_Channel, false);
+			Type[] types = typeof(IService).Assembly.GetExportedTypes();
 			foreach (CRemoteObjectConfig item in config.RemoteObjectManager)
 			{
 				string[] uri = CCommonOperation.CustomSplit(item.Uri, "@");
 				string objectUri = Path.GetFileName(uri[0].Replace('\\', '/')) + "/" + uri[1];
 				if (!m_Services.ContainsKey(objectUri))
 				{
-					Type type = Array.Find(typeof(IService).Assembly.GetExportedTypes(), t => t.IsInterface && t.Name == item.Name);
+					Type type = Array.Find(types, t => t.IsInterface && t.Name == item.Name);
 					MarshalByRefObject service = (MarshalByRefObject)GetServiceObject(type);
 					RemotingServices.Marshal(service, objectUri);
 					m_Sponsor.Register(service);

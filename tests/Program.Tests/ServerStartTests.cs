@@ -1,9 +1,11 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using quaveTia.Common;
-using quaveTia.Common.Services;
+using quaveTia.Common.Data;
+using quaveTia.Common.Interfaces;
 using quaveTia.Services;
 using Server;
 using Xunit;
@@ -25,22 +27,33 @@ namespace Program.Tests
 			return port;
 		}
 
-		/// <summary>The client side: its settings manager over the shipped client config, the server entry moved to APort.</summary>
-		private static CAppSettingManager Client(int APort)
+		/// <summary>
+		/// The client side: the settings manager over the shipped client config, its server entry
+		/// moved to APort. An error it handles reaches ShowErrorMessage, where a client window shows it.
+		/// </summary>
+		private class Client : CAppSettingManager
 		{
-			CAppSettingManager client = new CAppSettingManager(new CServerAppRole("ServerStartClient", EAppType.Client, new CHelperContainer()));
-			client.LoadAppConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"));
-			client.AppConfigManager.GetServerInfo(0).Port = APort.ToString();
-			return client;
-		}
+			public string Shown;
 
-		private static T Lookup<T>(CAppSettingManager AClient)
-		{
-			return (T)AClient.GetServiceObject(AClient.AppConfigManager.GetRemoteObjectConfig(typeof(T).Name), typeof(T));
+			public Client(int APort) : base(new CServerAppRole("ServerStartClient", EAppType.Client, new CHelperContainer()))
+			{
+				LoadAppConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"));
+				AppConfigManager.GetServerInfo(0).Port = APort.ToString();
+			}
+
+			public T Lookup<T>()
+			{
+				return (T)GetServiceObject(AppConfigManager.GetRemoteObjectConfig(typeof(T).Name), typeof(T));
+			}
+
+			protected override void ShowErrorMessage(IErrorMsg AErrorObj)
+			{
+				Shown = ErrorManager.GetErrorInfo(AErrorObj);
+			}
 		}
 
 		[Fact]
-		public void Server_PublishesTheServices_TheClientConfigNames()
+		public void Server_PublishesTheOrganServices_AClientWritesAndReadsAnOrgan()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "serverstart_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -51,16 +64,47 @@ namespace Program.Tests
 			host.Start(config, port);
 			try
 			{
-				IOnlineUserService online = Lookup<IOnlineUserService>(Client(port));
+				Client client = new Client(port);
+				ExDataTable organ = new ExDataTable("T_Organ");
+				foreach (string name in new string[] { "m_organ_code", "m_parent_code", "m_name" })
+				{
+					organ.Columns.Add(name, typeof(string));
+				}
+				organ.Columns.Add("m_rid", typeof(long));
+				organ.Rows.Add(null, "", "Head", -1L);
+				byte[] data = organ.Vdata;
 				byte[] sys = null;
-				byte[] login = null;
-				Assert.False(online.IsUserOnline(login, ref sys));
+				Assert.True(client.Lookup<IOrganManagerService>().Add(ref data, ref sys));
+				string code = ExDataTable.SetData(data).Rows[0]["m_ID"].ToString();
+				DataTable read = ExDataTable.SetData(client.Lookup<IOrganQueryService>().QueryOrgan(code, ref sys));
+				Assert.Equal("Head", read.Rows[0]["m_name"]);
+				Assert.True(File.Exists(Path.Combine(dir, "Server.db")));
 			}
 			finally
 			{
 				host.Stop();
 				Directory.Delete(dir, true);
 			}
+		}
+
+		[Fact]
+		public void Service_AskedForBeforeTheServerRuns_IsReportedThroughIErrorMsg()
+		{
+			Client client = new Client(FreePort());
+			IOrganQueryService query = client.Lookup<IOrganQueryService>();
+			Assert.NotNull(query);
+			// As the client services do (004 COrganManagerCS): the call's exception goes to ErrorTransact.
+			IErrorMsg error = new CErrorMsg();
+			byte[] sys = null;
+			try
+			{
+				query.QueryOrgan("001", ref sys);
+			}
+			catch (Exception e)
+			{
+				client.ErrorTransact(e, ref error);
+			}
+			Assert.False(string.IsNullOrEmpty(client.Shown));
 		}
 	}
 }
