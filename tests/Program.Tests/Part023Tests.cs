@@ -276,6 +276,50 @@ namespace Program.Tests
 			Assert.True(apps.SaveLicenses(appID, new byte[] { 7, 8 }, ref sys));
 			Assert.Equal(new byte[] { 7, 8 }, ExDataTable.SetData(apps.Load(ref sys)).Rows[0]["m_attach"]);
 		}
+
+		[Fact]
+		public void OnlineUsers_AreHeldToTheLicensedCount_PerLoginServerKind()
+		{
+			// The application's licence as SaveLicenses stores it: remote logins (m_7 on) limited to
+			// one (m_8), LAN logins (m_5 on) limited to two (m_6).
+			ExDataTable licence = Table("T_AppUserLicenses", "m_3,m_4,m_5,m_6,m_7,m_8,m_13,m_14,m_15,m_16", Row(false, false, true, 2, true, 1, false, false, false, false));
+			ExDataSet attach = new ExDataSet();
+			attach.Tables.Add(licence);
+			IDataParameter[] fields;
+			m_Data.CreateDBParameters(2, out fields);
+			fields[0].ParameterName = "m_app_id";
+			fields[0].Value = "app";
+			fields[1].ParameterName = "m_attach";
+			fields[1].Value = attach.Vdata;
+			Assert.Equal(1, m_Data.Insert(TAppDefineTable.TableName, fields));
+			long affected;
+			Assert.Equal(1, m_Data.Execute("insert into T_Base_ServerDefine (m_ip, m_is_login_server, m_server_kind) values ('10.0.0.1:3401', 1, 0)", out affected));
+
+			COnlineUserManager online = Service<COnlineUserManager>();
+			Func<string, string, string, bool> register = (ALogin, AIP, AServer) =>
+			{
+				byte[] login = Table("T_Login", "m_account_code,m_login_name,m_host_name,m_ip,m_net_address,m_app_id,m_app_name,m_machineid,m_server_ip,m_name_cn",
+					Row("A" + ALogin, ALogin, "host", AIP, "", "app", "Tool", "M1", AServer, "Tool")).Vdata;
+				byte[] sys = null;
+				return online.RegistOnlineUser(login, ref sys);
+			};
+			Assert.True(register("ann", "192.168.0.2", "tcp://127.0.0.1:3401"));
+			Assert.True(register("ann", "192.168.0.2", "tcp://127.0.0.1:3401"));
+			Assert.False(register("ann", "192.168.0.3", "tcp://127.0.0.1:3401"));
+			Assert.False(register("bob", "192.168.0.4", "tcp://127.0.0.1:3401"));
+			Assert.True(register("bob", "192.168.0.4", "tcp://10.0.0.1:3401"));
+			Assert.True(register("cid", "192.168.0.6", "tcp://10.0.0.1:3401"));
+			Assert.False(register("dan", "192.168.0.7", "tcp://10.0.0.1:3401"));
+
+			byte[] annLogin = Table("T_Login", "m_account_code,m_login_name,m_host_name,m_ip,m_net_address,m_app_id,m_app_name,m_machineid,m_server_ip,m_name_cn",
+				Row("Aann", "ann", "host", "192.168.0.2", "", "app", "Tool", "M1", "tcp://127.0.0.1:3401", "Tool")).Vdata;
+			byte[] onlineSys = null;
+			Assert.True(online.IsUserOnline(annLogin, ref onlineSys));
+			Assert.Equal(new[] { "ann", "bob", "cid" }, Column(online.GetOnlineUser(0, ref onlineSys), "m_login_name"));
+			Assert.True(online.UnRegisterOnlineUser(annLogin, ref onlineSys));
+			Assert.False(online.IsUserOnline(annLogin, ref onlineSys));
+			Assert.True(register("eve", "192.168.0.8", "tcp://127.0.0.1:3401"));
+			Assert.True(register("admin", "192.168.0.5", "tcp://127.0.0.1:3401"));
+		}
 	}
 }
-
