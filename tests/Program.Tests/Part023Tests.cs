@@ -321,5 +321,23 @@ namespace Program.Tests
 			Assert.True(register("eve", "192.168.0.8", "tcp://127.0.0.1:3401"));
 			Assert.True(register("admin", "192.168.0.5", "tcp://127.0.0.1:3401"));
 		}
+
+		[Fact]
+		public void LocalSingleUserLogin_AsTheCodeHasIt_AndUserManagementFromTheSystemOptions()
+		{
+			CLocalAccountsManager local = Service<CLocalAccountsManager>();
+			DataTable table;
+			byte[] serverInfo, errorData, aes;
+			Assert.True(local.Login(null, out table, out serverInfo, out errorData, out aes));
+			Assert.Null(table);
+			Assert.Null(aes);
+			Assert.False(local.IsSupportUserManager());
+
+			byte[] sys = null;
+			Assert.False(local.IsSupportUserManager(ref sys));
+			long affected;
+			Assert.Equal(1, m_Data.Execute("insert into T_System_Optional (m_is_managerbyuser) values (1)", out affected));
+			Assert.True(local.IsSupportUserManager(ref sys));
+		}
 	}
 }
