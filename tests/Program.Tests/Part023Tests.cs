@@ -339,5 +339,24 @@ namespace Program.Tests
 			Assert.Equal(1, m_Data.Execute("insert into T_System_Optional (m_is_managerbyuser) values (1)", out affected));
 			Assert.True(local.IsSupportUserManager(ref sys));
 		}
+
+		[Fact]
+		public void OrganKinds_RemoveAndSave_TouchTheKindTable_NotThePosts()
+		{
+			byte[] sys = null;
+			byte[] data = Table("T_PostDefine", "m_rid,m_organ_code,m_post_code,m_name", Row(-1L, "001", null, "Clerk")).Vdata;
+			Assert.True(Service<CPostDefineSP>().Add(ref data, ref sys));
+			COrganKindSP kinds = Service<COrganKindSP>();
+			data = Table("T_OrganKindDefine", "m_rid,m_kind_code,m_name", Row(-1L, null, "Factory"), Row(-2L, null, "Shop")).Vdata;
+			Assert.True(kinds.Add(ref data, ref sys));
+
+			ExDataTable saved = ExDataTable.SetData(kinds.Load(ref sys));
+			saved.AcceptChanges();
+			saved.Rows[1]["m_name"] = "Store";
+			Assert.True(kinds.Save(saved.Delta, ref sys));
+			Assert.True(kinds.Remove(Table("T_OrganKindDefine", "m_rid", Row(1L)).Vdata, ref sys));
+			Assert.Equal(new[] { "Store" }, Column(kinds.Load(ref sys), "m_name"));
+			Assert.Equal(new[] { "Clerk", "default" }, Column(Service<CPostDefineSP>().Select("001", ref sys), "m_name"));
+		}
 	}
 }
