@@ -159,6 +159,15 @@ namespace Program.Tests
 			Assert.Equal(new[] { "001" }, Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
 			Assert.True(deptPosts.RemoveEmployee(link, ref sys));
 			Assert.Empty(Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
+
+			// The department's roles and its posts' roles come as children of a department batch.
+			data = Changes(Table(TDepartmentDefine.TableName, "m_rid"),
+				Changes(Table(TDepartmentPostDefine.TableName, "m_rid"), None(TDepartmentEmployeeRelationDefine.TableName),
+					Changes(Table(TRolePostRelationDefine.TableName, "m_rid,m_organ_code,m_department_code,m_post_code,m_role_code", Row(-1L, "001", "001", "1", "7")))),
+				Changes(Table(TRoleDeptRelationDefine.TableName, "m_rid,m_organ_code,m_department_code,m_role_code", Row(-1L, "001", "001", "7")))).Vdata;
+			Assert.True(depts.BatchSave(ref data, ref sys));
+			Assert.Equal(new[] { "7" }, Column(Service<CRoleDeptRelationSP>().QueryRoleByDept("001", "001", ref sys), "m_role_code"));
+			Assert.Equal(new[] { "7" }, Column(Service<CRoleDeptPostRelationSP>().QueryRoleByDeptPost("001", "001", "1", ref sys), "m_role_code"));
 		}
 
 		[Fact]
