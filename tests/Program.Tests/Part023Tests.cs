@@ -53,7 +53,7 @@ namespace Program.Tests
 			File.Delete(m_File);
 		}
 
-		private T Service<T>() where T : CBaseDBManager, new()
+		private T Service<T>() where T : CBaseManager, new()
 		{
 			T service = new T();
 			service.InitService(m_User, m_Role, m_Data);
@@ -188,6 +188,15 @@ namespace Program.Tests
 			Assert.Equal(new[] { "A1" }, Column(Service<CGroupUserRelationDBManager>().QueryUserByUserGroup("001", 1, ref sys), "m_account_code"));
 			Assert.Equal(new[] { "1" }, Column(Service<CGroupRoleRelationDBManager>().QueryRoleByUserGroup("001", 1, ref sys), "m_role_code"));
 			Assert.Equal(new[] { "1" }, Column(groups.QueryGroupByRole("001", 1, ref sys), "m_usergroup_code"));
+
+			// A role's rights objects, each with the rights the role holds in it, come as children of a role batch.
+			data = Changes(Table(TRoleTable.TableName, "m_rid"), None(TUserRoleRelationTable.TableName),
+				Changes(Table(TRoleRightsRelationTable.TableName, "m_rid,m_role_code,m_rightobj_code", Row(-1L, "1", "1")),
+					Changes(Table(TRoleRightList.TableName, "m_rid,m_role_code,m_rightobj_code,m_right_code", Row(-1L, "1", "1", "1"), Row(-2L, "2", "1", "2"))))).Vdata;
+			Assert.True(roles.BatchSave(ref data, ref sys));
+			Assert.Equal(new[] { "1" }, Column(Service<CRoleRightDBManager>().QueryRoleRight(1, 1, ref sys), "m_right_code"));
+			ExDataSet roleRights = ExDataSet.SetData(Service<CRoleRightRelationDBManager>().QueryRightObjectByRole(1, ref sys));
+			Assert.Equal("1", roleRights.Tables[TRoleRightsRelationTable.TableName].Rows[0]["m_rightobj_code"].ToString());
 
 			CRightObjectDBManager objects = Service<CRightObjectDBManager>();
 			data = Changes(Table(TRightObjectTable.TableName, "m_rid,m_app_id,m_platform_type,m_rightobject_code,m_key,m_name", Row(-1L, "app", 1, 0L, "r_order", "Orders"))).Vdata;

@@ -67,7 +67,7 @@ namespace Albelia.Common.Services
                 // thrown.
                 using (this.DataSvc)
                 {
-                    ExDataTable vTable = LoadFormDB(TRoleRightList.TableName);
+                    ExDataTable vTable = QueryRoleRightListFromDB(ARightObjectCode, ARoleCode);
                     if (vTable != null)
                         Result = vTable.Vdata;
                 }
