@@ -53,7 +53,7 @@ namespace Program.Tests
 			File.Delete(m_File);
 		}
 
-		private T Service<T>() where T : CBaseDBManager, new()
+		private T Service<T>() where T : CBaseManager, new()
 		{
 			T service = new T();
 			service.InitService(m_User, m_Role, m_Data);
@@ -159,6 +159,15 @@ namespace Program.Tests
 			Assert.Equal(new[] { "001" }, Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
 			Assert.True(deptPosts.RemoveEmployee(link, ref sys));
 			Assert.Empty(Column(Service<CPostEmployeeRelationSP>().QueryDeptByEmployee("001", "0001", ref sys), "m_department_code"));
+
+			// The department's roles and its posts' roles come as children of a department batch.
+			data = Changes(Table(TDepartmentDefine.TableName, "m_rid"),
+				Changes(Table(TDepartmentPostDefine.TableName, "m_rid"), None(TDepartmentEmployeeRelationDefine.TableName),
+					Changes(Table(TRolePostRelationDefine.TableName, "m_rid,m_organ_code,m_department_code,m_post_code,m_role_code", Row(-1L, "001", "001", "1", "7")))),
+				Changes(Table(TRoleDeptRelationDefine.TableName, "m_rid,m_organ_code,m_department_code,m_role_code", Row(-1L, "001", "001", "7")))).Vdata;
+			Assert.True(depts.BatchSave(ref data, ref sys));
+			Assert.Equal(new[] { "7" }, Column(Service<CRoleDeptRelationSP>().QueryRoleByDept("001", "001", ref sys), "m_role_code"));
+			Assert.Equal(new[] { "7" }, Column(Service<CRoleDeptPostRelationSP>().QueryRoleByDeptPost("001", "001", "1", ref sys), "m_role_code"));
 		}
 
 		[Fact]
@@ -179,6 +188,15 @@ namespace Program.Tests
 			Assert.Equal(new[] { "A1" }, Column(Service<CGroupUserRelationDBManager>().QueryUserByUserGroup("001", 1, ref sys), "m_account_code"));
 			Assert.Equal(new[] { "1" }, Column(Service<CGroupRoleRelationDBManager>().QueryRoleByUserGroup("001", 1, ref sys), "m_role_code"));
 			Assert.Equal(new[] { "1" }, Column(groups.QueryGroupByRole("001", 1, ref sys), "m_usergroup_code"));
+
+			// A role's rights objects, each with the rights the role holds in it, come as children of a role batch.
+			data = Changes(Table(TRoleTable.TableName, "m_rid"), None(TUserRoleRelationTable.TableName),
+				Changes(Table(TRoleRightsRelationTable.TableName, "m_rid,m_role_code,m_rightobj_code", Row(-1L, "1", "1")),
+					Changes(Table(TRoleRightList.TableName, "m_rid,m_role_code,m_rightobj_code,m_right_code", Row(-1L, "1", "1", "1"), Row(-2L, "2", "1", "2"))))).Vdata;
+			Assert.True(roles.BatchSave(ref data, ref sys));
+			Assert.Equal(new[] { "1" }, Column(Service<CRoleRightDBManager>().QueryRoleRight(1, 1, ref sys), "m_right_code"));
+			ExDataSet roleRights = ExDataSet.SetData(Service<CRoleRightRelationDBManager>().QueryRightObjectByRole(1, ref sys));
+			Assert.Equal("1", roleRights.Tables[TRoleRightsRelationTable.TableName].Rows[0]["m_rightobj_code"].ToString());
 
 			CRightObjectDBManager objects = Service<CRightObjectDBManager>();
 			data = Changes(Table(TRightObjectTable.TableName, "m_rid,m_app_id,m_platform_type,m_rightobject_code,m_key,m_name", Row(-1L, "app", 1, 0L, "r_order", "Orders"))).Vdata;
@@ -276,6 +294,87 @@ namespace Program.Tests
 			Assert.True(apps.SaveLicenses(appID, new byte[] { 7, 8 }, ref sys));
 			Assert.Equal(new byte[] { 7, 8 }, ExDataTable.SetData(apps.Load(ref sys)).Rows[0]["m_attach"]);
 		}
+
+		[Fact]
+		public void OnlineUsers_AreHeldToTheLicensedCount_PerLoginServerKind()
+		{
+			// The application's licence as SaveLicenses stores it: remote logins (m_7 on) limited to
+			// one (m_8), LAN logins (m_5 on) limited to two (m_6).
+			ExDataTable licence = Table("T_AppUserLicenses", "m_3,m_4,m_5,m_6,m_7,m_8,m_13,m_14,m_15,m_16", Row(false, false, true, 2, true, 1, false, false, false, false));
+			ExDataSet attach = new ExDataSet();
+			attach.Tables.Add(licence);
+			IDataParameter[] fields;
+			m_Data.CreateDBParameters(2, out fields);
+			fields[0].ParameterName = "m_app_id";
+			fields[0].Value = "app";
+			fields[1].ParameterName = "m_attach";
+			fields[1].Value = attach.Vdata;
+			Assert.Equal(1, m_Data.Insert(TAppDefineTable.TableName, fields));
+			long affected;
+			Assert.Equal(1, m_Data.Execute("insert into T_Base_ServerDefine (m_ip, m_is_login_server, m_server_kind) values ('10.0.0.1:3401', 1, 0)", out affected));
+
+			COnlineUserManager online = Service<COnlineUserManager>();
+			Func<string, string, string, bool> register = (ALogin, AIP, AServer) =>
+			{
+				byte[] login = Table("T_Login", "m_account_code,m_login_name,m_host_name,m_ip,m_net_address,m_app_id,m_app_name,m_machineid,m_server_ip,m_name_cn",
+					Row("A" + ALogin, ALogin, "host", AIP, "", "app", "Tool", "M1", AServer, "Tool")).Vdata;
+				byte[] sys = null;
+				return online.RegistOnlineUser(login, ref sys);
+			};
+			Assert.True(register("ann", "192.168.0.2", "tcp://127.0.0.1:3401"));
+			Assert.True(register("ann", "192.168.0.2", "tcp://127.0.0.1:3401"));
+			Assert.False(register("ann", "192.168.0.3", "tcp://127.0.0.1:3401"));
+			Assert.False(register("bob", "192.168.0.4", "tcp://127.0.0.1:3401"));
+			Assert.True(register("bob", "192.168.0.4", "tcp://10.0.0.1:3401"));
+			Assert.True(register("cid", "192.168.0.6", "tcp://10.0.0.1:3401"));
+			Assert.False(register("dan", "192.168.0.7", "tcp://10.0.0.1:3401"));
+
+			byte[] annLogin = Table("T_Login", "m_account_code,m_login_name,m_host_name,m_ip,m_net_address,m_app_id,m_app_name,m_machineid,m_server_ip,m_name_cn",
+				Row("Aann", "ann", "host", "192.168.0.2", "", "app", "Tool", "M1", "tcp://127.0.0.1:3401", "Tool")).Vdata;
+			byte[] onlineSys = null;
+			Assert.True(online.IsUserOnline(annLogin, ref onlineSys));
+			Assert.Equal(new[] { "ann", "bob", "cid" }, Column(online.GetOnlineUser(0, ref onlineSys), "m_login_name"));
+			Assert.True(online.UnRegisterOnlineUser(annLogin, ref onlineSys));
+			Assert.False(online.IsUserOnline(annLogin, ref onlineSys));
+			Assert.True(register("eve", "192.168.0.8", "tcp://127.0.0.1:3401"));
+			Assert.True(register("admin", "192.168.0.5", "tcp://127.0.0.1:3401"));
+		}
+
+		[Fact]
+		public void LocalSingleUserLogin_AsTheCodeHasIt_AndUserManagementFromTheSystemOptions()
+		{
+			CLocalAccountsManager local = Service<CLocalAccountsManager>();
+			DataTable table;
+			byte[] serverInfo, errorData, aes;
+			Assert.True(local.Login(null, out table, out serverInfo, out errorData, out aes));
+			Assert.Null(table);
+			Assert.Null(aes);
+			Assert.False(local.IsSupportUserManager());
+
+			byte[] sys = null;
+			Assert.False(local.IsSupportUserManager(ref sys));
+			long affected;
+			Assert.Equal(1, m_Data.Execute("insert into T_System_Optional (m_is_managerbyuser) values (1)", out affected));
+			Assert.True(local.IsSupportUserManager(ref sys));
+		}
+
+		[Fact]
+		public void OrganKinds_RemoveAndSave_TouchTheKindTable_NotThePosts()
+		{
+			byte[] sys = null;
+			byte[] data = Table("T_PostDefine", "m_rid,m_organ_code,m_post_code,m_name", Row(-1L, "001", null, "Clerk")).Vdata;
+			Assert.True(Service<CPostDefineSP>().Add(ref data, ref sys));
+			COrganKindSP kinds = Service<COrganKindSP>();
+			data = Table("T_OrganKindDefine", "m_rid,m_kind_code,m_name", Row(-1L, null, "Factory"), Row(-2L, null, "Shop")).Vdata;
+			Assert.True(kinds.Add(ref data, ref sys));
+
+			ExDataTable saved = ExDataTable.SetData(kinds.Load(ref sys));
+			saved.AcceptChanges();
+			saved.Rows[1]["m_name"] = "Store";
+			Assert.True(kinds.Save(saved.Delta, ref sys));
+			Assert.True(kinds.Remove(Table("T_OrganKindDefine", "m_rid", Row(1L)).Vdata, ref sys));
+			Assert.Equal(new[] { "Store" }, Column(kinds.Load(ref sys), "m_name"));
+			Assert.Equal(new[] { "Clerk", "default" }, Column(Service<CPostDefineSP>().Select("001", ref sys), "m_name"));
+		}
 	}
 }
-
