@@ -97,6 +97,20 @@ namespace quaveTia.Common
 			return AValue != null && AValue.Trim() == "1";
 		}
 
+		/// <summary>
+		/// 处理SQL语句：调用者以 ? 占位、按位置绑定 CreateDBParameters 所建的 OleDb 参数，
+		/// 这正是数据层执行语句的写法，故 ? 及其顺序与语句中的字面量（如 '%'）都原样保留；null 变为空串
+		/// </summary>
+		public static void TransactSQLString(ref string ASQL)
+		{
+			ASQL = TransactSQLString(ASQL);
+		}
+
+		public static string TransactSQLString(string ASQL)
+		{
+			return CheckString(ASQL);
+		}
+
 		#endregion
 
 		#region 参数与字节

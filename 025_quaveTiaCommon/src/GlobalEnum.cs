@@ -41,6 +41,7 @@ namespace quaveTia.Common
 		atRelease,
 		App_ExeRemote,
 		App_ExeLocalRemoteServ,
+		ModelWeb,
 		Unknown = UnKnow,
 		WinForm = Client,
 		WebForm = WebClient,
@@ -587,6 +588,8 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 四舍六入五成双
 		/// </summary>
-		MidpointRoundingToEven
+		MidpointRoundingToEven,
+		NormalRounding = rounding,
+		rtUp = rounding,
 	}
 }

@@ -3,6 +3,7 @@ using System.Data;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
+using Albelia.PartPlatform.Common;
 
 namespace Albelia.PartPlatform.Services
 {
@@ -278,7 +279,7 @@ namespace Albelia.PartPlatform.Services
 
             CCommonOperation.TransactSQLString(ref strFilter);
 
-            this.DataSvc.CreateDBParameters(2, ref inParams);
+            this.DataSvc.CreateDBParameters(2, out inParams);
             inParams[0].Value = ABrandID;
             inParams[1].Value = AColorCode;
 
@@ -297,7 +298,7 @@ namespace Albelia.PartPlatform.Services
             
             string sFields = "*";
             // This is true only when at least one row matched.
-            boolResult = this.DataSvc.Select(strTableName, sFields, strFilter, ref AdtbResult, inParams) > 0;
+            boolResult = this.DataSvc.Select(strTableName, sFields, strFilter, out AdtbResult, inParams) > 0;
 
             return boolResult;
         }

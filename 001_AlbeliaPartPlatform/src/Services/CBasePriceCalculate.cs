@@ -189,15 +189,15 @@ namespace Albelia.PartPlatform.Services
                     // out that dimension instead of zeroing the product.
                     if (!string.IsNullOrEmpty(APriceParams.Calculate1))
                     {
-                        APart.Properties.SafeGetValue<double>(APriceParams.Calculate1, ref tmpXLen);
+                        APart.Properties.SafeGetValue(APriceParams.Calculate1, ref tmpXLen);
                     }
                     if (!string.IsNullOrEmpty(APriceParams.Calculate2))
                     {
-                        APart.Properties.SafeGetValue<double>(APriceParams.Calculate2, ref tmpYLen);
+                        APart.Properties.SafeGetValue(APriceParams.Calculate2, ref tmpYLen);
                     }
                     if (!string.IsNullOrEmpty(APriceParams.Calculate3))
                     {
-                        APart.Properties.SafeGetValue<double>(APriceParams.Calculate3, ref tmpZLen);
+                        APart.Properties.SafeGetValue(APriceParams.Calculate3, ref tmpZLen);
                     }
                     // SingleBulk is the raw product of all three lengths, so it is 0 whenever any
                     // length is unset, even when the unit count is not.

@@ -174,7 +174,7 @@ namespace Albelia.PartPlatform.Services
 
                     IDataParameter[] lParameters = null;
                     // Parameter order must follow the placeholder order: brand first, then code.
-                    this.DataSvc.CreateDBParameters(2, ref lParameters);
+                    this.DataSvc.CreateDBParameters(2, out lParameters);
                     lParameters[0].Value = ABrandID;
                     lParameters[1].Value = AColorCode;
 
@@ -185,7 +185,7 @@ namespace Albelia.PartPlatform.Services
                     try
                     {
                         iResult = this.DataSvc.Select("T_Model_MaterialColor", sFieldNames,
-                            sFilter, ref dtbResult, lParameters, ref lErrorMsg);
+                            sFilter, out dtbResult, lParameters, ref lErrorMsg);
 
                         if (iResult > 0)
                         {
@@ -274,7 +274,7 @@ namespace Albelia.PartPlatform.Services
                     lDrData["m_brand_id"] = AUserAccounts;
                     lDrData.AcceptChanges();
 
-                    this.DataSvc.CreateDBParameters(6, ref lDbParameters);
+                    this.DataSvc.CreateDBParameters(6, out lDbParameters);
                     lDbParameter = lDbParameters[0];
                     base.SetValue("m_brand_id", DbType.String, lDrData, ref lDbParameter);
                     lDbParameter = lDbParameters[1];
@@ -341,7 +341,7 @@ namespace Albelia.PartPlatform.Services
                                      "m_brand_id", "m_pricepart_id", "m_grade");
 
                                 IDataParameter[] lParameters = null;
-                                this.DataSvc.CreateDBParameters(3, ref lParameters);
+                                this.DataSvc.CreateDBParameters(3, out lParameters);
                                 lParameters[0].Value = ABrandID;
                                 lParameters[1].Value = APricePartID;
                                 lParameters[2].Value = APriceGrade;
@@ -350,7 +350,7 @@ namespace Albelia.PartPlatform.Services
                                 DataTable lDataTable = null;
 
                                 if (this.DataSvc.Select("T_PricePart_PriceGrade", sFieldNames,
-                                    sFilter, ref lDataTable, lParameters, ref lErrorMsg) > 0)
+                                    sFilter, out lDataTable, lParameters, ref lErrorMsg) > 0)
                                 {
                                     // Only the first row's price is used. If it fails to parse,
                                     // TryParse leaves dResult at 0.
@@ -431,7 +431,7 @@ namespace Albelia.PartPlatform.Services
                             // A new parameter array is built for each row. The count passed here
                             // must equal the number of SetValue calls that follow, or an index
                             // goes past the end or a parameter is left unset.
-                            this.DataSvc.CreateDBParameters(14, ref lDataParam);
+                            this.DataSvc.CreateDBParameters(14, out lDataParam);
                             lDbParameter = lDataParam[0];
                             base.SetValue("m_brand_id", DbType.String, AdrItem, ref lDbParameter);
                             lDbParameter = lDataParam[1];
@@ -517,7 +517,7 @@ namespace Albelia.PartPlatform.Services
                         AdrItem["m_brand_id"] = AUserAccounts;
                         AdrItem.AcceptChanges();
 
-                        this.DataSvc.CreateDBParameters(4, ref lDataParam);
+                        this.DataSvc.CreateDBParameters(4, out lDataParam);
                         lDbParameter = lDataParam[0];
                         base.SetValue("m_brand_id", DbType.String, AdrItem, ref lDbParameter);
                         lDbParameter = lDataParam[1];
@@ -587,13 +587,13 @@ namespace Albelia.PartPlatform.Services
                         lParameters = null;
                         sFilter = string.Format("({0} = ?) and ({1} = ?) ", "m_brand_id", "m_code");
                         CCommonOperation.TransactSQLString(ref sFilter);
-                        this.DataSvc.CreateDBParameters(2, ref lParameters);
+                        this.DataSvc.CreateDBParameters(2, out lParameters);
                         lParameters[0].Value = ABrandID;
                         lParameters[1].Value = AColorCode;
 
                         sFieldNames = "*";
                         Int64 iResult = this.DataSvc.Select("T_Model_MaterialColor", sFieldNames, sFilter,
-                            ref AdtbResult, lParameters, ref lErrorMsg);
+                            out AdtbResult, lParameters, ref lErrorMsg);
 
                         if (iResult > 0)
                         {
@@ -651,7 +651,7 @@ namespace Albelia.PartPlatform.Services
                                 IDataParameter[] lDbParameters = null;
                                 IDataParameter lDbParameter = null;
 
-                                this.DataSvc.CreateDBParameters(6, ref lDbParameters);
+                                this.DataSvc.CreateDBParameters(6, out lDbParameters);
 
                                 lDbParameter = lDbParameters[0];
                                 base.SetValue("m_brand_id", DbType.String, drData, ref lDbParameter);
@@ -982,7 +982,7 @@ namespace Albelia.PartPlatform.Services
                             CCommonOperation.TransactSQLString(ref cmdText);
 
                             IDataParameter[] lDbParameters = null;
-                            this.DataSvc.CreateDBParameters(2, ref lDbParameters);
+                            this.DataSvc.CreateDBParameters(2, out lDbParameters);
                             lDbParameters[0].Value = ABrandID;
                             lDbParameters[1].Value = APartCode;
                             WriteErrorLog("QueryPriceParamsByCode:2");
@@ -1063,13 +1063,13 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref sFilter);
 
                 IDataParameter[] lParameters = null;
-                this.DataSvc.CreateDBParameters(2, ref lParameters);
+                this.DataSvc.CreateDBParameters(2, out lParameters);
                 lParameters[0].Value = ABrandID;
                 lParameters[1].Value = ACalculateModeID;
 
                 string sFieldNames = "*";
                 if (this.DataSvc.Select("T_Price_CalculateMode", sFieldNames,
-                    sFilter, ref AdtbResult, lParameters) > 0)
+                    sFilter, out AdtbResult, lParameters) > 0)
                 {
                     this.DataSvc.StopService();
 
@@ -1118,13 +1118,13 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref sFilter);
 
                 IDataParameter[] lParameters = null;
-                this.DataSvc.CreateDBParameters(2, ref lParameters);
+                this.DataSvc.CreateDBParameters(2, out lParameters);
                 lParameters[0].Value = ABrandID;
                 lParameters[1].Value = ACalculateModeID;
 
                 string sFieldNames = "*";
                 this.DataSvc.Select(TPriceGroupPriceGradeDefine.TableName, sFieldNames,
-                    sFilter, ref AdtbResult, lParameters);
+                    sFilter, out AdtbResult, lParameters);
             }
 
             return AdtbResult;
@@ -1255,13 +1255,13 @@ namespace Albelia.PartPlatform.Services
                             "m_brand_id", "m_code");
 
                         IDataParameter[] lDbParameters = null;
-                        this.DataSvc.CreateDBParameters(2, ref lDbParameters);
+                        this.DataSvc.CreateDBParameters(2, out lDbParameters);
                         lDbParameters[0].Value = ABrandID;
                         lDbParameters[1].Value = APartDefineID;
 
                         string sFieldNames = "*";
                         Int64 iResult = this.DataSvc.Select("T_Price_ComponentPrice", sFieldNames, sFilter,
-                            ref AdtbResult, lDbParameters, ref lErrorMsg);
+                            out AdtbResult, lDbParameters, ref lErrorMsg);
 
                         // AdtbResult must have been filled by Select before Rows is read. A null
                         // table throws and is reported as Error_SysException.
@@ -1482,12 +1482,12 @@ namespace Albelia.PartPlatform.Services
                         CCommonOperation.TransactSQLString(ref sFilter);
 
                         IDataParameter[] lParameters = null;
-                        this.DataSvc.CreateDBParameters(2, ref lParameters);
+                        this.DataSvc.CreateDBParameters(2, out lParameters);
                         lParameters[0].Value = ABrandID;
                         lParameters[1].Value = AAdjuistModeID;
 
                         string sFieldNames = "*";
-                        Int64 iResult = this.DataSvc.Select("T_AdjustSize_Detail", sFieldNames, sFilter, ref AdtbResult, lParameters, ref lErrorMsg);
+                        Int64 iResult = this.DataSvc.Select("T_AdjustSize_Detail", sFieldNames, sFilter, out AdtbResult, lParameters, ref lErrorMsg);
 
                         if (iResult > 0)
                         {
@@ -1545,7 +1545,7 @@ namespace Albelia.PartPlatform.Services
                         AdrItem["m_brand_id"] = AUserAccounts;
                         AdrItem.AcceptChanges();
 
-                        this.DataSvc.CreateDBParameters(5, ref lDataParam);
+                        this.DataSvc.CreateDBParameters(5, out lDataParam);
                         lDbParameter = lDataParam[0];
                         base.SetValue("m_brand_id", DbType.String, AdrItem, ref lDbParameter);
                         lDbParameter = lDataParam[1];
@@ -1631,7 +1631,7 @@ namespace Albelia.PartPlatform.Services
                     InitDataView();
                 }
 
-                ExDataTable lTable = new ExDataTable(null);
+                ExDataTable lTable = new ExDataTable((IDataPackerFormatter)null);
 
                 if (m_dsPartition.Tables.Contains(ATableName))
                 {
@@ -1689,13 +1689,13 @@ namespace Albelia.PartPlatform.Services
                         DataTable dtbResult = null;
 
                         Int64 iResult = ADataSvc.Select(ATableName, sFieldNames, sFilter,
-                            ref dtbResult, lDbParameters, ref m_ErrorObj);
+                            out dtbResult, lDbParameters, ref m_ErrorObj);
 
                         if (iResult > 0)
                         {
                             // The rows are copied into an ExDataTable named after the source
                             // table, so GetTable can find it by that name.
-                            ExDataTable lDtData = new ExDataTable(null);
+                            ExDataTable lDtData = new ExDataTable((IDataPackerFormatter)null);
                             lDtData.CustomCopy(dtbResult);
                             lDtData.TableName = ATableName;
                             AdsSource.Tables.Add(lDtData);
@@ -1757,7 +1757,7 @@ namespace Albelia.PartPlatform.Services
 
                     if (iResult > 0)
                     {
-                        ExDataTable lDtData = new ExDataTable(null);
+                        ExDataTable lDtData = new ExDataTable((IDataPackerFormatter)null);
                         lDtData.CustomCopy(dtbResult);
                         lDtData.TableName = "T_Price_ComponentPrice";
                         AdsSource.Tables.Add(lDtData);
@@ -1811,7 +1811,7 @@ namespace Albelia.PartPlatform.Services
 
                     if (iResult > 0)
                     {
-                        ExDataTable lDtData = new ExDataTable(null);
+                        ExDataTable lDtData = new ExDataTable((IDataPackerFormatter)null);
                         lDtData.CustomCopy(dtbResult);
                         lDtData.TableName = "T_AdjustSize_Detail";
                         AdsSource.Tables.Add(lDtData);
