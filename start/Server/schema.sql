@@ -6,3 +6,79 @@ CREATE TABLE IF NOT EXISTS T_Base_Sequence (
     m_parentCode varchar(50),
     m_CodeSequence int
 );
+
+-- Part prices (001 CPartitionDataServices, CBaseLocalPriceCalculate; 029 price managers).
+-- T_Model_MaterialColor: a colour's price grade, looked up by brand and colour code.
+CREATE TABLE IF NOT EXISTS T_Model_MaterialColor (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_sort_id varchar(50),
+    m_materialcolor_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_pricegrade tinyint,
+    m_texturebitmap varchar(255),
+    m_time int
+);
+-- T_Price_ComponentPrice: a component's price rule, the 28 fields QueryPriceParamsByCode reads.
+CREATE TABLE IF NOT EXISTS T_Price_ComponentPrice (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_component_id varchar(50),
+    m_component_code varchar(50),
+    m_partdefine_id varchar(50),
+    m_name varchar(100),
+    m_sort_id varchar(50),
+    m_calculate_mode_id int,
+    m_adjustmode_id int,
+    m_is_calculate_price bit,
+    m_ischecksize bit,
+    m_iskey bit,
+    m_minamount float,
+    m_pricegrade_1 float, m_pricegrade_2 float, m_pricegrade_3 float, m_pricegrade_4 float, m_pricegrade_5 float,
+    m_pricegrade_6 float, m_pricegrade_7 float, m_pricegrade_8 float, m_pricegrade_9 float, m_pricegrade_10 float,
+    m_process_mode varchar(50),
+    m_rawmaterial_code varchar(50),
+    m_sizespec varchar(50),
+    m_workingsort_code varchar(50),
+    m_size_price blob,
+    m_color_price blob
+);
+-- T_Price_CalculateMode: the calculate mode; its grade prices live in T_PriceGroup_PriceGrade
+-- (GetPriceGroup adds the m_pricegrade_N columns itself, so the table holds none).
+CREATE TABLE IF NOT EXISTS T_Price_CalculateMode (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_calculate_mode_id int,
+    m_name varchar(100),
+    m_display_name varchar(100),
+    m_adjustmode_id int,
+    m_minamount float,
+    m_computunit varchar(20),
+    m_calculate_1 varchar(50),
+    m_calculate_2 varchar(50),
+    m_calculate_3 varchar(50),
+    m_expressions varchar(255),
+    m_pricecarry int,
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_PriceGroup_PriceGrade (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_price_group_id int,
+    m_grade_name varchar(50),
+    m_value float,
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_AdjustSize_Detail (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_adjustmode_id int,
+    m_size_spec varchar(50),
+    m_size_sn int,
+    m_size_value float,
+    m_rec_state int,
+    m_time int
+);

@@ -7,6 +7,9 @@ using Albelia.PartPlatform.Client.ExpertSystem;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.ExpertSystem;
 using Albelia.PartPlatform.Common.PartModel;
+using Albelia.PartPlatform.Services;
+using quaveTia.Common.Attribute;
+using quaveTia.Services;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Xunit;
@@ -320,4 +323,144 @@ namespace Program.Tests
             System.IO.File.Delete(file);
         }
     }
+
+    #region PriceTests
+
+    [CApplication(AppName = "PriceServer", AppType = EAppType.Server)]
+    [CPlatform(EPlatformType.PartPlatform)]
+    public class PriceServer
+    {
+    }
+
+    /// <summary>
+    /// 001 Services: parts priced from the price tables of start/Server/schema.sql, account A1.
+    /// </summary>
+    public class PriceTests
+    {
+        private readonly ISysConfigRole m_SysRole;
+        private readonly AccessDataAccess m_Data;
+
+        public PriceTests()
+        {
+            CServerCommonUnit.GetServerUserInfo(CServerCommonUnit.GetAppRole(typeof(PriceServer)), typeof(PriceServer), "", out m_SysRole);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            string connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file;
+            new ADOX.CatalogClass().Create(connection);
+            m_Data = new AccessDataAccess(CDBInfo.CreateInstance(connection), new CHelperContainer());
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "start/Server/schema.sql")))
+            {
+                dir = System.IO.Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            long rows;
+            m_Data.Execute(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "start/Server/schema.sql")), out rows);
+            foreach (string sql in new[] {
+                "insert into T_Model_MaterialColor (m_brand_id, m_code, m_pricegrade) values ('A1', 'W1', 2)",
+                "insert into T_Price_ComponentPrice (m_brand_id, m_component_code, m_calculate_mode_id, m_ischecksize, m_pricegrade_2, m_process_mode) values ('A1', 'DOOR', 5, 1, 0, 'P1')",
+                "insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_adjustmode_id, m_minamount, m_computunit, m_calculate_1, m_calculate_2, m_expressions, m_pricecarry) values ('A1', 5, 7, 0.5, 'm2', 'D2', 'D3', '0.000001', 0)",
+                "insert into T_PriceGroup_PriceGrade (m_brand_id, m_price_group_id, m_grade_name, m_value) values ('A1', 5, 'm_pricegrade_2', 150)",
+                "insert into T_AdjustSize_Detail (m_brand_id, m_adjustmode_id, m_size_spec, m_size_value) values ('A1', 7, 'D2', 800)",
+                "insert into T_AdjustSize_Detail (m_brand_id, m_adjustmode_id, m_size_spec, m_size_value) values ('A1', 7, 'D2', 600)",
+                "insert into T_Price_ComponentPrice (m_brand_id, m_component_code, m_calculate_mode_id, m_ischecksize, m_pricegrade_1) values ('B1', 'SHELF', 6, 0, 30)",
+                "insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_minamount, m_computunit, m_calculate_1, m_expressions, m_pricecarry) values ('B1', 6, 0, 'm', 'D2', '0.001', 1)" })
+            {
+                m_Data.Execute(sql, out rows);
+            }
+            // The door's standard sizes, as the price tool stores them.
+            ExDataTable sizes = new ExDataTable();
+            foreach (string name in new[] { "m_code", "m_color_code" })
+            {
+                sizes.Columns.Add(name, typeof(string));
+            }
+            foreach (string name in new[] { "m_d1", "m_d2", "m_d3", "m_price" })
+            {
+                sizes.Columns.Add(name, typeof(double));
+            }
+            sizes.Rows.Add("DOOR", "W1", 18, 720, 2000, 399);
+            System.Data.IDataParameter[] blob;
+            m_Data.CreateDBParameters(1, out blob);
+            blob[0].Value = sizes.Vdata;
+            m_Data.Execute("update T_Price_ComponentPrice set m_size_price = ? where m_component_code = 'DOOR'", out rows, blob);
+        }
+
+        private static IPart NewPart(string ABrandID, string ACode, double AD2, double AD3)
+        {
+            CPartDefine define = (CPartDefine)new CPartDefineManager(null, null, null, ABrandID, null).CreatePartDefine();
+            define.ID = Guid.NewGuid().ToString();
+            define.Name = ACode.ToLower();
+            define.Code = ACode;
+            define.AddNumberPropDefine("D1", "", "", 18, true);
+            define.AddNumberPropDefine("D2", "", "", AD2, true);
+            define.AddNumberPropDefine("D3", "", "", AD3, true);
+            IPart part = define.CreatePart();
+            return part;
+        }
+
+        [Fact]
+        public void BrandPriceManager_HouseBrandByAccountTables_OtherBrandsByTheirOwn()
+        {
+            CBrandPriceManager manager = new CBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+
+            // House brand: priced under the account; colour W1 gives grade 2 (150 from the
+            // price group), D2 720 is adjusted to 800: 800 x 2000 x 0.000001 = 1.6 m2.
+            IPart door = NewPart("albelia", "DOOR", 720, 2000);
+            door.Properties.Add("color", "W1");
+            manager.CalculatePartPrice("A1", ref door, ref error);
+            Assert.True(error.IsOK);
+            Assert.Equal(240.0, (double)door.Properties["_Price"], 6);
+            Assert.Equal("m2", door.Properties["_PriceUnit"]);
+
+            // Another brand: no colour, grade 1 (30 a metre); 0.72 m gives 21.6, carried up to 30.
+            IPart shelf = NewPart("B1", "SHELF", 720, 0);
+            manager.CalculatePartPrice("A1", ref shelf, ref error);
+            Assert.Equal(30.0, (double)shelf.Properties["_Price"], 6);
+        }
+
+        [Fact]
+        public void LocalBrandPriceManager_StandardSizeListFirst_ThenTheRule()
+        {
+            long rows;
+            // The client's copy of the colour grades (CPricePublishController sends them under this name).
+            m_Data.Execute("create table T_ColorPriceGrade (m_brand_id varchar(50), m_code varchar(50), m_pricegrade tinyint)", out rows);
+            m_Data.Execute("insert into T_ColorPriceGrade values ('A1', 'W1', 2)", out rows);
+            System.Data.DataTable parts = new System.Data.DataTable("T_Part");
+            parts.Columns.Add("m_brand_id", typeof(string));
+            parts.Columns.Add("m_properties", typeof(byte[]));
+            foreach (string name in new[] { "m_price", "m_money", "m_cai_price" })
+            {
+                parts.Columns.Add(name, typeof(double));
+            }
+            parts.Columns.Add("m_hasownprice", typeof(bool));
+            parts.Columns.Add("m_process_mode", typeof(string));
+            parts.Columns.Add("m_priceunit", typeof(string));
+            foreach (double width in new[] { 720.0, 700.0 })
+            {
+                IPart part = NewPart("A1", "DOOR", width, 2000);
+                part.Properties.Add("color", "W1");
+                ExDataTable properties;
+                CPartCommonHelper.ConvertPartPropToDataRow(part.Properties, out properties);
+                parts.Rows.Add("A1", properties.Vdata);
+            }
+            CLocalBrandPriceManager manager = new CLocalBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+            System.Data.DataRow row = parts.Rows[0];
+            manager.CalculatePartPrice("A1", ref row, ref error);
+            row = parts.Rows[1];
+            manager.CalculatePartPrice("A1", ref row, ref error);
+
+            Assert.True(error.IsOK);
+            // 18 x 720 x 2000 in W1 is a listed size: one unit at 399.
+            Assert.Equal(399.0, parts.Rows[0]["m_price"]);
+            Assert.True((bool)parts.Rows[0]["m_hasownprice"]);
+            // 700 is not listed: grade 2 (150) times 800 x 2000 x 0.000001 = 1.6 m2.
+            Assert.Equal(240.0, parts.Rows[1]["m_price"]);
+            Assert.Equal(150.0, parts.Rows[1]["m_cai_price"]);
+            Assert.Equal(1.6, parts.Rows[1]["m_acreage"]);
+            Assert.Equal("m2", parts.Rows[1]["m_priceunit"]);
+            Assert.Equal("P1", parts.Rows[1]["m_process_mode"]);
+        }
+    }
+
+    #endregion
 }
