@@ -589,7 +589,10 @@ namespace quaveTia.Common
 		/// 四舍六入五成双
 		/// </summary>
 		MidpointRoundingToEven,
+		/// <summary>
+		/// 001 CBasePriceCalculate 所用；ExConvert.Round 无专门分支，按四舍五入处理（CBaseLocalPriceCalculate 在同处用 NormalRounding）
+		/// </summary>
+		rtUp,
 		NormalRounding = rounding,
-		rtUp = rounding,
 	}
 }
