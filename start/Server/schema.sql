@@ -120,3 +120,118 @@ CREATE TABLE IF NOT EXISTS T_AdjustSize_Detail (
     m_rec_state int,
     m_time int
 );
+
+-- Part defines of a brand, as 002 CPartDefineInfoDBPacker packs them (PartDefineFieldDefine and the other
+-- *FieldDefine structs of 002 DataLayDefine; m_partdefine: the define's XML; m_time: its row version).
+CREATE TABLE IF NOT EXISTS T_Model_PartDefine (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_sn bigint,
+    m_brand_id varchar(50),
+    m_sort_id varchar(50),
+    m_partdefine_id varchar(50),
+    m_designer_id varchar(50),
+    m_catalog_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_part_classname varchar(100),
+    m_productkind smallint,
+    m_visible bit,
+    m_pic_path varchar(255),
+    m_partdefine image,
+    m_is_graphics bit,
+    m_pack_time datetime,
+    m_remark varchar(255),
+    m_isbizdetail bit,
+    m_part_struct image,
+    m_use_frequency bigint,
+    m_order int,
+    m_time binary(8),
+    m_rec_state tinyint
+);
+
+CREATE TABLE IF NOT EXISTS T_Model_PartStruct (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_parentdefine_id varchar(50),
+    m_element_id bigint,
+    m_name varchar(100),
+    m_elementdefine_id varchar(50),
+    m_remark varchar(255),
+    m_struct_obj image,
+    m_rec_state tinyint
+);
+
+CREATE TABLE IF NOT EXISTS T_PartDefine_ShapeDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_partdefine_id varchar(50),
+    m_shape_id varchar(50),
+    m_Name varchar(100),
+    m_displayname varchar(100),
+    m_program_name varchar(100),
+    m_plugin_id varchar(50),
+    m_description varchar(255),
+    m_ispath bit,
+    m_remark varchar(255),
+    m_rec_state tinyint
+);
+
+CREATE TABLE IF NOT EXISTS T_PartDefine_ShapeDefine_ParamDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_shape_id varchar(50),
+    m_displayname varchar(100),
+    m_description varchar(255),
+    m_paramdefine_id varchar(50),
+    m_name varchar(100),
+    m_value varchar(255),
+    m_rec_state tinyint
+);
+
+-- Expert rules (001 RuleFactDBHelper, 002 CPartDefineInfoDBPacker).
+CREATE TABLE IF NOT EXISTS T_Expert_Rule (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_rule_name varchar(100),
+    m_partDefine_id varchar(50),
+    m_bind_object_type varchar(50),
+    m_remark varchar(255),
+    m_rec_state tinyint
+);
+
+CREATE TABLE IF NOT EXISTS T_Expert_RuleFact (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_rule_id bigint,
+    m_fact_id bigint,
+    m_fact_propName varchar(100),
+    m_fact_propValue varchar(255),
+    m_fact_isConclusion bit,
+    m_rec_state tinyint
+);
+
+CREATE TABLE IF NOT EXISTS T_Expert_Fact (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_name varchar(100),
+    m_arg varchar(255),
+    m_arg_order int,
+    m_rec_state tinyint
+);
+
+-- T_Model_PartTemplete: PartTempleteFieldDefine (002); 001 CPartTemplateManager's rows, m_prop_data the template's
+-- packed properties (CPartTemplate.SaveProp); kept by IPartTemplateService.
+CREATE TABLE IF NOT EXISTS T_Model_PartTemplete (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_sn bigint,
+    m_sort_id varchar(50),
+    m_brand_id varchar(50),
+    m_templete_id varchar(50),
+    m_partdefine_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_preview_path varchar(255),
+    m_prop_data image,
+    m_time binary(8),
+    m_rec_state tinyint
+);

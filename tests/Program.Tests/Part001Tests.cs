@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Albelia.GraphicLib;
@@ -84,6 +85,23 @@ namespace Program.Tests
             glass.DefaultValue = false;
             glass.Visible = true;
             ADefine.AddPropDefine(glass);
+        }
+
+        /// <summary>
+        /// An SQLite-backed Access file at AConnection holding the tables of start/Server/schema.sql.
+        /// </summary>
+        private static AccessDataAccess OpenServerTables(string AConnection)
+        {
+            new ADOX.CatalogClass().Create(AConnection);
+            AccessDataAccess data = new AccessDataAccess(CDBInfo.CreateInstance(AConnection), new CHelperContainer());
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "start/Server/schema.sql")))
+            {
+                dir = System.IO.Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            long rows;
+            data.Execute(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "start/Server/schema.sql")), out rows);
+            return data;
         }
 
         [Fact]
@@ -321,6 +339,136 @@ namespace Program.Tests
             navigator.Reset();
             Assert.Equal(new List<string> { "PD-DOOR" }, navigator.MatchRule(new List<string> { "pd-door" }, "B1", "kind=door", false).BindIDList);
             System.IO.File.Delete(file);
+        }
+
+        [Fact]
+        public void TemplatesStampTheirValuesOnParts_AndComeBackFromTheBrandFile()
+        {
+            ISysConfigRole role;
+            CServerCommonUnit.GetServerUserInfo(CServerCommonUnit.GetAppRole(typeof(PriceServer)), typeof(PriceServer), "", out role);
+            CPartDefineManager defines = new CPartDefineManager(null, null, null, "B1", null);
+            CPartDefine door = NewDefine(defines, "door");
+            AddTextAndFlag(door);
+            CPartTemplateManager templates = new CPartTemplateManager(defines, role, "B1", null);
+            CPartTemplate walnut = (CPartTemplate)templates.CreatePartTemlate(door);
+            walnut.ID = "T1";
+            walnut.Code = "WALNUT";
+            walnut.Properties.Add("colour", "walnut");
+            walnut.Properties.Add("x_len", 450.0);
+            walnut.SaveProp();
+            Assert.Same(walnut, templates.GetTemplateByCode("WALNUT"));
+            Assert.Equal(1, templates.GetList(door.ID).Count);
+            IPart part = door.CreatePart(walnut);
+            Assert.Equal("walnut", part.Properties["colour"]);
+            Assert.Equal(450.0, part.Properties["x_len"]);
+
+            // With no service configured the brand's own file is <PartPlatform>\brand\B1.mdb.
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "brand"));
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\PartPlatform");
+            key.SetValue("Path", dir);
+            CDBInfo brandFile = templates.GetDBInfo(new CRemoteObjectConfig());
+            key.DeleteValue("Path");
+            Assert.Equal("B1", brandFile.DBName);
+            long rows;
+            System.Data.IDataParameter[] fields;
+            using (AccessDataAccess data = OpenServerTables(brandFile.ConnectionString))
+            {
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, "brand", "B1.mdb")));
+                string[] names = { "m_brand_id", "m_templete_id", "m_partdefine_id", "m_code", "m_prop_data" };
+                data.CreateDBParameters(names.Length, out fields);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    fields[i].Value = walnut.Row[names[i]];
+                }
+                data.Execute("insert into T_Model_PartTemplete (" + string.Join(", ", names) + ") values (?, ?, ?, ?, ?)", out rows, fields);
+                System.Data.DataTable stored;
+                data.Select("T_Model_PartTemplete", "*", "", out stored, null);
+
+                // Loaded as the manager takes a service's row: its properties come back typed.
+                CPartTemplateManager loaded = new CPartTemplateManager(defines, role, "B1", data);
+                CPartTemplate copy = new CPartTemplate(defines, role);
+                loaded.AddRow(copy);
+                copy.RowToObject(stored.Rows[0]);
+                loaded.AcceptChanges(copy);
+                Assert.Same(copy, loaded.GetTemplate("T1"));
+                Assert.Null(loaded.GetTemplate("T2"));
+                Assert.Equal(450.0, door.CreatePart(copy).Properties["x_len"]);
+            }
+            System.IO.Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void PartDefinePackedWithPrototypeChildrenShapesAndRules_AndCheckedAgainstTheCopy()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = OpenServerTables("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file);
+            long rows;
+            System.Data.IDataParameter[] fields;
+            foreach (string[] define in new[] { new[] { "D1", "D0" }, new[] { "D0", "" }, new[] { "H1", "" } })
+            {
+                // m_partdefine: the define's XML, naming its prototype.
+                ExDataSet xml = new ExDataSet();
+                ExDataTable head = new ExDataTable("T_PartDefine", null);
+                head.Columns.Add("m_Prototype", typeof(string));
+                head.Rows.Add(define[1]);
+                xml.Tables.Add(head);
+                data.CreateDBParameters(3, out fields);
+                fields[0].Value = define[0];
+                fields[1].Value = System.Text.Encoding.UTF8.GetBytes(xml.ExDataConvertToXml());
+                fields[2].Value = BitConverter.GetBytes(7L);
+                data.Execute("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_partdefine, m_time) values ('B1', ?, ?, ?)", out rows, fields);
+            }
+            foreach (string sql in new[] {
+                "insert into T_Model_PartStruct (m_brand_id, m_parentdefine_id, m_name, m_elementdefine_id) values ('B1', 'D1', 'handle', 'H1')",
+                "insert into T_Model_PartStruct (m_brand_id, m_parentdefine_id, m_name, m_elementdefine_id, m_rec_state) values ('B1', 'D1', 'gone', 'X9', 1)",
+                "insert into T_PartDefine_ShapeDefine (m_brand_id, m_partdefine_id, m_shape_id, m_Name) values ('B1', 'D1', 'S1', 'panel')",
+                "insert into T_PartDefine_ShapeDefine_ParamDefine (m_brand_id, m_shape_id, m_name, m_value) values ('B1', 'S1', 'w', 'x_len')",
+                "insert into T_Expert_Fact (m_id, m_brand_id, m_name, m_arg) values (3, 'B1', 'kind', 'door')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_rule_name, m_partDefine_id) values (10, 'B1', 'doors', 'D1')",
+                "insert into T_Expert_RuleFact (m_brand_id, m_rule_id, m_fact_id) values ('B1', 10, 3)" })
+            {
+                data.Execute(sql, out rows);
+            }
+
+            byte[] package = new CPartDefineInfoDBPacker(data, new ErrorManagerHelper(), new CErrorMsg()).PackPartDefineInfo("D1", "B1");
+            ExDataSet read = new ExDataSet();
+            read.Vdata = package;
+            Assert.Equal(new[] { "D1", "D0", "H1" }, new[] { 0, 1, 2 }.Select(i => read.Tables["T_Model_PartDefine"].Rows[i]["m_partdefine_id"]));
+            Assert.Equal("H1", read.Tables["T_Model_PartStruct"].Rows.Cast<System.Data.DataRow>().Single()["m_elementdefine_id"]);
+            Assert.Equal("x_len", read.Tables["T_PartDefine_ShapeDefine_ParamDefine"].Rows.Cast<System.Data.DataRow>().Single()["m_value"]);
+            Assert.Equal("doors", read.Tables["T_Expert_Rule"].Rows.Cast<System.Data.DataRow>().Single()["m_rule_name"]);
+            Assert.Equal("door", read.Tables["T_Expert_Fact"].Rows.Cast<System.Data.DataRow>().Single()["m_arg"]);
+
+            CPartDefineInfoDBPacker checker = new CPartDefineInfoDBPacker(data, new ErrorManagerHelper(), new CErrorMsg());
+            Assert.Equal(CheckBrandPackageInfoResult.Newest, checker.CheckPackageIsOld(package, "D1", "B1", 0));
+            data.Execute("update T_Model_PartDefine set m_time = x'0800000000000000' where m_partdefine_id = 'D1'", out rows);
+            Assert.Equal(CheckBrandPackageInfoResult.Old, checker.CheckPackageIsOld(package, "D1", "B1", 0));
+            Assert.Equal(CheckBrandPackageInfoResult.NotFound, checker.CheckPackageIsOld(package, "D2", "B1", 0));
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
+        public void SpaceSplitIntoParentResizedAndSplitterKeptInside()
+        {
+            RootSpace root = new RootSpace();
+            root.SetSize(1000, 800, 500);
+            root.Split(new string[] { "300mm", "1" }, 18, eDivideOrientation.soVert, false);
+            // A fixed piece split into its parent gives fixed pieces of the same total, left to right.
+            root.GetChildSpaces(0).Split(new string[] { "1", "1" }, 18, eDivideOrientation.soVert, true);
+            Assert.Equal(3, root.SubSpaceCount);
+            Assert.Equal(new[] { 150.0, 300.0 }, new[] { root.GetSplitters(0).Pos, root.GetSplitters(1).Pos });
+            Assert.Equal("150mm", root.GetChildSpaces(1).ScaleStr);
+
+            // Resized: the fixed pieces keep their size, the ratio piece takes the rest.
+            root.SetSize(1200, 800, 500);
+            Assert.Equal(new[] { 150.0, 150.0, 900.0 }, new[] { root.GetChildSpaces(0).Size, root.GetChildSpaces(1).Size, root.GetChildSpaces(2).Size });
+
+            // A splitter moved out of its space keeps its place.
+            root.GetSplitters(1).Pos = 5000;
+            Assert.Equal(300.0, root.GetSplitters(1).Pos);
+            root.GetSplitters(1).Pos = 500;
+            Assert.Equal(700.0, root.GetChildSpaces(2).Size);
         }
     }
 

@@ -159,6 +159,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         lDBInfo.HostName = m_HelperContainer.SoftPathManger.GetPartPlatformPath() + "\\brand";
                         lDBInfo.OleProvider = "Microsoft.Jet.OLEDB.4.0";
                         string lFileName = Path.Combine(lDBInfo.HostName, string.Format("{0}.mdb", this.m_BrandID));
+                        lDBInfo.FileName = lFileName;
                         lDBInfo.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source= " + lFileName + ";Persist Security Info=True";
                         ARemoteObjConfig.DBInfo = lDBInfo;
                     }

@@ -497,7 +497,7 @@ namespace Albelia.PartPlatform.Common.PartModel {
                 result = false;
                 throw new Exception("InnerWidth 或者 InnerHeight 小於0");
             }
-            if (!result) {
+            if (result) {
                 for (int i = 0; i < this.SubSpaceCount; i++) {
                     result = GetChildSpaces(i).CheckSize();
                     if (!result) {
@@ -803,7 +803,7 @@ namespace Albelia.PartPlatform.Common.PartModel {
                     // New space i goes to child slot curIndex + i. Its splitter goes to curIndex +
                     // i - 1, so splitter k always lies between child k and child k + 1.
                     parent.InsertSplitter(curIndex + i - 1, spliter);
-                    pos -= AFactors[i - 1].Size;
+                    pos += (AOrientation == eDivideOrientation.soHorz ? -1 : 1) * AFactors[i - 1].Size;
                     spliter.Pos = pos;
                     SplitToParentSetNewSpaceScale(newSpace, AFactors[i], oldScale, AFactors.ScaleSum, oldSpaceIsFixedSize);
                     preSpace = newSpace;
