@@ -41,6 +41,7 @@ namespace quaveTia.Common
 		atRelease,
 		App_ExeRemote,
 		App_ExeLocalRemoteServ,
+		ModelWeb,
 		Unknown = UnKnow,
 		WinForm = Client,
 		WebForm = WebClient,
@@ -596,6 +597,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 四舍六入五成双
 		/// </summary>
-		MidpointRoundingToEven
+		MidpointRoundingToEven,
+		/// <summary>
+		/// 001 CBasePriceCalculate 所用；ExConvert.Round 无专门分支，按四舍五入处理（CBaseLocalPriceCalculate 在同处用 NormalRounding）
+		/// </summary>
+		rtUp,
+		NormalRounding = rounding,
 	}
 }

@@ -7,6 +7,123 @@ CREATE TABLE IF NOT EXISTS T_Base_Sequence (
     m_CodeSequence int
 );
 
+-- T_System_Log: TSystem_LogTable (025), the row CSystemLogController.GetSystemLogTable builds; written by CSystemLogDBManager.
+CREATE TABLE IF NOT EXISTS T_System_Log (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_app_id varchar(50),
+    m_app_name_cn varchar(100),
+    m_app_name_en varchar(100),
+    m_hostname varchar(100),
+    m_ip varchar(50),
+    m_account_code varchar(50),
+    m_login_server varchar(100),
+    m_login_name varchar(50),
+    m_netaddress varchar(50),
+    m_op_date datetime,
+    m_op_desc varchar(255),
+    m_op_display_name varchar(100),
+    m_op_id int,
+    m_op_key varchar(50),
+    m_machine_code varchar(100),
+    m_cpu varchar(100),
+    m_harddisk varchar(100),
+    m_remark varchar(255)
+);
+
+-- T_OnlineUser: TOnlineUser (025); COnlineUserDBManager registers, checks and removes rows (m_time: the row version GetOnlineUser reads after);
+-- 023 COnlineUserDataControllerByDB also writes m_user_ip and m_is_lan_user.
+CREATE TABLE IF NOT EXISTS T_OnlineUser (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_login_server varchar(100),
+    m_app_id varchar(50),
+    m_app_name_en varchar(100),
+    m_app_name_cn varchar(100),
+    m_account_code varchar(50),
+    m_login_name varchar(50),
+    m_machine_code varchar(100),
+    m_login_date datetime,
+    m_rec_state tinyint,
+    m_time bigint,
+    m_user_ip varchar(50),
+    m_is_lan_user bit
+);
+
+-- Part prices (001 CPartitionDataServices, CBaseLocalPriceCalculate; 029 price managers).
+-- T_Model_MaterialColor: a colour's price grade, looked up by brand and colour code.
+CREATE TABLE IF NOT EXISTS T_Model_MaterialColor (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_sort_id varchar(50),
+    m_materialcolor_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_pricegrade tinyint,
+    m_texturebitmap varchar(255),
+    m_time int
+);
+-- T_Price_ComponentPrice: a component's price rule, the 28 fields QueryPriceParamsByCode reads.
+CREATE TABLE IF NOT EXISTS T_Price_ComponentPrice (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_component_id varchar(50),
+    m_component_code varchar(50),
+    m_partdefine_id varchar(50),
+    m_name varchar(100),
+    m_sort_id varchar(50),
+    m_calculate_mode_id int,
+    m_adjustmode_id int,
+    m_is_calculate_price bit,
+    m_ischecksize bit,
+    m_iskey bit,
+    m_minamount float,
+    m_pricegrade_1 float, m_pricegrade_2 float, m_pricegrade_3 float, m_pricegrade_4 float, m_pricegrade_5 float,
+    m_pricegrade_6 float, m_pricegrade_7 float, m_pricegrade_8 float, m_pricegrade_9 float, m_pricegrade_10 float,
+    m_process_mode varchar(50),
+    m_rawmaterial_code varchar(50),
+    m_sizespec varchar(50),
+    m_workingsort_code varchar(50),
+    m_size_price blob,
+    m_color_price blob
+);
+-- T_Price_CalculateMode: the calculate mode; its grade prices live in T_PriceGroup_PriceGrade
+-- (GetPriceGroup adds the m_pricegrade_N columns itself, so the table holds none).
+CREATE TABLE IF NOT EXISTS T_Price_CalculateMode (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_calculate_mode_id int,
+    m_name varchar(100),
+    m_display_name varchar(100),
+    m_adjustmode_id int,
+    m_minamount float,
+    m_computunit varchar(20),
+    m_calculate_1 varchar(50),
+    m_calculate_2 varchar(50),
+    m_calculate_3 varchar(50),
+    m_expressions varchar(255),
+    m_pricecarry int,
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_PriceGroup_PriceGrade (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_price_group_id int,
+    m_grade_name varchar(50),
+    m_value float,
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_AdjustSize_Detail (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_adjustmode_id int,
+    m_size_spec varchar(50),
+    m_size_sn int,
+    m_size_value float,
+    m_rec_state int,
+    m_time int
+);
+
 -- 023 organisations (009 TOrganDefine.cs): COrganSP, COrganKindSP, CDeptDefineSP, CDeptPostSP,
 -- CPostDefineSP, CEmployeeSP, CPostEmployeeRelationSP, CRoleDeptRelationSP, CRoleDeptPostRelationSP.
 CREATE TABLE IF NOT EXISTS T_Organ (
@@ -123,13 +240,7 @@ CREATE TABLE IF NOT EXISTS T_Base_ModuleDefine (
     m_name_cn varchar(100), m_summarize varchar(255), m_hascheck bit, m_isauthorize bit, m_service_id varchar(50)
 );
 
--- Online users: 023 COnlineUserDataControllerByDB and 027 COnlineUserDBManager; login servers (009 TServerDefine).
-CREATE TABLE IF NOT EXISTS T_OnlineUser (
-    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_app_id varchar(50), m_app_name varchar(100), m_app_name_en varchar(100),
-    m_app_name_cn varchar(100), m_login_name varchar(50), m_account_code varchar(50), m_user_ip varchar(50),
-    m_ip varchar(50), m_host_name varchar(100), m_net_address varchar(50), m_machine_code varchar(100),
-    m_login_server varchar(100), m_is_lan_user bit, m_login_date datetime, m_rec_state int, m_time datetime
-);
+-- Login servers (009 TServerDefine): COnlineUserManager tells LAN from remote logins by them.
 CREATE TABLE IF NOT EXISTS T_Base_ServerDefine (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_server_id varchar(50), m_key varchar(50), m_type int,
     m_server_kind int, m_ip varchar(50), m_protocol varchar(20), m_port int, m_url varchar(255), m_description varchar(255),

@@ -10,6 +10,7 @@ using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Services;
 using quaveTia.Services;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Program.Tests
@@ -148,6 +149,19 @@ namespace Program.Tests
 		}
 
 		public IUserInfo User { get { return m_UserInfo; } }
+
+		public bool WriteSystemLog(byte[] ALoginInfo, string AOPKey)
+		{
+			DataWrapSvc.AddLoginInfo(ALoginInfo);
+			return WriteSystemLog(AOPKey);
+		}
+	}
+
+	/// <summary>A server of its own for the log test: a server application reads its services from its first config.</summary>
+	[CApplication(AppName = "Part027Log", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027LogMiddleWareSvc : Part027MiddleWareSvc
+	{
 	}
 
 	/// <summary>A batch-commit master as the server's services are, keeping what reaches it.</summary>
@@ -170,7 +184,7 @@ namespace Program.Tests
 
 	public class Part027Tests
 	{
-		private static string WriteServerConfig(string AEnableTicket)
+		private static string WriteServerConfig(string AEnableTicket, string ADataFile = "")
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -184,16 +198,18 @@ namespace Program.Tests
   <appSettings>
     <add key=""ServerURL"" value=""127.0.0.1"" />
     <add key=""IsCheckOnlineUser"" value=""true"" />
+    <add key=""IsWriteLocalSystemLog"" value=""true"" />
     <add key=""EnableTicket"" value=""" + AEnableTicket + @""" />
   </appSettings>
   <AlbeliaAppSettings>
     <DBSettings>
       <AppType Value=""Server"" DBInfoID=""2"" />
       <DBInfo ID=""1"" DBMSID=""MSACCESS"" DBName=""Other"" />
-      <DBInfo ID=""2"" DBMSID=""MSACCESS"" DBName=""Part027"" />
+      <DBInfo ID=""2"" DBMSID=""MSACCESS"" DBName=""Part027"" OleProvider=""Microsoft.Jet.OLEDB.4.0"" FileName=""" + ADataFile + @""" />
     </DBSettings>
     <RemoteObjectSettings>
-      <Object Name=""IOnlineUserService"" Type=""Local"" ServerType=""Local"" Uri=""Part027@quaveTia.Common.Services.COnlineUserDBManager"" />
+      <Object Name=""IOnlineUserService"" Type=""Local"" ServerType=""Local"" Uri=""Program@quaveTia.Common.Services.COnlineUserDBManager"" />
+      <Object Name=""ILocalSystemLogService"" Type=""Local"" ServerType=""Local"" Uri=""Program@quaveTia.Common.CSystemLogDBManager"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>");
@@ -507,6 +523,109 @@ namespace Program.Tests
 			Assert.Equal(500L, newIDs.Rows[0]["m_NewRID"]);
 			data.Dispose();
 			File.Delete(file);
+		}
+		/// <summary>A server database: an Access file (SQLite underneath) with the tables of start/Server/schema.sql.</summary>
+		private static AccessDataAccess OpenServerData(out string AFile)
+		{
+			AFile = Path.Combine(Path.GetTempPath(), "part027_" + Guid.NewGuid().ToString("N") + ".mdb");
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = AFile;
+			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
+			Assert.True(data.CreateDataBase(AFile));
+			long affected;
+			data.Execute(File.ReadAllText(DataTests.SchemaFile()), out affected);
+			return data;
+		}
+
+		/// <summary>The login info a client's system data carries.</summary>
+		private static ExDataTable LoginInfo()
+		{
+			ExDataTable login = new ExDataTable("T_Login");
+			string[] names = { "m_app_id", "m_app_name", "m_name_cn", "m_host_name", "m_ip", "m_net_address", "m_machineid", "m_account_code", "m_login_name", "m_server_ip" };
+			foreach (string name in names)
+			{
+				login.Columns.Add(name, typeof(string));
+			}
+			login.Rows.Add("app027", "Part027", "", "h027", "127.0.0.1", "00-11", "m027", "A027", "u027", "127.0.0.1");
+			return login;
+		}
+
+		/// <summary>
+		/// Runs AAction with HKLM\SoftWare\PridaLin\Server "Path" naming the folder of Program.dll, where the
+		/// server loads its local services from. The server joins it and the config's Uri with '\';
+		/// Mono reads such a path only when MONO_IOMAP=all is set at its start (Program.Tests.runsettings).
+		/// </summary>
+		private static void InServerFolder(Action AAction)
+		{
+			RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Server");
+			key.SetValue("Path", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
+			try
+			{
+				AAction();
+			}
+			finally
+			{
+				key.DeleteValue("Path");
+			}
+		}
+
+		[Fact]
+		public void SystemLog_WrittenByTheMiddleWare_IsReadBackFromTheServerDatabase()
+		{
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				InServerFolder(() =>
+				{
+					Part027MiddleWareSvc service = new Part027LogMiddleWareSvc();
+					service.Open(WriteServerConfig("false", file));
+					Assert.True(service.WriteSystemLog(LoginInfo().Vdata, "OP_Login"));
+				});
+				IDataParameter[] key;
+				data.CreateDBParameters(1, out key);
+				key[0].Value = "OP_Login";
+				DataTable saved;
+				Assert.Equal(1, data.Select("T_System_Log", "*", "m_op_key = ?", out saved, key));
+				Assert.Equal("u027", saved.Rows[0]["m_login_name"]);
+				Assert.Equal("m027", saved.Rows[0]["m_machine_code"]);
+				Assert.Equal("127.0.0.1", saved.Rows[0]["m_login_server"]);
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void OnlineUser_IsOnlineFromRegisterUntilUnregister()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				IOnlineUserService service = new COnlineUserDBManager();
+				service.InitService(user, sysRole, data);
+				byte[] login = LoginInfo().Vdata;
+				byte[] sysData = null;
+				Assert.False(service.IsUserOnline(login, ref sysData));
+				Assert.True(service.RegistOnlineUser(login, ref sysData));
+				Assert.True(service.RegistOnlineUser(login, ref sysData));
+				Assert.True(service.IsUserOnline(login, ref sysData));
+				Assert.True(service.UnRegisterOnlineUser(login, ref sysData));
+				Assert.False(service.IsUserOnline(login, ref sysData));
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void MiddleWare_GetServiceObject_CreatesTheLocalServiceFromTheServerFolder()
+		{
+			InServerFolder(() =>
+			{
+				Part027MiddleWareSvc service = new Part027MiddleWareSvc();
+				service.Open(WriteServerConfig("false"));
+				Assert.IsType<COnlineUserDBManager>(service.GetServiceObject(typeof(IOnlineUserService)));
+			});
 		}
 	}
 }
