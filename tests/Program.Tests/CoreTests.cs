@@ -4,6 +4,9 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using Xunit;
 
+// The tests share process-wide state (PROGRAM_SQLITE_DIR, Mono's registry), so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Program.Tests
 {
     public class CoreTests
