@@ -11,7 +11,7 @@ namespace welmeTra.Client
 	/// </summary>
 	public interface IView
 	{
-		nint Handle{get;}
+		IntPtr Handle{get;}
 
 		Panel GetWorkArea();
 	}

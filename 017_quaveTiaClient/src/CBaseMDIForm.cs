@@ -7,7 +7,7 @@ namespace quaveTia.Client
     /// <summary>
     /// MDI类
     /// </summary>
-    public class CBaseMDIForm : CBaseForm
+    public class CBaseMDIForm : TalbeRex.CBaseForm
     {
         private System.ComponentModel.IContainer components;
 

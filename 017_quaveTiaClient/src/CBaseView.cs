@@ -3,7 +3,7 @@ using quaveTia.Common;
 
 namespace quaveTia.Client
 {
-    public partial class CBaseView : CBaseForm
+    public partial class CBaseView : TalbeRex.CBaseForm
     {
         #region Dispose
         protected override void Dispose(bool disposing)

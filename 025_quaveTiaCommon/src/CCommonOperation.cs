@@ -294,5 +294,134 @@ namespace quaveTia.Common
 		}
 
 		#endregion
+
+		#region 错误消息表
+
+		/// <summary>
+		/// 将服务器返回的错误消息表（ErrorTableFieldDefine 的字段）转为错误对象；没有行时为空的成功对象
+		/// </summary>
+		public static IErrorMsg DeserializeErrorObjFormTable(DataTable ATable)
+		{
+			CErrorMsg Result = new CErrorMsg();
+			if (ATable == null)
+			{
+				return Result;
+			}
+			foreach (DataRow Row in ATable.Rows)
+			{
+				ErrorMsgEntity Entity = new ErrorMsgEntity();
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.ErrorCode)) Entity.ErrorCode = ExConvert.ToInt64(Row[ErrorTableFieldDefine.ErrorCode]);
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.RaiseErrorType)) Entity.RaiseErrorType = (ErrorSourceType)ExConvert.ToInt32(Row[ErrorTableFieldDefine.RaiseErrorType]);
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.ErrorName)) Entity.ErrorName = Row[ErrorTableFieldDefine.ErrorName].ToString();
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.StackTrace)) Entity.StackTrace = Row[ErrorTableFieldDefine.StackTrace].ToString();
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.ErrorSource)) Entity.ErrorSource = Row[ErrorTableFieldDefine.ErrorSource].ToString();
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.DisplayName)) Entity.Error_DisplayName = Row[ErrorTableFieldDefine.DisplayName].ToString();
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.UserErrorMsg)) Entity.UserErrorMsg = Row[ErrorTableFieldDefine.UserErrorMsg].ToString();
+				if (ATable.Columns.Contains(ErrorTableFieldDefine.SysErrorMsg)) Entity.SysErrorMsg = Row[ErrorTableFieldDefine.SysErrorMsg].ToString();
+				Result.Add(Entity);
+			}
+			return Result;
+		}
+
+		#endregion
+
+		#region 本机信息
+
+		public static string GetHostName()
+		{
+			return System.Net.Dns.GetHostName();
+		}
+
+		/// <summary>
+		/// 本机地址；解析不到时为回环地址
+		/// </summary>
+		public static System.Net.IPAddress[] GetLocalIP()
+		{
+			System.Net.IPAddress[] Result = null;
+			try
+			{
+				Result = System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName());
+			}
+			catch (System.Net.Sockets.SocketException)
+			{
+			}
+			if (Result == null || Result.Length == 0)
+			{
+				Result = new System.Net.IPAddress[] { System.Net.IPAddress.Loopback };
+			}
+			return Result;
+		}
+
+		/// <summary>
+		/// 第一块在用的非回环网卡的物理地址（XX-XX-XX-XX-XX-XX）
+		/// </summary>
+		public static string GetLocalNetAddress()
+		{
+			foreach (System.Net.NetworkInformation.NetworkInterface Item in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+			{
+				byte[] Bytes = Item.GetPhysicalAddress().GetAddressBytes();
+				if (Item.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback
+					&& Item.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up && Bytes.Length > 0)
+				{
+					return BitConverter.ToString(Bytes);
+				}
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// 硬件序列号（CPU、硬盘经 WMI，网卡为物理地址）追加到 AInfo；取不到时不追加
+		/// </summary>
+		public static void GetMachineInfo(HardwareType AType, ref System.Text.StringBuilder AInfo)
+		{
+			if (AType == HardwareType.ht_Netcard)
+			{
+				AInfo.Append(GetLocalNetAddress());
+				return;
+			}
+			string Query = AType == HardwareType.ht_CPU ? "select ProcessorId from Win32_Processor" : "select SerialNumber from Win32_PhysicalMedia";
+			string Property = AType == HardwareType.ht_CPU ? "ProcessorId" : "SerialNumber";
+			try
+			{
+				using (System.Management.ManagementObjectSearcher Searcher = new System.Management.ManagementObjectSearcher(Query))
+				{
+					foreach (System.Management.ManagementBaseObject Item in Searcher.Get())
+					{
+						object Value = Item[Property];
+						if (Value != null && Value.ToString().Trim().Length > 0)
+						{
+							AInfo.Append(Value.ToString().Trim());
+							break;
+						}
+					}
+				}
+			}
+			catch (Exception)
+			{
+				// 无 WMI 的系统上取不到序列号
+			}
+		}
+
+		/// <summary>
+		/// 机器码：CPU、硬盘序列号与网卡地址的 MD5（32 位十六进制）
+		/// </summary>
+		public static string GetMachineID32()
+		{
+			System.Text.StringBuilder Info = new System.Text.StringBuilder();
+			GetMachineInfo(HardwareType.ht_CPU, ref Info);
+			GetMachineInfo(HardwareType.ht_HardDisk, ref Info);
+			GetMachineInfo(HardwareType.ht_Netcard, ref Info);
+			if (Info.Length == 0)
+			{
+				Info.Append(GetHostName());
+			}
+			using (System.Security.Cryptography.MD5 Md5 = System.Security.Cryptography.MD5.Create())
+			{
+				byte[] Hash = Md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Info.ToString()));
+				return BitConverter.ToString(Hash).Replace("-", string.Empty);
+			}
+		}
+
+		#endregion
 	}
 }

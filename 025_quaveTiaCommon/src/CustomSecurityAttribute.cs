@@ -15,7 +15,7 @@ namespace quaveTia.Common
         /// <summary>
         /// When null is passed, Roles stays null rather than becoming an empty array.
         /// </summary>
-        public CustomSecurityAttribute(string[] Roles)
+        public CustomSecurityAttribute(params string[] Roles)
         {
             if (Roles != null)
                 m_Roles = Roles;

@@ -161,7 +161,10 @@ namespace quaveTia.Common
 		/// </summary>
 		Local, //本地
 		Remote, // 远程
-		Unknow //未知
+		Unknow, //未知
+		Biz = 10,
+		Account = 11,
+		TCP = 12
 	}
 
 	/// <summary>
@@ -196,7 +199,14 @@ namespace quaveTia.Common
 		RemoteReport,
 		OrganManager,
 		OrganQueryService,
-		PriceService
+		PriceService,
+		LocalBizService = LocalBiz,
+		RemoteBizService = RemoteBiz,
+		LocalPartService = LocalPart,
+		RemotePartService = RemotePart,
+		Server = 20,
+		Web = 21,
+		AppServ = 22
 	}
 
 	/// <summary>
@@ -244,7 +254,9 @@ namespace quaveTia.Common
 		Access = MSACCESS,
 		MS_ACCESS = MSACCESS,
 		SQL_SERVER = SQL2000,
-		MSSQLServer2000 = SQL2000
+		MSSQLServer2000 = SQL2000,
+		MSSQL2000 = SQL2000,
+		SqlServer = SQL2000
 	}
 
 	/// <summary>
@@ -255,7 +267,11 @@ namespace quaveTia.Common
 		UniCode,
 		UnicodeCode = UniCode,
 		UTF8Code,
-		ASCII
+		EM_UTF8 = UTF8Code,
+		ASCII,
+		Base64 = 10,
+		MD5 = 11,
+		MD5_Method2 = 12
 	}
 
 	/// <summary>
@@ -299,7 +315,20 @@ namespace quaveTia.Common
 		RemoteUser = Associator,
 		ServerLocal = LocalUser,
 		SYS_USER = LocalUser,
-		System = LocalUser
+		System = LocalUser,
+		Local = LocalUser,
+		Remote = Associator,
+		NormalUser = Associator,
+		UnKnown = UnKnow,
+		Unknown = UnKnow,
+		Executive = 10,
+		AccountsUser = 11,
+		RemoteManager = 12,
+		LocalManager = 13,
+		Offline = 14,
+		ADMIN = 15,
+		buyer = 16,
+		quaveTiaApp = 17
 	}
 	
 	/// <summary>
@@ -322,7 +351,9 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 进程外服务模式
 		/// </summary>
-		OUT_PROCESS
+		OUT_PROCESS,
+		SingleMode = Standard,
+		Client = 10
 	}
 
 	/// <summary>
@@ -365,7 +396,12 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知平台
 		/// </summary>
-		Unkonw
+		Unkonw,
+		PlatformController = 10,
+		PlatformService = 11,
+		Server = 12,
+		Client = 13,
+		quaveTia = 14
 	}
 
 	/// <summary>
@@ -470,8 +506,12 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 缺省账户
 		/// </summary>
-		Default
-
+		Default,
+		Network = NetUser,
+		Local = SingleUser,
+		Login = 10,
+		BizService = 11,
+		OffLine = 12
 	}
 
 	/// <summary>
@@ -505,8 +545,9 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 网卡
 		/// </summary>
-		ht_Netcard
-
+		ht_Netcard,
+		CpuSerialNumber = ht_CPU,
+		HardDiskSerialNumber = ht_HardDisk
 	}
 
 	/// <summary>

@@ -10,5 +10,9 @@ namespace quaveTia.Common
 		IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole);
 
 		CRemoteObjectConfig GetRemoteObjectConfig(ISysConfigRole ASysConfigRole, Type AType, DoExecLogin ALoginEvent, out IUserInfo AUserInfo);
+
+		bool CheckServcie(ISysConfigRole ASysConfigRole, string AServiceName, out IUserInfo AUserInfo);
+
+		bool RegisterPrivatePlatformConfig(IUserInfo AUserInfo, byte[] AData);
 	}
 }

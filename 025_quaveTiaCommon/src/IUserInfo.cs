@@ -13,7 +13,7 @@ namespace quaveTia.Common
 
 		EPlatformType PlatformType { get; set; }
 
-		IRole Role { get; }
+		IRole Role { get; set; }
 
 		ESysUserType UserType { get; set; }
 		string AppName { get; }
@@ -24,5 +24,12 @@ namespace quaveTia.Common
 		EAppType AppType { get; }
 		IAppRole AppRole { get; }
 		object ClientInfo { get; }
+		string AppID { get; set; }
+		string Verify_Code { get; set; }
+		byte[] UserData { get; set; }
+		string UserName_EN { get; set; }
+		string UserName { get; set; }
+		string OrganCode { get; set; }
+		string Machine_ID { get; set; }
 	}
 }

@@ -75,7 +75,13 @@ namespace quaveTia.Common
 		Local = 0,
 		Inner = Local,
 		Remote = 1,
-		UnKnow =2
+		UnKnow =2,
+		Library = Local,
+		TcpChannel = 3,
+		Security = 4,
+		Controller = 5,
+		AppDomain = 6,
+		CTax = 7
 	}
 	#endregion
 

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System;
 using System.Collections.Generic;
 using quaveTia.Common;
-using quaveTia.System;
 using quaveTia.Common.Data;
 
 namespace quaveTia.Client.Common

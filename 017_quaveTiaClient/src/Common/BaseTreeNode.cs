@@ -4,7 +4,6 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using quaveTia.Client.Common;
 using quaveTia.Common;
-using quaveTia.System;
 using quaveTia.Common.Data;
 
 namespace quaveTia.Client.Common

@@ -4,7 +4,6 @@ using quaveTia.Common.Attribute;
 using System.Windows.Forms;
 using quaveTia.Common.Data;
 using System.IO;
-using quaveTia.Common.Security;
 using System.Diagnostics;
 using System.Reflection;
 using System.Data;
@@ -71,7 +70,7 @@ namespace quaveTia.Client.Common
                     IAppRole mAppRole = GetAppRole(AType);
                     if (mAppRole != null)
                     {
-                        if (mAppRole.AppType == EAppType.WebController)
+                        if (mAppRole.AppType == EAppType.WebClient)
                         {
                             mIsOK = InitWebClient(mAppRole, AType);
                         }
@@ -114,7 +113,7 @@ namespace quaveTia.Client.Common
             }
             m_HelperContainer.SecurityManager.GetPlatformType(AType);
 
-            m_UserInfo = ((IClientUserManager)AppRole.UserManager).RegisterUser(Name, Pass, AppRole, ESysUserType.Executive, EPlatformType.Business, string.Empty);
+            m_UserInfo = ((IClientUserManager)AppRole.UserManager).RegisterUser(Name, Pass, AppRole, ESysUserType.Executive, EPlatformType.Application, string.Empty);
             if (m_UserInfo != null)
             {
                 //注册Net服务
@@ -127,13 +126,13 @@ namespace quaveTia.Client.Common
                     if (CCommonOperation.SameText(RemotingPath, CommonClientConfig))
                     {
                         m_SysConfigRole = 
-                            CPublicConfingManager.RegisterPlatformConfig(AppRole, EPlatformType.Business, RemotingPath);
+                            CPublicConfingManager.RegisterPlatformConfig(AppRole, EPlatformType.Application, RemotingPath);
                     }
                     else
                     {
                         m_SysConfigRole =
                             CPublicConfingManager.MergePlatformConfig(
-                            m_UserInfo, EPlatformType.Business, RemotingPath, CommonClientConfig);
+                            m_UserInfo, EPlatformType.Application, RemotingPath, CommonClientConfig);
                     }
                     if (m_SysConfigRole != null)
                     {
@@ -156,7 +155,7 @@ namespace quaveTia.Client.Common
 
                         if (mRemoteServer != null)
                         {
-                            mRemoteServer.PlatformType = EPlatformType.Business;
+                            mRemoteServer.PlatformType = EPlatformType.Application;
                             mRemoteServer.ServerBizType = EServerBizType.Web;
                             ((IServerList)AppRole).AddRemoteServer(mRemoteServer);
                             AppRole.LocalServer = String.Format("{0}://{1}:{2}", mRemoteServer.Protocol, mRemoteServer.IP, mRemoteServer.Port);
@@ -165,7 +164,7 @@ namespace quaveTia.Client.Common
                         mRemoteServer = m_SysConfigRole.PlatformConfigManager.GetPlatformConfig(m_SysConfigRole, m_UserInfo).GetRemoteAccountsServer(); 
                         if (mRemoteServer != null)
                         {
-                            mRemoteServer.PlatformType = EPlatformType.Business;
+                            mRemoteServer.PlatformType = EPlatformType.Application;
                             mRemoteServer.ServerBizType = EServerBizType.Web;
                             ((IServerList)AppRole).AddRemoteServer(mRemoteServer);
                             AppRole.RemoteServer = String.Format("{0}://{1}:{2}", mRemoteServer.Protocol, mRemoteServer.IP, mRemoteServer.Port);
@@ -201,7 +200,7 @@ namespace quaveTia.Client.Common
             IConfigFilePathManager mConfigPathManger = CConfigPathFactory.GetService(AppRole);
 
             m_HelperContainer.SecurityManager.GetPlatformType(AType);
-            m_UserInfo = ((IClientUserManager)AppRole.UserManager).RegisterUser(Name, Pass, AppRole, ESysUserType.Executive, EPlatformType.Business, string.Empty);
+            m_UserInfo = ((IClientUserManager)AppRole.UserManager).RegisterUser(Name, Pass, AppRole, ESysUserType.Executive, EPlatformType.Application, string.Empty);
             if (m_UserInfo != null)
             {
                 String RemotingPath = string.Empty;
@@ -216,7 +215,7 @@ namespace quaveTia.Client.Common
 
                 if (File.Exists(RemotingPath))
                 {
-                    m_SysConfigRole = CPublicConfingManager.RegisterPlatformConfig(AppRole, EPlatformType.Business, RemotingPath);
+                    m_SysConfigRole = CPublicConfingManager.RegisterPlatformConfig(AppRole, EPlatformType.Application, RemotingPath);
                     if (m_SysConfigRole != null)
                     {
                         if (String.IsNullOrEmpty(RemotingConfiguration.ApplicationName) ||

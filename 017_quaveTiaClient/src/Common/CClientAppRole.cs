@@ -122,7 +122,7 @@ namespace quaveTia.Client.Common
 		{
             m_HelperContainer = new CHelperContainer();
             m_AppInfo = new CAppInfo();
-            m_AppInfo.AppType = EAppType.None;
+            m_AppInfo.AppType = EAppType.UnKnow;
             m_AppInfo.AppName = string.Empty;
             
 			// InitRole reads m_HelperContainer and AppName from the fields, so m_AppInfo and
@@ -354,13 +354,13 @@ namespace quaveTia.Client.Common
         public List<CRemoteServerInfo> FindLocalLoginServer()
         {
             //如果平台类型为系统平台，为登录服务器，为本地应用模式
-           return FindServerInfo(EPlatformType.System, EServerBizType.LocalLogin);
+           return FindServerInfo(EPlatformType.Application, EServerBizType.LocalLogin);
         }
 
         public List<CRemoteServerInfo> FindRemoteLoginServer()
         {
             //如果平台类型为系统平台，为登录服务器，为远程应用模式
-            return FindServerInfo(EPlatformType.System, EServerBizType.RemoteLogin);
+            return FindServerInfo(EPlatformType.Application, EServerBizType.RemoteLogin);
         }
 
         public List<CRemoteServerInfo> FindLocalBizServer()

@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Security.Principal;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.System;
 using System.Data;
 
 namespace quaveTia.Client.Common

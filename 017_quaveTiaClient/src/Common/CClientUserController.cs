@@ -2,7 +2,6 @@ using System.Security.Cryptography;
 using System.Security.Principal;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.System;
 using System.Security.Policy;
 
 namespace quaveTia.Client.Common

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
 
-using quaveTia.Common.Entity;
-using quaveTia.Common.Service;
 
 
 #region 客户端异步访问设计
@@ -201,7 +199,7 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum EDialogOPKey
     {
-        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice
+        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate
     }
 
     /// <summary>

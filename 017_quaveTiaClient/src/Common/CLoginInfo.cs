@@ -1,6 +1,5 @@
 using System;
 using quaveTia.Common;
-using quaveTia.Common.Service;
 
 namespace quaveTia.Client.Common
 {
@@ -25,5 +24,28 @@ namespace quaveTia.Client.Common
         /// 是否允许输入口令
         /// </summary>
         public bool EnableInputPsw;
+    }
+}
+
+namespace quaveTia.Client.Common
+{
+    /// <summary>
+    /// 登录对话框使用的帐号信息
+    /// </summary>
+    public class CLoginInfo
+    {
+        public string LoginName = string.Empty;
+
+        public string Password = string.Empty;
+
+        /// <summary>
+        /// 激活码
+        /// </summary>
+        public string VerifyCode = string.Empty;
+
+        /// <summary>
+        /// 是否默认帐号
+        /// </summary>
+        public bool IsDefault;
     }
 }

@@ -292,7 +292,7 @@ namespace quaveTia.Client.Common
         {
             string RetValue = string.Empty;
             IConfigFilePathManager vIConfig = CConfigPathFactory.GetService(this.AppRole);
-            if (APlatformType == EPlatformType.System)
+            if (APlatformType == EPlatformType.Application)
             {
                 RetValue = vIConfig.GetAppConfigFilePath();
             }

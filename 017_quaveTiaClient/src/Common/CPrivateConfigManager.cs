@@ -5,9 +5,7 @@ using System.IO;
 using System.Data;
 
 using quaveTia.Common;
-using quaveTia.Common.DBAccess.SQLDom;
 using quaveTia.Common.Data;
-using quaveTia.Common.Serialization;
 
 namespace quaveTia.Client.Common
 {
@@ -91,7 +89,7 @@ namespace quaveTia.Client.Common
         public IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole)
         {
             // Any platform type other than App or Biz is served as the part platform.
-            if (AConfigRole.PlatformType == EPlatformType.AppPlatform)
+            if (AConfigRole.PlatformType == EPlatformType.Application)
             {
                 return GetAppPlatformConfig(AConfigRole);
             }
@@ -172,7 +170,7 @@ namespace quaveTia.Client.Common
             string ConfigFilePath=string.Empty;
             // The app platform uses the path from AppRole. Biz and part use fixed file names under
             // their platform folders. Any other type is treated as part.
-            if (APlatformType == EPlatformType.AppPlatform)
+            if (APlatformType == EPlatformType.Application)
             {
                 ConfigFilePath = AppRole.AppConfigPath;
             }
@@ -254,7 +252,7 @@ namespace quaveTia.Client.Common
         {
             // Each platform is renumbered in turn, App, then Biz, then Part, against the same
             // remote service table.
-            ResetServerIDByPlatform(AppRole, EPlatformType.AppPlatform, ARemoteSvcTable, AServerTable);
+            ResetServerIDByPlatform(AppRole, EPlatformType.Application, ARemoteSvcTable, AServerTable);
             ResetServerIDByPlatform(AppRole, EPlatformType.BizPlatform, ARemoteSvcTable, AServerTable);
             ResetServerIDByPlatform(AppRole, EPlatformType.PartPlatform, ARemoteSvcTable, AServerTable);
         }
@@ -366,7 +364,7 @@ namespace quaveTia.Client.Common
             if (AUserInfo != null && ATable != null && ATable.Rows.Count > 0)
             {
                 string BinPath = string.Empty;
-                if (AUserInfo.AppType == EAppType.WinForm)
+                if (AUserInfo.AppType == EAppType.Client)
                 {
                     // WinForm apps take the bin folder under the domain base directory. Other app
                     // types take the bin path from the path manager with a separator added.
@@ -438,7 +436,7 @@ namespace quaveTia.Client.Common
             if (AppRole != null)
             {
                 ISysConfigRole iSysConfigRole = null;
-                iSysConfigRole = CPublicConfingManager.RegisterPlatformConfigRole(AppRole, EPlatformType.AppPlatform);
+                iSysConfigRole = CPublicConfingManager.RegisterPlatformConfigRole(AppRole, EPlatformType.Application);
                 if (iSysConfigRole != null)
                 {
                     AddPlatformConfigManager(iSysConfigRole);
@@ -476,7 +474,7 @@ namespace quaveTia.Client.Common
             if (CheckMethodParameters(ASysConfigRole, m_AppSettingManager, m_PlatformConfig))
             {
                 CClientAppConfigManager IAppConfManager = null;
-                if (ASysConfigRole.PlatformType == EPlatformType.AppPlatform)
+                if (ASysConfigRole.PlatformType == EPlatformType.Application)
                 {
                     if (!m_AppConfig.ContainsKey(ASysConfigRole.AppRole.AppName))
                     {
@@ -517,7 +515,7 @@ namespace quaveTia.Client.Common
         {
             if (CheckMethodParameters(AppRole, AppConfigManager))
             {
-                if (APlatformType == EPlatformType.AppPlatform)
+                if (APlatformType == EPlatformType.Application)
                 {
                     if (!m_AppConfig.ContainsKey(AppRole.AppName))
                     {
@@ -645,7 +643,7 @@ namespace quaveTia.Client.Common
                                             // Remote users get it as the default remote account
                                             // server. Everyone else gets it as the default local
                                             // account server.
-                                            AppPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.AppPlatform);
+                                            AppPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
                                             if (File.Exists(AppPath))
                                             {
                                                 if (AUserInfo.UserType == ESysUserType.Remote)
@@ -658,7 +656,7 @@ namespace quaveTia.Client.Common
                                                 }
                                                 m_AppSettingManager.SaveServerSetting(AppPath, iServerInfo);
                                             }
-                                            AppPath = m_AppSettingManager.GetConfigFilePath(EPlatformType.AppPlatform);
+                                            AppPath = m_AppSettingManager.GetConfigFilePath(EPlatformType.Application);
                                             if (File.Exists(AppPath))
                                             {
                                                 if (AUserInfo.UserType == ESysUserType.Remote)

@@ -17,14 +17,9 @@ using System.Text;
 using System.Threading;
 using quaveTia.Common;
 using quaveTia.Common.Net;
-using quaveTia.Common.IO;
 using quaveTia.Common.Data;
-using quaveTia.Common.Security;
 using quaveTia.Common.Interfaces;
-using quaveTia.Common.Xml;
 using quaveTia.Common.Attribute;
-using quaveTia.Common.Control;
-using quaveTia.Common.Statistic;
 using Microsoft.VisualBasic.Devices;
 
 namespace quaveTia.Client.Common{
@@ -145,7 +140,7 @@ namespace quaveTia.Client.Common{
         public IUserInfo FindLocalUserInfo() {
             IUserInfo oUserInfo = null;
             // Example filter: a tier value of 3 gives "m_platform_type = 3".
-            List<CClientUserController> oFindList = Find(string.Format("{0} = {1}", "m_platform_type", (int)EPlatformType.PlatformLocal));
+            List<CClientUserController> oFindList = Find(string.Format("{0} = {1}", "m_platform_type", (int)EPlatformType.Application));
             foreach (CClientUserController ACtrl in oFindList) {
                 // Associators registered on the Local tier are skipped. Only a Local-type user is
                 // returned, the first found, or null.
@@ -331,7 +326,7 @@ namespace quaveTia.Client.Common{
                             // An existing local user is reused and gets the new licence data
                             // applied to it. Otherwise CreateUser builds one with the licence and
                             // a new controller row is added.
-                            CClientUserController oCtrl=FindController(EPlatformType.PlatformLocal, AUserType);
+                            CClientUserController oCtrl=FindController(EPlatformType.Application, AUserType);
                             if(oCtrl!=null){
                                 AUserInfo=oCtrl.UserInfo;
                                 CUserLicensesManager.SetUserLicensesInfo(AUserInfo, ALicensesInfo);
@@ -350,7 +345,7 @@ namespace quaveTia.Client.Common{
                             AUserInfo.AccountCode = AAccountCode;
                             AUserInfo.UserID = AUserID;
                             AUserInfo.AppID = AAppID;
-                            AUserInfo.PlatformType = EPlatformType.PlatformLocal;
+                            AUserInfo.PlatformType = EPlatformType.Application;
                             AUserInfo.IsLogined = true;
                             AUserInfo.UserData = AUserData;
                             oCtrl.LocalUserKind = AUserInfo.LocalUserKind;
@@ -359,7 +354,7 @@ namespace quaveTia.Client.Common{
                             oCtrl.OrganName = AOrganName;
                             oCtrl.UserID = AUserInfo.UserID;
                             oCtrl.LoginName = AUserInfo.LoginName;
-                            oCtrl.PlatformType = EPlatformType.PlatformLocal;
+                            oCtrl.PlatformType = EPlatformType.Application;
                             oCtrl.AppName = AUserInfo.AppName;
                             oCtrl.AppID = AUserInfo.AppID;
                             oCtrl.UserInfo = AUserInfo;
@@ -368,7 +363,7 @@ namespace quaveTia.Client.Common{
                             
 
                             //登记供应商服务信息
-                            CClientUserController oCtrl = FindController(EPlatformType.PlatformLocal, AUserType);
+                            CClientUserController oCtrl = FindController(EPlatformType.Application, AUserType);
                             IUserInfo oUserInfo = null;
                             if (oCtrl != null) {
                                 oUserInfo = oCtrl.UserInfo;
@@ -381,7 +376,7 @@ namespace quaveTia.Client.Common{
                             oUserInfo.AccountCode = AAccountCode;
                             oUserInfo.UserID = AUserID;
                             oUserInfo.AppID = AAppID;
-                            oUserInfo.PlatformType = EPlatformType.PlatformLocal;
+                            oUserInfo.PlatformType = EPlatformType.Application;
                             oUserInfo.IsLogined = true;
                             oUserInfo.UserData =AUserData;
                             oCtrl.OrganCode = AOrganCode;
@@ -882,7 +877,7 @@ namespace quaveTia.Client.Common{
                 m_LoginUserInfo.LoginName = ALoginName;
                 m_LoginUserInfo.Password = APassword;
                 m_LoginUserInfo.UserType = AUserType;
-                ISysConfigRole oRole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole, EPlatformType.PlatformLocal);
+                ISysConfigRole oRole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole, EPlatformType.Application);
                 IClientConfigManager oManager = (IClientConfigManager)oRole.PlatformConfigManager;
                 IAppConfigManager o1 = oManager.GetPlatformConfig(oRole);
                 if (o1 == null) {
@@ -907,7 +902,7 @@ namespace quaveTia.Client.Common{
                             }
                             // The service can fill EncrptAES through this ref, which is the key
                             // later handed back by Login.
-                            fResult = oService.Login(ALoginInfo, ref ATableDate, ref ASysData, ref AServerInfo, ref EncrptAES);
+                            fResult = oService.Login(ALoginInfo, out ATableDate, out ASysData, out AServerInfo, out EncrptAES);
                             if (fResult) {//登录成功的处理
                                 m_IsLoaded = true;
                                 m_LoginUserInfo.IsLogined = true;
@@ -956,7 +951,7 @@ namespace quaveTia.Client.Common{
                     byte[] ALoginInfo = GetLoginInfo(m_LoginUserInfo,ASysConfigRole.AppRole);
                     IWebManagerLogin oService = (IWebManagerLogin)base.GetLoginServiceObject(typeof(IWebManagerLogin));
                     if (oService != null) {
-                        fResult = oService.ManagerLogin(ALoginInfo, ref AServerInfo, ref ASysData);
+                        fResult = oService.ManagerLogin(ALoginInfo, out AServerInfo, ref ASysData);
                     }
                 } else {
                     // An associator gets a new, unregistered user object for this request instead
@@ -966,9 +961,9 @@ namespace quaveTia.Client.Common{
                     m_LoginUserInfo.Password = APassword;
                     m_LoginUserInfo.UserType = AUserType;
                     byte[] ALoginInfo = GetLoginInfo(m_LoginUserInfo,ASysConfigRole.AppRole);
-                    IWebLogin oService = (IWebLogin)GetServiceObject(typeof(IWebLogin),ASysConfigRole,null, ref AUserInfo);
+                    IWebLogin oService = (IWebLogin)GetServiceObject(typeof(IWebLogin),ASysConfigRole,null, out AUserInfo);
                     if (oService != null) {
-                        fResult = oService.AssociatorLogin(ALoginInfo, ref AServerInfo, ref ASysData);
+                        fResult = oService.AssociatorLogin(ALoginInfo, out AServerInfo, ref ASysData);
                     }
                 }
             } finally {
@@ -989,7 +984,7 @@ namespace quaveTia.Client.Common{
         private bool LogoutAssociator() {
             bool fResult = false;
             IUserInfo oUserInfo = null;
-            CClientUserController oCtrl = FindController(EPlatformType.PlatformLocal, ESysUserType.Associator);
+            CClientUserController oCtrl = FindController(EPlatformType.Application, ESysUserType.Associator);
             // Each of the three associator tiers is marked logged out and its passport is freed. A
             // tier that was never registered is skipped.
             if (oCtrl != null) {
@@ -1026,7 +1021,7 @@ namespace quaveTia.Client.Common{
             // A local logout only reaches the server when a local controller exists. Otherwise
             // false is returned and no service is called.
             if (AUserInfo.UserType == ESysUserType.Local) {
-                oCtrl = FindController(EPlatformType.PlatformLocal, AUserInfo.UserType);
+                oCtrl = FindController(EPlatformType.Application, AUserInfo.UserType);
                 if (oCtrl != null) {
                     IUserInfo oUserInfo = oCtrl.UserInfo; ;
                     oUserInfo = oCtrl.UserInfo;
@@ -1343,11 +1338,11 @@ namespace quaveTia.Client.Common{
                 if (oConfig != null) {
                     // Library components and local services are answered with the local user,
                     // whether or not it is logged in.
-                    if (oConfig.ObjectType == ServiceComponentType.Library || oConfig.ServiceType == EServiceType.LocalService) {
+                    if (oConfig.ObjectType == ServiceComponentType.Library || oConfig.ServiceType == EServiceType.Local) {
                         AUserInfo = this.FindLocalUserInfo();
                     } else {
                         IUserInfo oUserInfo = null;
-                        if (oConfig.ObjectType == ServiceComponentType.Controller && oConfig.ServiceType == EServiceType.RemoteService) {
+                        if (oConfig.ObjectType == ServiceComponentType.Controller && oConfig.ServiceType == EServiceType.Remote) {
                             oUserInfo = FindRemoteUser(ASysConfigRole.PlatformType);
                         }else{
                             oUserInfo = this.FindLocalUserInfo();

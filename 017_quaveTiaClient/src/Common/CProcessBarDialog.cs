@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
-using quaveTia.Common.Service;
 using System.Data;
-using quaveTia.Common.Entity;
 using System.Web;
 using System.Web.UI;
 

@@ -5,7 +5,6 @@ using System.IO;
 using quaveTia.Framework.Client;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
-using quaveTia.Common.Entity;
 
 namespace quaveTia.Client.Common
 {
@@ -448,8 +447,8 @@ namespace quaveTia.Client.Common
             bool result = false;
             if (!m_IsRegister)
             {
-                RegisterSysConfig(AppRole, EPlatformType.Part);
-                RegisterSysConfig(AppRole, EPlatformType.Biz);
+                RegisterSysConfig(AppRole, EPlatformType.PartPlatform);
+                RegisterSysConfig(AppRole, EPlatformType.BizPlatform);
                 result = true;
                 m_IsRegister = true;
             }
@@ -469,7 +468,7 @@ namespace quaveTia.Client.Common
             bool result = false;
             try
             {
-                if (AppRole.AppType == EAppType.Local)
+                if (AppRole.AppType == EAppType.Standalone)
                 {
                     string tempPath = string.Empty;
                     string[] tempDir = null;
@@ -494,11 +493,11 @@ namespace quaveTia.Client.Common
                     string tempFilter = "spf";
                     // Any other type leaves tempPath empty, and Directory.Exists("") is false, so
                     // nothing is registered.
-                    if (APlatformType == EPlatformType.Biz)
+                    if (APlatformType == EPlatformType.BizPlatform)
                     {
                         tempPath = Path.Combine(m_SoftManager.GetBizPlatFormPath(), "sp");
                     }
-                    else if (APlatformType == EPlatformType.Part)
+                    else if (APlatformType == EPlatformType.PartPlatform)
                     {
                         tempPath = Path.Combine(m_SoftManager.GetPartPlatformPath(), "sp");
                     }
@@ -522,7 +521,7 @@ namespace quaveTia.Client.Common
                 // Non-local apps show the error in a prompt box and return false. Local apps get a
                 // new Exception that carries only the message, not the original type or stack
                 // trace.
-                if (AppRole != null && AppRole.AppType != EAppType.Local)
+                if (AppRole != null && AppRole.AppType != EAppType.Standalone)
                 {
                     CPromptBox.Execute(tempMsg, tempErrorMsg, "", false);
                 }

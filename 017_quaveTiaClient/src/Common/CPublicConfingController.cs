@@ -76,7 +76,7 @@ namespace quaveTia.Client.Common
         private IAppConfigManager FindAppConfing(string AppName, EPlatformType APlatformType)
         {
             IAppConfigManager sAppConfigManager = null;
-            if (APlatformType == EPlatformType.AppPlatformType)
+            if (APlatformType == EPlatformType.Application)
             {
                 if (m_AppConfig.ContainsKey(AppName))
                 {
@@ -127,15 +127,15 @@ namespace quaveTia.Client.Common
                 sSysConfigRole = new CSystemConfigRole(AppRole, APlatformType,m_HelperContainer);
                 // A role is kept only for the three known platform types. For any other type, a
                 // fresh, unstored role is returned on every call.
-                if (APlatformType == EPlatformType.AppPlatformType)
+                if (APlatformType == EPlatformType.Application)
                 {
                     m_AppConfigRoleList.Add(AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.BizPlatformType)
+                else if (APlatformType == EPlatformType.BizPlatform)
                 {
                     m_BizConfigRoleList.Add(AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.PartPlatformType)
+                else if (APlatformType == EPlatformType.PartPlatform)
                 {
                     m_PartConfigRoleList.Add(AppRole, sSysConfigRole);
                 }
@@ -197,15 +197,15 @@ namespace quaveTia.Client.Common
             if (sSysConfigRole == null)
             {
                 sSysConfigRole = new CSystemConfigRole(AUserInfo.AppRole, APlatformType,m_HelperContainer);
-                if (APlatformType == EPlatformType.AppPlatformType)
+                if (APlatformType == EPlatformType.Application)
                 {
                     m_AppConfigRoleList.Add(AUserInfo.AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.BizPlatformType)
+                else if (APlatformType == EPlatformType.BizPlatform)
                 {
                     m_BizConfigRoleList.Add(AUserInfo.AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.PartPlatformType)
+                else if (APlatformType == EPlatformType.PartPlatform)
                 {
                     m_PartConfigRoleList.Add(AUserInfo.AppRole, sSysConfigRole);
                 }
@@ -276,15 +276,15 @@ namespace quaveTia.Client.Common
             if (sSysConfigRole == null)
             {
                 sSysConfigRole = new CSystemConfigRole(AUserInfo.AppRole, APlatformType,m_HelperContainer);
-                if (APlatformType == EPlatformType.AppPlatformType)
+                if (APlatformType == EPlatformType.Application)
                 {
                     m_AppConfigRoleList.Add(AUserInfo.AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.BizPlatformType)
+                else if (APlatformType == EPlatformType.BizPlatform)
                 {
                     m_BizConfigRoleList.Add(AUserInfo.AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.PartPlatformType)
+                else if (APlatformType == EPlatformType.PartPlatform)
                 {
                     m_PartConfigRoleList.Add(AUserInfo.AppRole, sSysConfigRole);
                 }
@@ -304,15 +304,15 @@ namespace quaveTia.Client.Common
             if (sSysConfigRole == null)
             {
                 sSysConfigRole = new CSystemConfigRole(AppRole, APlatformType,m_HelperContainer);
-                if (APlatformType == EPlatformType.AppPlatformType)
+                if (APlatformType == EPlatformType.Application)
                 {
                     m_AppConfigRoleList.Add(AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.BizPlatformType)
+                else if (APlatformType == EPlatformType.BizPlatform)
                 {
                     m_BizConfigRoleList.Add(AppRole, sSysConfigRole);
                 }
-                else if (APlatformType == EPlatformType.PartPlatformType)
+                else if (APlatformType == EPlatformType.PartPlatform)
                 {
                     m_PartConfigRoleList.Add(AppRole, sSysConfigRole);
                 }
@@ -328,11 +328,11 @@ namespace quaveTia.Client.Common
         {
             // Any type other than application or biz is looked up among the partial roles.
             ISysConfigRole sSysConfigRole = null;
-            if (APlatformType == EPlatformType.AppPlatformType)
+            if (APlatformType == EPlatformType.Application)
             {
                 sSysConfigRole = QueryAppPlatformConfigRole(AppRole);
             }
-            else if (APlatformType == EPlatformType.BizPlatformType)
+            else if (APlatformType == EPlatformType.BizPlatform)
             {
                 sSysConfigRole = QueryBizPlatformConfigRole(AppRole);
             }
@@ -398,7 +398,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void AddConfigManager(IAppRole AppRole, IAppConfigManager AppConfigManager, EPlatformType APlatformType)
         {
-            if(APlatformType == EPlatformType.AppPlatformType)
+            if(APlatformType == EPlatformType.Application)
             {
                 if (!m_AppConfig.ContainsKey(AppRole.AppName))
                 {
@@ -635,7 +635,7 @@ namespace quaveTia.Client.Common
         public IAppConfigManager GetAppPlatformConfig(ISysConfigRole AConfigRole)
         {
             IAppConfigManager sAppConfigManager = null;
-            CErrorMsg sErrorMsg = GetErrorObj();
+            CErrorMsg sErrorMsg = GetErrorObj(ref m_ErrorObj);
             // Returns null when the role is null, when the privilege check fails, or when no
             // application manager exists for the app name. The privilege is checked before the
             // lookup.
@@ -658,7 +658,7 @@ namespace quaveTia.Client.Common
         public IAppConfigManager GetBizPlatformConfig(ISysConfigRole AConfigRole)
         {
             IAppConfigManager sAppConfigManager = null;
-            CErrorMsg sErrorMsg = GetErrorObj();
+            CErrorMsg sErrorMsg = GetErrorObj(ref m_ErrorObj);
             if (AConfigRole != null
                 && m_SecurityManager.CheckCallPrivilege(AConfigRole.Principal, GetType(), CPrivilege.GetBizPlatformConfig, ref sErrorMsg)
                 )
@@ -678,7 +678,7 @@ namespace quaveTia.Client.Common
         public IAppConfigManager GetPartPlatformConfig(ISysConfigRole AConfigRole)
         {
             IAppConfigManager sAppConfigManager = null;
-            CErrorMsg sErrorMsg = GetErrorObj();
+            CErrorMsg sErrorMsg = GetErrorObj(ref m_ErrorObj);
             if (AConfigRole != null
                 && m_SecurityManager.CheckCallPrivilege(AConfigRole.Principal, GetType(), CPrivilege.GetPartPlatformConfig, ref sErrorMsg)
                 )
@@ -702,15 +702,15 @@ namespace quaveTia.Client.Common
             IConfigFilePathManager sConfigFilePathManager;
 
             sConfigFilePathManager = CConfigPathFactory.GetService(AppRole);         
-            if (APlatformType == EPlatformType.AppPlatformType)
+            if (APlatformType == EPlatformType.Application)
             {
                 sConfigFilePath = sConfigFilePathManager.GetAppConfigFilePath();
             }
-            else if (APlatformType == EPlatformType.BizPlatformType)
+            else if (APlatformType == EPlatformType.BizPlatform)
             {
                 sConfigFilePath = sConfigFilePathManager.GetBizPlatformConfigFilePath();
             }
-            else if (APlatformType == EPlatformType.PartPlatformType)
+            else if (APlatformType == EPlatformType.PartPlatform)
             {
                 sConfigFilePath = sConfigFilePathManager.GetPartPlatformConfigFilePath();
             }
@@ -727,16 +727,16 @@ namespace quaveTia.Client.Common
             string sConfigFilePath = string.Empty;
             IConfigFilePathManager sConfigFilePathManager = CConfigPathFactory.GetService(AppRole);
 
-            if (APlatformType == EPlatformType.AppPlatformType)
+            if (APlatformType == EPlatformType.Application)
             {
                 sConfigFilePath = sConfigFilePathManager.GetUserAppConfigFilePath();
 
             }
-            else if (APlatformType == EPlatformType.BizPlatformType)
+            else if (APlatformType == EPlatformType.BizPlatform)
             {
                 sConfigFilePath = sConfigFilePathManager.GetUserBizPlatformConfigFilePath();
             }
-            else if (APlatformType == EPlatformType.PartPlatformType)
+            else if (APlatformType == EPlatformType.PartPlatform)
             {
                 sConfigFilePath = sConfigFilePathManager.GetUserPartPlatformConfigFilePath();
             }

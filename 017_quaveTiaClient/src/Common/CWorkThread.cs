@@ -3,7 +3,6 @@ using System.Data;
 using System.Threading;
 using System.Runtime.Remoting.Messaging;
 using quaveTia.Common;
-using quaveTia.System.Configuration;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Data;
 

@@ -257,7 +257,7 @@ namespace quaveTia.Client.Common
 		{
 			CClientAppConfig oAppConfig = null;					
 			
-			m_AppSettingManager.LoadAppConfiguration(m_AppSettingManager.GetConfigFilePath(EPlatformType.PT_APP));
+			m_AppSettingManager.LoadAppConfiguration(m_AppSettingManager.GetConfigFilePath(EPlatformType.Application));
 			oAppConfig = m_AppSettingManager.GetAppConfig();
 
 			return oAppConfig;
@@ -266,7 +266,7 @@ namespace quaveTia.Client.Common
 		{
 			CClientAppConfig oAppConfig = null;					
 			
-			m_AppSettingManager.LoadBizConfiguration(m_AppSettingManager.GetConfigFilePath(EPlatformType.PT_BIZ));
+			m_AppSettingManager.LoadBizConfiguration(m_AppSettingManager.GetConfigFilePath(EPlatformType.BizPlatform));
 			oAppConfig = m_AppSettingManager.GetBizConfig();
 
 			return oAppConfig;
@@ -275,7 +275,7 @@ namespace quaveTia.Client.Common
 		{
 			CClientAppConfig oAppConfig = null;					
 			
-			m_AppSettingManager.LoadPartConfiguration(m_AppSettingManager.GetConfigFilePath(EPlatformType.PT_PART));
+			m_AppSettingManager.LoadPartConfiguration(m_AppSettingManager.GetConfigFilePath(EPlatformType.PartPlatform));
 			oAppConfig = m_AppSettingManager.GetPartConfig();
 
 			return oAppConfig;
@@ -287,14 +287,14 @@ namespace quaveTia.Client.Common
 			// Uses the per-user file if it exists, otherwise the shared file. It is loaded into
 			// the separate user manager, so the shared manager's loaded state is not replaced. It
 			// reloads from disk on every call.
-			string sConfigPath = m_UserAppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP);
+			string sConfigPath = m_UserAppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
 			if(File.Exists(sConfigPath))
 			{
 				m_UserAppSettingManager.LoadAppConfiguration(sConfigPath);
 			}
 			else
 			{
-				m_UserAppSettingManager.LoadAppConfiguration(m_UserAppSettingManager.GetConfigFilePath(EPlatformType.PT_APP));
+				m_UserAppSettingManager.LoadAppConfiguration(m_UserAppSettingManager.GetConfigFilePath(EPlatformType.Application));
 			}
 			
 			oAppConfig = m_UserAppSettingManager.GetAppConfig();
@@ -305,14 +305,14 @@ namespace quaveTia.Client.Common
 		{
 			CClientAppConfig oAppConfig = null;					
 			
-			string sConfigPath = m_UserAppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ);
+			string sConfigPath = m_UserAppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);
 			if(File.Exists(sConfigPath))
 			{
 				m_UserAppSettingManager.LoadBizConfiguration(sConfigPath);
 			}
 			else
 			{
-				m_UserAppSettingManager.LoadBizConfiguration(m_UserAppSettingManager.GetConfigFilePath(EPlatformType.PT_BIZ));
+				m_UserAppSettingManager.LoadBizConfiguration(m_UserAppSettingManager.GetConfigFilePath(EPlatformType.BizPlatform));
 			}
 			
 			oAppConfig = m_UserAppSettingManager.GetBizConfig();
@@ -323,14 +323,14 @@ namespace quaveTia.Client.Common
 		{
 			CClientAppConfig oAppConfig = null;					
 			
-			string sConfigPath = m_UserAppSettingManager.GetUserConfigFilePath(EPlatformType.PT_PART);
+			string sConfigPath = m_UserAppSettingManager.GetUserConfigFilePath(EPlatformType.PartPlatform);
 			if(File.Exists(sConfigPath))
 			{
 				m_UserAppSettingManager.LoadPartConfiguration(sConfigPath);
 			}
 			else
 			{
-				m_UserAppSettingManager.LoadPartConfiguration(m_UserAppSettingManager.GetConfigFilePath(EPlatformType.PT_PART));
+				m_UserAppSettingManager.LoadPartConfiguration(m_UserAppSettingManager.GetConfigFilePath(EPlatformType.PartPlatform));
 			}
 			
 			oAppConfig = m_UserAppSettingManager.GetPartConfig();
@@ -369,7 +369,7 @@ namespace quaveTia.Client.Common
 				
 				// Unknown in the user part file means no choice was made there, so the shared
 				// value is used.
-				if(eBrandType == EServiceType.Unknown)
+				if(eBrandType == EServiceType.Unknow)
 				{
 					eBrandType = oPartConfig.BrandType;
 				}
@@ -895,7 +895,7 @@ namespace quaveTia.Client.Common
                             oServerInfo.IP = arrStrings[1];
 						}
 						
-						m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP));
+						m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application));
 						
 						break;
 					}
@@ -911,7 +911,7 @@ namespace quaveTia.Client.Common
 						{
 							oServerInfo.IP = arrStrings[1];
 						}
-						m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP));
+						m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application));
 						break;
 					}
 					case "RemoteAccountsHostName":
@@ -927,7 +927,7 @@ namespace quaveTia.Client.Common
 							break;
 						}
 						oServerInfo.IP = m_PropList.ActiveCell.Text.Trim();
-						m_AppSettingManager.SaveServerSetting(m_AppSettingManager.GetConfigFilePath(EPlatformType.PT_BIZ),oServerInfo);
+						m_AppSettingManager.SaveServerSetting(m_AppSettingManager.GetConfigFilePath(EPlatformType.BizPlatform),oServerInfo);
 						break;
 					}
 					case "LocalAppServer":
@@ -942,7 +942,7 @@ namespace quaveTia.Client.Common
 						{
 							oServerInfo.IP = arrStrings[1];
 						}
-						m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP));
+						m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application));
 						break;
 					}
 					case "BizDBType":
@@ -957,7 +957,7 @@ namespace quaveTia.Client.Common
 						{
 							break;
 						}
-						m_AppSettingManager.SaveDefaultBizDB(oDBInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ));
+						m_AppSettingManager.SaveDefaultBizDB(oDBInfo,m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform));
 						break;
 					}
 					case "LocalBizHostName":
@@ -1086,7 +1086,7 @@ namespace quaveTia.Client.Common
 			CClientAppConfig oUserAppConfig        = GetUserAppConfig();		
 			CClientAppConfig oUserBizConfig        = GetUserBizConfig();
 			CClientAppConfig oUserPartConfig       = GetUserPartConfig();
-			string sUserConfigPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP);
+			string sUserConfigPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
 			CRemoteServerInfo  oServerInfo = null;
 			if(oUserAppConfig.RemoteAccountsServer != null)
 			{
@@ -1129,7 +1129,7 @@ namespace quaveTia.Client.Common
 
 
 				oServerInfo.IP = m_PropList.ActiveCell.Text.Trim();					
-				string sConfigPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_PART);
+				string sConfigPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PartPlatform);
 				m_AppSettingManager.SaveServerSetting(sConfigPath,oServerInfo);
 				m_AppSettingManager.SaveDefaultRemoteServer(sConfigPath,oServerInfo);
 				
@@ -1150,9 +1150,9 @@ namespace quaveTia.Client.Common
 			CClientAppConfig  oUserPartConfig  = GetUserPartConfig();			
 
 
-			string sUserAppPath  = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP);
-			string sUserBizPath  = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ);
-			string sUserPartPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_PART);
+			string sUserAppPath  = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
+			string sUserBizPath  = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);
+			string sUserPartPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PartPlatform);
 			CDBInfo oDBInfo = null;
 
 			// 2 is the application-service entry. This choice changes only the shared part config
@@ -1213,7 +1213,7 @@ namespace quaveTia.Client.Common
 			CClientAppConfig  oUserAppConfig  = GetUserAppConfig();			
 
 			
-			string sUserBrandPath  = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_PART);
+			string sUserBrandPath  = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PartPlatform);
 			CDBInfo oDBInfo = null;
 
 			m_CurrSetting.LocalBrandHostName = m_PropList.ActiveCell.Text;
@@ -1268,10 +1268,10 @@ namespace quaveTia.Client.Common
 			CClientAppConfig oUserAppConfig   = GetUserBizConfig();
 			CClientAppConfig oUserAppLocalConfig  = GetUserAppConfig();
 
-			m_AppSettingManager.GetRemoteObject(EPlatformType.PT_APP,"ILocalUserLoginService");
+			m_AppSettingManager.GetRemoteObject(EPlatformType.Application,"ILocalUserLoginService");
 
-			string sUserBizPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ);
-			string sUserAppPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP);
+			string sUserBizPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);
+			string sUserAppPath = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
 			CDBInfo  oDBInfo = null;
 			// 2 is the application-service entry of the BizDBType list. Any other index outside 0
 			// to 2, such as -1, skips both branches and only saves the current BizType and login
@@ -1294,7 +1294,7 @@ namespace quaveTia.Client.Common
 					m_AppSettingManager.SaveDefaultLocalAccountServer(oRemoteServer,sUserAppPath);
 				}				
 
-				ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.PT_APP);
+				ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.Application);
 				
 				IAppConfigManager  iAppConfigManager = ((IClientConfigManager)localconfigrole.PlatformConfigManager).GetPlatformConfig(localconfigrole);
 
@@ -1330,7 +1330,7 @@ namespace quaveTia.Client.Common
 				oDBInfo = GetUserDBInfo(m_CurrSetting);
 				SaveDBSetting();
 
-				ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.PT_APP);
+				ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.Application);
 				
 				IAppConfigManager  iAppConfigManager = ((IClientConfigManager)localconfigrole.PlatformConfigManager).GetPlatformConfig(localconfigrole);
 
@@ -1343,7 +1343,7 @@ namespace quaveTia.Client.Common
 
 
 				string sBrandDBPath = m_HelperContainer.SoftPathManger.GetPartPlatformPath();
-				string sLogFileLocacionPath = Path.Combine(sBrandDBPath,string.Format("{0}_Price.config",EPlatformType.PT_PART.ToString()));
+				string sLogFileLocacionPath = Path.Combine(sBrandDBPath,string.Format("{0}_Price.config",EPlatformType.PartPlatform.ToString()));
 
 				// The price config is only updated when it already exists; it is never created
 				// here.
@@ -1371,7 +1371,7 @@ namespace quaveTia.Client.Common
 
 			CClientAppConfig oAppConfig        = m_AppSettingManager.GetBizConfig();
 			CClientAppConfig oUserAppConfig   = GetUserBizConfig();
-			string sConfigPath      = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ);
+			string sConfigPath      = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);
 			// With no user DB entry, the shared one is attached to the user config object, which
 			// carries it from here on.
 			if(oUserAppConfig.DBInfo == null)
@@ -1415,7 +1415,7 @@ namespace quaveTia.Client.Common
 		{
 			CClientAppConfig  oUserAppConfig   = GetUserBizConfig();
 
-			string       sConfigPath    = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ);
+			string       sConfigPath    = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);
 			oUserAppConfig.DBInfo      = m_CurrSetting.DBInfo;
 			m_AppSettingManager.SaveOptional(sConfigPath,m_CurrSetting.DBInfo);
 			m_AppSettingManager.SaveDBSetting(sConfigPath,m_CurrSetting.DBInfo);
@@ -1436,8 +1436,8 @@ namespace quaveTia.Client.Common
 			CClientAppConfig oUserPartConfig        = GetUserAppConfig();
 			CDBInfo          oDBInfo       = null;
 
-			string sUserBizPath      = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_BIZ);				
-			string sUserAppPath      = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PT_APP);
+			string sUserBizPath      = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);				
+			string sUserAppPath      = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
 			m_CurrSetting.LocalHostName = m_PropList.ActiveCell.Text;
 			oUserAppConfig.BizType    = m_CurrSetting.BizType;
 			m_AppSettingManager.SaveBizType(oUserAppConfig,sUserBizPath);		
@@ -1462,7 +1462,7 @@ namespace quaveTia.Client.Common
 				m_AppSettingManager.SaveServerSetting(sUserAppPath,m_CurrSetting.RemoteServerInfo);
 				if(m_SysConfigRole != null)
 				{
-					ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.PT_APP);
+					ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.Application);
 					if(localconfigrole != null)
 					{
 						IUserInfo  localLogin = localconfigrole.UserAccountsManager.FindLocalUserInfo(localconfigrole.AppName);
@@ -1498,13 +1498,13 @@ namespace quaveTia.Client.Common
 					SaveDBSetting();
 					m_AppSettingManager.SaveBizType(oUserAppConfig,sUserBizPath);
 					string sDir = m_HelperContainer.SoftPathManger.GetPartPlatformPath();
-					string sPath = Path.Combine(sDir,string.Format("{0}_Price.config",EPlatformType.PT_PART.ToString()));
+					string sPath = Path.Combine(sDir,string.Format("{0}_Price.config",EPlatformType.PartPlatform.ToString()));
 
 					if(File.Exists(sPath))
 					{
 						m_AppSettingManager.SaveDBSetting(sPath,oDBInfo);
 					}
-					ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.PT_BIZ);
+					ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.BizPlatform);
 
 					if(localconfigrole != null)
 					{

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using Albelia.Framework.Client.Common;
 using System.Xml;
 
 using quaveTia.Common;
@@ -153,11 +154,11 @@ namespace quaveTia.Client.Common
         {
             string sPath = String.Empty;
 
-            if (APlatformType == EPlatformType.Account)
+            if (APlatformType == EPlatformType.Application)
             {
                 sPath = m_SysConfigRole.AppRole.AppConfigPath;
             }
-            else if (APlatformType == EPlatformType.Biz)
+            else if (APlatformType == EPlatformType.BizPlatform)
             {
                 string oDir = m_HelperContainer.SoftPathManger.GetBizPlatFormPath();
                 // The file name is the enum name plus ".config", so Biz resolves to "Biz.config"
@@ -195,7 +196,7 @@ namespace quaveTia.Client.Common
             // Root nodes carry the platform type in Tag, and their children carry the entry
             // object. Later handlers cast Tag on that basis, so the tree must stay two levels
             // deep.
-            oBizParentNode.Tag = EPlatformType.Biz;
+            oBizParentNode.Tag = EPlatformType.BizPlatform;
 
             BuildDBChildNode(oBizParentNode, m_AppSettingManager.GetBizConfig());
             this.m_trvList.Nodes.Add(oBizParentNode);
@@ -230,7 +231,7 @@ namespace quaveTia.Client.Common
         {
             TreeNode oAppParentNode;
             oAppParentNode = new TreeNode(CCommonOperation.LanguageConvert("帐号伺服器"));
-            oAppParentNode.Tag = EPlatformType.Account;
+            oAppParentNode.Tag = EPlatformType.Application;
 
             BuildServerChildNode(oAppParentNode, m_AppSettingManager.GetAppConfig());
             this.m_trvList.Nodes.Add(oAppParentNode);
@@ -359,13 +360,13 @@ namespace quaveTia.Client.Common
 
             CDBInfo oDBInfo = new CDBInfo();
 
-            if (oPlatType == EPlatformType.Biz)
+            if (oPlatType == EPlatformType.BizPlatform)
             {
                 // The new ID is one more than the highest existing one. For example, IDs 1, 2 and
                 // 5 give 6.
                 oDBInfo.ID = m_AppSettingManager.GetBizConfig().MaxDBID() + 1;
             }
-            else if (oPlatType == EPlatformType.Part)
+            else if (oPlatType == EPlatformType.PartPlatform)
             {
                 oDBInfo.ID = m_AppSettingManager.GetPartConfig().MaxDBID() + 1;
             }
@@ -401,15 +402,15 @@ namespace quaveTia.Client.Common
 
             CRemoteServerInfo oServerInfo = new CRemoteServerInfo();
 
-            if (oPlatType == EPlatformType.Account)
+            if (oPlatType == EPlatformType.Application)
             {
                 oServerInfo.ID = m_AppSettingManager.GetAppConfig().MaxServerID() + 1;
             }
-            else if (oPlatType == EPlatformType.Biz)
+            else if (oPlatType == EPlatformType.BizPlatform)
             {
                 oServerInfo.ID = m_AppSettingManager.GetBizConfig().MaxServerID() + 1;
             }
-            else if (oPlatType == EPlatformType.Part)
+            else if (oPlatType == EPlatformType.PartPlatform)
             {
                 oServerInfo.ID = m_AppSettingManager.GetPartConfig().MaxServerID() + 1;
             }

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using quaveTia.Client;
-using quaveTia.Client.Configuration;
 
 namespace quaveTia.Client.Common
 {
@@ -146,7 +145,7 @@ namespace quaveTia.Client.Common
             {
                 this.Text = CCommonOperation.LanguageConvert("本地用户登录");
                 m_txtActivateCode.Visible = false;
-                pictureBox1.Image = quaveTia.ClientCore.Properties.Resources.main_local;
+                pictureBox1.Image = Albelia.Framework.Client.Common.Properties.Resources.main_local;
                 m_linkLbl.Visible = false;
                 // Order matters: the combo takes the password row before the password box takes
                 // the activation-code row. With the designer values the combo moves from 198 to

@@ -1,7 +1,6 @@
 using quaveTia.Framework.Client;
 using quaveTia.Common;
 using System.Windows.Forms;
-using quaveTia.Control;
 
 
 namespace quaveTia.Framework

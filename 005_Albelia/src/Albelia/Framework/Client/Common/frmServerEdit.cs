@@ -10,7 +10,7 @@ namespace Albelia.Framework.Client.Common
         private bool m_IsModified = false;
         private CRemoteServerInfo m_ServerInfo = null;
         private CClientAppSettingManager m_AppSettingManager = null;
-        private EPlatformType m_PlatformType = EPlatformType.Part;
+        private EPlatformType m_PlatformType = EPlatformType.PartPlatform;
         private bool m_IsLoaded;
 
         public bool IsModified
@@ -84,11 +84,11 @@ namespace Albelia.Framework.Client.Common
                 this.m_txtDescription.Text = AServerInfo.Description;
 
                 CClientAppConfig AppConfig = null;
-                if (m_PlatformType == EPlatformType.Part)
+                if (m_PlatformType == EPlatformType.PartPlatform)
                 {
                     AppConfig = m_AppSettingManager.GetAppConfig();
                 }
-                else if (m_PlatformType == EPlatformType.Biz)
+                else if (m_PlatformType == EPlatformType.BizPlatform)
                 {
                     AppConfig = m_AppSettingManager.GetBizConfig();
                 }
@@ -123,26 +123,26 @@ namespace Albelia.Framework.Client.Common
         /// </summary>
         private void m_chkDefault_Click(object sender, EventArgs e)
         {
-            if (m_PlatformType == EPlatformType.Part)
+            if (m_PlatformType == EPlatformType.PartPlatform)
             {
                 if (m_chkDefault.Checked)
                 {
                     CClientAppConfig AppConfig = m_AppSettingManager.GetAppConfig();
                     AppConfig.RemoteAccountsServer = this.m_ServerInfo;
 
-                    string FileName = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Part);
+                    string FileName = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PartPlatform);
 
                     m_AppSettingManager.SaveDefaultRemoteAccountServer(m_ServerInfo,FileName);                
                 }
             }
-            else if (m_PlatformType == EPlatformType.Biz)
+            else if (m_PlatformType == EPlatformType.BizPlatform)
             {
                 if (m_chkDefault.Checked)
                 {
                     CClientAppConfig AppConfig = m_AppSettingManager.GetBizConfig();
                     AppConfig.ServiceID = this.m_ServerInfo.ID;
 
-                    string FileName = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Biz);
+                    string FileName = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.BizPlatform);
 
                     m_AppSettingManager.SaveDefaultBizServer(m_ServerInfo,FileName);
 

@@ -1,0 +1,18 @@
+using quaveTia.Common;
+
+namespace quaveTia.Client.Common
+{
+    /// <summary>
+    /// 客户端管理基类：CBaseManagerEx 已具备客户端所需的全部成员（服务获取、系统数据、错误处理等）
+    /// </summary>
+    public class CBaseClientManager : CBaseManagerEx
+    {
+        public CBaseClientManager() { }
+
+        public CBaseClientManager(ISysConfigRole ARole) : base(ARole) { }
+
+        public CBaseClientManager(ISysConfigRole ASysConfigRole, IDataAccess ADataSvc) : base(ASysConfigRole, ADataSvc) { }
+
+        public CBaseClientManager(ISysConfigRole ASysConfigRole, string ABrandID, IDataAccess ADataSvc) : base(ASysConfigRole, ABrandID, ADataSvc) { }
+    }
+}
