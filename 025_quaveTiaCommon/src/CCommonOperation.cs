@@ -29,7 +29,7 @@ namespace quaveTia.Common
 		}
 
 		/// <summary>
-		/// 按指定方式转换字符串
+		/// 按指定方式转换字符串；简繁转换在没有该功能的平台（Mono）上原样返回
 		/// </summary>
 		public static string mthCustomConvert(string ASource, enumConvertFlag AFlag)
 		{
@@ -40,9 +40,15 @@ namespace quaveTia.Common
 			switch (AFlag)
 			{
 				case enumConvertFlag.SimplifiedChinese:
-					return Strings.StrConv(ASource, VbStrConv.SimplifiedChinese, 0x0804);
 				case enumConvertFlag.BIG5:
-					return Strings.StrConv(ASource, VbStrConv.TraditionalChinese, 0x0804);
+					try
+					{
+						return Strings.StrConv(ASource, AFlag == enumConvertFlag.BIG5 ? VbStrConv.TraditionalChinese : VbStrConv.SimplifiedChinese, 0x0804);
+					}
+					catch (PlatformNotSupportedException)
+					{
+						return ASource;
+					}
 				case enumConvertFlag.DBC_case:
 					return Strings.StrConv(ASource, VbStrConv.Narrow, 0);
 				case enumConvertFlag.SBC_case:

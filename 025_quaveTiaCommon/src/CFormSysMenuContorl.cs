@@ -15,8 +15,27 @@ namespace quaveTia.Common
 		[DllImport("user32.dll", SetLastError=true)]
 		public static extern int RemoveMenu(IntPtr hMenu, int uPosition, int uFlags);
 
-		[DllImport("user32.dll")]
-		public static extern bool FlashWindow(IntPtr hWnd, bool bInvert);
+		[DllImport("user32.dll", EntryPoint = "FlashWindow")]
+		private static extern bool FlashWindowNative(IntPtr hWnd, bool bInvert);
+
+		/// <summary>
+		/// 闪烁窗体标题；没有 user32 的系统（Mono/X11）上不闪烁，返回 false
+		/// </summary>
+		public static bool FlashWindow(IntPtr hWnd, bool bInvert)
+		{
+			try
+			{
+				return FlashWindowNative(hWnd, bInvert);
+			}
+			catch (EntryPointNotFoundException)
+			{
+				return false;
+			}
+			catch (DllNotFoundException)
+			{
+				return false;
+			}
+		}
 
 		/// <summary>
 		/// With this flag, RemoveMenu takes a zero-based position, not a command ID.

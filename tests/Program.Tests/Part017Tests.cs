@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using quaveTia.Client.Common;
@@ -21,6 +22,41 @@ namespace Program.Tests
 		public ISysConfigRole SysRole { get { return m_SysConfigRole; } }
 
 		public IUserInfo User { get { return m_UserInfo; } }
+	}
+
+	/// <summary>
+	/// An init step that records its run and reports itself done to the role's init manager
+	/// </summary>
+	public class Part017Step : IInitProc
+	{
+		private readonly IAppRole m_Role;
+		private readonly string m_Name;
+		private readonly List<string> m_Log;
+
+		public Part017Step(IAppRole ARole, string AName, List<string> ALog)
+		{
+			m_Role = ARole;
+			m_Name = AName;
+			m_Log = ALog;
+		}
+
+		public void DoExecute(byte[] EAS)
+		{
+			m_Log.Add(m_Name);
+			((IPlatformInitManager)m_Role).WorkMsg(this, Status.Worked, m_Name, m_Name);
+		}
+
+		public EDialogOPKey GetOPKey() { return EDialogOPKey.Default; }
+
+		public string GetCaption() { return m_Name; }
+
+		public string GetBrandID() { return string.Empty; }
+
+		public byte[] AESEByte() { return null; }
+
+		public IAppRole AppRole { get { return m_Role; } }
+
+		public void Cancel() { }
 	}
 
 	public class Part017Tests
@@ -90,6 +126,57 @@ namespace Program.Tests
 			Assert.Equal("18018", config.GetRemoteAccountsServer().Port);
 			Assert.Equal("tcp://127.0.0.1:18017", app.AppRole.LocalServer);
 			Assert.Equal("tcp://127.0.0.1:18018", app.AppRole.RemoteServer);
+		}
+
+		/// <summary>
+		/// Runs AAction on the UI thread's message loop whenever an open form of type T is found,
+		/// until it returns true
+		/// </summary>
+		internal static Timer Drive<T>(Func<T, bool> AAction) where T : Form
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form is T && form.Visible && AAction((T)form))
+					{
+						timer.Stop();
+						return;
+					}
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		internal static Control Find(Control AParent, string AName)
+		{
+			return AParent.Controls.Find(AName, true)[0];
+		}
+
+		[Fact]
+		public void InitSteps_RunInOrderUnderTheProgressDialog()
+		{
+			IAppRole role = App.AppRole;
+			List<string> log = new List<string>();
+			IPlatformInitManager init = (IPlatformInitManager)role;
+			init.InitProcRegister(new Part017Step(role, "second", log));
+			init.InitProcRegister(new Part017Step(role, "first", log), true);
+			Timer timer = Drive<frmProgress>(form =>
+			{
+				Button next = (Button)Find(form, "m_btnClose");
+				if (log.Count < 2 || !next.Enabled || next.Text != CCommonOperation.LanguageConvert("下一步"))
+				{
+					return false;
+				}
+				next.PerformClick();
+				return true;
+			});
+			Assert.True(init.BeginInit());
+			timer.Dispose();
+			Assert.Equal(new[] { "first", "second" }, log);
 		}
 	}
 }
