@@ -321,7 +321,7 @@ namespace quaveTia.Common
 		NormalUser = Associator,
 		UnKnown = UnKnow,
 		Unknown = UnKnow,
-		Executive = 10,
+		Executive = LocalUser,
 		AccountsUser = 11,
 		RemoteManager = 12,
 		LocalManager = 13,

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
+using quaveTia.Common.Data;
 using Xunit;
 
 namespace Program.Tests
@@ -177,6 +178,76 @@ namespace Program.Tests
 			Assert.True(init.BeginInit());
 			timer.Dispose();
 			Assert.Equal(new[] { "first", "second" }, log);
+		}
+
+		[Fact]
+		public void Modules_LicensedByTheServerData_PassCheckModule_OthersAreRefused()
+		{
+			Part017App app = App;
+			ExDataSet licences = new ExDataSet();
+			ExDataTable user = new ExDataTable("T_UserInfo");
+			foreach (string name in new string[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code" })
+			{
+				user.Columns.Add(name, typeof(string));
+			}
+			user.Rows.Add("U017", "", "A017", "app017", "part017user", "M017", "r1;r2", "", "", "CAT017", "V017");
+			ExDataTable modules = new ExDataTable("T_ModuleInfo");
+			foreach (string name in new string[] { "m_app_id", "m_module_id", "m_name_cn", "m_name_en", "m_interface", "m_isauthorize", "m_summarize", "m_service_id", "m_uri", "m_object_type", "m_service_type", "m_platform_type" })
+			{
+				modules.Columns.Add(name, typeof(string));
+			}
+			modules.Rows.Add("app017", "1", "", "Report", "", "1", "", "0", "", "0", "0", "0");
+			modules.Rows.Add("app017", "2", "", "Order", "IPart017OrderService", "1", "", "0", "", "0", "0", "0");
+			licences.Tables.Add(user);
+			licences.Tables.Add(modules);
+			IUserInfo login = new CAssociator("part017user", "", app.AppRole, new CHelperContainer());
+			CUserLicensesManager.SetUserLicensesInfo(login, licences);
+			Assert.Equal("CAT017", CUserLicensesManager.GetUserCatalogID("part017user"));
+			Assert.Equal("U017", login.UserID);
+
+			CPrivateUserManager users = (CPrivateUserManager)app.AppRole.UserManager;
+			IUserInfo serviceUser;
+			Assert.True(users.CheckModule(app.SysRole, "Report", out serviceUser));
+			int refusals = 0;
+			Timer timer = Drive<Form>(form =>
+			{
+				if (form.GetType().Name != "MessageBoxForm")
+				{
+					return false;
+				}
+				refusals++;
+				form.Close();
+				return true;
+			});
+			// a module whose service the config does not hold, and one the server did not licence
+			Assert.False(users.CheckModule(app.SysRole, "Order", out serviceUser));
+			timer.Start();
+			Assert.False(users.CheckModule(app.SysRole, "Stock", out serviceUser));
+			timer.Dispose();
+			Assert.Equal(2, refusals);
+		}
+
+		[Fact]
+		public void Permission_IsGrantedOnlyByTheRightsData()
+		{
+			Part017App app = App;
+			Assert.False(app.CheckPermission("r_part", "read"));
+			ExDataSet rights = new ExDataSet();
+			ExDataTable objects = new ExDataTable("T_Base_RightObject");
+			objects.Columns.Add("m_key", typeof(string));
+			objects.Columns.Add("m_rightobj_code", typeof(string));
+			objects.Rows.Add("r_part", "P1");
+			ExDataTable list = new ExDataTable("T_Base_RightList");
+			list.Columns.Add("m_rightobj_code", typeof(string));
+			list.Columns.Add("m_key", typeof(string));
+			list.Rows.Add("P1", "read");
+			rights.Tables.Add(objects);
+			rights.Tables.Add(list);
+			app.AppRole.SetRightObject(rights);
+			Assert.True(app.CheckPermission("r_part", "read"));
+			Assert.False(app.CheckPermission("r_part", "write"));
+			Assert.False(app.CheckPermission("r_order", "read"));
+			app.AppRole.SetRightObject(new ExDataSet());
 		}
 	}
 }
