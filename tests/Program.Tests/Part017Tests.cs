@@ -6,6 +6,8 @@ using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
+using welmeTra.Client;
+using welmeTra.Client.ControlLibrary;
 using Xunit;
 
 namespace Program.Tests
@@ -58,6 +60,21 @@ namespace Program.Tests
 		public IAppRole AppRole { get { return m_Role; } }
 
 		public void Cancel() { }
+	}
+
+	/// <summary>
+	/// A view as the 003 tab control shows it: a handle and a work area
+	/// </summary>
+	public class Part017View : Form, IView
+	{
+		public readonly Panel WorkArea = new Panel();
+
+		public Panel GetWorkArea() { return WorkArea; }
+	}
+
+	public class Part017PageView : CBasePropertyPageView
+	{
+		public Infragistics.Win.UltraWinTabControl.UltraTabStripControl Tabs { get { return PropertyTab; } }
 	}
 
 	public class Part017Tests
@@ -248,6 +265,45 @@ namespace Program.Tests
 			Assert.False(app.CheckPermission("r_part", "write"));
 			Assert.False(app.CheckPermission("r_order", "read"));
 			app.AppRole.SetRightObject(new ExDataSet());
+		}
+
+		[Fact]
+		public void Controls003_TabsTreeAndPropertyPageView()
+		{
+			using (Form host = new Form())
+			{
+				ExTabControl tabs = new ExTabControl();
+				ExTreeView tree = new ExTreeView();
+				Panel area = new Panel();
+				host.Controls.AddRange(new Control[] { tabs, tree, area });
+				host.Show();
+				Infragistics.Win.UltraWinTabControl.UltraTabStripControl strip =
+					(Infragistics.Win.UltraWinTabControl.UltraTabStripControl)Find(tabs, "m_TabStripControl");
+				using (Part017View first = new Part017View())
+				using (Part017View second = new Part017View())
+				{
+					tabs.AddView(first);
+					tabs.AddView(second);
+					tabs.SelectView(first);
+					Assert.Equal(2, strip.Tabs.Count);
+					Assert.Equal(1, strip.SelectedTab.Index);
+				}
+
+				ITreeView itree = tree;
+				itree.UltraTreeView.Nodes.Add(new Infragistics.Win.UltraWinTree.UltraTreeNode());
+				Assert.Equal(1, itree.RootCount);
+				itree.Name = "parts";
+				Assert.Equal("parts", tree.Name);
+
+				using (Part017PageView page = new Part017PageView())
+				{
+					page.ShowView(area);
+					Assert.Same(page.Tabs, Find(area, "PropertyTab"));
+					Assert.True(Find(area, "m_MainWorkArea").Visible);
+					page.CloseView(area);
+					Assert.Empty(area.Controls);
+				}
+			}
 		}
 	}
 }
