@@ -8,6 +8,7 @@ using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
 using welmeTra.Client;
 using welmeTra.Client.ControlLibrary;
+using Albelia.Framework.Client.Common;
 using Xunit;
 
 namespace Program.Tests
@@ -304,6 +305,45 @@ namespace Program.Tests
 					Assert.Empty(area.Controls);
 				}
 			}
+		}
+
+		[Fact]
+		public void Settings_ServerAddedAndEditedInfrmAppSetting_IsSavedToTheConfig()
+		{
+			Part017App app = App;
+			CClientAppSettingManager settings = new CClientAppSettingManager(app.AppRole);
+			int newID = settings.GetAppConfig().MaxServerID() + 1;
+			using (frmAppSetting form = new frmAppSetting(app.SysRole, settings))
+			{
+				Timer timer = Drive<frmAppSetting>(f =>
+				{
+					TreeView tree = (TreeView)Find(f, "m_trvList");
+					ToolStrip bar = (ToolStrip)Find(f, "toolStrip1");
+					TreeNode root = tree.Nodes[0];
+					tree.SelectedNode = root;
+					bar.Items["m_tbNew"].PerformClick();
+					tree.SelectedNode = root.Nodes[root.Nodes.Count - 1];
+					TextBox host = (TextBox)Find(f, "m_txtHostName");
+					TextBox port = (TextBox)Find(f, "m_txtPort");
+					host.Focus();
+					host.Text = "localhost";
+					port.Focus();
+					port.Text = "18019";
+					host.Focus();
+					// leaving the server node saves it
+					tree.SelectedNode = root;
+					bar.Items["m_tbExit"].PerformClick();
+					return true;
+				});
+				CRemoteServerInfo chosen;
+				Assert.False(form.ShowView(out chosen, EditType.Server));
+				timer.Dispose();
+			}
+			CClientAppConfigManager saved = new CClientAppConfigManager(app.AppRole, app.AppRole.AppConfigPath, "AlbeliaAppSettings", "AlbeliaAppSettings\\RemoteObjectSettings\\Object", new CHelperContainer());
+			CRemoteServerInfo server = saved.GetServerInfoByID(newID);
+			Assert.NotNull(server);
+			Assert.Equal("localhost", server.IP);
+			Assert.Equal("18019", server.Port);
 		}
 	}
 }

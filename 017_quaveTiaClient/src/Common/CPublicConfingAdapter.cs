@@ -474,7 +474,7 @@ namespace quaveTia.Client.Common
                     string[] tempDir = null;
                     string tempFilter = "spf";
 
-                    // For example, Biz gives <base directory>\bin\config\Biz\SP.
+                    // For example, BizPlatform gives <base directory>\bin\config\BizPlatform\SP.
                     tempPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Format(@"bin\config\{0}\SP", APlatformType.ToString()));
                     if (Directory.Exists(tempPath))
                     {

@@ -161,8 +161,8 @@ namespace quaveTia.Client.Common
             else if (APlatformType == EPlatformType.BizPlatform)
             {
                 string oDir = m_HelperContainer.SoftPathManger.GetBizPlatFormPath();
-                // The file name is the enum name plus ".config", so Biz resolves to "Biz.config"
-                // in the business platform directory. Account instead uses the application role's
+                // The file name is the enum name plus ".config", so BizPlatform resolves to "BizPlatform.config"
+                // in the business platform directory. Application instead uses the application role's
                 // own config path directly.
                 sPath = Path.Combine(oDir, String.Format("{0}.config", APlatformType.ToString()));
             }
@@ -171,8 +171,8 @@ namespace quaveTia.Client.Common
                 string oDir = m_HelperContainer.SoftPathManger.GetPartPlatformPath();
 
                 // The "BrandPriceTool" application keeps its own Part file. For example, it gets
-                // "Part_Price.config" in the part platform directory, while every other
-                // application gets "Part.config".
+                // "PartPlatform_Price.config" in the part platform directory, while every other
+                // application gets "PartPlatform.config".
                 if (CCommonOperation.StringEquals(m_SysConfigRole.AppName, "BrandPriceTool"))
                 {
                     sPath = Path.Combine(oDir, String.Format("{0}_Price.config", APlatformType.ToString()));

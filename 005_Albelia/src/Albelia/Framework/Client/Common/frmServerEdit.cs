@@ -84,7 +84,7 @@ namespace Albelia.Framework.Client.Common
                 this.m_txtDescription.Text = AServerInfo.Description;
 
                 CClientAppConfig AppConfig = null;
-                if (m_PlatformType == EPlatformType.PartPlatform)
+                if (m_PlatformType == EPlatformType.Application)
                 {
                     AppConfig = m_AppSettingManager.GetAppConfig();
                 }
@@ -117,20 +117,20 @@ namespace Albelia.Framework.Client.Common
         }
 
         /// <summary>
-        /// Saves only when the box ends up checked; unchecking writes nothing. Part mode stores the
+        /// Saves only when the box ends up checked; unchecking writes nothing. Account-server (Application) mode stores the
         /// whole entry as RemoteAccountsServer, Biz mode stores its ID, and any other platform type
         /// does nothing.
         /// </summary>
         private void m_chkDefault_Click(object sender, EventArgs e)
         {
-            if (m_PlatformType == EPlatformType.PartPlatform)
+            if (m_PlatformType == EPlatformType.Application)
             {
                 if (m_chkDefault.Checked)
                 {
                     CClientAppConfig AppConfig = m_AppSettingManager.GetAppConfig();
                     AppConfig.RemoteAccountsServer = this.m_ServerInfo;
 
-                    string FileName = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.PartPlatform);
+                    string FileName = m_AppSettingManager.GetUserConfigFilePath(EPlatformType.Application);
 
                     m_AppSettingManager.SaveDefaultRemoteAccountServer(m_ServerInfo,FileName);                
                 }
