@@ -269,9 +269,9 @@ namespace quaveTia.Common
 		UTF8Code,
 		EM_UTF8 = UTF8Code,
 		ASCII,
-		Base64 = 10,
-		MD5 = 11,
-		MD5_Method2 = 12
+		Base64 = UTF8Code,
+		MD5 = UTF8Code,
+		MD5_Method2 = UTF8Code
 	}
 
 	/// <summary>

@@ -567,7 +567,7 @@ namespace FlexCell
 		private void UpdateLastCol()
 		{
 			DataGridViewColumn last = LastVisibleColumn();
-			if (m_Extended != null && m_Extended != last && m_Extended.DataGridView == m_View)
+			if (m_Extended != null && m_Extended != last && m_View.Columns.Contains(m_Extended))
 				m_Extended.Width = Math.Max(2, m_ColData[m_Extended.Index + 1].Width);
 			m_Extended = last;
 			if (last == null)

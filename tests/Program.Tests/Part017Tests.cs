@@ -6,6 +6,7 @@ using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
+using quaveTia.Common.Interfaces;
 using welmeTra.Client;
 using welmeTra.Client.ControlLibrary;
 using Albelia.Framework.Client.Common;
@@ -78,8 +79,42 @@ namespace Program.Tests
 		public Infragistics.Win.UltraWinTabControl.UltraTabStripControl Tabs { get { return PropertyTab; } }
 	}
 
+	/// <summary>
+	/// The local single-user login service the client config names: it accepts the user and sends
+	/// back the user's licences and a key text encrypted with the client's key, which is not the
+	/// server's login token
+	/// </summary>
+	public class Part017LocalLoginService : CBaseManagerEx, ILocalSingleUserLoginService
+	{
+		public bool IsSupportUserManager() { return true; }
+
+		public bool Login(byte[] ALoginInfo, out System.Data.DataTable ATableDate, out byte[] AServerInfo, out byte[] AErrorData, out byte[] AES)
+		{
+			ExDataSet licences = new ExDataSet();
+			ExDataTable user = new ExDataTable("T_UserInfo");
+			foreach (string name in new string[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_appname_cn", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code" })
+			{
+				user.Columns.Add(name, typeof(string));
+			}
+			user.Rows.Add("admin", "888888", "A017", "app017", "", "admin", "", "", "", "", "CAT017", "");
+			licences.Tables.Add(user);
+			ExDataTable reply = new ExDataTable("T_Login");
+			foreach (string name in new string[] { "m_licenses", "m_user_config", "m_passport", "m_sys_prompt" })
+			{
+				reply.Columns.Add(name, typeof(byte[]));
+			}
+			reply.Rows.Add(licences.Vdata, null, null, null);
+			ATableDate = null;
+			AServerInfo = reply.Vdata;
+			AErrorData = null;
+			AES = new TmpEAS.ClassEAS().bGetEncryptAES(Part017Tests.ClientKey, "not the login token");
+			return true;
+		}
+	}
+
 	public class Part017Tests
 	{
+		internal const string ClientKey = "part017key";
 		private static readonly object m_Lock = new object();
 		private static Part017App m_App;
 
@@ -120,6 +155,7 @@ namespace Program.Tests
     </DBSettings>
     <RemoteObjectSettings>
       <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@quaveTia.Common.Interfaces.IAssociatorLoginService"" />
+      <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""/Program.Tests@Program.Tests.Part017LocalLoginService"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>");
@@ -344,6 +380,54 @@ namespace Program.Tests
 			Assert.NotNull(server);
 			Assert.Equal("localhost", server.IP);
 			Assert.Equal("18019", server.Port);
+		}
+
+		[Fact]
+		public void Login_IsRefusedAtTheTokenCheck_AndAnEmptyNameIsNotSent()
+		{
+			Part017App app = App;
+			IUserInfo user;
+			byte[] data;
+			bool cancel;
+			int shown = 0;
+			// the local single user: the service accepts it, the token check refuses its key; a
+			// dialog shown again means the login failed before the check, and is cancelled
+			Timer timer = Drive<frmBelreviaLogin>(f =>
+			{
+				if (f.Tag == null)
+				{
+					f.Tag = ++shown;
+					ClickLabel(f, shown == 1 ? "m_lblLogin" : "m_lblCancel");
+				}
+				return false;
+			});
+			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.LocalUser, out user, true, out data, out cancel, ClientKey));
+			timer.Dispose();
+			Assert.Equal(1, shown);
+			Assert.False(cancel);
+			Assert.Equal("admin", user.LoginName);
+
+			// a remote account with no name: the dialog stays open until it is cancelled
+			bool stayedOpen = false;
+			timer = Drive<frmBelreviaLogin>(f =>
+			{
+				((ComboBox)Find(f, "m_cboAccounts")).Text = string.Empty;
+				((TextBox)Find(f, "m_txtPassword")).Text = "secret";
+				ClickLabel(f, "m_lblLogin");
+				stayedOpen = f.Visible && f.DialogResult == DialogResult.None;
+				ClickLabel(f, "m_lblCancel");
+				return true;
+			});
+			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.Associator, out user, true, out data, out cancel, ClientKey));
+			timer.Dispose();
+			Assert.True(stayedOpen);
+			Assert.True(cancel);
+		}
+
+		private static void ClickLabel(Form AForm, string AName)
+		{
+			Control label = Find(AForm, AName);
+			typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty });
 		}
 	}
 }

@@ -1247,6 +1247,7 @@ namespace quaveTia.Client.Common{
                     SetPassport(AUserInfo, oPassport);
                     byte[] AMessageData = ExConvert.ToBytes(ARow["m_sys_prompt"]);
                     TransactSystemMessage(AMessageData);
+                    fResult = true;
                 }
             } else {
                 fResult=true;
