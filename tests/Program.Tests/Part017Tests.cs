@@ -112,6 +112,7 @@ namespace Program.Tests
 		}
 	}
 
+	[Collection("WinForms")]
 	public class Part017Tests
 	{
 		internal const string ClientKey = "part017key";
