@@ -387,9 +387,9 @@ namespace Program.Tests
 		public void Login_IsRefusedAtTheTokenCheck_AndAnEmptyNameIsNotSent()
 		{
 			Part017App app = App;
-			IUserInfo user;
-			byte[] data;
-			bool cancel;
+			IUserInfo user = null;
+			byte[] data = null;
+			bool cancel = false;
 			int shown = 0;
 			// the local single user: the service accepts it, the token check refuses its key; a
 			// dialog shown again means the login failed before the check, and is cancelled
@@ -402,7 +402,7 @@ namespace Program.Tests
 				}
 				return false;
 			});
-			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.LocalUser, out user, true, out data, out cancel, ClientKey));
+			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.LocalUser, ref user, true, ref data, ref cancel, ClientKey));
 			timer.Dispose();
 			Assert.Equal(1, shown);
 			Assert.False(cancel);
@@ -419,7 +419,7 @@ namespace Program.Tests
 				ClickLabel(f, "m_lblCancel");
 				return true;
 			});
-			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.Associator, out user, true, out data, out cancel, ClientKey));
+			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.Associator, ref user, true, ref data, ref cancel, ClientKey));
 			timer.Dispose();
 			Assert.True(stayedOpen);
 			Assert.True(cancel);

@@ -291,13 +291,13 @@ namespace quaveTia.Client.Common
         {
             Boolean mIsOK = false;
             Boolean mIsNeedLogin = false;
-            IUserInfo mUserInfo;
-            Byte[] mImageBytes;
+            IUserInfo mUserInfo = null;
+            Byte[] mImageBytes = null;
             Boolean mHasImage = false;
             if (mIsNeedLogin)
             {
                 mIsOK = CLoginViewManager.DoExecLogin(m_SysConfigRole, ESysUserType.Executive,
-                    out mUserInfo, true, out mImageBytes, out mHasImage, sKey);
+                    ref mUserInfo, true, ref mImageBytes, ref mHasImage, sKey);
             }
             else
             {

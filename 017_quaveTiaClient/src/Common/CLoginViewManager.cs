@@ -134,7 +134,7 @@ namespace quaveTia.Client.Common
         }
 
         public static bool DoExecLogin(ISysConfigRole ASysConfigRole, ESysUserType AUserType,
-          out IUserInfo AUserInfo, bool AIsVisible, out byte[] AUserData, out bool AIsCancel, string sKey)
+          ref IUserInfo AUserInfo, bool AIsVisible, ref byte[] AUserData, ref bool AIsCancel, string sKey = "")
         {
             CLoginUserHelper.Initialize(ASysConfigRole, m_HelperContainer);
             bool RetValue = false;
@@ -228,11 +228,11 @@ namespace quaveTia.Client.Common
                         IUserInfo vRemoteUser = ((IClientUserManager)m_SysConfigRole.UserAccountsManager).FindRemoteUser(ASysConfigRole);
                         if (vRemoteUser == null || !vRemoteUser.IsLogined)
                         {
-                            // m_IsCancel is passed as the out argument, so the nested call's
+                            // m_IsCancel is passed as the ref argument, so the nested call's
                             // writes to AIsCancel land on the static field directly. Its first
                             // write resets the field to false.
                             RetValue = DoExecLogin(ASysConfigRole, AUserType,
-                                 out AUserInfo, true, out AUserData, out m_IsCancel, sKey);
+                                 ref AUserInfo, true, ref AUserData, ref m_IsCancel, sKey);
                             
                         }
                     }

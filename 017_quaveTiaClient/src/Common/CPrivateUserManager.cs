@@ -912,10 +912,10 @@ namespace quaveTia.Client.Common{
                                 m_IsLoaded = false;
                                 CErrorMsg AErrorObj = CCommonOperation.DeserializeErrorObj(AServerInfo);
                                 m_ClientErrorManager.ErrorTransact(AErrorObj);
-                                bool fError;
+                                bool fError = false;
                                 // The local service did not accept the login, so its error is
                                 // shown and the login view is run to activate a local user.
-                                fResult = CLoginViewManager.DoExecLogin(ASysConfigRole, AUserType, out AUserInfo, true, out AUserData, out fError, string.Empty);
+                                fResult = CLoginViewManager.DoExecLogin(ASysConfigRole, AUserType, ref AUserInfo, true, ref AUserData, ref fError, string.Empty);
 
                                 // When the login view fails without reporting an error, the whole
                                 // login is retried with the same arguments. This repeats until the

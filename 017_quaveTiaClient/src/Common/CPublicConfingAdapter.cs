@@ -310,7 +310,7 @@ namespace quaveTia.Client.Common
             AUserInfo = null;
             if (ALoginEvent != null)
             {
-                result = CLoginViewManager.DoExecLogin(ASysConfigRole, AUserType, out AUserInfo,AIsVisible,out AUserData, out AIsCancel, "");
+                result = CLoginViewManager.DoExecLogin(ASysConfigRole, AUserType, ref AUserInfo,AIsVisible,ref AUserData, ref AIsCancel, "");
             }
             return result;
         }
