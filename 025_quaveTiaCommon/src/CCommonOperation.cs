@@ -40,21 +40,30 @@ namespace quaveTia.Common
 			switch (AFlag)
 			{
 				case enumConvertFlag.SimplifiedChinese:
+					return ChineseConvert(ASource, VbStrConv.SimplifiedChinese);
 				case enumConvertFlag.BIG5:
-					try
-					{
-						return Strings.StrConv(ASource, AFlag == enumConvertFlag.BIG5 ? VbStrConv.TraditionalChinese : VbStrConv.SimplifiedChinese, 0x0804);
-					}
-					catch (PlatformNotSupportedException)
-					{
-						return ASource;
-					}
+					return ChineseConvert(ASource, VbStrConv.TraditionalChinese);
 				case enumConvertFlag.DBC_case:
 					return Strings.StrConv(ASource, VbStrConv.Narrow, 0);
 				case enumConvertFlag.SBC_case:
 					return Strings.StrConv(ASource, VbStrConv.Wide, 0);
 				default:
 					return Strings.StrConv(ASource, VbStrConv.ProperCase, 0);
+			}
+		}
+
+		/// <summary>
+		/// 简繁转换；平台不提供简繁转换(如Mono)时原样返回
+		/// </summary>
+		private static string ChineseConvert(string ASource, VbStrConv AConversion)
+		{
+			try
+			{
+				return Strings.StrConv(ASource, AConversion, 0x0804);
+			}
+			catch (PlatformNotSupportedException)
+			{
+				return ASource;
 			}
 		}
 
@@ -86,6 +95,20 @@ namespace quaveTia.Common
 				return Result;
 			}
 			return AValue != null && AValue.Trim() == "1";
+		}
+
+		/// <summary>
+		/// 处理SQL语句：调用者以 ? 占位、按位置绑定 CreateDBParameters 所建的 OleDb 参数，
+		/// 这正是数据层执行语句的写法，故 ? 及其顺序与语句中的字面量（如 '%'）都原样保留；null 变为空串
+		/// </summary>
+		public static void TransactSQLString(ref string ASQL)
+		{
+			ASQL = TransactSQLString(ASQL);
+		}
+
+		public static string TransactSQLString(string ASQL)
+		{
+			return CheckString(ASQL);
 		}
 
 		#endregion
@@ -235,6 +258,16 @@ namespace quaveTia.Common
 		}
 
 		#endregion
+		/// <summary>
+		/// 将时间戳(rowversion)字节数组按高位在前转为长整数
+		/// </summary>
+		public static long GetRowVersion(byte[] ATimeStamp)
+		{
+			long Result = 0;
+			foreach (byte b in ATimeStamp)
+				Result = (Result << 8) | b;
+			return Result;
+		}
 
 		#region 027 调用的辅助方法
 

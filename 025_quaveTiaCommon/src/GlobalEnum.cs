@@ -35,7 +35,17 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 单机程序
 		/// </summary>
-		Standalone
+		Standalone,
+		WebOwner,
+		Saas,
+		atRelease,
+		App_ExeRemote,
+		App_ExeLocalRemoteServ,
+		ModelWeb,
+		Unknown = UnKnow,
+		WinForm = Client,
+		WebForm = WebClient,
+		Service = WebService
 	}
 
 	/// <summary>
@@ -162,6 +172,8 @@ namespace quaveTia.Common
 		Local, //本地
 		Remote, // 远程
 		Unknow, //未知
+		Upgrade,
+		BizFile,
 		Biz = 10,
 		Account = 11,
 		TCP = 12
@@ -255,6 +267,8 @@ namespace quaveTia.Common
 		MS_ACCESS = MSACCESS,
 		SQL_SERVER = SQL2000,
 		MSSQLServer2000 = SQL2000,
+		dbFactory = MSACCESS,
+		JetSqlLand = MSACCESS,
 		MSSQL2000 = SQL2000,
 		SqlServer = SQL2000
 	}
@@ -462,7 +476,8 @@ namespace quaveTia.Common
 	    VarNumeric,
         AnsiStringFixedLength,
         StringFixedLength,
-		Xml = 25
+		Xml = 25,
+		ftString = String
 		}
 	
 	/// <summary>
@@ -614,6 +629,11 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 四舍六入五成双
 		/// </summary>
-		MidpointRoundingToEven
+		MidpointRoundingToEven,
+		/// <summary>
+		/// 001 CBasePriceCalculate 所用；ExConvert.Round 无专门分支，按四舍五入处理（CBaseLocalPriceCalculate 在同处用 NormalRounding）
+		/// </summary>
+		rtUp,
+		NormalRounding = rounding,
 	}
 }

@@ -14,5 +14,7 @@ namespace quaveTia.Common
 		bool CheckServcie(ISysConfigRole ASysConfigRole, string AServiceName, out IUserInfo AUserInfo);
 
 		bool RegisterPrivatePlatformConfig(IUserInfo AUserInfo, byte[] AData);
+
+		void InitRemoteObject(ISysConfigRole ASysConfigRole, IService ARemoteObject, CRemoteObjectConfig ARemoteObjConfig, Type AType, string ADBCatalog, ref IErrorMsg AErrorObj);
 	}
 }

@@ -5,7 +5,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using quaveTia.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common.Entity;
 
@@ -46,7 +45,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             if (m_Svc == null)
             {
                 IUserInfo lUserInfoInfo = null;
-                m_Svc = (IPartTemplateService)GetServiceObject(typeof(IPartTemplateService), null, ref lUserInfoInfo);
+                m_Svc = (IPartTemplateService)GetServiceObject(typeof(IPartTemplateService), null, out lUserInfoInfo);
                 m_Svc.InitService(m_UserInfo, m_SysConfigRole, m_DataSvc);
             }
             return m_Svc;
@@ -160,6 +159,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         lDBInfo.HostName = m_HelperContainer.SoftPathManger.GetPartPlatformPath() + "\\brand";
                         lDBInfo.OleProvider = "Microsoft.Jet.OLEDB.4.0";
                         string lFileName = Path.Combine(lDBInfo.HostName, string.Format("{0}.mdb", this.m_BrandID));
+                        lDBInfo.FileName = lFileName;
                         lDBInfo.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source= " + lFileName + ";Persist Security Info=True";
                         ARemoteObjConfig.DBInfo = lDBInfo;
                     }
@@ -235,7 +235,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    IsSucceded = lSvc.Add(ref lPassport, m_BrandID, ref lDeltaData, ref lErrorInfo);
+                    IsSucceded = lSvc.Add(ref lPassport, m_BrandID, ref lDeltaData, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -290,7 +290,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    IsSucceded = lSvc.Save(ref lPassport, m_BrandID, lDeltaData, ref lErrorInfo);
+                    IsSucceded = lSvc.Save(ref lPassport, m_BrandID, lDeltaData, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -323,7 +323,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    IsSucceded = lSvc.Delete(ref lPassport, m_BrandID,APartTemplate.PartDefineID,APartTemplate.ID, ref lErrorInfo);
+                    IsSucceded = lSvc.Delete(ref lPassport, m_BrandID,APartTemplate.PartDefineID,APartTemplate.ID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -441,12 +441,12 @@ namespace Albelia.PartPlatform.Common.PartModel
             {
                 if (m_UserInfo.AppType != EAppType.WinForm || m_UserInfo.AppType != EAppType.WebForm)
                 {
-                    lPassport = GetPassport(typeof(IPartTemplateService), ref lCurUser);
+                    lPassport = GetPassport(typeof(IPartTemplateService), out lCurUser);
                 }
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.GetSpecifityPartTemlate(ref lPassport, m_BrandID, ATemplateID, ref lErrorInfo);
+                    lResult = lSvc.GetSpecifityPartTemlate(ref lPassport, m_BrandID, ATemplateID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -488,12 +488,12 @@ namespace Albelia.PartPlatform.Common.PartModel
             {
                 if (m_UserInfo.AppType != EAppType.WinForm || m_UserInfo.AppType != EAppType.WebForm)
                 {
-                    lPassport = GetPassport(typeof(IPartTemplateService), ref lCurUser);
+                    lPassport = GetPassport(typeof(IPartTemplateService), out lCurUser);
                 }
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.GetSpecifityPartTemlateByCode(ref lPassport, m_BrandID, ACode, ref lErrorInfo);
+                    lResult = lSvc.GetSpecifityPartTemlateByCode(ref lPassport, m_BrandID, ACode, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -605,7 +605,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.QueryPartTemplate(ref lPassport, m_BrandID, APartDefineID, ref lErrorInfo);
+                    lResult = lSvc.QueryPartTemplate(ref lPassport, m_BrandID, APartDefineID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
@@ -645,7 +645,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartTemplateService lSvc = FindService();
                 if (lSvc != null)
                 {
-                    lResult = lSvc.QueryPartTemplateBySort(ref lPassport, m_BrandID, ASortID, ref lErrorInfo);
+                    lResult = lSvc.QueryPartTemplateBySort(ref lPassport, m_BrandID, ASortID, out lErrorInfo);
                 }
             }
             catch (System.Exception e)
