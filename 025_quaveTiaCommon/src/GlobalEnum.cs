@@ -212,10 +212,6 @@ namespace quaveTia.Common
 		OrganManager,
 		OrganQueryService,
 		PriceService,
-		LocalBizService = LocalBiz,
-		RemoteBizService = RemoteBiz,
-		LocalPartService = LocalPart,
-		RemotePartService = RemotePart,
 		Server = 20,
 		Web = 21,
 		AppServ = 22

@@ -75,7 +75,6 @@ namespace quaveTia.Common
 		Local = 0,
 		Remote = 1,
 		UnKnow =2,
-		Library = Local,
 		TcpChannel = 3,
 		Security = 4,
 		Controller = 5,

@@ -366,25 +366,25 @@ namespace quaveTia.Client.Common
         public List<CRemoteServerInfo> FindLocalBizServer()
         {
             //如果平台类型为业务层服务器，为本地应用模式
-            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.LocalBizService);
+            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.LocalBiz);
         }
 
         public List<CRemoteServerInfo> FindRemoteBizServer()
         {
             //如果平台类型为业务层服务器，为远程应用模式
-            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.RemoteBizService);
+            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.RemoteBiz);
         }
 
         public List<CRemoteServerInfo> FindLocalPartServer()
         {
             //如果平台类型为部件平台，为本地应用模式
-            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.LocalPartService);
+            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.LocalPart);
         }
 
         public List<CRemoteServerInfo> FindRemotePartServer()
         {
             //如果平台类型为部件平台，为远程应用模式
-            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.RemotePartService);
+            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.RemotePart);
         }
 
         public CRemoteServerInfo FindUsableRemoteServer(EPlatformType APlatformType, EServerBizType AServerBiztype)

@@ -1339,7 +1339,7 @@ namespace quaveTia.Client.Common{
                 if (oConfig != null) {
                     // Library components and local services are answered with the local user,
                     // whether or not it is logged in.
-                    if (oConfig.ObjectType == ServiceComponentType.Library || oConfig.ServiceType == EServiceType.Local) {
+                    if (oConfig.ObjectType == ServiceComponentType.Local || oConfig.ServiceType == EServiceType.Local) {
                         AUserInfo = this.FindLocalUserInfo();
                     } else {
                         IUserInfo oUserInfo = null;
