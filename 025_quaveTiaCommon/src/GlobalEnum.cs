@@ -173,7 +173,10 @@ namespace quaveTia.Common
 		Remote, // 远程
 		Unknow, //未知
 		Upgrade,
-		BizFile
+		BizFile,
+		Biz = 10,
+		Account = 11,
+		TCP = 12
 	}
 
 	/// <summary>
@@ -208,7 +211,10 @@ namespace quaveTia.Common
 		RemoteReport,
 		OrganManager,
 		OrganQueryService,
-		PriceService
+		PriceService,
+		Server = 20,
+		Web = 21,
+		AppServ = 22
 	}
 
 	/// <summary>
@@ -258,7 +264,9 @@ namespace quaveTia.Common
 		SQL_SERVER = SQL2000,
 		MSSQLServer2000 = SQL2000,
 		dbFactory = MSACCESS,
-		JetSqlLand = MSACCESS
+		JetSqlLand = MSACCESS,
+		MSSQL2000 = SQL2000,
+		SqlServer = SQL2000
 	}
 
 	/// <summary>
@@ -269,7 +277,11 @@ namespace quaveTia.Common
 		UniCode,
 		UnicodeCode = UniCode,
 		UTF8Code,
-		ASCII
+		EM_UTF8 = UTF8Code,
+		ASCII,
+		Base64 = UTF8Code,
+		MD5 = UTF8Code,
+		MD5_Method2 = UTF8Code
 	}
 
 	/// <summary>
@@ -313,7 +325,20 @@ namespace quaveTia.Common
 		RemoteUser = Associator,
 		ServerLocal = LocalUser,
 		SYS_USER = LocalUser,
-		System = LocalUser
+		System = LocalUser,
+		Local = LocalUser,
+		Remote = Associator,
+		NormalUser = Associator,
+		UnKnown = UnKnow,
+		Unknown = UnKnow,
+		Executive = LocalUser,
+		AccountsUser = 11,
+		RemoteManager = 12,
+		LocalManager = 13,
+		Offline = 14,
+		ADMIN = 15,
+		buyer = 16,
+		quaveTiaApp = 17
 	}
 	
 	/// <summary>
@@ -336,7 +361,9 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 进程外服务模式
 		/// </summary>
-		OUT_PROCESS
+		OUT_PROCESS,
+		SingleMode = Standard,
+		Client = 10
 	}
 
 	/// <summary>
@@ -381,7 +408,12 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知平台
 		/// </summary>
-		Unkonw
+		Unkonw,
+		PlatformController = 10,
+		PlatformService = 11,
+		Server = 12,
+		Client = 13,
+		quaveTia = 14
 	}
 
 	/// <summary>
@@ -494,8 +526,12 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 缺省账户
 		/// </summary>
-		Default
-
+		Default,
+		Network = NetUser,
+		Local = SingleUser,
+		Login = 10,
+		BizService = 11,
+		OffLine = 12
 	}
 
 	/// <summary>
@@ -529,8 +565,9 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 网卡
 		/// </summary>
-		ht_Netcard
-
+		ht_Netcard,
+		CpuSerialNumber = ht_CPU,
+		HardDiskSerialNumber = ht_HardDisk
 	}
 
 	/// <summary>

@@ -74,7 +74,12 @@ namespace quaveTia.Common
 	{
 		Local = 0,
 		Remote = 1,
-		UnKnow =2
+		UnKnow =2,
+		TcpChannel = 3,
+		Security = 4,
+		Controller = 5,
+		AppDomain = 6,
+		CTax = 7
 	}
 	#endregion
 

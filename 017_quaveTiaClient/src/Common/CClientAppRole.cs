@@ -122,7 +122,7 @@ namespace quaveTia.Client.Common
 		{
             m_HelperContainer = new CHelperContainer();
             m_AppInfo = new CAppInfo();
-            m_AppInfo.AppType = EAppType.None;
+            m_AppInfo.AppType = EAppType.UnKnow;
             m_AppInfo.AppName = string.Empty;
             
 			// InitRole reads m_HelperContainer and AppName from the fields, so m_AppInfo and
@@ -354,37 +354,37 @@ namespace quaveTia.Client.Common
         public List<CRemoteServerInfo> FindLocalLoginServer()
         {
             //如果平台类型为系统平台，为登录服务器，为本地应用模式
-           return FindServerInfo(EPlatformType.System, EServerBizType.LocalLogin);
+           return FindServerInfo(EPlatformType.Application, EServerBizType.LocalLogin);
         }
 
         public List<CRemoteServerInfo> FindRemoteLoginServer()
         {
             //如果平台类型为系统平台，为登录服务器，为远程应用模式
-            return FindServerInfo(EPlatformType.System, EServerBizType.RemoteLogin);
+            return FindServerInfo(EPlatformType.Application, EServerBizType.RemoteLogin);
         }
 
         public List<CRemoteServerInfo> FindLocalBizServer()
         {
             //如果平台类型为业务层服务器，为本地应用模式
-            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.LocalBizService);
+            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.LocalBiz);
         }
 
         public List<CRemoteServerInfo> FindRemoteBizServer()
         {
             //如果平台类型为业务层服务器，为远程应用模式
-            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.RemoteBizService);
+            return FindServerInfo(EPlatformType.BizPlatform, EServerBizType.RemoteBiz);
         }
 
         public List<CRemoteServerInfo> FindLocalPartServer()
         {
             //如果平台类型为部件平台，为本地应用模式
-            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.LocalPartService);
+            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.LocalPart);
         }
 
         public List<CRemoteServerInfo> FindRemotePartServer()
         {
             //如果平台类型为部件平台，为远程应用模式
-            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.RemotePartService);
+            return FindServerInfo(EPlatformType.PartPlatform, EServerBizType.RemotePart);
         }
 
         public CRemoteServerInfo FindUsableRemoteServer(EPlatformType APlatformType, EServerBizType AServerBiztype)

@@ -1,0 +1,434 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using quaveTia.Client.Common;
+using quaveTia.Common;
+using quaveTia.Common.Attribute;
+using quaveTia.Common.Data;
+using quaveTia.Common.Interfaces;
+using welmeTra.Client;
+using welmeTra.Client.ControlLibrary;
+using Albelia.Framework.Client.Common;
+using Xunit;
+
+namespace Program.Tests
+{
+	[CApplication(AppName = "Part017", AppType = EAppType.Client)]
+	public class Part017App : CBaseApplication
+	{
+		public bool IsInit;
+
+		public Part017App()
+		{
+			IsInit = Init(GetType());
+		}
+
+		public ISysConfigRole SysRole { get { return m_SysConfigRole; } }
+
+		public IUserInfo User { get { return m_UserInfo; } }
+	}
+
+	/// <summary>
+	/// An init step that records its run and reports itself done to the role's init manager
+	/// </summary>
+	public class Part017Step : IInitProc
+	{
+		private readonly IAppRole m_Role;
+		private readonly string m_Name;
+		private readonly List<string> m_Log;
+
+		public Part017Step(IAppRole ARole, string AName, List<string> ALog)
+		{
+			m_Role = ARole;
+			m_Name = AName;
+			m_Log = ALog;
+		}
+
+		public void DoExecute(byte[] EAS)
+		{
+			m_Log.Add(m_Name);
+			((IPlatformInitManager)m_Role).WorkMsg(this, Status.Worked, m_Name, m_Name);
+		}
+
+		public EDialogOPKey GetOPKey() { return EDialogOPKey.Default; }
+
+		public string GetCaption() { return m_Name; }
+
+		public string GetBrandID() { return string.Empty; }
+
+		public byte[] AESEByte() { return null; }
+
+		public IAppRole AppRole { get { return m_Role; } }
+
+		public void Cancel() { }
+	}
+
+	/// <summary>
+	/// A view as the 003 tab control shows it: a handle and a work area
+	/// </summary>
+	public class Part017View : Form, IView
+	{
+		public readonly Panel WorkArea = new Panel();
+
+		public Panel GetWorkArea() { return WorkArea; }
+	}
+
+	public class Part017PageView : CBasePropertyPageView
+	{
+		public Infragistics.Win.UltraWinTabControl.UltraTabStripControl Tabs { get { return PropertyTab; } }
+	}
+
+	/// <summary>
+	/// The local single-user login service the client config names: it accepts the user and sends
+	/// back the user's licences and a key text encrypted with the client's key, which is not the
+	/// server's login token
+	/// </summary>
+	public class Part017LocalLoginService : CBaseManagerEx, ILocalSingleUserLoginService
+	{
+		public bool IsSupportUserManager() { return true; }
+
+		public bool Login(byte[] ALoginInfo, out System.Data.DataTable ATableDate, out byte[] AServerInfo, out byte[] AErrorData, out byte[] AES)
+		{
+			ExDataSet licences = new ExDataSet();
+			ExDataTable user = new ExDataTable("T_UserInfo");
+			foreach (string name in new string[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_appname_cn", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code" })
+			{
+				user.Columns.Add(name, typeof(string));
+			}
+			user.Rows.Add("admin", "888888", "A017", "app017", "", "admin", "", "", "", "", "CAT017", "");
+			licences.Tables.Add(user);
+			ExDataTable reply = new ExDataTable("T_Login");
+			foreach (string name in new string[] { "m_licenses", "m_user_config", "m_passport", "m_sys_prompt" })
+			{
+				reply.Columns.Add(name, typeof(byte[]));
+			}
+			reply.Rows.Add(licences.Vdata, null, null, null);
+			ATableDate = null;
+			AServerInfo = reply.Vdata;
+			AErrorData = null;
+			AES = new TmpEAS.ClassEAS().bGetEncryptAES(Part017Tests.ClientKey, "not the login token");
+			return true;
+		}
+	}
+
+	[Collection("WinForms")]
+	public class Part017Tests
+	{
+		internal const string ClientKey = "part017key";
+		private static readonly object m_Lock = new object();
+		private static Part017App m_App;
+
+		/// <summary>
+		/// The client config the role looks up without a registry: &lt;base&gt;/Config/Part017.config
+		/// </summary>
+		internal static Part017App App
+		{
+			get
+			{
+				lock (m_Lock)
+				{
+					if (m_App == null)
+					{
+						string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
+						Directory.CreateDirectory(dir);
+						File.WriteAllText(Path.Combine(dir, "Part017.config"),
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<configuration>
+  <configSections>
+    <section name=""AlbeliaAppSettings"" type=""System.Configuration.IgnoreSectionHandler"" />
+  </configSections>
+  <appSettings>
+    <add key=""LocalAccountsServer"" value=""1"" />
+    <add key=""RemoteAccountsServer"" value=""2"" />
+    <add key=""IsLoginLocalService"" value=""false"" />
+  </appSettings>
+  <AlbeliaAppSettings>
+    <ServerSettings>
+      <Server ID=""1"" BizType=""LocalLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""18017"" />
+      <Server ID=""2"" BizType=""RemoteLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""18018"" />
+    </ServerSettings>
+    <DBSettings>
+      <Optional>
+        <AppType Value=""Client"" DBInfoID=""1"" />
+      </Optional>
+      <DBInfo ID=""1"" DBMSID=""MSACCESS"" DBName=""Part017"" />
+    </DBSettings>
+    <RemoteObjectSettings>
+      <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@quaveTia.Common.Interfaces.IAssociatorLoginService"" />
+      <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""/Program.Tests@Program.Tests.Part017LocalLoginService"" />
+    </RemoteObjectSettings>
+  </AlbeliaAppSettings>
+</configuration>");
+						m_App = new Part017App();
+					}
+					return m_App;
+				}
+			}
+		}
+
+		[Fact]
+		public void Application_InitWin32Client_ReadsItsRoleAndConfig()
+		{
+			Part017App app = App;
+			Assert.True(app.IsInit);
+			Assert.Equal("Part017", app.AppRole.AppName);
+			Assert.IsType<CClientAppRole>(app.AppRole);
+			Assert.NotNull(app.User);
+			Assert.NotNull(app.SysRole);
+			IAppConfigManager config = app.SysRole.PlatformConfigManager.GetPlatformConfig(app.SysRole, app.User);
+			Assert.NotNull(config);
+			Assert.Equal("Part017", config.DBInfo.DBName);
+			Assert.Equal("18018", config.GetRemoteAccountsServer().Port);
+			Assert.Equal("tcp://127.0.0.1:18017", app.AppRole.LocalServer);
+			Assert.Equal("tcp://127.0.0.1:18018", app.AppRole.RemoteServer);
+		}
+
+		/// <summary>
+		/// Runs AAction on the UI thread's message loop whenever an open form of type T is found,
+		/// until it returns true
+		/// </summary>
+		internal static Timer Drive<T>(Func<T, bool> AAction) where T : Form
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form is T && form.Visible && AAction((T)form))
+					{
+						timer.Stop();
+						return;
+					}
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		internal static Control Find(Control AParent, string AName)
+		{
+			return AParent.Controls.Find(AName, true)[0];
+		}
+
+		[Fact]
+		public void InitSteps_RunInOrderUnderTheProgressDialog()
+		{
+			IAppRole role = App.AppRole;
+			List<string> log = new List<string>();
+			IPlatformInitManager init = (IPlatformInitManager)role;
+			init.InitProcRegister(new Part017Step(role, "second", log));
+			init.InitProcRegister(new Part017Step(role, "first", log), true);
+			Timer timer = Drive<frmProgress>(form =>
+			{
+				Button next = (Button)Find(form, "m_btnClose");
+				if (log.Count < 2 || !next.Enabled || next.Text != CCommonOperation.LanguageConvert("下一步"))
+				{
+					return false;
+				}
+				next.PerformClick();
+				return true;
+			});
+			Assert.True(init.BeginInit());
+			timer.Dispose();
+			Assert.Equal(new[] { "first", "second" }, log);
+		}
+
+		[Fact]
+		public void Modules_LicensedByTheServerData_PassCheckModule_OthersAreRefused()
+		{
+			Part017App app = App;
+			ExDataSet licences = new ExDataSet();
+			ExDataTable user = new ExDataTable("T_UserInfo");
+			foreach (string name in new string[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code" })
+			{
+				user.Columns.Add(name, typeof(string));
+			}
+			user.Rows.Add("U017", "", "A017", "app017", "part017user", "M017", "r1;r2", "", "", "CAT017", "V017");
+			ExDataTable modules = new ExDataTable("T_ModuleInfo");
+			foreach (string name in new string[] { "m_app_id", "m_module_id", "m_name_cn", "m_name_en", "m_interface", "m_isauthorize", "m_summarize", "m_service_id", "m_uri", "m_object_type", "m_service_type", "m_platform_type" })
+			{
+				modules.Columns.Add(name, typeof(string));
+			}
+			modules.Rows.Add("app017", "1", "", "Report", "", "1", "", "0", "", "0", "0", "0");
+			modules.Rows.Add("app017", "2", "", "Order", "IPart017OrderService", "1", "", "0", "", "0", "0", "0");
+			licences.Tables.Add(user);
+			licences.Tables.Add(modules);
+			IUserInfo login = new CAssociator("part017user", "", app.AppRole, new CHelperContainer());
+			CUserLicensesManager.SetUserLicensesInfo(login, licences);
+			Assert.Equal("CAT017", CUserLicensesManager.GetUserCatalogID("part017user"));
+			Assert.Equal("U017", login.UserID);
+
+			CPrivateUserManager users = (CPrivateUserManager)app.AppRole.UserManager;
+			IUserInfo serviceUser;
+			Assert.True(users.CheckModule(app.SysRole, "Report", out serviceUser));
+			int refusals = 0;
+			Timer timer = Drive<Form>(form =>
+			{
+				if (form.GetType().Name != "MessageBoxForm")
+				{
+					return false;
+				}
+				refusals++;
+				form.Close();
+				return true;
+			});
+			// a module whose service the config does not hold, and one the server did not licence
+			Assert.False(users.CheckModule(app.SysRole, "Order", out serviceUser));
+			timer.Start();
+			Assert.False(users.CheckModule(app.SysRole, "Stock", out serviceUser));
+			timer.Dispose();
+			Assert.Equal(2, refusals);
+		}
+
+		[Fact]
+		public void Permission_IsGrantedOnlyByTheRightsData()
+		{
+			Part017App app = App;
+			Assert.False(app.CheckPermission("r_part", "read"));
+			ExDataSet rights = new ExDataSet();
+			ExDataTable objects = new ExDataTable("T_Base_RightObject");
+			objects.Columns.Add("m_key", typeof(string));
+			objects.Columns.Add("m_rightobj_code", typeof(string));
+			objects.Rows.Add("r_part", "P1");
+			ExDataTable list = new ExDataTable("T_Base_RightList");
+			list.Columns.Add("m_rightobj_code", typeof(string));
+			list.Columns.Add("m_key", typeof(string));
+			list.Rows.Add("P1", "read");
+			rights.Tables.Add(objects);
+			rights.Tables.Add(list);
+			app.AppRole.SetRightObject(rights);
+			Assert.True(app.CheckPermission("r_part", "read"));
+			Assert.False(app.CheckPermission("r_part", "write"));
+			Assert.False(app.CheckPermission("r_order", "read"));
+			app.AppRole.SetRightObject(new ExDataSet());
+		}
+
+		[Fact]
+		public void Controls003_TabsTreeAndPropertyPageView()
+		{
+			using (Form host = new Form())
+			{
+				ExTabControl tabs = new ExTabControl();
+				ExTreeView tree = new ExTreeView();
+				Panel area = new Panel();
+				host.Controls.AddRange(new Control[] { tabs, tree, area });
+				host.Show();
+				Infragistics.Win.UltraWinTabControl.UltraTabStripControl strip =
+					(Infragistics.Win.UltraWinTabControl.UltraTabStripControl)Find(tabs, "m_TabStripControl");
+				using (Part017View first = new Part017View())
+				using (Part017View second = new Part017View())
+				{
+					tabs.AddView(first);
+					tabs.AddView(second);
+					tabs.SelectView(first);
+					Assert.Equal(2, strip.Tabs.Count);
+					Assert.Equal(1, strip.SelectedTab.Index);
+				}
+
+				ITreeView itree = tree;
+				itree.UltraTreeView.Nodes.Add(new Infragistics.Win.UltraWinTree.UltraTreeNode());
+				Assert.Equal(1, itree.RootCount);
+				itree.Name = "parts";
+				Assert.Equal("parts", tree.Name);
+
+				using (Part017PageView page = new Part017PageView())
+				{
+					page.ShowView(area);
+					Assert.Same(page.Tabs, Find(area, "PropertyTab"));
+					Assert.True(Find(area, "m_MainWorkArea").Visible);
+					page.CloseView(area);
+					Assert.Empty(area.Controls);
+				}
+			}
+		}
+
+		[Fact]
+		public void Settings_ServerAddedAndEditedInfrmAppSetting_IsSavedToTheConfig()
+		{
+			Part017App app = App;
+			CClientAppSettingManager settings = new CClientAppSettingManager(app.AppRole);
+			int newID = settings.GetAppConfig().MaxServerID() + 1;
+			using (frmAppSetting form = new frmAppSetting(app.SysRole, settings))
+			{
+				Timer timer = Drive<frmAppSetting>(f =>
+				{
+					TreeView tree = (TreeView)Find(f, "m_trvList");
+					ToolStrip bar = (ToolStrip)Find(f, "toolStrip1");
+					TreeNode root = tree.Nodes[0];
+					tree.SelectedNode = root;
+					bar.Items["m_tbNew"].PerformClick();
+					tree.SelectedNode = root.Nodes[root.Nodes.Count - 1];
+					TextBox host = (TextBox)Find(f, "m_txtHostName");
+					TextBox port = (TextBox)Find(f, "m_txtPort");
+					host.Focus();
+					host.Text = "localhost";
+					port.Focus();
+					port.Text = "18019";
+					host.Focus();
+					// leaving the server node saves it
+					tree.SelectedNode = root;
+					bar.Items["m_tbExit"].PerformClick();
+					return true;
+				});
+				CRemoteServerInfo chosen;
+				Assert.False(form.ShowView(out chosen, EditType.Server));
+				timer.Dispose();
+			}
+			CClientAppConfigManager saved = new CClientAppConfigManager(app.AppRole, app.AppRole.AppConfigPath, "AlbeliaAppSettings", "AlbeliaAppSettings\\RemoteObjectSettings\\Object", new CHelperContainer());
+			CRemoteServerInfo server = saved.GetServerInfoByID(newID);
+			Assert.NotNull(server);
+			Assert.Equal("localhost", server.IP);
+			Assert.Equal("18019", server.Port);
+		}
+
+		[Fact]
+		public void Login_IsRefusedAtTheTokenCheck_AndAnEmptyNameIsNotSent()
+		{
+			Part017App app = App;
+			IUserInfo user = null;
+			byte[] data = null;
+			bool cancel = false;
+			int shown = 0;
+			// the local single user: the service accepts it, the token check refuses its key; a
+			// dialog shown again means the login failed before the check, and is cancelled
+			Timer timer = Drive<frmBelreviaLogin>(f =>
+			{
+				if (f.Tag == null)
+				{
+					f.Tag = ++shown;
+					ClickLabel(f, shown == 1 ? "m_lblLogin" : "m_lblCancel");
+				}
+				return false;
+			});
+			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.LocalUser, ref user, true, ref data, ref cancel, ClientKey));
+			timer.Dispose();
+			Assert.Equal(1, shown);
+			Assert.False(cancel);
+			Assert.Equal("admin", user.LoginName);
+
+			// a remote account with no name: the dialog stays open until it is cancelled
+			bool stayedOpen = false;
+			timer = Drive<frmBelreviaLogin>(f =>
+			{
+				((ComboBox)Find(f, "m_cboAccounts")).Text = string.Empty;
+				((TextBox)Find(f, "m_txtPassword")).Text = "secret";
+				ClickLabel(f, "m_lblLogin");
+				stayedOpen = f.Visible && f.DialogResult == DialogResult.None;
+				ClickLabel(f, "m_lblCancel");
+				return true;
+			});
+			Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.Associator, ref user, true, ref data, ref cancel, ClientKey));
+			timer.Dispose();
+			Assert.True(stayedOpen);
+			Assert.True(cancel);
+		}
+
+		private static void ClickLabel(Form AForm, string AName)
+		{
+			Control label = Find(AForm, AName);
+			typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty });
+		}
+	}
+}
