@@ -112,6 +112,34 @@ namespace Program.Tests
 		}
 	}
 
+	/// <summary>
+	/// The web catalogue service at the remote login server: one "ad" entry with one request parameter
+	/// </summary>
+	public class Part017WebCatalogService : CBaseManagerEx, IWebCatalogQueryService
+	{
+		public byte[] Load(ref byte[] ASysData)
+		{
+			ExDataSet catalog = new ExDataSet();
+			ExDataTable webs = new ExDataTable(TWebCatalogV1.TableName);
+			ExDataTable parameters = new ExDataTable(TRequestWebParamsV1.TableName);
+			foreach (string name in new string[] { "m_catalog_id", "m_url_key", "m_base_url" })
+			{
+				webs.Columns.Add(name, typeof(string));
+			}
+			foreach (string name in new string[] { "m_catalog_id", "m_name", "m_value" })
+			{
+				parameters.Columns.Add(name, typeof(string));
+			}
+			webs.Rows.Add("c1", "AD", "http://127.0.0.1/ad");
+			parameters.Rows.Add("c1", "lang", "cn");
+			catalog.Tables.Add(webs);
+			catalog.Tables.Add(parameters);
+			return catalog.Vdata;
+		}
+
+		public byte[] GetWebCatalog(string AKey, ref byte[] ASysData) { return null; }
+	}
+
 	[Collection("WinForms")]
 	public class Part017Tests
 	{
@@ -157,6 +185,7 @@ namespace Program.Tests
     <RemoteObjectSettings>
       <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@quaveTia.Common.Interfaces.IAssociatorLoginService"" />
       <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""/Program.Tests@Program.Tests.Part017LocalLoginService"" />
+      <Object Name=""IWebCatalogQueryService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@Program.Tests.Part017WebCatalogService"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>");
@@ -429,6 +458,46 @@ namespace Program.Tests
 		{
 			Control label = Find(AForm, AName);
 			typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty });
+		}
+
+		[Fact]
+		public void WebList_LoadsTheCatalogFromTheRemoteLoginServer_AndCachesIt()
+		{
+			Part017App app = App;
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "PartPlatform"));
+			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\PartPlatform");
+			key.SetValue("Path", Path.Combine(dir, "PartPlatform"));
+			System.Collections.Hashtable props = new System.Collections.Hashtable();
+			props["name"] = "part017web";
+			props["port"] = 18018;
+			props["bindTo"] = "127.0.0.1";
+			System.Runtime.Remoting.Channels.Tcp.TcpChannel channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(props, null, null);
+			System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(channel, false);
+			Part017WebCatalogService service = new Part017WebCatalogService();
+			// the remote login server as a login's server list names it
+			CRemoteServerInfo server = new CRemoteServerInfo();
+			server.Protocol = "tcp";
+			server.IP = "127.0.0.1";
+			server.Port = "18018";
+			server.PlatformType = EPlatformType.Application;
+			server.ServerBizType = EServerBizType.RemoteLogin;
+			((IServerList)app.AppRole).AddRemoteServer(server);
+			System.Runtime.Remoting.RemotingServices.Marshal(service, "Part017/Program.Tests.Part017WebCatalogService");
+			try
+			{
+				IWebList web = new CWebList(app.SysRole);
+				Assert.Equal("http://127.0.0.1/ad?lang=cn", web.Find("ad"));
+				Assert.Equal("http://127.0.0.1/ad?lang=cn&type=login&app=part017", web.GetLoginADURL());
+				Assert.Equal(string.Empty, web.Find("news"));
+				Assert.True(File.Exists(Path.Combine(dir, "Common", "WebCatalog.ycf")));
+			}
+			finally
+			{
+				System.Runtime.Remoting.RemotingServices.Disconnect(service);
+				System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+				key.DeleteValue("Path");
+			}
 		}
 	}
 }
