@@ -172,6 +172,11 @@ namespace Program.Tests
     <add key=""IsLoginLocalService"" value=""false"" />
   </appSettings>
   <AlbeliaAppSettings>
+    <GroupPolicy>
+      <AppGroupPolicy>
+        <RemoteLogin DisplayActivateCode=""true"" />
+      </AppGroupPolicy>
+    </GroupPolicy>
     <ServerSettings>
       <Server ID=""1"" BizType=""LocalLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""18017"" />
       <Server ID=""2"" BizType=""RemoteLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""18018"" />
@@ -497,6 +502,79 @@ namespace Program.Tests
 				System.Runtime.Remoting.RemotingServices.Disconnect(service);
 				System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
 				key.DeleteValue("Path");
+			}
+		}
+
+		[Fact]
+		public void Settings_DatabaseAddedAndEditedInfrmDBEdit_ReadsBackFromTheBizPlatformConfig()
+		{
+			Part017App app = App;
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "SP"));
+			File.WriteAllText(Path.Combine(dir, "SP", "BizPlatform.spf"),
+				"<configuration><configSections><section name=\"AlbeliaAppSettings\" type=\"System.Configuration.IgnoreSectionHandler\" /></configSections>" +
+				"<appSettings /><AlbeliaAppSettings><DBSettings><Optional><AppType Value=\"Client\" DBInfoID=\"1\" /></Optional><DBInfo ID=\"1\" DBMSID=\"MSACCESS\" DBName=\"Biz017\" Description=\"biz\" /></DBSettings></AlbeliaAppSettings></configuration>");
+			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\BizPlatform");
+			key.SetValue("Path", dir);
+			try
+			{
+				using (frmAppSetting form = new frmAppSetting(app.SysRole, new CClientAppSettingManager(app.AppRole)))
+				{
+					Timer timer = Drive<frmAppSetting>(f =>
+					{
+						TreeView tree = (TreeView)Find(f, "m_trvList");
+						TreeNode root = tree.Nodes[0];
+						tree.SelectedNode = root;
+						((ToolStrip)Find(f, "toolStrip1")).Items["m_tbNew"].PerformClick();
+						tree.SelectedNode = root.Nodes[1];
+						TextBox catalog = (TextBox)Find(f, "m_txtCatalog");
+						catalog.Focus();
+						catalog.Text = "Biz017b";
+						Find(f, "m_txtHostName").Focus();
+						// leaving the database node saves it
+						tree.SelectedNode = root;
+						((ToolStrip)Find(f, "toolStrip1")).Items["m_tbExit"].PerformClick();
+						return true;
+					});
+					CDBInfo chosen;
+					Assert.False(form.ShowView(out chosen, EditType.DB));
+					timer.Dispose();
+				}
+				CClientAppConfig saved = new CClientAppSettingManager(app.AppRole).GetBizConfig();
+				Assert.Equal(2, saved.DBCount);
+				Assert.Equal("Biz017b", saved.GetDBInfoItem(1).DBName);
+				Assert.Equal(2, saved.GetDBInfoItem(1).ID);
+			}
+			finally
+			{
+				key.DeleteValue("Path");
+			}
+		}
+
+		[Fact]
+		public void GroupPolicy_IsReadFromTheAppConfigSection_AnAbsentKeyIsOff()
+		{
+			IGroupPolicyManager policies = App.AppRole.GroupPolicyManager;
+			Assert.True(((AppPolicy_RemoteLogin)policies.FindPolicy(GroupPolicyNameDefine.AppGroupPolicy, AppPolicyNameDefine.RemoteLogin)).DisplayActivateCode);
+			AppPolicy_LocalLogin local = (AppPolicy_LocalLogin)policies.FindPolicy(GroupPolicyNameDefine.AppGroupPolicy, AppPolicyNameDefine.LocalLogin);
+			Assert.False(local.EnableInputName);
+			Assert.False(local.EnableInputPsw);
+		}
+
+		[Fact]
+		public void Settings_ActivationCodeTypedInfrmPropEditor_GoesToTheLoginInfo()
+		{
+			CLoginInfo login = new CLoginInfo();
+			using (frmPropEditor editor = new frmPropEditor(IntPtr.Zero, App.SysRole, ESysUserType.Associator, ref login))
+			{
+				editor.Show();
+				FlexCell.Grid grid = (FlexCell.Grid)Find(editor, "m_PropList");
+				// the remote host row shows the config's remote accounts server; the policy adds the activation rows
+				Assert.Equal("127.0.0.1", grid.Cell(2, 3).Text);
+				DataGridView view = (DataGridView)grid.Controls[0];
+				view.CurrentCell = view.Rows[3].Cells[2];
+				view.Rows[3].Cells[2].Value = "ACT017";
+				Assert.Equal("ACT017", login.VerifyCode);
 			}
 		}
 	}

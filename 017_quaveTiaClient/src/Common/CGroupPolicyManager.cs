@@ -1,3 +1,5 @@
+using System.IO;
+using System.Xml;
 using quaveTia.Common;
 
 namespace quaveTia.Client.Common
@@ -25,7 +27,9 @@ namespace quaveTia.Client.Common
     }
 
     /// <summary>
-    /// 应用组策略：远程登录显示激活码，本地登录可输入用户名和口令
+    /// 应用组策略：远程登录是否显示激活码，本地登录可否输入用户名和口令。读自应用配置档案的
+    /// AlbeliaAppSettings\GroupPolicy\AppGroupPolicy 节（CAppSettingManager.CreateConfigFile 建此节，
+    /// 键名见 CAppConfigKeyDefine），如 &lt;RemoteLogin DisplayActivateCode="true" /&gt;
     /// </summary>
     internal class CAppGroupPolicy : CBasePolicy
     {
@@ -39,9 +43,24 @@ namespace quaveTia.Client.Common
 
         public override void ReadPolicy()
         {
-            m_RemoteLogin.DisplayActivateCode = true;
-            m_LocalLogin.EnableInputName = true;
-            m_LocalLogin.EnableInputPsw = true;
+            // A key the file does not hold keeps the struct's default, false
+            m_RemoteLogin = new AppPolicy_RemoteLogin();
+            m_LocalLogin = new AppPolicy_LocalLogin();
+            if (!File.Exists(AppRole.AppConfigPath))
+            {
+                return;
+            }
+            XmlNode policy = m_HelperContainer.ConfigurationManager.Load(AppRole.AppConfigPath).SelectSingleNode(string.Format("configuration/{0}/{1}/{2}",
+                CAppConfigKeyDefine.Root, CAppConfigKeyDefine.GroupPolicy, CAppConfigKeyDefine.AppGroupPolicy));
+            m_RemoteLogin.DisplayActivateCode = ReadFlag(policy, CAppConfigKeyDefine.RemoteLogin, CAppConfigKeyDefine.DisplayActivateCode);
+            m_LocalLogin.EnableInputName = ReadFlag(policy, CAppConfigKeyDefine.LocalLogin, CAppConfigKeyDefine.EnableInputName);
+            m_LocalLogin.EnableInputPsw = ReadFlag(policy, CAppConfigKeyDefine.LocalLogin, CAppConfigKeyDefine.EnableInputPsw);
+        }
+
+        private static bool ReadFlag(XmlNode AGroupPolicy, string APolicyName, string AKey)
+        {
+            XmlNode policy = AGroupPolicy == null ? null : AGroupPolicy.SelectSingleNode(APolicyName);
+            return policy != null && policy.Attributes[AKey] != null && ExConvert.ToBoolean(policy.Attributes[AKey].Value);
         }
 
         /// <summary>

@@ -160,11 +160,9 @@ namespace quaveTia.Client.Common
             }
             else if (APlatformType == EPlatformType.BizPlatform)
             {
-                string oDir = m_HelperContainer.SoftPathManger.GetBizPlatFormPath();
-                // The file name is the enum name plus ".config", so BizPlatform resolves to "BizPlatform.config"
-                // in the business platform directory. Application instead uses the application role's
-                // own config path directly.
-                sPath = Path.Combine(oDir, String.Format("{0}.config", APlatformType.ToString()));
+                // The business databases are read from the settings manager's file (SP\BizPlatform.spf),
+                // so edits are written there too. Application uses the role's own config path.
+                sPath = m_AppSettingManager.GetConfigFilePath(APlatformType);
             }
             else
             {
