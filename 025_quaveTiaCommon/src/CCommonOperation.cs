@@ -20,12 +20,7 @@ namespace quaveTia.Common
 		/// </summary>
 		public static string LanguageConvert(string ASource)
 		{
-			System.Globalization.CultureInfo objCi = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
-			if (objCi.ToString().Equals("zh-CN", StringComparison.OrdinalIgnoreCase))
-			{
-				return mthCustomConvert(ASource, enumConvertFlag.SimplifiedChinese);
-			}
-			return mthCustomConvert(ASource, enumConvertFlag.BIG5);
+			return mthCustomConvert(ASource, InitCultureInfo());
 		}
 
 		/// <summary>
