@@ -1,4 +1,3 @@
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Client.Common;
 using quaveTia.Common.Attribute;
-using Albelia.Common.Client.Keys;
-using Albelia.Common.Keys;
 
 namespace Albelia.Common.Client
 {

@@ -3,7 +3,6 @@ using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using quaveTia.Zone.Common;
 
 namespace Albelia.Common.Client
 {

@@ -1,6 +1,5 @@
 using System;
 using quaveTia.Common;
-using quaveTia.Zone.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using quaveTia.Client.Common;

@@ -5,7 +5,6 @@ using quaveTia.Common.Data;
 using Albelia.Common;
 using Albelia.Common.Interfaces;
 using quaveTia.Client.Common;
-using Albelia.Common.ClientUtils;
 
 namespace Albelia.Common.Client
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using quaveTia.Common;
-using quaveTia.Common.Container;
 using quaveTia.Common.Data;
 using System.Data;
 

@@ -109,7 +109,7 @@ namespace Albelia.Common.Client
 				if (svc != null)
 				{
 					ExDataTable table = svc.Load();
-					FillData(table);
+					FillData(table, null);
 				}
 
 				// This is set even when no service is found, so Load does not try again.
@@ -146,7 +146,7 @@ namespace Albelia.Common.Client
 					if (table != null)
 						if (table.Rows.Count > 0)
 						{
-							FillData(table);
+							FillData(table, null);
 							QueryCityByArea(Area, ref AList);
 							return;
 						}

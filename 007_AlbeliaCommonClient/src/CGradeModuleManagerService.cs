@@ -2,15 +2,11 @@ using System;
 using Infragistics.Win;
 using quaveTia.Client;
 using quaveTia.Client.Common;
-using quaveTia.Client.ServiceFramework;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using quaveTia.Common.ServiceFramework;
 using quaveTia.Services;
-using quaveTia.Services.Interfaces;
 using Albelia.Common.Interfaces;
-using Albelia.SP.Common.ServiceInterfaces;
 
 
 namespace Albelia.Common.Client

@@ -4,11 +4,8 @@ using quaveTia.Client;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using quaveTia.Common.ServiceFramework;
 using quaveTia.Services;
-using quaveTia.Services.Interfaces; 
 using quaveTia.Client.Common;
-using quaveTia.Client.ServiceFramework; 
 
 namespace Albelia.Common.Client
 {

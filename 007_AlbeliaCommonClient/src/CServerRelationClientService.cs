@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Client.Common;
-using quaveTia.Common.Transact.Interfaces;
 using Albelia.Common.Interfaces;
 
 namespace Albelia.Common.Client

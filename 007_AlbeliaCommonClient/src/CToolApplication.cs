@@ -10,13 +10,12 @@ namespace Albelia.Common.Client
     using quaveTia.Common.Data;
     using quaveTia.Common.Interfaces;
     using Albelia.Common.Client.View;
-    using Albelia.SP.Common.ServiceInterfaces;
 
     /// <summary>
     /// Declares the application type, the name "AccountManagerTool" and a registry key with the
     /// value name "path" for the base application.
     /// </summary>
-    [CApplicationAttribute(EAppType.eWinApp, "AccountManagerTool", @"HKEY_LOCAL_MACHINE\SoftWare\PridaLin", "path")]
+    [CApplicationAttribute(EAppType.Client, "AccountManagerTool", @"HKEY_LOCAL_MACHINE\SoftWare\PridaLin", "path")]
     [CPlatformAttribute(EPlatformType.eInformationManager)]
 
     public class CToolApplication : CBaseApplication , IAccountsManagerApp
@@ -89,7 +88,7 @@ namespace Albelia.Common.Client
         public override bool Login(string sKey)
         {
             // Logs in as a plain user.
-            bool result = Login(ESysUserType.eUser, sKey);
+            bool result = Login(ESysUserType.NormalUser, sKey);
 
             return result;
         }
@@ -107,7 +106,7 @@ namespace Albelia.Common.Client
             {
                 // On success DoExecLogin supplies the user info and sys data through its out and
                 // ref parameters.
-                bRetVal = CLoginViewManager.DoExecLogin(m_SysConfigRole, AUserType, out lUserInfo, true, ref bSysData, out bIsWriteWork,AKey);
+                bRetVal = CLoginViewManager.DoExecLogin(m_SysConfigRole, AUserType, ref lUserInfo, true, ref bSysData, ref bIsWriteWork,AKey);
 
                 if (bRetVal)
                 {

@@ -327,6 +327,22 @@ namespace quaveTia.Common
 			return Result;
 		}
 
+		/// <summary>
+		/// 字节数组转十六进制字符串，如 { 0x0A, 0xFF } 为 "0AFF"；null 为空串
+		/// </summary>
+		public static string BytesToHexString(byte[] AData)
+		{
+			return AData == null ? string.Empty : BitConverter.ToString(AData).Replace("-", string.Empty);
+		}
+
+		/// <summary>
+		/// 新的授权码：32 位十六进制
+		/// </summary>
+		public static string MakeValidateCode()
+		{
+			return Guid.NewGuid().ToString("N").ToUpper();
+		}
+
 		#endregion
 
 		#region 错误消息表

@@ -214,7 +214,19 @@ namespace quaveTia.Common
 		PriceService,
 		Server = 20,
 		Web = 21,
-		AppServ = 22
+		AppServ = 22,
+		// 007: the server kinds of the server-define view
+		VersionServer,
+		PhoneServer,
+		NoticeServer,
+		MailServer,
+		CustomerServer,
+		ApplyServer,
+		WappushServer,
+		GatewayProxy,
+		StorageServer,
+		BackupServer,
+		TaskService
 	}
 
 	/// <summary>
@@ -281,7 +293,11 @@ namespace quaveTia.Common
 		ASCII,
 		Base64 = UTF8Code,
 		MD5 = UTF8Code,
-		MD5_Method2 = UTF8Code
+		MD5_Method2 = UTF8Code,
+		// 007: the password paths (new account, reset, child account) encode as the server decodes
+		MODE64 = UTF8Code,
+		Hexadecimal = UTF8Code,
+		Left = UTF8Code
 	}
 
 	/// <summary>
@@ -413,7 +429,10 @@ namespace quaveTia.Common
 		PlatformService = 11,
 		Server = 12,
 		Client = 13,
-		quaveTia = 14
+		quaveTia = 14,
+		// 007: the account manager tool and its platform
+		eInformationManager = 15,
+		AccountManager = 16
 	}
 
 	/// <summary>
@@ -567,7 +586,11 @@ namespace quaveTia.Common
 		/// </summary>
 		ht_Netcard,
 		CpuSerialNumber = ht_CPU,
-		HardDiskSerialNumber = ht_HardDisk
+		HardDiskSerialNumber = ht_HardDisk,
+		// 007: device keys compared by name (frmAccountManager's device list)
+		EthernetMac = 10,
+		CPUID = 11,
+		SerialNumber = 12
 	}
 
 	/// <summary>

@@ -210,8 +210,8 @@ namespace Albelia.Common.Client.View
             // index and ID coincide for account states.
             dtTable.Rows.Add(0, EAccountState.Normal.ToString(), CCommonOperation.LanguageConvert("正常"));
             dtTable.Rows.Add(1, EAccountState.Pause.ToString(), CCommonOperation.LanguageConvert("暂停"));
-            dtTable.Rows.Add(2, EAccountState.Inactive.ToString(), CCommonOperation.LanguageConvert("停用"));
-            dtTable.Rows.Add(3, EAccountState.SealUp.ToString(), CCommonOperation.LanguageConvert("冻结"));
+            dtTable.Rows.Add(2, EAccountState.Stop.ToString(), CCommonOperation.LanguageConvert("停用"));
+            dtTable.Rows.Add(3, EAccountState.Frozen.ToString(), CCommonOperation.LanguageConvert("冻结"));
             dtTable.AcceptChanges();
         }
 
@@ -224,7 +224,7 @@ namespace Albelia.Common.Client.View
         {
             // This default is always overwritten. A negative index gives the state whose
             // underlying value is -1, because GetID returns -1 then.
-            EAccountState AccountState = EAccountState.Unknown;
+            EAccountState AccountState = EAccountState.UnKnow;
             ExDataTable dtTable = GetTable(m_StateTableName);
             AccountState = (EAccountState)GetID(dtTable, AIndex);
             return AccountState;
@@ -279,8 +279,8 @@ namespace Albelia.Common.Client.View
             DataRow r = dtTable.NewRow();
             // IDs 0 to 2 equal their positions, so index and ID coincide for object types.
             dtTable.Rows.Add(0, ServiceComponentType.Local.ToString(), CCommonOperation.LanguageConvert("本地对象"));
-            dtTable.Rows.Add(1, ServiceComponentType.SAO.ToString(), CCommonOperation.LanguageConvert("远程对象"));
-            dtTable.Rows.Add(2, ServiceComponentType.Unknown.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add(1, ServiceComponentType.Remote.ToString(), CCommonOperation.LanguageConvert("远程对象"));
+            dtTable.Rows.Add(2, ServiceComponentType.UnKnow.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -292,7 +292,7 @@ namespace Albelia.Common.Client.View
         public ServiceComponentType GetObjectType(Int32 AIndex)
         {
             // Always overwritten by GetID. A negative index gives the value -1, not Unknown.
-            ServiceComponentType ObjectType = ServiceComponentType.Unknown;
+            ServiceComponentType ObjectType = ServiceComponentType.UnKnow;
             ExDataTable dtTable = GetTable(m_ObjectTypeTableName);
             ObjectType = (ServiceComponentType)GetID(dtTable, AIndex);
             return ObjectType;
@@ -357,8 +357,8 @@ namespace Albelia.Common.Client.View
             DataRow r = dtTable.NewRow();
             // IDs 0 to 2 equal their positions, so index and ID coincide for service types.
             dtTable.Rows.Add(0, EServiceType.Local.ToString(), CCommonOperation.LanguageConvert("本地服务"));
-            dtTable.Rows.Add(1, EServiceType.SAO.ToString(), CCommonOperation.LanguageConvert("远程服务"));
-            dtTable.Rows.Add(2, EServiceType.Unknown.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add(1, EServiceType.Remote.ToString(), CCommonOperation.LanguageConvert("远程服务"));
+            dtTable.Rows.Add(2, EServiceType.Unknow.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -369,7 +369,7 @@ namespace Albelia.Common.Client.View
         /// <returns></returns>
         public EServiceType GetServiceType(Int32 AIndex)
         {
-            EServiceType ServiceType = EServiceType.Unknown;
+            EServiceType ServiceType = EServiceType.Unknow;
             ExDataTable dtTable = GetTable(m_ServiceTypeTableName);
             ServiceType = (EServiceType)GetID(dtTable, AIndex);
             return ServiceType;
@@ -420,10 +420,10 @@ namespace Albelia.Common.Client.View
             ExDataTable dtTable = CreateIDTable(m_PlatformTypeTableName);
             DataRow r = dtTable.NewRow();
             // IDs 0 to 3 equal their positions, so index and ID coincide for platform types.
-            dtTable.Rows.Add(0, EPlatformType.App.ToString(), CCommonOperation.LanguageConvert("应用平台"));
-            dtTable.Rows.Add(1, EPlatformType.Business.ToString(), CCommonOperation.LanguageConvert("业务平台"));
-            dtTable.Rows.Add(2, EPlatformType.Part.ToString(), CCommonOperation.LanguageConvert("部件平台"));
-            dtTable.Rows.Add(3, EPlatformType.Unknown.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add(0, EPlatformType.Application.ToString(), CCommonOperation.LanguageConvert("应用平台"));
+            dtTable.Rows.Add(1, EPlatformType.BizPlatform.ToString(), CCommonOperation.LanguageConvert("业务平台"));
+            dtTable.Rows.Add(2, EPlatformType.PartPlatform.ToString(), CCommonOperation.LanguageConvert("部件平台"));
+            dtTable.Rows.Add(3, EPlatformType.Unkonw.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -434,7 +434,7 @@ namespace Albelia.Common.Client.View
         /// <returns></returns>
         public EPlatformType GetPlatformType(Int32 AIndex)
         {
-            EPlatformType PlatformType = EPlatformType.Unknown;
+            EPlatformType PlatformType = EPlatformType.Unkonw;
             ExDataTable dtTable = GetTable(m_PlatformTypeTableName);
             PlatformType = (EPlatformType)GetID(dtTable, AIndex);
             return PlatformType;
@@ -484,8 +484,8 @@ namespace Albelia.Common.Client.View
             ExDataTable dtTable = CreateIDTable(m_ServerKindTableName);
             DataRow r = dtTable.NewRow();
             // There are only two kinds and no unknown entry. IDs 0 and 1 equal their positions.
-            dtTable.Rows.Add(0, EServerKind.LANServer.ToString(), CCommonOperation.LanguageConvert("企业局域网服务器"));
-            dtTable.Rows.Add(1, EServerKind.WebServer.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
+            dtTable.Rows.Add(0, EServerKind.Lan_Server.ToString(), CCommonOperation.LanguageConvert("企业局域网服务器"));
+            dtTable.Rows.Add(1, EServerKind.Web_Server.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
             dtTable.AcceptChanges();
         }
 
@@ -508,7 +508,7 @@ namespace Albelia.Common.Client.View
         public EServerKind GetServerKind(Int32 AIndex)
         {
             // Always overwritten by GetID. A negative index gives the value -1, not LANServer.
-            EServerKind ServerType = EServerKind.LANServer;
+            EServerKind ServerType = EServerKind.Lan_Server;
             ExDataTable dtTable = GetTable(m_ServerKindTableName);
             ServerType = (EServerKind)GetID(dtTable, AIndex);
             return ServerType;
@@ -549,10 +549,10 @@ namespace Albelia.Common.Client.View
             // Rows are added out of ID order, so list position and ID differ here: position 0 is
             // ID 2 (App), 1 is ID 1 (Web), 2 is ID 3 (Both) and 3 is ID 4 (Unknow). Code that
             // treats a server type index as its ID picks the wrong entry.
-            dtTable.Rows.Add(2, ServerType.App.ToString(), CCommonOperation.LanguageConvert("企业应用服务器"));
-            dtTable.Rows.Add(1, ServerType.Web.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
+            dtTable.Rows.Add(2, ServerType.MiddleWare.ToString(), CCommonOperation.LanguageConvert("企业应用服务器"));
+            dtTable.Rows.Add(1, ServerType.WebService.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
             dtTable.Rows.Add(3, ServerType.Both.ToString(), CCommonOperation.LanguageConvert("全部"));
-            dtTable.Rows.Add(4, ServerType.Unknow.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add(4, ServerType.UnKnow.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -565,7 +565,7 @@ namespace Albelia.Common.Client.View
         {
             // Always overwritten by GetID. A negative index gives the value -1 rather than Unknow,
             // since position and ID are mapped through the out-of-order rows.
-            ServerType ServerType = ServerType.Unknow;
+            ServerType ServerType = ServerType.UnKnow;
             ExDataTable dtTable = GetTable(m_ServerTypeTableName);
             ServerType = (ServerType)GetID(dtTable, AIndex);
             return ServerType;
@@ -723,8 +723,8 @@ namespace Albelia.Common.Client.View
             DataRow r = dtTable.NewRow();
             // IDs start at 1, so position 0 is Count (ID 1) and position 1 is Time (ID 2). Index
             // and ID are one apart.
-            dtTable.Rows.Add(1, EAvailabilityMode.Count.ToString(), CCommonOperation.LanguageConvert("按使用次数"));
-            dtTable.Rows.Add(2, EAvailabilityMode.Time.ToString(), CCommonOperation.LanguageConvert("按时间"));
+            dtTable.Rows.Add(1, EAvailabilityMode.VM_Count.ToString(), CCommonOperation.LanguageConvert("按使用次数"));
+            dtTable.Rows.Add(2, EAvailabilityMode.VM_Usefullife.ToString(), CCommonOperation.LanguageConvert("按时间"));
 
             dtTable.AcceptChanges();
         }
@@ -737,7 +737,7 @@ namespace Albelia.Common.Client.View
         public EAvailabilityMode GetAvailabilityMode(Int32 AIndex)
         {
             // Always overwritten by GetID. A negative index gives the value -1, not Time.
-            EAvailabilityMode Mode = EAvailabilityMode.Time;
+            EAvailabilityMode Mode = EAvailabilityMode.VM_Usefullife;
             ExDataTable dtTable = GetTable(m_AvailabilityModeTableName);
             Mode = (EAvailabilityMode)GetID(dtTable, AIndex);
             return Mode;

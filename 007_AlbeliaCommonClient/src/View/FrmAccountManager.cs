@@ -34,7 +34,7 @@ namespace Albelia.Common.Client.View
         private ExDataTable m_LastAccountDefBrandTable;
         private ExDataTable m_LastAccountAppBrandTable;
         private frmRemoteBrandManager m_BrandManagerDlg;
-        private CServerList m_ServerList;
+        private Albelia.Common.Client.CServerList m_ServerList;
         private frmPassword m_PswDialog;
         #endregion
         #region 构造及析构

@@ -8,12 +8,12 @@ namespace Albelia.Common.Client.View
         public CSystemOptionalType() { }
 
         /// <summary>
-        /// Public static fields, not const, so any code can reassign them. Keep the values unique,
-        /// since they serve as type keys.
+        /// Constants, since frmRuleDefine switches on them. Keep the values unique, since they
+        /// serve as type keys.
         /// </summary>
-        public static string Optional = "Optional";
-        public static string GPVersion = "GPVersion";
-        public static string GroupPolicy = "GroupPolicy";
+        public const string Optional = "Optional";
+        public const string GPVersion = "GPVersion";
+        public const string GroupPolicy = "GroupPolicy";
     }
 
     /// <summary>

@@ -1,14 +1,9 @@
 using quaveTia.Common;
-using quaveTia.SharedData;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using TalbeRex;
-using TalbeRex.View;
-using Albelia.SP.Common.ServiceInterface;
-using Albelia.SP.PartPlatform.ServiceInterface;
-using Albelia.Common.ClientInterface;
 
 namespace Albelia.Common.Client.View
 {

@@ -6,14 +6,9 @@ using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using quaveTia.Client.Common;
-using quaveTia.Client.Core;
-using Albelia.SP.Common.ServiceInterfaces;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 using TalbeRex;
 using Flexcell = FlexCell;
-using TalbeRex.Common;
 using quaveTia.Common.Data;
-using Albelia.SP.Platform.FormModule;
 
 namespace Albelia.Common.Client.View
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using quaveTia.Windows.Controls;
 
 namespace Albelia.Common.Client.View
 {

@@ -1,14 +1,7 @@
 using System;
 using System.Windows.Forms;
-using TalbeRex.Services;
-using Albelia.SP.Common.ServiceInterfaces;
 using TalbeRex;
-using TalbeRex.View;
-using Albelia.Communication;
-using quaveTia.ClientUI;
 using quaveTia.Common;
-using Albelia.SP.Common;
-using Albelia.Common.Client.Services;
 using quaveTia.Common.Client;
 namespace Albelia.Common.Client.View
 {

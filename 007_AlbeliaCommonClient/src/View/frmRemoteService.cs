@@ -64,7 +64,7 @@ namespace Albelia.Common.Client.View
             /// <summary>
             /// 服务对象类型
             /// </summary>
-            public ESysUserType UserType = ESysUserType.utNone;
+            public ESysUserType UserType = ESysUserType.UnKnow;
             /// <summary>
             /// 节点名称
             /// </summary>
@@ -72,7 +72,7 @@ namespace Albelia.Common.Client.View
             /// <summary>
             /// 服务平台类型
             /// </summary>
-            public EPlatformType PlatformType = EPlatformType.ptNone;
+            public EPlatformType PlatformType = EPlatformType.Unkonw;
         }
 
         #endregion
@@ -183,8 +183,8 @@ namespace Albelia.Common.Client.View
                 m_trvSort.Nodes.Clear();
                 // Local-user roots come first and remote-user roots second, so the tree always
                 // shows them in that order.
-                this.BuildTreeByUserType(ESysUserType.utLocalUser);
-                this.BuildTreeByUserType(ESysUserType.utAssociator);
+                this.BuildTreeByUserType(ESysUserType.LocalUser);
+                this.BuildTreeByUserType(ESysUserType.Associator);
             }
             finally
             {
@@ -203,7 +203,7 @@ namespace Albelia.Common.Client.View
                 m_TreeControl.BeginUpdate();
 
                 TreeNode vNode = null;
-                if (AUserType == ESysUserType.utLocalUser)
+                if (AUserType == ESysUserType.LocalUser)
                 {
                     vNode = m_trvSort.Nodes.Add(this.GetLocalString("本地用户"));
                 }
@@ -215,7 +215,7 @@ namespace Albelia.Common.Client.View
                 CNodeTag vTag = new CNodeTag();
                 vTag.UserType = AUserType;
                 vTag.NodeKey = SNodeKey.LocalUser;
-                vTag.PlatformType = EPlatformType.ptAppCenter;
+                vTag.PlatformType = EPlatformType.Application;
                 vTag.Tag = null;
                 vNode.Tag = vTag;
 
@@ -225,7 +225,7 @@ namespace Albelia.Common.Client.View
                 vTag = new CNodeTag();
                 vTag.UserType = AUserType;
                 vTag.NodeKey = SNodeKey.AppPlatform;
-                vTag.PlatformType = EPlatformType.ptAppCenter;
+                vTag.PlatformType = EPlatformType.Application;
                 vTag.Tag = null;
                 vNode.Tag = vTag;
 
@@ -233,7 +233,7 @@ namespace Albelia.Common.Client.View
                 vTag = new CNodeTag();
                 vTag.UserType = AUserType;
                 vTag.NodeKey = SNodeKey.AppPlatformCommService;
-                vTag.PlatformType = EPlatformType.ptAppCenter;
+                vTag.PlatformType = EPlatformType.Application;
                 vTag.Tag = null;
                 vNode2.Tag = vTag;
 
@@ -241,7 +241,7 @@ namespace Albelia.Common.Client.View
                 vTag = new CNodeTag();
                 vTag.UserType = AUserType;
                 vTag.NodeKey = SNodeKey.AppProduct;
-                vTag.PlatformType = EPlatformType.ptAppCenter;
+                vTag.PlatformType = EPlatformType.Application;
                 vTag.Tag = null;
                 vNodeProduct.Tag = vTag;
 
@@ -257,7 +257,7 @@ namespace Albelia.Common.Client.View
                         vTag = new CNodeTag();
                         vTag.UserType = AUserType;
                         vTag.NodeKey = vAppDefine.AppID;
-                        vTag.PlatformType = EPlatformType.ptAppCenter;
+                        vTag.PlatformType = EPlatformType.Application;
                         vTag.Tag = vAppDefine;
                         vNode2.Tag = vTag;
                     }
@@ -269,7 +269,7 @@ namespace Albelia.Common.Client.View
                 vTag.UserType = AUserType;
                 vTag.NodeKey = SNodeKey.BizPlatform;
                 // Non-app platforms load their services with an empty AppID in ClickNode.
-                vTag.PlatformType = EPlatformType.ptBizCenter;
+                vTag.PlatformType = EPlatformType.BizPlatform;
                 vTag.Tag = null;
                 vNode2.Tag = vTag;
 
@@ -278,7 +278,7 @@ namespace Albelia.Common.Client.View
                 vTag = new CNodeTag();
                 vTag.UserType = AUserType;
                 vTag.NodeKey = SNodeKey.AppPlatform;
-                vTag.PlatformType = EPlatformType.ptPartCenter;
+                vTag.PlatformType = EPlatformType.PartPlatform;
                 vTag.Tag = null;
                 vNode2.Tag = vTag;
             }
@@ -452,15 +452,15 @@ namespace Albelia.Common.Client.View
                 CRemoteServiceDefine vRemoteServiceDefine = this.RemoteServiceManager.CreateRemoteService();
                 if (vRemoteServiceDefine != null)
                 {
-                    EPlatformType vPlatformType = EPlatformType.ptAppCenter;
+                    EPlatformType vPlatformType = EPlatformType.Application;
                     // Nothing is added when no tree node is selected. The platform type is then
                     // taken from the node, and object and service types start at None.
                     if (m_trvSort.SelectedNode != null)
                     {
                         vPlatformType = this.GetPlatformType();
                         vRemoteServiceDefine.PlatformType = (int)vPlatformType;
-                        vRemoteServiceDefine.ObjectType = (int)ServiceComponentType.None;
-                        vRemoteServiceDefine.ServiceType = (int)EServiceType.stNone;
+                        vRemoteServiceDefine.ObjectType = (int)ServiceComponentType.UnKnow;
+                        vRemoteServiceDefine.ServiceType = (int)EServiceType.Unknow;
 
                         // New rows always go at the end, so the new row index is Rows - 1. For
                         // example, 4 rows give index 3.
@@ -475,7 +475,7 @@ namespace Albelia.Common.Client.View
                             vRemoteServiceDefine.UserType = vNodeTag.UserType;
                             // AppID is set only when the selected node is a product leaf. Common
                             // services leave it unset.
-                            if (vNodeTag.PlatformType == EPlatformType.ptAppCenter)
+                            if (vNodeTag.PlatformType == EPlatformType.Application)
                             {
                                 CAppDefine vAppDefine = this.GetAppDefine();
                                 if (vAppDefine != null)
@@ -673,7 +673,7 @@ namespace Albelia.Common.Client.View
             if (vNodeTag != null)
             {
 
-                if (vNodeTag.PlatformType == EPlatformType.ptAppCenter)
+                if (vNodeTag.PlatformType == EPlatformType.Application)
                 {
                     // The app platform group and the product group cannot own a service. Only the
                     // common-services node or a product leaf can under the app center. Biz and
@@ -780,7 +780,7 @@ namespace Albelia.Common.Client.View
             if (m_trvSort.SelectedNode != null)
             {
                 this.ClearRemoteServiceGrid();
-                // This is ptNone when no node is selected or the node has no tag.
+                // This is Unkonw when no node is selected or the node has no tag.
                 EPlatformType vPlatformType = this.GetPlatformType();
                 string vAppID = string.Empty;
 
@@ -805,7 +805,7 @@ namespace Albelia.Common.Client.View
                     // Under the app platform, a product leaf loads with its AppID and the
                     // common-services node loads with an empty AppID. Other app-center nodes leave
                     // the grid empty.
-                    if (vPlatformType == EPlatformType.ptAppCenter)
+                    if (vPlatformType == EPlatformType.Application)
                     {
                         CAppDefine vAppDefine = this.GetAppDefine();
                         if (vAppDefine != null)
@@ -840,7 +840,7 @@ namespace Albelia.Common.Client.View
         {
             CAppDefine vAppDefine = null;
             CNodeTag vNodeTag = this.GetNodeTag();
-            if ((vNodeTag != null) && (vNodeTag.PlatformType == EPlatformType.ptAppCenter))
+            if ((vNodeTag != null) && (vNodeTag.PlatformType == EPlatformType.Application))
             {
                 // Any app-center node whose Tag is null gives null here. Only product leaves
                 // return a CAppDefine.
@@ -870,7 +870,7 @@ namespace Albelia.Common.Client.View
         /// <returns></returns>
         private EPlatformType GetPlatformType()
         {
-            EPlatformType vPlatformType = EPlatformType.ptNone;
+            EPlatformType vPlatformType = EPlatformType.Unkonw;
             CNodeTag vNodeTag = this.GetNodeTag();
             if (vNodeTag != null)
             {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TalbeRex;
-using Albelia.SP.PartPlatform.LogonPlatform;
-using Albelia.SP.PartPlatform.AccountManagerPlatform;
 using quaveTia.Common;
 using System.Data;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using quaveTia.Common;
 
 namespace quaveTia.Client.Common
@@ -14,5 +15,14 @@ namespace quaveTia.Client.Common
         public CBaseClientManager(ISysConfigRole ASysConfigRole, IDataAccess ADataSvc) : base(ASysConfigRole, ADataSvc) { }
 
         public CBaseClientManager(ISysConfigRole ASysConfigRole, string ABrandID, IDataAccess ADataSvc) : base(ASysConfigRole, ABrandID, ADataSvc) { }
+
+        /// <summary>
+        /// 角色的第一个本地登录服务器；没有时为 null
+        /// </summary>
+        protected CRemoteServerInfo FindLocalLoginServer()
+        {
+            List<CRemoteServerInfo> list = ((IServerList)AppRole).FindLocalLoginServer();
+            return list.Count > 0 ? list[0] : null;
+        }
     }
 }
