@@ -146,6 +146,12 @@ namespace Albelia.Common.Client
 			}
 		}
 
+		public byte[] AppLicenses
+		{
+			get { return ExConvert.ToBytes(Row["m_attach"]); }
+			set { Row["m_attach"] = value; }
+		}
+
 		private CAppModuleList m_ModuleList = new CAppModuleList();
 
 		#region 构造方法摘要
@@ -230,6 +236,7 @@ namespace Albelia.Common.Client
 			Row["m_summarize"] = ARow["m_summarize"];
 			Row["m_group_policy"] = ARow["m_group_policy"];
 			Row["m_certificate_policy"] = ARow["m_certificate_policy"];
+			Row["m_attach"] = ARow["m_attach"];
 		}
 
 		public void CancelEdit()

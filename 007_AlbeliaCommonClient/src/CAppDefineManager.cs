@@ -61,6 +61,7 @@ namespace Albelia.Common.Client
             m_DataTable.Columns.Add("m_summarize", typeof(System.String));
             m_DataTable.Columns.Add("m_group_policy", typeof(System.Byte[]));
             m_DataTable.Columns.Add("m_certificate_policy", typeof(System.Byte[]));
+            m_DataTable.Columns.Add("m_attach", typeof(System.Byte[]));
             // m_rid is the primary key, so two definitions with the same RID cannot both sit in
             // the table.
             m_DataTable.PrimaryKey = new DataColumn[] { m_DataTable.Columns["m_rid"], };
@@ -160,6 +161,12 @@ namespace Albelia.Common.Client
             {
                 CAppDefine.Refresh();
             }
+        }
+
+        public CAppDefine QueryAppProduct(string AAppID)
+        {
+            this.Load();
+            return QueryAppDefineByID(AAppID);
         }
 
         public CAppDefine QueryAppDefineByID(System.String AAppID)
