@@ -75,6 +75,9 @@ namespace Albelia.Common.Client
             // independently.
             CAppDefine.RID = GetNewID("m_rid");
             CAppDefine.SN = GetNewID("m_sn");
+            // Until the save replaces it with the server's m_ID, the AppID is the RID's text: new
+            // modules carry it, and the server maps it to the new product's AppID.
+            CAppDefine.AppID = CAppDefine.RID.ToString();
             this.AddItem(CAppDefine);
             return CAppDefine;
         }

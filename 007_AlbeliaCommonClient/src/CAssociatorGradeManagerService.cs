@@ -67,13 +67,17 @@ namespace Albelia.Common.Client
         public bool SaveGradeDefine(ref byte[] AVdata)
         {
             bool Result = false;
+            IErrorMsg ErrMsg = GetErrorObj(ref m_ErrorObj);
             //获取系统上下文，在远程交易中使用
             byte[] SysData = GetSysData(ManagerObjectType);
             try
             {
                 // AVdata is passed by ref, so the service may replace the caller's buffer.
-                // Exceptions are not caught here and reach the caller.
                 Result = m_ManagerSvc.SaveGradeDefine(ref AVdata, ref SysData);
+            }
+            catch (Exception err)
+            {
+                ErrorTransact(err, ref ErrMsg);
             }
             finally
             {
@@ -89,6 +93,7 @@ namespace Albelia.Common.Client
         public ExDataTable Load()
         {
             ExDataTable dDataTable = null;
+            IErrorMsg ErrMsg = GetErrorObj(ref m_ErrorObj);
             // The context uses the query interface type, not the manager type, and each must be
             // matched by TransactSysData on the same type.
             byte[] SysData = GetSysData(QueryObjectType);
@@ -101,6 +106,10 @@ namespace Albelia.Common.Client
                     dDataTable = new ExDataTable();
                     dDataTable.Vdata = dVdata;
                 }
+            }
+            catch (Exception err)
+            {
+                ErrorTransact(err, ref ErrMsg);
             }
             finally
             {
