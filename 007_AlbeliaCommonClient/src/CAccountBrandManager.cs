@@ -118,9 +118,10 @@ namespace Albelia.Common.Client
                     AList.Add(item);
                 }
             }
-            if (AList.Count == 0)
+            // QueryActivateBrand goes through the query service that QueryBrandList found, so it
+            // is asked only once the brand list came from that service.
+            if (AList.Count == 0 && GetBrandList() == m_BrandTable)
             {
-                GetBrandList();
                 FillData(m_Svc.QueryActivateBrand(AAccountCode), AList);
             }
         }

@@ -134,7 +134,7 @@ namespace Albelia.Common.Client
         public void BatchSave()
         {
             byte[] upData = GetChanges();
-            m_Svc.Save(ref upData);
+            if (!m_Svc.Save(ref upData)) return;
             UpdateID(upData);
         }
 

@@ -102,7 +102,7 @@ namespace Albelia.Common.Client
         public void BatchSave()
         {
             byte[] data = GetChanges();
-            m_Svc.SaveGradeDefine(ref data);
+            if (!m_Svc.SaveGradeDefine(ref data)) return;
             UpdateID(data);
             AcceptChanges();
             m_GradeModuleManager.AcceptChanges();

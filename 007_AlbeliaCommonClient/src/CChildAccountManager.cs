@@ -112,7 +112,7 @@ namespace Albelia.Common.Client
         public void BatchSave()
         {
             byte[] upData = GetChanges();
-            m_Svc.Save(ref upData);
+            if (!m_Svc.Save(ref upData)) return;
             UpdateID(upData);
             AcceptChanges();
         }
@@ -202,8 +202,8 @@ namespace Albelia.Common.Client
             addDataRow["m_password"] = m_HelperContainer.SecurityManager.EncryStringByMD5(DefaultPassword.Value, EncodeMode.MODE64);
             APostData.Rows.Add(addDataRow);
             byte[] upData = APostData.Delta;
-            m_Svc.AddChildAccount(ref upData);
-            if (upData != null)
+            // The reply replaces upData only when the service added the child.
+            if (m_Svc.AddChildAccount(ref upData) && upData != null)
             {
                 ExDataTable NewRecord = new ExDataTable();
                 NewRecord.Vdata = upData;

@@ -32,6 +32,7 @@ namespace Albelia.Common.Client
         public ExDataTable Select(string AGradeID)
         {
             ExDataTable value = null;
+            IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
             // The system data is sent by ref, and the call may replace it. The finally block hands
             // back whatever value it holds, even when Select throws.
             byte[] _sysBytes = GetSysData(QueryObjectType);
@@ -45,6 +46,10 @@ namespace Albelia.Common.Client
                     value = new ExDataTable();
                     value.Vdata = _bytes;
                 }
+            }
+            catch (Exception err)
+            {
+                ErrorTransact(err, ref errMsg);
             }
             finally
             {

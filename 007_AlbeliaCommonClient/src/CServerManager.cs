@@ -118,6 +118,9 @@ namespace Albelia.Common.Client
             NewItem(AFunc);
             AFunc.RID = GetNewID("m_rid");
             AFunc.SN = GetNewID("m_sn");
+            // Until the save replaces it with the server's m_ID, the ServeID is the RID, so each
+            // new server keeps its own relations.
+            AFunc.ServeID = (int)AFunc.RID;
 
             AFunc.Type = 2;
             AddItem(AFunc);
