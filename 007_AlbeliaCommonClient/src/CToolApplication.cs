@@ -104,8 +104,8 @@ namespace Albelia.Common.Client
             bool bIsWriteWork = false;
             try
             {
-                // On success DoExecLogin supplies the user info and sys data through its out and
-                // ref parameters.
+                // On success DoExecLogin supplies the user info and sys data through its ref
+                // parameters.
                 bRetVal = CLoginViewManager.DoExecLogin(m_SysConfigRole, AUserType, ref lUserInfo, true, ref bSysData, ref bIsWriteWork,AKey);
 
                 if (bRetVal)

@@ -34,6 +34,10 @@ namespace Program.Tests
 			string config = Path.Combine(Path.GetTempPath(), "part007_" + Guid.NewGuid().ToString("N") + ".ycf");
 			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
 				.Replace("Port=\"8085\"", "Port=\"" + APort + "\""));
+			// The process keeps one config path manager, made for its first client role
+			// (CConfigPathFactory); the 017 tests' application, which finds its config through it,
+			// is made first.
+			Assert.NotNull(Part017Tests.App);
 			IAppRole app = new CClientAppRole("AccountManagerTool", EAppType.Client, new CHelperContainer());
 			Role = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application, config);
 			IClientUserManager users = (IClientUserManager)app.UserManager;
