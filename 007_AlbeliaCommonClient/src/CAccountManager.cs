@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using quaveTia.Common;
-using quaveTia.Common.Container;
 using quaveTia.Common.Data;
 using System.Data;
 
@@ -135,7 +134,7 @@ namespace Albelia.Common.Client
         public void BatchSave()
         {
             byte[] upData = GetChanges();
-            m_Svc.Save(ref upData);
+            if (!m_Svc.Save(ref upData)) return;
             UpdateID(upData);
         }
 

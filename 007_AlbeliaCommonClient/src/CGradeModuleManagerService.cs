@@ -2,15 +2,11 @@ using System;
 using Infragistics.Win;
 using quaveTia.Client;
 using quaveTia.Client.Common;
-using quaveTia.Client.ServiceFramework;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using quaveTia.Common.ServiceFramework;
 using quaveTia.Services;
-using quaveTia.Services.Interfaces;
 using Albelia.Common.Interfaces;
-using Albelia.SP.Common.ServiceInterfaces;
 
 
 namespace Albelia.Common.Client
@@ -36,6 +32,7 @@ namespace Albelia.Common.Client
         public ExDataTable Select(string AGradeID)
         {
             ExDataTable value = null;
+            IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
             // The system data is sent by ref, and the call may replace it. The finally block hands
             // back whatever value it holds, even when Select throws.
             byte[] _sysBytes = GetSysData(QueryObjectType);
@@ -49,6 +46,10 @@ namespace Albelia.Common.Client
                     value = new ExDataTable();
                     value.Vdata = _bytes;
                 }
+            }
+            catch (Exception err)
+            {
+                ErrorTransact(err, ref errMsg);
             }
             finally
             {
