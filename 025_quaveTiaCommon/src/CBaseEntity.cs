@@ -20,6 +20,12 @@ namespace quaveTia.Common
         [NonSerialized]
         protected ErrorManagerHelper m_ErrorManager = new ErrorManagerHelper(false);
 
+        /// <summary>记录状态 m_rec_state: 正常, 已删除</summary>
+        public const int RecStatusNormal = 0;
+        public const int RecStatusDelete = 1;
+        /// <summary>序列号的默认宽度</summary>
+        public const int DefaultLenght = 6;
+
         public CBaseEntity()
         {
         }

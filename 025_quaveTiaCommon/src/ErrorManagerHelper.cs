@@ -246,6 +246,14 @@ namespace quaveTia.Common
         }
 
         /// <summary>
+        /// SetDynamicErrorMsgEntity, the exception passed by reference (015 CPartDefineDBManager)
+        /// </summary>
+        public Int64 SetDynamicErrorMsgEntity( string p_strErrorName, string p_strErrorSource, string p_strErrorContent, ref Exception p_objEx, ref IErrorMsg p_objErrorMsg )
+        {
+            return this.m_objCommonUnit.SetDynamicErrorMsgEntity( p_strErrorName, p_strErrorSource, p_strErrorContent, p_objEx, ref p_objErrorMsg );
+        }
+
+        /// <summary>
         /// SetDynamicErrorMsgEntity
         /// </summary>
         public Int64 SetDynamicErrorMsgEntity( string p_strErrorName, string p_strErrorContent, Exception p_objEx, ref IErrorMsg p_objErrorMsg, Boolean ShowErrorMsg )

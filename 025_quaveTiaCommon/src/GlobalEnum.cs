@@ -42,6 +42,13 @@ namespace quaveTia.Common
 		App_ExeRemote,
 		App_ExeLocalRemoteServ,
 		ModelWeb,
+		App_Standard,
+		App_Enterprise,
+		PartSales,
+		ProShopApp,
+		SaleCenter,
+		SupplyCenter,
+		MdmRead,
 		Unknown = UnKnow,
 		WinForm = Client,
 		WebForm = WebClient,
@@ -436,7 +443,8 @@ namespace quaveTia.Common
 		/// <summary>
 		/// 未知
 		/// </summary>
-		Unknow
+		Unknow,
+		Default = DB
 	}
 
 	/// <summary>
@@ -482,7 +490,11 @@ namespace quaveTia.Common
 		ftLong = Int64,
 		ftAutoAdd = Int64,
 		AUTOINC = Int64,
-		ftBCD = Decimal
+		ftBCD = Decimal,
+		dbdtString = String,
+		Character = String,
+		CDT_Long = Int64,
+		ftInteger = Int32
 		}
 	
 	/// <summary>

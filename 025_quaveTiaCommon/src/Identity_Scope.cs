@@ -16,6 +16,8 @@ namespace quaveTia.Common
 		Identity_Scope_Self = SCOPE_IDENTITY,
 		LocalScope = SCOPE_IDENTITY,
 		lcLocal = SCOPE_IDENTITY,
-		isScope = SCOPE_IDENTITY
+		isScope = SCOPE_IDENTITY,
+		NoScope = IDENTITY,
+		AnyScope = IDENTITY
 	}
 }

@@ -9,7 +9,7 @@ namespace Albelia.PartPlatform.Common.Entity
     /// 产品目录实体
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
-    public class CProductCatalogEntity
+    public partial class CProductCatalogEntity
 	{
         /// <summary>
         /// Visible starts true and the other flags start false. The four optional layout fields

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.DB;
 
 namespace Albelia.PartPlatform.Common
 {
@@ -158,7 +157,7 @@ namespace Albelia.PartPlatform.Common
                 filterParameters[0].Value = true;
 
                 string filterString = string.Format("{0} = ?", "m_isstand");
-                long iExeRes = ADataSvc.Delete("T_ProductStyle", filterString, filterParameters, out m_ErrorObj);
+                long iExeRes = ADataSvc.Delete("T_ProductStyle", filterString, filterParameters, ref m_ErrorObj);
                 // Inserts run only if the delete removed at least one row. With no standard styles
                 // stored, nothing is inserted and false is returned.
                 if (iExeRes > 0)
@@ -215,7 +214,7 @@ namespace Albelia.PartPlatform.Common
                         dbparam.DbType = DbType.Boolean;
                         dbparam.Value = true;
 
-                        iExeRes = ADataSvc.Insert("T_ProductStyle", insertParameters, out m_ErrorObj);
+                        iExeRes = ADataSvc.Insert("T_ProductStyle", insertParameters, ref m_ErrorObj);
                         if (iExeRes > 0)
                         {
                             result = true;
@@ -235,7 +234,7 @@ namespace Albelia.PartPlatform.Common
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException",
                                                     e.Message,
                                                     e,
-                                                    out m_ErrorObj);
+                                                    ref m_ErrorObj);
                 ErrorTransact(m_ErrorObj);
             }
             return result;
@@ -337,7 +336,7 @@ namespace Albelia.PartPlatform.Common
                     else
                     {
                         m_ErrorManager.SetDynamicErrorMsgEntity(
-                            "Error_GetTable", "Data is not exists.", null, out AErrorObj);
+                            "Error_GetTable", "Data is not exists.", null, ref AErrorObj);
                     }
                 }
             }

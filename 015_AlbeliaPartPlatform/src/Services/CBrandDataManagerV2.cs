@@ -184,7 +184,7 @@ namespace Albelia.PartPlatform.Services
                     ExDataTable schemaTable = null;
 
                     // The schema decides the version column and the brand filter.
-                    this.DataSvc.GetSpecifyTableSchemaInfo(tableName, ref schemaTable);
+                    this.DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable);
 
                     // The schema must exist and the name must pass before any SQL is built.
                     if (schemaTable != null && schemaTable.Rows.Count > 0 && IsValidTableName(tableName))
@@ -215,7 +215,7 @@ namespace Albelia.PartPlatform.Services
                                 // the lower bound and ps[1] the upper bound.
                                 Sql = "select top {0} {1} from {2} where ({3} > ?) and ({4} <= ?) order by {5} asc  ";
                                 Sql = string.Format(Sql, amount.ToString(), fieldNameList,tableName,rversionFieldName, rversionFieldName, rversionFieldName);
-                                this.DataSvc.CreateDBParameters(2, ref ps);
+                                this.DataSvc.CreateDBParameters(2, out ps);
                                 ps[0].Value = lastVersion;
                                 ps[1].Value = maxVersion;
                             }
@@ -225,7 +225,7 @@ namespace Albelia.PartPlatform.Services
                                 // bound, brand id.
                                 Sql = "select top {0} {1} from {2} where ({3} > ?) and ({4} <= ?) and (m_brand_id = ?)  order by {5} asc  ";
                                 Sql = string.Format(Sql, amount.ToString(), fieldNameList, tableName,rversionFieldName, rversionFieldName, rversionFieldName);
-                                this.DataSvc.CreateDBParameters(3, ref ps);
+                                this.DataSvc.CreateDBParameters(3, out ps);
                                 ps[0].Value = lastVersion;
                                 ps[1].Value = maxVersion;
                                 ps[2].Value = ABrandID;
@@ -235,7 +235,7 @@ namespace Albelia.PartPlatform.Services
                         {
                             Sql = "select top {0} {1} from {2} where ({3} > ?) and ({4} <= ?) order by {5} asc   ";
                             Sql = string.Format(Sql, amount.ToString(),fieldNameList,tableName,rversionFieldName, rversionFieldName, rversionFieldName);
-                            this.DataSvc.CreateDBParameters(2, ref ps);
+                            this.DataSvc.CreateDBParameters(2, out ps);
                             ps[0].Value = lastVersion;
                             ps[1].Value = maxVersion;
                         }
@@ -273,7 +273,7 @@ namespace Albelia.PartPlatform.Services
         private void SetPKFieldName(string ATableName, ExDataTable AResultTable)
         {
             ExDataTable data = null;
-            if (DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref data, ref m_ErrorObj))
+            if (DataSvc.GetSpecifyTableSchemaInfo(ATableName, out data, ref m_ErrorObj))
             {
                 foreach (DataRow row in data.Rows)
                 {
@@ -415,7 +415,7 @@ namespace Albelia.PartPlatform.Services
                                     // schema is added only once.
                                     if (!m_SchemaDataSet.Tables.Contains(tableName))
                                     {
-                                        DataSvc.GetSpecifyTableSchemaInfo(tableName, ref data);
+                                        DataSvc.GetSpecifyTableSchemaInfo(tableName, out data);
                                         m_SchemaDataSet.Tables.Add(data);
                                     }
                                 }
@@ -638,7 +638,7 @@ namespace Albelia.PartPlatform.Services
                         schemaTable = null;
                         if (!ASchemaDataSet.Tables.Contains(tableName))
                         {
-                            DataSvc.GetSpecifyTableSchemaInfo(tableName, ref schemaTable); //结构
+                            DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable); //结构
                             // Each schema is added only once per name.
                             ASchemaDataSet.Tables.Add(schemaTable);
                         }
@@ -693,7 +693,7 @@ namespace Albelia.PartPlatform.Services
                             // this table.
                             tableRow[TDataRequestTableField.LastRowVersion] = (object)0;
                             schemaTable = null;
-                            DataSvc.GetSpecifyTableSchemaInfo(tableName, ref schemaTable);
+                            DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable);
                             
                             if (!m_SchemaDataSet.Tables.Contains(tableName))
                             {
@@ -747,7 +747,7 @@ namespace Albelia.PartPlatform.Services
 
             ExDataTable schemaTable = null;
 
-            DataSvc.GetSpecifyTableSchemaInfo(tableName, ref schemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable);
 
             // Nothing is counted when the schema is missing or the name is rejected.
             if (schemaTable != null && schemaTable.Rows.Count > 0 && IsValidTableName(tableName))
@@ -776,7 +776,7 @@ namespace Albelia.PartPlatform.Services
                         , rversionFieldName
                         );
                     // Parameters follow the placeholder order.
-                    this.DataSvc.CreateDBParameters(3, ref ps);
+                    this.DataSvc.CreateDBParameters(3, out ps);
                     ps[0].Value = lastVersion;
                     ps[1].Value = maxVersion;
                     ps[2].Value = ABrandID;
@@ -791,7 +791,7 @@ namespace Albelia.PartPlatform.Services
                             , rversionFieldName
                             , rversionFieldName
                             );
-                        this.DataSvc.CreateDBParameters(2, ref ps);
+                        this.DataSvc.CreateDBParameters(2, out ps);
                         ps[0].Value = lastVersion;
                         ps[1].Value = maxVersion;
                     }
@@ -805,7 +805,7 @@ namespace Albelia.PartPlatform.Services
                             , rversionFieldName
                             , rversionFieldName
                             );
-                        this.DataSvc.CreateDBParameters(3, ref ps);
+                        this.DataSvc.CreateDBParameters(3, out ps);
                         ps[0].Value = ABrandID;
                         ps[1].Value = lastVersion;
                         ps[2].Value = maxVersion;
@@ -819,7 +819,7 @@ namespace Albelia.PartPlatform.Services
                         , rversionFieldName
                         , rversionFieldName
                         );
-                    this.DataSvc.CreateDBParameters(2, ref ps);
+                    this.DataSvc.CreateDBParameters(2, out ps);
                     ps[0].Value = lastVersion;
                     ps[1].Value = maxVersion;
                 }
@@ -863,7 +863,7 @@ namespace Albelia.PartPlatform.Services
 
         private ExDataTable CreateBrandResTableSchema()
         {
-            ExDataTable result = CCommonOperation.CreateSchemaTable() as ExDataTable;
+            ExDataTable result = DataSvc.GetDBSchemaTable();
 
             result.TableName = "T_Brand_Res";
 
@@ -969,7 +969,7 @@ namespace Albelia.PartPlatform.Services
 
         private ExDataTable CreateCalculateModeTableSchema()
         {
-            ExDataTable result = CCommonOperation.CreateSchemaTable() as ExDataTable;
+            ExDataTable result = DataSvc.GetDBSchemaTable();
 
             result.TableName = "T_Brand_CalculateMode";
 
@@ -1145,7 +1145,7 @@ namespace Albelia.PartPlatform.Services
 
             ExDataTable schemaTable = null;
 
-            DataSvc.GetSpecifyTableSchemaInfo(tableName, ref schemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable);
 
             string rversionFieldName = string.Empty;
             if (IsExistsRowversion(schemaTable))
@@ -1163,7 +1163,7 @@ namespace Albelia.PartPlatform.Services
                     "T_Price_ComponentPrice"
                     , rversionFieldName
                     );
-                this.DataSvc.CreateDBParameters(2, ref ps);
+                this.DataSvc.CreateDBParameters(2, out ps);
                 ps[0].Value = lastVersion;
                 ps[1].Value = ABrandID;
             }
@@ -1175,7 +1175,7 @@ namespace Albelia.PartPlatform.Services
                         , tableName
                         , rversionFieldName
                         );
-                    this.DataSvc.CreateDBParameters(1, ref ps);
+                    this.DataSvc.CreateDBParameters(1, out ps);
                     ps[0].Value = lastVersion;
                 }
                 else
@@ -1184,7 +1184,7 @@ namespace Albelia.PartPlatform.Services
                         , tableName
                         , rversionFieldName
                         );
-                    this.DataSvc.CreateDBParameters(2, ref ps);
+                    this.DataSvc.CreateDBParameters(2, out ps);
                     ps[0].Value = lastVersion;
                     ps[1].Value = ABrandID;
                 }
@@ -1195,7 +1195,7 @@ namespace Albelia.PartPlatform.Services
                     , tableName
                     , rversionFieldName
                     );
-                this.DataSvc.CreateDBParameters(1, ref ps);
+                this.DataSvc.CreateDBParameters(1, out ps);
                 ps[0].Value = lastVersion;
             }
 
@@ -1334,7 +1334,7 @@ namespace Albelia.PartPlatform.Services
                             ExDataTable schemaTable = null;
 
                             // A table whose schema lookup fails is still listed.
-                            if (this.DataSvc.GetSpecifyTableSchemaInfo(tableName, ref schemaTable, ref m_ErrorObj))
+                            if (this.DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable, ref m_ErrorObj))
                             {
                                 rowSet.Tables.Add(schemaTable);
                             }
@@ -1371,7 +1371,7 @@ namespace Albelia.PartPlatform.Services
             // The brand id and table name are bound as parameters.
             IDataParameter[] ps = null;
 
-            this.DataSvc.CreateDBParameters(2, ref ps);
+            this.DataSvc.CreateDBParameters(2, out ps);
 
             ps[0].Value = ABrandID;
             ps[1].Value = ATableName;
@@ -1381,7 +1381,7 @@ namespace Albelia.PartPlatform.Services
             DataTable table = null;
 
             // Reads the published row version for this brand and table.
-            if (this.DataSvc.Select("T_Brand_MilestoneDetail",columns,strWhere,ref table,ps) > 0)
+            if (this.DataSvc.Select("T_Brand_MilestoneDetail",columns,strWhere,out table,ps) > 0)
             {
                 if (table != null && table.Rows.Count > 0)
                 {
@@ -1413,7 +1413,7 @@ namespace Albelia.PartPlatform.Services
             ExDataTable schemaTable = null;
 
             // The schema decides between m_row_version and m_time.
-            DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref schemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(ATableName, out schemaTable);
 
             string rversionFieldName = string.Empty;
             if (IsExistsRowversion(schemaTable))
@@ -1433,7 +1433,7 @@ namespace Albelia.PartPlatform.Services
                     rversionFieldName
                     , ATableName
                     );
-                this.DataSvc.CreateDBParameters(1, ref ps);
+                this.DataSvc.CreateDBParameters(1, out ps);
                 ps[0].Value = ABrandID;
             }
             else if (this.IsExistsBrand(schemaTable))
@@ -1454,7 +1454,7 @@ namespace Albelia.PartPlatform.Services
                         , rversionFieldName
                         , ATableName
                         );
-                    this.DataSvc.CreateDBParameters(1, ref ps);
+                    this.DataSvc.CreateDBParameters(1, out ps);
                     ps[0].Value = ABrandID;
                 }
             }
@@ -1542,7 +1542,7 @@ namespace Albelia.PartPlatform.Services
                     );
             IDataParameter[] ps = null;
 
-            this.DataSvc.CreateDBParameters(1, ref ps);
+            this.DataSvc.CreateDBParameters(1, out ps);
 
             ps[0].Value = ATableName;
 
@@ -1586,7 +1586,7 @@ namespace Albelia.PartPlatform.Services
             string sql = "select count(1) as m_count from T_Brand_FilterTable where m_tablename = ?";
             IDataParameter[] ps = null;
 
-            this.DataSvc.CreateDBParameters(1, ref ps);
+            this.DataSvc.CreateDBParameters(1, out ps);
 
             ps[0].Value = ATableName;
 
@@ -1660,7 +1660,7 @@ namespace Albelia.PartPlatform.Services
                     "T_Price_ComponentPrice");
 
                     IDataParameter[] pramams = null;
-                    this.DataSvc.CreateDBParameters(2, ref pramams);
+                    this.DataSvc.CreateDBParameters(2, out pramams);
                     pramams[0].Value = lastVersion;
                     pramams[1].Value = ABrandID;
                     // Earlier errors are cleared so only this query's error is raised.

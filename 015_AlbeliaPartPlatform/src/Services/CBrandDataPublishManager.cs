@@ -30,7 +30,7 @@ namespace Albelia.PartPlatform.Services
             string l_FieldNames = "*";
             // The primary key on m_brand_id is set only when rows exist, so that Rows.Find by
             // brand works. An empty result has no key.
-            if (DataSvc.Select("T_Brand_Milestone", l_FieldNames, l_Condition, ref result, l_Params) > 0)
+            if (DataSvc.Select("T_Brand_Milestone", l_FieldNames, l_Condition, out result, l_Params) > 0)
             {
                 base.SetPrimaryKey(result, new string[] { "m_brand_id" });
             }

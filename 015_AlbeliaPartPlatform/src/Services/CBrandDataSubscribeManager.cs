@@ -94,12 +94,12 @@ namespace Albelia.PartPlatform.Services
                 //读取品牌信息表
                 string strFilter = string.Format("{0} = ?", "m_brand_id");
                 IDataParameter[] Parameters = null;
-                DataSvc.CreateDBParameters(1, ref Parameters);
+                DataSvc.CreateDBParameters(1, out Parameters);
                 Parameters[0].Value = ABrandID;
                 // If the brand has no T_Brand_Milestone row, an empty set is returned and the
                 // request data is not read. Otherwise table 0 is the milestone and table 1 is the
                 // request table with versions filled in.
-                if (DataSvc.Select("T_Brand_Milestone", "*", strFilter, ref table, Parameters) > 0)
+                if (DataSvc.Select("T_Brand_Milestone", "*", strFilter, out table, Parameters) > 0)
                 {
                     rs.Tables.Add(table);
                     ExDataTable requestTable = ExDataTable.SetData(ARequestTableData);
@@ -147,7 +147,7 @@ namespace Albelia.PartPlatform.Services
                         #region 构造获取年及价格版本号的查询语句（已包含过滤品牌信息）
                         //获取服务器上指定品牌的 需要订阅表 在本地服务器上的表结构
                         ExDataTable tableSchemaInfo = null;
-                        DataSvc.GetSpecifyTableSchemaInfo(tableName, ref tableSchemaInfo);
+                        DataSvc.GetSpecifyTableSchemaInfo(tableName, out tableSchemaInfo);
                         IDataParameter[] Parameters = null;
                         // Parameters is left null unless the brand filter is used, because the
                         // unfiltered queries have no placeholder.
@@ -161,7 +161,7 @@ namespace Albelia.PartPlatform.Services
                             else
                             {
                                 strSQL = string.Format("select max(m_row_version) as m_lasttime from {0} where (m_brand_id = ?)", tableName);
-                                DataSvc.CreateDBParameters(1, ref Parameters);
+                                DataSvc.CreateDBParameters(1, out Parameters);
                                 Parameters[0].Value = ABrandID;
                             }
                         }

@@ -6,7 +6,6 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.DBManager;
-using Albelia.PartPlatform.Common.Xml;
 
 namespace Albelia.PartPlatform.Services
 {
@@ -123,7 +122,7 @@ namespace Albelia.PartPlatform.Services
 
             paramArray[0].Value = ATableName;
 
-            long intRecord = DataSvc.GetDataTable(sqlText, out result, ref m_ErrorObj, paramArray);
+            long intRecord = DataSvc.GetDataTable(sqlText, ref result, ref m_ErrorObj, paramArray);
             if (intRecord > 0)
             {
                 // Keyed by m_tablename for Rows.Find. The distinct keeps that key unique.
@@ -263,7 +262,7 @@ namespace Albelia.PartPlatform.Services
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
 
             DataTable dtbResult = null;
-            long intRecord = DataSvc.GetDataTable(sqlText, out dtbResult, ref m_ErrorObj, paramArray);
+            long intRecord = DataSvc.GetDataTable(sqlText, ref dtbResult, ref m_ErrorObj, paramArray);
 
             // When no record is reported, the row is left as it was and zero is returned, so the
             // caller deletes the row.
@@ -385,7 +384,7 @@ namespace Albelia.PartPlatform.Services
                 }
 
 
-                long intRecord = DataSvc.GetDataTable(sqlText, out result, ref m_ErrorObj, paramArray);
+                long intRecord = DataSvc.GetDataTable(sqlText, ref result, ref m_ErrorObj, paramArray);
 
                 if (intRecord > 0)
                 {
@@ -483,7 +482,7 @@ namespace Albelia.PartPlatform.Services
                     }
 
 
-                    long intRecord = DataSvc.GetDataTable(sqlText, out result, ref m_ErrorObj, paramArray);
+                    long intRecord = DataSvc.GetDataTable(sqlText, ref result, ref m_ErrorObj, paramArray);
 
                     if (intRecord > 0)
                     {

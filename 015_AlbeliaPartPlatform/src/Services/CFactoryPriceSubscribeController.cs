@@ -54,14 +54,14 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter paramItem = null;
                 IDataParameter[] pNewValues = null;
                 
-                DataSvc.CreateDBParameters(1, ref pNewValues);
+                DataSvc.CreateDBParameters(1, out pNewValues);
 
                 paramItem = pNewValues[0];
                 paramItem.ParameterName = "m_pricegrade";
                 paramItem.DbType = DbType.Int32;
                 paramItem.Value = ExConvert.ToInt32(row["m_pricegrade"]);
 
-                DataSvc.CreateDBParameters(2, ref pOldValues);
+                DataSvc.CreateDBParameters(2, out pOldValues);
                 pOldValues[0].Value = brandID;
                 pOldValues[1].Value = materialcolor_id;
                 if (pNewValues != null)
@@ -210,6 +210,27 @@ namespace Albelia.PartPlatform.Services
                 }
             }
 
+        }
+
+        /// <summary>
+        /// 取得服务器上品牌当前的价格发布版本 (m_price_publish_version of its T_Brand_Milestone row; 0
+        /// when the brand has none).
+        /// </summary>
+        long IPartitionSubscribeServiceV2.GetBrandVersion(string ABrandID, ref byte[] ASysData)
+        {
+            long result = 0;
+            CFactoryPriceSubscribeManager manager = GetSubscribeManager();
+            if (manager != null)
+            {
+                byte[] requestData = null;
+                ExDataSet dataSet = manager.GetBrandVersion(ABrandID, ref requestData);
+                if (dataSet != null && dataSet.Tables.Contains("T_Brand_Milestone") && dataSet.Tables["T_Brand_Milestone"].Rows.Count > 0)
+                {
+                    result = ExConvert.ToInt64(dataSet.Tables["T_Brand_Milestone"].Rows[0]["m_price_publish_version"]);
+                }
+            }
+
+            return result;
         }
 
         /// <summary>

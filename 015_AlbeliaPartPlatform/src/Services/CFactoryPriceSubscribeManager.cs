@@ -36,10 +36,10 @@ namespace Albelia.PartPlatform.Services
                 ExDataTable lBrandTable = null;
                 string lWhereSql = string.Format("{0} = ?", "m_brand_id");
                 IDataParameter[] lDBParams = null;
-                this.DataSvc.CreateDBParameters(1, ref lDBParams);
+                this.DataSvc.CreateDBParameters(1, out lDBParams);
                 lDBParams[0].Value = ABrandID;
                 //里程碑表只返回品牌里程碑表结构.
-                if (this.DataSvc.Select("T_Brand_Milestone", "*", lWhereSql, ref lBrandTable, lDBParams) > 0)
+                if (this.DataSvc.Select("T_Brand_Milestone", "*", lWhereSql, out lBrandTable, lDBParams) > 0)
                 {
                     //如果在服务器端里程碑表中还没有相应的品牌，则创建一条品牌里程碑记录，原因：客户端有相应品牌的里程碑，而服务器没有
                     if (lBrandTable != null && lBrandTable.Rows.Count == 0)
@@ -143,8 +143,8 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] lDBParam = null;
             IDataParameter lDbPara = null;
             IDataParameter[] lWhereParams = null;
-            this.DataSvc.CreateDBParameters(1, ref lDBParam);
-            this.DataSvc.CreateDBParameters(2, ref lWhereParams);
+            this.DataSvc.CreateDBParameters(1, out lDBParam);
+            this.DataSvc.CreateDBParameters(2, out lWhereParams);
 
             foreach (DataRow lRow in ATable.Rows)
             {
@@ -214,13 +214,13 @@ namespace Albelia.PartPlatform.Services
 
             string sWhere = string.Format("{0} = ?", "m_brand_id");
             IDataParameter[] lDBParam = null;
-            this.DataSvc.CreateDBParameters(1, ref lDBParam);
+            this.DataSvc.CreateDBParameters(1, out lDBParam);
             lDBParam[0].Value = ABrandID;
 
             string sSql = "count(1) as m_count";
             DataTable lDataTable = null;
 
-            if (this.DataSvc.Select("T_Brand_Milestone", sSql, sWhere, ref lDataTable, lDBParam) > 0
+            if (this.DataSvc.Select("T_Brand_Milestone", sSql, sWhere, out lDataTable, lDBParam) > 0
                 && lDataTable != null && lDataTable.Rows.Count > 0)
             {
                 bResult = ExConvert.ToInt32(lDataTable.Rows[0]["m_count"]) > 0;
@@ -244,14 +244,14 @@ namespace Albelia.PartPlatform.Services
             string sWhere = string.Format("{0} = ?", "m_brand_id");
             IDataParameter[] lDBParam = null;
             IDataParameter lDbPara = null;
-            this.DataSvc.CreateDBParameters(1, ref lDBParam);
+            this.DataSvc.CreateDBParameters(1, out lDBParam);
             lDbPara = lDBParam[0];
             lDbPara.ParameterName = "m_price_publish_version";
             lDbPara.DbType = DbType.Int64;
             lDbPara.Value = APricePublishVersion;
 
             IDataParameter[] lDBWhereParam = null;
-            this.DataSvc.CreateDBParameters(1, ref lDBWhereParam);
+            this.DataSvc.CreateDBParameters(1, out lDBWhereParam);
             lDBWhereParam[0].Value = ABrandID;
 
             bResult = this.DataSvc.Update("T_Brand_Milestone", sWhere, lDBParam, lDBWhereParam) > 0;
@@ -274,7 +274,7 @@ namespace Albelia.PartPlatform.Services
             string sWhere = string.Format("{0} = ?", "m_brand_id");
             IDataParameter[] lDBParam = null;
             IDataParameter lDbPara = null;
-            this.DataSvc.CreateDBParameters(2, ref lDBParam);
+            this.DataSvc.CreateDBParameters(2, out lDBParam);
             lDbPara = lDBParam[0];
             lDbPara.ParameterName = "m_brand_id";
             lDbPara.DbType = DbType.String;

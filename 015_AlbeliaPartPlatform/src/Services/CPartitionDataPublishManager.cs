@@ -31,7 +31,7 @@ namespace Albelia.PartPlatform.Services
             string selectSQL = "*";
             // The primary key is set only when rows come back. Otherwise the table is returned as
             // it is and may be null. Keying on m_brand_id lets callers use Rows.Find by brand.
-            if (DataSvc.Select("T_Brand_Milestone", selectSQL, filter, ref dataTable, parameters) > 0)
+            if (DataSvc.Select("T_Brand_Milestone", selectSQL, filter, out dataTable, parameters) > 0)
             {
                 SetPrimaryKey(dataTable, new string[] { "m_brand_id" });
             }
@@ -93,12 +93,12 @@ namespace Albelia.PartPlatform.Services
             // Contains checks stop Tables.Add from throwing on a duplicate name.
             if (!ASchemaDataSet.Tables.Contains("T_Brand_Milestone"))
             {
-                base.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_Milestone", ref dataTable);
+                base.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_Milestone", out dataTable);
                 ASchemaDataSet.Tables.Add(dataTable);
             }
             if (!ASchemaDataSet.Tables.Contains("T_Brand_MilestoneDetail"))
             {
-                base.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_MilestoneDetail", ref dataTable);
+                base.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_MilestoneDetail", out dataTable);
                 ASchemaDataSet.Tables.Add(dataTable);
             }
             return isOK;

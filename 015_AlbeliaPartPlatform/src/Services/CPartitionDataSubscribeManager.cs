@@ -35,10 +35,10 @@ namespace Albelia.PartPlatform.Services
                 MyBrandMilestone = null;
                 string MyFilterExp = String.Format("{0} = ?", "m_brand_id");
                 IDataParameter[] MyParameters = null;
-                DataSvc.CreateDBParameters(1, ref MyParameters);
+                DataSvc.CreateDBParameters(1, out MyParameters);
                 MyParameters[0].Value = ABrandID;
                 //最新版本查询
-                Int64 result = DataSvc.Select("T_Brand_Milestone", "*", MyFilterExp, ref MyBrandMilestone, MyParameters);
+                Int64 result = DataSvc.Select("T_Brand_Milestone", "*", MyFilterExp, out MyBrandMilestone, MyParameters);
 
                 // When Select reports 0 or less, no table is added and the caller gets an
                 // ExDataSet with no tables.

@@ -184,7 +184,7 @@ namespace Albelia.PartPlatform.Services
                 }
                 //执行更新
                 long roweffects = 0;                
-                result = (DataSvc.Execute(strSQL, ref roweffects, ref m_ErrorObj, Params.ToArray()) > 0);
+                result = (DataSvc.Execute(strSQL, out roweffects, ref m_ErrorObj, Params.ToArray()) > 0);
                 // The loop stops at the first statement that does not succeed. Rows before it have
                 // already been executed.
                 if (!result)
@@ -202,7 +202,7 @@ namespace Albelia.PartPlatform.Services
             bool result = false;
             string strSQL = string.Format("select count(1) as m_count from {0} where m_sync_id = ?", ATableName);
             IDataParameter[] Parameters = null;
-            DataSvc.CreateDBParameters(1, ref Parameters);         
+            DataSvc.CreateDBParameters(1, out Parameters);         
             Parameters[0].Value = ASyncID;
             DataTable table = null;            
             result = (DataSvc.GetDataTable(strSQL, ref table,ref m_ErrorObj,Parameters) > 0);

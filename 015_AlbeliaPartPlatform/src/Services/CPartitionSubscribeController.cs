@@ -57,11 +57,11 @@ namespace Albelia.PartPlatform.Services
 			// text.
 			string LWhere = String.Format("({0} = ?) ", CPartitionSubscribeBrand.CBrandId);
 			IDataParameter[] LParams = null;
-			DataSvc.CreateDBParameters(1, ref LParams);
+			DataSvc.CreateDBParameters(1, out LParams);
 			LParams[0].Value = ABrandID;
 
 			string LFields = CAny.All;
-			DataSvc.Select(BrandMilestone.CTableName, LFields, LWhere, ref LDataTable, LParams);
+			DataSvc.Select(BrandMilestone.CTableName, LFields, LWhere, out LDataTable, LParams);
 			return LDataTable;
 		}
 

@@ -11,7 +11,6 @@ namespace Albelia.PartPlatform.Services
 
     using Albelia.PartPlatform.Common;
     using Albelia.PartPlatform.Common.Interfaces;
-    using Albelia.PartPlatform.DataSynchronization;
 
     /// <summary>
     /// Serves price-related catalogue data to subscribers: table lists, incremental data, colour
@@ -281,13 +280,13 @@ namespace Albelia.PartPlatform.Services
             Builder.Append("m_pricegrade");
 
             IDataParameter[] Parameters = null;
-            this.DataSvc.CreateDBParameters(1, ref Parameters);
+            this.DataSvc.CreateDBParameters(1, out Parameters);
             Parameters[0].Value = ABrandID;
 
             ExDataTable Table = null;
             // When no rows match, nothing is added and the empty data set is still serialized, so
             // the result is non-null bytes rather than null.
-            if (this.DataSvc.Select("T_Model_MaterialColor", Builder.ToString(), WhereClause, ref Table, Parameters) > 0)
+            if (this.DataSvc.Select("T_Model_MaterialColor", Builder.ToString(), WhereClause, out Table, Parameters) > 0)
             {
                 if (DataSet == null)
                 {
@@ -362,7 +361,7 @@ namespace Albelia.PartPlatform.Services
                 }
 
                 ExDataTable Schema = null;
-                this.DataSvc.GetSpecifyTableSchemaInfo("T_Price_ComponentPrice", ref Schema);
+                this.DataSvc.GetSpecifyTableSchemaInfo("T_Price_ComponentPrice", out Schema);
                 // Picks m_sync_id when the table has it, otherwise m_rid, so the projection works
                 // on both schema forms.
                 String SyncID = this.GetPriceSyncID(Schema);
@@ -386,7 +385,7 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] Parameters = DataParameltList.ToArray();
                 ExDataTable RequestTable = null;
                 // Returns null when no rows match, not an empty table.
-                if (this.DataSvc.Select("T_Price_ComponentPrice", FieldList, Builder.ToString(), ref RequestTable, Parameters) > 0 && RequestTable != null)
+                if (this.DataSvc.Select("T_Price_ComponentPrice", FieldList, Builder.ToString(), out RequestTable, Parameters) > 0 && RequestTable != null)
                 {
                     // Whichever column was chosen is exposed as m_sync_id, so subscribers always
                     // read the same column name.

@@ -7,7 +7,6 @@ using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.DBManager;
 using System.Collections.Generic;
-using Albelia.PartPlatform.Common.Xml;
 
 namespace Albelia.PartPlatform.Services
 {
@@ -158,7 +157,7 @@ namespace Albelia.PartPlatform.Services
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
 
             DataTable dtbResult = null;
-            long intRecord = DataSvc.GetDataTable(sqlText, out dtbResult, paramArray);
+            long intRecord = DataSvc.GetDataTable(sqlText, ref dtbResult, paramArray);
 
             // When no record is reported, Amount keeps its old value and the row is not accepted.
             // Zero is still returned, so the caller deletes the row.
@@ -248,7 +247,7 @@ namespace Albelia.PartPlatform.Services
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
 
             DataTable dtbResult = null;
-            long intRecord = DataSvc.GetDataTable(sqlText, out dtbResult, ref m_ErrorObj, paramArray);
+            long intRecord = DataSvc.GetDataTable(sqlText, ref dtbResult, ref m_ErrorObj, paramArray);
 
             if (intRecord > 0)
             {
@@ -380,7 +379,7 @@ namespace Albelia.PartPlatform.Services
                 //m_entityID,80为字典的起始条码，85为报价单的结束条码， 86为汽车名录的结束条码
                 sqlText = string.Format("select {0} from {1} where ({2} > 79) and ({3} < 86) ", fields, "T_Base_Sequence", "m_entityID", "m_entityID");
 
-                long intRecord = DataSvc.GetDataTable(sqlText, out result, paramArray);
+                long intRecord = DataSvc.GetDataTable(sqlText, ref result, paramArray);
 
                 if (intRecord > 0)
                 {
@@ -473,7 +472,7 @@ namespace Albelia.PartPlatform.Services
                 paramArray = paramList.ToArray();
 
 
-                long intRecord = DataSvc.GetDataTable(sqlText, out result, ref m_ErrorObj, paramArray);
+                long intRecord = DataSvc.GetDataTable(sqlText, ref result, ref m_ErrorObj, paramArray);
 
                 if (intRecord > 0)
                 {

@@ -247,13 +247,13 @@ namespace Albelia.PartPlatform.Services
             l_Field.Append(",");
             l_Field.Append("m_pricegrade");
             IDataParameter[] l_Params = null;
-            this.DataSvc.CreateDBParameters(1, ref l_Params);
+            this.DataSvc.CreateDBParameters(1, out l_Params);
             l_Params[0].Value = ABrandID;
 
             ExDataTable l_Table = null;
             // When the brand has no rows, no table is added, and the serialized empty data set is
             // still returned.
-            if (this.DataSvc.Select("T_Model_MaterialColor", l_Field.ToString(), l_Condition, ref l_Table, l_Params) > 0)
+            if (this.DataSvc.Select("T_Model_MaterialColor", l_Field.ToString(), l_Condition, out l_Table, l_Params) > 0)
             {
                 if (l_DataSet == null)
                 {
@@ -318,7 +318,7 @@ namespace Albelia.PartPlatform.Services
 
                 string l_SysAckName = "";
                 ExDataTable l_TableSchema = null;
-                DataSvc.GetSpecifyTableSchemaInfo("T_Price_ComponentPrice", ref l_TableSchema);
+                DataSvc.GetSpecifyTableSchemaInfo("T_Price_ComponentPrice", out l_TableSchema);
                 // Chooses m_sync_id when the schema lists it, otherwise m_rid, so the select names
                 // a column that exists.
                 l_SysAckName=GetPriceSyncID(l_TableSchema);
@@ -333,7 +333,7 @@ namespace Albelia.PartPlatform.Services
 
                 //查询出数据表
                 ExDataTable l_Table = null;
-                if (DataSvc.Select("T_Price_ComponentPrice", l_FieldNames, l_Condition.ToString(), ref l_Table, l_QryParams) > 0)
+                if (DataSvc.Select("T_Price_ComponentPrice", l_FieldNames, l_Condition.ToString(), out l_Table, l_QryParams) > 0)
                 {
                     if (l_Table != null)
                     {
@@ -442,6 +442,50 @@ namespace Albelia.PartPlatform.Services
                                     result = l_Table.Vdata;
                                 }
                             }
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                this.ErrorTransact(e, ref m_ErrorObj);
+            }
+            finally
+            {
+                ASysData = this.EndTransactSystemData(m_ErrorObj);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// 根据参数列表请求主键清单: the KeyName values above BeginKey of the requested table's rows
+        /// of the brand, at most Amount of them, in ascending order (027 CPagingQueryController).
+        /// </summary>
+        public Byte[] RequestPrimaryKeyList(Byte[] AParamData, ref Byte[] ARequestData, ref Byte[] ASysData)
+        {
+            Byte[] result = null;
+
+            try
+            {
+                using (IDataAccess l_DataSvc = m_DataSvc)
+                {
+                    IDataParameterList l_ParamList = CDataParameterList.SetData(AParamData);
+                    IExDataParameter l_Param = l_ParamList.Find("BrandID");
+                    ExDataTable l_Request = ExDataTable.SetData(ARequestData);
+                    if (l_Param != null && l_Request != null && l_Request.Rows.Count > 0)
+                    {
+                        String l_KeyName = ExConvert.ToString(l_ParamList.Find("KeyName").Value);
+                        String l_Sql = String.Format("select top {0} {1} from {2} where ({1} > ?) and (m_brand_id = ?) order by {1} asc",
+                            ExConvert.ToInt64(l_ParamList.Find("Amount").Value), l_KeyName, l_Request.Rows[0][TDataRequestTableField.Name]);
+                        IDataParameter[] l_Params = null;
+                        this.DataSvc.CreateDBParameters(2, out l_Params);
+                        l_Params[0].Value = ExConvert.ToInt64(l_ParamList.Find("BeginKey").Value);
+                        l_Params[1].Value = ExConvert.ToString(l_Param.Value);
+                        ExDataTable l_Table = null;
+                        if (this.DataSvc.GetDataTable(l_Sql, ref l_Table, l_Params) > 0)
+                        {
+                            result = l_Table.Vdata;
                         }
                     }
                 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.ComInfo;
 
 using Albelia.PartPlatform.Common;
 
@@ -96,8 +95,8 @@ namespace Albelia.PartPlatform.Services
                 tableName, entityFieldName, entityFieldName);
 
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
-            DataTable dbTable;
-            long recordCount = this.DataSvc.GetDataTable(strWhere, out dbTable, parameters);
+            DataTable dbTable = null;
+            long recordCount = this.DataSvc.GetDataTable(strWhere, ref dbTable, parameters);
             if (recordCount > 0)
             {
                 if ((dbTable != null) && (dbTable.Rows.Count > 0))

@@ -32,7 +32,7 @@ namespace Albelia.PartPlatform.Services
             string lstrWhere = "";
             IDataParameter[] lparams = null;
             string lstrFieldList = "*";
-            if ((this.DataSvc.Select("T_Brand_Milestone", lstrFieldList, lstrWhere, ref lRetValue, lparams)) > 0)
+            if ((this.DataSvc.Select("T_Brand_Milestone", lstrFieldList, lstrWhere, out lRetValue, lparams)) > 0)
             {
                 base.SetPrimaryKey(lRetValue, "m_brand_id");
             }
@@ -99,12 +99,12 @@ namespace Albelia.PartPlatform.Services
             // adding a second table of the same name to a DataSet throws DuplicateNameException.
             if (!ASchemaDataSet.Tables.Contains("T_Brand_Milestone"))
             {
-                this.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_Milestone", ref ldt);
+                this.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_Milestone", out ldt);
                 ASchemaDataSet.Tables.Add(ldt);
             }
             if (!ASchemaDataSet.Tables.Contains("T_Brand_MilestoneDetail"))
             {
-                this.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_MilestoneDetail", ref ldt);
+                this.DataSvc.GetSpecifyTableSchemaInfo("T_Brand_MilestoneDetail", out ldt);
                 ASchemaDataSet.Tables.Add(ldt);
             }
 

@@ -35,16 +35,16 @@ namespace Albelia.PartPlatform.Services
                 MyBrandMilestone = null;
                 string MyFilterExp = String.Format("{0} = ?", "m_brand_id");
                 IDataParameter[] MyParameters = null;
-                DataSvc.CreateDBParameters(1, ref MyParameters);
+                DataSvc.CreateDBParameters(1, out MyParameters);
                 MyParameters[0].Value = ABrandID;
 
                 //判断现场是否有这张表
                 ExDataTable localTable = null;
                 // A null or empty schema result means the table is not present at this site.
-                DataSvc.GetSpecifyTableSchemaInfo(("T_Brand_Milestone"), ref localTable);
+                DataSvc.GetSpecifyTableSchemaInfo(("T_Brand_Milestone"), out localTable);
                 if (localTable != null && localTable.Rows.Count > 0)
                 {
-                    DataSvc.Select("T_Brand_Milestone", "*", MyFilterExp, ref MyBrandMilestone, MyParameters);
+                    DataSvc.Select("T_Brand_Milestone", "*", MyFilterExp, out MyBrandMilestone, MyParameters);
                 }
                 else
                 {
@@ -136,11 +136,11 @@ namespace Albelia.PartPlatform.Services
             Boolean Result = false;
             string MyFilterExp = String.Format("{0} = ?", "m_brand_id");
             IDataParameter[] BrandIDParameters = null;
-            DataSvc.CreateDBParameters(1, ref BrandIDParameters);
+            DataSvc.CreateDBParameters(1, out BrandIDParameters);
             BrandIDParameters[0].Value = ABrandID;
             string MySelectExp = "count(1) as m_count";
             DataTable MyResultValues = null;
-            if (DataSvc.Select("T_Brand_Milestone", MySelectExp, MyFilterExp, ref MyResultValues, BrandIDParameters) > 0)
+            if (DataSvc.Select("T_Brand_Milestone", MySelectExp, MyFilterExp, out MyResultValues, BrandIDParameters) > 0)
             {
                 if (MyResultValues != null && MyResultValues.Rows.Count > 0)
                 {
@@ -158,7 +158,7 @@ namespace Albelia.PartPlatform.Services
             string MyFilterExp = String.Format("{0} = ?", "m_brand_id");
             IDataParameter[] MyDataParameters = null;
             IDataParameter lm_IDataParameter;
-            DataSvc.CreateDBParameters(1, ref MyDataParameters);
+            DataSvc.CreateDBParameters(1, out MyDataParameters);
 
             lm_IDataParameter = MyDataParameters[0];
             lm_IDataParameter.ParameterName = "m_publish_version";
@@ -166,7 +166,7 @@ namespace Albelia.PartPlatform.Services
             lm_IDataParameter.Value = APricePublishVersion;
 
             IDataParameter[] MyWhereDataParameters = null;
-            DataSvc.CreateDBParameters(1, ref MyWhereDataParameters);
+            DataSvc.CreateDBParameters(1, out MyWhereDataParameters);
             MyWhereDataParameters[0].Value = ABrandID;
 
             Result = DataSvc.Update("T_Brand_Milestone", MyFilterExp, MyDataParameters, MyWhereDataParameters) > 0;
@@ -182,7 +182,7 @@ namespace Albelia.PartPlatform.Services
             Boolean Result = false;
             IDataParameter[] MyDataParameters = null;
             IDataParameter lm_IDataParameter;
-            DataSvc.CreateDBParameters(2, ref MyDataParameters);
+            DataSvc.CreateDBParameters(2, out MyDataParameters);
 
             lm_IDataParameter = MyDataParameters[0];
             lm_IDataParameter.ParameterName = "m_brand_id";

@@ -9,7 +9,6 @@ namespace Albelia.PartPlatform.Services
 
     using Albelia.PartPlatform.Common;
     using Albelia.PartPlatform.Common.Interfaces;
-    using Albelia.PartPlatform.DataSynchronization;
 
 
     /// <summary>

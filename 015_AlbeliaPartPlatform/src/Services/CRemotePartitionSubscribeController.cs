@@ -10,7 +10,6 @@ namespace Albelia.PartPlatform.Services
     using Albelia.PartPlatform.Common;
     using Albelia.PartPlatform.Common.Interfaces;
 
-    using Albelia.PartPlatform.DataSynchronization;
 
     /// <summary>
     /// 远程分区数据订阅服务控制器类
@@ -85,12 +84,12 @@ namespace Albelia.PartPlatform.Services
             // where 条件：m_brand_id
             String WhereClause = String.Format("({0} = ?) ", "m_brand_id");
             IDataParameter[] Parameters = null;
-            this.DataSvc.CreateDBParameters(1, ref Parameters);
+            this.DataSvc.CreateDBParameters(1, out Parameters);
             Parameters[0].Value = ABrandID;
             // 投影列
             String FieldList = "*";
 
-            this.DataSvc.Select("T_Brand_Milestone", FieldList, WhereClause, ref Table, Parameters);
+            this.DataSvc.Select("T_Brand_Milestone", FieldList, WhereClause, out Table, Parameters);
 
             return Table;
         }

@@ -71,7 +71,7 @@ namespace Albelia.PartPlatform.Services
             long llastrowVer = quaveTia.Common.ExConvert.ToInt64(ARow[TDataRequestTableField.LastRowVersion]);
 
             ExDataTable ldtSchemaInfo = null;
-            DataSvc.GetSpecifyTableSchemaInfo(lTableName, ref ldtSchemaInfo);
+            DataSvc.GetSpecifyTableSchemaInfo(lTableName, out ldtSchemaInfo);
             string lRowVerColName = string.Empty;
             if (base.IsExistsRowversion(ldtSchemaInfo))
             {
@@ -85,7 +85,7 @@ namespace Albelia.PartPlatform.Services
             string lSql = string.Empty;
             IDataParameter[] lParams = null;
             lSql = string.Format("select count(1) as m_count from {0} where (m_brand_id = ?) and ({1} > ?) ", lTableName, lRowVerColName);
-            DataSvc.CreateDBParameters(2, ref lParams);
+            DataSvc.CreateDBParameters(2, out lParams);
             lParams[0].Value = ABrandID;
             lParams[1].Value = llastrowVer;
 
@@ -174,7 +174,7 @@ namespace Albelia.PartPlatform.Services
                 return lRetValue;
 
             ExDataTable ldtSchemaInfo = null;
-            this.DataSvc.GetSpecifyTableSchemaInfo(ltablename, ref ldtSchemaInfo);
+            this.DataSvc.GetSpecifyTableSchemaInfo(ltablename, out ldtSchemaInfo);
             if (ldtSchemaInfo != null && ldtSchemaInfo.Rows.Count > 0)
             {
                 string lstrFieldList = GetFieldNameList(ldtSchemaInfo);
@@ -188,7 +188,7 @@ namespace Albelia.PartPlatform.Services
                 {
                     lSql = string.Format("select {0} from {1} where ({2} = ?)  ", lstrFieldList, ltablename, lfieldname);
 
-                    DataSvc.CreateDBParameters(1, ref lParams);
+                    DataSvc.CreateDBParameters(1, out lParams);
                     lParams[0].Value = ABrandID;
                 }
                 long lirec = DataSvc.GetDataTable(lSql, ref lRetValue, ref m_ErrorObj, lParams);

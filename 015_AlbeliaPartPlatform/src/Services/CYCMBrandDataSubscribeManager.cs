@@ -45,7 +45,7 @@ namespace Albelia.PartPlatform.Services
                         string vSelectText = string.Format("select max({0}) as m_lasttime from {1} where ({2} = ?)", "m_row_version", vTableName, "m_brand_id");
                         DataTable vDataTableR = null;
                         IDataParameter[] vParams = null;
-                        this.DataSvc.CreateDBParameters(1, ref vParams);
+                        this.DataSvc.CreateDBParameters(1, out vParams);
                         vParams[0].Value = ABrandID;
                         long vRowCount = this.DataSvc.GetDataTable(vSelectText, ref vDataTableR, ref m_ErrorObj, vParams);
                         if (vRowCount > 0)
@@ -144,7 +144,7 @@ namespace Albelia.PartPlatform.Services
                 vOldID = vRow["m_ID"].ToString();
                 vSql = "Select Top 1 * from T_Manufacturer where m_Name = ?";
                 IDataParameter[] vParams = null;
-                DataSvc.CreateDBParameters(1, ref vParams);
+                DataSvc.CreateDBParameters(1, out vParams);
                 vParams[0].Value = vRow["m_Name"].ToString();
                 DataSvc.GetDataTable(vSql, ref vTable, vParams);
                 if (vTable.Rows.Count > 0)
@@ -187,7 +187,7 @@ namespace Albelia.PartPlatform.Services
                 vOldID = vRow["m_ID"].ToString();
                 vSql = "Select Top 1 * from T_GoodsSort where m_Name = ?";
                 IDataParameter[] vParams = null;
-                DataSvc.CreateDBParameters(1, ref vParams);
+                DataSvc.CreateDBParameters(1, out vParams);
                 vParams[0].Value = vRow["m_Name"];
                 DataSvc.GetDataTable(vSql, ref vTable, vParams);
                 if (vTable.Rows.Count > 0)

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.ComInfo;
 
 using Albelia.PartPlatform.Common.Interfaces;
 
@@ -72,7 +71,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             pms[0].Value = ATargetBrandID;
 
             DataTable results = null;
-            bool res = DataSvc.GetDataTable(cmdText, out results, ref AErrorObj, pms) > 0;
+            bool res = DataSvc.GetDataTable(cmdText, ref results, ref AErrorObj, pms) > 0;
             if (res)
             {
                 res = ExConvert.ToInt32(results.Rows[0]["m_count"]) == 0;
@@ -91,7 +90,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                BrandCopyFilterTableFieldDefine.TableName, BrandCopyFilterTableFieldDefine.Name);
             IDataParameter[] parameters = null;
             DataTable filterSchemaTable = null;
-            result = DataSvc.GetDataTable(sqlText, out filterSchemaTable, ref AErrorObj, parameters) > 0;
+            result = DataSvc.GetDataTable(sqlText, ref filterSchemaTable, ref AErrorObj, parameters) > 0;
 
             if (result)
             {
@@ -213,7 +212,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] param = null;
             DataSvc.CreateDBParameters(1, out param);
             param[0].Value = ASourceBrandID;
-            DataSvc.GetDataTable(strWhere, out result, ref AErrorObj, param);
+            DataSvc.GetDataTable(strWhere, ref result, ref AErrorObj, param);
             return result;
         }
 
@@ -256,7 +255,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             pms[0].Value = ATargetBrandID;
 
             DataTable results = null;
-            result = DataSvc.GetDataTable(cmdText, out results, ref AErrorObj, pms) > 0;
+            result = DataSvc.GetDataTable(cmdText, ref results, ref AErrorObj, pms) > 0;
             if (result)
             {
                 if (ExConvert.ToInt32(results.Rows[0]["m_count"]) == 0)

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
-using quaveTia.General.Data;
-using Albelia.PartPlatform.Common.Data;
 using Albelia.PartPlatform.Common.Interfaces;
 
 namespace Albelia.PartPlatform.Common.DBManager
@@ -65,7 +63,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             string vSQL =
                 string.Format("select count(1) as m_count from {0} where {1} = ?", CConstDefineSection.T_BrandList, "m_brand_id");
             IDataParameter[] vColParam = null;
-            m_DataSvc.CreateDBParameters(1, ref vColParam);
+            m_DataSvc.CreateDBParameters(1, out vColParam);
             vColParam[0].Value = vCurrBrand["m_brand_id"];
 
             DataTable vTabRes = null;
@@ -88,7 +86,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         vRes = 0;
                         IDataParameter[] vRequestData = null;
                         IDataParameter vParameter = null;
-                        m_DataSvc.CreateDBParameters(7, ref vRequestData);
+                        m_DataSvc.CreateDBParameters(7, out vRequestData);
 
                         vParameter = vRequestData[0];
                         vParameter.ParameterName = "m_brand_id";
@@ -178,7 +176,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 long vRes = 0;
                 IDataParameter[] vRequestData = null;
                 IDataParameter vParameter = null;
-                m_DataSvc.CreateDBParameters(4, ref vRequestData);
+                m_DataSvc.CreateDBParameters(4, out vRequestData);
 
                 vParameter = vRequestData[0];
                 vParameter.ParameterName = "m_brand_id";
@@ -241,8 +239,8 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] vColValue = null;
             IDataParameter[] vColKey = null;
             DataRow vCurrBrand = ABrandTable.Rows[0];
-            m_DataSvc.CreateDBParameters(1, ref vColValue);
-            m_DataSvc.CreateDBParameters(1, ref vColKey);
+            m_DataSvc.CreateDBParameters(1, out vColValue);
+            m_DataSvc.CreateDBParameters(1, out vColKey);
             vColValue[0].ParameterName = "m_brand_name";
             vColValue[0].DbType = DbType.String;
             vColValue[0].Value = vCurrBrand["m_brand_name"];
@@ -282,8 +280,8 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter vColValueItem = null;
             IDataParameter[] vColKey = null;
             DataRow vCurrBrand = ABrandTable.Rows[0];
-            m_DataSvc.CreateDBParameters(7, ref vColValue);
-            m_DataSvc.CreateDBParameters(1, ref vColKey);
+            m_DataSvc.CreateDBParameters(7, out vColValue);
+            m_DataSvc.CreateDBParameters(1, out vColKey);
             vColValueItem = vColValue[0];
             vColValueItem.ParameterName = "m_name_en";
             vColValueItem.DbType = DbType.String;
@@ -701,7 +699,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             string vSQLSentence = "";
             IDataParameter[] vRequestData = null;
             ExDataTable vTable = null;
-            DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref vTable);
+            DataSvc.GetSpecifyTableSchemaInfo(ATableName, out vTable);
             if (vTable != null && vTable.Rows.Count > 0)
             {
                 SetPrimaryKey(vTable, new string[] { SchemaTableFieldDefine.FieldName });
@@ -711,7 +709,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     if (IsExistsBrand(vTable) && !CCommonOperation.SameText(ATableName, "T_Expert_Fact"))
                     {
                         vSQLSentence = "m_brand_id = ?";
-                        DataSvc.CreateDBParameters(1, ref vRequestData);
+                        DataSvc.CreateDBParameters(1, out vRequestData);
                         vRequestData[0].Value = ABrandID;
                     }
                     else
@@ -720,7 +718,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     }
                     string vColumnName = string.Format(" max({0}) as m_lasttime", "m_row_version");
                     DataTable vSelectTabSchameInfo = null;
-                    if (DataSvc.Select(ATableName , vColumnName, vSQLSentence, ref vSelectTabSchameInfo, vRequestData) > 0 &&
+                    if (DataSvc.Select(ATableName , vColumnName, vSQLSentence, out vSelectTabSchameInfo, vRequestData) > 0 &&
                         vSelectTabSchameInfo != null && vSelectTabSchameInfo.Rows.Count > 0)
                     {
                         result = ExConvert.ToInt64(vSelectTabSchameInfo.Rows[0]["m_lasttime"]);
@@ -757,7 +755,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             ExDataTable result = null;
             if (!string.IsNullOrEmpty(ATableName))
             {
-                DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref result);
+                DataSvc.GetSpecifyTableSchemaInfo(ATableName, out result);
             }
             if (result != null && result.Rows.Count == 0)
             {
@@ -856,7 +854,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 if (vRecState == 1)
                 {
                     vSQL = string.Format("delete from {0}  where m_sync_id = ? ", ATable.TableName);
-                    DataSvc.CreateDBParameters(1, ref vRequestData);
+                    DataSvc.CreateDBParameters(1, out vRequestData);
                     vRequestData[0].Value = vSyncID;
 
                     //执行更新操作
@@ -864,7 +862,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     long vRowversion = ExConvert.ToInt64(vRow["m_row_version"]);
                     vMaxRowSetting = GetMaxRowversion(vMaxRowSetting, vRowversion);
 
-                    result = (DataSvc.Execute(vSQL, ref vRowCount, ref m_ErrorObj, vRequestData) > 0);
+                    result = (DataSvc.Execute(vSQL, out vRowCount, ref m_ErrorObj, vRequestData) > 0);
                     if (!result)
                     {
                         WriteErrorLog(m_ErrorManager.GetErrorInfo(m_ErrorObj));
@@ -885,11 +883,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                 if (vIsNew)
                 {
                     //新增的
-                    DataSvc.CreateDBParameters(vColumnCount, ref vRequestData);
+                    DataSvc.CreateDBParameters(vColumnCount, out vRequestData);
                 }
                 else
                 {
-                    DataSvc.CreateDBParameters(vColumnCount + 1, ref vRequestData);
+                    DataSvc.CreateDBParameters(vColumnCount + 1, out vRequestData);
                 }
 
                 List<IDataParameter> vParameter = new List<IDataParameter>();
@@ -974,7 +972,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 //执行更新操作
                 long vRowCount1 = 0;
                 vRequestData = vParameter.ToArray();
-                result = (DataSvc.Execute(vSQL, ref vRowCount1, ref m_ErrorObj, vRequestData) > 0);
+                result = (DataSvc.Execute(vSQL, out vRowCount1, ref m_ErrorObj, vRequestData) > 0);
 
                 if (!result)
                 {
@@ -999,23 +997,23 @@ namespace Albelia.PartPlatform.Common.DBManager
             vSQL = string.Format("update {0} set {1} = ? where m_sync_id = ? ", ATableName, "m_row_version");
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(2, ref vRequestData);
+            DataSvc.CreateDBParameters(2, out vRequestData);
             vRequestData[0].Value = AMaxRowversion;
             vRequestData[1].Value = ASyncID;
 
             long vRowCount = 0;
-            result = (DataSvc.Execute(vSQL, ref vRowCount, ref m_ErrorObj, vRequestData) > 0);
+            result = (DataSvc.Execute(vSQL, out vRowCount, ref m_ErrorObj, vRequestData) > 0);
 
             if (vRowCount == 0)
             {
                 ExDataTable vSchemaTable = null;
-                DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref vSchemaTable);
+                DataSvc.GetSpecifyTableSchemaInfo(ATableName, out vSchemaTable);
                 if (IsExistsBrand(vSchemaTable))
                 {
                     vSQL = string.Format("insert into {0}({1},{2},{3},{4}) values(?,?,?,1) "
                         , ATableName, "m_sync_id" , "m_row_version" , "m_brand_id" , "m_rec_state");
 
-                    DataSvc.CreateDBParameters(3, ref vRequestData);
+                    DataSvc.CreateDBParameters(3, out vRequestData);
                     vRequestData[0].Value = ASyncID;
                     vRequestData[1].Value = AMaxRowversion;
                     vRequestData[2].Value = ABrandID;
@@ -1026,13 +1024,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     vSQL = string.Format("insert into {0}({1},{2},{3}) values(?,?,1) "
                         , ATableName, "m_sync_id" , "m_row_version" , "m_rec_state");
 
-                    DataSvc.CreateDBParameters(2, ref vRequestData);
+                    DataSvc.CreateDBParameters(2, out vRequestData);
                     vRequestData[0].Value = ASyncID;
                     vRequestData[1].Value = AMaxRowversion;
                 }
                 try
                 {
-                    result = (DataSvc.Execute(vSQL, ref vRowCount, ref m_ErrorObj, vRequestData) > 0);
+                    result = (DataSvc.Execute(vSQL, out vRowCount, ref m_ErrorObj, vRequestData) > 0);
                 }
                 catch
                 { 
@@ -1049,18 +1047,18 @@ namespace Albelia.PartPlatform.Common.DBManager
             string vSQL = string.Format("update {0} set {1} = ? ", ATableName, "m_row_version");
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
 
             vRequestData[0].Value = AMaxRowversion;
             long vRowCount = 0;
-            result = (DataSvc.Execute(vSQL, ref vRowCount, ref m_ErrorObj, vRequestData) > 0);
+            result = (DataSvc.Execute(vSQL, out vRowCount, ref m_ErrorObj, vRequestData) > 0);
             if (vRowCount == 0)
             {
                 vSQL = string.Format("insert into {0}({1}) values(?) "
                     , ATableName, "m_row_version");
                 try
                 {
-                    result = (DataSvc.Execute(vSQL, ref vRowCount, ref m_ErrorObj, vRequestData) > 0);
+                    result = (DataSvc.Execute(vSQL, out vRowCount, ref m_ErrorObj, vRequestData) > 0);
                 }
                 catch
                 {
@@ -1076,7 +1074,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             string vSql = string.Format("select count(1) as m_count from {0} where m_sync_id = ?", ATableName);
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
             vRequestData[0].Value = ASyncID;
 
             DataTable vTable = null;
@@ -1118,11 +1116,11 @@ namespace Albelia.PartPlatform.Common.DBManager
             string vSQLSentence = string.Format("({0} = ?) ", "m_brand_id");
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
             vRequestData[0].Value = ABrandID;
 
             string vColumnName = TCommonFieldName.ASTERISK;
-            DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, ref vTable, vRequestData);
+            DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData);
             return vTable;
         }
 
@@ -1138,12 +1136,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     string vSQLSentence = string.Format("({0} = ?) ", "m_brand_id");
                     IDataParameter[] vRequestData = null;
-                    DataSvc.CreateDBParameters(1, ref vRequestData);
+                    DataSvc.CreateDBParameters(1, out vRequestData);
                     vRequestData[0].Value = ABrandID;
 
                     string vColumnName = TCommonFieldName.ASTERISK;
                     DataTable vTable = null;
-                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, ref vTable, vRequestData) > 0)
+                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData) > 0)
                     {
                         if (vTable != null && vTable.Rows.Count > 0)
                         {
@@ -1158,7 +1156,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 IDataParameter[] vColValue = null;
                                 IDataParameter OleColumnItem_InnerVersion = null;
 
-                                DataSvc.CreateDBParameters(1, ref vColValue);
+                                DataSvc.CreateDBParameters(1, out vColValue);
                                 OleColumnItem_InnerVersion = vColValue[0];
 
                                 OleColumnItem_InnerVersion.ParameterName = "m_inner_version";
@@ -1181,7 +1179,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             IDataParameter OleColumnItem_PricePublishVersion = null;
                             IDataParameter OleColumnItem_RecState = null;
 
-                            DataSvc.CreateDBParameters(6, ref vColValue);
+                            DataSvc.CreateDBParameters(6, out vColValue);
                             OleColumnItem_BrandID = vColValue[0];
                             OleColumnItem_InnerVersion = vColValue[1];
                             OleColumnItem_PublishVersion = vColValue[2];
@@ -1250,13 +1248,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string vSQLSentence = string.Format("({0} = ?) ", "m_brand_id");
                     IDataParameter[] vRequestData = null;
 
-                    DataSvc.CreateDBParameters(1, ref vRequestData);
+                    DataSvc.CreateDBParameters(1, out vRequestData);
 
                     vRequestData[0].Value = ABrandID;
 
                     string vColumnName = TCommonFieldName.ASTERISK;
                     DataTable vTable = null;
-                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, ref vTable, vRequestData) > 0
+                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData) > 0
                         && m_DataSvc.BeginTrans() > 0)
                     {
                         if (vTable != null && vTable.Rows.Count > 0)
@@ -1270,7 +1268,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 IDataParameter[] vColValue = null;
                                 IDataParameter vOleColumnItem = null;
 
-                                DataSvc.CreateDBParameters(1, ref vColValue);
+                                DataSvc.CreateDBParameters(1, out vColValue);
                                 vOleColumnItem = vColValue[0];
                                 vOleColumnItem.ParameterName = "m_publish_version";
                                 vOleColumnItem.DbType = DbType.Int64;
@@ -1292,7 +1290,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             IDataParameter OleColumnItem_PricePublishVersion = null;
                             IDataParameter OleColumnItem_RecState = null;
 
-                            DataSvc.CreateDBParameters(6, ref vColValue);
+                            DataSvc.CreateDBParameters(6, out vColValue);
                             OleColumnItem_BrandID = vColValue[0];
                             OleColumnItem_InnerVersion = vColValue[1];
                             OleColumnItem_PublishVersion = vColValue[2];
@@ -1373,14 +1371,14 @@ namespace Albelia.PartPlatform.Common.DBManager
 
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
             vRequestData[0].Value = ABrandID;
 
             string vColumnName = string.Format(@"{0},{1},{2},{3},{4},{5},{6},({7}+ 0) as {8}",
                 "m_rid", "m_brand_id", "m_inner_version", "m_publish_version"
                 , "m_price_inner_version", "m_price_publish_version", "m_rec_state"
                 , "m_time", "m_row_version");
-            if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, ref vDataTable, vRequestData) > 0)
+            if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vDataTable, vRequestData) > 0)
             {
                 SetPKFieldName(TCommonTableName.T_Brand_Milestone, vDataTable);
                 vDataTable.TableName = TCommonTableName.T_Brand_Milestone;
@@ -1417,7 +1415,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
             IDataParameter[] vRequestData = null;
 
-            if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, ref vDataTable, vRequestData) > 0)
+            if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vDataTable, vRequestData) > 0)
             {
                 SetPKFieldName(TCommonTableName.T_Brand_Milestone, vDataTable);
                 vDataTable.TableName = TCommonTableName.T_Brand_Milestone;
@@ -1441,7 +1439,7 @@ namespace Albelia.PartPlatform.Common.DBManager
         private void SetPKFieldName(string ATableName, ExDataTable AResultTable)
         {
             ExDataTable vBrandMilestoneTable = null;
-            if (DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref vBrandMilestoneTable , ref m_ErrorObj))
+            if (DataSvc.GetSpecifyTableSchemaInfo(ATableName, out vBrandMilestoneTable , ref m_ErrorObj))
             {
                 //得到PK字段名
                 foreach (DataRow vFieldItem in vBrandMilestoneTable.Rows)
@@ -1462,7 +1460,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
             vRequestData[0].Value = ABrandID;
 
             string vColumnName = string.Format(@"{0},{1},{2},{3},{4},({5}+ 0) as {6}",
@@ -1470,7 +1468,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 "m_publish_row_version", "m_rec_state",
                 "m_time", "m_row_version");
             ExDataTable vResultTable = null;
-            DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, ref vResultTable, vRequestData);
+            DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, out vResultTable, vRequestData);
             return vResultTable;
         }
         
@@ -1485,7 +1483,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 "m_publish_row_version", "m_rec_state",
                 "m_time", "m_row_version");
             ExDataTable vResultTable = null;
-            DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, ref vResultTable, vRequestData);
+            DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, out vResultTable, vRequestData);
             return vResultTable;
         }
 
@@ -1514,13 +1512,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                         vSQL = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_table_name");
 
                         vRequestData = null;
-                        DataSvc.CreateDBParameters(2, ref vRequestData);
+                        DataSvc.CreateDBParameters(2, out vRequestData);
                         vRequestData[0].Value = ABrandID;
                         vRequestData[1].Value = vTableName;
 
                         vColumnName = TCommonFieldName.ASTERISK;
                         vDataTable = null;
-                        if (DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, ref vDataTable, vRequestData) > 0)
+                        if (DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, out vDataTable, vRequestData) > 0)
                         {
                             if (vDataTable != null && vDataTable.Rows.Count > 0)
                             {
@@ -1528,7 +1526,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 IDataParameter OleColumnItem_PublishRowVersion = null;
                                 IDataParameter OleColumnItem_RecState = null;
 
-                                DataSvc.CreateDBParameters(2, ref vColValue);
+                                DataSvc.CreateDBParameters(2, out vColValue);
                                 OleColumnItem_PublishRowVersion = vColValue[0];
                                 OleColumnItem_RecState = vColValue[1];
 
@@ -1550,7 +1548,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 IDataParameter OleColumnItem_PublishRowVersion = null;
                                 IDataParameter OleColumnItem_RecState = null;
 
-                                DataSvc.CreateDBParameters(4, ref vColValue);
+                                DataSvc.CreateDBParameters(4, out vColValue);
                                 OleColumnItem_BrandID = vColValue[0];
                                 OleColumnItem_TableName = vColValue[1];
                                 OleColumnItem_PublishRowVersion = vColValue[2];
@@ -1608,13 +1606,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                         vSQL = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_table_name");
 
                         vRequestData = null;
-                        DataSvc.CreateDBParameters(2, ref vRequestData);
+                        DataSvc.CreateDBParameters(2, out vRequestData);
                         vRequestData[0].Value = ABrandID;
                         vRequestData[1].Value = vTableName;
 
                         vColumnName = TCommonFieldName.ASTERISK;
                         vDataTable = null;
-                        if (DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, ref vDataTable, vRequestData) > 0)
+                        if (DataSvc.Select(TCommonTableName.T_Brand_MilestoneDetail, vColumnName, vSQL, out vDataTable, vRequestData) > 0)
                         {
                             if (vDataTable != null && vDataTable.Rows.Count > 0)
                             {
@@ -1622,7 +1620,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 IDataParameter OleColumnItem_PublishRowVersion = null;
                                 IDataParameter OleColumnItem_RecState = null;
 
-                                DataSvc.CreateDBParameters(2, ref vColValue);
+                                DataSvc.CreateDBParameters(2, out vColValue);
                                 OleColumnItem_PublishRowVersion = vColValue[0];
                                 OleColumnItem_RecState = vColValue[1];
 
@@ -1644,7 +1642,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 IDataParameter OleColumnItem_PublishRowVersion = null;
                                 IDataParameter OleColumnItem_RecState = null;
 
-                                DataSvc.CreateDBParameters(4, ref vColValue);
+                                DataSvc.CreateDBParameters(4, out vColValue);
                                 OleColumnItem_BrandID = vColValue[0];
                                 OleColumnItem_TableName = vColValue[1];
                                 OleColumnItem_PublishRowVersion = vColValue[2];
@@ -1682,7 +1680,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] vRequestData = null;
 
             ExDataTable vTable = null;
-            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref vTable);
+            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out vTable);
 
             string vRowversion = string.Empty;
             if (IsExistsRowversion(vTable))
@@ -1698,7 +1696,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             {
                 vSQL = string.Format("select max({0} + 0) as m_row_version from {1} where (m_brand_id = ?)  and (m_iskey = 1)", vRowversion, ATableName);
 
-                DataSvc.CreateDBParameters(1, ref vRequestData);
+                DataSvc.CreateDBParameters(1, out vRequestData);
 
                 vRequestData[0].Value = ABrandID;
             }
@@ -1711,7 +1709,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     vSQL = string.Format("select max({0} + 0) as m_row_version from {1} where (m_brand_id = ?)", vRowversion, ATableName);
 
-                    DataSvc.CreateDBParameters(1, ref vRequestData);
+                    DataSvc.CreateDBParameters(1, out vRequestData);
 
                     vRequestData[0].Value = ABrandID;
                 }
@@ -1799,7 +1797,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 , TDataMineControlTableName.T_Partition_PublishTable, "m_tablename");
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
 
             vRequestData[0].Value = ATableName;
             DataSvc.GetDataTable(vSQL, ref vTable, ref m_ErrorObj, vRequestData);
@@ -1815,7 +1813,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             
             IDataParameter[] vRequestData = null;
 
-            DataSvc.CreateDBParameters(1, ref vRequestData);
+            DataSvc.CreateDBParameters(1, out vRequestData);
 
             vRequestData[0].Value = ATableName;
             DataSvc.GetDataTable(vSQL, ref vTable, ref m_ErrorObj, vRequestData);
@@ -1840,12 +1838,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     string vSQLSentence = string.Format("({0} = ?) ", "m_brand_id");
                     IDataParameter[] vRequestData = null;
-                    DataSvc.CreateDBParameters(1, ref vRequestData);
+                    DataSvc.CreateDBParameters(1, out vRequestData);
                     vRequestData[0].Value = ABrandID;
 
                     string vColumnName = TCommonFieldName.ASTERISK;
                     DataTable vTable = null;
-                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, ref vTable, vRequestData) > 0)
+                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData) > 0)
                     {
                         if (vTable != null && vTable.Rows.Count > 0)
                         {
@@ -1897,14 +1895,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     {
                         vSQLSentence = string.Format("({0} = ?) ", "m_brand_id");
                         
-                        DataSvc.CreateDBParameters(1, ref vColValue);
+                        DataSvc.CreateDBParameters(1, out vColValue);
                         OleColumnItem_PublishVersion = vColValue[0];
 
                         OleColumnItem_PublishVersion.ParameterName = "m_publish_version";
                         OleColumnItem_PublishVersion.DbType = DbType.Int64;
                         OleColumnItem_PublishVersion.Value = AVersion;
 
-                        DataSvc.CreateDBParameters(1, ref vRequestData);
+                        DataSvc.CreateDBParameters(1, out vRequestData);
                         vRequestData[0].Value = ABrandID;
 
                         result = (DataSvc.Update(TCommonTableName.T_Brand_Milestone, vSQLSentence, vColValue, vRequestData) > 0);
@@ -1912,7 +1910,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     else
                     {
                         IDataParameter OleColumnItem_BrandID = null;
-                        DataSvc.CreateDBParameters(2, ref vColValue1);
+                        DataSvc.CreateDBParameters(2, out vColValue1);
                         OleColumnItem_BrandID = vColValue1[0];
                         OleColumnItem_PublishVersion = vColValue1[1];
 

@@ -30,7 +30,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter parameterValue = null;
                     // Eleven parameters, one per inserted column; this count must match the
                     // indices filled below.
-                    base.DataSvc.CreateDBParameters(11, ref parameterValues);
+                    base.DataSvc.CreateDBParameters(11, out parameterValues);
                     ADesignerParam.ParamID = this.DataSvc.MakeSequence(5L, "", 6, DBFieldDataType.dbdtString);
                     parameterValue = parameterValues[0];
                     parameterValue.ParameterName = "m_brand_id";
@@ -136,14 +136,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] parameters = null;
                     string str = "(m_brand_id = ?) and (m_designer_id = ?)";
                     CCommonOperation.TransactSQLString(ref str);
-                    this.DataSvc.CreateDBParameters(2, ref parameters);
+                    this.DataSvc.CreateDBParameters(2, out parameters);
                     // These values are unnamed and bind by position to the ? placeholders, so
                     // their order must follow the clause: brand, then designer.
                     parameters[0].Value = m_BrandID;
                     parameters[1].Value = ADesignerID;
                     string lpFieldNames = "*";
                     DataTable table = null;
-                    if (this.DataSvc.Select("T_Designer_Params", lpFieldNames, str, ref table, parameters, ref AErrorObj) > 0L)
+                    if (this.DataSvc.Select("T_Designer_Params", lpFieldNames, str, out table, parameters, ref AErrorObj) > 0L)
                     {
                         DataRow row = null;
                         entityArray = new CDesignerParamDefineEntity[table.Rows.Count];
@@ -194,12 +194,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                     {
                         string str = "(m_brand_id = ?) and (m_designer_id = ?) and (m_param_id = ?)";
                         CCommonOperation.TransactSQLString(ref str);
-                        this.DataSvc.CreateDBParameters(1, ref parameters);
+                        this.DataSvc.CreateDBParameters(1, out parameters);
                         parameterValue = parameters[0];
                         parameterValue.ParameterName = "m_rec_state";
                         parameterValue.DbType = DbType.Int16;
                         parameterValue.Value = 1;
-                        this.DataSvc.CreateDBParameters(3, ref whereValues);
+                        this.DataSvc.CreateDBParameters(3, out whereValues);
                         // Bound by position to the three placeholders: brand, designer, then
                         // parameter.
                         whereValues[0].Value = m_BrandID;
@@ -257,7 +257,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] parameters = null;
                     IDataParameter[] whereValues = null;
                     IDataParameter parameterValue = null;
-                    this.DataSvc.CreateDBParameters(5, ref parameters);
+                    this.DataSvc.CreateDBParameters(5, out parameters);
                     parameterValue = parameters[0];
                     parameterValue.ParameterName = "m_display_name";
                     parameterValue.DbType = DbType.String;
@@ -280,7 +280,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     parameterValue.Value = ADesignerParam.IsShow;
                     // Bound by position like the where values in Remove, so the order must stay
                     // brand, designer, parameter.
-                    this.DataSvc.CreateDBParameters(3, ref whereValues);
+                    this.DataSvc.CreateDBParameters(3, out whereValues);
                     whereValues[0].Value = m_BrandID;
                     whereValues[1].Value = ADesignerParam.DesignerID;
                     whereValues[2].Value = ADesignerParam.ParamID;

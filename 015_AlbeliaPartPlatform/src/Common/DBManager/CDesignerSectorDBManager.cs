@@ -97,7 +97,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     // The count must equal the number of columns filled below, indexes 0 to 14.
                     // Adding a column means raising it and appending a new index.
-                    DataSvc.CreateDBParameters(15, ref lv_DBParameters);
+                    DataSvc.CreateDBParameters(15, out lv_DBParameters);
 
                     // The generated key is written onto the caller's entity before the transaction
                     // begins. It stays set even when Add later returns false.
@@ -249,13 +249,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string lv_sqlOfWhere = "(m_brand_id = ?) and (m_designer_id = ?) and (m_sector_id = ?)";
 
                     IDataParameter[] lv_ParametersOfChange = null;
-                    DataSvc.CreateDBParameters(1, ref lv_ParametersOfChange);
+                    DataSvc.CreateDBParameters(1, out lv_ParametersOfChange);
                     lv_ParametersOfChange[0].ParameterName = "m_rec_state";
                     lv_ParametersOfChange[0].DbType = System.Data.DbType.Int16;
                     lv_ParametersOfChange[0].Value = 1;
 
                     IDataParameter[] lv_ParametersOfWhere = null;
-                    DataSvc.CreateDBParameters(3, ref lv_ParametersOfWhere);
+                    DataSvc.CreateDBParameters(3, out lv_ParametersOfWhere);
                     // The brand comes from this manager, not from the entity passed in.
                     lv_ParametersOfWhere[0].Value = m_BrandID;
                     lv_ParametersOfWhere[1].Value = ADesignerSector.DesignerID;
@@ -326,7 +326,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     // Only these ten columns are rewritten. The key columns, m_iscustom and
                     // m_rec_state keep their stored values.
-                    DataSvc.CreateDBParameters(10, ref lv_ParametersOfChange);
+                    DataSvc.CreateDBParameters(10, out lv_ParametersOfChange);
 
                     dbParam = lv_ParametersOfChange[0];
                     dbParam.ParameterName = "m_name";
@@ -378,7 +378,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     dbParam.DbType = System.Data.DbType.String;
                     dbParam.Value = ADesignerSector.DefaultParams;
 
-                    DataSvc.CreateDBParameters(3, ref lv_ParametersOfWhere);
+                    DataSvc.CreateDBParameters(3, out lv_ParametersOfWhere);
                     // The order must match the placeholders above: brand, designer, sector.
                     lv_ParametersOfWhere[0].Value = m_BrandID;
                     lv_ParametersOfWhere[1].Value = ADesignerSector.DesignerID;
@@ -461,14 +461,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                         string lv_filterExpr = "(m_brand_id = ?) and (m_designer_id = ?)";
                         CCommonOperation.TransactSQLString(ref lv_filterExpr);
                         IDataParameter[] lv_DBParameters = null;
-                        DataSvc.CreateDBParameters(2, ref lv_DBParameters);
+                        DataSvc.CreateDBParameters(2, out lv_DBParameters);
                         lv_DBParameters[0].Value = AProductDesigner.BrandID;
                         lv_DBParameters[1].Value = AProductDesigner.DesignerID;
                         string lv_SelectColumn = "*";
                         // Only a positive row count counts as success. A designer with no schemes
                         // therefore gets null and an error-log entry from this branch, not an
                         // empty array.
-                        lv_OK = DataSvc.Select("T_Designer_Sectors", lv_SelectColumn, lv_filterExpr, ref lv_Table, lv_DBParameters, ref AErrorObj) > 0;
+                        lv_OK = DataSvc.Select("T_Designer_Sectors", lv_SelectColumn, lv_filterExpr, out lv_Table, lv_DBParameters, ref AErrorObj) > 0;
                     }
                 }
 

@@ -40,7 +40,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             try
             {
                 //组织SQL语句.
-                m_DataSvc.CreateDBParameters(13, ref parameters);
+                m_DataSvc.CreateDBParameters(13, out parameters);
                  
                 // The caller's entity gets the new GUID before the insert, so it keeps that ID
                 // even if the insert fails.
@@ -173,13 +173,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                 using (IDataAccess dataSvc = this.DataSvc)
                 {
                     IDataParameter[] updateValues = null;
-                    m_DataSvc.CreateDBParameters(1, ref updateValues);
+                    m_DataSvc.CreateDBParameters(1, out updateValues);
                     updateValues[0].ParameterName = "m_rec_state";
                     updateValues[0].DbType = DbType.Int16;
                     updateValues[0].Value = 1;
                     
                     IDataParameter[] whereValues = null;
-                    m_DataSvc.CreateDBParameters(2, ref whereValues);
+                    m_DataSvc.CreateDBParameters(2, out whereValues);
                     whereValues[0].Value = m_BrandID;
                     whereValues[1].Value = AMaterialColor.Code;
 
@@ -241,8 +241,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter[] updateValues = null;
                 IDataParameter[] whereValues = null;
                 IDataParameter paramItem = null;
-                m_DataSvc.CreateDBParameters(10, ref updateValues);
-                m_DataSvc.CreateDBParameters(2, ref whereValues);
+                m_DataSvc.CreateDBParameters(10, out updateValues);
+                m_DataSvc.CreateDBParameters(2, out whereValues);
 
                 paramItem = updateValues[0];
                 paramItem.ParameterName = "m_name";
@@ -349,7 +349,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             try
             {
                 IDataParameter[] parameters = null;
-                m_DataSvc.CreateDBParameters(2, ref parameters);
+                m_DataSvc.CreateDBParameters(2, out parameters);
                 parameters[0].Value = m_BrandID;
                 parameters[1].Value = ACode;
 
@@ -357,7 +357,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 string selectSQL = "*";
                 using (IDataAccess dataSvc = this.DataSvc)
                 {
-                     lngReturn = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, Filter, ref dataTable, parameters, ref AErrorObj);
+                     lngReturn = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, Filter, out dataTable, parameters, ref AErrorObj);
                     if (lngReturn > 0)
                     {
                         if (dataTable != null && dataTable.Rows.Count > 0)
@@ -401,7 +401,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             try
             {
                 IDataParameter[] parameters = null;
-                m_DataSvc.CreateDBParameters(2, ref parameters);
+                m_DataSvc.CreateDBParameters(2, out parameters);
                 parameters[0].Value = m_BrandID;
                 parameters[1].Value = AColorID;
 
@@ -409,7 +409,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 string selectSQL = "*";
                 using (IDataAccess dataSvc = this.DataSvc)
                 {
-                    lngReturn = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, Filter, ref dataTable, parameters, ref AErrorObj);
+                    lngReturn = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, Filter, out dataTable, parameters, ref AErrorObj);
                     if (lngReturn > 0)
                     {
                         if (dataTable != null && dataTable.Rows.Count > 0)
@@ -457,7 +457,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 CCommonOperation.TransactSQLString(ref query);
 
                 IDataParameter[] updateValues = null;
-                m_DataSvc.CreateDBParameters(2, ref updateValues);
+                m_DataSvc.CreateDBParameters(2, out updateValues);
                 updateValues[0].Value = m_BrandID;
                 updateValues[1].Value = ASortID;
 
@@ -465,7 +465,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 string selectSQL = "*";
                 using (IDataAccess dataSvc = this.DataSvc)
                 {
-                    lngResult = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, query, ref dataTable,
+                    lngResult = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, query, out dataTable,
                         updateValues, ref AErrorObj);
                     if (lngResult > 0)
                     {
@@ -517,12 +517,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                  IDataParameter[] updateValues = null;
                  string filter = "(m_materialcolor_id = ?) and (m_brand_id = ?)";
                  CCommonOperation.TransactSQLString(ref filter);
-                 m_DataSvc.CreateDBParameters(2, ref updateValues);
+                 m_DataSvc.CreateDBParameters(2, out updateValues);
                  updateValues[0].Value = AMaterialColorID;
                  updateValues[1].Value = ABrandID;
                  DataTable dataTable = null;
                  string selectSQL = "*";
-                 long lngResult = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, filter, ref dataTable,
+                 long lngResult = m_DataSvc.Select("T_Model_MaterialColor", selectSQL, filter, out dataTable,
                      updateValues, ref m_ErrorObj);
                  // Short-circuiting means Rows.Count is read only after Select reports rows.
                  if (lngResult > 0 && dataTable.Rows.Count > 0)
@@ -558,7 +558,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter paramItem = null;
                     // Parameters are rebuilt for every row, so no value carries over from the
                     // previous row.
-                    m_DataSvc.CreateDBParameters(11, ref updateFieldvalues);
+                    m_DataSvc.CreateDBParameters(11, out updateFieldvalues);
 
                     paramItem = updateFieldvalues[0];
                     SetValue("m_brand_id", DbType.String, dataRow, ref paramItem);
@@ -620,7 +620,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                             IDataParameter[] whereValues = null;
 
-                            m_DataSvc.CreateDBParameters(2, ref whereValues);
+                            m_DataSvc.CreateDBParameters(2, out whereValues);
 
                             whereValues[0].Value = dataRow["m_brand_id"].ToString();
                             whereValues[1].Value = dataRow["m_materialcolor_id"].ToString();

@@ -56,7 +56,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter pram = null;
             try
             {
-                m_DataSvc.CreateDBParameters(6, ref prams);
+                m_DataSvc.CreateDBParameters(6, out prams);
                 // The new ID is written into the caller's entity before the insert, so it stays
                 // set even when the insert fails or is cancelled.
                 AMaterialColorSortItem.ID = Guid.NewGuid().ToString();
@@ -130,7 +130,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     try
                     {
                         IDataParameter[] itemprams = null;
-                        m_DataSvc.CreateDBParameters(1, ref itemprams);
+                        m_DataSvc.CreateDBParameters(1, out itemprams);
                         // Removal is a soft delete: the row stays and m_rec_state is set to 1, the
                         // value the child count in GetList leaves out.
                         itemprams[0].ParameterName = "m_rec_state";
@@ -140,7 +140,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // Where parameters get no name or type; they bind by position to the ?
                         // placeholders, brand ID first, then sort ID.
                         IDataParameter[] prams = null;
-                        m_DataSvc.CreateDBParameters(2, ref prams);
+                        m_DataSvc.CreateDBParameters(2, out prams);
                         prams[0].Value = m_BrandID;
                         prams[1].Value = ASortItem.ID;
                         lResult = m_DataSvc.Update(S_Fields.T_Model_MaterialColorSort, AWhere, itemprams, prams, ref AErrorObj);
@@ -197,8 +197,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter[] whereprams = null;
                 IDataParameter pram;
                 
-                m_DataSvc.CreateDBParameters(3, ref prams);
-                m_DataSvc.CreateDBParameters(2, ref whereprams);
+                m_DataSvc.CreateDBParameters(3, out prams);
+                m_DataSvc.CreateDBParameters(2, out whereprams);
 
                 // Only code, caption and minor index are written, so the parent and brand of an
                 // existing scheme cannot be changed through Save.
@@ -265,7 +265,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             try
             {
                 IDataParameter[] prams = null;
-                m_DataSvc.CreateDBParameters(2, ref prams);
+                m_DataSvc.CreateDBParameters(2, out prams);
                 prams[0].Value = m_BrandID;
                 prams[1].Value = AID;
                 DataTable LDataTable = null;
@@ -278,7 +278,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 
                 using (IDataAccess MaterialColorSortDataSvc = DataSvc)
                 {
-                    lResult = m_DataSvc.Select(S_Fields.T_Model_MaterialColorSort, AFields, AWhere, ref LDataTable, prams, ref AErrorObj);
+                    lResult = m_DataSvc.Select(S_Fields.T_Model_MaterialColorSort, AFields, AWhere, out LDataTable, prams, ref AErrorObj);
                     if (lResult > 0)
                     {
                         // Only the first matching row is used, since brand and sort ID together
@@ -345,7 +345,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 AQuerySql = AQuerySql + " order by m_minorIndex asc"; 
 
                 IDataParameter[] ColorSortSelectSqlparams = null;
-                m_DataSvc.CreateDBParameters(2, ref ColorSortSelectSqlparams);
+                m_DataSvc.CreateDBParameters(2, out ColorSortSelectSqlparams);
                 ColorSortSelectSqlparams[0].Value = m_BrandID;
                 ColorSortSelectSqlparams[1].Value = AParentSortID;
 
@@ -473,14 +473,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // placeholders are positional and bind in array order.
                     AWhere = "(m_sort_id = ?) and (m_brand_id = ?)";
                     CCommonOperation.TransactSQLString(ref AWhere);
-                    m_DataSvc.CreateDBParameters(2, ref prams);
+                    m_DataSvc.CreateDBParameters(2, out prams);
                     prams[0].Value = AMaterialColorSordID;
                     prams[1].Value = ABrandID;
                     AFields = "*";
                     ADataTable = null;
                     // Errors from this check go to m_ErrorObj, not to a caller's error object, so
                     // a failed lookup reads as "not found".
-                    ADataTableCount = m_DataSvc.Select(S_Fields.T_Model_MaterialColorSort, AFields, AWhere, ref ADataTable, prams, ref m_ErrorObj);
+                    ADataTableCount = m_DataSvc.Select(S_Fields.T_Model_MaterialColorSort, AFields, AWhere, out ADataTable, prams, ref m_ErrorObj);
                     Result = ((ADataTableCount > 0) && (ADataTable.Rows.Count > 0)) ? true : false;
                 }
 
@@ -511,7 +511,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     IDataParameter[] AColorSortparams = null;
                     IDataParameter AColorSortParam = null;
-                    m_DataSvc.CreateDBParameters(7, ref AColorSortparams);
+                    m_DataSvc.CreateDBParameters(7, out AColorSortparams);
                     AColorSortParam = AColorSortparams[0]; SetValue("m_brand_id", DbType.String, ADataRow, ref AColorSortParam);
                     AColorSortParam = AColorSortparams[1]; SetValue("m_caption", DbType.String, ADataRow, ref AColorSortParam);
                     AColorSortParam = AColorSortparams[2]; SetValue("m_sort_code", DbType.String, ADataRow, ref AColorSortParam);
@@ -547,7 +547,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             string AWhere = "(m_brand_id = ?) and (m_sort_id = ?)";
                             CCommonOperation.TransactSQLString(ref AWhere);
                             IDataParameter[] prams = null;
-                            m_DataSvc.CreateDBParameters(2, ref prams);
+                            m_DataSvc.CreateDBParameters(2, out prams);
                             prams[0].Value = ADataRow["m_brand_id"].ToString();
                             prams[1].Value = ADataRow["m_sort_id"].ToString();
                             // The update writes all seven values, including the two key columns,
@@ -609,13 +609,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // failed upload.
                     AWhere = "(m_code = ?) and (m_brand_id = ?) and (m_time = ?)";
                     CCommonOperation.TransactSQLString(ref AWhere);
-                    m_DataSvc.CreateDBParameters(3, ref prams);
+                    m_DataSvc.CreateDBParameters(3, out prams);
                     prams[0].Value = AMaterialColorCode;
                     prams[1].Value = m_BrandID;
                     prams[2].Value = ATimeStamp;
                     AFields = "*";
                     ADataTable = null;
-                    ADataTableCount = m_DataSvc.Select(S_Fields.T_Model_MaterialColor, AFields, AWhere, ref ADataTable, prams, ref m_ErrorObj);
+                    ADataTableCount = m_DataSvc.Select(S_Fields.T_Model_MaterialColor, AFields, AWhere, out ADataTable, prams, ref m_ErrorObj);
                     Result = ((ADataTableCount > 0) && (ADataTable.Rows.Count > 0)) ? true : false;
                 }
 
@@ -656,14 +656,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     {
                         prams = null;
                         pram = null;
-                        m_DataSvc.CreateDBParameters(1, ref prams);
+                        m_DataSvc.CreateDBParameters(1, out prams);
                         // Writing 0 here is what lets CheckIsMaterialColorExist find the colour
                         // again, since that method always looks for m_time 0.
                         pram = prams[0]; pram.ParameterName = "m_time"; pram.DbType = DbType.Int64; pram.Value = 0;
                         whereprams = null;
                         AWhere = "(m_code = ?) and (m_brand_id = ?)";
                         CCommonOperation.TransactSQLString(ref AWhere);
-                        m_DataSvc.CreateDBParameters(2, ref whereprams);
+                        m_DataSvc.CreateDBParameters(2, out whereprams);
                         whereprams[0].Value = item;
                         whereprams[1].Value = m_BrandID;
                         long lResult = m_DataSvc.Update(S_Fields.T_Model_MaterialColor, AWhere, prams, whereprams, ref m_ErrorObj);
@@ -706,7 +706,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
             /// 查询当前品牌信息
             IDataParameter[] prams = null;
-            DataSvc.CreateDBParameters(1, ref prams);
+            DataSvc.CreateDBParameters(1, out prams);
             prams[0].Value = ABrandID;
 
             /// 查询配色方案            
@@ -714,7 +714,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             ExDataTable AMaterialColorDataTable = null;
             string AMaterialColorSortFields = string.Format("{0},{1},{2},{3},{4},{5}", 
                 S_Fields.m_brand_id, S_Fields.m_sort_id, S_Fields.m_parentsort_id, S_Fields.m_sort_code, S_Fields.m_caption, S_Fields.m_minorIndex);
-            if (DataSvc.Select(S_Fields.T_Model_MaterialColorSort, AMaterialColorSortFields, AWhere, ref AMaterialColorSortDataTable, prams) > 0)
+            if (DataSvc.Select(S_Fields.T_Model_MaterialColorSort, AMaterialColorSortFields, AWhere, out AMaterialColorSortDataTable, prams) > 0)
             {
                 if (AMaterialColorSortDataTable != null)
                 {
@@ -730,7 +730,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         S_Fields.m_previewbitmap, S_Fields.m_color_rgb, S_Fields.m_colorfile);
                     // Both selects reuse the same one-element parameter array, because each where
                     // clause holds a single brand placeholder.
-                    if (DataSvc.Select(S_Fields.T_Model_MaterialColor, AMaterialColorFields, AWhere, ref AMaterialColorDataTable, prams) > 0)
+                    if (DataSvc.Select(S_Fields.T_Model_MaterialColor, AMaterialColorFields, AWhere, out AMaterialColorDataTable, prams) > 0)
                     {
                         if (AMaterialColorDataTable != null)
                         {
@@ -768,14 +768,14 @@ namespace Albelia.PartPlatform.Common.DBManager
 
             /// 查询当前品牌信息
             IDataParameter[] prams = null;
-            DataSvc.CreateDBParameters(1, ref prams);
+            DataSvc.CreateDBParameters(1, out prams);
             prams[0].Value = ABrandID;
 
             /// 查询材料表字段
             string AFields = string.Format("{0},{1},{2},{3},{4}",
                 S_Fields.m_brand_id, S_Fields.m_color_id, S_Fields.m_material_id, S_Fields.m_code, S_Fields.m_name);
 
-            if (DataSvc.Select(S_Fields.T_Model_Material, AFields, AWhere, ref AMaterialDataTable, prams) > 0)
+            if (DataSvc.Select(S_Fields.T_Model_Material, AFields, AWhere, out AMaterialDataTable, prams) > 0)
             {
                 if (AMaterialDataTable != null)
                 {

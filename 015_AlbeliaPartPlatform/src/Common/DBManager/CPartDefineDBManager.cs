@@ -9,7 +9,6 @@ using Albelia.PartPlatform.Common.DBManager;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common.Data;
-using quaveTia.Common.Entity;
 namespace Albelia.PartPlatform.Common.DBManager
 {
     /// <summary>
@@ -150,7 +149,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             }
             catch (Exception e)
             {
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.SetDBValue()", e.Message, e,
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.SetDBValue()", e.Message, ref e,
                                                         ref p_ErrorObj);
             }
         }
@@ -205,7 +204,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             }
             catch (Exception e)
             {
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.GetDBValue()", e.Message, e,
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.GetDBValue()", e.Message, ref e,
                                                         ref p_ErrorObj);
             }
         }
@@ -654,7 +653,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             using (DataSvc)
             {
                 if (DataSvc.Select("T_Model_PartDefine", selectStr,
-                    p_SetValueStr, ref p_PartDefineTable, p_Params) > 0)
+                    p_SetValueStr, out p_PartDefineTable, p_Params) > 0)
                 {
                     if ((p_PartDefineTable != null) && (p_PartDefineTable.Rows.Count > 0))
                     {
@@ -1199,7 +1198,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             catch (Exception e)
             {
                 p_Return = null;
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.GetList", e.Message, e, ref AErrorObj);
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "PartDefineManager.GetList", e.Message, ref e, ref AErrorObj);
             }
             return p_Return;
         }
@@ -1878,7 +1877,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] p_Params = null;
             DataSvc.CreateDBParameters(1, out p_Params);
             p_Params[0].Value = ABrandID;
-            DataSvc.GetDataTable(p_TempConstrains, out p_Return, p_Params);
+            DataSvc.GetDataTable(p_TempConstrains, ref p_Return, p_Params);
             return p_Return;
         }
         #endregion

@@ -91,26 +91,26 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // begin error.
                     if (AErrorObj.IsOK)
                     {
-                        v_EffectCount = m_DataSvc.Insert("T_Model_PartDefineSort", v_IArray, out AErrorObj);
+                        v_EffectCount = m_DataSvc.Insert("T_Model_PartDefineSort", v_IArray, ref AErrorObj);
 
                         // Zero inserted rows counts as failure. CancelTrans writes AErrorObj, so
                         // the caller sees the cancel result rather than the insert error.
                         if (v_EffectCount > 0)
                         {
-                            m_DataSvc.CommitAndReserveService(out AErrorObj);
+                            m_DataSvc.CommitAndReserveService(ref AErrorObj);
                             if (AErrorObj.IsOK)
                             {
                                 result = true;
                             }
                             else
                             {
-                                DataSvc.CancelTrans(out AErrorObj);
+                                DataSvc.CancelTrans(ref AErrorObj);
                                 result = false;
                             }
                         }
                         else
                         {
-                            m_DataSvc.CancelTrans(out AErrorObj);
+                            m_DataSvc.CancelTrans(ref AErrorObj);
                             result = false;
                         }
                     }
@@ -124,9 +124,9 @@ namespace Albelia.PartPlatform.Common.DBManager
             {
                 // AErrorObj is set to Error_SysException with the exception message, replacing the
                 // cancel result, and is then logged.
-                m_DataSvc.CancelTrans(out AErrorObj);
+                m_DataSvc.CancelTrans(ref AErrorObj);
                 result = false;
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, out AErrorObj);
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, ref AErrorObj);
                 m_ErrorManager.WriteErrorLog(ref AErrorObj, m_IsOutputLog);
             }
 
@@ -173,12 +173,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                         }
                         else
                         {
-                            v_EffectCount = m_DataSvc.Update("T_Model_PartDefineSort", v_Condition, v_UpdateValueArray, v_ConditionValue, out AErrorObj);
+                            v_EffectCount = m_DataSvc.Update("T_Model_PartDefineSort", v_Condition, v_UpdateValueArray, v_ConditionValue, ref AErrorObj);
                             // No row matching this brand and ID means the transaction is cancelled
                             // and false is returned.
                             if (v_EffectCount > 0)
                             {
-                                m_DataSvc.CommitAndReserveService(out AErrorObj);
+                                m_DataSvc.CommitAndReserveService(ref AErrorObj);
                                 if (AErrorObj.IsOK)
                                 {
                                     result = true;
@@ -186,21 +186,21 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 else
                                 {
                                     result = false;
-                                    DataSvc.CancelTrans(out AErrorObj);
+                                    DataSvc.CancelTrans(ref AErrorObj);
                                 }
                             }
                             else
                             {
-                                m_DataSvc.CancelTrans(out AErrorObj);
+                                m_DataSvc.CancelTrans(ref AErrorObj);
                                 result = false;
                             }
                         }
                     }
                     catch (Exception exce)
                     {
-                        m_DataSvc.CancelTrans(out AErrorObj);
+                        m_DataSvc.CancelTrans(ref AErrorObj);
                         result = false;
-                        m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, out AErrorObj);
+                        m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, ref AErrorObj);
                         m_ErrorManager.WriteErrorLog(ref AErrorObj, m_IsOutputLog);
                     }
                 }
@@ -256,10 +256,10 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     // The condition does not look at m_rec_state, so a logically removed category
                     // still matches.
-                    v_EffectCount = m_DataSvc.Update("T_Model_PartDefineSort", v_Condition, v_UpdateValueArray, v_ConditionValueArray, out AErrorObj);
+                    v_EffectCount = m_DataSvc.Update("T_Model_PartDefineSort", v_Condition, v_UpdateValueArray, v_ConditionValueArray, ref AErrorObj);
                     if (v_EffectCount > 0)
                     {
-                        m_DataSvc.CommitAndReserveService(out AErrorObj);
+                        m_DataSvc.CommitAndReserveService(ref AErrorObj);
 
                         if (AErrorObj.IsOK)
                         {
@@ -268,14 +268,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                         else
                         {
                             result = false;
-                            DataSvc.CancelTrans(out AErrorObj);
+                            DataSvc.CancelTrans(ref AErrorObj);
                         }
                     }
                     else
                     {
                         // Zero updated rows, for example an unknown ID or another brand's
                         // category, cancels the transaction and returns false.
-                        m_DataSvc.CancelTrans(out AErrorObj);
+                        m_DataSvc.CancelTrans(ref AErrorObj);
                         result = false;
                     }
                 }
@@ -286,9 +286,9 @@ namespace Albelia.PartPlatform.Common.DBManager
             }
             catch (Exception exce)
             {
-                m_DataSvc.CancelTrans(out AErrorObj);
+                m_DataSvc.CancelTrans(ref AErrorObj);
                 result = false;
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, out AErrorObj);
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, ref AErrorObj);
                 m_ErrorManager.WriteErrorLog(ref AErrorObj, m_IsOutputLog);
             }
 
@@ -324,7 +324,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         v_Condition,   //where condition or filterCondition
                         out v_OutTable,    //[out] datatable result
                         v_QueryValueArray,
-                        out AErrorObj);
+                        ref AErrorObj);
 
                     if (v_RecordCount > 0)
                     {
@@ -351,7 +351,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             catch (Exception exce)
             {
                 result = null;
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, out AErrorObj);
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, ref AErrorObj);
                 m_ErrorManager.WriteErrorLog(ref AErrorObj, m_IsOutputLog);
             }
 
@@ -411,7 +411,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     DataTable dt = new DataTable();
 
-                    long count = m_DataSvc.GetDataTable(strSql, out dt, out AErrorObj, selectParameters);
+                    long count = m_DataSvc.GetDataTable(strSql, ref dt, ref AErrorObj, selectParameters);
 
                     // An empty result gives null, not an empty array.
                     if (count > 0)
@@ -445,7 +445,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             catch (Exception exce)
             {
                 result = null;
-                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, out AErrorObj);
+                m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", exce.Message, exce, ref AErrorObj);
                 m_ErrorManager.WriteErrorLog(ref AErrorObj, m_IsOutputLog);
             }
 

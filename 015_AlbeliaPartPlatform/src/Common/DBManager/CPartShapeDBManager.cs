@@ -32,7 +32,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 using (IDataAccess _DataSvc = DataSvc)
                 {
                     IDataParameter[] _DataParams = null;
-                    _DataSvc.CreateDBParameters(11, ref _DataParams);
+                    _DataSvc.CreateDBParameters(11, out _DataParams);
                     IDataParameter _DBParam = null;
                     // The ID is drawn from the sequence before the transaction starts and is
                     // written back into the caller's entity through ref. The entity therefore
@@ -167,7 +167,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // The condition parameters are created without names, so they bind by
                     // position. They must stay in the order of the question marks: brand first,
                     // then part type.
-                    _DataSvc.CreateDBParameters(2, ref _DataParams);
+                    _DataSvc.CreateDBParameters(2, out _DataParams);
                     _DataParams[0].Value = m_BrandID;
                     _DataParams[1].Value = APartDefineID;
 
@@ -177,7 +177,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // constructor. Column reading therefore lives in CPartShapeDefineEntity, and
                     // renaming a column here has to be matched there.
                     Int64 _RecordsAffected = _DataSvc.Select("T_PartDefine_ShapeDefine", _FieldStr,
-                                                  _CondStr, ref _PartShapeTable, _DataParams, ref AErrorObj);
+                                                  _CondStr, out _PartShapeTable, _DataParams, ref AErrorObj);
                     // Null, not an empty array, is returned when no rows match or when an
                     // exception occurs, so callers must test for null. The empty case still goes
                     // through WriteErrorLog with whatever AErrorObj holds.
@@ -235,13 +235,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                         String _CondStr = "(m_brand_id = ?) and (m_shape_id = ?)";
                         CCommonOperation.TransactSQLString(ref _CondStr);
 
-                        _DataSvc.CreateDBParameters(1, ref _DataParams);
+                        _DataSvc.CreateDBParameters(1, out _DataParams);
                         _DBParam = _DataParams[0];
                         _DBParam.ParameterName = "m_rec_state";
                         _DBParam.DbType = System.Data.DbType.Int16;
                         _DBParam.Value = (Int16)CBaseEntity.RecStatusDelete;
 
-                        _DataSvc.CreateDBParameters(2, ref _DataParams2);
+                        _DataSvc.CreateDBParameters(2, out _DataParams2);
                         _DataParams2[0].Value = m_BrandID;
                         _DataParams2[1].Value = AShapeEntity.ID;
 
@@ -307,7 +307,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // Only the name and the remark are rewritten. Program name, plugin,
                         // description, display name, path flag and record state keep their stored
                         // values.
-                        _DataSvc.CreateDBParameters(2, ref _DataParams1);
+                        _DataSvc.CreateDBParameters(2, out _DataParams1);
                         _DBParam = _DataParams1[0];
                         _DBParam.ParameterName = "m_name";
                         _DBParam.DbType = System.Data.DbType.String;
@@ -317,7 +317,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         _DBParam.DbType = System.Data.DbType.String;
                         _DBParam.Value = AShapeEntity.ShapeRemark;
 
-                        _DataSvc.CreateDBParameters(2, ref _DataParams2);
+                        _DataSvc.CreateDBParameters(2, out _DataParams2);
                         _DataParams2[0].Value = m_BrandID;
                         _DataParams2[1].Value = AShapeEntity.ID;
 
@@ -387,7 +387,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // travels at the end of the condition string handed to Select, and rows come
                     // back ordered by display name.
                     _CondStr += " order by m_displayname asc";
-                    _DataSvc.CreateDBParameters(2, ref _DataParams);
+                    _DataSvc.CreateDBParameters(2, out _DataParams);
 
                     // Brand first, then shape id, matching the order of the question marks.
                     _DataParams[0].Value = m_BrandID;
@@ -396,7 +396,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     String _FieldStr = "*";
                     DataTable _PartShapeParamTable = null;
                     Int64 _RecordsAffected = _DataSvc.Select("T_PartDefine_ShapeDefine_ParamDefine", _FieldStr,
-                                 _CondStr, ref _PartShapeParamTable, _DataParams, ref AErrorObj);
+                                 _CondStr, out _PartShapeParamTable, _DataParams, ref AErrorObj);
                     if (_RecordsAffected > 0)
                     {
                         DataRow _PartShapeParamDataRow = null;
@@ -441,7 +441,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 using (IDataAccess _DataSvc = DataSvc)
                 {
                     IDataParameter[] _DataParams = null;
-                    _DataSvc.CreateDBParameters(8, ref _DataParams);
+                    _DataSvc.CreateDBParameters(8, out _DataParams);
                     IDataParameter _DBParam = null;
 
                     // Parameter IDs come from their own sequence. As with shapes, the ID is
@@ -556,13 +556,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                         String _CondStr = "(m_brand_id = ?) and (m_paramdefine_id = ?)";
                         CCommonOperation.TransactSQLString(ref _CondStr);
 
-                        _DataSvc.CreateDBParameters(1, ref _DataParams1);
+                        _DataSvc.CreateDBParameters(1, out _DataParams1);
                         _DBParam = _DataParams1[0];
                         _DBParam.ParameterName = "m_rec_state";
                         _DBParam.DbType = System.Data.DbType.Int16;
                         _DBParam.Value = (Int16)CBaseEntity.RecStatusDelete;
 
-                        _DataSvc.CreateDBParameters(2, ref _DataParams2);
+                        _DataSvc.CreateDBParameters(2, out _DataParams2);
                         _DataParams2[0].Value = m_BrandID;
                         _DataParams2[1].Value = AShapeParamDefineID;
 
@@ -630,13 +630,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                         String _CondStr = "(m_brand_id = ?) and (m_shape_id = ?) and (m_displayname = ?)";
                         CCommonOperation.TransactSQLString(ref _CondStr);
 
-                        _DataSvc.CreateDBParameters(1, ref _DataParams1);
+                        _DataSvc.CreateDBParameters(1, out _DataParams1);
                         _DBParam = _DataParams1[0];
                         _DBParam.ParameterName = "m_rec_state";
                         _DBParam.DbType = System.Data.DbType.Int16;
                         _DBParam.Value = (Int16)CBaseEntity.RecStatusDelete;
 
-                        _DataSvc.CreateDBParameters(3, ref _DataParams2);
+                        _DataSvc.CreateDBParameters(3, out _DataParams2);
                         _DataParams2[0].Value = m_BrandID;
                         _DataParams2[1].Value = AShapePathDefineID;
                         _DataParams2[2].Value = APointName;
@@ -703,7 +703,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // Four columns are rewritten: value (from Formula), display name,
                         // description and name. m_shape_id and m_rec_state keep their stored
                         // values.
-                        _DataSvc.CreateDBParameters(4, ref _DataParams1);
+                        _DataSvc.CreateDBParameters(4, out _DataParams1);
                         _DBParam = _DataParams1[0];
                         _DBParam.ParameterName = "m_value";
                         _DBParam.DbType = System.Data.DbType.String;
@@ -725,7 +725,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         _DBParam.Value = AParamDefineEntity.Name;
 
 
-                        _DataSvc.CreateDBParameters(2, ref _DataParams2);
+                        _DataSvc.CreateDBParameters(2, out _DataParams2);
                         _DataParams2[0].Value = m_BrandID;
                         _DataParams2[1].Value = AParamDefineEntity.ID;
 
@@ -789,14 +789,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // The parameters bind by position, so their order must follow the question
                     // marks: shape id first, then brand. This is the reverse of the order used by
                     // the other conditions in this class.
-                    m_DataSvc.CreateDBParameters(2, ref _DataParams);
+                    m_DataSvc.CreateDBParameters(2, out _DataParams);
                     _DataParams[0].Value = AShapeID;
                     _DataParams[1].Value = ABrandID;
 
                     String _FieldStr = "*";
                     DataTable _RelDt = null;
                     Int64 _RecordsAffected = m_DataSvc.Select("T_PartDefine_ShapeDefine", _FieldStr,
-                                                              _CondStr, ref _RelDt, _DataParams, ref m_ErrorObj);
+                                                              _CondStr, out _RelDt, _DataParams, ref m_ErrorObj);
                     // The record count is tested first, so the table is read only when Select
                     // reported rows. Both the count and the row count must be positive for the row
                     // to count as present. There is no filter on m_rec_state here.
@@ -832,7 +832,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // Ten columns are copied from the downloaded row, and m_rec_state is not one
                     // of them. An updated local row keeps its record state, and an inserted row
                     // gets no value for it from here.
-                    m_DataSvc.CreateDBParameters(10, ref _DataParams);
+                    m_DataSvc.CreateDBParameters(10, out _DataParams);
                     _DBParam = _DataParams[0];
                     SetValue("m_brand_id", System.Data.DbType.String, _TempDataRow, ref _DBParam);
                     _DBParam = _DataParams[1];
@@ -885,7 +885,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             String _CondStr = "(m_brand_id = ?) and (m_shape_id = ?)";
                             CCommonOperation.TransactSQLString(ref _CondStr);
                             IDataParameter[] _TempParams = null;
-                            m_DataSvc.CreateDBParameters(2, ref _TempParams);
+                            m_DataSvc.CreateDBParameters(2, out _TempParams);
 
                             _TempParams[0].Value = _TempDataRow["m_brand_id"].ToString();
                             _TempParams[1].Value = _TempDataRow["m_shape_id"].ToString();
@@ -939,14 +939,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] _DataParams = null;
                     String _CondStr = "(m_paramdefine_id = ?) and (m_brand_id = ?)";
                     CCommonOperation.TransactSQLString(ref _CondStr);
-                    m_DataSvc.CreateDBParameters(2, ref _DataParams);
+                    m_DataSvc.CreateDBParameters(2, out _DataParams);
                     _DataParams[0].Value = AParamDefineID;
                     _DataParams[1].Value = ABrandID;
 
                     String _FieldStr = "*";
                     DataTable _RelDt = null;
                     Int64 _RecordsAffected = m_DataSvc.Select("T_PartDefine_ShapeDefine_ParamDefine",
-                        _FieldStr, _CondStr, ref _RelDt, _DataParams, ref m_ErrorObj);
+                        _FieldStr, _CondStr, out _RelDt, _DataParams, ref m_ErrorObj);
                     _Result = (_RecordsAffected > 0 && _RelDt.Rows.Count > 0);
                 }
             }
@@ -975,7 +975,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter _DBParam = null;
                     // Seven columns are copied. As in the shape copy, m_rec_state is not one of
                     // them.
-                    m_DataSvc.CreateDBParameters(7, ref _DataParams);
+                    m_DataSvc.CreateDBParameters(7, out _DataParams);
                     _DBParam = _DataParams[0];
                     SetValue("m_brand_id", System.Data.DbType.String, _TempDataRow, ref _DBParam);
                     _DBParam = _DataParams[1];
@@ -1018,7 +1018,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             String _CondStr = " (m_brand_id = ?) and (m_paramdefine_id = ?)";
                             CCommonOperation.TransactSQLString(ref _CondStr);
                             IDataParameter[] _TempParams = null;
-                            m_DataSvc.CreateDBParameters(2, ref _TempParams);
+                            m_DataSvc.CreateDBParameters(2, out _TempParams);
 
                             _TempParams[0].Value = _TempDataRow["m_brand_id"].ToString();
                             _TempParams[1].Value = _TempDataRow["m_paramdefine_id"].ToString();

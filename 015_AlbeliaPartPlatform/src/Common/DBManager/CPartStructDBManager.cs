@@ -304,7 +304,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     DataTable dtbTarget = null;
                     long pkId = DataSvc.GetDataTable(m_strSelectSql,
-                       out dtbTarget, out m_ErrorObj, dbParams);
+                       ref dtbTarget, ref m_ErrorObj, dbParams);
 
                     if (pkId > 0 && dtbTarget != null && dtbTarget.Rows.Count > 0)
                     {
@@ -480,35 +480,35 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                 using (DataSvc)
                 {
-                    m_DataSvc.BeginTrans(out m_ErrorObj);
+                    m_DataSvc.BeginTrans(ref m_ErrorObj);
                     if (m_ErrorObj.IsOK)
                     {
                         iCount = m_DataSvc.Update("T_Model_PartStruct", strWhereSql, paramSet,
-                            paramWheres, out m_ErrorObj);
+                            paramWheres, ref m_ErrorObj);
                         // The update commits only when at least one row changed. No match rolls
                         // back and returns false.
                         if (iCount > 0)
                         {
-                            m_DataSvc.CommitAndReserveService(out m_ErrorObj);
+                            m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                             if (m_ErrorObj.IsOK)
                             {
                                 boolResult = true;
                             }
                             else
                             {
-                                DataSvc.CancelTrans(out m_ErrorObj);
+                                DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
                         else
                         {
-                            m_DataSvc.CancelTrans(out m_ErrorObj);
+                            m_DataSvc.CancelTrans(ref m_ErrorObj);
                         }
                     }
                 }
             }
             catch (Exception e)
             {
-                m_DataSvc.CancelTrans(out m_ErrorObj);
+                m_DataSvc.CancelTrans(ref m_ErrorObj);
                 ErrorTransact(e, ref m_ErrorObj);
             }
 
@@ -618,7 +618,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             {
                 using (IDataAccess m_DataAccess = DataSvc)
                 {
-                    DataSvc.BeginTrans(out m_ErrorObj);
+                    DataSvc.BeginTrans(ref m_ErrorObj);
                     if (m_ErrorObj.IsOK)
                     {
                         IDataParameter[] paramSets = null;
@@ -641,10 +641,10 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                         if (iResult > 0)
                         {
-                            DataSvc.CommitAndReserveService(out m_ErrorObj);
+                            DataSvc.CommitAndReserveService(ref m_ErrorObj);
                             if (!m_ErrorObj.IsOK)
                             {
-                                DataSvc.CancelTrans(out m_ErrorObj);
+                                DataSvc.CancelTrans(ref m_ErrorObj);
 
                             }
                             else
@@ -657,7 +657,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         {
                             // A zero-row update means the part definition row does not exist, so
                             // the transaction is rolled back.
-                            DataSvc.CancelTrans(out m_ErrorObj);
+                            DataSvc.CancelTrans(ref m_ErrorObj);
                         }
                     }
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using quaveTia.Common;
-using quaveTia.Data.TranAccess;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
@@ -59,7 +58,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             try
             {
                 //参数赋值
-                DataSvc.CreateDBParameters(8, ref lParams);
+                DataSvc.CreateDBParameters(8, out lParams);
 
                 ExDataTable lInTable = new ExDataTable();
                 lInTable.Vdata = AData;
@@ -181,8 +180,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                 // through Vdata.
                 lInTable.Delta = AData;
 
-                DataSvc.CreateDBParameters(5, ref lValueParams);
-                DataSvc.CreateDBParameters(3, ref lKeyParams);
+                DataSvc.CreateDBParameters(5, out lValueParams);
+                DataSvc.CreateDBParameters(3, out lKeyParams);
 
                 string lPartDefineID;
                 string lTemplateID;
@@ -274,8 +273,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                 string lTemplateID;
                 using (DataSvc)
                 {
-                    DataSvc.CreateDBParameters(5, ref lValueParams);
-                    DataSvc.CreateDBParameters(3, ref lKeyParams);
+                    DataSvc.CreateDBParameters(5, out lValueParams);
+                    DataSvc.CreateDBParameters(3, out lKeyParams);
                     foreach (DataRow ARow in lInTable.Rows)
                     {
                         lPartDefineID = ARow["m_partdefine_id"].ToString();
@@ -366,14 +365,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter[] lKeyParams = null;
                 IDataParameter lParam = null;
 
-                DataSvc.CreateDBParameters(1, ref lValueParams);
+                DataSvc.CreateDBParameters(1, out lValueParams);
                 lParam = lValueParams[0];
                 lParam.ParameterName = "m_rec_state";
                 lParam.DbType = DbType.Int16;
                 // 1 is the value every query in this class excludes.
                 lParam.Value = 1;
 
-                DataSvc.CreateDBParameters(3, ref lKeyParams);
+                DataSvc.CreateDBParameters(3, out lKeyParams);
                 lKeyParams[0].Value = ABrandID;
                 lKeyParams[1].Value = APartDefineID;
                 lKeyParams[2].Value = APartTemplateID;
@@ -433,13 +432,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter[] lKeyParams = null;
                 IDataParameter lParam = null;
 
-                DataSvc.CreateDBParameters(1, ref lValueParams);
+                DataSvc.CreateDBParameters(1, out lValueParams);
                 lParam = lValueParams[0];
                 lParam.ParameterName = "m_rec_state";
                 lParam.DbType = DbType.Int16;
                 lParam.Value = 1;
 
-                DataSvc.CreateDBParameters(2, ref lKeyParams);
+                DataSvc.CreateDBParameters(2, out lKeyParams);
                 lKeyParams[0].Value = ABrandID;
                 lKeyParams[1].Value = APartDefineID;
                 using (DataSvc)
@@ -499,11 +498,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                         "m_brand_id", "m_partdefine_id",
                         "m_rec_state", "m_rec_state");
 
-                    DataSvc.CreateDBParameters(2, ref lParams);
+                    DataSvc.CreateDBParameters(2, out lParams);
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = APartDefineID;
                     Int64 lRet1 = DataSvc.Select("T_Model_PartTemplete", lSelectFiled,
-                        lConditionExp, ref lResultTable, lParams, ref AErrorObj);
+                        lConditionExp, out lResultTable, lParams, ref AErrorObj);
                     if (lRet1 > 0)
                     {
                         // Named so the caller can find the table under the database table name
@@ -554,7 +553,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                       "order by t3.m_rid";
 
                     Int64 lRowCount;
-                    DataSvc.CreateDBParameters(3, ref lParams);
+                    DataSvc.CreateDBParameters(3, out lParams);
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ASortID;
                     // The brand is bound twice because the SQL has three "?" marks: sort brand,
@@ -600,11 +599,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                         "m_brand_id", "m_templete_id",
                         "m_rec_state", "m_rec_state");
 
-                    DataSvc.CreateDBParameters(2, ref lParams);
+                    DataSvc.CreateDBParameters(2, out lParams);
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ATemplateID;
                     Int64 lRet1 = DataSvc.Select("T_Model_PartTemplete", lSelectFiled,
-                        lConditionExp, ref lResultTable, lParams, ref AErrorObj);
+                        lConditionExp, out lResultTable, lParams, ref AErrorObj);
                     if (lRet1 > 0)
                     {
                         lResultTable.TableName = "T_Model_PartTemplete";
@@ -638,11 +637,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                         "m_brand_id", "m_code",
                         "m_rec_state", "m_rec_state");
 
-                    DataSvc.CreateDBParameters(2, ref lParams);
+                    DataSvc.CreateDBParameters(2, out lParams);
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ACode;
                     Int64 lRet1 = DataSvc.Select("T_Model_PartTemplete", lSelectFiled,
-                        lConditionExp, ref lResultTable, lParams, ref AErrorObj);
+                        lConditionExp, out lResultTable, lParams, ref AErrorObj);
                     if (lRet1 > 0)
                     {
                         lResultTable.TableName = "T_Model_PartTemplete";
@@ -679,7 +678,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     StringBuilder lMemoSelectString = new StringBuilder("(m_brand_id = ?) ");
 
                     List<IDataParameter> lList = new List<IDataParameter>();
-                    DataSvc.CreateDBParameters(1, ref lParams);
+                    DataSvc.CreateDBParameters(1, out lParams);
                     lParams[0].Value = ABrandID;
                     lList.Add(lParams[0]);
                     if (lInIDTable.Rows.Count > 0)
@@ -698,7 +697,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 // Example: two IDs give "(m_brand_id = ?)  and ((m_templete_id =
                                 // ?) or (m_templete_id = ?))" with parameters [brand, id1, id2].
                                 String lMemoParam = String.Format("({0} = ?)", "m_templete_id");
-                                DataSvc.CreateDBParameters(1, ref lParams);
+                                DataSvc.CreateDBParameters(1, out lParams);
                                 lParams[0].Value = lRow["BindID"].ToString();
                                 lList.Add(lParams[0]);
                                 lMemoSelectString.Append(lMemoParam);
@@ -772,7 +771,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             AResultTable = null;
             using (DataSvc)
             {
-                Int64 lRet = DataSvc.Select(ATableName, lFieldName, AConditionExp, ref AResultTable, AParams, ref AErrorObj);
+                Int64 lRet = DataSvc.Select(ATableName, lFieldName, AConditionExp, out AResultTable, AParams, ref AErrorObj);
                 // True only when at least one row was found. A query error shows up in AErrorObj,
                 // not in the result.
                 return lRet > 0;

@@ -43,12 +43,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string _filter = "(m_brand_id = ?)";
                     CCommonOperation.TransactSQLString(ref _filter);
                     IDataParameter[] _parameters = null;
-                    DataSvc.CreateDBParameters(1, ref _parameters);
+                    DataSvc.CreateDBParameters(1, out _parameters);
                     _parameters[0].Value = BrandID;
                     string _fields = "*";
                     DataTable _table = null;
                     CProductCatalogEntity _productCatalog = null;
-                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, ref _table, _parameters, ref AErrorObj);
+                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, out _table, _parameters, ref AErrorObj);
                     // When the brand has no rows the result is null, not an empty array, and the
                     // zero-record outcome is logged like an error. Callers must check for null.
                     if (_recCount > 0)
@@ -101,12 +101,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string _filter = "(m_brand_id = ?) and (m_catalog_id = ?)";
                     CCommonOperation.TransactSQLString(ref _filter);
                     IDataParameter[] _parameters = null;
-                    DataSvc.CreateDBParameters(2, ref _parameters);
+                    DataSvc.CreateDBParameters(2, out _parameters);
                     _parameters[0].Value = m_BrandID;
                     _parameters[1].Value = AID;
                     string _fields = "*";
                     DataTable _table = null;
-                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, ref _table, _parameters, ref AErrorObj);
+                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, out _table, _parameters, ref AErrorObj);
                     if (_recCount > 0)
                     {
                         // If several rows share the id, only the first is returned.
@@ -144,14 +144,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string _filter = "(m_brand_id = ?) and (m_code = ?)";
                     CCommonOperation.TransactSQLString(ref _filter);
                     IDataParameter[] _parameters = null;
-                    DataSvc.CreateDBParameters(2, ref _parameters);
+                    DataSvc.CreateDBParameters(2, out _parameters);
                     _parameters[0].Value = m_BrandID;
                     // Unlike the id and key lookups, the code is bound as given, null included.
                     _parameters[1].Value = ACode;
                     string _fields = "*";
                     DataTable _table = null;
 
-                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, ref _table, _parameters, ref AErrorObj);
+                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, out _table, _parameters, ref AErrorObj);
                     if (_recCount > 0)
                     {
                         if (_table.Rows.Count > 0)
@@ -193,13 +193,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string _filter = "(m_brand_id = ?) and (m_key = ?)";
                     CCommonOperation.TransactSQLString(ref _filter);
                     IDataParameter[] _parameters = null;
-                    DataSvc.CreateDBParameters(2, ref _parameters);
+                    DataSvc.CreateDBParameters(2, out _parameters);
                     _parameters[0].Value = m_BrandID;
                     _parameters[1].Value = Akey;
                     string _fields = "*";
                     DataTable _table = null;
 
-                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, ref _table, _parameters, ref AErrorObj);
+                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, out _table, _parameters, ref AErrorObj);
                     if (_recCount > 0)
                     {
                         if (_table != null && _table.Rows.Count > 0)
@@ -246,7 +246,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter _parameter = null;
                     // The count must equal the number of parameters filled below. Each parameter
                     // is named after its column in T_ProductCatalog.
-                    DataSvc.CreateDBParameters(16, ref _parameters);
+                    DataSvc.CreateDBParameters(16, out _parameters);
                     _parameter = _parameters[0];
                     _parameter.ParameterName = "m_brand_id";
                     _parameter.DbType = DbType.String;
@@ -384,11 +384,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string _filter = "(m_brand_id = ?) and (m_catalog_id = ?)";
                     IDataParameter[] _parametersValue = null;
                     IDataParameter[] _parametersFilter = null;
-                    DataSvc.CreateDBParameters(1, ref _parametersValue);
+                    DataSvc.CreateDBParameters(1, out _parametersValue);
                     _parametersValue[0].ParameterName = "m_rec_state";
                     _parametersValue[0].DbType = DbType.Int16;
                     _parametersValue[0].Value = 1;
-                    DataSvc.CreateDBParameters(2, ref _parametersFilter);
+                    DataSvc.CreateDBParameters(2, out _parametersFilter);
                     _parametersFilter[0].Value = m_BrandID;
                     _parametersFilter[1].Value = AProductCatalog.CatalogID;
 
@@ -403,12 +403,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                         long _recCount = DataSvc.Update("T_ProductCatalog_SearchEngine", _filter, _parametersValue, _parametersFilter, ref AErrorObj);
                         if (_recCount >= 0)
                         {
-                            DataSvc.CreateDBParameters(1, ref _parametersValue);
+                            DataSvc.CreateDBParameters(1, out _parametersValue);
                             _parametersValue[0].ParameterName = "m_rec_state";
                             _parametersValue[0].DbType = DbType.Int16;
                             _parametersValue[0].Value = 1;
 
-                            DataSvc.CreateDBParameters(2, ref _parametersFilter);
+                            DataSvc.CreateDBParameters(2, out _parametersFilter);
                             _parametersFilter[0].Value = m_BrandID;
                             _parametersFilter[1].Value = AProductCatalog.CatalogID;
                             // Step two marks the catalogue row itself. It must match at least one
@@ -472,7 +472,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // Brand, id and m_rec_state are not in the value list, so Save never changes
                     // them and cannot undelete a removed entry. The filter ignores m_rec_state, so
                     // an entry marked deleted can still be edited.
-                    DataSvc.CreateDBParameters(13, ref _parametersValue);
+                    DataSvc.CreateDBParameters(13, out _parametersValue);
                     _parameter = _parametersValue[0];
                     _parameter.ParameterName = "m_code";
                     _parameter.DbType = DbType.String;
@@ -538,7 +538,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     _parameter.DbType = DbType.Boolean;
                     _parameter.Value = AProductCatalog.HasPlinth;
 
-                    DataSvc.CreateDBParameters(2, ref _parametersFilter);
+                    DataSvc.CreateDBParameters(2, out _parametersFilter);
                     _parametersFilter[0].Value = m_BrandID;
                     _parametersFilter[1].Value = AProductCatalog.CatalogID;
 
@@ -593,7 +593,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     IDataParameter[] _parameters = null;
                     IDataParameter _parameter = null;
-                    DataSvc.CreateDBParameters(5, ref _parameters);
+                    DataSvc.CreateDBParameters(5, out _parameters);
                     _parameter = _parameters[0];
                     _parameter.ParameterName = "m_brand_id";
                     _parameter.DbType = DbType.String;
@@ -678,12 +678,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] _parametersValue = null;
                     IDataParameter _parameter = null;
 
-                    DataSvc.CreateDBParameters(3, ref _parametersFilter);
+                    DataSvc.CreateDBParameters(3, out _parametersFilter);
                     _parametersFilter[0].Value = AProductDesigner.BrandID;
                     _parametersFilter[1].Value = ACatalogID;
                     _parametersFilter[2].Value = AProductDesigner.DesignerID;
 
-                    DataSvc.CreateDBParameters(1, ref _parametersValue);
+                    DataSvc.CreateDBParameters(1, out _parametersValue);
                     _parameter = _parametersValue[0];
                     _parameter.ParameterName = "m_order";
                     _parameter.DbType = DbType.Int32;
@@ -742,13 +742,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     CCommonOperation.TransactSQLString(ref _filter);
                     IDataParameter[] _parametersValue = null;
                     IDataParameter[] _parametersFilter = null;
-                    DataSvc.CreateDBParameters(1, ref _parametersValue);
+                    DataSvc.CreateDBParameters(1, out _parametersValue);
                     // Marks the link as deleted by setting m_rec_state to 1; the row stays in
                     // T_ProductCatalog_Designer.
                     _parametersValue[0].ParameterName = "m_rec_state";
                     _parametersValue[0].DbType = DbType.String;
                     _parametersValue[0].Value = 1;
-                    DataSvc.CreateDBParameters(3, ref _parametersFilter);
+                    DataSvc.CreateDBParameters(3, out _parametersFilter);
                     // The brand here is the service brand, while AddDesigner and SaveDesigner take
                     // it from the designer entity. The two must agree for this filter to hit a
                     // link added there.
@@ -831,7 +831,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string _filter = "(m_brand_id = ?)";
                     CCommonOperation.TransactSQLString(ref _filter);
                     IDataParameter[] _parameters = null;
-                    DataSvc.CreateDBParameters(1, ref _parameters);
+                    DataSvc.CreateDBParameters(1, out _parameters);
                     _parameters[0].Value = ABrandID;
 
                     string _fields = "*";
@@ -840,7 +840,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     System.Data.DataTable _table = null;
 
                     // The whole row set for the brand is loaded; only whether it has rows is used.
-                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, ref _table, _parameters, ref _errorObj);
+                    long _recCount = DataSvc.Select("T_ProductCatalog", _fields, _filter, out _table, _parameters, ref _errorObj);
                     if (_recCount > 0)
                     {
                         if (_table != null)

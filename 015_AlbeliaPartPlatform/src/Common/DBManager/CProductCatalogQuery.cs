@@ -442,14 +442,14 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                 // The parameter count must match the number of '?' placeholders in oWhereSql,
                 // which is one.
-                this.DataSvc.CreateDBParameters(1, ref oParams);
+                this.DataSvc.CreateDBParameters(1, out oParams);
                 oParams[0].Value = ABrandID;
 
                 //构造返回数据字段
 
                 string oField = "*";
 
-                long oRtnCode = this.DataSvc.Select(quaveTia.Common.TableType.T_ProductCatalog.ToString(), oField, oWhereSql, ref oTable, oParams, ref errMsg);
+                long oRtnCode = this.DataSvc.Select(quaveTia.Common.TableType.T_ProductCatalog.ToString(), oField, oWhereSql, out oTable, oParams, ref errMsg);
                 // Only a positive return code is treated as data. Otherwise result stays null and
                 // AEditorData is left as the caller passed it.
                 if (oRtnCode > 0)

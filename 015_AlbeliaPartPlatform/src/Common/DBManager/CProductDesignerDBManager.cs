@@ -4,9 +4,6 @@ using System.Runtime.InteropServices;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common.Entity;
-using Albelia.PartPlatform.Common.Entity.Param;
-using Albelia.PartPlatform.Common.Entity.PartTemplate;
-using Albelia.PartPlatform.Common.Entity.QuoteTemplate;
 using Albelia.PartPlatform.Common.Interfaces;
 
 
@@ -96,12 +93,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                         IDataParameter[] parameters = null;
                         string cmdStr = "(m_brand_id = ?)";
                         CCommonOperation.TransactSQLString(ref cmdStr);
-                        this.DataSvc.CreateDBParameters(1, ref parameters);
+                        this.DataSvc.CreateDBParameters(1, out parameters);
                         parameters[0].Value = this.m_BrandID;
                         string strField = "*";
                         // Only a positive result from Select counts as success. A brand with no
                         // designers falls into the else branch below and is logged.
-                        isOk = this.DataSvc.Select("T_ProductDesigner", strField, cmdStr, ref aDataTable, parameters, ref AErrorObj) > 0;
+                        isOk = this.DataSvc.Select("T_ProductDesigner", strField, cmdStr, out aDataTable, parameters, ref AErrorObj) > 0;
                     }
                 }
 
@@ -168,11 +165,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                         string cmdStr = "(m_brand_id = ?) and (m_designer_id = ?)";
                         CCommonOperation.TransactSQLString(ref cmdStr);
                         IDataParameter[] parameters = null;
-                        this.DataSvc.CreateDBParameters(2, ref parameters);
+                        this.DataSvc.CreateDBParameters(2, out parameters);
                         parameters[0].Value = this.m_BrandID;
                         parameters[1].Value = AProductDesignerID;
                         string strField = "*";
-                        isOk = this.DataSvc.Select("T_ProductDesigner", strField, cmdStr, ref aDT, parameters, ref AErrorObj) > 0;
+                        isOk = this.DataSvc.Select("T_ProductDesigner", strField, cmdStr, out aDT, parameters, ref AErrorObj) > 0;
                     }
                 }
 
@@ -223,7 +220,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string cmdStr = "select * from T_ProductCatalog_Designer where (m_brand_id = ?) and (m_catalog_id = ?) ";
                     CCommonOperation.TransactSQLString(ref cmdStr);
                     IDataParameter[] parameters = null;
-                    this.DataSvc.CreateDBParameters(2, ref parameters);
+                    this.DataSvc.CreateDBParameters(2, out parameters);
                     parameters[0].Value = base.BrandID;
                     // A null ACatalogID becomes a null parameter value here. In the in-memory
                     // branch it becomes an empty literal instead.
@@ -286,7 +283,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] parameters = null;
                     IDataParameter parameter = null;
                     // 生成序列
-                    this.DataSvc.CreateDBParameters(12, ref parameters);
+                    this.DataSvc.CreateDBParameters(12, out parameters);
                     // The generated ID is written back to the caller's entity before the insert.
                     // It stays there even if the insert later fails.
                     ADesignerEntity.DesignerID = this.DataSvc.MakeSequence(3L, "", 6, DBFieldDataType.String);
@@ -433,7 +430,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             {
                                 cmdStr = "(m_brand_id = ?) and (m_designer_id = ?)";
                                 CCommonOperation.TransactSQLString(ref cmdStr);
-                                this.DataSvc.CreateDBParameters(1, ref parameters);
+                                this.DataSvc.CreateDBParameters(1, out parameters);
                                 parameter = parameters[0];
                                 parameter.ParameterName = "m_rec_state";
                                 parameter.DbType = System.Data.DbType.Int16;
@@ -441,7 +438,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 // class.
                                 parameter.Value = 1;
 
-                                this.DataSvc.CreateDBParameters(2, ref whereParams);
+                                this.DataSvc.CreateDBParameters(2, out whereParams);
                                 whereParams[0].Value = this.m_BrandID;
                                 whereParams[1].Value = AProductDesigner.DesignerID;
                                 // Marks the designer's catalog links in T_ProductCatalog_Designer.
@@ -454,13 +451,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                     {
                                         cmdStr = "(m_brand_id = ?) and (m_designer_id = ?)";
                                         CCommonOperation.TransactSQLString(ref cmdStr);
-                                        this.DataSvc.CreateDBParameters(1, ref parameters);
+                                        this.DataSvc.CreateDBParameters(1, out parameters);
                                         parameter = parameters[0];
                                         parameter.ParameterName = "m_rec_state";
                                         parameter.DbType = System.Data.DbType.Int16;
                                         parameter.Value = 1;
 
-                                        this.DataSvc.CreateDBParameters(2, ref whereParams);
+                                        this.DataSvc.CreateDBParameters(2, out whereParams);
                                         whereParams[0].Value = this.m_BrandID;
                                         whereParams[1].Value = AProductDesigner.DesignerID;
                                         lRtn = this.DataSvc.Update("T_ProductDesigner", cmdStr, parameters, whereParams, ref AErrorObj);
@@ -539,13 +536,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter parameter = null;
                 string cmdStr = "(m_brand_id = ?) and (m_designer_id = ?)";
                 CCommonOperation.TransactSQLString(ref cmdStr);
-                this.DataSvc.CreateDBParameters(1, ref parameters);
+                this.DataSvc.CreateDBParameters(1, out parameters);
                 parameter = parameters[0];
                 parameter.ParameterName = "m_rec_state";
                 parameter.DbType = System.Data.DbType.Int16;
                 parameter.Value = 1;
 
-                this.DataSvc.CreateDBParameters(2, ref whereParams);
+                this.DataSvc.CreateDBParameters(2, out whereParams);
                 whereParams[0].Value = this.BrandID;
                 whereParams[1].Value = AProductDesigner.DesignerID;
                 long lRtn = this.DataSvc.Update("T_Designer_Sectors", cmdStr, parameters, whereParams, ref AErrorObj);
@@ -583,13 +580,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter parameter = null;
                 string cmdStr = "(m_brand_id = ?) and (m_designer_id = ?)";
                 CCommonOperation.TransactSQLString(ref cmdStr);
-                this.DataSvc.CreateDBParameters(1, ref parameters);
+                this.DataSvc.CreateDBParameters(1, out parameters);
                 parameter = parameters[0];
                 parameter.ParameterName = "m_rec_state";
                 parameter.DbType = System.Data.DbType.Int16;
                 parameter.Value = 1;
 
-                this.DataSvc.CreateDBParameters(2, ref whereParams);
+                this.DataSvc.CreateDBParameters(2, out whereParams);
                 whereParams[0].Value = this.BrandID;
                 whereParams[1].Value = AProductDesigner.DesignerID;
                 long lRtn = this.DataSvc.Update("T_ProductStyle", cmdStr, parameters, whereParams, ref AErrorObj);
@@ -623,13 +620,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter parameter = null;
                 string cmdStr = "(m_brand_id = ?) and (m_designer_id = ?)";
                 CCommonOperation.TransactSQLString(ref cmdStr);
-                this.DataSvc.CreateDBParameters(1, ref parameters);
+                this.DataSvc.CreateDBParameters(1, out parameters);
                 parameter = parameters[0];
                 parameter.ParameterName = "m_rec_state";
                 parameter.DbType = System.Data.DbType.Int16;
                 parameter.Value = 1;
 
-                this.DataSvc.CreateDBParameters(2, ref whereParams);
+                this.DataSvc.CreateDBParameters(2, out whereParams);
                 whereParams[0].Value = this.BrandID;
                 whereParams[1].Value = AProductDesigner.DesignerID;
                 long lRtn = this.DataSvc.Update("T_Designer_Params", cmdStr, parameters, whereParams, ref AErrorObj);
@@ -669,7 +666,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter parameter = null;
                     // Ten SET columns, indexes 0 to 9. m_brand_id and m_designer_id are left out
                     // because they appear only in the WHERE clause.
-                    this.DataSvc.CreateDBParameters(10, ref parameters);
+                    this.DataSvc.CreateDBParameters(10, out parameters);
                     parameter = parameters[0];
                     parameter.ParameterName = "m_code";
                     parameter.DbType = DbType.String;
@@ -724,7 +721,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     // The WHERE values follow the order of the placeholders in cmdStr: brand
                     // first, then designer ID.
-                    this.DataSvc.CreateDBParameters(2, ref whereParams);
+                    this.DataSvc.CreateDBParameters(2, out whereParams);
                     whereParams[0].Value = m_BrandID;
                     whereParams[1].Value = AProductDesinger.DesignerID;
                     this.DataSvc.BeginTrans(ref AErrorObj);

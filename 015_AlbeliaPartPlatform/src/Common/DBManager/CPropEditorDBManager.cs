@@ -30,7 +30,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             DataTable ldt= new DataTable();
 
             IDataParameter[] lParams = null;
-            DataSvc.CreateDBParameters(1, ref lParams);
+            DataSvc.CreateDBParameters(1, out lParams);
             // OLE DB binds "?" placeholders by position, so the parameter order must match the
             // order of the placeholders in the SQL text.
             lParams[0].Value = m_BrandID;
@@ -84,7 +84,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             DataTable ldt = new DataTable();
 
             IDataParameter[] lParams = null;
-            DataSvc.CreateDBParameters(2, ref lParams);
+            DataSvc.CreateDBParameters(2, out lParams);
             lParams[0].Value = m_BrandID;
             lParams[1].Value = AEditorID;
 
@@ -138,7 +138,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string leditorid = DataSvc.MakeSequence(4, "", 6, DBFieldDataType.ftString);
                     IDataParameter[] lparams = null;
                     IDataParameter ldp = null;
-                    DataSvc.CreateDBParameters(5, ref lparams);
+                    DataSvc.CreateDBParameters(5, out lparams);
                     ldp = lparams[0];
                     // Insert receives only the table name and the parameters, so each
                     // ParameterName must equal the column it fills.
@@ -227,7 +227,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] lUpFields =null;
                     IDataParameter[] lWhereFields = null;
                     IDataParameter ldp = null;
-                    DataSvc.CreateDBParameters(4, ref lUpFields);
+                    DataSvc.CreateDBParameters(4, out lUpFields);
                     ldp = lUpFields[0];
                     ldp.ParameterName = "m_editor_code";
                     ldp.DbType = DbType.String;
@@ -244,7 +244,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     ldp.ParameterName = "m_ispropose";
                     ldp.DbType = DbType.Boolean;
                     ldp.Value = ACPropEditor.IsPropose;
-                    DataSvc.CreateDBParameters(2, ref lWhereFields);
+                    DataSvc.CreateDBParameters(2, out lWhereFields);
                     lWhereFields[0].Value = m_BrandID;
                     lWhereFields[1].Value = ACPropEditor.EditorID; 
 
@@ -305,7 +305,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 {
                     IDataParameter[] lValueParams = null;
                     IDataParameter ldp;
-                    DataSvc.CreateDBParameters(6, ref lValueParams);
+                    DataSvc.CreateDBParameters(6, out lValueParams);
                     ldp = lValueParams[0];
                     ldp.ParameterName = "m_brand_id";
                     ldp.DbType = DbType.String;
@@ -388,7 +388,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     IDataParameter[] lUpFields = null;
                     IDataParameter[] lWhereFields = null;
                     IDataParameter ldp = null;
-                    DataSvc.CreateDBParameters(2, ref lUpFields);
+                    DataSvc.CreateDBParameters(2, out lUpFields);
                     ldp = lUpFields[0];
                     ldp.ParameterName = "m_value";
                     ldp.DbType = DbType.String;
@@ -397,7 +397,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     ldp.ParameterName = "m_display_name";
                     ldp.DbType = DbType.String;
                     ldp.Value = AValueItem.DisplayName;
-                    DataSvc.CreateDBParameters(2, ref lWhereFields);
+                    DataSvc.CreateDBParameters(2, out lWhereFields);
                     lWhereFields[0].Value = m_BrandID;
                     lWhereFields[1].Value = AValueItem.ID;
 
@@ -463,12 +463,12 @@ namespace Albelia.PartPlatform.Common.DBManager
                         string LSql = "(m_brand_id = ?) and (m_editor_id = ?)";
                         IDataParameter[] lUpFields = null;
                         IDataParameter[] lWhereFields = null;
-                        DataSvc.CreateDBParameters(1, ref lUpFields);
+                        DataSvc.CreateDBParameters(1, out lUpFields);
                         lUpFields[0].ParameterName = "m_rec_state";
                         lUpFields[0].DbType = DbType.Int16;
                         // State 1 marks the row as removed; inserts write 0.
                         lUpFields[0].Value = 1;
-                        DataSvc.CreateDBParameters(2, ref lWhereFields);
+                        DataSvc.CreateDBParameters(2, out lWhereFields);
                         lWhereFields[0].Value = m_BrandID;
                         lWhereFields[1].Value = AEditor.EditorID;
 
@@ -535,11 +535,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string LSql = "(m_brand_id = ?) and (m_value_id = ?)";
                     IDataParameter[] lUpFields = null;
                     IDataParameter[] lWhereFields = null;
-                    DataSvc.CreateDBParameters(1, ref lUpFields);
+                    DataSvc.CreateDBParameters(1, out lUpFields);
                     lUpFields[0].ParameterName = "m_rec_state";
                     lUpFields[0].DbType = DbType.Int16;
                     lUpFields[0].Value = 1;
-                    DataSvc.CreateDBParameters(2, ref lWhereFields);
+                    DataSvc.CreateDBParameters(2, out lWhereFields);
                     lWhereFields[0].Value = m_BrandID;
                     lWhereFields[1].Value = AValueItem.ID;
 
@@ -601,11 +601,11 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string LSql = "(m_brand_id = ?) and (m_editor_id = ?) ";
                     IDataParameter[] lUpFields = null;
                     IDataParameter[] lWhereFields = null;
-                    DataSvc.CreateDBParameters(1, ref lUpFields);
+                    DataSvc.CreateDBParameters(1, out lUpFields);
                     lUpFields[0].ParameterName = "m_rec_state";
                     lUpFields[0].DbType = DbType.Int16;
                     lUpFields[0].Value = 1;
-                    DataSvc.CreateDBParameters(2, ref lWhereFields);
+                    DataSvc.CreateDBParameters(2, out lWhereFields);
                     lWhereFields[0].Value = m_BrandID;
                     lWhereFields[1].Value = AEditor_id;
 

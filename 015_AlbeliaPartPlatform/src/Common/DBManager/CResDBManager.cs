@@ -2,8 +2,6 @@ using System;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common.Entity;
-using Albelia.PartPlatform.Common.Entity.Param;
-using Albelia.PartPlatform.Common.Entity.PartTemplate;
 using Albelia.PartPlatform.Common.Interfaces;
 using System.Data;
 
@@ -43,7 +41,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string sqlStr = string.Format("{0} like ?", "m_code");
                     CCommonOperation.TransactSQLString(ref sqlStr);
                     IDataParameter[] parameters = null;
-                    this.DataSvc.CreateDBParameters(1, ref parameters);
+                    this.DataSvc.CreateDBParameters(1, out parameters);
                     // Prefix match: AB becomes AB%, which matches AB and ABC. A null code gives
                     // just %, which matches every code. Any % or _ inside ACode also acts as a
                     // wildcard.
@@ -51,7 +49,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string fieldsStr = string.Format("{0},{1} ", "m_code", "m_name");
                     ExDataTable AReturnDataTable = null;
                     // 查询资源数据。
-                    if (this.DataSvc.Select("T_Brand_Res", fieldsStr, sqlStr, ref AReturnDataTable, parameters, ref aErrorMsg) > 0)
+                    if (this.DataSvc.Select("T_Brand_Res", fieldsStr, sqlStr, out AReturnDataTable, parameters, ref aErrorMsg) > 0)
                     {
                         // Vdata is read only when Select reports rows. Otherwise null is returned.
                         rtnBytes = AReturnDataTable.Vdata;
@@ -105,7 +103,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         "m_code"
                         );
                     IDataParameter[] parameters = null;
-                    this.DataSvc.CreateDBParameters(1, ref parameters);
+                    this.DataSvc.CreateDBParameters(1, out parameters);
                     // Exact match only; unlike QueryMatchMaterials, no wildcard is appended.
                     parameters[0].Value = ACode;
                     ExDataTable AReturnDataTable = null;

@@ -74,7 +74,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     // There are nine slots, one for each column assigned below. Adding a column
                     // means raising this count and filling the new index.
-                    DataSvc.CreateDBParameters(9, ref MyDataParameters);
+                    DataSvc.CreateDBParameters(9, out MyDataParameters);
 
                     // The new ID is written onto the caller's entity before the insert runs, so
                     // the entity keeps it even when the insert fails or is rolled back.
@@ -194,7 +194,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 using (IDataAccess dataService = DataSvc)
                 {
                     MyUpdateDataParameters = null;
-                    DataSvc.CreateDBParameters(1, ref MyUpdateDataParameters);
+                    DataSvc.CreateDBParameters(1, out MyUpdateDataParameters);
 
                     MyUpdateDataParameters[0].ParameterName = "m_rec_state";
                     MyUpdateDataParameters[0].DbType = DbType.Int16;
@@ -203,7 +203,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
 
                     MyWhereDataParameters = null;
-                    DataSvc.CreateDBParameters(3, ref MyWhereDataParameters);
+                    DataSvc.CreateDBParameters(3, out MyWhereDataParameters);
 
                     // The where parameters carry only values and are matched by position. The
                     // brand is this service's m_BrandID, not the entity's BrandID.
@@ -280,7 +280,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     lm_IDataParameter = null;
 
-                    DataSvc.CreateDBParameters(3, ref MyUpdateDataParameters);
+                    DataSvc.CreateDBParameters(3, out MyUpdateDataParameters);
 
                     lm_IDataParameter = MyUpdateDataParameters[0];
                     lm_IDataParameter.ParameterName = "m_code";
@@ -299,7 +299,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
 
                     // Uses the same positional order as the filter: brand, catalog, engine.
-                    DataSvc.CreateDBParameters(3, ref MyWhereDataParameters);
+                    DataSvc.CreateDBParameters(3, out MyWhereDataParameters);
 
                     MyWhereDataParameters[0].Value = m_BrandID;
                     MyWhereDataParameters[1].Value = ASearchEngine.CatalogID;
@@ -382,13 +382,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                         CCommonOperation.TransactSQLString(ref MyFilterExp);
 
                         IDataParameter[] MyDataParameters1 = null;
-                        DataSvc.CreateDBParameters(2, ref MyDataParameters1);
+                        DataSvc.CreateDBParameters(2, out MyDataParameters1);
                         MyDataParameters1[0].Value = AProductCatalog.BrandID;
                         MyDataParameters1[1].Value = AProductCatalog.CatalogID;
                         string m_strSelectExp = "*";
                         // A Select result of 0 counts as failure, so a catalogue with no engines
                         // gives null rather than an empty array.
-                        isExecute = DataSvc.Select("T_ProductCatalog_SearchEngine", m_strSelectExp, MyFilterExp, ref MyResultValues, MyDataParameters1, ref AErrorObj) > 0;
+                        isExecute = DataSvc.Select("T_ProductCatalog_SearchEngine", m_strSelectExp, MyFilterExp, out MyResultValues, MyDataParameters1, ref AErrorObj) > 0;
                     }
                 }
                 // Rows are not filtered on m_rec_state, so removed engines are included in the

@@ -30,7 +30,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataAccess vDataSvc = m_DataSvc;
             try
             {
-                vDataSvc.Select("T_Model_MaterialColor", "*", "", ref vTable, null, ref AErrorObj);
+                vDataSvc.Select("T_Model_MaterialColor", "*", "", out vTable, null, ref AErrorObj);
                 this.ErrorTransact(AErrorObj);
                 if (vTable != null)
                 {
@@ -52,8 +52,8 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] vColorFieldParams = null;
             IDataParameter[] vParams = null;
             IDataParameter vField = null;
-            m_DataSvc.CreateDBParameters(6, ref vColorInsFieldParams);
-            m_DataSvc.CreateDBParameters(2, ref vColorFieldParams);
+            m_DataSvc.CreateDBParameters(6, out vColorInsFieldParams);
+            m_DataSvc.CreateDBParameters(2, out vColorFieldParams);
             string vBrandColorFilter = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_color_id");
             ExDataTable vColorTable = new ExDataTable();
             if (AColorData != null)
@@ -76,7 +76,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             vField.ParameterName = "m_row_version";
                             vField.DbType = DbType.Int64;
                             vField.Value = CCommonOperation.GetRowVersion(ExConvert.ToBytes(vRow["m_time"]));
-                            this.m_DataSvc.CreateDBParameters(2, ref vParams);
+                            this.m_DataSvc.CreateDBParameters(2, out vParams);
                             vParams[0].Value = BrandID;
                             vParams[1].Value = vColorID;
                             iResult = this.m_DataSvc.Update("T_User_MaterialColor", vBrandColorFilter, vColorFieldParams, vParams, ref m_ErrorObj);
@@ -124,11 +124,11 @@ namespace Albelia.PartPlatform.Common.DBManager
             bool vResult = false;
             string vCheckFilter = string.Format("{0} = ?", "m_color_id");
             IDataParameter[] vParams = null;
-            ADataSvc.CreateDBParameters(1, ref vParams);
+            ADataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = AColorID;
             DataTable vDataTable = null;
             string vFieldName = string.Format("{0}", "m_color_id");
-            long vRowCount = ADataSvc.Select("T_User_MaterialColor", vFieldName, vCheckFilter, ref vDataTable, vParams, ref this.m_ErrorObj);
+            long vRowCount = ADataSvc.Select("T_User_MaterialColor", vFieldName, vCheckFilter, out vDataTable, vParams, ref this.m_ErrorObj);
             if ((vRowCount > 0) && (vDataTable.Rows.Count > 0))
             {
                 vResult = true;

@@ -101,7 +101,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 using (IDataAccess vWorkDataAccess = this.DataSvc)
                 {
                     IDataParameter[] vDataParameterArray = null;
-                    DataSvc.CreateDBParameters(1, ref vDataParameterArray);
+                    DataSvc.CreateDBParameters(1, out vDataParameterArray);
                     vDataParameterArray[0].Value = AStyleID;
                     DataSvc.BeginTrans(ref vErrorObj);
                     if (vErrorObj.IsOK)
@@ -160,14 +160,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                         IDataParameter[] vDataParameterArray = null;
                         IDataParameter[] vWhereParames = null;
                         IDataParameter vWorkParameter = null;
-                        DataSvc.CreateDBParameters(1, ref vDataParameterArray);
+                        DataSvc.CreateDBParameters(1, out vDataParameterArray);
                         vWorkParameter = vDataParameterArray[0];
 
                         vWorkParameter.ParameterName = "m_rec_state";
                         vWorkParameter.DbType = DbType.Int16;
                         vWorkParameter.Value = 1;
 
-                        DataSvc.CreateDBParameters(2, ref vWhereParames);
+                        DataSvc.CreateDBParameters(2, out vWhereParames);
                         vWhereParames[0].Value = ABrandID;
                         vWhereParames[1].Value = AStyleID;
 
@@ -236,8 +236,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                             vSizeData = ExConvert.ToBytes(vWorkRow["m_style_size_data"]);
                         }
                         IDataParameter vWorkParameter = null;
-                        m_DataSvc.CreateDBParameters(15, ref vDataParameterArray);
-                        m_DataSvc.CreateDBParameters(2, ref vWhereParames);
+                        m_DataSvc.CreateDBParameters(15, out vDataParameterArray);
+                        m_DataSvc.CreateDBParameters(2, out vWhereParames);
 
 
                         vWorkParameter = vDataParameterArray[0];
@@ -349,7 +349,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     strSQLCode = string.Format("select * from {0} where (m_brand_id = ?) ", vTableName);
                     CCommonOperation.TransactSQLString(ref strSQLCode);
                     IDataParameter[] vDataParameterArray = null;
-                    this.DataSvc.CreateDBParameters(1, ref vDataParameterArray);
+                    this.DataSvc.CreateDBParameters(1, out vDataParameterArray);
                     vDataParameterArray[0].Value = ABrandID;
                     ExDataTable vQueryTable = null;
                     using (IDataAccess vWorkDataAccess2 = this.DataSvc)
@@ -383,7 +383,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     CCommonOperation.TransactSQLString(ref strSQLCode);
                     strSQLCode += " order by m_order asc";
                     IDataParameter[] vDataParameterArray = null;
-                    this.DataSvc.CreateDBParameters(3, ref vDataParameterArray);
+                    this.DataSvc.CreateDBParameters(3, out vDataParameterArray);
                     vDataParameterArray[0].Value = ABrandID;
                     vDataParameterArray[1].Value = AProductCatalogID;
                     vDataParameterArray[2].Value = AProductDesignerID;
@@ -417,7 +417,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     vTableName = GetTableName();
                     strSQLCode = string.Format("select m_rid,m_brand_id, m_catalog_id,m_style_id,m_designer_id,m_previewfile,m_minwidth,m_maxwidth,m_minheight,m_maxheight,m_code,m_name,m_data,m_flashfile,m_rule_id   from {0} where (m_brand_id = ?) and (m_catalog_id = ?)  and (m_designer_id = ?) and ((m_rec_state <> 1) or (m_rec_state is null)) and ((? >= m_minwidth ) and (? <= m_maxwidth)) and ((? >= m_minheight ) and (? <= m_maxheight))", vTableName);
                     IDataParameter[] vDataParameterArray = null;
-                    this.DataSvc.CreateDBParameters(7, ref vDataParameterArray);
+                    this.DataSvc.CreateDBParameters(7, out vDataParameterArray);
                     vDataParameterArray[0].Value = ABrandID;
                     vDataParameterArray[1].Value = AProductCatalogID;
                     vDataParameterArray[2].Value = AProductDesignerID;
@@ -630,13 +630,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     string strWhere = string.Format("({0} = ?) and ({1} = ?)","m_brand_id","m_style_id");
                     CCommonOperation.TransactSQLString(ref strWhere);
                     IDataParameter[] vDataParameterArray=null;
-                    this.DataSvc.CreateDBParameters(2, ref vDataParameterArray);
+                    this.DataSvc.CreateDBParameters(2, out vDataParameterArray);
                     vDataParameterArray[0].Value = ABrandID;
                     vDataParameterArray[1].Value = AProductStyleID;
                     string vFields = "*";
                     ExDataTable vQueryTable = null;
                     long vSelectState = 0;
-                    vSelectState = this.DataSvc.Select("T_FactoryStyle_Size", vFields, strWhere, ref vQueryTable, vDataParameterArray);
+                    vSelectState = this.DataSvc.Select("T_FactoryStyle_Size", vFields, strWhere, out vQueryTable, vDataParameterArray);
                     if (vSelectState > 0)
                     {
                         vResult = vQueryTable.Vdata;
@@ -682,14 +682,14 @@ namespace Albelia.PartPlatform.Common.DBManager
                         IDataParameter[] vDataParameterArray = null;
                         IDataParameter[] vWhereParames = null;
                         IDataParameter vWorkParameter = null;
-                        DataSvc.CreateDBParameters(1, ref vDataParameterArray);
+                        DataSvc.CreateDBParameters(1, out vDataParameterArray);
                         vWorkParameter = vDataParameterArray[0];
 
                         vWorkParameter.ParameterName = "m_rec_state";
                         vWorkParameter.DbType = DbType.Int16;
                         vWorkParameter.Value = 1;
 
-                        this.DataSvc.CreateDBParameters(2, ref vWhereParames);
+                        this.DataSvc.CreateDBParameters(2, out vWhereParames);
                         vWhereParames[0].Value = ABrandID;
                         vWhereParames[1].Value = AStyleID;
                         this.DataSvc.BeginTrans(ref vErrorObj);
@@ -742,13 +742,13 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] vDataParameterArray = null;
             IDataParameter vWorkParameter = null;
             IDataParameter[] vWhereParames = null;
-            DataSvc.CreateDBParameters(1, ref vDataParameterArray);
+            DataSvc.CreateDBParameters(1, out vDataParameterArray);
             vWorkParameter = vDataParameterArray[0];
 
             vWorkParameter.ParameterName = "m_rec_state";
             vWorkParameter.DbType = DbType.Int16;
             vWorkParameter.Value = 1;
-            DataSvc.CreateDBParameters(2, ref vWhereParames);
+            DataSvc.CreateDBParameters(2, out vWhereParames);
             vWhereParames[0].Value = ABrandID;
             vWhereParames[1].Value = AStyleID;
             vResult = (DataSvc.Update("T_FactoryStyle_Size", strWhere, vDataParameterArray, vWhereParames) > 0);
@@ -803,11 +803,11 @@ namespace Albelia.PartPlatform.Common.DBManager
             bool vResult = false;
             string vWhere = string.Format("{0} = ?", "m_rid");    
             IDataParameter[] vParams = null;
-            DataSvc.CreateDBParameters(1, ref vParams);
+            DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = ARID;
             string vFields = "count(1) as m_count";
             DataTable vtbCount = null;
-            if (DataSvc.Select("T_FactoryStyle_Size", vFields, vWhere, ref vtbCount, vParams) > 0)
+            if (DataSvc.Select("T_FactoryStyle_Size", vFields, vWhere, out vtbCount, vParams) > 0)
             {
                 if ((vtbCount != null) && (vtbCount.Rows.Count > 0))
                 {
@@ -832,14 +832,14 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] vParams = null;
             IDataParameter vParam = null;
             IDataParameter[] vWhereParams = null;
-            DataSvc.CreateDBParameters(3, ref vParams);
+            DataSvc.CreateDBParameters(3, out vParams);
             vParam = vParams[0];
             SetValue("m_d1", DbType.Double, ARow, ref vParam);
             vParam = vParams[1];
             SetValue("m_d2", DbType.Double, ARow, ref vParam);
             vParam = vParams[2];
             SetValue("m_d3", DbType.Double, ARow, ref vParam);
-            DataSvc.CreateDBParameters(1, ref vWhereParams);
+            DataSvc.CreateDBParameters(1, out vWhereParams);
             vWhereParams[0].Value = ExConvert.ToInt64(ARow["m_rid", DataRowVersion.Original]);
             vResult = DataSvc.Update("T_FactoryStyle_Size", vWhere, vParams, vWhereParams) > 0;
             return vResult;
@@ -854,13 +854,13 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] vParams = null;
             IDataParameter vParam = null;
             IDataParameter[] vWhereParams = null;
-            DataSvc.CreateDBParameters(1, ref vParams);
+            DataSvc.CreateDBParameters(1, out vParams);
             vParam = vParams[0];
             vParam.ParameterName = "m_rec_state";
             vParam.DbType = DbType.Int16;
             vParam.Value = 1;
 
-            DataSvc.CreateDBParameters(5, ref vWhereParams);
+            DataSvc.CreateDBParameters(5, out vWhereParams);
             vWhereParams[0].Value = ARow["m_brand_id",DataRowVersion.Original];
             vWhereParams[1].Value = ARow["m_style_id", DataRowVersion.Original];
             vWhereParams[2].Value = ARow["m_d1", DataRowVersion.Original];
