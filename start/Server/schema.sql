@@ -150,7 +150,8 @@ CREATE TABLE IF NOT EXISTS T_OrganBrandRelation (
 );
 CREATE TABLE IF NOT EXISTS T_BrandList (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_order int, m_brand_id varchar(50), m_brand_name varchar(100),
-    m_name_en varchar(100), m_brand_product_type int, m_is_display bit, m_is_beforehandload bit, m_rec_state int, m_time datetime
+    m_name_en varchar(100), m_brand_product_type int, m_is_display bit, m_is_beforehandload bit, m_rec_state int, m_time datetime,
+    m_id int, m_is_test bit
 );
 CREATE TABLE IF NOT EXISTS T_System_Optional (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_is_managerbyuser bit
@@ -363,4 +364,34 @@ CREATE TABLE IF NOT EXISTS T_Model_PartTemplete (
     m_prop_data image,
     m_time binary(8),
     m_rec_state tinyint
+);
+
+-- 015 part platform server. m_time stands for SQL Server's rowversion: the code reads it as "(m_time + 0)"
+-- and publishes rows above a client's last one, so the rows carry an ever larger number there.
+-- Brand versions (002 TBrandMilestone, TBrandMilestoneDetail) and the tables that decide what is copied
+-- (BrandCopyFilterTableFieldDefine) and published (Brand-, BrandPartition-, BrandPricePublishTableFieldDefine,
+-- BrandDownloadFilterTableFieldDefine).
+CREATE TABLE IF NOT EXISTS T_Brand_Milestone (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_inner_version bigint, m_publish_version bigint,
+    m_price_inner_version bigint, m_price_publish_version bigint, m_rec_state int, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Brand_MilestoneDetail (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_table_name varchar(100),
+    m_publish_row_version bigint, m_rec_state int, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_BrandCopyTable (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_name varchar(100), m_iscopy bit, m_rec_state int, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Brand_PublishTable (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_remark varchar(255), m_rec_state int, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Partition_PublishTable (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_exception_brand varchar(255),
+    m_is_remote_publish bit, m_remote_exception_brand varchar(255), m_remark varchar(255), m_rec_state int, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Price_PublishTable (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_remark varchar(255), m_rec_state int, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Brand_FilterTable (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_brand_id varchar(50), m_remark varchar(255), m_rec_state int, m_time int
 );

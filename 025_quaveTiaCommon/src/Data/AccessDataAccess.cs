@@ -679,6 +679,9 @@ namespace quaveTia.Common.Data
                     // The FieldName key lets Rows.Find(colName) work. Duplicate field names throw
                     // when the key is set.
                     SetSchemaTablePK(AdtbResult);
+                    // As SQLDataAccess: the PK property names the identity column (the copy and
+                    // publish services drop or key on it).
+                    AdtbResult.AddProperty("PK", StringHelper.ToByteArray(GetPKFieldName(AdtbResult)));
                     AdtbResult.TableName = ATableName;
                     AdtbResult.AcceptChanges();
 
