@@ -186,7 +186,9 @@ CREATE TABLE IF NOT EXISTS T_Model_MaterialColor (
     m_name varchar(100),
     m_pricegrade tinyint,
     m_texturebitmap varchar(255),
-    m_time int
+    m_time int,
+    m_previewbitmap varchar(255), m_materialcolor image, m_color_rgb int, m_colorfile varchar(255), m_stdmatparamsname varchar(100),
+    m_matparams1 varchar(255), m_matparams2 varchar(255), m_matparams3 varchar(255), m_rec_state tinyint
 );
 -- T_Price_ComponentPrice: a component's price rule, the 28 fields QueryPriceParamsByCode reads.
 CREATE TABLE IF NOT EXISTS T_Price_ComponentPrice (
@@ -394,4 +396,92 @@ CREATE TABLE IF NOT EXISTS T_Price_PublishTable (
 );
 CREATE TABLE IF NOT EXISTS T_Brand_FilterTable (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_brand_id varchar(50), m_remark varchar(255), m_rec_state int, m_time int
+);
+-- Partition parameters of a brand (002 TBrandPartitionParameterFieldDefine).
+CREATE TABLE IF NOT EXISTS T_Brand_Partition_Parameter (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_param_id int, m_brand_id varchar(50), m_name varchar(100), m_display_name varchar(100),
+    m_default_value varchar(255), m_value varchar(255), m_type int, m_remark varchar(255), m_rec_state int, m_time int
+);
+-- Part define sorts, property editors, colour sorts, materials and users' colours (002 DataLayDefine field defines).
+CREATE TABLE IF NOT EXISTS T_Model_PartDefineSort (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_parentsort_id varchar(50), m_sort_id varchar(50),
+    m_sort_code varchar(50), m_minorIndex int, m_caption varchar(100), m_partdifine_sort image, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_PropEditor (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_editor_id varchar(50), m_editor_code varchar(50),
+    m_editor_type int, m_program_name varchar(255), m_ValueList image, m_ispropose bit, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_PropEditor_ValueList (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_editor_id varchar(50), m_value_id varchar(50),
+    m_value varchar(255), m_display_name varchar(255), m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Model_MaterialColorSort (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_parentsort_id varchar(50), m_sort_id varchar(50),
+    m_sort_code varchar(50), m_minorIndex int, m_caption varchar(100), m_materialcolor_sort image, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Model_Material (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_color_id varchar(50), m_material_id varchar(50), m_code varchar(50),
+    m_name varchar(100), m_material varchar(100), m_singleweight float, m_pricegrade tinyint, m_remark varchar(255), m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_User_MaterialColor (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_account_code varchar(50), m_brand_id varchar(50), m_color_id varchar(50),
+    m_color_code varchar(50), m_rec_state tinyint, m_row_version bigint
+);
+-- Product catalogs with their designers and search engines, designers with their sectors and parameters,
+-- styles (002 ProductCatalog-, SearchEngine-, Designer-, DesignerSectors-, DesignerParamsFieldDefine;
+-- C_ProductStyleDBManager's SQL), brand resources (BrandRes-, BrandCalculateModeFieldDefine).
+CREATE TABLE IF NOT EXISTS T_ProductCatalog (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_catalog_id varchar(50), m_index int, m_code varchar(50),
+    m_name varchar(100), m_key varchar(100), m_catalog_path varchar(255), m_isshortcut bit, m_shortcut_sort varchar(50), m_visible bit,
+    m_from_ground float, m_is_top_to_ground bit, m_has_desktop bit, m_has_plinth bit, m_remark varchar(255), m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_ProductCatalog_Designer (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_catalog_id varchar(50), m_designer_id varchar(50),
+    m_order int, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_ProductCatalog_SearchEngine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_catalog_id varchar(50), m_engine_id varchar(50),
+    m_code varchar(50), m_name varchar(100), m_facts image, m_plugin_id varchar(50), m_program_name varchar(255), m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_ProductDesigner (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_designer_id varchar(50), m_plugin_id varchar(50),
+    m_code varchar(50), m_name varchar(100), m_picture_path varchar(255), m_program_name varchar(255), m_remark varchar(255),
+    m_program_description varchar(255), m_partdefine_id varchar(50), m_template_id varchar(50), m_belrevia_dimension_program_id varchar(50),
+    m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Designer_Sectors (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_designer_id varchar(50), m_sector_id varchar(50),
+    m_name varchar(100), m_display_name varchar(100), m_facts image, m_sector_searcher_id varchar(50), m_sector_designer_id varchar(50),
+    m_description varchar(255), m_remark varchar(255), m_iscustom bit, m_default_partdefine_id varchar(50), m_default_template_id varchar(50),
+    m_default_params image, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Designer_Params (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_designer_id varchar(50), m_param_id varchar(50),
+    m_name varchar(100), m_display_name varchar(100), m_editor_id varchar(50), m_value_type int, m_defvalue varchar(255), m_is_show bit,
+    m_description varchar(255), m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_ProductStyle (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_catalog_id varchar(50), m_style_id varchar(50),
+    m_designer_id varchar(50), m_code varchar(50), m_name varchar(100), m_previewfile varchar(255), m_preview_bmp image,
+    m_minwidth int, m_maxwidth int, m_minheight int, m_maxheight int, m_data image, m_flashfile varchar(255), m_rule_id varchar(50),
+    m_order int, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Factory_ProductStyle (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_catalog_id varchar(50), m_style_id varchar(50),
+    m_designer_id varchar(50), m_code varchar(50), m_name varchar(100), m_previewfile varchar(255), m_preview_bmp image,
+    m_minwidth int, m_maxwidth int, m_minheight int, m_maxheight int, m_data image, m_flashfile varchar(255), m_rule_id varchar(50),
+    m_order int, m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_FactoryStyle_Size (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_style_id varchar(50), m_d1 float, m_d2 float, m_d3 float,
+    m_rec_state tinyint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Brand_Res (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_calculate_mode_id bigint, m_code varchar(50), m_name varchar(50),
+    m_rec_state tinyint, m_sync_id bigint, m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Brand_CalculateMode (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_calculate_mode_id bigint, m_calculate_1 varchar(50),
+    m_calculate_2 varchar(50), m_calculate_3 varchar(50), m_displayname_1 varchar(50), m_displayname_2 varchar(50),
+    m_displayname_3 varchar(50), m_rec_state tinyint, m_sync_id bigint, m_time int
 );

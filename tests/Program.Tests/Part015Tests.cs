@@ -63,7 +63,7 @@ namespace Program.Tests
 			service.InitService(m_User, m_Role, m_Data);
 			if (ABrandID != null)
 			{
-				service.InitService(m_User, ABrandID);
+				service.InitService(m_User, ABrandID, m_Data);
 			}
 			return service;
 		}
@@ -130,6 +130,123 @@ namespace Program.Tests
 			m_Data.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = 'B2'", ref copied);
 			Assert.Equal(new[] { "Door" }, Column(copied, "m_name"));
 			Assert.Equal(new[] { "B1", "B2" }, Column(brands.GetBrandInfo(ref passport, out error), "m_brand_id"));
+		}
+
+		[Fact]
+		public void PartDefines_Structures_Templates_AndPartitionParams_AreSavedAndReadBack()
+		{
+			IErrorMsg error = new CErrorMsg();
+			// As 001 CPartDefineManager: a define with its property definitions, added under a sort.
+			CPartDefineDBManager defines = Service<CPartDefineDBManager>("B1");
+			CPartDefineEntity door = new CPartDefineEntity { Code = "D1", Name = "Door", Visible = true };
+			door.PropertyDefines.Add(new CPropDefineEntity { Name = "W", DisplayName = "Width", DefaultValue = "600" });
+			Assert.True(defines.Add("S1", door, ref error));
+			CPartDefineEntity read = defines.GetDefine(door.ID, ref error);
+			Assert.Equal("Door", read.Name);
+			Assert.Equal("600", read.PropertyDefines.Single().DefaultValue);
+			CPartDefineEntity knob = new CPartDefineEntity { Code = "K1", Name = "Knob" };
+			Assert.True(defines.Add("S1", knob, ref error));
+			Assert.Equal(new[] { "Door", "Knob" }, defines.GetList("S1", ref error).Select(d => d.Name).OrderBy(n => n).ToArray());
+
+			// As 001's part structure service: the knob is put into the door, whose structure is read back.
+			CPartStructDBManager structs = Service<CPartStructDBManager>("B1");
+			Assert.NotNull(structs.Add("B1", Table("T_Model_PartStruct", "m_name,m_display_name,m_prop_name", Row("knob", "Knob", "")).Vdata, read, knob));
+			System.Collections.Generic.List<CPartStructItemEntity> model;
+			structs.GetPartStructModel(defines.GetDefine(door.ID, ref error), out model);
+			Assert.Equal(knob.ID, model.Single().ElementPartID);
+
+			// As 001 CPartTemplateManager: a template of the door gets its id on the server.
+			CPartTemplateDBManager templates = Service<CPartTemplateDBManager>();
+			byte[] passport = null;
+			byte[] errorData;
+			byte[] data = Table("T_Model_PartTemplete", "m_rid,m_code,m_name,m_partdefine_id,m_preview_path,m_prop_data", Row(-1L, "T1", "Tall door", door.ID, "", new byte[] { 1 })).Vdata;
+			Assert.True(templates.Add(ref passport, "B1", ref data, out errorData));
+			Assert.Equal(new[] { "000001" }, Column(data, "m_ID"));
+			Assert.Equal(new[] { "Tall door" }, Column(templates.QueryPartTemplate(ref passport, "B1", door.ID, out errorData), "m_name"));
+
+			// As 001 CBrandPartitionParamCS: a brand's partition parameter.
+			CBrandPartitionParamDBManager parameters = Service<CBrandPartitionParamDBManager>();
+			byte[] sys = null;
+			data = Table("T_Brand_Partition_Parameter", "m_rid,m_brand_id,m_name,m_display_name,m_default_value,m_type", Row(-1L, "B1", "Height", "H", "2000", 1)).Vdata;
+			Assert.True(parameters.Add(ref data, ref sys));
+			Assert.Equal(new[] { "2000" }, Column(parameters.GetParamList("B1", ref sys), "m_default_value"));
+		}
+
+		[Fact]
+		public void Sorts_Shapes_AndPropertyEditors_AreQueried()
+		{
+			IErrorMsg error = new CErrorMsg();
+			CPartDefineSortDBManager sorts = Service<CPartDefineSortDBManager>("B1");
+			Assert.True(sorts.Add(new CPartDefineSortEntity { ParentID = "", Code = "01", Caption = "Doors" }, ref error));
+			Assert.Equal("Doors", sorts.GetList("", ref error).Single().Caption);
+
+			CPartShapeDBManager shapes = Service<CPartShapeDBManager>("B1");
+			CPartShapeDefineEntity shape = new CPartShapeDefineEntity("P1", "Arc", "arc.dll", "plugin", "an arc");
+			Assert.True(shapes.AddShapeDefine(ref shape, ref error));
+			Assert.Equal("Arc", shapes.LoadShapeDefines("P1", ref error).Single().DisplayName);
+
+			CPropEditorDBManager editors = Service<CPropEditorDBManager>("B1");
+			CPropEditorEntity editor = editors.NewPropEditor("E1", ref error);
+			Assert.NotNull(editors.AddValueItemToEditor(editor.EditorID, "oak", "Oak", ref error));
+			Assert.Equal("E1", editors.LoadPropEditorToList(ref error).Single().EditorCode);
+			Assert.Equal("Oak", editors.LoadPropEditorValueItemsToList(editor.EditorID, ref error).Single().DisplayName);
+		}
+
+		[Fact]
+		public void MaterialColours_AndUserBrands_AreQueried()
+		{
+			IErrorMsg error = new CErrorMsg();
+			CMaterialColorSortDBManager colourSorts = Service<CMaterialColorSortDBManager>("B1");
+			CMaterialColorSortEntity woods = new CMaterialColorSortEntity { ParentSortID = "", Code = "01", Caption = "Woods" };
+			Assert.True(colourSorts.Add(woods, ref error));
+			Assert.True(colourSorts.AddColor(woods.ID, new CMaterialColorEntity { Code = "C1", Name = "Oak" }, ref error));
+			Assert.Equal("Woods", colourSorts.GetList("", ref error).Single().Caption);
+			Assert.Equal("Oak", colourSorts.GetColorList(woods.ID, ref error).Single().Name);
+			byte[] sys = null;
+			ExDataSet colours = ExDataSet.SetData(colourSorts.QueryMaterColor("B1", ref sys));
+			Assert.Equal(new[] { "Oak" }, Column(colours.Tables["T_Model_MaterialColor"], "m_name"));
+
+			byte[] passport = null;
+			byte[] errorData;
+			Assert.Equal(new[] { "C1" }, Column(Service<CUserBrandDBManager>().GetMaterialColorList(ref passport, out errorData), "m_code"));
+		}
+
+		[Fact]
+		public void Catalogs_SearchEngines_Designers_AndStyles_AreQueried()
+		{
+			IErrorMsg error = new CErrorMsg();
+			CProductCatalogDBManager catalogs = Service<CProductCatalogDBManager>("B1");
+			CProductCatalogEntity kitchen = new CProductCatalogEntity { Code = "K1", Name = "Kitchen", Key = "kitchen", CatalogPath = "K1" };
+			Assert.True(catalogs.Add(ref kitchen, ref error));
+			CProductCatalogEntity loaded = catalogs.Load(ref error).Single();
+			Assert.Equal("Kitchen", loaded.Name);
+
+			CSearchEngineDBManager engines = Service<CSearchEngineDBManager>("B1");
+			Assert.True(engines.Add(new CSearchEngineDefineEntity { BrandID = "B1", CatalogID = loaded.CatalogID, Code = "S1", Name = "By width" }, ref error));
+			Assert.Equal("By width", engines.LoadSearchEngine(loaded, ref error).Single().Name);
+
+			CProductDesignerDBManager designers = Service<CProductDesignerDBManager>("B1");
+			CDesignerDefineEntity wall = new CDesignerDefineEntity { BrandID = "B1", Code = "G1", Name = "Wall unit" };
+			Assert.True(designers.Add(wall, ref error));
+			Assert.True(catalogs.AddDesigner(loaded.CatalogID, wall, ref error));
+			Assert.Equal("Wall unit", designers.Load(ref error).Single().Name);
+			Assert.Equal(wall.DesignerID, designers.QyeryDesignerList(loaded.CatalogID, ref error).Single().DesignerID);
+			Assert.True(Service<CDesignerSectorDBManager>("B1").Add(new CDesignerSectorDefineEntity("B1", wall.DesignerID, "Top"), ref error));
+			Assert.Equal("Top", Service<CDesignerSectorDBManager>("B1").Load(wall, ref error).Single().Name);
+			CDesignerParamDefineEntity width = new CDesignerParamDefineEntity("B1", wall.DesignerID, "W");
+			Assert.True(Service<CDesignerParamsDBManager>("B1").Add(wall.DesignerID, ref width, ref error));
+			Assert.Equal("W", Service<CDesignerParamsDBManager>("B1").Load(wall.DesignerID, ref error).Single().Name);
+
+			// A style is found for a size within its bounds, and not for one outside.
+			CStyleDBManager styles = Service<CStyleDBManager>("B1");
+			byte[] passport = null;
+			byte[] errorData;
+			byte[] style = Table("T_ProductStyle", "m_brand_id,m_catalog_id,m_designer_id,m_style_id,m_code,m_name,m_minwidth,m_maxwidth,m_minheight,m_maxheight",
+				Row("B1", loaded.CatalogID, wall.DesignerID, null, "Y1", "Glass", 300, 900, 300, 900)).Vdata;
+			Assert.True(styles.Add(ref passport, ref style, out errorData));
+			Assert.Equal(new[] { "Glass" }, Column(styles.QueryUnitStyle(ref passport, "B1", loaded.CatalogID, wall.DesignerID, out errorData), "m_name"));
+			Assert.Equal(new[] { "Glass" }, Column(styles.SearchCStyleDefine(ref passport, "B1", loaded.CatalogID, wall.DesignerID, 600, 600, out errorData), "m_name"));
+			Assert.Empty(Column(styles.SearchCStyleDefine(ref passport, "B1", loaded.CatalogID, wall.DesignerID, 1600, 600, out errorData), "m_name"));
 		}
 	}
 }
