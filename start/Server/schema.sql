@@ -485,3 +485,14 @@ CREATE TABLE IF NOT EXISTS T_Brand_CalculateMode (
     m_calculate_2 varchar(50), m_calculate_3 varchar(50), m_displayname_1 varchar(50), m_displayname_2 varchar(50),
     m_displayname_3 varchar(50), m_rec_state tinyint, m_sync_id bigint, m_time int
 );
+-- The YCM brand data (CYCMBrandDataPublishManager/-SubscribeManager, 010's YCM publish and install):
+-- makers, goods sorts and goods, keyed by m_ID; goods point at their maker and sort.
+CREATE TABLE IF NOT EXISTS T_Manufacturer (
+    m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100)
+);
+CREATE TABLE IF NOT EXISTS T_GoodsSort (
+    m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100)
+);
+CREATE TABLE IF NOT EXISTS T_Goods (
+    m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100), m_ManufacturerID int, m_SortID int
+);

@@ -10,6 +10,7 @@ using Albelia.PartPlatform.Services;
 using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
+using quaveTia.Common.Interfaces;
 using quaveTia.Services;
 using Xunit;
 
@@ -33,39 +34,97 @@ namespace Program.Tests
 		private readonly IUserInfo m_User;
 		private readonly ISysConfigRole m_Role;
 
+		private readonly System.Collections.Generic.List<AccessDataAccess> m_Others = new System.Collections.Generic.List<AccessDataAccess>();
+
 		public Part015Tests()
+		{
+			m_Data = Database(m_File, true);
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part015Server));
+			m_User = CServerCommonUnit.GetServerUserInfo(role, typeof(Part015Server), "", out m_Role);
+		}
+
+		/// <summary>A database file, with the tables of start/Server/schema.sql or none (a subscriber's).</summary>
+		private static AccessDataAccess Database(string AFile, bool ASchema)
 		{
 			CDBInfo info = new CDBInfo();
 			info.DBMSID = EDatabaseName.MSACCESS;
-			info.FileName = m_File;
-			m_Data = new AccessDataAccess(info, new CHelperContainer());
-			Assert.True(m_Data.CreateDataBase(m_File));
+			info.FileName = AFile;
+			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
+			Assert.True(data.CreateDataBase(AFile));
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!File.Exists(Path.Combine(dir, "start/Server/schema.sql")))
 			{
 				dir = Path.GetDirectoryName(dir.TrimEnd('/'));
 			}
 			long affected;
-			Assert.Equal(1, m_Data.Execute(File.ReadAllText(Path.Combine(dir, "start/Server/schema.sql")), out affected));
-			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part015Server));
-			m_User = CServerCommonUnit.GetServerUserInfo(role, typeof(Part015Server), "", out m_Role);
+			Assert.True(!ASchema || data.Execute(File.ReadAllText(Path.Combine(dir, "start/Server/schema.sql")), out affected) == 1);
+			return data;
+		}
+
+		/// <summary>A second database beside the test's: the other end of a publish and subscribe.</summary>
+		private AccessDataAccess Other(bool ASchema)
+		{
+			AccessDataAccess data = Database(m_File + m_Others.Count + ".mdb", ASchema);
+			m_Others.Add(data);
+			return data;
 		}
 
 		public void Dispose()
 		{
 			m_Data.Dispose();
 			File.Delete(m_File);
+			for (int i = 0; i < m_Others.Count; i++)
+			{
+				m_Others[i].Dispose();
+				File.Delete(m_File + i + ".mdb");
+			}
 		}
 
-		private T Service<T>(string ABrandID = null) where T : CBaseManager, new()
+		private T Service<T>(string ABrandID = null, IDataAccess AData = null) where T : CBaseManager, new()
 		{
 			T service = new T();
-			service.InitService(m_User, m_Role, m_Data);
+			service.InitService(m_User, m_Role, AData ?? m_Data);
 			if (ABrandID != null)
 			{
-				service.InitService(m_User, ABrandID, m_Data);
+				service.InitService(m_User, ABrandID, AData ?? m_Data);
 			}
 			return service;
+		}
+
+		/// <summary>A parameter list as the sync engines pack it (027 CDataSyncEngine, CPagingQueryController).</summary>
+		private static byte[] Params(params object[] ANamesAndValues)
+		{
+			CDataParameterList list = new CDataParameterList();
+			for (int i = 0; i < ANamesAndValues.Length; i += 2)
+			{
+				CExDataParameter parameter = new CExDataParameter();
+				parameter.DbTypeName = ANamesAndValues[i + 1].GetType().Name;
+				parameter.ParameterName = (string)ANamesAndValues[i];
+				parameter.Value = ANamesAndValues[i + 1];
+				list.Add(parameter);
+			}
+			return list.GetDataPacker();
+		}
+
+		/// <summary>
+		/// What a brand sync does with the publisher's answer to the versions (029 CBrandDataSync, 012
+		/// CBrandAppProvider): the subscriber fills in its last row versions, then each listed table is
+		/// asked for in pages (CDataSyncEngine) and committed.
+		/// </summary>
+		private static void Sync(IPagingQueryService APublisher, IDataSubscribeService ASubscriber, IBaseSubscribeService ALastTime, ref byte[] AVersions)
+		{
+			byte[] sys = null;
+			ALastTime.GetPublishTableLastTime(ref AVersions, ref sys);
+			ExDataTable tables = (ExDataTable)ExDataSet.SetData(AVersions).Tables["B1"];
+			byte[] parameters = Params("BrandID", "B1");
+			foreach (DataRow row in tables.Rows)
+			{
+				ExDataTable one = (ExDataTable)tables.Clone();
+				one.ImportRow(row);
+				byte[] request = one.Vdata;
+				byte[] data = APublisher.GetAmount(parameters, ref request, ref sys);
+				ASubscriber.ExecCommit(parameters, data, ref request, ref sys);
+			}
 		}
 
 		private void Sql(string ASql)
@@ -247,6 +306,121 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Glass" }, Column(styles.QueryUnitStyle(ref passport, "B1", loaded.CatalogID, wall.DesignerID, out errorData), "m_name"));
 			Assert.Equal(new[] { "Glass" }, Column(styles.SearchCStyleDefine(ref passport, "B1", loaded.CatalogID, wall.DesignerID, 600, 600, out errorData), "m_name"));
 			Assert.Empty(Column(styles.SearchCStyleDefine(ref passport, "B1", loaded.CatalogID, wall.DesignerID, 1600, 600, out errorData), "m_name"));
+		}
+
+		[Fact]
+		public void Partitions_ArePublishedAndSubscribed_ThroughBothPairs()
+		{
+			Sql("insert into T_Partition_PublishTable (m_tablename, m_is_publish, m_is_remote_publish, m_remote_exception_brand) values ('T_Model_PartDefine', 1, 1, 'X')");
+			Sql("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)");
+			Sql("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+			byte[] sys = null;
+			byte[] version;
+			Assert.True(Service<CBrandManagerDBManager>().BrandPublish("B1", out version, ref sys));
+
+			// 012's pair: the client asks with version 0 and takes the brand's tables, then its version.
+			AccessDataAccess client = Other(false);
+			CPartitionSubscribeController subscriber = Service<CPartitionSubscribeController>(null, client);
+			CPartitionPublishControllerV2 publisher = Service<CPartitionPublishControllerV2>();
+			ExDataSet versions = new ExDataSet();
+			versions.Tables.Add(Table("T_Brand_Milestone", "m_brand_id,m_publish_version", Row("B1", "0")));
+			byte[] request = versions.Vdata;
+			Assert.True(publisher.GetUpdateAmount(ref request, ref sys));
+			Sync(publisher, subscriber, subscriber, ref request);
+			DataTable copied = null;
+			client.GetDataTable("select m_name, m_row_version from T_Model_PartDefine", ref copied);
+			Assert.Equal(new[] { "Door" }, Column(copied, "m_name"));
+			Assert.Equal(new[] { "7" }, Column(copied, "m_row_version"));
+			Assert.True(subscriber.PublishBrandVersion(Service<CBrandManagerDBManager>().GetVersionData("B1", ref sys), ref sys));
+			Assert.Equal(1, subscriber.GetBrandVersion("B1", ref sys));
+
+			// 029's remote pair: the subscriber states its own versions (none yet) and takes the same.
+			AccessDataAccess site = Other(false);
+			CRemotePartitionSubscribeController remote = Service<CRemotePartitionSubscribeController>(null, site);
+			request = null;
+			remote.GetBrandVersion("B1", ref request, ref sys);
+			CRemotePartitionPublishController remotePublisher = Service<CRemotePartitionPublishController>();
+			Assert.True(remotePublisher.GetUpdateAmount(ref request, ref sys));
+			Sync(remotePublisher, remote, remote, ref request);
+			copied = null;
+			site.GetDataTable("select m_name from T_Model_PartDefine", ref copied);
+			Assert.Equal(new[] { "Door" }, Column(copied, "m_name"));
+			Assert.True(remote.PublishBrandVersion(ExDataSet.SetData(request).Tables["T_Brand_Milestone"] is ExDataTable milestone ? milestone.Vdata : null, ref sys));
+			Assert.Equal(1, ((IPartitionSubscribeServiceV2)remote).GetBrandVersion("B1", ref sys));
+		}
+
+		[Fact]
+		public void Config_IsPublishedAndSubscribed()
+		{
+			Sql("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_ProductCatalog', 1)");
+			Sql("insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name, m_time) values ('B1', 'C1', 'K1', 'Kitchen', 5)");
+			CConfigPublishController publisher = Service<CConfigPublishController>();
+			AccessDataAccess client = Other(false);
+			CConfigSubscribeController subscriber = Service<CConfigSubscribeController>(null, client);
+			// As 010's brand config publish and install: the table list, its amounts, the data.
+			byte[] sys = null;
+			byte[] tables = publisher.GetTableList(ref sys);
+			Assert.True(publisher.GetUpdateAmount("B1", ref tables, ref sys));
+			subscriber.GetPublishTableLastTime("B1", ref tables, ref sys);
+			byte[] data = publisher.RequestData("B1", ref tables, ref sys);
+			subscriber.ExecCommit("B1", data, ref tables, ref sys);
+			DataTable copied = null;
+			client.GetDataTable("select m_name, m_row_version from T_ProductCatalog", ref copied);
+			Assert.Equal(new[] { "Kitchen" }, Column(copied, "m_name"));
+			Assert.Equal(new[] { "5" }, Column(copied, "m_row_version"));
+		}
+
+		[Fact]
+		public void Prices_ArePublished_Collected_AndCommitted()
+		{
+			Sql("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_CalculateMode', 1)");
+			Sql("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name, m_time) values ('B1', 3, 'By area', 4)");
+			Sql("insert into T_Brand_Milestone (m_brand_id, m_publish_version, m_price_publish_version) values ('B1', 2, 3)");
+			byte[] sys = null;
+
+			// Published to a client holding price version 0: the brand's tables, their rows, their keys page by page.
+			CPricePublishController publisher = Service<CPricePublishController>();
+			ExDataSet versions = new ExDataSet();
+			versions.Tables.Add(Table("T_Brand_Milestone", "m_brand_id,m_publish_version", Row("B1", 0L)));
+			byte[] request = versions.Vdata;
+			Assert.True(publisher.GetUpdateAmount(ref request, ref sys));
+			ExDataSet answer = ExDataSet.SetData(request);
+			Assert.Equal(new[] { "3" }, Column(answer.Tables["T_Brand_Milestone"], "m_publish_version"));
+			byte[] tables = ((ExDataTable)answer.Tables["B1"]).Vdata;
+			byte[] keys = publisher.RequestPrimaryKeyList(Params("BrandID", "B1", "KeyName", "m_calculate_mode_id", "BeginKey", 0L, "Amount", 10L), ref tables, ref sys);
+			Assert.Equal(new[] { "3" }, Column(keys, "m_calculate_mode_id"));
+			Assert.Equal(new[] { "By area" }, Column(ExDataSet.SetData(publisher.RequestData("B1", ref tables, ref sys)).Tables["T_Price_CalculateMode"], "m_name"));
+
+			// Collected from a brand's database (010) and committed to the server (013).
+			tables = Service<CPriceCollectController>().GetTableList("B1", ref sys);
+			Assert.True(Service<CPriceCollectController>().GetUpdateAmount("B1", ref tables, ref sys));
+			byte[] data = Service<CPriceCollectController>().RequestData("B1", ref tables, ref sys);
+			AccessDataAccess server = Other(true);
+			Service<CBrandPriceDBManager>(null, server).ExecCommit(data, ref tables, ref sys);
+			DataTable committed = null;
+			server.GetDataTable("select m_name from T_Price_CalculateMode where m_brand_id = 'B1'", ref committed);
+			Assert.Equal(new[] { "By area" }, Column(committed, "m_name"));
+		}
+
+		[Fact]
+		public void YcmBrandData_IsCollectedAndInstalled_WithItsGoodsPointedAtTheNewKeys()
+		{
+			Sql("insert into T_Manufacturer (m_ID, m_Name) values (5, 'Oak Works')");
+			Sql("insert into T_GoodsSort (m_ID, m_Name) values (7, 'Doors')");
+			Sql("insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Door', 5, 7)");
+			// As 010 does: the managers created with new on the two databases; the maker's goods are asked for by maker.
+			CYCMBrandDataPublishManager publisher = new CYCMBrandDataPublishManager();
+			((CBaseDomainController)publisher).InitService(m_Role, m_Data);
+			byte[] request = Table(TDataRequestTableField.TableName, "m_name,FieldName", Row("T_Manufacturer", "m_ID"), Row("T_GoodsSort", ""), Row("T_Goods", "m_ManufacturerID")).Vdata;
+			byte[] data = publisher.CollectData("5", ref request);
+			AccessDataAccess client = Other(true);
+			CYCMBrandDataSubscribeManager subscriber = new CYCMBrandDataSubscribeManager();
+			((CBaseDomainController)subscriber).InitService(m_Role, client);
+			byte[] sys = null;
+			Assert.True(subscriber.ExecCommit("5", data, ref request, ref sys));
+			DataTable goods = null;
+			client.GetDataTable("select g.m_Name || '/' || m.m_Name || '/' || s.m_Name as m_item from T_Goods g join T_Manufacturer m on m.m_ID = g.m_ManufacturerID join T_GoodsSort s on s.m_ID = g.m_SortID", ref goods);
+			Assert.Equal(new[] { "Door/Oak Works/Doors" }, Column(goods, "m_item"));
 		}
 	}
 }

@@ -9,12 +9,51 @@ using Albelia.PartPlatform.Common.Interfaces;
 namespace Albelia.PartPlatform.Services
 {
     /// <summary>
-    /// Forwards synchronized configuration commits and publish-time lookups to the base controller.
-    /// ASysData is passed in but never written by these methods.
+    /// Hands synchronized configuration commits and publish-time lookups on to the brand data
+    /// subscribe manager. ASysData is passed in but never written by these methods.
     /// </summary>
     public class CConfigSubscribeController : CBaseSubscribeController, IConfigSubscribeService, IBaseSubscribeService, IService
     {
         public CConfigSubscribeController() : base(){}
+
+        private CBrandDataSubscribeManager m_SubscribeManager;
+
+        /// <summary>
+        /// 品牌配置数据订阅管理器: created on first use with this controller's role and data access,
+        /// as CPartitionSubscribeController's manager is.
+        /// </summary>
+        protected CBrandDataSubscribeManager GetSubscribeManager()
+        {
+            if (m_SubscribeManager == null)
+            {
+                m_SubscribeManager = new CBrandDataSubscribeManager();
+                ((CBaseDomainController)m_SubscribeManager).InitService(m_SysConfigRole, m_DataSvc);
+            }
+            return m_SubscribeManager;
+        }
+
+        public override void UpdateData(byte[] AData, ref byte[] ARequestTableData)
+        {
+            GetSubscribeManager().UpdateLocalData(AData, ref ARequestTableData);
+        }
+
+        /// <summary>
+        /// A brand's config data comes one table a call (CConfigDataPublishManager.GetSourceData).
+        /// </summary>
+        public override void UpdateData(string ABrandID, byte[] AData, ref byte[] ARequestTableData)
+        {
+            GetSubscribeManager().UpdateSpecifityTable(ExDataTable.SetData(AData), ref ARequestTableData);
+        }
+
+        public override void GetLocalTableLastTime(ref byte[] ARequestTableData)
+        {
+            GetSubscribeManager().GetLocalTableLastTime(null, ref ARequestTableData);
+        }
+
+        public override void GetLocalTableLastTime(string ABrandID, ref byte[] ARequestTableData)
+        {
+            GetSubscribeManager().GetLocalTableLastTime(ABrandID, null, ref ARequestTableData);
+        }
 
         public void ExecCommit(byte[] AData, ref byte[] ARequestTableData, ref byte[] ASysData)
         {
