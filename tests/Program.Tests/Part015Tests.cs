@@ -422,5 +422,67 @@ namespace Program.Tests
 			client.GetDataTable("select g.m_Name || '/' || m.m_Name || '/' || s.m_Name as m_item from T_Goods g join T_Manufacturer m on m.m_ID = g.m_ManufacturerID join T_GoodsSort s on s.m_ID = g.m_SortID", ref goods);
 			Assert.Equal(new[] { "Door/Oak Works/Doors" }, Column(goods, "m_item"));
 		}
+
+		[Fact]
+		public void AMissingBrand_HasVersionZero_AndTheFactoryPriceSubscriberAnswersThePriceVersion()
+		{
+			byte[] sys = null;
+			IPartitionSubscribeServiceV2 factory = Service<CFactoryPriceSubscribeController>();
+			Assert.Equal(0, factory.GetBrandVersion("B9", ref sys));
+			Assert.Equal(0, Service<CBrandManagerDBManager>().GetBrandVersion("B9", ref sys));
+			Sql("insert into T_Brand_Milestone (m_brand_id, m_publish_version, m_price_publish_version) values ('B1', 2, 3)");
+			Assert.Equal(3, factory.GetBrandVersion("B1", ref sys));
+		}
+
+		[Fact]
+		public void AClientAtTheServersVersion_GetsNothing_AndAnUneditedBrandIsNotPublishedAgain()
+		{
+			Sql("insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)");
+			Sql("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)");
+			CBrandManagerDBManager brands = Service<CBrandManagerDBManager>();
+			byte[] sys = null;
+			byte[] version;
+			Assert.True(brands.BrandPublish("B1", out version, ref sys));
+			Assert.False(brands.BrandPublish("B1", out version, ref sys));
+
+			ExDataSet versions = new ExDataSet();
+			versions.Tables.Add(Table("T_Brand_Milestone", "m_brand_id,m_publish_version", Row("B1", "1")));
+			byte[] request = versions.Vdata;
+			Assert.True(Service<CPartitionPublishControllerV2>().GetUpdateAmount(ref request, ref sys));
+			ExDataSet answer = ExDataSet.SetData(request);
+			Assert.Empty(Column(answer.Tables["T_Brand_Milestone"], "m_brand_id"));
+			Assert.False(answer.Tables.Contains("B1"));
+		}
+
+		/// <summary>The price commit, its reports (ShowErrorMessage, where a server logs them) kept.</summary>
+		private class Committer : CBrandPriceDBManager
+		{
+			public string Shown = string.Empty;
+
+			protected override void ShowErrorMessage(IErrorMsg AErrorObj)
+			{
+				Shown += new ErrorManagerHelper(false).GetErrorInfo(AErrorObj);
+			}
+		}
+
+		[Fact]
+		public void ACommitThatFails_IsReportedThroughIErrorMsg_AndTheKeyListStartsAboveItsBeginKey()
+		{
+			// Price data of a table the commit does not know: the failure comes back in the system data.
+			ExDataSet data = new ExDataSet();
+			data.Tables.Add(Table("T_Price_Unknown", "m_brand_id,m_name", Row("B1", "x")));
+			byte[] tables = Table(TDataRequestTableField.TableName, "m_name", Row("T_Price_Unknown")).Vdata;
+			byte[] sys = null;
+			Committer committer = Service<Committer>();
+			committer.ExecCommit(data.Vdata, ref tables, ref sys);
+			Assert.Contains("Error_SysException", committer.Shown);
+
+			Sql("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name) values ('B1', 3, 'By area')");
+			Sql("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name) values ('B1', 9, 'By length')");
+			Sql("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name) values ('B2', 5, 'Fixed')");
+			tables = Table(TDataRequestTableField.TableName, "m_name", Row("T_Price_CalculateMode")).Vdata;
+			byte[] keys = Service<CPricePublishController>().RequestPrimaryKeyList(Params("BrandID", "B1", "KeyName", "m_calculate_mode_id", "BeginKey", 3L, "Amount", 10L), ref tables, ref sys);
+			Assert.Equal(new[] { "9" }, Column(keys, "m_calculate_mode_id"));
+		}
 	}
 }
