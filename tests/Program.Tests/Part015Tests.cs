@@ -484,5 +484,33 @@ namespace Program.Tests
 			byte[] keys = Service<CPricePublishController>().RequestPrimaryKeyList(Params("BrandID", "B1", "KeyName", "m_calculate_mode_id", "BeginKey", 3L, "Amount", 10L), ref tables, ref sys);
 			Assert.Equal(new[] { "9" }, Column(keys, "m_calculate_mode_id"));
 		}
+
+		[Fact]
+		public void Server_ServesThe015Services_AClientAddsAndListsABrand()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "serverstart015_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string config = Path.Combine(dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			int port = ServerStartTests.FreePort();
+			Server.CServerHost host = new Server.CServerHost();
+			host.Start(config, port);
+			try
+			{
+				ServerStartTests.Client client = new ServerStartTests.Client(port);
+				IBrandManagerService brands = client.Lookup<IBrandManagerService>();
+				byte[] passport = null;
+				byte[] error;
+				Assert.True(brands.Add(ref passport, Table("T_BrandList", "m_brand_id,m_name_en,m_brand_name,m_is_beforehandload", Row("B1", "Oak", "Oak line", false)).Vdata, out error));
+				Assert.Equal(new[] { "Oak line" }, Column(brands.GetBrandInfo(ref passport, out error), "m_brand_name"));
+				byte[] sys = null;
+				Assert.Equal(new[] { "B1" }, Column(client.Lookup<IPartitionPublishService>().GetBrandList(ref sys), "m_brand_id"));
+			}
+			finally
+			{
+				host.Stop();
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }

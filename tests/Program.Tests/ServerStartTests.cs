@@ -18,7 +18,7 @@ namespace Program.Tests
 	/// </summary>
 	public class ServerStartTests
 	{
-		private static int FreePort()
+		internal static int FreePort()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
@@ -31,7 +31,7 @@ namespace Program.Tests
 		/// The client side: the settings manager over the shipped client config, its server entry
 		/// moved to APort. An error it handles reaches ShowErrorMessage, where a client window shows it.
 		/// </summary>
-		private class Client : CAppSettingManager
+		internal class Client : CAppSettingManager
 		{
 			public string Shown;
 
