@@ -1006,7 +1006,7 @@ namespace quaveTia.Common
                             // Any Optional child that carries attributes must have both "Value"
                             // and "DBInfoID". The first child whose Value equals the current
                             // AppType name gets the database ID, or "0" for a null info.
-                            if (CCommonOperation.StringEquals(LNode.Attributes["Value"].Value, m_AppRole.AppType.ToString()))
+                            if (CCommonOperation.SameAppType(LNode.Attributes["Value"].Value, m_AppRole.AppType))
                             {
                                 if (ADBInfo == null)
                                 {

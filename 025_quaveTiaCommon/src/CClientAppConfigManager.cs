@@ -450,14 +450,14 @@ namespace quaveTia.Common
                                   string ValueStr = "Value";
                                   string NodeValue = AXmlReader.GetAttribute(ValueStr);
 
-                                  if (!string.IsNullOrEmpty(NodeValue) && NodeValue.Equals(AppRole.AppType.ToString(), StringComparison.OrdinalIgnoreCase))
+                                  if (CCommonOperation.SameAppType(NodeValue, AppRole.AppType))
                                   {
                                       ValueStr = "DBInfoID";
                                       string NodeDBInfoID = AXmlReader.GetAttribute(ValueStr);
                                       if (!string.IsNullOrEmpty(NodeDBInfoID))
                                       {
                                           aConfig.StandBrandDBID = Convert.ToInt32(NodeDBInfoID);
-                                          brandList.Add(NodeValue, int.Parse(NodeDBInfoID));
+                                          brandList.Add(AppRole.AppType.ToString(), int.Parse(NodeDBInfoID));
                                       }
                                   }
                                    

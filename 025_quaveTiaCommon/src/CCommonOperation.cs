@@ -62,6 +62,16 @@ namespace quaveTia.Common
 			}
 		}
 
+		/// <summary>
+		/// Whether a config's AppType value names AAppType. The named value is compared, since
+		/// ToString may give an alias of it (Client and WinForm are one value).
+		/// </summary>
+		public static bool SameAppType(string AName, EAppType AAppType)
+		{
+			EAppType type;
+			return !string.IsNullOrEmpty(AName) && Enum.TryParse(AName, true, out type) && type == AAppType;
+		}
+
 		public static bool StringEquals(string AValue1, string AValue2)
 		{
 			return string.Equals(AValue1, AValue2);

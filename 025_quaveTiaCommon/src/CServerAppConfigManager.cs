@@ -505,7 +505,7 @@ namespace quaveTia.Common
                         {
                             string AName = "Value";
                             string AAttributeValue = AXmlReader.GetAttribute(AName);
-                            if (!string.IsNullOrEmpty(AAttributeValue) && AAttributeValue.Equals(AppRole.AppType.ToString(), StringComparison.OrdinalIgnoreCase))
+                            if (CCommonOperation.SameAppType(AAttributeValue, AppRole.AppType))
                             {
                                 AName = "DBInfoID";
                                 AAttributeValue = AXmlReader.GetAttribute(AName);

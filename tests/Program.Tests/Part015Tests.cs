@@ -25,7 +25,7 @@ namespace Program.Tests
 	/// <summary>
 	/// The 015 part platform services, each initialised as the server does it (its role and server
 	/// user) over one database built from start/Server/schema.sql; the brand, where a client hands
-	/// one on (028's proxies call InitService(user, brand, data)), through InitService(user, brand).
+	/// one on, as 028's proxies do: InitService(user, brand, data).
 	/// </summary>
 	public class Part015Tests : IDisposable
 	{
