@@ -80,39 +80,6 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// The local single-user login service the client config names: it accepts the user and sends
-	/// back the user's licences and a key text encrypted with the client's key, which is not the
-	/// server's login token
-	/// </summary>
-	public class Part017LocalLoginService : CBaseManagerEx, ILocalSingleUserLoginService
-	{
-		public bool IsSupportUserManager() { return true; }
-
-		public bool Login(byte[] ALoginInfo, out System.Data.DataTable ATableDate, out byte[] AServerInfo, out byte[] AErrorData, out byte[] AES)
-		{
-			ExDataSet licences = new ExDataSet();
-			ExDataTable user = new ExDataTable("T_UserInfo");
-			foreach (string name in new string[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_appname_cn", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code" })
-			{
-				user.Columns.Add(name, typeof(string));
-			}
-			user.Rows.Add("admin", "888888", "A017", "app017", "", "admin", "", "", "", "", "CAT017", "");
-			licences.Tables.Add(user);
-			ExDataTable reply = new ExDataTable("T_Login");
-			foreach (string name in new string[] { "m_licenses", "m_user_config", "m_passport", "m_sys_prompt" })
-			{
-				reply.Columns.Add(name, typeof(byte[]));
-			}
-			reply.Rows.Add(licences.Vdata, null, null, null);
-			ATableDate = null;
-			AServerInfo = reply.Vdata;
-			AErrorData = null;
-			AES = new TmpEAS.ClassEAS().bGetEncryptAES(Part017Tests.ClientKey, "not the login token");
-			return true;
-		}
-	}
-
-	/// <summary>
 	/// The web catalogue service at the remote login server: one "ad" entry with one request parameter
 	/// </summary>
 	public class Part017WebCatalogService : CBaseManagerEx, IWebCatalogQueryService
@@ -144,6 +111,8 @@ namespace Program.Tests
 	public class Part017Tests
 	{
 		internal const string ClientKey = "part017key";
+		internal static readonly int LocalPort = ServerStartTests.FreePort();
+		internal static readonly int RemotePort = ServerStartTests.FreePort();
 		private static readonly object m_Lock = new object();
 		private static Part017App m_App;
 
@@ -160,7 +129,7 @@ namespace Program.Tests
 					{
 						string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
 						Directory.CreateDirectory(dir);
-						File.WriteAllText(Path.Combine(dir, "Part017.config"),
+						File.WriteAllText(Path.Combine(dir, "Part017.config"), string.Format(
 @"<?xml version=""1.0"" encoding=""utf-8""?>
 <configuration>
   <configSections>
@@ -178,8 +147,8 @@ namespace Program.Tests
       </AppGroupPolicy>
     </GroupPolicy>
     <ServerSettings>
-      <Server ID=""1"" BizType=""LocalLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""18017"" />
-      <Server ID=""2"" BizType=""RemoteLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""18018"" />
+      <Server ID=""1"" BizType=""LocalLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""{0}"" />
+      <Server ID=""2"" Type=""MiddleWare"" BizType=""RemoteLogin"" IP=""127.0.0.1"" Protocol=""tcp"" Port=""{1}"" />
     </ServerSettings>
     <DBSettings>
       <Optional>
@@ -188,12 +157,12 @@ namespace Program.Tests
       <DBInfo ID=""1"" DBMSID=""MSACCESS"" DBName=""Part017"" />
     </DBSettings>
     <RemoteObjectSettings>
-      <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@quaveTia.Common.Interfaces.IAssociatorLoginService"" />
-      <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""/Program.Tests@Program.Tests.Part017LocalLoginService"" />
+      <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Program@SignIn.CSignInService"" />
+      <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""Program@Albelia.Common.Services.CLocalAccountsManager"" />
       <Object Name=""IWebCatalogQueryService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@Program.Tests.Part017WebCatalogService"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
-</configuration>");
+</configuration>", LocalPort, RemotePort));
 						m_App = new Part017App();
 					}
 					return m_App;
@@ -213,9 +182,9 @@ namespace Program.Tests
 			IAppConfigManager config = app.SysRole.PlatformConfigManager.GetPlatformConfig(app.SysRole, app.User);
 			Assert.NotNull(config);
 			Assert.Equal("Part017", config.DBInfo.DBName);
-			Assert.Equal("18018", config.GetRemoteAccountsServer().Port);
-			Assert.Equal("tcp://127.0.0.1:18017", app.AppRole.LocalServer);
-			Assert.Equal("tcp://127.0.0.1:18018", app.AppRole.RemoteServer);
+			Assert.Equal(RemotePort.ToString(), config.GetRemoteAccountsServer().Port);
+			Assert.Equal("tcp://127.0.0.1:" + LocalPort, app.AppRole.LocalServer);
+			Assert.Equal("tcp://127.0.0.1:" + RemotePort, app.AppRole.RemoteServer);
 		}
 
 		/// <summary>
@@ -228,7 +197,8 @@ namespace Program.Tests
 			timer.Interval = 100;
 			timer.Tick += delegate
 			{
-				foreach (Form form in Application.OpenForms)
+				// a copy: an action that closes a form changes the open forms
+				foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
 				{
 					if (form is T && form.Visible && AAction((T)form))
 					{
@@ -418,15 +388,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void Login_IsRefusedAtTheTokenCheck_AndAnEmptyNameIsNotSent()
+		public void Login_IsRefusedAtTheTokenCheck_AWrongPasswordByTheSignInServer_AndAnEmptyNameIsNotSent()
 		{
 			Part017App app = App;
 			IUserInfo user = null;
 			byte[] data = null;
 			bool cancel = false;
 			int shown = 0;
-			// the local single user: the service accepts it, the token check refuses its key; a
-			// dialog shown again means the login failed before the check, and is cancelled
+			// the local single user (023 CLocalAccountsManager): the service accepts it, the token
+			// check refuses its missing key; a dialog shown again means the login failed before the
+			// check, and is cancelled
 			Timer timer = Drive<frmBelreviaLogin>(f =>
 			{
 				if (f.Tag == null)
@@ -441,6 +412,68 @@ namespace Program.Tests
 			Assert.Equal(1, shown);
 			Assert.False(cancel);
 			Assert.Equal("admin", user.LoginName);
+
+			// a remote account through the sign-in stand-in at the server start: the wrong password
+			// is refused with the server's text, the dialog comes again, the right one is accepted
+			// and refused at the token check
+			string dir = Path.Combine(Path.GetTempPath(), "part017login_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), Path.Combine(dir, "Server.config"));
+			Server.CServerHost host = new Server.CServerHost();
+			host.Start(Path.Combine(dir, "Server.config"), RemotePort);
+			try
+			{
+				ExDataTable account = new ExDataTable("T_Base_UserInfo");
+				foreach (string name in new string[] { "m_login_name", "m_password", "m_account_code", "m_user_id" })
+				{
+					account.Columns.Add(name, typeof(string));
+				}
+				account.Columns.Add("m_rid", typeof(long));
+				// the password as 023 CUserDBManager keeps it
+				account.Rows.Add("user017", new CHelperContainer().SecurityManager.EncryStringByMD5("secret017", EncodeMode.UTF8Code), null, null, -1L);
+				byte[] rows = account.Vdata;
+				byte[] sys = null;
+				Assert.True(((IUserManagerService)Activator.GetObject(typeof(IUserManagerService),
+					"tcp://127.0.0.1:" + RemotePort + "/Program/Albelia.Common.Services.CUserDBManager")).Add(ref rows, ref sys));
+
+				List<string> passwords = new List<string>();
+				List<string> errors = new List<string>();
+				timer = Drive<Form>(f =>
+				{
+					if (f is frmBelreviaLogin && f.Tag == null)
+					{
+						f.Tag = passwords.Count == 0 ? "wrong017" : "secret017";
+						passwords.Add((string)f.Tag);
+						((ComboBox)Find(f, "m_cboAccounts")).Text = "user017";
+						((TextBox)Find(f, "m_txtPassword")).Text = (string)f.Tag;
+						ClickLabel(f, "m_lblLogin");
+					}
+					else if (f.GetType().Name == "MessageBoxForm" && f.Tag == null)
+					{
+						f.Tag = errors;
+						errors.Add(f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					else if (f is frmProgress && ((Button)Find(f, "m_btnClose")).Enabled && ((Button)Find(f, "m_btnClose")).Text != CCommonOperation.LanguageConvert("取消"))
+					{
+						((Button)Find(f, "m_btnClose")).PerformClick();
+					}
+					return false;
+				});
+				Assert.False(CLoginViewManager.DoExecLogin(app.SysRole, ESysUserType.Associator, ref user, true, ref data, ref cancel, ClientKey));
+				timer.Dispose();
+				Assert.Equal(new[] { "wrong017", "secret017" }, passwords);
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("登录名或密码错误") }, errors);
+				Assert.False(cancel);
+				IUserInfo remote = ((CPrivateUserManager)app.AppRole.UserManager).FindRemoteUser(app.SysRole);
+				Assert.Equal("user017", remote.LoginName);
+				Assert.True(remote.IsLogined);
+			}
+			finally
+			{
+				host.Stop();
+				Directory.Delete(dir, true);
+			}
 
 			// a remote account with no name: the dialog stays open until it is cancelled
 			bool stayedOpen = false;
@@ -475,7 +508,7 @@ namespace Program.Tests
 			key.SetValue("Path", Path.Combine(dir, "PartPlatform"));
 			System.Collections.Hashtable props = new System.Collections.Hashtable();
 			props["name"] = "part017web";
-			props["port"] = 18018;
+			props["port"] = RemotePort;
 			props["bindTo"] = "127.0.0.1";
 			System.Runtime.Remoting.Channels.Tcp.TcpChannel channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(props, null, null);
 			System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(channel, false);
@@ -484,7 +517,7 @@ namespace Program.Tests
 			CRemoteServerInfo server = new CRemoteServerInfo();
 			server.Protocol = "tcp";
 			server.IP = "127.0.0.1";
-			server.Port = "18018";
+			server.Port = RemotePort.ToString();
 			server.PlatformType = EPlatformType.Application;
 			server.ServerBizType = EServerBizType.RemoteLogin;
 			((IServerList)app.AppRole).AddRemoteServer(server);

@@ -18,7 +18,7 @@ namespace Program.Tests
 	/// </summary>
 	public class ServerStartTests
 	{
-		private static int FreePort()
+		internal static int FreePort()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
