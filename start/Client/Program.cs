@@ -1,0 +1,92 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using quaveTia.Client.Common;
+using quaveTia.Common;
+using quaveTia.Common.Attribute;
+
+namespace Client
+{
+	/// <summary>
+	/// The client start: mono Client.exe &lt;Application&gt;. It creates the application class of
+	/// the Program assembly whose CApplication attribute carries that name (its constructor sets up
+	/// role, config and remoting), logs in through the class's own Login as its host would, and runs
+	/// the main window the start knows for it: a Form of the start, or of the application's own
+	/// assembly, whose constructor takes the application class (a later issue adds it there).
+	/// </summary>
+	public static class CClientStart
+	{
+		[STAThread]
+		public static int Main(string[] AArgs)
+		{
+			return Run(typeof(CBaseApplication).Assembly, AArgs.Length > 0 ? AArgs[0] : string.Empty);
+		}
+
+		/// <summary>
+		/// Starts the application class of AAssembly named AAppName; the exit code tells where it
+		/// stopped: 0 its main window closed, 1 the login refused, 2 no such class, 3 no main window
+		/// </summary>
+		public static int Run(Assembly AAssembly, string AAppName)
+		{
+			Type vType = FindApplication(AAssembly, AAppName);
+			if (vType == null)
+			{
+				Console.WriteLine("No application class is named \"{0}\".", AAppName);
+				return 2;
+			}
+			// The application folder (its <App>.ycf and Data\<App>_UserData.dat) is the Config folder
+			// shipped beside the start, under the registry value the class names (Mono's registry).
+			CApplicationAttribute vAttribute = (CApplicationAttribute)Attribute.GetCustomAttribute(vType, typeof(CApplicationAttribute));
+			string vValueName;
+			string vKeyPath = new CRegKeyHelper().GetAppKeyPath(vAttribute.AppName, vAttribute.RegisterKey, out vValueName);
+			Registry.SetValue(vKeyPath, string.IsNullOrEmpty(vAttribute.AppConfigKeyPath) ? vValueName : vAttribute.AppConfigKeyPath,
+				System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config"));
+
+			ConstructorInfo vCtor = vType.GetConstructor(Type.EmptyTypes) ?? vType.GetConstructors()[0];
+			CBaseApplication vApp = (CBaseApplication)vCtor.Invoke(new object[vCtor.GetParameters().Length]);
+			// The host's key: the start holds none, so the login token check refuses
+			if (!vApp.Login(string.Empty))
+			{
+				Console.WriteLine(CLoginMessageKey.MsgFailLogin);
+				return 1;
+			}
+			Type vWindow = FindMainWindow(vType);
+			if (vWindow == null)
+			{
+				Console.WriteLine("No main window is known for \"{0}\".", AAppName);
+				return 3;
+			}
+			Application.Run((Form)Activator.CreateInstance(vWindow, vApp));
+			return 0;
+		}
+
+		private static Type FindApplication(Assembly AAssembly, string AAppName)
+		{
+			foreach (Type vType in AAssembly.GetTypes())
+			{
+				CApplicationAttribute vAttribute = (CApplicationAttribute)Attribute.GetCustomAttribute(vType, typeof(CApplicationAttribute), false);
+				if (vAttribute != null && typeof(CBaseApplication).IsAssignableFrom(vType) && !vType.IsAbstract && vAttribute.AppName == AAppName)
+				{
+					return vType;
+				}
+			}
+			return null;
+		}
+
+		private static Type FindMainWindow(Type AAppType)
+		{
+			foreach (Assembly vAssembly in new Assembly[] { typeof(CClientStart).Assembly, AAppType.Assembly })
+			{
+				foreach (Type vType in vAssembly.GetTypes())
+				{
+					if (typeof(Form).IsAssignableFrom(vType) && vType.GetConstructor(new Type[] { AAppType }) != null)
+					{
+						return vType;
+					}
+				}
+			}
+			return null;
+		}
+	}
+}
