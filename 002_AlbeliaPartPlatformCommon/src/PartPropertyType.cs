@@ -34,6 +34,7 @@ namespace Albelia.PartPlatform.Common
         Bool = Boolean,
         BOOLEAN = Boolean,
         ptReference = Reference,
-        ReferenceProperty = Reference
+        ReferenceProperty = Reference,
+        REFERENCE = Reference
     }
 }

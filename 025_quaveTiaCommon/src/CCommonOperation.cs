@@ -238,6 +238,7 @@ namespace quaveTia.Common
 			Result.Columns.Add("m_OldRID", typeof(long));
 			Result.Columns.Add("m_NewRID", typeof(long));
 			Result.Columns.Add("m_ID", typeof(string));
+			Result.Columns.Add("m_ParentID", typeof(string));
 			return Result;
 		}
 
@@ -262,6 +263,14 @@ namespace quaveTia.Common
 			foreach (byte b in ATimeStamp)
 				Result = (Result << 8) | b;
 			return Result;
+		}
+
+		/// <summary>
+		/// 读取文件内容（014 报表模板）
+		/// </summary>
+		public static byte[] FileToBytes(string AFileName)
+		{
+			return System.IO.File.ReadAllBytes(AFileName);
 		}
 
 		#region 027 调用的辅助方法

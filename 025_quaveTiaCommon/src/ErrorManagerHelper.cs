@@ -238,7 +238,7 @@ namespace quaveTia.Common
         /// <summary>
         /// SetDynamicErrorMsgEntity
         /// </summary>
-        public Int64 SetDynamicErrorMsgEntity( string p_strErrorName, string p_strErrorSource, string p_strErrorContent, Exception p_objEx, ref IErrorMsg p_objErrorMsg, Boolean ShowErrorMsg )
+        public Int64 SetDynamicErrorMsgEntity( string p_strErrorName, string p_strErrorSource, string p_strErrorContent, Exception p_objEx, ref IErrorMsg p_objErrorMsg, Boolean ShowErrorMsg = false )
         {
             Int64 retVal = 0;
             retVal = this.m_objCommonUnit.SetDynamicErrorMsgEntity( p_strErrorName, p_strErrorSource, p_strErrorContent, p_objEx, ref p_objErrorMsg );

@@ -45,7 +45,9 @@ namespace quaveTia.Common
 		Unknown = UnKnow,
 		WinForm = Client,
 		WebForm = WebClient,
-		Service = WebService
+		Service = WebService,
+		Factory,
+		BranchStore
 	}
 
 	/// <summary>
@@ -266,7 +268,25 @@ namespace quaveTia.Common
 		dbFactory = MSACCESS,
 		JetSqlLand = MSACCESS,
 		MSSQL2000 = SQL2000,
-		SqlServer = SQL2000
+		SqlServer = SQL2000,
+		SQLite = 17,
+		dnOracle = ORACLE,
+		DEFAULT_ACCESS = MSACCESS,
+		Albelia_Brand = MSACCESS,
+		Albelia_PartPlatform = MSACCESS,
+		Business = MSACCESS,
+		DB_ITEM = MSACCESS,
+		data_local = MSACCESS,
+		data_part = MSACCESS,
+		EasyBom = MSACCESS,
+		EPPSDB = MSACCESS,
+		FixedStandard = MSACCESS,
+		Main = MSACCESS,
+		MAIN = MSACCESS,
+		MiletecServices = MSACCESS,
+		PartPriceDB = MSACCESS,
+		PRICE = MSACCESS,
+		PriceDB = MSACCESS
 	}
 
 	/// <summary>
@@ -482,7 +502,14 @@ namespace quaveTia.Common
 		ftLong = Int64,
 		ftAutoAdd = Int64,
 		AUTOINC = Int64,
-		ftBCD = Decimal
+		ftBCD = Decimal,
+		Int = Int32,
+		UnsignedInt = UInt32,
+		ftInt64 = Int64,
+		Number = Int64,
+		DBString = String,
+		WideString = String,
+		GUID_TYPE = Guid
 		}
 	
 	/// <summary>

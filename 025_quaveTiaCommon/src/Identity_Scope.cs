@@ -16,6 +16,19 @@ namespace quaveTia.Common
 		Identity_Scope_Self = SCOPE_IDENTITY,
 		LocalScope = SCOPE_IDENTITY,
 		lcLocal = SCOPE_IDENTITY,
-		isScope = SCOPE_IDENTITY
+		isScope = SCOPE_IDENTITY,
+		Local = SCOPE_IDENTITY,
+		local = SCOPE_IDENTITY,
+		Identity_Scope_Local = SCOPE_IDENTITY,
+		LastInsertInScope = SCOPE_IDENTITY,
+		TABLE = IDENT_CURRENT,
+		TABLE_SCOPE = IDENT_CURRENT,
+		OnlyCurrentIdentity = IDENT_CURRENT,
+		Sessoin = IDENTITY,
+		Session_Current = IDENTITY,
+		LastRecord = IDENTITY,
+		ISC_ALL = IDENTITY,
+		None = IDENTITY,
+		REPEATABLE_READ = IDENTITY
 	}
 }

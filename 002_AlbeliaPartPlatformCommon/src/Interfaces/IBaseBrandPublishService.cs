@@ -1,6 +1,6 @@
 namespace Albelia.PartPlatform.Common.Interfaces
 {
-    public interface IBaseBrandPublishService
+    public interface IBaseBrandPublishService : IBasePublishService, quaveTia.Common.Interfaces.IPagingQueryService
     {
     }
 }

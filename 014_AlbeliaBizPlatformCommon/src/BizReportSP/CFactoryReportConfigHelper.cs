@@ -81,7 +81,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
                 IDataParameter[] parameters = null;
                 if ((this.DataSvc != null)) {
                     string fields = "*";
-                    this.DataSvc.Select("T_ReportList", fields, filter, ref result, parameters);
+                    this.DataSvc.Select("T_ReportList", fields, filter, out result, parameters);
                 }
             }
             return result;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using quaveTia.Common;
-using quaveTia.Common.App;
 using Albelia.BizPlatform.Common.Interfaces;
 using Albelia.BizPlatform.Common.DBManager;
-using quaveTia.Common.Accounting;
 using Albelia.BizPlatform.Common;
 using quaveTia.Common.Data;
-using Albelia.BizPlatform.AppServer.LogicControllerBase;
 
 namespace Albelia.BizPlatform.Common.BizReportSP
 {
@@ -117,11 +114,11 @@ namespace Albelia.BizPlatform.Common.BizReportSP
             IDataParameter[] mParams = null;
             if (DataSvc != null)
             {
-                DataSvc.CreateDBParameters(2, ref mParams);
+                DataSvc.CreateDBParameters(2, out mParams);
                 mParams[0].Value = AOrganCode;
                 mParams[1].Value = ADesignBillID;
                 string mFields = "*";
-                this.DataSvc.Select("T_Order", mFields, mFinder, ref mDataTable, mParams);
+                this.DataSvc.Select("T_Order", mFields, mFinder, out mDataTable, mParams);
             }
             return mDataTable;
         }
@@ -139,7 +136,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP
             if (DataSvc != null)
             {
                 string mFields = "*";
-                this.DataSvc.Select("T_ReportList", mFields, mFinder, ref mDataTable, mParams);
+                this.DataSvc.Select("T_ReportList", mFields, mFinder, out mDataTable, mParams);
             }
             return mDataTable;
         }

@@ -193,9 +193,9 @@ namespace Albelia.BizPlatform.Common.DBManager
             string mSQLCondition = string.Format("{0} = ?", "m_customer_id");
             DataTable mTable = null;
             IDataParameter[] mParams = null;
-            this.DataSvc.CreateDBParameters(1, ref mParams);
+            this.DataSvc.CreateDBParameters(1, out mParams);
             mParams[0].Value = ACustomerID;
-            this.DataSvc.Select("T_Customer", "*", mSQLCondition, ref mTable, mParams);
+            this.DataSvc.Select("T_Customer", "*", mSQLCondition, out mTable, mParams);
             return mTable;
             #endregion
         }
@@ -401,13 +401,13 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (string.IsNullOrEmpty(AOrganCode))
             {
                 mSQLCondition = string.Format("{0} = ?", NewQuoteBillFieldDefine.DesignBillID);
-                this.DataSvc.CreateDBParameters(1, ref mParams);
+                this.DataSvc.CreateDBParameters(1, out mParams);
                 mParams[0].Value = ADesignBillID;
             }
             else
             {
                 mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", NewQuoteBillFieldDefine.OrganCode, NewQuoteBillFieldDefine.DesignBillID);
-                this.DataSvc.CreateDBParameters(2, ref mParams);
+                this.DataSvc.CreateDBParameters(2, out mParams);
                 mParams[0].Value = AOrganCode;
                 mParams[1].Value = ADesignBillID;
             }
@@ -418,7 +418,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 NewQuoteBillFieldDefine.Code,
                 NewQuoteBillFieldDefine.QuotebillID);
             //采用 Select 对象来加载数据
-            if (this.DataSvc.Select(NewQuoteBillFieldDefine.TableName, mSQLFields, mSQLCondition, ref mTable, mParams) > 0 && mTable != null && mTable.Rows.Count > 0)
+            if (this.DataSvc.Select(NewQuoteBillFieldDefine.TableName, mSQLFields, mSQLCondition, out mTable, mParams) > 0 && mTable != null && mTable.Rows.Count > 0)
             {
                 mResult = true;
                 // If several quotes share the keys, only the first match is used.
@@ -455,7 +455,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     IDataParameter[] mConditoinParams = null;
 
                     string mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", NewQuoteBillFieldDefine.OrganCode, NewQuoteBillFieldDefine.DesignBillID);
-                    this.DataSvc.CreateDBParameters(2, ref mConditoinParams);
+                    this.DataSvc.CreateDBParameters(2, out mConditoinParams);
                     mConditoinParams[0].Value = AOrganCode;
                     mConditoinParams[1].Value = ADocID;
 
@@ -511,7 +511,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
                         mColParams = _GetUpdateQuotePriceBillFields(AOrganCode, mRow);
 
-                        this.DataSvc.CreateDBParameters(2, ref mDbParams);
+                        this.DataSvc.CreateDBParameters(2, out mDbParams);
                         mDbParams[0].Value = AOrganCode;
                         // The design bill ID is read from the row's TOrderFieldDefine column, so
                         // ATable must carry that column even when AOrganCode is empty.
@@ -676,7 +676,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 if (string.IsNullOrEmpty(AOrganCode))
                 {
                     mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_is_quoteprice");
-                    this.DataSvc.CreateDBParameters(2, ref mParams);
+                    this.DataSvc.CreateDBParameters(2, out mParams);
                     mParams[0].Value = ADocID;
                     // Only parts flagged m_is_quoteprice are loaded. FindRootPart therefore treats
                     // a part as a root when its parent is unflagged or absent.
@@ -685,12 +685,12 @@ namespace Albelia.BizPlatform.Common.DBManager
                 else
                 {
                     mSQLCondition = string.Format("({0} = ?) and ({1} = ?) and ({2} = ?)", "m_organ_code", "m_partdoc_id", "m_is_quoteprice");
-                    this.DataSvc.CreateDBParameters(3, ref mParams);
+                    this.DataSvc.CreateDBParameters(3, out mParams);
                     mParams[0].Value = AOrganCode;
                     mParams[1].Value = ADocID;
                     mParams[2].Value = true;
                 }
-                this.DataSvc.Select("T_Part", "*", mSQLCondition, ref m_DesigBillDetail, mParams);
+                this.DataSvc.Select("T_Part", "*", mSQLCondition, out m_DesigBillDetail, mParams);
             }
             return m_DesigBillDetail;
             #endregion
@@ -722,13 +722,13 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (string.IsNullOrEmpty(AOrganCode))
             {
                 mSQLCondition = string.Format("({0} = ?)", "m_document_id");
-                this.DataSvc.CreateDBParameters(1, ref mParams);
+                this.DataSvc.CreateDBParameters(1, out mParams);
                 mParams[0].Value = ADocID;
             }
             else
             {
                 mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_document_id");
-                this.DataSvc.CreateDBParameters(2, ref mParams);
+                this.DataSvc.CreateDBParameters(2, out mParams);
                 mParams[0].Value = AOrganCode;
                 mParams[1].Value = ADocID;
             }
@@ -736,7 +736,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             // m_document_id is fetched because FindBillDetailBySort reads it from each area row,
             // and m_name supplies the area caption.
             string mSQLFields = string.Format("{0},{1},{2} ", "m_document_id", "m_area_id", "m_name");
-            this.DataSvc.Select("T_PartDocument_Area", mSQLFields, mSQLCondition, ref mResult, mParams);
+            this.DataSvc.Select("T_PartDocument_Area", mSQLFields, mSQLCondition, out mResult, mParams);
             return mResult;
             #endregion
         }
@@ -816,13 +816,13 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (string.IsNullOrEmpty(AOrganCode))
             {
                 mSQLCondition = string.Format("{0} = ?", TQuotePriceBillDetail.QuoteBillID);
-                this.DataSvc.CreateDBParameters(1, ref mConditionParams);
+                this.DataSvc.CreateDBParameters(1, out mConditionParams);
                 mConditionParams[0].Value = AQuoteBill.QuoteBillID;
             }
             else
             {
                 mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", TQuotePriceBillDetail.OrganCode, TQuotePriceBillDetail.QuoteBillID);
-                this.DataSvc.CreateDBParameters(2, ref mConditionParams);
+                this.DataSvc.CreateDBParameters(2, out mConditionParams);
                 mConditionParams[0].Value = AOrganCode;
                 mConditionParams[1].Value = AQuoteBill.QuoteBillID;
             }
@@ -850,14 +850,14 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (!string.IsNullOrEmpty(AQuoteBill.OrganCode))
             {
                 mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_quotebill_id");
-                this.DataSvc.CreateDBParameters(2, ref mConditionParams);
+                this.DataSvc.CreateDBParameters(2, out mConditionParams);
                 mConditionParams[0].Value = AQuoteBill.OrganCode;
                 mConditionParams[1].Value = AQuoteBill.QuoteBillID;
             }
             else
             {
                 mSQLCondition = string.Format("({0} = ?)", "m_quotebill_id");
-                this.DataSvc.CreateDBParameters(1, ref mConditionParams);
+                this.DataSvc.CreateDBParameters(1, out mConditionParams);
                 mConditionParams[0].Value = AQuoteBill.QuoteBillID;
             }
             // As with DeleteDetail, true only when at least one row was deleted. Otherwise
@@ -1312,7 +1312,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 string mSQLCondition = string.Empty;
 
                 mSQLCondition = string.Format("({0} = ?) and ({1} = ?)", NewQuoteBillFieldDefine.OrganCode, NewQuoteBillFieldDefine.DesignBillID);
-                this.DataSvc.CreateDBParameters(1, ref mColParams);
+                this.DataSvc.CreateDBParameters(1, out mColParams);
                 mFieldParam = mColParams[0];
                 mFieldParam.DbType = DbType.Currency;
                 mFieldParam.ParameterName = NewQuoteBillFieldDefine.SumMoney;
@@ -1321,7 +1321,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 // their values.
                 mFieldParam.Value = Math.Round(ASumMoney, 2);
 
-                this.DataSvc.CreateDBParameters(2, ref mConditionParams);
+                this.DataSvc.CreateDBParameters(2, out mConditionParams);
                 mConditionParams[0].Value = AQuoteBill.OrganCode;
                 mConditionParams[1].Value = AQuoteBill.DesignBillID;
                 mResult = this.DataSvc.Update(NewQuoteBillFieldDefine.TableName, mSQLCondition, mColParams, mConditionParams) > 0;

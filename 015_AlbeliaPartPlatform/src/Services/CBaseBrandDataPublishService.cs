@@ -5,13 +5,9 @@ using System.Collections.Generic;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.DB;
-using quaveTia.Common.Log;
-using quaveTia.Common.SvcIntermediary;
 using quaveTia.Common.Services;
 
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.ServiceInterfaces;
 
 namespace Albelia.PartPlatform.Services
 {
@@ -193,7 +189,7 @@ namespace Albelia.PartPlatform.Services
                                         aSchemaTable = null;
                                         if (m_SchemaDataSet.Tables.Contains(aTableName) == false)
                                         {
-                                            DataSvc.GetSpecifyTableSchemaInfo(aTableName, ref aSchemaTable);
+                                            DataSvc.GetSpecifyTableSchemaInfo(aTableName, out aSchemaTable);
                                             m_SchemaDataSet.Tables.Add(aSchemaTable);
                                         }
                                     }
@@ -434,7 +430,7 @@ namespace Albelia.PartPlatform.Services
                         aSchemaTable = null;
                         if (ASchemaDataSet.Tables.Contains(aTableName) == false)
                         {
-                            DataSvc.GetSpecifyTableSchemaInfo(aTableName, ref aSchemaTable);
+                            DataSvc.GetSpecifyTableSchemaInfo(aTableName, out aSchemaTable);
                             ASchemaDataSet.Tables.Add(aSchemaTable);
                         }
 
@@ -542,7 +538,7 @@ namespace Albelia.PartPlatform.Services
 
             //获取此表数据的sql
             ExDataTable aSchemaTable = null;
-            DataSvc.GetSpecifyTableSchemaInfo(aTableName, ref aSchemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(aTableName, out aSchemaTable);
             // With no schema rows, no query is built and null is returned.
             if ((aSchemaTable != null) && (aSchemaTable.Rows.Count > 0))
             {
@@ -618,7 +614,7 @@ namespace Albelia.PartPlatform.Services
         private void SetPKFieldName(string ATableName, ExDataTable AResultTable)
         {
             ExDataTable aSchemaTable = null;
-            if (DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref aSchemaTable, ref m_ErrorObj))
+            if (DataSvc.GetSpecifyTableSchemaInfo(ATableName, out aSchemaTable, ref m_ErrorObj))
             {
                 string aField;
                 foreach (DataRow aRow in aSchemaTable.Rows)
@@ -655,7 +651,7 @@ namespace Albelia.PartPlatform.Services
 
             //获取此表数据的sql
             ExDataTable aSchemaTable = null;
-            DataSvc.GetSpecifyTableSchemaInfo(aTableName, ref aSchemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(aTableName, out aSchemaTable);
             if ((aSchemaTable != null) && (aSchemaTable.Rows.Count > 0))
             {
                 ExDataTable T = aSchemaTable;
@@ -732,13 +728,13 @@ namespace Albelia.PartPlatform.Services
             CCommonOperation.TransactSQLString(ref aCondition);
             //创建查询参数对象数组
             IDataParameter[] AParams = null;
-            DataSvc.CreateDBParameters(2, ref AParams);
+            DataSvc.CreateDBParameters(2, out AParams);
             AParams[0].Value = ABrandID;
             AParams[1].Value = ATableName;
 
             string aFieldNames = "m_publish_row_version";
             DataTable aResultTable = null;
-            if (DataSvc.Select("T_Brand_MilestoneDetail", aFieldNames, aCondition, ref aResultTable, AParams) > 0)
+            if (DataSvc.Select("T_Brand_MilestoneDetail", aFieldNames, aCondition, out aResultTable, AParams) > 0)
             {
                 if ((aResultTable != null) && (aResultTable.Rows.Count > 0))
                 {
@@ -767,7 +763,7 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] AParams = null;
 
             ExDataTable aSchemaTable = null;
-            DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref aSchemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(ATableName, out aSchemaTable);
             string aRowVerColName = GetRowVerColName(aSchemaTable);
 
             // Tables without an m_brand_id column, and those IsWithoutBrandID names, take the
@@ -782,7 +778,7 @@ namespace Albelia.PartPlatform.Services
                 else
                 {
                     sql_text = string.Format("select max({0} + 0) as m_row_version from {1} where (m_brand_id = ?)", aRowVerColName, ATableName);
-                    DataSvc.CreateDBParameters(1, ref AParams);
+                    DataSvc.CreateDBParameters(1, out AParams);
                     AParams[0].Value = ABrandID;
                 }
             }

@@ -6,7 +6,6 @@ namespace Albelia.PartPlatform.Services
     using System.Text.RegularExpressions;
     using quaveTia.Common.Services;
     using quaveTia.Common;
-    using quaveTia.System;
 
     using quaveTia.Common.Data;
     using System.Data.OleDb;
@@ -79,10 +78,10 @@ namespace Albelia.PartPlatform.Services
                 ExDataTable lBrandTable = null;
                 string lWhereSql = string.Format("{0} = ?", "m_brand_id");
                 System.Data.IDataParameter[] lDBParams = null;
-                this.DataSvc.CreateDBParameters(1, ref lDBParams);
+                this.DataSvc.CreateDBParameters(1, out lDBParams);
                 lDBParams[0].Value = ABrandID;
                 //里程碑表只返回品牌里程碑表结构.
-                if (this.DataSvc.Select("T_Brand_Milestone", "*", lWhereSql, ref lBrandTable, lDBParams) > 0)
+                if (this.DataSvc.Select("T_Brand_Milestone", "*", lWhereSql, out lBrandTable, lDBParams) > 0)
                 {
                     lDataSet.Tables.Add(lBrandTable);
 
@@ -134,7 +133,7 @@ namespace Albelia.PartPlatform.Services
                         }
                         //允许客户端发送一些没有在服务器创建的表名
                         ExDataTable lSchemaTable = null;
-                        this.DataSvc.GetSpecifyTableSchemaInfo(lTableName, ref lSchemaTable);
+                        this.DataSvc.GetSpecifyTableSchemaInfo(lTableName, out lSchemaTable);
 
                         System.Data.IDataParameter[] lDBParams = null;
                         // Brand-scoped tables that are not on the without-brand list are filtered
@@ -149,7 +148,7 @@ namespace Albelia.PartPlatform.Services
                             else
                             {
                                 lSqlStr = string.Format("select max(m_row_version) as m_lasttime from {0} where (m_brand_id = ?)", lTableName);
-                                this.DataSvc.CreateDBParameters(1, ref lDBParams);
+                                this.DataSvc.CreateDBParameters(1, out lDBParams);
                                 lDBParams[0].Value = ABrandID;
                             }
                         }
@@ -231,7 +230,7 @@ namespace Albelia.PartPlatform.Services
 
             //在原始插入数值之前，用辅助属性_Rowversion的值替换行版本号 
             ExDataTable lSchemaTable = null;
-            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lSchemaTable);
+            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lSchemaTable);
             // The row version column name comes from the schema lookup, not from the caller, so
             // only ATableName needs the name check.
             string lRowVerColName = GetRowVerColName(lSchemaTable);
@@ -246,7 +245,7 @@ namespace Albelia.PartPlatform.Services
                 else
                 {
                     lSql = string.Format("select max({0} + 0) as m_row_version from {1} where (m_brand_id = ?)", lRowVerColName, ATableName);
-                    this.DataSvc.CreateDBParameters(1, ref lDBParams);
+                    this.DataSvc.CreateDBParameters(1, out lDBParams);
                     lDBParams[0].Value = ABrandID;
                 }
             }
@@ -509,7 +508,7 @@ namespace Albelia.PartPlatform.Services
                     lParam.Value = lSyncID;
                     lParams.Add(lParam);
                     ExDataTable lSchemaTable = null;
-                    this.DataSvc.GetSpecifyTableSchemaInfo(ATable.TableName, ref lSchemaTable);
+                    this.DataSvc.GetSpecifyTableSchemaInfo(ATable.TableName, out lSchemaTable);
 
                     if (IsExistsBrand(lSchemaTable) && !IsWithoutBrandID(ATable.TableName))
                     {
@@ -520,7 +519,7 @@ namespace Albelia.PartPlatform.Services
                     }
                 }
                 long lValue = 0;
-                bResult = (this.DataSvc.Execute(sSql, ref lValue, ref m_ErrorObj, lParams.ToArray()) > 0);
+                bResult = (this.DataSvc.Execute(sSql, out lValue, ref m_ErrorObj, lParams.ToArray()) > 0);
                 if (!bResult)
                 {
                     break;
@@ -550,7 +549,7 @@ namespace Albelia.PartPlatform.Services
             lParams.Add(lParam);
 
             ExDataTable lSchemaTable = null;
-            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lSchemaTable);
+            this.DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lSchemaTable);
             if (IsExistsBrand(lSchemaTable) && !IsWithoutBrandID(ATableName))
             {
                 lSql += " and (m_brand_id = ?)";

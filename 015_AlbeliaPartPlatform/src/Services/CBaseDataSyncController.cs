@@ -67,7 +67,7 @@ namespace Albelia.PartPlatform.Services
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
 
             DataTable dt = null;
-            long v_i = DataSvc.GetDataTable(SQL, out dt, out m_ErrorObj, parameters);
+            long v_i = DataSvc.GetDataTable(SQL, ref dt, ref m_ErrorObj, parameters);
             // A failed query returns null. A query with no rows returns the empty request table
             // without a SchemaInfo property.
             if (v_i > 0)
@@ -89,7 +89,7 @@ namespace Albelia.PartPlatform.Services
                             ExDataTable SchemaInfo = null;
                             // If the schema cannot be read, the table keeps its request row but
                             // has no entry in SchemaInfo.
-                            bool IsSuccess = DataSvc.GetSpecifyTableSchemaInfo(TableName, out SchemaInfo, out m_ErrorObj);
+                            bool IsSuccess = DataSvc.GetSpecifyTableSchemaInfo(TableName, out SchemaInfo, ref m_ErrorObj);
                             if (IsSuccess)
                             {
                                 esResult.Tables.Add(SchemaInfo);
@@ -117,7 +117,7 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] parameters = null;
                 this.DataSvc.CreateDBParameters(1, out parameters);
 
-                this.DataSvc.GetDataTable(strSql, out m_PublishTable, out m_ErrorObj, parameters);
+                this.DataSvc.GetDataTable(strSql, ref m_PublishTable, ref m_ErrorObj, parameters);
 
                 CreatePublishSchema();
             }

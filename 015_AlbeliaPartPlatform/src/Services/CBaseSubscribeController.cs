@@ -130,12 +130,12 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] updateParams = null;//更新的列参数 
                 IDataParameter field = null;
                 IDataParameter[] VoidParams = null;//查询过滤时的条件参数
-                this.DataSvc.CreateDBParameters(1, ref updateParams);
+                this.DataSvc.CreateDBParameters(1, out updateParams);
                 field = updateParams[0];
                 field.ParameterName = "m_pricegrade";
                 field.DbType = DbType.Int32;
                 field.Value = ExConvert.ToInt32(ltRow["m_pricegrade"]);
-                this.DataSvc.CreateDBParameters(2, ref VoidParams);
+                this.DataSvc.CreateDBParameters(2, out VoidParams);
                 VoidParams[0].Value = brandid;
                 VoidParams[1].Value = materialcolorid;
                 if (updateParams != null)
@@ -191,7 +191,7 @@ namespace Albelia.PartPlatform.Services
             bool vResult = false;
             string vFilter = string.Format("{0} = ?", "m_brand_id");
             IDataParameter[] vParams = null;
-            this.DataSvc.CreateDBParameters(1, ref vParams);
+            this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = ABrandID;
             vResult = (this.DataSvc.Delete(ATableName, vFilter, vParams) > 0);
             return vResult;

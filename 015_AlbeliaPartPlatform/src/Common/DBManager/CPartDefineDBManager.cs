@@ -9,7 +9,6 @@ using Albelia.PartPlatform.Common.DBManager;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common.Data;
-using quaveTia.Common.Entity;
 namespace Albelia.PartPlatform.Common.DBManager
 {
     /// <summary>
@@ -654,7 +653,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             using (DataSvc)
             {
                 if (DataSvc.Select("T_Model_PartDefine", selectStr,
-                    p_SetValueStr, ref p_PartDefineTable, p_Params) > 0)
+                    p_SetValueStr, out p_PartDefineTable, p_Params) > 0)
                 {
                     if ((p_PartDefineTable != null) && (p_PartDefineTable.Rows.Count > 0))
                     {
@@ -1878,7 +1877,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             IDataParameter[] p_Params = null;
             DataSvc.CreateDBParameters(1, out p_Params);
             p_Params[0].Value = ABrandID;
-            DataSvc.GetDataTable(p_TempConstrains, out p_Return, p_Params);
+            DataSvc.GetDataTable(p_TempConstrains, ref p_Return, p_Params);
             return p_Return;
         }
         #endregion

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using quaveTia.Common;
-using quaveTia.Common.Filter;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;

@@ -31,7 +31,8 @@ namespace Albelia.BizPlatform.Common
         ///<summary>
         ///所有单据状态
         ///</summary>
-        All = 99
+        All = 99,
+        osNone = UnKnow
     }
     #endregion
     /// <summary>

@@ -1,14 +1,9 @@
 using System.Text.RegularExpressions;
 using quaveTia.Common;
-using quaveTia.Common.StatusCode;
 using System.Data;
 using quaveTia.Common.Data;
 using Albelia.BizPlatform.Services;
 using Albelia.BizPlatform.Common;
-using Albelia.BizPlatform.ServiceInterfaces;
-using Albelia.PartPlatform.Core;
-using Albelia.PartPlatform.ServiceInterfaces;
-using Albelia.BizPlatform.ServiceInterfaces.BrandData;
 
 namespace Albelia.BizPlatform.Services
 {
@@ -85,7 +80,7 @@ namespace Albelia.BizPlatform.Services
                             ExDataTable TableSchema = null;
                             // A table whose schema cannot be read stays in the list but gets no
                             // entry in SchemaInfo.
-                            if (DataSvc.GetSpecifyTableSchemaInfo(TableName, ref TableSchema, ref m_ErrorObj))
+                            if (DataSvc.GetSpecifyTableSchemaInfo(TableName, out TableSchema, ref m_ErrorObj))
                             {
                                 Schema.Tables.Add(TableSchema);
                             }
@@ -107,7 +102,7 @@ namespace Albelia.BizPlatform.Services
             {
                 string SQL = string.Format("select * from {0}", AFilterTableName);
                 IDataParameter[] Parameters = null;
-                DataSvc.CreateDBParameters(1, ref Parameters);
+                DataSvc.CreateDBParameters(1, out Parameters);
                 // The name is put straight into the SQL text, so the query runs only for names
                 // that pass the pattern check. Otherwise the empty schema is used.
                 if (IsSafeTableName(AFilterTableName))

@@ -1,8 +1,6 @@
 using quaveTia.Common.Data;
 using quaveTia.Common;
 using Albelia.BizPlatform.Common;
-using Albelia.BizPlatform.ServiceInterfaces.BrandData;
-using Albelia.BizPlatform.ServiceInterfaces;
 
 namespace Albelia.BizPlatform.Services
 {

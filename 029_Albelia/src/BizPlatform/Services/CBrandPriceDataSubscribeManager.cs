@@ -33,14 +33,14 @@ namespace Albelia.BizPlatform.Services
 					{
 						string tableName = row[TDataRequestTableField.Name].ToString();
 						ExDataTable tableSchema = null;
-						base.DataSvc.GetSpecifyTableSchemaInfo(tableName, ref tableSchema);
+						base.DataSvc.GetSpecifyTableSchemaInfo(tableName, out tableSchema);
 						IDataParameter[] dataParameterArray = null;
 						if (this.IsExistsBrand(tableSchema))
 						{
 							if (!CCommonOperation.SameText(tableName, "T_Expert_Fact"))
 							{
 								sql = string.Format("select max(m_row_version) as m_lasttime from {0} where (m_brand_id = ?)", tableName);
-								base.DataSvc.CreateDBParameters(1, ref dataParameterArray);
+								base.DataSvc.CreateDBParameters(1, out dataParameterArray);
 								dataParameterArray[0].Value = ABrandID;
 							}
 							else

@@ -123,7 +123,7 @@ namespace Albelia.BizPlatform.Services
 						sql = string.Format("insert into {0}({1}) values({2}) ", ((DataTable)ATable).TableName, fieldBuilder.ToString(), valueBuilder.ToString());
 					}
 					long affectedRows = 0L;
-					result = this.DataSvc.Execute(sql, ref affectedRows, ref this.m_ErrorObj, dataParameters.ToArray()) > 0L;
+					result = this.DataSvc.Execute(sql, out affectedRows, ref this.m_ErrorObj, dataParameters.ToArray()) > 0L;
 					if (!result)
 					{
 						break;
@@ -132,10 +132,10 @@ namespace Albelia.BizPlatform.Services
 				else
 				{
 					sql = string.Format("delete from {0}  where {1} = ? ", ((DataTable)ATable).TableName, "m_sync_id");
-					this.DataSvc.CreateDBParameters(1, ref dataParameterArray);
+					this.DataSvc.CreateDBParameters(1, out dataParameterArray);
 					dataParameterArray[0].Value = syncId;
 					long affectedRows = 0L;
-					result = this.DataSvc.Execute(sql, ref affectedRows, ref errorObj, dataParameterArray) > 0L;
+					result = this.DataSvc.Execute(sql, out affectedRows, ref errorObj, dataParameterArray) > 0L;
 					if (!result)
 					{
 						break;

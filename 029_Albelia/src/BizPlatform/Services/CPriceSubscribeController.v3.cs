@@ -67,7 +67,7 @@ namespace Albelia.BizPlatform.Services
 		private void CreateRequestTable(ref ExDataTable ATable)
 		{
 			ExDataTable lvTables = null;
-			DataSvc.GetUserTables(ref lvTables);
+			DataSvc.GetUserTables(out lvTables);
 
 			DataRow lvRow;
 			if ((lvTables != null) && (lvTables.Rows.Count > 0))
@@ -133,7 +133,7 @@ namespace Albelia.BizPlatform.Services
 			string lvFilter = string.Format("");
 			IDataParameter[] lvParams = null;
 			DataTable lvATable = null;
-			if (DataSvc.Select("T_DataSync_log", "*", lvFilter, ref lvATable, lvParams) > 0)
+			if (DataSvc.Select("T_DataSync_log", "*", lvFilter, out lvATable, lvParams) > 0)
 			{
 				this.TransactSyncLog(ref lvATable);
 			}
@@ -149,7 +149,7 @@ namespace Albelia.BizPlatform.Services
 		private void TransactSyncLog(ref DataTable ATable)
 		{
 			ExDataTable lvTables = null;
-			DataSvc.GetUserTables(ref lvTables);
+			DataSvc.GetUserTables(out lvTables);
 
 			if ((ATable != null) && (ATable.Rows.Count > 0) &&
 				(lvTables != null) && (lvTables.Rows.Count > 0))
@@ -168,7 +168,7 @@ namespace Albelia.BizPlatform.Services
 					if (lvTableLogRow == null)
 					{
 						lvTableSchema = null;
-						DataSvc.GetSpecifyTableSchemaInfo(lvTableName, ref lvTableSchema);
+						DataSvc.GetSpecifyTableSchemaInfo(lvTableName, out lvTableSchema);
 						if (lvTableSchema != null)
 						{
 							lvTableSchemaRow = lvTableSchema.Rows.Find("m_row_version");
@@ -206,12 +206,12 @@ namespace Albelia.BizPlatform.Services
 			IDataParameter[] lvParams = null;
 
 			ExDataTable lvSchemaTable = null;
-			DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lvSchemaTable);
+			DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lvSchemaTable);
 			if (IsExistsFields(lvSchemaTable, "m_row_version"))
 			{
 				string lvFields = string.Format(" max({0}) as m_lasttime", "m_row_version");
 				DataTable lvTable = null;
-				if ((DataSvc.Select(ATableName, lvFields, lvFilter, ref lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
+				if ((DataSvc.Select(ATableName, lvFields, lvFilter, out lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
 				{
 					lvResult = ExConvert.ToInt64(lvTable.Rows[0]["m_lasttime"]);
 				}
@@ -237,20 +237,20 @@ namespace Albelia.BizPlatform.Services
 			IDataParameter[] lvParams = null;
 
 			ExDataTable lvSchemaTable = null;
-			DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lvSchemaTable);
+			DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lvSchemaTable);
 			if (IsExistsFields(lvSchemaTable, "m_row_version"))
 			{
 				if (IsExistsBrand(lvSchemaTable))
 				{
 					lvFilter = string.Format("m_brand_id = ?");
 
-					DataSvc.CreateDBParameters(1, ref lvParams);
+					DataSvc.CreateDBParameters(1, out lvParams);
 					lvParams[0].Value = ABrandID;
 				}
 
 				string lvFields = string.Format(" max({0}) as m_lasttime", "m_row_version");
 				DataTable lvTable = null;
-				if ((DataSvc.Select(ATableName, lvFields, lvFilter, ref lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
+				if ((DataSvc.Select(ATableName, lvFields, lvFilter, out lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
 				{
 					lvResult = ExConvert.ToInt64(lvTable.Rows[0]["m_lasttime"]);
 				}
@@ -300,13 +300,13 @@ namespace Albelia.BizPlatform.Services
 			IDataParameter[] lvParams = null;
 			IDataParameter lvParam = null;
 
-			DataSvc.CreateDBParameters(1, ref lvParams);
+			DataSvc.CreateDBParameters(1, out lvParams);
 			lvParam = lvParams[0];
 			lvParam.ParameterName = "m_row_version";
 			lvParam.DbType = DbType.Int64;
 			lvParam.Value = ARowversion;
 
-			DataSvc.CreateDBParameters(1, ref lvTableNameParams);
+			DataSvc.CreateDBParameters(1, out lvTableNameParams);
 			lvTableNameParams[0].Value = ATableName;
 			DataSvc.Update("T_DataSync_log", lvFilter, lvParams, lvTableNameParams);
 		}
@@ -317,7 +317,7 @@ namespace Albelia.BizPlatform.Services
 			IDataParameter[] lvParams = null;
 			IDataParameter lvParam = null;
 
-			DataSvc.CreateDBParameters(2, ref lvParams);
+			DataSvc.CreateDBParameters(2, out lvParams);
 			lvParam = lvParams[0];
 			lvParam.ParameterName = "m_table_name";
 			lvParam.DbType = DbType.String;
@@ -366,13 +366,13 @@ namespace Albelia.BizPlatform.Services
 
 				lvParams = null;
 
-				DataSvc.CreateDBParameters(1, ref lvRowValues);
+				DataSvc.CreateDBParameters(1, out lvRowValues);
 				lvParam = lvRowValues[0];
 				lvParam.ParameterName = "m_pricegrade";
 				lvParam.DbType = DbType.Int32;
 				lvParam.Value = ExConvert.ToInt32(lvRow["m_pricegrade"]);
 
-				DataSvc.CreateDBParameters(2, ref lvParams);
+				DataSvc.CreateDBParameters(2, out lvParams);
 				lvParams[0].Value = lvBrandID;
 				lvParams[1].Value = lvMaterialColorID;
 				if (lvRowValues != null)
@@ -516,7 +516,7 @@ namespace Albelia.BizPlatform.Services
 			//增加统计分析类别
 			IDataParameter[] lvParams = null;
 			IDataParameter lvParam = null;
-			DataSvc.CreateDBParameters(8, ref lvParams);
+			DataSvc.CreateDBParameters(8, out lvParams);
 			//设置参数
 			lvParam = lvParams[0];
 			lvParam.ParameterName = "m_brand_id";
@@ -571,11 +571,11 @@ namespace Albelia.BizPlatform.Services
 			IDataParameter[] lvWhereParams = null;
 			IDataParameter[] lvRowParams = null;
 			IDataParameter lvParam = null;
-			DataSvc.CreateDBParameters(6, ref lvRowParams);
-			DataSvc.CreateDBParameters(2, ref lvWhereParams);
+			DataSvc.CreateDBParameters(6, out lvRowParams);
+			DataSvc.CreateDBParameters(2, out lvWhereParams);
 			string lvFilter = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_statsort_id");
 
-			DataSvc.CreateDBParameters(8, ref lvRowParams);
+			DataSvc.CreateDBParameters(8, out lvRowParams);
 			//设置参数
 			lvParam = lvRowParams[0];
 			lvParam.ParameterName = "m_brand_id";
@@ -651,12 +651,12 @@ namespace Albelia.BizPlatform.Services
 				lvStatSortName = lvRow["m_name"].ToString();
 				lvFilter = string.Format("({0} = ?) and (({1} is null ) or ({2} = 0))", "m_statsort_id", "m_sync_id", "m_sync_id");
 				lvParams = null;
-				DataSvc.CreateDBParameters(1, ref lvParams);
+				DataSvc.CreateDBParameters(1, out lvParams);
 				//设置参数
 				lvParams[0].Value = lvStatSortID;
 				lvFields = "*";
 				lvTable = null;
-				if (DataSvc.Select("T_StatSort", lvFields, lvFilter, ref lvTable, lvParams) > 0)
+				if (DataSvc.Select("T_StatSort", lvFields, lvFilter, out lvTable, lvParams) > 0)
 				{
 					if (DeleteStatRelation(lvTable))
 					{
@@ -701,7 +701,7 @@ namespace Albelia.BizPlatform.Services
 					"m_statsort_id", "m_statdetail_id");
 
 				lvParams = null;
-				DataSvc.CreateDBParameters(4, ref lvParams);
+				DataSvc.CreateDBParameters(4, out lvParams);
 				//设置参数
 				lvParams[0].Value = lvBrandID;
 				lvParams[1].Value = lvComponentCode;
@@ -742,7 +742,7 @@ namespace Albelia.BizPlatform.Services
 					"m_sync_id", "m_sync_id");
 
 				lvParams = null;
-				DataSvc.CreateDBParameters(4, ref lvParams);
+				DataSvc.CreateDBParameters(4, out lvParams);
 				//设置参数
 				lvParams[0].Value = lvBrandID;
 				lvParams[1].Value = lvComponentCode;
@@ -771,7 +771,7 @@ namespace Albelia.BizPlatform.Services
 			{
 				string lvFilter = string.Format("({0} = ?)", "m_statsort_id");
 				IDataParameter[] lvParams = null;
-				DataSvc.CreateDBParameters(1, ref lvParams);
+				DataSvc.CreateDBParameters(1, out lvParams);
 				foreach (DataRow lvRow in ATable.Rows)
 				{
 					lvParams[0].Value = lvRow["m_statsort_id"];
@@ -800,7 +800,7 @@ namespace Albelia.BizPlatform.Services
 			{
 				string lvFilter = string.Format("({0} = ?)", "m_statdetail_id");
 				IDataParameter[] lvParams = null;
-				DataSvc.CreateDBParameters(1, ref lvParams);
+				DataSvc.CreateDBParameters(1, out lvParams);
 				foreach (DataRow lvRow in ATable.Rows)
 				{
 					lvParams[0].Value = lvRow["m_statdetail_id"];
@@ -845,12 +845,12 @@ namespace Albelia.BizPlatform.Services
 
 				lvFilter = string.Format("({0} = ?) and (({1} is null ) or ({2} = 0))", "m_name", "m_sync_id", "m_sync_id");
 				lvParams = null;
-				DataSvc.CreateDBParameters(1, ref lvParams);
+				DataSvc.CreateDBParameters(1, out lvParams);
 				//设置参数
 				lvParams[0].Value = lvStatName;
 				lvFields = "*";
 				lvTable = null;
-				if (DataSvc.Select("T_StatDetail", lvFields, lvFilter, ref lvTable, lvParams) > 0)
+				if (DataSvc.Select("T_StatDetail", lvFields, lvFilter, out lvTable, lvParams) > 0)
 				{
 					if (DeleteStatRelationByStatItem(lvTable))
 					{
@@ -887,7 +887,7 @@ namespace Albelia.BizPlatform.Services
 			//增加统计分析类别
 			IDataParameter[] lvParams = null;
 			IDataParameter lvParam = null;
-			DataSvc.CreateDBParameters(6, ref lvParams);
+			DataSvc.CreateDBParameters(6, out lvParams);
 			//设置参数
 			lvParam = lvParams[0];
 			lvParam.ParameterName = "m_statdetail_id";
@@ -933,7 +933,7 @@ namespace Albelia.BizPlatform.Services
 			IDataParameter[] lvRowParams = null;
 			IDataParameter lvParam = null;
 			string lvFilter = string.Format("{0} = ?", "m_statdetail_id");
-			DataSvc.CreateDBParameters(6, ref lvRowParams);
+			DataSvc.CreateDBParameters(6, out lvRowParams);
 			//设置参数
 			lvParam = lvRowParams[0];
 			lvParam.ParameterName = "m_statdetail_id";
@@ -966,7 +966,7 @@ namespace Albelia.BizPlatform.Services
 			lvParam.Value = ARow["m_row_version"];
 
 
-			DataSvc.CreateDBParameters(1, ref lvWhereParams);
+			DataSvc.CreateDBParameters(1, out lvWhereParams);
 
 			lvWhereParams[0].Value = ARow["m_statdetail_id"];
 
@@ -998,7 +998,7 @@ namespace Albelia.BizPlatform.Services
 			//增加统计分析类别
 			IDataParameter[] lvParams = null;
 			IDataParameter lvParam = null;
-			DataSvc.CreateDBParameters(6, ref lvParams);
+			DataSvc.CreateDBParameters(6, out lvParams);
 			//设置参数
 			lvParam = lvParams[0];
 			lvParam.ParameterName = "m_brand_id";
@@ -1046,7 +1046,7 @@ namespace Albelia.BizPlatform.Services
 			string lvFilter = string.Format("({0} = ?) and ({1} = ?) and ({2} = ?) and ({3} = ?)",
 				"m_brand_id", "m_component_code",
 				"m_statsort_id", "m_statdetail_id");
-			DataSvc.CreateDBParameters(6, ref lvRowParams);
+			DataSvc.CreateDBParameters(6, out lvRowParams);
 			//设置参数
 			lvParam = lvRowParams[0];
 			lvParam.ParameterName = "m_brand_id";
@@ -1078,7 +1078,7 @@ namespace Albelia.BizPlatform.Services
 			lvParam.DbType = DbType.Int64;
 			lvParam.Value = ARow["m_row_version"];
 
-			DataSvc.CreateDBParameters(4, ref lvWhereParams);
+			DataSvc.CreateDBParameters(4, out lvWhereParams);
 			lvWhereParams[0].Value = ARow["m_brand_id"];
 			lvWhereParams[1].Value = ARow["m_component_code"];
 			lvWhereParams[2].Value = ARow["m_statsort_id"];
@@ -1105,14 +1105,14 @@ namespace Albelia.BizPlatform.Services
 			string lvStatSortName = ARow["m_name"].ToString();
 			string lvFilter = string.Format("({0} = ?) and ({1} <> ?)", "m_name", "m_statsort_id");
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(2, ref lvParams);
+			DataSvc.CreateDBParameters(2, out lvParams);
 			//设置参数
 			lvParams[0].Value = lvStatSortName;
 			lvParams[1].Value = lvStatSortID;
 
 			string lvFields = "count(1) as m_count";
 			DataTable lvTable = null;
-			if ((DataSvc.Select("T_StatSort", lvFields, lvFilter, ref lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
+			if ((DataSvc.Select("T_StatSort", lvFields, lvFilter, out lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
 			{
 				lvResult = ExConvert.ToInt32(lvTable.Rows[0]["m_count"]) > 0;
 			}
@@ -1127,13 +1127,13 @@ namespace Albelia.BizPlatform.Services
 			string lvStatDetailID = ARow["m_statdetail_id"].ToString();
 			string lvFilter = string.Format("({0} = ?)", "m_statdetail_id");
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(1, ref lvParams);
+			DataSvc.CreateDBParameters(1, out lvParams);
 			//设置参数
 			lvParams[0].Value = lvStatDetailID;
 
 			string lvFields = "count(1) as m_count";
 			DataTable lvTable = null;
-			if ((DataSvc.Select("T_StatDetail", lvFields, lvFilter, ref lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
+			if ((DataSvc.Select("T_StatDetail", lvFields, lvFilter, out lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
 			{
 				lvResult = ExConvert.ToInt32(lvTable.Rows[0]["m_count"]) > 0;
 			}
@@ -1150,7 +1150,7 @@ namespace Albelia.BizPlatform.Services
 				"m_brand_id", "m_component_code",
 				"m_statsort_id", "m_statdetail_id");
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(4, ref lvParams);
+			DataSvc.CreateDBParameters(4, out lvParams);
 			//设置参数
 			lvParams[0].Value = ARow["m_brand_id"].ToString();
 			lvParams[1].Value = ARow["m_component_code"].ToString();
@@ -1159,7 +1159,7 @@ namespace Albelia.BizPlatform.Services
 
 			string lvFields = "count(1) as m_count";
 			DataTable lvTable = null;
-			if ((DataSvc.Select("T_Stat_Relation", lvFields, lvFilter, ref lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
+			if ((DataSvc.Select("T_Stat_Relation", lvFields, lvFilter, out lvTable, lvParams) > 0) && (lvTable != null) && (lvTable.Rows.Count > 0))
 			{
 				lvResult = ExConvert.ToInt32(lvTable.Rows[0]["m_count"]) > 0;
 			}
@@ -1185,7 +1185,7 @@ namespace Albelia.BizPlatform.Services
 		{
 			string lvWhere = "m_brand_id = ?";
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(1, ref lvParams);
+			DataSvc.CreateDBParameters(1, out lvParams);
 			lvParams[0].Value = ABrandID;
 			DataSvc.Delete(ATableName, lvWhere, lvParams);
 		}
@@ -1333,7 +1333,7 @@ namespace Albelia.BizPlatform.Services
 				return lvResult;
 			}
 			ExDataTable lvLocalSchema = null;
-			DataSvc.GetSpecifyTableSchemaInfo(ATable.TableName, ref lvLocalSchema);
+			DataSvc.GetSpecifyTableSchemaInfo(ATable.TableName, out lvLocalSchema);
 			if (lvLocalSchema == null)
 			{
 				return lvResult;
@@ -1365,12 +1365,12 @@ namespace Albelia.BizPlatform.Services
 				{ //删除
 					lvAction = string.Format("delete from {0}  where {1} = ? ",
 					   ATable.TableName, "m_sync_id");
-					DataSvc.CreateDBParameters(1, ref lvParams);
+					DataSvc.CreateDBParameters(1, out lvParams);
 					lvParams[0].Value = lvSyncId;
 					long lvRowsAffects = 0;
 					long lvDeletedRowversion = ExConvert.ToInt64(lvRow["m_row_version"]);
 					lvMaxRowversion = GetMaxValue(lvMaxRowversion, lvDeletedRowversion);
-					lvResult = DataSvc.Execute(lvAction, ref lvRowsAffects, ref lvMsg, lvParams) > 0;
+					lvResult = DataSvc.Execute(lvAction, out lvRowsAffects, ref lvMsg, lvParams) > 0;
 					if (!lvResult) break;
 					else continue;
 				}
@@ -1470,7 +1470,7 @@ namespace Albelia.BizPlatform.Services
 				long lvRowsChanged = 0;
 				// Any failed statement stops the loop, and the version stamp after the loop is
 				// then skipped.
-				lvResult = DataSvc.Execute(lvAction, ref lvRowsChanged, ref this.m_ErrorObj, lvList.ToArray()) > 0;
+				lvResult = DataSvc.Execute(lvAction, out lvRowsChanged, ref this.m_ErrorObj, lvList.ToArray()) > 0;
 				if (!lvResult)
 				{
 					break;
@@ -1490,7 +1490,7 @@ namespace Albelia.BizPlatform.Services
 		private bool IsLocalTable(string ATableName)
 		{
 			ExDataTable lvTables = null;
-			DataSvc.GetUserTables(ref lvTables);
+			DataSvc.GetUserTables(out lvTables);
 			if (lvTables != null)
 			{
 				foreach (DataRow lvTableRow in lvTables.Rows)
@@ -1516,21 +1516,21 @@ namespace Albelia.BizPlatform.Services
 
 			//执行查询条件
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(2, ref lvParams);
+			DataSvc.CreateDBParameters(2, out lvParams);
 			lvParams[0].Value = AMaxRowversion;
 			lvParams[1].Value = ASyncID;
 			long lvRowsAffected = 0;
-			lvResult = DataSvc.Execute(lvAction, ref lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
+			lvResult = DataSvc.Execute(lvAction, out lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
 
 			if (lvRowsAffected == 0)
 			{
 				ExDataTable lvSchemaTable = null;
-				DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lvSchemaTable);
+				DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lvSchemaTable);
 				if (IsExistsBrand(lvSchemaTable))
 				{
 					lvAction = string.Format("insert into {0}({1},{2},{3},{4}) values(?,?,?,1) ",
 						ATableName, "m_sync_id", "m_row_version", "m_brand_id", "m_rec_state");
-					DataSvc.CreateDBParameters(3, ref lvParams);
+					DataSvc.CreateDBParameters(3, out lvParams);
 					lvParams[0].Value = ASyncID;
 					lvParams[1].Value = AMaxRowversion;
 					lvParams[2].Value = ABrandID;
@@ -1539,7 +1539,7 @@ namespace Albelia.BizPlatform.Services
 				{
 					lvAction = string.Format("insert into {0}({1},{2},{3}) values(?,?,1) ",
 						ATableName, "m_sync_id", "m_row_version", "m_rec_state");
-					DataSvc.CreateDBParameters(2, ref lvParams);
+					DataSvc.CreateDBParameters(2, out lvParams);
 					lvParams[0].Value = ASyncID;
 					lvParams[1].Value = AMaxRowversion;
 				}
@@ -1549,7 +1549,7 @@ namespace Albelia.BizPlatform.Services
 				// update's outcome.
 				try
 				{
-					lvResult = DataSvc.Execute(lvAction, ref lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
+					lvResult = DataSvc.Execute(lvAction, out lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
 				}
 				catch
 				{
@@ -1570,10 +1570,10 @@ namespace Albelia.BizPlatform.Services
 
 			//执行查询条件
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(1, ref lvParams);
+			DataSvc.CreateDBParameters(1, out lvParams);
 			lvParams[0].Value = AMaxRowversion;
 			long lvRowsAffected = 0;
-			lvResult = DataSvc.Execute(lvAction, ref lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
+			lvResult = DataSvc.Execute(lvAction, out lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
 
 			if (lvRowsAffected == 0)
 			{
@@ -1582,7 +1582,7 @@ namespace Albelia.BizPlatform.Services
 
 				try
 				{
-					lvResult = DataSvc.Execute(lvAction, ref lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
+					lvResult = DataSvc.Execute(lvAction, out lvRowsAffected, ref this.m_ErrorObj, lvParams) > 0;
 				}
 				catch
 				{
@@ -1632,7 +1632,7 @@ namespace Albelia.BizPlatform.Services
 
 			//执行查询条件
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(1, ref lvParams);
+			DataSvc.CreateDBParameters(1, out lvParams);
 			lvParams[0].Value = ASyncID;
 			DataTable lvTable = null;
 
@@ -1796,7 +1796,7 @@ namespace Albelia.BizPlatform.Services
 
 					long lvRowsChanged = 0;
 					lvParams = lvList.ToArray();
-					lvResult = DataSvc.Execute(lvAction, ref lvRowsChanged, ref this.m_ErrorObj, lvParams) > 0;
+					lvResult = DataSvc.Execute(lvAction, out lvRowsChanged, ref this.m_ErrorObj, lvParams) > 0;
 					if (!lvResult)
 					{
 						break;
@@ -1822,12 +1822,12 @@ namespace Albelia.BizPlatform.Services
 			{
 				string lvFilter = string.Format("({0} = ?)", "m_brand_id");
 				IDataParameter[] lvParams = null;
-				DataSvc.CreateDBParameters(1, ref lvParams);
+				DataSvc.CreateDBParameters(1, out lvParams);
 				lvParams[0].Value = ABrandID;
 
 				DataTable lvTable = null;
 				string lvFields = "m_price_publish_version";
-				m_DataSvc.Select("T_Brand_Milestone", lvFields, lvFilter, ref lvTable, lvParams);
+				m_DataSvc.Select("T_Brand_Milestone", lvFields, lvFilter, out lvTable, lvParams);
 				if ((lvTable != null) && (lvTable.Rows.Count > 0))
 				{
 					lvResult = ExConvert.ToInt64(lvTable.Rows[0]["m_price_publish_version"]);
@@ -1861,12 +1861,12 @@ namespace Albelia.BizPlatform.Services
 						lvParams = null;
 						lvParam = null;
 
-						DataSvc.CreateDBParameters(1, ref lvParam);
+						DataSvc.CreateDBParameters(1, out lvParam);
 						lvDataParam = lvParam[0];
 						lvDataParam.ParameterName = "m_price_publish_version";
 						lvDataParam.DbType = DbType.Int64;
 						lvDataParam.Value = AVersion;
-						DataSvc.CreateDBParameters(1, ref lvParams);
+						DataSvc.CreateDBParameters(1, out lvParams);
 						lvParams[0].Value = ABrandID;
 
 						lvResult = DataSvc.Update("T_Brand_Milestone", lvFilter, lvParam, lvParams) > 0;
@@ -1878,7 +1878,7 @@ namespace Albelia.BizPlatform.Services
 						lvDataParam = null;
 						lvParam = null;
 
-						DataSvc.CreateDBParameters(2, ref lvParams);
+						DataSvc.CreateDBParameters(2, out lvParams);
 						lvDataParam = lvParams[0];
 						lvDataParam.ParameterName = "m_brand_id";
 						lvDataParam.DbType = DbType.String;
@@ -1910,11 +1910,11 @@ namespace Albelia.BizPlatform.Services
 
 			string lvFilter = string.Format("({0} = ?) ", "m_brand_id");
 			IDataParameter[] lvParams = null;
-			DataSvc.CreateDBParameters(1, ref lvParams);
+			DataSvc.CreateDBParameters(1, out lvParams);
 			lvParams[0].Value = ABrandID;
 
 			string lvFields = "*";
-			DataSvc.Select("T_Brand_Milestone", lvFields, lvFilter, ref lvTable, lvParams);
+			DataSvc.Select("T_Brand_Milestone", lvFields, lvFilter, out lvTable, lvParams);
 
 			return lvTable;
 

@@ -64,7 +64,7 @@ namespace Albelia.BizPlatform.Services
         private void CreateRequestTable(ref ExDataTable ATable)
         {
             ExDataTable lTable = null;
-            DataSvc.GetUserTables(ref lTable);
+            DataSvc.GetUserTables(out lTable);
             if (lTable != null && lTable.Rows.Count > 0)
             {
                 string liTableName = string.Empty;
@@ -90,7 +90,7 @@ namespace Albelia.BizPlatform.Services
         private void CreateRequestTable(string ABrandID, ref ExDataTable ATable)
         {
             ExDataTable lTable =null;
-            DataSvc.GetUserTables(ref lTable);
+            DataSvc.GetUserTables(out lTable);
             if (lTable != null && lTable.Rows.Count > 0)
             {
                 string liTableName = string.Empty;
@@ -154,7 +154,7 @@ namespace Albelia.BizPlatform.Services
             string lFilter = string.Format("");
             IDataParameter[] lPs = null;
             DataTable lSyncLogTable = null;
-            if (DataSvc.Select("T_DataSync_log", "*", lFilter, ref lSyncLogTable, lPs) > 0)
+            if (DataSvc.Select("T_DataSync_log", "*", lFilter, out lSyncLogTable, lPs) > 0)
             {
                 TransactSyncLog(ref lSyncLogTable);
             }
@@ -165,7 +165,7 @@ namespace Albelia.BizPlatform.Services
         private void TransactSyncLog(ref DataTable ATable)
         {
             ExDataTable lTable = null;
-            DataSvc.GetUserTables(ref lTable);
+            DataSvc.GetUserTables(out lTable);
             if (ATable != null && ATable.Rows.Count > 0 &&
                 lTable != null && lTable.Rows.Count > 0)
             {
@@ -187,7 +187,7 @@ namespace Albelia.BizPlatform.Services
                     if (lRequestRow == null)
                     {
                         lSchemaTable = null;
-                        DataSvc.GetSpecifyTableSchemaInfo(liTableName, ref lSchemaTable);
+                        DataSvc.GetSpecifyTableSchemaInfo(liTableName, out lSchemaTable);
                         if (lSchemaTable != null)
                         {
                             lRowVersionRow = lSchemaTable.Rows.Find("m_row_version");
@@ -217,12 +217,12 @@ namespace Albelia.BizPlatform.Services
             string lFilter = "";
             IDataParameter[] lPs = null;
             ExDataTable lSchemaTable = null;
-            DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lSchemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lSchemaTable);
             if (IsExistsFields(lSchemaTable, "m_row_version"))
             {
                 string lFields = string.Format(" max({0}) as m_lasttime", "m_row_version");
                 DataTable lTable = null;
-                if (DataSvc.Select(ATableName, lFields, lFilter, ref lTable, lPs) > 0)
+                if (DataSvc.Select(ATableName, lFields, lFilter, out lTable, lPs) > 0)
                 {
                     if (lTable != null && lTable.Rows.Count > 0)
                     {
@@ -244,20 +244,20 @@ namespace Albelia.BizPlatform.Services
             string lFilter = "";
             IDataParameter[] lPs = null;
             ExDataTable lSchemaTable = null;
-            DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lSchemaTable);
+            DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lSchemaTable);
             if (IsExistsFields(lSchemaTable, "m_row_version"))
             {
                 if(IsExistsBrand(lSchemaTable))
                 {
                     lFilter = "m_brand_id = ?";
 
-                    DataSvc.CreateDBParameters(1, ref lPs);
+                    DataSvc.CreateDBParameters(1, out lPs);
                     lPs[0].Value = ABrandID;
                 }
 
                 string lFields = string.Format(" max({0}) as m_lasttime", "m_row_version");
                 DataTable lTable = null;
-                if (DataSvc.Select(ATableName, lFields, lFilter, ref lTable, lPs) > 0)
+                if (DataSvc.Select(ATableName, lFields, lFilter, out lTable, lPs) > 0)
                 {
                     if (lTable != null && lTable.Rows.Count > 0)
                     {
@@ -311,13 +311,13 @@ namespace Albelia.BizPlatform.Services
             IDataParameter lUpdateField = null;
 
             IDataParameter[] lFilterPs = null;
-            DataSvc.CreateDBParameters(1, ref lUpdateFields);
+            DataSvc.CreateDBParameters(1, out lUpdateFields);
             lUpdateField = lUpdateFields[0];
             lUpdateField.ParameterName = "m_row_version";
             lUpdateField.DbType = System.Data.DbType.Int64;
             lUpdateField.Value = ARowversion;
 
-            DataSvc.CreateDBParameters(1, ref lFilterPs);
+            DataSvc.CreateDBParameters(1, out lFilterPs);
             lFilterPs[0].Value = ATableName;
             DataSvc.Update(ATableName, lFilter, lUpdateFields, lFilterPs);
         }
@@ -327,7 +327,7 @@ namespace Albelia.BizPlatform.Services
             string lFilter = string.Format("{0} = ?", "m_table_name");
             IDataParameter[] lFields = null;
             IDataParameter lField = null;
-            DataSvc.CreateDBParameters(2, ref lFields);
+            DataSvc.CreateDBParameters(2, out lFields);
             lField = lFields[0];
             lField.ParameterName = "T_DataSync_log";
             lField.DbType = System.Data.DbType.String;
@@ -376,13 +376,13 @@ namespace Albelia.BizPlatform.Services
                 lP = null;
                 lFilterPs = null;
 
-                DataSvc.CreateDBParameters(1, ref lPs);
+                DataSvc.CreateDBParameters(1, out lPs);
                 lP = lPs[0];
                 lP.ParameterName  = "m_pricegrade";
                 lP.DbType = DbType.Int32;
                 lP.Value = ExConvert.ToInt32(row["m_pricegrade"]);
 
-                DataSvc.CreateDBParameters(2, ref lFilterPs);
+                DataSvc.CreateDBParameters(2, out lFilterPs);
                 lFilterPs[0].Value = lBrandID;
                 lFilterPs[1].Value = lMatarialColorID;
                 if(lPs!= null)
@@ -503,7 +503,7 @@ namespace Albelia.BizPlatform.Services
 
             IDataParameter[] lPs = null;
             IDataParameter lP = null;
-            DataSvc.CreateDBParameters(8, ref lPs);
+            DataSvc.CreateDBParameters(8, out lPs);
 
             #region 插入数据
             lP = lPs[0];
@@ -564,8 +564,8 @@ namespace Albelia.BizPlatform.Services
             IDataParameter[] lFilterPs = null;
             IDataParameter[] lPs = null;
             IDataParameter lP = null;
-            DataSvc.CreateDBParameters(2, ref lFilterPs);
-            DataSvc.CreateDBParameters(8, ref lPs);
+            DataSvc.CreateDBParameters(2, out lFilterPs);
+            DataSvc.CreateDBParameters(8, out lPs);
             #endregion
 
             #region 构造数据库所需数据
@@ -638,7 +638,7 @@ namespace Albelia.BizPlatform.Services
 
             IDataParameter[] lPs = null;
             IDataParameter lP = null;
-            DataSvc.CreateDBParameters(6, ref lPs);
+            DataSvc.CreateDBParameters(6, out lPs);
 
             #region 构造插入数据
             lP = lPs[0];
@@ -692,7 +692,7 @@ namespace Albelia.BizPlatform.Services
             IDataParameter[] lPs = null;
             IDataParameter lP = null;
 
-            DataSvc.CreateDBParameters(6, ref lPs);
+            DataSvc.CreateDBParameters(6, out lPs);
 
             #region 构造数据内容
             lP = lPs[0];
@@ -726,7 +726,7 @@ namespace Albelia.BizPlatform.Services
             lP.Value = ARow["m_row_version"];
             #endregion
 
-            DataSvc.CreateDBParameters(1, ref lFilterPs);
+            DataSvc.CreateDBParameters(1, out lFilterPs);
             lFilterPs[0].Value =ARow["m_statdetail_id"];
             #endregion
 
@@ -759,7 +759,7 @@ namespace Albelia.BizPlatform.Services
             IDataParameter[] lPs = null;
             IDataParameter lP = null;
 
-            DataSvc.CreateDBParameters(6, ref lPs);
+            DataSvc.CreateDBParameters(6, out lPs);
             #region 构造插入数据
             lP = lPs[0];
             lP.ParameterName = "m_brand_id";
@@ -812,7 +812,7 @@ namespace Albelia.BizPlatform.Services
 
             IDataParameter[] lFilterPs = null;
 
-            DataSvc.CreateDBParameters(6, ref lPs);
+            DataSvc.CreateDBParameters(6, out lPs);
 
             #region 构造数据内容
             lP = lPs[0];
@@ -845,7 +845,7 @@ namespace Albelia.BizPlatform.Services
             lP.DbType = System.Data.DbType.Int64;
             lP.Value = ARow["m_row_version"];
 
-            DataSvc.CreateDBParameters(4, ref lFilterPs);
+            DataSvc.CreateDBParameters(4, out lFilterPs);
             lFilterPs[0].Value = ARow["m_brand_id"];
             lFilterPs[1].Value = ARow["m_component_code"];
             lFilterPs[2].Value = ARow["m_statsort_id"];
@@ -869,14 +869,14 @@ namespace Albelia.BizPlatform.Services
 
             string lFilter = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_statsort_id");
             IDataParameter[] lFilterPs = null;
-            DataSvc.CreateDBParameters(2, ref lFilterPs);
+            DataSvc.CreateDBParameters(2, out lFilterPs);
             lFilterPs[0].Value = lBrandID;
             lFilterPs[1].Value = lStatSortID;
 
             string lFieds = "count(1) as m_count";
             DataTable lTable = null;
 
-            if (DataSvc.Select("T_StatSort", lFieds, lFilter, ref lTable, lFilterPs) > 0)
+            if (DataSvc.Select("T_StatSort", lFieds, lFilter, out lTable, lFilterPs) > 0)
             {
                 if (lTable != null && lTable.Rows.Count > 0)
                 {
@@ -898,13 +898,13 @@ namespace Albelia.BizPlatform.Services
 
             string lFilter = string.Format("({0} = ?)", "m_statdetail_id");
             IDataParameter[] lFilterPs = null;
-            DataSvc.CreateDBParameters(1, ref lFilterPs);
+            DataSvc.CreateDBParameters(1, out lFilterPs);
             lFilterPs[0].Value = lStatDetailId;
 
             string lFieds = "count(1) as m_count";
             DataTable lTable = null;
 
-            if (DataSvc.Select("T_StatDetail", lFieds, lFilter, ref lTable, lFilterPs) > 0)
+            if (DataSvc.Select("T_StatDetail", lFieds, lFilter, out lTable, lFilterPs) > 0)
             {
                 if (lTable != null && lTable.Rows.Count > 0)
                 {
@@ -925,7 +925,7 @@ namespace Albelia.BizPlatform.Services
             #region 构造数据条件
             string lFilter = string.Format("({0} = ?) and ({1} = ?) and ({2} = ?) and ({3} = ?)", "m_brand_id", "m_component_code", "m_statsort_id", "m_statdetail_id");
             IDataParameter[] lFilterPs = null;
-            DataSvc.CreateDBParameters(4, ref lFilterPs);
+            DataSvc.CreateDBParameters(4, out lFilterPs);
             lFilterPs[0].Value = ARow["m_brand_id"].ToString(); 
             lFilterPs[1].Value = ARow["m_component_code"].ToString();
             lFilterPs[2].Value = ARow["m_statsort_id"].ToString();
@@ -935,7 +935,7 @@ namespace Albelia.BizPlatform.Services
             string lFieds = "count(1) as m_count";
             DataTable lTable = null;
 
-            if (DataSvc.Select("T_Stat_Relation", lFieds, lFilter, ref lTable, lFilterPs) > 0)
+            if (DataSvc.Select("T_Stat_Relation", lFieds, lFilter, out lTable, lFilterPs) > 0)
             {
                 if (lTable != null && lTable.Rows.Count > 0)
                 {
@@ -965,7 +965,7 @@ namespace Albelia.BizPlatform.Services
 
             string lDeleteFilter = "m_brand_id = ?";
             IDataParameter[] lDelteFieldsPs = null;
-            DataSvc.CreateDBParameters(1, ref lDelteFieldsPs);
+            DataSvc.CreateDBParameters(1, out lDelteFieldsPs);
             lDelteFieldsPs[0].Value = ABrandID;
 
             DataSvc.Delete(ATableName, lDeleteFilter, lDelteFieldsPs);
@@ -1094,7 +1094,7 @@ namespace Albelia.BizPlatform.Services
                 if (lRecState == 1)
                 {
                     lSql = string.Format("delete from {0}  where {1} = ? ", ATable.TableName, "m_sync_id");
-                    DataSvc.CreateDBParameters(1, ref lPs);
+                    DataSvc.CreateDBParameters(1, out lPs);
                     lPs[0].Value = lSyncID;
 
                     long lRecordsAffected = 0;
@@ -1103,7 +1103,7 @@ namespace Albelia.BizPlatform.Services
                     // table.
                     long lMaxV = ExConvert.ToInt64(lRow["m_row_version"]);
                     lMaxRowversion = GetMaxValue(lMaxRowversion, lMaxV);
-                    lResult = DataSvc.Execute(lSql, ref lRecordsAffected, ref lError, lPs) > 0;
+                    lResult = DataSvc.Execute(lSql, out lRecordsAffected, ref lError, lPs) > 0;
 
                     if (lResult)
                     {
@@ -1210,7 +1210,7 @@ namespace Albelia.BizPlatform.Services
                 }
 
                 long lRecordsAffected2 = 0;
-                lResult = DataSvc.Execute(lSql, ref lRecordsAffected2, ref m_ErrorObj, lUpdateParms.ToArray()) > 0;
+                lResult = DataSvc.Execute(lSql, out lRecordsAffected2, ref m_ErrorObj, lUpdateParms.ToArray()) > 0;
                 if (!lResult)
                 {
                     break;
@@ -1241,22 +1241,22 @@ namespace Albelia.BizPlatform.Services
 
             string lSql = string.Format("update {0} set {1} = ? where m_sync_id = ? ", ATableName, "m_row_version");
             IDataParameter[] lPs = null;
-            DataSvc.CreateDBParameters(2, ref lPs);
+            DataSvc.CreateDBParameters(2, out lPs);
             lPs[0].Value = AMaxRowversion;
             lPs[1].Value = ASyncID;
 
             long lEffited = 0;
-            lResult = DataSvc.Execute(lSql, ref lEffited, ref m_ErrorObj, lPs) > 0;
+            lResult = DataSvc.Execute(lSql, out lEffited, ref m_ErrorObj, lPs) > 0;
             if (lEffited == 0)
             {
                 ExDataTable lSchemaTable = null;
-                DataSvc.GetSpecifyTableSchemaInfo(ATableName, ref lSchemaTable);
+                DataSvc.GetSpecifyTableSchemaInfo(ATableName, out lSchemaTable);
                 if (IsExistsBrand(lSchemaTable))
                 {
                     lSql = string.Format("insert into {0}({1},{2},{3},{4}) values(?,?,?,1) "
                                                 , ATableName, "m_sync_id", "m_row_version", "m_brand_id", "m_rec_state");
 
-                    DataSvc.CreateDBParameters(3, ref lPs);
+                    DataSvc.CreateDBParameters(3, out lPs);
                     lPs[0].Value = ASyncID;
                     lPs[1].Value = AMaxRowversion;
                     lPs[2].Value = ABrandID;
@@ -1265,13 +1265,13 @@ namespace Albelia.BizPlatform.Services
                 {
                     lSql = string.Format("insert into {0}({1},{2},{3}) values(?,?,1) "
                                                                                             , ATableName, "m_sync_id", "m_row_version", "m_rec_state");
-                    DataSvc.CreateDBParameters(2, ref lPs);
+                    DataSvc.CreateDBParameters(2, out lPs);
                     lPs[0].Value = ASyncID;
                     lPs[1].Value = AMaxRowversion;
                 }
                 try
                 {
-                    lResult = DataSvc.Execute(lSql, ref lEffited, ref m_ErrorObj, lPs) > 0;
+                    lResult = DataSvc.Execute(lSql, out lEffited, ref m_ErrorObj, lPs) > 0;
                 }
                 catch
                 {
@@ -1293,18 +1293,18 @@ namespace Albelia.BizPlatform.Services
 
             string lSql = string.Format("update {0} set {1} = ? ", ATableName, "m_row_version");
             IDataParameter[] lPs = null;
-            DataSvc.CreateDBParameters(1, ref lPs);
+            DataSvc.CreateDBParameters(1, out lPs);
             lPs[0].Value = AMaxRowversion;
 
             long lEffited = 0;
-            lResult = DataSvc.Execute(lSql, ref lEffited, ref m_ErrorObj, lPs) > 0;
+            lResult = DataSvc.Execute(lSql, out lEffited, ref m_ErrorObj, lPs) > 0;
             if (lEffited == 0)
             {
                 lSql = string.Format("insert into {0}({1})" + " values(?) "
                                             , ATableName, "m_row_version");
                 try
                 {
-                    lResult = DataSvc.Execute(lSql, ref lEffited, ref m_ErrorObj, lPs) > 0;
+                    lResult = DataSvc.Execute(lSql, out lEffited, ref m_ErrorObj, lPs) > 0;
                 }
                 catch
                 {
@@ -1353,7 +1353,7 @@ namespace Albelia.BizPlatform.Services
             string lSql = string.Format("select count(1) as m_count from {0} where m_sync_id = ?", ATableName);
 
             IDataParameter[] lPs = null;
-            DataSvc.CreateDBParameters(1, ref lPs);
+            DataSvc.CreateDBParameters(1, out lPs);
             lPs[0].Value = ASyncID;
 
             DataTable lSchemaData = null;
@@ -1501,7 +1501,7 @@ namespace Albelia.BizPlatform.Services
 
                     long lRecordsAffected = 0;
                     lPs = lUpdateParms.ToArray();
-                    lResult = DataSvc.Execute(lSql, ref lRecordsAffected, ref m_ErrorObj, lPs) > 0;
+                    lResult = DataSvc.Execute(lSql, out lRecordsAffected, ref m_ErrorObj, lPs) > 0;
                     if (!lResult)
                     {
                         break;
@@ -1591,7 +1591,7 @@ namespace Albelia.BizPlatform.Services
                 ExDataTable lMaxVersionValue = default(ExDataTable);
                 string lFields = "m_publish_version";
 
-                m_DataSvc.Select("T_Brand_Milestone", lFields, "", ref lMaxVersionValue);
+                m_DataSvc.Select("T_Brand_Milestone", lFields, "", out lMaxVersionValue, null);
                 if (lMaxVersionValue != null && lMaxVersionValue.Rows.Count > 0)
                 {
                     lResult = ExConvert.ToInt64(lMaxVersionValue.Rows[0][lFields]);

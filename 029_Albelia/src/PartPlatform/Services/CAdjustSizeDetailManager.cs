@@ -54,7 +54,7 @@ namespace Albelia.PartPlatform.Services
 
                     // result stays null when nothing matches or the select fails. Errors reach the
                     // caller through ASysData.
-                    if (this.DataSvc.Select(CDefineWapper.CrossTable_AdjustSize_Detail, lFields, lTranSqlStr, ref lTable, lDataParameters, ref anErrorObj) > 0)
+                    if (this.DataSvc.Select(CDefineWapper.CrossTable_AdjustSize_Detail, lFields, lTranSqlStr, out lTable, lDataParameters, ref anErrorObj) > 0)
                     {
                         result = lTable.Vdata;
                     }

@@ -1,8 +1,6 @@
 using System;
 using quaveTia.Common;
-using quaveTia.Common.Ddo;
 using System.Data;
-using quaveTia.Common.Internal.Wordflow.v1;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common;
@@ -87,7 +85,7 @@ namespace Albelia.PartPlatform.Services
                     IDataParameter lDbParam = null;
                     // Five parameters in the order of the column list below: brand, mode ID, code,
                     // name, state.
-                    DataSvc.CreateDBParameters(5, ref lDbParams);
+                    DataSvc.CreateDBParameters(5, out lDbParams);
                     DataSvc.BeginTrans(ref AErrorObj);
                     if (AErrorObj.IsOK)
                     {
@@ -245,7 +243,7 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] lDbParams = null;
             IDataParameter lDbParam = null;
             //m_brand_id,m_adjustmode_id,m_size_spec,m_size_sn,m_size_value,m_rec_state
-            DataSvc.CreateDBParameters(6, ref lDbParams);
+            DataSvc.CreateDBParameters(6, out lDbParams);
             lDbParam = lDbParams[0];
             SetValue(FieldNameDefine.ITEM_BRAND_ID, DbType.String, ARow, ref lDbParam);
             lDbParam = lDbParams[1];
@@ -327,8 +325,8 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] lParams = null;
                 IDataParameter[] lDbParams = null;
                 IDataParameter lDbParam = null;
-                DataSvc.CreateDBParameters(3, ref lDbParams);
-                DataSvc.CreateDBParameters(1, ref lParams);
+                DataSvc.CreateDBParameters(3, out lDbParams);
+                DataSvc.CreateDBParameters(1, out lParams);
 
                 DataSvc.BeginTrans(ref AErrorObj);
                 if (AErrorObj.IsOK)
@@ -390,8 +388,8 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] lParams = null;
                 IDataParameter[] lDbParams = null;
                 IDataParameter lDbParam = null;
-                DataSvc.CreateDBParameters(4, ref lDbParams);
-                DataSvc.CreateDBParameters(1, ref lParams);
+                DataSvc.CreateDBParameters(4, out lDbParams);
+                DataSvc.CreateDBParameters(1, out lParams);
                 DataSvc.BeginTrans(ref AErrorObj);
                 if (AErrorObj.IsOK)
                 {
@@ -511,8 +509,8 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] lDbParams = null;
                 IDataParameter lDbParam = null;
 
-                DataSvc.CreateDBParameters(1, ref lDbParams);
-                DataSvc.CreateDBParameters(1, ref lParams);
+                DataSvc.CreateDBParameters(1, out lDbParams);
+                DataSvc.CreateDBParameters(1, out lParams);
                 DataSvc.BeginTrans(ref AErrorObj);
                 if (AErrorObj.IsOK)
                 {
@@ -573,12 +571,12 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] lDb1 = null;
             IDataParameter[] lDbParams = null;
             IDataParameter lDbParam = null;
-            DataSvc.CreateDBParameters(1, ref lDb1);
+            DataSvc.CreateDBParameters(1, out lDb1);
             lDbParam = lDb1[0];
             lDbParam.ParameterName = FieldNameDefine.ITEM_STATE;
             lDbParam.DbType = DbType.Int16;
             lDbParam.Value = RecordState.DeleteRecord;
-            DataSvc.CreateDBParameters(2, ref lDbParams);
+            DataSvc.CreateDBParameters(2, out lDbParams);
             lDbParams[0].Value = ABrandID;
             lDbParams[1].Value = AModeID;
 
@@ -720,7 +718,7 @@ namespace Albelia.PartPlatform.Services
                 string lTitle = string.Format("{0} = ?", FieldNameDefine.MODE_BRAND_ID);
                 CCommonOperation.TransactSQLString(ref lTitle);
                 IDataParameter[] lParams = null;
-                DataSvc.CreateDBParameters(1, ref lParams);
+                DataSvc.CreateDBParameters(1, out lParams);
                 lParams[0].Value = ABrandID;
                 string lFieldList = "*";
 
@@ -729,7 +727,7 @@ namespace Albelia.PartPlatform.Services
                 {
                     // Filters by brand only, so schemes in every record state are returned,
                     // including those marked deleted. The result is null when no row matches.
-                    if (DataSvc.Select(TableNameDefine.NAME_SIZEADJUST_MODE, lFieldList, lTitle, ref lTable, lParams, ref lErrorObj) > 0)
+                    if (DataSvc.Select(TableNameDefine.NAME_SIZEADJUST_MODE, lFieldList, lTitle, out lTable, lParams, ref lErrorObj) > 0)
                     {
                         lResult = lTable.Vdata;
                     }
@@ -766,12 +764,12 @@ namespace Albelia.PartPlatform.Services
                     string lTitle = string.Format("({0} = ?) and ({1} = ?)", FieldNameDefine.MODE_BRAND_ID,FieldNameDefine.MODE_MODEID);
                     CCommonOperation.TransactSQLString(ref lTitle);
                     IDataParameter[] lParams = null;
-                    DataSvc.CreateDBParameters(2, ref lParams);
+                    DataSvc.CreateDBParameters(2, out lParams);
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = AModeID;
                     string lFieldList = "*";
                     ExDataTable lModeTable = null;
-                    if (DataSvc.Select(TableNameDefine.NAME_SIZEADJUST_MODE, lFieldList, lTitle, ref lModeTable, lParams, ref lErrorObj) > 0)
+                    if (DataSvc.Select(TableNameDefine.NAME_SIZEADJUST_MODE, lFieldList, lTitle, out lModeTable, lParams, ref lErrorObj) > 0)
                     {
                         lModeTable.TableName = TableNameDefine.NAME_SIZEADJUST_MODE;
                         lResultDs.Tables.Add(lModeTable);
@@ -779,7 +777,7 @@ namespace Albelia.PartPlatform.Services
                         ExDataTable lItemTable = null;
                         // Reuses the brand and mode ID parameters from the scheme query, in the
                         // same order.
-                        if (DataSvc.Select(TableNameDefine.NAME_SIZEADJUST_ITEM, lFieldList, lTitle, ref lItemTable, lParams, ref lErrorObj) > 0)
+                        if (DataSvc.Select(TableNameDefine.NAME_SIZEADJUST_ITEM, lFieldList, lTitle, out lItemTable, lParams, ref lErrorObj) > 0)
                         {
                             lItemTable.TableName = TableNameDefine.NAME_SIZEADJUST_ITEM;
                             lResultDs.Tables.Add(lItemTable);

@@ -200,7 +200,7 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(1, ref Params);
+            DataSvc.CreateDBParameters(1, out Params);
 
             Params[0].Value = AccountCode;
 
@@ -224,7 +224,7 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code", "m_brand_id");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(2, ref Params);
+            DataSvc.CreateDBParameters(2, out Params);
 
             Params[0].Value = AccountCode;
             Params[1].Value = ABrandID;
@@ -249,7 +249,7 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code", "m_brand_id");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(2, ref Params);
+            DataSvc.CreateDBParameters(2, out Params);
 
             Params[0].Value = AccountCode;
             Params[1].Value = ABrandID;
@@ -257,7 +257,7 @@ namespace Albelia.PartPlatform.Services
             DataTable ResultTable = null;
 
             // The select yields one count row. The brand exists only if that count is above zero.
-            if (DataSvc.Select("T_BrandInfo", "count(1) as m_count", Filter, ref ResultTable, Params) > 0)
+            if (DataSvc.Select("T_BrandInfo", "count(1) as m_count", Filter, out ResultTable, Params) > 0)
             {
                 if ((ResultTable != null) && (ResultTable.Rows.Count > 0))
                 {
@@ -285,7 +285,7 @@ namespace Albelia.PartPlatform.Services
 
             // These five columns are the only ones an update changes. Account code and brand ID
             // act only as the filter, and other columns keep their stored values.
-            DataSvc.CreateDBParameters(5, ref Param);
+            DataSvc.CreateDBParameters(5, out Param);
 
             TmpField = Param[0];
             SetValue("m_brand_name", DbType.String, ARow, ref TmpField);
@@ -307,7 +307,7 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code", "m_brand_id");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(2, ref Params);
+            DataSvc.CreateDBParameters(2, out Params);
             Params[0].Value = AccountCode;
             Params[1].Value = ABrandID;
 
@@ -363,7 +363,7 @@ namespace Albelia.PartPlatform.Services
             string Filter = " ";
             IDataParameter[] Params = null;
             ExDataTable ResultTable = null;
-            if (DataSvc.Select("T_BrandInfo", "*", Filter, ref ResultTable, Params) > 0)
+            if (DataSvc.Select("T_BrandInfo", "*", Filter, out ResultTable, Params) > 0)
             {
                 if ((ResultTable != null) && (ResultTable.Rows.Count > 0))
                 {
@@ -387,14 +387,14 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code", "m_is_custom");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(2, ref Params);
+            DataSvc.CreateDBParameters(2, out Params);
 
             Params[0].Value = AccountCode;
             Params[1].Value = 0;
 
             ExDataTable SysTable = null;
 
-            if (DataSvc.Select("T_BrandInfo", "*", Filter, ref SysTable, Params) > 0)
+            if (DataSvc.Select("T_BrandInfo", "*", Filter, out SysTable, Params) > 0)
             {
                 // As in QueryBrandInfoByAccountCode, custom rows from every account are merged in,
                 // and only when the account has rows matching the filter.
@@ -436,13 +436,13 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code", "m_is_custom", "m_is_custom");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(1, ref Params);
+            DataSvc.CreateDBParameters(1, out Params);
 
             Params[0].Value = AccountCode;
 
             ExDataTable SysTable = null;
 
-            if (DataSvc.Select("T_BrandInfo", "*", Filter, ref SysTable, Params) > 0)
+            if (DataSvc.Select("T_BrandInfo", "*", Filter, out SysTable, Params) > 0)
             {
                 // Custom brands are merged in without any account filter. They are only fetched
                 // when the account select returns a positive count; otherwise the result is null.
@@ -481,7 +481,7 @@ namespace Albelia.PartPlatform.Services
                 "m_account_code", "m_is_owner");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(2, ref Params);
+            DataSvc.CreateDBParameters(2, out Params);
 
             Params[0].Value = AccountCode;
             // Own-label brands are the rows of the account whose m_is_owner flag is 1.
@@ -489,7 +489,7 @@ namespace Albelia.PartPlatform.Services
 
             ExDataTable ResultTable = null;
 
-            if (DataSvc.Select("T_BrandInfo", "*", Filter, ref ResultTable, Params) > 0)
+            if (DataSvc.Select("T_BrandInfo", "*", Filter, out ResultTable, Params) > 0)
             {
                 if ((ResultTable != null) && (ResultTable.Rows.Count > 0))
                 {
@@ -510,7 +510,7 @@ namespace Albelia.PartPlatform.Services
                 "m_is_custom");
 
             IDataParameter[] Params = null;
-            DataSvc.CreateDBParameters(1, ref Params);
+            DataSvc.CreateDBParameters(1, out Params);
 
             // The local database is given a boolean for the flag, and the other databases the
             // integer 1. Both values select rows marked custom.
@@ -524,7 +524,7 @@ namespace Albelia.PartPlatform.Services
             }
 
             ExDataTable Result = null;
-            DataSvc.Select("T_BrandInfo", "*", Filter, ref Result, Params);
+            DataSvc.Select("T_BrandInfo", "*", Filter, out Result, Params);
             return Result;
         }
         #endregion 查询数据库相关

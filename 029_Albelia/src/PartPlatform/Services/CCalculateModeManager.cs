@@ -3,7 +3,6 @@ using System.Data;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.DBServer;
 
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
@@ -46,7 +45,7 @@ namespace Albelia.PartPlatform.Services
 
 			// The count must match the indices filled below, 0 to 12. Add a parameter here when
 			// adding a field.
-			DataSvc.CreateDBParameters(13, ref ParamArray);
+			DataSvc.CreateDBParameters(13, out ParamArray);
 
 			//开启事务
 			DataSvc.BeginTrans(ref AErrorObj);
@@ -243,7 +242,7 @@ namespace Albelia.PartPlatform.Services
 
 			// The parameters get no names and are bound in order to the ? marks, so the value
 			// order must follow the filter: brand, group, grade name.
-			DataSvc.CreateDBParameters(3, ref ParamArray);
+			DataSvc.CreateDBParameters(3, out ParamArray);
 
 			ParamArray[0].Value = ABrandID;
 			ParamArray[1].Value = APriceGroupID;
@@ -251,7 +250,7 @@ namespace Albelia.PartPlatform.Services
 
 			string SelectFields = "count(1) as m_count";
 			DataTable ResultTable = null;
-			if (DataSvc.Select(TPriceGroupPriceGradeDefine.TableName, SelectFields, FilterCondition, ref ResultTable, ParamArray) > 0)
+			if (DataSvc.Select(TPriceGroupPriceGradeDefine.TableName, SelectFields, FilterCondition, out ResultTable, ParamArray) > 0)
 			{
 				if (ResultTable != null && ResultTable.Rows.Count > 0)
 				{
@@ -270,7 +269,7 @@ namespace Albelia.PartPlatform.Services
 			IDataParameter[] ParamArray = null;
 			IDataParameter Param = null;
 
-			DataSvc.CreateDBParameters(4, ref ParamArray);
+			DataSvc.CreateDBParameters(4, out ParamArray);
 			//品牌编码
 			Param = ParamArray[0];
 			Param.ParameterName = TPriceGroupPriceGradeDefine.BrandID;
@@ -308,7 +307,7 @@ namespace Albelia.PartPlatform.Services
 
 			IDataParameter[] ParamArray = null;
 
-			DataSvc.CreateDBParameters(1, ref PartParamArray);
+			DataSvc.CreateDBParameters(1, out PartParamArray);
 			//价格等级值
 			Param = PartParamArray[0];
 			Param.ParameterName = TPriceGroupPriceGradeDefine.Value;
@@ -317,7 +316,7 @@ namespace Albelia.PartPlatform.Services
 
 			// Condition values in filter order. Only the value column in PartParamArray is
 			// changed.
-			DataSvc.CreateDBParameters(3, ref ParamArray);
+			DataSvc.CreateDBParameters(3, out ParamArray);
 			ParamArray[0].Value = ABrandID;
 			ParamArray[1].Value = APriceGroupID;
 			ParamArray[2].Value = AGradeName;
@@ -339,7 +338,7 @@ namespace Albelia.PartPlatform.Services
 
 			IDataParameter[] ParamArray = null;
 
-			DataSvc.CreateDBParameters(2, ref ParamArray);
+			DataSvc.CreateDBParameters(2, out ParamArray);
 			ParamArray[0].Value = ABrandID;
 			ParamArray[1].Value = APriceGroupID;
 
@@ -356,7 +355,7 @@ namespace Albelia.PartPlatform.Services
 
 			IDataParameter[] ParamArray = null;
 
-			DataSvc.CreateDBParameters(3, ref ParamArray);
+			DataSvc.CreateDBParameters(3, out ParamArray);
 			ParamArray[0].Value = ABrandID;
 			ParamArray[1].Value = APriceGroupID;
 			ParamArray[2].Value = AGradeName;
@@ -383,14 +382,14 @@ namespace Albelia.PartPlatform.Services
 			IDataParameter PartParam = null;
 			IDataParameter[] ParamArray = null;
 
-			DataSvc.CreateDBParameters(1, ref PartParamArray);
+			DataSvc.CreateDBParameters(1, out PartParamArray);
 
 			PartParam = PartParamArray[0];
 			PartParam.ParameterName = "m_rec_state";
 			PartParam.DbType = DbType.Int16;
 			PartParam.Value = 1;
 
-			DataSvc.CreateDBParameters(2, ref ParamArray);
+			DataSvc.CreateDBParameters(2, out ParamArray);
 
 			ParamArray[0].Value = ABrnadID;
 			ParamArray[1].Value = AModeID;
@@ -419,7 +418,7 @@ namespace Albelia.PartPlatform.Services
 			IDataParameter PartParam = null;
 			IDataParameter[] ParamArrayCond = null;
 
-			DataSvc.CreateDBParameters(1, ref PartParamArray);
+			DataSvc.CreateDBParameters(1, out PartParamArray);
 
 			PartParam = PartParamArray[0];
 			PartParam.ParameterName = "m_rec_state";
@@ -427,7 +426,7 @@ namespace Albelia.PartPlatform.Services
 			PartParam.Value = 1;
 
 			//组织参数
-			DataSvc.CreateDBParameters(1, ref ParamArrayCond);
+			DataSvc.CreateDBParameters(1, out ParamArrayCond);
 
 			//开启事务
 			DataSvc.BeginTrans(ref AErrorObj);
@@ -560,10 +559,10 @@ namespace Albelia.PartPlatform.Services
 			string FilterCondition = string.Format("{0} = ?", "m_rid");
 			CCommonOperation.TransactSQLString(ref FilterCondition);
 
-			DataSvc.CreateDBParameters(1, ref ConditionParam);
+			DataSvc.CreateDBParameters(1, out ConditionParam);
 			// Eleven values, indices 0 to 10. The condition parameter is kept apart so that only
 			// these columns are set.
-			DataSvc.CreateDBParameters(11, ref ParamArray);
+			DataSvc.CreateDBParameters(11, out ParamArray);
 
 			//开启事务
 			DataSvc.BeginTrans(ref AErrorObj);
@@ -858,7 +857,7 @@ namespace Albelia.PartPlatform.Services
 				CCommonOperation.TransactSQLString(ref FilterCondition);
 				IDataParameter[] ParamArray = null;
 
-				DataSvc.CreateDBParameters(1, ref ParamArray);
+				DataSvc.CreateDBParameters(1, out ParamArray);
 				ParamArray[0].Value = ABrandID;
 
 				using (IDataAccess DataAccessService = DataSvc)
@@ -868,7 +867,7 @@ namespace Albelia.PartPlatform.Services
 
 					ExDataTable strAppDataTable = null;
 
-					if(DataSvc.Select("T_Price_CalculateMode", SelectFields, FilterCondition, ref strAppDataTable, ParamArray, ref AErrorObj) > 0)
+					if(DataSvc.Select("T_Price_CalculateMode", SelectFields, FilterCondition, out strAppDataTable, ParamArray, ref AErrorObj) > 0)
 					{
 						// Grade columns are added only after the select, so the ten values travel
 						// with each mode row to the client.
@@ -903,12 +902,12 @@ namespace Albelia.PartPlatform.Services
 			CCommonOperation.TransactSQLString(ref FilterCondition);
 
 			IDataParameter[] ParamArray = null;
-			DataSvc.CreateDBParameters(2, ref ParamArray);
+			DataSvc.CreateDBParameters(2, out ParamArray);
 			ParamArray[0].Value = ABrandID;
 			ParamArray[1].Value = APriceGroupID;
 
 			DataTable ResultTable = null;
-			if (DataSvc.Select(TPriceGroupPriceGradeDefine.TableName, "*", FilterCondition, ref ResultTable, ParamArray) > 0)
+			if (DataSvc.Select(TPriceGroupPriceGradeDefine.TableName, "*", FilterCondition, out ResultTable, ParamArray) > 0)
 			{
 				if (ResultTable != null && ResultTable.Rows.Count > 0)
 				{
@@ -962,7 +961,7 @@ namespace Albelia.PartPlatform.Services
 				CCommonOperation.TransactSQLString(ref FilterCondition);
 
 				IDataParameter[] ParamArray = null;
-				DataSvc.CreateDBParameters(2, ref ParamArray);
+				DataSvc.CreateDBParameters(2, out ParamArray);
 				ParamArray[0].Value = ABrandID;
 				ParamArray[1].Value = AModeID;
 
@@ -973,7 +972,7 @@ namespace Albelia.PartPlatform.Services
 
 					ExDataTable strAppDataTable = null;
 
-					if(DataSvc.Select("T_Price_CalculateMode", SelectFields, FilterCondition, ref strAppDataTable, ParamArray, ref AErrorObj) > 0)
+					if(DataSvc.Select("T_Price_CalculateMode", SelectFields, FilterCondition, out strAppDataTable, ParamArray, ref AErrorObj) > 0)
 					{
 						ExpandPriceGradeField(strAppDataTable);
 						foreach (DataRow ARow in strAppDataTable.Rows)

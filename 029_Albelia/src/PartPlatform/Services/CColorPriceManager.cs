@@ -4,7 +4,6 @@ using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 
-using Albelia.Common.Data;
 using Albelia.PartPlatform.Common.Interfaces;
 
 namespace Albelia.PartPlatform.Services
@@ -110,7 +109,7 @@ namespace Albelia.PartPlatform.Services
                     this.DataSvc.Select(CDefineWapper.CrossTable_PartModel_MaterialColor,
                                          "count(1) as " + CDefineWapper.PartModel_Count,
                                          lTranSqlStr,
-                                         ref lTable, lDataParametersView);
+                                         out lTable, lDataParametersView);
 
                     // When the count query returns no table, result keeps its previous value. The
                     // first row then stops the batch, while a later row is skipped.
@@ -206,7 +205,7 @@ namespace Albelia.PartPlatform.Services
                     if (this.DataSvc.Select(CDefineWapper.CrossTable_PartModel_MaterialColor,
                                             lFields,
                                             lTranSqlStr,
-                                            ref lTable, lDataParameters, ref anErrorObj) > 0)
+                                            out lTable, lDataParameters, ref anErrorObj) > 0)
                     {
                         result = lTable.Vdata;
                     }
@@ -264,7 +263,7 @@ namespace Albelia.PartPlatform.Services
                     if (this.DataSvc.Select(CDefineWapper.CrossTable_PartModel_MaterialColor,
                                             lFields,
                                             lTranSqlStr,
-                                            ref lTable, lDataParameters, ref anErrorObj) > 0)
+                                            out lTable, lDataParameters, ref anErrorObj) > 0)
                     {
                         result = lTable.Vdata;
                     }

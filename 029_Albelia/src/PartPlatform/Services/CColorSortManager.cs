@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Collections.Generic;
-using Albelia.PartPlatform.Common.Consts;
 
 namespace Albelia.PartPlatform.Services
 {
@@ -34,7 +33,7 @@ namespace Albelia.PartPlatform.Services
                     " and (m_parentsort_id = ?) " +
                     "order by m_minorIndex asc";
                 IDataParameter[] vParams = null;
-                m_DataSvc.CreateDBParameters(2, ref vParams);
+                m_DataSvc.CreateDBParameters(2, out vParams);
                 vParams[0].Value = ABrandID;
                 vParams[1].Value = AParentSortID;
 
@@ -74,14 +73,14 @@ namespace Albelia.PartPlatform.Services
                 string vCondition = string.Format("{0} = ?", "m_brand_id");
                 CCommonOperation.TransactSQLString(ref vCondition);
                 IDataParameter[] vParams = null;
-                DataSvc.CreateDBParameters(1, ref vParams);
+                DataSvc.CreateDBParameters(1, out vParams);
                 vParams[0].Value = ABrandID;
 
                 using (IDataAccess vSelfDataSvc = GetDataSvc(ABrandID))
                 {
                     ExDataTable vResultTable = null;
                     string vFields = string.Format("{0},{1},{2},{3},{4},{5}", "m_id", "m_brand_id", "m_parentsort_id", "m_sort_id", "m_sort_code", "m_caption");
-                    if (vSelfDataSvc.Select("T_Model_MaterialColorSort", vFields, vCondition, ref vResultTable, vParams, ref vErrorMsg) > 0)
+                    if (vSelfDataSvc.Select("T_Model_MaterialColorSort", vFields, vCondition, out vResultTable, vParams, ref vErrorMsg) > 0)
                     {
                         vResult = vResultTable.Vdata;
                     }

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 
 using quaveTia.Common;
-using quaveTia.Common.IB4P;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.DBManager;
@@ -120,7 +119,7 @@ namespace Albelia.PartPlatform.Services
 
             // In update set-lists and inserts, ParameterName is the column being written. In
             // where-lists only the position matters.
-            this.DataSvc.CreateDBParameters(1, ref lUpdateParams);
+            this.DataSvc.CreateDBParameters(1, out lUpdateParams);
             lParam = lUpdateParams[0];
             lParam.ParameterName = "m_rec_state";
             lParam.DbType = DbType.Int16;
@@ -130,7 +129,7 @@ namespace Albelia.PartPlatform.Services
 
             // Where-parameters are bound by position to the '?' marks in lQryString, so their
             // order must follow the order of the columns in that string.
-            this.DataSvc.CreateDBParameters(2, ref lWhereParams);
+            this.DataSvc.CreateDBParameters(2, out lWhereParams);
             lWhereParams[0].Value = ABrandID;
             lWhereParams[1].Value = ACode;
 
@@ -158,13 +157,13 @@ namespace Albelia.PartPlatform.Services
                                              , "m_brand_id"
                                              , "m_component_id");
 
-            this.DataSvc.CreateDBParameters(1, ref lUpdateParams);
+            this.DataSvc.CreateDBParameters(1, out lUpdateParams);
             lParam = lUpdateParams[0];
             lParam.ParameterName = "m_rec_state";
             lParam.DbType = DbType.Int16;
             lParam.Value = (Int16)1;
 
-            this.DataSvc.CreateDBParameters(2, ref lWhereParams);
+            this.DataSvc.CreateDBParameters(2, out lWhereParams);
             lWhereParams[0].Value = ABrandID;
             lWhereParams[1].Value = AID;
 
@@ -254,7 +253,7 @@ namespace Albelia.PartPlatform.Services
                     // slots is reassigned per row, so no value carries over from the previous row.
                     // Adding a column means raising this count and giving the new column its own
                     // slot index.
-                    this.DataSvc.CreateDBParameters(30, ref lQueryParams);
+                    this.DataSvc.CreateDBParameters(30, out lQueryParams);
 
                     foreach (DataRow row in ATable.Rows)
                     {
@@ -473,7 +472,7 @@ namespace Albelia.PartPlatform.Services
                             {
                                 lParam = null;
 
-                                this.DataSvc.CreateDBParameters(27, ref lQueryParams);
+                                this.DataSvc.CreateDBParameters(27, out lQueryParams);
 
                                 lParam = lQueryParams[0];
                                 this.SetValue("m_component_code", DbType.String, row, ref lParam);
@@ -564,7 +563,7 @@ namespace Albelia.PartPlatform.Services
                             // The row is located by its current brand and component id. The ids
                             // written to AData by BatchAddToDB are the ones that must be sent
                             // here.
-                            this.DataSvc.CreateDBParameters(2, ref lWhereParams);
+                            this.DataSvc.CreateDBParameters(2, out lWhereParams);
                             string lBrandID = row["m_brand_id"].ToString();
                             Int64 lPriceID = row["m_component_id"].ConvertToInt64();
                             lWhereParams[0].Value = lBrandID;
@@ -618,7 +617,7 @@ namespace Albelia.PartPlatform.Services
 
             // Only these four columns are written. The link is keyed by brand, component code,
             // statistics sort and statistics detail.
-            this.DataSvc.CreateDBParameters(4, ref lQueryParams);
+            this.DataSvc.CreateDBParameters(4, out lQueryParams);
 
             lParam = lQueryParams[0];
             lParam.ParameterName = "m_brand_id";
@@ -650,7 +649,7 @@ namespace Albelia.PartPlatform.Services
                                             , "m_statdetail_id");
 
             IDataParameter[] lWhereParams = null;
-            this.DataSvc.CreateDBParameters(2, ref lWhereParams);
+            this.DataSvc.CreateDBParameters(2, out lWhereParams);
 
             lWhereParams[0].Value = AComponentCode;
             lWhereParams[1].Value = AStatDetailID;
@@ -676,12 +675,12 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] lUpdateParams = null;
             IDataParameter[] lWhereParams = null;
 
-            this.DataSvc.CreateDBParameters(1, ref lUpdateParams);
+            this.DataSvc.CreateDBParameters(1, out lUpdateParams);
             IDataParameter lParam = lUpdateParams[0];
             lParam.ParameterName = "m_component_code";
             lParam.Value = ACNewomponentCode;
 
-            this.DataSvc.CreateDBParameters(2, ref lWhereParams);
+            this.DataSvc.CreateDBParameters(2, out lWhereParams);
 
             lWhereParams[0].Value = ABrandID;
             lWhereParams[1].Value = AOldComponentCode;
@@ -894,7 +893,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref lQryString);
 
                 IDataParameter[] lParams = null;
-                this.DataSvc.CreateDBParameters(1, ref lParams);
+                this.DataSvc.CreateDBParameters(1, out lParams);
                 lParams[0].Value = ABrandID;
 
                 ExDataTable lTable = null;
@@ -902,7 +901,7 @@ namespace Albelia.PartPlatform.Services
                 {
                     string lFields = GetFieldNames();
                     // The result is null when the brand has no rows, not an empty table.
-                    if (this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, ref lTable, lParams, ref lErrorObj) > 0)
+                    if (this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, out lTable, lParams, ref lErrorObj) > 0)
                     {
                         result = lTable.Vdata;
                     }
@@ -973,7 +972,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref lQryString);
 
                 IDataParameter[] lParams = null;
-                this.DataSvc.CreateDBParameters(2, ref lParams);
+                this.DataSvc.CreateDBParameters(2, out lParams);
                 lParams[0].Value = ABrandID;
                 lParams[1].Value = ACode;
 
@@ -981,7 +980,7 @@ namespace Albelia.PartPlatform.Services
                 using (IDataAccess dataSvc = this.DataSvc)
                 {
                     string lFields = GetFieldNames();
-                    if (this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, ref lTable, lParams, ref lErrorObj) > 0)
+                    if (this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, out lTable, lParams, ref lErrorObj) > 0)
                     {
                         // When no stored row exists, a row is built with only brand, code and
                         // grade-1 price. The price comes from the part definition's default.
@@ -1063,14 +1062,14 @@ namespace Albelia.PartPlatform.Services
                     CCommonOperation.TransactSQLString(ref lQryString);
 
                     IDataParameter[] lParams = null;
-                    this.DataSvc.CreateDBParameters(2, ref lParams);
+                    this.DataSvc.CreateDBParameters(2, out lParams);
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ASortID;
 
                     ExDataTable lTable = null;
                     string lFields = GetFieldNames();
 
-                    Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, ref lTable, lParams, ref lErrorObj);
+                    Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, out lTable, lParams, ref lErrorObj);
                     if (lResultCount > 0)
                     {
                         result = lTable.Vdata;
@@ -1133,13 +1132,13 @@ namespace Albelia.PartPlatform.Services
             CCommonOperation.TransactSQLString(ref lQryString);
 
             IDataParameter[] lParams = null;
-            this.DataSvc.CreateDBParameters(2, ref lParams);
+            this.DataSvc.CreateDBParameters(2, out lParams);
             lParams[0].Value = ABrandID;
             lParams[1].Value = ASortID;
 
             string lFields = GetFieldNames();
             
-            this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, ref lTable, lParams);
+            this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, out lTable, lParams);
             
             return lTable;
         }
@@ -1165,14 +1164,14 @@ namespace Albelia.PartPlatform.Services
                     IDataParameter[] lUpdateParams = null;
                     IDataParameter lParam = null;
 
-                    this.DataSvc.CreateDBParameters(1, ref lUpdateParams);
+                    this.DataSvc.CreateDBParameters(1, out lUpdateParams);
                     lParam = lUpdateParams[0];
                     lParam.ParameterName = "m_sort_id";
                     lParam.DbType = DbType.String;
                     lParam.Value = ANewSortID;
 
                     IDataParameter[] lQueryParams = null;
-                    this.DataSvc.CreateDBParameters(2, ref lQueryParams);
+                    this.DataSvc.CreateDBParameters(2, out lQueryParams);
                     lQueryParams[0].Value = ABrandID;
                     lQueryParams[1].Value = AComponentID;
 
@@ -1210,14 +1209,14 @@ namespace Albelia.PartPlatform.Services
                     CCommonOperation.TransactSQLString(ref lQryString);
 
                     IDataParameter[] lParams = null;
-                    this.DataSvc.CreateDBParameters(1, ref lParams);
+                    this.DataSvc.CreateDBParameters(1, out lParams);
                     lParams[0].Value = ARid;
 
                     ExDataTable lTable = null;
                     string lFields = "m_descriptionData";
 
                     Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice",
-                        lFields, lQryString, ref lTable, lParams, ref lErrorObj);
+                        lFields, lQryString, out lTable, lParams, ref lErrorObj);
                     if (lResultCount > 0)
                     {
                         result = lTable.Vdata;
@@ -1258,7 +1257,7 @@ namespace Albelia.PartPlatform.Services
                     CCommonOperation.TransactSQLString(ref lQryString);
 
                     IDataParameter[] lParams = null;
-                    this.DataSvc.CreateDBParameters(3, ref lParams);
+                    this.DataSvc.CreateDBParameters(3, out lParams);
                     lParams[0].Value = ACode ?? string.Empty;
                     lParams[1].Value = ABrandID;
                     lParams[2].Value = true;
@@ -1268,7 +1267,7 @@ namespace Albelia.PartPlatform.Services
 
                     ExDataTable lTable = null;
 
-                    Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, ref lTable, lParams, ref lErrorObj);
+                    Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFields, lQryString, out lTable, lParams, ref lErrorObj);
 
                     if (lResultCount > 0)
                     {
@@ -1325,7 +1324,7 @@ namespace Albelia.PartPlatform.Services
                            );
 
                         IDataParameter[] lParams = null;
-                        this.DataSvc.CreateDBParameters(3, ref lParams);
+                        this.DataSvc.CreateDBParameters(3, out lParams);
                         lParams[0].Value = ACode;
                         lParams[1].Value = ABrandID;
                         lParams[2].Value = true;
@@ -1488,7 +1487,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref lQryString);
 
                 IDataParameter[] lParams = null;
-                this.DataSvc.CreateDBParameters(2, ref lParams);
+                this.DataSvc.CreateDBParameters(2, out lParams);
                 lParams[0].Value = ABrandID;
                 lParams[1].Value = AComponentCode;
 
@@ -1660,7 +1659,7 @@ namespace Albelia.PartPlatform.Services
                                               , "m_brand_id"
                                               , "m_iskey");
 
-                    this.DataSvc.CreateDBParameters(2, ref lParams);
+                    this.DataSvc.CreateDBParameters(2, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = true;
@@ -1675,7 +1674,7 @@ namespace Albelia.PartPlatform.Services
                                               , "m_iskey"
                                               , AKey);
 
-                    this.DataSvc.CreateDBParameters(3, ref lParams);
+                    this.DataSvc.CreateDBParameters(3, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = true;
@@ -1694,7 +1693,7 @@ namespace Albelia.PartPlatform.Services
                                               , "m_sort_id"
                                               , "m_iskey");
 
-                    this.DataSvc.CreateDBParameters(3, ref lParams);
+                    this.DataSvc.CreateDBParameters(3, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ASortID;
@@ -1711,7 +1710,7 @@ namespace Albelia.PartPlatform.Services
                                               , "m_iskey"
                                               , AKey);
 
-                    this.DataSvc.CreateDBParameters(4, ref lParams);
+                    this.DataSvc.CreateDBParameters(4, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ASortID;
@@ -1729,7 +1728,7 @@ namespace Albelia.PartPlatform.Services
             string lFieldNames = "*";
             ExDataTable lTable = null;
             // The result is null when no row matches.
-            Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFieldNames, lQryString, ref lTable, lParams);
+            Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFieldNames, lQryString, out lTable, lParams);
             if (lResultCount > 0)
             {
                 result = lTable.Vdata;
@@ -1756,7 +1755,7 @@ namespace Albelia.PartPlatform.Services
                                             , "m_rid"
                                             , "m_rid");
 
-                    this.DataSvc.CreateDBParameters(4, ref lParams);
+                    this.DataSvc.CreateDBParameters(4, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = true;
@@ -1774,7 +1773,7 @@ namespace Albelia.PartPlatform.Services
                                               , "m_rid"
                                               , "m_rid");
                     
-                    this.DataSvc.CreateDBParameters(5, ref lParams);
+                    this.DataSvc.CreateDBParameters(5, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = true;
@@ -1798,7 +1797,7 @@ namespace Albelia.PartPlatform.Services
                                               , "m_rid"
                                               , "m_rid");
 
-                    this.DataSvc.CreateDBParameters(5, ref lParams);
+                    this.DataSvc.CreateDBParameters(5, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ASortID;
@@ -1819,7 +1818,7 @@ namespace Albelia.PartPlatform.Services
                                               , AKey
                                               , "m_rid"
                                               , "m_rid");
-                    this.DataSvc.CreateDBParameters(6, ref lParams);
+                    this.DataSvc.CreateDBParameters(6, out lParams);
 
                     lParams[0].Value = ABrandID;
                     lParams[1].Value = ASortID;
@@ -1837,7 +1836,7 @@ namespace Albelia.PartPlatform.Services
 
             string lFieldNames = "*";
             ExDataTable lTable = null;
-            Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFieldNames, lQryString, ref lTable, lParams);
+            Int64 lResultCount = this.DataSvc.Select("T_Price_ComponentPrice", lFieldNames, lQryString, out lTable, lParams);
             if (lResultCount > 0)
             {
                 result = lTable.Vdata;

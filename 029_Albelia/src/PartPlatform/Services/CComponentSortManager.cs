@@ -37,7 +37,7 @@ namespace Albelia.PartPlatform.Services
                     IDataParameter[] parameters = null;
                     IDataParameter par = null;
 
-                    DataSvc.CreateDBParameters(6, ref parameters);
+                    DataSvc.CreateDBParameters(6, out parameters);
 
                     // The six parameters are reused for every row, and each pass overwrites all of
                     // them.
@@ -133,8 +133,8 @@ namespace Albelia.PartPlatform.Services
             IDataParameter par = null;          // 中间变量
 
 
-            DataSvc.CreateDBParameters(2, ref para);
-            DataSvc.CreateDBParameters(2, ref parPK);
+            DataSvc.CreateDBParameters(2, out para);
+            DataSvc.CreateDBParameters(2, out parPK);
 
             if (CCommonOperation.CheckMethodParameters(ATable))
             {
@@ -217,7 +217,7 @@ namespace Albelia.PartPlatform.Services
             string strwhere = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_parentsort_id");
             CCommonOperation.TransactSQLString(ref strwhere);
 
-            DataSvc.CreateDBParameters(2, ref paras);
+            DataSvc.CreateDBParameters(2, out paras);
             paras[0].Value = ABrandID;
             paras[1].Value = AParentSortID;
 
@@ -225,7 +225,7 @@ namespace Albelia.PartPlatform.Services
             DataTable resultTable = null;
             // There is no m_rec_state filter, so children already removed are found and marked
             // again.
-            result = DataSvc.Select("T_ComponentSort", strsql, strwhere, ref resultTable, paras, ref AErrorObj) > 0;
+            result = DataSvc.Select("T_ComponentSort", strsql, strwhere, out resultTable, paras, ref AErrorObj) > 0;
             if (result)
             {
                 if (resultTable == null)
@@ -274,14 +274,14 @@ namespace Albelia.PartPlatform.Services
                 int length = ASortID.Length;
 
                 string strwhere = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_sort_id");
-                DataSvc.CreateDBParameters(1, ref paraValues);
+                DataSvc.CreateDBParameters(1, out paraValues);
                 par = paraValues[0];
                 par.ParameterName = "m_rec_state";
                 par.DbType = DbType.Int16;
                 // 1 marks the row as removed. AddToDB writes 0 for live rows.
                 par.Value = 1;
 
-                DataSvc.CreateDBParameters(2, ref paras);
+                DataSvc.CreateDBParameters(2, out paras);
 
                 paras[0].Value = ABrandID;
                 paras[1].Value = ASortID;
@@ -300,13 +300,13 @@ namespace Albelia.PartPlatform.Services
 
             string strwhere = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_sort_id");
 
-            DataSvc.CreateDBParameters(1, ref paraValues);
+            DataSvc.CreateDBParameters(1, out paraValues);
             par = paraValues[0];
             par.ParameterName = "m_rec_state";
             par.DbType = DbType.Int16;
             par.Value = 1;
 
-            DataSvc.CreateDBParameters(2, ref paras);
+            DataSvc.CreateDBParameters(2, out paras);
 
             paras[0].Value = ABrandID;
             paras[1].Value = ASortID;
@@ -463,7 +463,7 @@ namespace Albelia.PartPlatform.Services
                     CCommonOperation.TransactSQLString(ref strwhere);
 
                     IDataParameter[] paras = null;
-                    DataSvc.CreateDBParameters(2, ref paras);
+                    DataSvc.CreateDBParameters(2, out paras);
                     paras[0].Value = ABrandID;
                     paras[1].Value = AParentSortID;
                     ExDataTable resultList = null;                    
@@ -471,7 +471,7 @@ namespace Albelia.PartPlatform.Services
                     string strsql = "*";
                     // Returns direct children only, selected by brand and parent sort ID, whatever
                     // their m_rec_state. Returns null when nothing is found.
-                    result = DataSvc.Select("T_ComponentSort", strsql, strwhere, ref resultList, paras, ref err);
+                    result = DataSvc.Select("T_ComponentSort", strsql, strwhere, out resultList, paras, ref err);
                     if (result > 0)
                     {
                         ExDataset = resultList.Vdata;
@@ -508,12 +508,12 @@ namespace Albelia.PartPlatform.Services
                 {
                     strSql = string.Format("({0} = ?)", "m_brand_id");
                     CCommonOperation.TransactSQLString(ref strSql);
-                    DataSvc.CreateDBParameters(1, ref pars);
+                    DataSvc.CreateDBParameters(1, out pars);
                     pars[0].Value = ABrandID;
 
                     ExDataTable dataTable = null;
                     string strsql = "*";
-                    result = DataSvc.Select("T_ComponentSort", strsql, strSql, ref dataTable, pars, ref err);
+                    result = DataSvc.Select("T_ComponentSort", strsql, strSql, out dataTable, pars, ref err);
                     if (result > 0)
                     {
                         ExDataset = dataTable.Vdata;
@@ -583,7 +583,7 @@ namespace Albelia.PartPlatform.Services
             CCommonOperation.TransactSQLString(ref strSql);
 
             IDataParameter[] par = null;
-            DataSvc.CreateDBParameters(1, ref par);
+            DataSvc.CreateDBParameters(1, out par);
             par[0].Value = ABrandID;
             bool result = DataSvc.GetDataTable(strSql, ref dataTable, par) > 0;
             if (result)
@@ -608,7 +608,7 @@ namespace Albelia.PartPlatform.Services
             CCommonOperation.TransactSQLString(ref strSort);
 
             IDataParameter[] par = null;
-            DataSvc.CreateDBParameters(2, ref par);
+            DataSvc.CreateDBParameters(2, out par);
             string brandID = AChildRow["m_brand_id"].ToString();
             string sortID = AChildRow["m_parentsort_id"].ToString();
 
@@ -616,7 +616,7 @@ namespace Albelia.PartPlatform.Services
             par[1].Value = sortID;
             string strsql = "*";
             ExDataTable dt = null;
-            if (DataSvc.Select("T_ComponentSort", strsql, strSort, ref dt, par) > 0 && dt != null && dt.Rows.Count > 0)
+            if (DataSvc.Select("T_ComponentSort", strsql, strSort, out dt, par) > 0 && dt != null && dt.Rows.Count > 0)
             {
                 foreach (DataRow row in dt.Rows)
                 {

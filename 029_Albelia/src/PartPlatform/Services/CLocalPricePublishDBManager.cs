@@ -5,11 +5,8 @@ using System.Text;
 using Albelia.BizPlatform.Common;
 using Albelia.BizPlatform.Common.Interfaces;
 using Albelia.Common;
-using Albelia.Common.DataSource.Db;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using Albelia.PartPlatform.Core;
-using Albelia.PartPlatform.ServiceInterfaces;
 using quaveTia.Common.Services;
 
 namespace Albelia.PartPlatform.Services
@@ -45,7 +42,7 @@ namespace Albelia.PartPlatform.Services
                     DataSvc
                         .GetSpecifyTableSchemaInfo(
                             tableName,
-                            ref tableSchemaInfo);
+                            out tableSchemaInfo);
                     if (tableSchemaInfo != null && tableSchemaInfo.Rows.Count > 0)
                     {
                         string fieldNameList = GetFieldNameList(

@@ -131,7 +131,7 @@ namespace Albelia.PartPlatform.Services
                     list.Add(parameter5);
                 }
                 long executeResult = 0L;
-                flag = this.DataSvc.Execute(sql, ref executeResult, ref this.m_ErrorObj, list.ToArray()) > 0L;
+                flag = this.DataSvc.Execute(sql, out executeResult, ref this.m_ErrorObj, list.ToArray()) > 0L;
                 if (!flag)
                 {
                     break;
@@ -145,7 +145,7 @@ namespace Albelia.PartPlatform.Services
             bool result = false;
             string sql = string.Format("select count(1) as m_count from {0} where m_sync_id = ?", ATableName);
             IDataParameter[] parameters = null;
-            this.DataSvc.CreateDBParameters(1, ref parameters);
+            this.DataSvc.CreateDBParameters(1, out parameters);
             parameters[0].Value = ASyncID;
             DataTable table = null;
             result = this.DataSvc.GetDataTable(sql, ref table, ref this.m_ErrorObj, parameters) > 0L;

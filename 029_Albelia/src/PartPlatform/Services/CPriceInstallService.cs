@@ -105,7 +105,7 @@ namespace Albelia.PartPlatform.Services
             bool Rlt = false;
             string WhereClause = String.Format("{0} = ?", "m_brand_id");
             IDataParameter[] ArrayPamram = null;
-            DataSvc.CreateDBParameters(1, ref ArrayPamram);
+            DataSvc.CreateDBParameters(1, out ArrayPamram);
             ArrayPamram[0].Value = ABrandID;
             Rlt = DataSvc.Delete("T_Model_MaterialColor", WhereClause, ArrayPamram) > 0;
             return Rlt;
@@ -286,7 +286,7 @@ namespace Albelia.PartPlatform.Services
             WhereBuilder.Append("(m_entityID = ?) ");
 
             IDataParameter[] ArrayPamram = null;
-            DataSvc.CreateDBParameters(6, ref ArrayPamram);
+            DataSvc.CreateDBParameters(6, out ArrayPamram);
             ArrayPamram[0].Value = 80;
             ArrayPamram[1].Value = 81;
             ArrayPamram[2].Value = 82;
@@ -381,7 +381,7 @@ namespace Albelia.PartPlatform.Services
             if (!string.IsNullOrEmpty(ABrandID))
             {
                 LWhereClause = String.Format("{0} = ?", "m_brand_id");
-                DataSvc.CreateDBParameters(1, ref LParams);
+                DataSvc.CreateDBParameters(1, out LParams);
                 LParams[0].Value = ABrandID;
             }
             DataSvc.Delete(ATableName, LWhereClause, LParams);

@@ -59,7 +59,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref strWhere);
 
                 IDataParameter[] parameters = null;
-                DataSvc.CreateDBParameters(1, ref parameters);
+                DataSvc.CreateDBParameters(1, out parameters);
                 parameters[0].Value = AKeyWord;
 
                 string strSql = "count(1) as m_count";
@@ -69,7 +69,7 @@ namespace Albelia.PartPlatform.Services
                 ExDataTable table = null;                
                 try
                 {
-                    if (DataSvc.Select("T_PropertyKeyWord", strSql, strWhere, ref table, parameters, ref errorMsg) > 0
+                    if (DataSvc.Select("T_PropertyKeyWord", strSql, strWhere, out table, parameters, ref errorMsg) > 0
                         && table != null && table.Rows.Count > 0)
                     {
                         // Only a count of exactly one makes a keyword: no match gives false, and
@@ -123,7 +123,7 @@ namespace Albelia.PartPlatform.Services
                 try
                 {
                     ExDataTable dt = null;
-                    if (DataSvc.Select("T_PropertyKeyWord", "*", strSql, ref dt, pars, ref err) > 0)
+                    if (DataSvc.Select("T_PropertyKeyWord", "*", strSql, out dt, pars, ref err) > 0)
                     {
                         result = dt.Vdata;
                     }

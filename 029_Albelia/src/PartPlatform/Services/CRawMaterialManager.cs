@@ -35,13 +35,13 @@ namespace Albelia.PartPlatform.Services
             DataTable table = null;
             IDataParameter[] parameters = null;
             // The parameters bind by position to the two '?' marks: brand first, then code.
-            DataSvc.CreateDBParameters(2, ref parameters);
+            DataSvc.CreateDBParameters(2, out parameters);
             parameters[0].Value = ABrandID;
             parameters[1].Value = ACode;
 
             ret = DataSvc.Select("T_RawMaterial", 
                 fields, 
-                sqlFilter, ref table, parameters, ref AErrorObj) > 0;
+                sqlFilter, out table, parameters, ref AErrorObj) > 0;
             if (ret && (table != null) && (table.Rows.Count > 0))
             {
                 DataRow row = table.Rows[0];
@@ -65,7 +65,7 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter para = null;
                 // These six parameters are shared by every row. Each row overwrites all six
                 // values, so nothing carries over from the row before.
-                DataSvc.CreateDBParameters(6, ref paraArray);
+                DataSvc.CreateDBParameters(6, out paraArray);
                 DataSvc.BeginTrans(ref AErrorObj);
                 if (AErrorObj.IsOK)
                 {
@@ -185,13 +185,13 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] para = null;
             IDataParameter[] additionalPara = null;
             IDataParameter p = null;
-            DataSvc.CreateDBParameters(1, ref additionalPara);
+            DataSvc.CreateDBParameters(1, out additionalPara);
             p = additionalPara[0];
             p.ParameterName = "m_rec_state";
             p.DbType = DbType.Int16;
             p.Value = 1;
 
-            DataSvc.CreateDBParameters(2, ref para);
+            DataSvc.CreateDBParameters(2, out para);
             para[0].Value = ABrandID;
             para[1].Value = ARawMaterialID;
 
@@ -258,8 +258,8 @@ namespace Albelia.PartPlatform.Services
                     IDataParameter[] para = null;
                     IDataParameter[] para_BaseData = null;
                     IDataParameter p = null;
-                    DataSvc.CreateDBParameters(4, ref para_BaseData);
-                    DataSvc.CreateDBParameters(1, ref para);
+                    DataSvc.CreateDBParameters(4, out para_BaseData);
+                    DataSvc.CreateDBParameters(1, out para);
                     DataSvc.BeginTrans(ref AErrorObj);
                     if (AErrorObj.IsOK)
                     {
@@ -562,7 +562,7 @@ namespace Albelia.PartPlatform.Services
                 string filter = string.Format("({0} = ?)", "m_brand_id");
                 CCommonOperation.TransactSQLString(ref filter);
                 IDataParameter[] para = null;
-                this.DataSvc.CreateDBParameters(1, ref para);
+                this.DataSvc.CreateDBParameters(1, out para);
                 para[0].Value = ABrandID;
                 using (this.DataSvc)
                 {
@@ -571,7 +571,7 @@ namespace Albelia.PartPlatform.Services
                     // ret stays null both when no row matches and when the select fails. The error
                     // object tells the two apart.
                     if (this.DataSvc.Select("T_RawMaterial", fields, filter,
-                        ref table, para, ref error) > 0)
+                        out table, para, ref error) > 0)
                     {
                         ret = table.Vdata;
                     }
@@ -608,7 +608,7 @@ namespace Albelia.PartPlatform.Services
                     "m_brand_id", "m_code");
                 CCommonOperation.TransactSQLString(ref filter);
                 IDataParameter[] para = null;
-                this.DataSvc.CreateDBParameters(2, ref para);
+                this.DataSvc.CreateDBParameters(2, out para);
                 para[0].Value = ABrandID;
                 para[1].Value = ACode;
                 using (this.DataSvc)
@@ -616,7 +616,7 @@ namespace Albelia.PartPlatform.Services
                     string fields = "*";
                     ExDataTable table = null;
                     if (this.DataSvc.Select("T_RawMaterial", fields, filter,
-                        ref table, para, ref error) > 0)
+                        out table, para, ref error) > 0)
                     {
                         ret = table.Vdata;
                     }

@@ -1,7 +1,5 @@
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using Albelia.BizPlatform.Common.DataSystemAgent;
-using Albelia.PartPlatform.Common.Consts;
 using System;
 using System.Data;
 
@@ -27,7 +25,7 @@ namespace Albelia.PartPlatform.Services
             {
                 IDataParameter[] vParams = null;
                 IDataParameter vParam = null;
-                DataSvc.CreateDBParameters(4, ref vParams);
+                DataSvc.CreateDBParameters(4, out vParams);
 
                 if (ATable.Rows.Count > 0)
                 {
@@ -106,7 +104,7 @@ namespace Albelia.PartPlatform.Services
                     string vCondition = string.Format("{0} = ?", "m_rid");
                     IDataParameter[] vParams = null;
                     IDataParameter[] vFieldParams = null;
-                    DataSvc.CreateDBParameters(1, ref vParams);
+                    DataSvc.CreateDBParameters(1, out vParams);
 
                     DataSvc.BeginTrans(ref AErrorObj);
                     if (AErrorObj.IsOK)
@@ -163,7 +161,7 @@ namespace Albelia.PartPlatform.Services
                     {
                         string vCondition = string.Format("{0} = ?", "m_rid");
                         IDataParameter[] vParams = null;
-                        DataSvc.CreateDBParameters(1, ref vParams);
+                        DataSvc.CreateDBParameters(1, out vParams);
 
                         foreach (DataRow vRow in ATable.Rows)
                         {
@@ -471,14 +469,14 @@ namespace Albelia.PartPlatform.Services
                 string vCondition = string.Format("({0} = ?)", "m_statsort_id");
                 CCommonOperation.TransactSQLString(ref vCondition);
                 IDataParameter[] vParams = null;
-                DataSvc.CreateDBParameters(1, ref vParams);
+                DataSvc.CreateDBParameters(1, out vParams);
                 vParams[0].Value = ASortID;
 
                 using (IDataAccess vSelfDataSvc = DataSvc)
                 {
                     ExDataTable vResultTable = null;
                     string vFields = "*";
-                    if (DataSvc.Select("T_StatDetail", vFields, vCondition, ref vResultTable, vParams, ref vErrorMsg) > 0)
+                    if (DataSvc.Select("T_StatDetail", vFields, vCondition, out vResultTable, vParams, ref vErrorMsg) > 0)
                     {
                         vResult = vResultTable.Vdata;
                     }
@@ -509,7 +507,7 @@ namespace Albelia.PartPlatform.Services
                     @" where (t1.m_brand_id = ?) and (t1.m_statsort_id = ?) and (t1.m_component_code = ?) and ((t1.m_rec_state is null) or (t1.m_rec_state <> 1)) " +
                     @" and ((t2.m_rec_state is null) or (t2.m_rec_state <> 1))  ";
                 IDataParameter[] vParams = null;
-                DataSvc.CreateDBParameters(3, ref vParams);
+                DataSvc.CreateDBParameters(3, out vParams);
 
                 vParams[0].Value = ABrandID;
                 vParams[1].Value = ASortID;

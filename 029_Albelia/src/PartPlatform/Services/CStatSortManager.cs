@@ -271,9 +271,9 @@ namespace Albelia.PartPlatform.Services
                     IDataParameter[] vDataPara = null;
                     IDataParameter vPara = null;
 
-                    this.DataSvc.CreateDBParameters(4, ref vDataPara);
+                    this.DataSvc.CreateDBParameters(4, out vDataPara);
 
-                    this.DataSvc.CreateDBParameters(1, ref vSortIDPara);
+                    this.DataSvc.CreateDBParameters(1, out vSortIDPara);
 
                     // The "?" is a positional placeholder filled from vSortIDPara[0].
                     String vWhereClause = String.Format("{0} = ?", (string)vField);
@@ -343,7 +343,7 @@ namespace Albelia.PartPlatform.Services
             {
                 IDataParameter[] vPara = null;
                 IDataParameter vColPara = null;
-                this.DataSvc.CreateDBParameters(3, ref vPara);
+                this.DataSvc.CreateDBParameters(3, out vPara);
                 this.DataSvc.BeginTrans(ref AErrorObj);
                 if (AErrorObj.IsOK)
                 {
@@ -405,7 +405,7 @@ namespace Albelia.PartPlatform.Services
 
             IDataParameter[] vPara = null;
             IDataParameter vColPara = null;
-            this.DataSvc.CreateDBParameters(3, ref vPara);
+            this.DataSvc.CreateDBParameters(3, out vPara);
             this.DataSvc.BeginTrans(ref AErrorObj);
             if (AErrorObj.IsOK)
             {
@@ -470,7 +470,7 @@ namespace Albelia.PartPlatform.Services
                 {
                     String vWhere = String.Format("{0} = ?", "m_rid");
                     IDataParameter[] vDelPara = null;
-                    this.DataSvc.CreateDBParameters(1, ref vDelPara);
+                    this.DataSvc.CreateDBParameters(1, out vDelPara);
                     foreach (DataRow vRow in vChanges.Rows)
                     {
                         vDelPara[0].Value = vRow["m_rid"];
@@ -514,8 +514,8 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] vUpdPara = null;
                 IDataParameter[] vParaTmp = null;
                 IDataParameter vColPara = null;
-                this.DataSvc.CreateDBParameters(2, ref vParaTmp);
-                this.DataSvc.CreateDBParameters(1, ref vUpdPara);
+                this.DataSvc.CreateDBParameters(2, out vParaTmp);
+                this.DataSvc.CreateDBParameters(1, out vUpdPara);
                 this.DataSvc.BeginTrans(ref AErrorObj);
                 if (AErrorObj.IsOK)
                 {
@@ -565,7 +565,7 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] vPara = null;
             IDataParameter vColPara = null;
             // Six parameters, one per inserted column, in the order set below.
-            this.DataSvc.CreateDBParameters(6, ref vPara);
+            this.DataSvc.CreateDBParameters(6, out vPara);
 
             vColPara = vPara[0];
             this.SetValue("m_brand_id", DbType.String, ARow, ref vColPara);
@@ -668,7 +668,7 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] vPara = null;
             String vWhereClause = string.Format("{0} = ?", (string)"m_statsort_id");
 
-            this.DataSvc.CreateDBParameters(1, ref vPara);
+            this.DataSvc.CreateDBParameters(1, out vPara);
             vPara[0].Value = SortID;
 
             vResult = this.DataSvc.Delete("T_StatDetail", vWhereClause, vPara, ref AErrorObj) > 0;
@@ -678,7 +678,7 @@ namespace Albelia.PartPlatform.Services
                     (string)"m_brand_id",
                     (string)"m_statsort_id");
 
-                this.DataSvc.CreateDBParameters(2, ref vPara);
+                this.DataSvc.CreateDBParameters(2, out vPara);
                 vPara[0].Value = ABrandID;
                 vPara[1].Value = SortID;
                 vResult = this.DataSvc.Delete("T_StatSort", vWhereClause, vPara, ref AErrorObj) > 0;
@@ -919,7 +919,7 @@ namespace Albelia.PartPlatform.Services
                 // Only rows with state 1 are hidden.
                 String vSQL = @" m_rec_state is null or m_rec_state <> 1";
                 IDataParameter[] vPara = null;
-                this.DataSvc.CreateDBParameters(1, ref vPara);
+                this.DataSvc.CreateDBParameters(1, out vPara);
                 vPara[0].Value = ABrandID;
 
                 ExDataTable vTable;
@@ -965,7 +965,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref vSQL);
 
                 IDataParameter[] vPara = null;
-                this.DataSvc.CreateDBParameters(2, ref vPara);
+                this.DataSvc.CreateDBParameters(2, out vPara);
                 vPara[0].Value = ABrandID;
                 vPara[1].Value = ASortCode;
 
@@ -1008,7 +1008,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref vSQL);
 
                 IDataParameter[] vPara = null;
-                this.DataSvc.CreateDBParameters(2, ref vPara);
+                this.DataSvc.CreateDBParameters(2, out vPara);
                 vPara[0].Value = ABrandID;
                 vPara[1].Value = ASortID;
 

@@ -45,7 +45,7 @@ namespace Albelia.PartPlatform.Services
 
             DataTable AData = null;
             IDataParameter[] CurParameters = null;
-            DataSvc.CreateDBParameters(2, ref CurParameters);
+            DataSvc.CreateDBParameters(2, out CurParameters);
             CurParameters[0].Value = ABrandID;
             CurParameters[1].Value = ACode;
             // If the select fails, ReturnValue stays false, so the code counts as not unique and
@@ -53,7 +53,7 @@ namespace Albelia.PartPlatform.Services
             ReturnValue = DataSvc.Select("T_WorkingSort",
                 strFields,
                 strFilter,
-                ref AData,
+                out AData,
                 CurParameters,
                 ref AErrorObj) > 0;
 
@@ -81,7 +81,7 @@ namespace Albelia.PartPlatform.Services
             {
                 IDataParameter[] CurParameters = null;
                 IDataParameter CurParameter = null;
-                DataSvc.CreateDBParameters(4, ref CurParameters);
+                DataSvc.CreateDBParameters(4, out CurParameters);
                 // An empty table is reported through RaiseException instead of returning false
                 // quietly.
                 if (ATable.Rows.Count > 0)
@@ -189,7 +189,7 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] AParameters = null;
             IDataParameter AParameter = null;
 
-            DataSvc.CreateDBParameters(1, ref AParameters);
+            DataSvc.CreateDBParameters(1, out AParameters);
             AParameter = AParameters[0];
             AParameter.ParameterName = "m_rec_state";
             AParameter.DbType = DbType.Int16;
@@ -199,7 +199,7 @@ namespace Albelia.PartPlatform.Services
                 "m_brand_id",
                 "m_sort_id");
 
-            DataSvc.CreateDBParameters(2, ref CurParameters);
+            DataSvc.CreateDBParameters(2, out CurParameters);
             CurParameters[0].Value = ABrandID;
             CurParameters[1].Value = ASortID;
 
@@ -274,8 +274,8 @@ namespace Albelia.PartPlatform.Services
             IDataParameter[] AOldParameters = null;
             IDataParameter[] ANewParameters = null;
             IDataParameter ANewParameter = null;
-            DataSvc.CreateDBParameters(1, ref ANewParameters);
-            DataSvc.CreateDBParameters(2, ref AOldParameters);
+            DataSvc.CreateDBParameters(1, out ANewParameters);
+            DataSvc.CreateDBParameters(2, out AOldParameters);
 
             ANewParameter = ANewParameters[0];
             ANewParameter.ParameterName = "m_workingsort_code";
@@ -301,8 +301,8 @@ namespace Albelia.PartPlatform.Services
                 IDataParameter[] ANewParameters = null;
                 IDataParameter[] AOldParameters = null;
                 IDataParameter AParameter = null;
-                DataSvc.CreateDBParameters(2, ref ANewParameters);
-                DataSvc.CreateDBParameters(2, ref AOldParameters);
+                DataSvc.CreateDBParameters(2, out ANewParameters);
+                DataSvc.CreateDBParameters(2, out AOldParameters);
                 if (ATable.Rows.Count > 0)
                 {
                     String strFilter = String.Format("({0} = ?) and ({1} = ?)",
@@ -584,7 +584,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref strFilter);
 
                 IDataParameter[] CurParameters = null;
-                DataSvc.CreateDBParameters(1, ref CurParameters);
+                DataSvc.CreateDBParameters(1, out CurParameters);
                 CurParameters[0].Value = ABrandID;
 
                 using (this.DataSvc)
@@ -596,7 +596,7 @@ namespace Albelia.PartPlatform.Services
                     if (DataSvc.Select("T_WorkingSort",
                             strFields,
                             strFilter,
-                            ref exdata,
+                            out exdata,
                             CurParameters,
                             ref AErrorObj) > 0)
                     {
@@ -633,7 +633,7 @@ namespace Albelia.PartPlatform.Services
                 CCommonOperation.TransactSQLString(ref strFilter);
 
                 IDataParameter[] CurParameters = null;
-                DataSvc.CreateDBParameters(2, ref CurParameters);
+                DataSvc.CreateDBParameters(2, out CurParameters);
 
                 CurParameters[0].Value = ABrandID;
                 CurParameters[1].Value = ASortID;
@@ -646,7 +646,7 @@ namespace Albelia.PartPlatform.Services
                     if (DataSvc.Select("T_WorkingSort",
                             strFields,
                             strFilter,
-                            ref exdata,
+                            out exdata,
                             CurParameters,
                             ref AErrorObj) > 0)
                     {

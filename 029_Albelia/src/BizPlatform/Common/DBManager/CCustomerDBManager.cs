@@ -41,7 +41,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 					vNewIDTable = GetNewIDSchema("NewIDFieldDefine");
 					vParameters = null;
 					this.DataSvc.CreateDBParameters(15,out vParameters);
-					this.DataSvc.BeginTrans(out m_ErrorObj);
+					this.DataSvc.BeginTrans(ref m_ErrorObj);
 					if(m_ErrorObj.IsOK)
 					{
 						using(this.DataSvc)
@@ -57,7 +57,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 								vRow["m_customer_id"] = vNewID;
 
 								vParameters = DataSvc.GetInsertFields("T_Customer",vRow);
-								vResult = DataSvc.Insert("T_Customer",vParameters,out m_ErrorObj) > 0;
+								vResult = DataSvc.Insert("T_Customer",vParameters,ref m_ErrorObj) > 0;
 								// Stopping here leaves vResult false, so the commit block below is
 								// skipped for the whole batch.
 								if(!vResult)
@@ -74,7 +74,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
 							if(vResult)
 							{
-								DataSvc.CommitAndReserveService(out m_ErrorObj);
+								DataSvc.CommitAndReserveService(ref m_ErrorObj);
 								if(m_ErrorObj.IsOK)
 								{
 									vNewIDTable.AcceptChanges();
@@ -85,7 +85,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 								}
 								else
 								{
-									DataSvc.CancelTrans(out m_ErrorObj);
+									DataSvc.CancelTrans(ref m_ErrorObj);
 									vResult = false;
 								}
 							}//if vResult
@@ -131,7 +131,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 					vParameter = null;
 					DataSvc.CreateDBParameters(14,out vParameters);
 					DataSvc.CreateDBParameters(1,out vWhereParameters);
-					DataSvc.BeginTrans(out m_ErrorObj);
+					DataSvc.BeginTrans(ref m_ErrorObj);
 					if(m_ErrorObj.IsOK)
 					{
 						using(this.DataSvc)
@@ -157,25 +157,25 @@ namespace Albelia.BizPlatform.Common.DBManager
 								vParameter = vParameters[13];	SetValue("m_remark",System.Data.DbType.String,vRow,ref vParameter);
 								vWhereParameters[0].Value = vCusCode;
 
-								vResult = DataSvc.Update("T_Customer",vWhereClause,vParameters,vWhereParameters,out m_ErrorObj) > 0;
+								vResult = DataSvc.Update("T_Customer",vWhereClause,vParameters,vWhereParameters,ref m_ErrorObj) > 0;
 								if(!vResult)
 								{
 									// The rollback happens here, and the else branch below also
 									// cancels once the loop ends with vResult false.
-									DataSvc.CancelTrans(out m_ErrorObj);
+									DataSvc.CancelTrans(ref m_ErrorObj);
 									break;
 								}
 							}//foreach
 
 							if(vResult)
 							{
-								DataSvc.CommitAndReserveService(out m_ErrorObj);
+								DataSvc.CommitAndReserveService(ref m_ErrorObj);
 								if(!m_ErrorObj.IsOK)
-									DataSvc.CancelTrans(out m_ErrorObj);
+									DataSvc.CancelTrans(ref m_ErrorObj);
 							}
 							else
 							{
-								DataSvc.CancelTrans(out m_ErrorObj);
+								DataSvc.CancelTrans(ref m_ErrorObj);
 							}
 							ErrorTransact(m_ErrorObj);
 							m_ErrorManager.ClearAllError(ref m_ErrorObj);
@@ -206,30 +206,30 @@ namespace Albelia.BizPlatform.Common.DBManager
 	
 			using(this.DataSvc)
 			{
-				this.DataSvc.BeginTrans(out m_ErrorObj);
+				this.DataSvc.BeginTrans(ref m_ErrorObj);
 				if(m_ErrorObj.IsOK)
 				{
 					try
 					{
-						vResult = this.DataSvc.Delete("T_Customer",vWhereClause,vParameters,out m_ErrorObj) > 0;
+						vResult = this.DataSvc.Delete("T_Customer",vWhereClause,vParameters,ref m_ErrorObj) > 0;
 						if(vResult)
 						{
-							this.DataSvc.CommitAndReserveService(out m_ErrorObj);
+							this.DataSvc.CommitAndReserveService(ref m_ErrorObj);
 							if(m_ErrorObj.IsOK)
 								vResult = true;
 							else
-								this.DataSvc.CancelTrans(out m_ErrorObj);
+								this.DataSvc.CancelTrans(ref m_ErrorObj);
 						}
 						else
 						{
-							this.DataSvc.CancelTrans(out m_ErrorObj);
+							this.DataSvc.CancelTrans(ref m_ErrorObj);
 						}
 					}
 					catch(Exception e)
 					{
 						// The rollback comes first so the transaction is closed before the error
 						// is raised.
-						this.DataSvc.CancelTrans(out m_ErrorObj);
+						this.DataSvc.CancelTrans(ref m_ErrorObj);
 						m_ErrorManager.RaiseException(e.Message);
 					}
 				}
@@ -265,7 +265,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 				}
 				vFields = "*";
 				vResultTable = null;
-				vResultCount = this.DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,out m_ErrorObj);
+				vResultCount = this.DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,ref m_ErrorObj);
 				if(vResultCount > 0)
 				{
 					vResultBuf = vResultTable.Vdata;
@@ -308,7 +308,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 				}
 				vFields = "*";
 				vResultTable = null;
-				vResultCount = this.DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,out m_ErrorObj);
+				vResultCount = this.DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,ref m_ErrorObj);
 				if(vResultCount > 0)
 				{
 					vResultBuf = vResultTable.Vdata;
@@ -352,7 +352,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 				}
 				vFields = "*";
 				vResultTable = null;
-				vResultCount = DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,out m_ErrorObj);
+				vResultCount = DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,ref m_ErrorObj);
 				if (vResultCount > 0)
 				{
 					vResultBuf = vResultTable.Vdata;
@@ -399,7 +399,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 				}
 				vFields = "*";
 				vResultTable = null;
-				vResultCount = DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,out m_ErrorObj);
+				vResultCount = DataSvc.Select("T_Customer",vFields,vWhereClause,out vResultTable,vParameters,ref m_ErrorObj);
 				if (vResultCount > 0)
 				{
 					vResultBuf = vResultTable.Vdata;

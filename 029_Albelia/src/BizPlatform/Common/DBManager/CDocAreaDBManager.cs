@@ -57,7 +57,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 foreach (DataRow row in lData.Rows)
                 {
                     // 获取主键
-                    DataSvc.CreateDBParameters(5, ref Pms);
+                    DataSvc.CreateDBParameters(5, out Pms);
                     // A new sequence value is drawn for every row, before anything is known about
                     // whether the insert will succeed.
                     String AreaID = DataSvc.MakeSequence(MILETECSequenceDefine.AreaID, "", 3, DBFieldDataType.Number);
@@ -204,7 +204,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         if (cmm == null || cmm.Length == 0)
                         {
                             // 取得参数集合
-                            DataSvc.CreateDBParameters(2, ref cmm);
+                            DataSvc.CreateDBParameters(2, out cmm);
 
                             //----------------------------区域名称-------------------------------
                             pm = cmm[0];
@@ -219,7 +219,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         }
 
                         // 取得参数集合
-                        DataSvc.CreateDBParameters(1, ref whr);
+                        DataSvc.CreateDBParameters(1, out whr);
 
                         //----------------------------区域ID------------------------------
                         pm = whr[0];
@@ -314,7 +314,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             {
                                 String strSql = String.Format("{0} = ?", "m_rid");
                                 IDataParameter[] Whr = null;
-                                DataSvc.CreateDBParameters(1, ref Whr);
+                                DataSvc.CreateDBParameters(1, out Whr);
 
                                 //----------------------------------  唯一性键值 ---------------------------------
                                 Whr[0].Value = ARID;
@@ -370,7 +370,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             string strSql = String.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_area_id");
             IDataParameter[] Whr = null;
 
-            DataSvc.CreateDBParameters(2, ref Whr);
+            DataSvc.CreateDBParameters(2, out Whr);
 
             //----------------------------------  唯一性键值 ---------------------------------
             Whr[0].Value = ADocID;
@@ -423,7 +423,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     String strSql = String.Format("{0} = ?", "m_partdoc_id");
 
                     IDataParameter[] Whr = null;
-                    DataSvc.CreateDBParameters(1, ref Whr);
+                    DataSvc.CreateDBParameters(1, out Whr);
 
                     //---------------------------- 字段 ---------------------------------
                     Whr[0].Value = APartDocID;
@@ -522,7 +522,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     if (!string.IsNullOrEmpty(AOrganCode))
                     {
                         strSql = String.Format("({0} = ?)", "m_organ_code");
-                        DataSvc.CreateDBParameters(1, ref lSqlPm);
+                        DataSvc.CreateDBParameters(1, out lSqlPm);
 
                         lSqlPm[0].Value = AOrganCode;
                     }
@@ -530,7 +530,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     // SQL---------------------数据库操作
                     String columns = "*";
                     DataTable pagedTable = null;
-                    Int64 lRslt = DataSvc.Select("T_PartDocument_Area", columns, strSql, ref pagedTable, lSqlPm, ref lErrorMsg);
+                    Int64 lRslt = DataSvc.Select("T_PartDocument_Area", columns, strSql, out pagedTable, lSqlPm, ref lErrorMsg);
                     // No rows and a failed select both give null.
                     if (lRslt > 0)   // 操作数据库成功
                     {
@@ -567,13 +567,13 @@ namespace Albelia.BizPlatform.Common.DBManager
             Int64 lRslt = 0;
 
             string strSql = String.Format("{0} = ?", "m_rid");
-            DataSvc.CreateDBParameters(1, ref Whr);
+            DataSvc.CreateDBParameters(1, out Whr);
 
             //----------------------------------  唯一性键值 ---------------------------------
             Whr[0].Value = AID;
 
             string columns = "*";
-            lRslt = DataSvc.Select("T_PartDocument_Area", columns, strSql, ref rtnTable, Whr);
+            lRslt = DataSvc.Select("T_PartDocument_Area", columns, strSql, out rtnTable, Whr);
 
             return rtnTable;
         }
@@ -608,7 +608,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         // Parameter order must follow the placeholders: organ code first, document
                         // id second.
                         strSql = String.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_document_id");
-                        DataSvc.CreateDBParameters(2, ref Whr);
+                        DataSvc.CreateDBParameters(2, out Whr);
 
                         //----------------------------------  唯一性键值 ---------------------------------
                         Whr[0].Value = AOrganCode;
@@ -617,7 +617,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     else
                     {
                         strSql = String.Format("({0} = ?)", "m_document_id");
-                        DataSvc.CreateDBParameters(1, ref Whr);
+                        DataSvc.CreateDBParameters(1, out Whr);
 
                         //----------------------------------  唯一性键值 ---------------------------------
                         Whr[0].Value = ADocumentID;
@@ -625,7 +625,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
                     // SQL---------------------数据库操作
                     string columns = "*";
-                    RowsAffected = DataSvc.Select("T_PartDocument_Area", columns, strSql, ref rtnTable, Whr, ref lErrorMsg);
+                    RowsAffected = DataSvc.Select("T_PartDocument_Area", columns, strSql, out rtnTable, Whr, ref lErrorMsg);
                     // Null is returned both when the document has no areas and when the select
                     // fails.
                     if (RowsAffected > 0)   // 操作数据库成功

@@ -25,7 +25,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             IDataParameter[] dBParameters = null;
             IDataParameter[] dataParameterArray2 = null;
             IDataParameter parameter = null;
-            base.DataSvc.CreateDBParameters(1, ref dataParameterArray2);
+            base.DataSvc.CreateDBParameters(1, out dataParameterArray2);
             parameter = dataParameterArray2[0];
             parameter.ParameterName = "m_update_flag";
             parameter.DbType = DbType.Int32;
@@ -37,7 +37,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 parameter.Value = 0;
             }
-            base.DataSvc.CreateDBParameters(1, ref dBParameters);
+            base.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = APartDocID;
             return (base.DataSvc.Update(PartDocumentFieldDefine.TableName, str, dataParameterArray2, dBParameters) > 0L);
         }
@@ -155,7 +155,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                                 {
                                     continue;
                                 }
-                                this.DataSvc.CreateDBParameters(1, ref keyParameters);
+                                this.DataSvc.CreateDBParameters(1, out keyParameters);
                                 keyParameters[0].Value = num;
                                 flag = this.DataSvc.Update("T_Part", fieldNames, parameters, keyParameters) > 0L;
                             }
@@ -166,7 +166,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                                 if (num2 > 0L)
                                 {
                                     base.WriteErrorLog("Delete,RID:" + num2.ToString());
-                                    this.DataSvc.CreateDBParameters(1, ref keyParameters);
+                                    this.DataSvc.CreateDBParameters(1, out keyParameters);
                                     keyParameters[0].Value = num2;
                                     flag = this.DataSvc.Delete("T_Part", fieldNames, keyParameters) > 0L;
                                 }
@@ -222,7 +222,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 IDataParameter[] parameters = null;
                 IDataParameter parameter = null;
-                this.DataSvc.CreateDBParameters(2, ref parameters);
+                this.DataSvc.CreateDBParameters(2, out parameters);
                 parameter = parameters[0];
                 parameter.ParameterName = "m_price";
                 parameter.DbType = DbType.Double;
@@ -233,7 +233,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 parameter.Value = 0;
                 string fieldNames = string.Format("{0} = ?", "m_partdoc_id");
                 IDataParameter[] parameterArray2 = null;
-                this.DataSvc.CreateDBParameters(1, ref parameterArray2);
+                this.DataSvc.CreateDBParameters(1, out parameterArray2);
                 parameterArray2[0].Value = APartDocID;
                 flag = this.DataSvc.Update("T_Part", fieldNames, parameters, parameterArray2) > 0L;
                 if (flag)
@@ -257,7 +257,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     {
                         IDataParameter[] parameters = null;
                         IDataParameter parameter = null;
-                        this.DataSvc.CreateDBParameters(2, ref parameters);
+                        this.DataSvc.CreateDBParameters(2, out parameters);
                         parameter = parameters[0];
                         parameter.ParameterName = "m_price";
                         parameter.DbType = DbType.Double;
@@ -268,7 +268,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         parameter.Value = row["m_money"];
                         string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
                         IDataParameter[] parameterArray2 = null;
-                        this.DataSvc.CreateDBParameters(2, ref parameterArray2);
+                        this.DataSvc.CreateDBParameters(2, out parameterArray2);
                         parameterArray2[0].Value = str;
                         parameterArray2[1].Value = row["m_part_id"];
                         flag = this.DataSvc.Update("T_Part", fieldNames, parameters, parameterArray2) > 0L;
@@ -481,7 +481,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 if (AErrorObj.IsOK)
                 {
                     string fieldNames = string.Format("{0} = ?", "m_part_id");
-                    this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                    this.DataSvc.CreateDBParameters(1, out dBParameters);
                     if (this.m_ShareDBManager.RemoveAllPartComponent(ABizPartID, ref AErrorObj))
                     {
                         dBParameters[0].Value = ABizPartID;
@@ -532,7 +532,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     return flag;
                 }
                 string fieldNames = string.Format("{0} = ?", "m_part_id");
-                this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                this.DataSvc.CreateDBParameters(1, out dBParameters);
                 foreach (DataRow row in table.Rows)
                 {
                     string aPartID = row["m_bizpart_id", DataRowVersion.Original].ToString();
@@ -589,7 +589,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     IDataParameter[] parameters = null;
                     DataTable aTable = null;
                     string str2 = "*";
-                    long num = this.DataSvc.Select("T_Model_PartDefine", str2, whereClause, ref aTable, parameters, ref pErrorObj);
+                    long num = this.DataSvc.Select("T_Model_PartDefine", str2, whereClause, out aTable, parameters, ref pErrorObj);
                     if (num > 0L)
                     {
                         if (aTable != null)
@@ -626,14 +626,14 @@ namespace Albelia.BizPlatform.Common.DBManager
                     if (!string.IsNullOrEmpty(AOrganCode))
                     {
                         whereClause = string.Format("({0} like ?) and ({1} = ?) and (len({2}) > 0)", new object[] { "m_organ_code", "m_partdoc_id", "m_bizpart_id" });
-                        this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                        this.DataSvc.CreateDBParameters(2, out dBParameters);
                         dBParameters[0].Value = AOrganCode + "%";
                         dBParameters[1].Value = APartDocID;
                     }
                     else
                     {
                         whereClause = string.Format("({0} = ?) and (len({1}) > 0)", "m_partdoc_id", "m_bizpart_id");
-                        this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                        this.DataSvc.CreateDBParameters(1, out dBParameters);
                         dBParameters[0].Value = APartDocID;
                     }
                     string selectFieldList = "*";
@@ -642,7 +642,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     {
                         whereClause = whereClause + " order by cast(left(m_part_path,(case when CHARINDEX('-',m_part_path,0)<=0 then len(m_part_path)  else CHARINDEX('-',m_part_path,0)-1 end))as int)  asc,m_item_tag,(case when CHARINDEX('-',m_part_path,0)<=0 then 0 else right(m_part_path,len(m_part_path)- CHARINDEX('-',m_part_path,0)) end)";
                     }
-                    if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, ref aTable, dBParameters, ref pErrorObj) > 0L) && (aTable != null))
+                    if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, out aTable, dBParameters, ref pErrorObj) > 0L) && (aTable != null))
                     {
                         return aTable.Vdata;
                     }
@@ -671,7 +671,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     if (!string.IsNullOrEmpty(AOrganCode))
                     {
                         whereClause = string.Format("({0} = ?) and ({1} = ?) and ({2} = ?) and (len({3}) > 0)", new object[] { "m_organ_code", "m_partdoc_id", "m_area_id", "m_bizpart_id" });
-                        this.DataSvc.CreateDBParameters(3, ref dBParameters);
+                        this.DataSvc.CreateDBParameters(3, out dBParameters);
                         dBParameters[0].Value = AOrganCode;
                         dBParameters[1].Value = APartDocID;
                         dBParameters[2].Value = AreaID;
@@ -679,13 +679,13 @@ namespace Albelia.BizPlatform.Common.DBManager
                     else
                     {
                         whereClause = string.Format("({0} = ?) and ({1} = ?) and (len({2}) > 0)", new object[] { "m_partdoc_id", "m_area_id", "m_bizpart_id" });
-                        this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                        this.DataSvc.CreateDBParameters(2, out dBParameters);
                         dBParameters[0].Value = APartDocID;
                         dBParameters[1].Value = AreaID;
                     }
                     string selectFieldList = "*";
                     ExDataTable aTable = null;
-                    if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, ref aTable, dBParameters, ref pErrorObj) > 0L) && (aTable != null))
+                    if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, out aTable, dBParameters, ref pErrorObj) > 0L) && (aTable != null))
                     {
                         return aTable.Vdata;
                     }
@@ -709,18 +709,18 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (!string.IsNullOrEmpty(AOrganCode))
             {
                 whereClause = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_bizpart_id");
-                this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                this.DataSvc.CreateDBParameters(2, out dBParameters);
                 dBParameters[0].Value = AOrganCode;
                 dBParameters[1].Value = AProductID;
             }
             else
             {
                 whereClause = string.Format("({0} = ?)", "m_bizpart_id");
-                this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                this.DataSvc.CreateDBParameters(1, out dBParameters);
                 dBParameters[0].Value = AProductID;
             }
             ExDataTable aTable = null;
-            if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, ref aTable, dBParameters) > 0L) && (aTable != null))
+            if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, out aTable, dBParameters) > 0L) && (aTable != null))
             {
                 this.QueryChildFromDB(AProductID, ref aTable);
             }
@@ -732,10 +732,10 @@ namespace Albelia.BizPlatform.Common.DBManager
             string selectFieldList = "*";
             string whereClause = string.Format("({0} = ?)", "m_parent_part_id");
             IDataParameter[] dBParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref dBParameters);
+            this.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = APartID;
             ExDataTable aTable = null;
-            if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, ref aTable, dBParameters) > 0L) && (aTable != null))
+            if ((this.DataSvc.Select("T_Part", selectFieldList, whereClause, out aTable, dBParameters) > 0L) && (aTable != null))
             {
                 ATable.Merge(aTable);
                 foreach (DataRow row in aTable.Rows)
@@ -786,7 +786,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 if (!string.IsNullOrEmpty(AOrganCode))
                 {
                     whereClause = string.Format("({0} like ?) and ({1} = ?) and ({2} = ?)", new object[] { "m_organ_code", "m_bizpart_id", "m_islast" });
-                    this.DataSvc.CreateDBParameters(3, ref dBParameters);
+                    this.DataSvc.CreateDBParameters(3, out dBParameters);
                     dBParameters[0].Value = AOrganCode + "%";
                     dBParameters[1].Value = ABizPartID;
                     dBParameters[2].Value = true;
@@ -794,14 +794,14 @@ namespace Albelia.BizPlatform.Common.DBManager
                 else
                 {
                     whereClause = string.Format("({0} = ?) and ({1} = ?)", "m_bizpart_id", "m_islast");
-                    this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                    this.DataSvc.CreateDBParameters(2, out dBParameters);
                     dBParameters[0].Value = ABizPartID;
                     dBParameters[1].Value = true;
                 }
                 string selectFieldList = "*";
                 using (base.DataSvc)
                 {
-                    if ((this.DataSvc.Select("T_Part_Component", selectFieldList, whereClause, ref aTable, dBParameters, ref pErrorObj) > 0L) && (aTable != null))
+                    if ((this.DataSvc.Select("T_Part_Component", selectFieldList, whereClause, out aTable, dBParameters, ref pErrorObj) > 0L) && (aTable != null))
                     {
                         aTable.TableName = "T_Part";
                         buffer = aTable.Vdata;
@@ -823,7 +823,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_rec_state");
                 IDataParameter[] dBParameters = null;
-                this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                this.DataSvc.CreateDBParameters(2, out dBParameters);
                 dBParameters[0].Value = ADocID;
                 dBParameters[1].Value = 1;
                 flag = this.DataSvc.Delete("T_Part", fieldNames, dBParameters) > 0L;
@@ -842,12 +842,12 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
                 IDataParameter[] dBParameters = null;
-                this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                this.DataSvc.CreateDBParameters(2, out dBParameters);
                 dBParameters[0].Value = ADocID;
                 dBParameters[1].Value = APartID;
                 DataTable aTable = null;
                 string selectFieldList = "m_part_location";
-                if (((this.DataSvc.Select("T_Part", selectFieldList, fieldNames, ref aTable, dBParameters) > 0L) && (aTable != null)) && (aTable.Rows.Count > 0))
+                if (((this.DataSvc.Select("T_Part", selectFieldList, fieldNames, out aTable, dBParameters) > 0L) && (aTable != null)) && (aTable.Rows.Count > 0))
                 {
                     byte[] buffer = ExConvert.ToBytes(aTable.Rows[0]["m_part_location"]);
                     if (buffer != null)
@@ -868,7 +868,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 {
                     IDataParameter[] dataParameterArray2 = null;
                     IDataParameter parameter = null;
-                    this.DataSvc.CreateDBParameters(1, ref dataParameterArray2);
+                    this.DataSvc.CreateDBParameters(1, out dataParameterArray2);
                     parameter = dataParameterArray2[0];
                     parameter.ParameterName = "m_rec_state";
                     parameter.DbType = DbType.Int16;
@@ -882,7 +882,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     }
                     string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
                     IDataParameter[] parameterArray2 = null;
-                    this.DataSvc.CreateDBParameters(2, ref parameterArray2);
+                    this.DataSvc.CreateDBParameters(2, out parameterArray2);
                     foreach (DataRow row in table.Rows)
                     {
                         parameterArray2[0].Value = ADocID;
@@ -900,11 +900,11 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 IDataParameter[] dBParameters = null;
                 string whereClause = string.Format("({0} = ?)", "m_partdoc_id");
-                this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                this.DataSvc.CreateDBParameters(1, out dBParameters);
                 dBParameters[0].Value = ADocID;
                 string fieldList = string.Format("{0},{1}", "m_parent_part_id", "m_part_id");
                 DataTable aTable = null;
-                if (((this.DataSvc.Select("T_Part", fieldList, whereClause, ref aTable, dBParameters) > 0L) && (aTable != null)) && (aTable.Rows.Count > 0))
+                if (((this.DataSvc.Select("T_Part", fieldList, whereClause, out aTable, dBParameters) > 0L) && (aTable != null)) && (aTable.Rows.Count > 0))
                 {
                     table = aTable.Clone();
                     whereClause = string.Format("{0} = '{1}'", "m_part_id", APartID);
@@ -951,14 +951,14 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 IDataParameter[] dataParameterArray2 = null;
                 IDataParameter parameter = null;
-                this.DataSvc.CreateDBParameters(1, ref dataParameterArray2);
+                this.DataSvc.CreateDBParameters(1, out dataParameterArray2);
                 parameter = dataParameterArray2[0];
                 parameter.ParameterName = "m_part_location";
                 parameter.DbType = DbType.Binary;
                 parameter.Value = StringHelper.ToByteArray(AMatrix);
                 string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
                 IDataParameter[] parameterArray2 = null;
-                this.DataSvc.CreateDBParameters(2, ref parameterArray2);
+                this.DataSvc.CreateDBParameters(2, out parameterArray2);
                 parameterArray2[0].Value = ADocID;
                 parameterArray2[1].Value = APartID;
                 flag = this.DataSvc.Update("T_Part", fieldNames, dataParameterArray2, parameterArray2) > 0L;
@@ -975,20 +975,20 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (!string.IsNullOrEmpty(AOrganCode))
             {
                 whereClause = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_partdoc_id");
-                this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                this.DataSvc.CreateDBParameters(2, out dBParameters);
                 dBParameters[0].Value = AOrganCode;
                 dBParameters[1].Value = ADocID;
             }
             else
             {
                 whereClause = string.Format("({0} = ?)", "m_partdoc_id");
-                this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                this.DataSvc.CreateDBParameters(1, out dBParameters);
                 dBParameters[0].Value = ADocID;
             }
             string selectFieldList = "*";
             using (base.DataSvc)
             {
-                if ((this.DataSvc.Select("T_Part_Component", selectFieldList, whereClause, ref aTable, dBParameters) > 0L) && (aTable != null))
+                if ((this.DataSvc.Select("T_Part_Component", selectFieldList, whereClause, out aTable, dBParameters) > 0L) && (aTable != null))
                 {
                     aTable.TableName = "T_Part_Component";
                     buffer = aTable.Vdata;
@@ -1004,7 +1004,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 IDataParameter[] dataParameterArray2 = null;
                 IDataParameter parameter = null;
-                this.DataSvc.CreateDBParameters(2, ref dataParameterArray2);
+                this.DataSvc.CreateDBParameters(2, out dataParameterArray2);
                 parameter = dataParameterArray2[0];
                 parameter.ParameterName = "m_order_status";
                 parameter.DbType = DbType.Int16;
@@ -1022,7 +1022,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 parameter.Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 string fieldNames = string.Format("({0} = ?)", PartDocumentFieldDefine.DocumentID);
                 IDataParameter[] parameterArray2 = null;
-                this.DataSvc.CreateDBParameters(1, ref parameterArray2);
+                this.DataSvc.CreateDBParameters(1, out parameterArray2);
                 parameterArray2[0].Value = ADocID;
                 flag = this.DataSvc.Update(PartDocumentFieldDefine.TableName, fieldNames, dataParameterArray2, parameterArray2) > 0L;
             }
@@ -1038,20 +1038,20 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (!string.IsNullOrEmpty(AOrganCode))
             {
                 whereClause = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_area_id");
-                this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                this.DataSvc.CreateDBParameters(2, out dBParameters);
                 dBParameters[0].Value = AOrganCode;
                 dBParameters[1].Value = AAreaID;
             }
             else
             {
                 whereClause = string.Format("({0} = ?)", "m_area_id");
-                this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                this.DataSvc.CreateDBParameters(1, out dBParameters);
                 dBParameters[0].Value = AAreaID;
             }
             string selectFieldList = "*";
             using (base.DataSvc)
             {
-                if ((this.DataSvc.Select("T_Part_Component", selectFieldList, whereClause, ref aTable, dBParameters) > 0L) && (aTable != null))
+                if ((this.DataSvc.Select("T_Part_Component", selectFieldList, whereClause, out aTable, dBParameters) > 0L) && (aTable != null))
                 {
                     aTable.TableName = "T_Part";
                     buffer = aTable.Vdata;
@@ -1086,7 +1086,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             IDataParameter[] parameters = null;
                             string str = string.Format("({0} = ?)", "m_bizpart_id");
                             StringBuilder builder = new StringBuilder();
-                            this.DataSvc.CreateDBParameters(table.Rows.Count, ref parameters);
+                            this.DataSvc.CreateDBParameters(table.Rows.Count, out parameters);
                             for (int i = 0; i < table.Rows.Count; i++)
                             {
                                 DataRow row = table.Rows[i];
@@ -1104,7 +1104,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             }
                             DataTable aTable = null;
                             string selectFieldList = string.Format("{0},{1}", "m_bizpart_id", "m_bitmap");
-                            if (this.DataSvc.Select("T_Part", selectFieldList, builder.ToString(), ref aTable, parameters, ref pErrorObj) > 0L)
+                            if (this.DataSvc.Select("T_Part", selectFieldList, builder.ToString(), out aTable, parameters, ref pErrorObj) > 0L)
                             {
                                 ExDataTable table2 = new ExDataTable();
                                 table2.Merge(aTable);
@@ -1244,11 +1244,11 @@ namespace Albelia.BizPlatform.Common.DBManager
             string str = string.Empty;
             string fieldNames = string.Format("{0} = ?", "m_part_id");
             IDataParameter[] dBParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref dBParameters);
+            this.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = AParentPartID;
             string selectFieldList = "m_stat_code";
             DataTable aTable = null;
-            if (((this.DataSvc.Select("T_Part", selectFieldList, fieldNames, ref aTable, dBParameters) > 0L) && (aTable != null)) && (aTable.Rows.Count > 0))
+            if (((this.DataSvc.Select("T_Part", selectFieldList, fieldNames, out aTable, dBParameters) > 0L) && (aTable != null)) && (aTable.Rows.Count > 0))
             {
                 str = aTable.Rows[0]["m_stat_code"].ToString();
             }
@@ -1292,7 +1292,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             new ExDataTable();
             string fieldNames = string.Format("({0} = ?)", "m_partdoc_id");
             IDataParameter[] dBParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref dBParameters);
+            this.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = APartDocID;
             return (this.DataSvc.Delete("T_Part_Component", fieldNames, dBParameters) > 0L);
         }
@@ -1333,7 +1333,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     new ExDataTable();
                     string fieldNames = string.Format("({0} = ?)", "m_bizpart_id");
                     IDataParameter[] dBParameters = null;
-                    this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                    this.DataSvc.CreateDBParameters(1, out dBParameters);
                     dBParameters[0].Value = ABizPartID;
                     if (this.DataSvc.Delete("T_Part_Component", fieldNames, dBParameters, ref pErrorObj) > 0L)
                     {
@@ -1367,10 +1367,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                     if (string.IsNullOrEmpty(AOrganCode))
                     {
                         whereClause = string.Format("({0} = ?)", "m_partdoc_id");
-                        this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                        this.DataSvc.CreateDBParameters(1, out dBParameters);
                         dBParameters[0].Value = ADocID;
                         ExDataTable table = null;
-                        if (this.DataSvc.Select("T_Part_Component", "*", whereClause, ref table, dBParameters) > 0L)
+                        if (this.DataSvc.Select("T_Part_Component", "*", whereClause, out table, dBParameters) > 0L)
                         {
                             table.TableName = "T_Part_Component";
                             set.Tables.Add(table);
@@ -1387,11 +1387,11 @@ namespace Albelia.BizPlatform.Common.DBManager
                     else
                     {
                         whereClause = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", "m_partdoc_id");
-                        this.DataSvc.CreateDBParameters(2, ref dBParameters);
+                        this.DataSvc.CreateDBParameters(2, out dBParameters);
                         dBParameters[0].Value = AOrganCode;
                         dBParameters[1].Value = ADocID;
                         ExDataTable table3 = null;
-                        if (this.DataSvc.Select("T_Part_Component", "*", whereClause, ref table3, dBParameters) > 0L)
+                        if (this.DataSvc.Select("T_Part_Component", "*", whereClause, out table3, dBParameters) > 0L)
                         {
                             table3.TableName = "T_Part_Component";
                             set.Tables.Add(table3);
@@ -1652,11 +1652,11 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 string fieldNames = string.Format("{0} = ?", PartDocumentFieldDefine.DocumentID);
                 IDataParameter[] dBParameters = null;
-                this.DataSvc.CreateDBParameters(1, ref dBParameters);
+                this.DataSvc.CreateDBParameters(1, out dBParameters);
                 dBParameters[0].Value = ADocID;
                 string selectFieldList = "*";
                 DataTable aTable = null;
-                if ((this.DataSvc.Select(PartDocumentFieldDefine.TableName, selectFieldList, fieldNames, ref aTable, dBParameters) > 0L) && (aTable != null))
+                if ((this.DataSvc.Select(PartDocumentFieldDefine.TableName, selectFieldList, fieldNames, out aTable, dBParameters) > 0L) && (aTable != null))
                 {
                     aTable.TableName = PartDocumentFieldDefine.TableName;
                     if (!aTable.Columns.Contains("m_organ_code"))
@@ -1687,10 +1687,10 @@ namespace Albelia.BizPlatform.Common.DBManager
             ExDataTable table = null;
             string fieldNames = string.Format("{0} = ?", "m_document_id");
             IDataParameter[] dBParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref dBParameters);
+            this.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = ADocID;
             string selectFieldList = "*";
-            if ((this.DataSvc.Select("T_PartDocument_Area", selectFieldList, fieldNames, ref table, dBParameters) > 0L) && (table != null))
+            if ((this.DataSvc.Select("T_PartDocument_Area", selectFieldList, fieldNames, out table, dBParameters) > 0L) && (table != null))
             {
                 table.TableName = "T_PartDocument_Area";
                 if (!table.Columns.Contains("m_organ_code"))
@@ -1716,11 +1716,11 @@ namespace Albelia.BizPlatform.Common.DBManager
             bool flag = false;
             string fieldNames = string.Format("{0} = ?", PartDocumentFieldDefine.DocumentID);
             IDataParameter[] dBParameters = null;
-            this.DataSvc.CreateDBParameters(1, ref dBParameters);
+            this.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = ADocID;
             string selectFieldList = "m_update_flag";
             DataTable aTable = null;
-            if ((this.DataSvc.Select(PartDocumentFieldDefine.TableName, selectFieldList, fieldNames, ref aTable, dBParameters) > 0L) && ((aTable != null) && (aTable.Rows.Count > 0)))
+            if ((this.DataSvc.Select(PartDocumentFieldDefine.TableName, selectFieldList, fieldNames, out aTable, dBParameters) > 0L) && ((aTable != null) && (aTable.Rows.Count > 0)))
             {
                 flag = ExConvert.ToInt32(aTable.Rows[0]["m_update_flag"]) > 0;
             }

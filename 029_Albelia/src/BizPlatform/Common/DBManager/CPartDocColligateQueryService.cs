@@ -211,7 +211,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 IDataParameter[] vInParams = null;
                 IDataParameter[] vParams = null;
                 IDataParameter vParam2 = null;
-                DataSvc.CreateDBParameters(1, ref vParams);
+                DataSvc.CreateDBParameters(1, out vParams);
 
                 vParam2 = vParams[0];
                 vParam2.ParameterName = "m_organ_code";

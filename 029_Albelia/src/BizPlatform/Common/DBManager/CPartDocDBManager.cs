@@ -7,7 +7,6 @@ using System.Runtime.Remoting;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.BizPlatform.Common.Interfaces;
-using quaveTia.Common.Config;
 using Albelia.PartPlatform.Common.Interfaces;
 
 namespace Albelia.BizPlatform.Common.DBManager
@@ -37,13 +36,13 @@ namespace Albelia.BizPlatform.Common.DBManager
                 IDataParameter[] valueDBparams = null;
                 string sqlWhere = string.Format("{0} = ?", PartDocumentFieldDefine.DocumentID);
                 //更新データを更新
-                DataSvc.CreateDBParameters(1, ref dbparams);
+                DataSvc.CreateDBParameters(1, out dbparams);
                 dbParam = dbparams[0];
                 dbParam.ParameterName = "m_doc_token";
                 dbParam.DbType = DbType.String;
                 dbParam.Value = ADocToken;
 
-                DataSvc.CreateDBParameters(1, ref valueDBparams);
+                DataSvc.CreateDBParameters(1, out valueDBparams);
                 valueDBparams[0].Value = ADocID;
                 areturn = (DataSvc.Update(PartDocumentFieldDefine.TableName, sqlWhere, dbparams, valueDBparams) > 0 );
 
@@ -64,13 +63,13 @@ namespace Albelia.BizPlatform.Common.DBManager
             IDataParameter[] valueDBparams = null;
             string sqlWhere = string.Format("{0} = ?", PartDocumentFieldDefine.DocumentID);
             //更新データを更新
-            DataSvc.CreateDBParameters(1, ref dbparams);
+            DataSvc.CreateDBParameters(1, out dbparams);
             dbParam = dbparams[0];
             dbParam.ParameterName = "m_doc_token";
             dbParam.DbType = DbType.String;
             dbParam.Value = ADocToken;
 
-            DataSvc.CreateDBParameters(1, ref valueDBparams);
+            DataSvc.CreateDBParameters(1, out valueDBparams);
             valueDBparams[0].Value = ADocID;
             areturn = (DataSvc.Update("T_PartDocument_Area", sqlWhere, dbparams, valueDBparams) > 0);
 
@@ -146,7 +145,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             // A new array of 22 parameters is created for each row. The index
                             // positions below must stay in step with this count, and an index past
                             // 21 would throw.
-                            DataSvc.CreateDBParameters(22, ref custParams);
+                            DataSvc.CreateDBParameters(22, out custParams);
 
                             string tmpDocID = dr[PartDocumentFieldDefine.DocumentID].ToString();
                             if (string.IsNullOrEmpty(tmpDocID))
@@ -369,7 +368,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             // The 17 parameters leave out project ID, document ID, token, order
                             // status and bill code, so a save never changes those columns. Only
                             // m_code and m_organ_code are taken from the row.
-                            DataSvc.CreateDBParameters(17, ref custParams);
+                            DataSvc.CreateDBParameters(17, out custParams);
                             dbParam = custParams[0];
                             SetValue("m_name", DbType.String, dr, ref dbParam);
                             dbParam = custParams[1];
@@ -440,7 +439,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             string tmpWhere = string.Format("({0} = ?) and ({1} = ?)"
                                                             , PartDocumentFieldDefine.ProjectID
                                                             , PartDocumentFieldDefine.DocumentID);
-                            DataSvc.CreateDBParameters(2, ref whereparams);
+                            DataSvc.CreateDBParameters(2, out whereparams);
                             whereparams[0].Value = dr[PartDocumentFieldDefine.ProjectID];
                             whereparams[1].Value = dr[PartDocumentFieldDefine.DocumentID];
 
@@ -508,7 +507,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     IDataParameter[] sqlParams = null;
                     // The area table is matched on the literal column m_document_id.
                     string sqlWhere = string.Format("{0} = ?", "m_document_id");
-                    DataSvc.CreateDBParameters(1, ref sqlParams);
+                    DataSvc.CreateDBParameters(1, out sqlParams);
                     sqlParams[0].Value = APartDocID;
                     DataSvc.BeginTrans(ref tmpError);
                     if (tmpError.IsOK)
@@ -527,7 +526,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                                 sqlWhere = string.Format("{0} = ?", PartDocumentFieldDefine.DocumentID);
                                 // A fresh parameter array is built for the second delete, with the
                                 // same document ID.
-                                DataSvc.CreateDBParameters(1, ref sqlParams);
+                                DataSvc.CreateDBParameters(1, out sqlParams);
                                 sqlParams[0].Value = APartDocID;
                                 lresult = DataSvc.Delete(PartDocumentFieldDefine.TableName, sqlWhere, sqlParams, ref tmpError);
                                 if (lresult > 0)
@@ -583,7 +582,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 //根据零件文档获取零件ID
                 string tmpSQLSelect = "select m_bizpart_id from T_Part where m_partdoc_id = ?";
                 IDataParameter[] tmpDBParams = null;
-                DataSvc.CreateDBParameters(1, ref tmpDBParams);
+                DataSvc.CreateDBParameters(1, out tmpDBParams);
                 tmpDBParams[0].Value = APartDocID;
 
                 DataTable tmpDT = null;
@@ -599,7 +598,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         // One positional parameter is bound per part, in row order. The WHERE
                         // clause is an OR chain built to the same length. For example, three parts
                         // give (m_part_id = ?) or (m_part_id = ?) or (m_part_id = ?).
-                        DataSvc.CreateDBParameters(tmpDT.Rows.Count, ref tmpDBParams);
+                        DataSvc.CreateDBParameters(tmpDT.Rows.Count, out tmpDBParams);
                         tmpSQLWhere = string.Format("({0} = ?)", "m_part_id");
                         //删除零件加工参数信息
                         for (int i = 0; i < tmpDT.Rows.Count; i++)
@@ -623,7 +622,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         if (tmpCount2 > 0)
                         {
                             //删除材料清单
-                            DataSvc.CreateDBParameters(tmpDT.Rows.Count, ref tmpDBParams);
+                            DataSvc.CreateDBParameters(tmpDT.Rows.Count, out tmpDBParams);
                             tmpSQLWhere = string.Format("({0} = ?)", "m_bizpart_id");
                             tmpSB.Remove(0, tmpSB.Length);
                             for (int i = 0; i < tmpDT.Rows.Count; i++)
@@ -645,7 +644,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             if (tmpCount2 > 0)
                             {
                                 //删除零件
-                                DataSvc.CreateDBParameters(tmpDT.Rows.Count, ref tmpDBParams);
+                                DataSvc.CreateDBParameters(tmpDT.Rows.Count, out tmpDBParams);
                                 for (int i = 0; i < tmpDT.Rows.Count; i++)
                                 {
                                     DataRow tmpDR = tmpDT.Rows[i];
@@ -706,7 +705,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             bool aResult = false;
             string strWhere = string.Format("({0} = ?)", "m_partdoc_id");
             IDataParameter[] sqlParams = null;
-            DataSvc.CreateDBParameters(1, ref sqlParams);
+            DataSvc.CreateDBParameters(1, out sqlParams);
             sqlParams[0].Value = ADocID;
 
             // The same single-parameter array is reused for all three deletes.
@@ -785,7 +784,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 IDataParameter[] upValues = null;
                 IDataParameter dbparma = null;
-                DataSvc.CreateDBParameters(1, ref upValues);
+                DataSvc.CreateDBParameters(1, out upValues);
 
                 dbparma = upValues[0];
                 dbparma.ParameterName = "m_order_status";
@@ -796,7 +795,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 string tmpWhere = string.Format("({0} = ?) and ({1} = ?)", "m_organ_code", PartDocumentFieldDefine.DocumentID);
 
                 IDataParameter[] conValues = null;
-                DataSvc.CreateDBParameters(2, ref conValues);
+                DataSvc.CreateDBParameters(2, out conValues);
 
                 conValues[0].Value = AOrganCode;
                 conValues[1].Value = ADocID;
@@ -825,7 +824,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                                                     , PartDocumentFieldDefine.TableName);
                     DataTable dt = null;
                     IDataParameter[] sqlParams = null;
-                    DataSvc.CreateDBParameters(1, ref sqlParams);
+                    DataSvc.CreateDBParameters(1, out sqlParams);
                     sqlParams[0].Value = AProjectID;
                     long tmpCount = DataSvc.GetDataTable(strSql, ref dt, ref m_ErrorObj, sqlParams);
                     if (tmpCount > 0)
@@ -875,7 +874,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                                                  + " from {0} as t1 left join T_Customer as t2 on t1.m_customer_id = t2.m_customer_id "
                                                  + " where (t1.m_design_bill_id = ?) and (t1.m_organ_code = ?)"
                                                   , "T_Order", "m_organ_code");
-                        DataSvc.CreateDBParameters(2, ref dbparmsgs);
+                        DataSvc.CreateDBParameters(2, out dbparmsgs);
                         dbparmsgs[0].Value = APartDocumentID;
                         dbparmsgs[1].Value = AOrganCode;
                     }
@@ -887,7 +886,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                                                  + " from {0} as t1 left join T_Customer as t2 on t1.m_customer_id = t2.m_customer_id "
                                                  + " where (m_document_id = ?)"
                                                   , PartDocumentFieldDefine.TableName);
-                        DataSvc.CreateDBParameters(1, ref dbparmsgs);
+                        DataSvc.CreateDBParameters(1, out dbparmsgs);
                         dbparmsgs[0].Value = APartDocumentID;
                     }
 

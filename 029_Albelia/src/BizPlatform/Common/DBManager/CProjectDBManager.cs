@@ -57,7 +57,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 							
 							// Five parameters are created and filled by ProjectIndex position, so
 							// the count must cover every index used below.
-							this.DataSvc.CreateDBParameters(5,ref Parameters);
+							this.DataSvc.CreateDBParameters(5,out Parameters);
 
 							//项目ID
 							Parameter                 =   Parameters[(int)ProjectIndex.ProjectID];
@@ -185,7 +185,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 						{
 							// The parameters are positional: code, name, then update date. The
 							// single key value in PKColumns binds to the "?" in the filter.
-							this.DataSvc.CreateDBParameters(3,ref Parameters);
+							this.DataSvc.CreateDBParameters(3,out Parameters);
 
 							//项目代码
 							Parameter                 =   Parameters[0];
@@ -201,7 +201,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 							Parameter.DbType          =   DbType.String;
 							Parameter.Value           =   DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
-							this.DataSvc.CreateDBParameters(1,ref PKColumns);							
+							this.DataSvc.CreateDBParameters(1,out PKColumns);							
 							
 							//项目ID
 							PKColumns[0].Value        =   Row["m_project_id"];
@@ -271,7 +271,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 					string FilterCondition       =   string.Format("{0} = ?","m_project_id");
 					IDataParameter[] Keys        =   null;
 				
-					this.DataSvc.CreateDBParameters(1,ref Keys);
+					this.DataSvc.CreateDBParameters(1,out Keys);
 					Keys[0].Value    =   (object)AProjectID;
 				
 					this.DataSvc.BeginTrans(ref ErrorObj);
@@ -335,7 +335,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
 					if(AErrorObj.IsOK)
 					{						
-						long RowCount         =   this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,ref Projects,Parameters,ref ErrorObj);
+						long RowCount         =   this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,out Projects,Parameters,ref ErrorObj);
 						if(RowCount > 0)
 						{
 							if(Projects != null)
@@ -381,11 +381,11 @@ namespace Albelia.BizPlatform.Common.DBManager
 				using(IDataAccess LocalDataSvc = DataSvc)
 				{
 					//据日期获取项目档案的值					
-					this.DataSvc.CreateDBParameters(2,ref Parameters);
+					this.DataSvc.CreateDBParameters(2,out Parameters);
 					Parameters[0].Value		=	(object)ABeginDate;
 					Parameters[1].Value		=	(object)AEndDate;
 					
-					long RowCount			=	this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,ref Projects,Parameters,ref ErrorObj);
+					long RowCount			=	this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,out Projects,Parameters,ref ErrorObj);
 					
 					if(RowCount > 0)
 					{
@@ -429,10 +429,10 @@ namespace Albelia.BizPlatform.Common.DBManager
 				using(IDataAccess LocalDataSvc = DataSvc)
 				{
 					//据ID获取项目档案的值
-					this.DataSvc.CreateDBParameters(1,ref Parameters);
+					this.DataSvc.CreateDBParameters(1,out Parameters);
 					Parameters[0].Value		=	(object)AProjectID;
 
-					long RowCount			=	this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,ref Projects,Parameters,ref ErrorObj);
+					long RowCount			=	this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,out Projects,Parameters,ref ErrorObj);
 					
 					if(RowCount > 0)
 					{
@@ -514,10 +514,10 @@ namespace Albelia.BizPlatform.Common.DBManager
             ExDataTable Projects            =   null;
 
             IDataParameter[] Parameters     =   null;
-            this.DataSvc.CreateDBParameters(1,ref Parameters);
+            this.DataSvc.CreateDBParameters(1,out Parameters);
             Parameters[0].Value	            =	(object)"D00001";
 
-            long RowCount   =   this.DataSvc.Select(MILETECTableDefine.T_Project, Fields, FilterCondition, ref Projects, Parameters, ref ErrorObj);
+            long RowCount   =   this.DataSvc.Select(MILETECTableDefine.T_Project, Fields, FilterCondition, out Projects, Parameters, ref ErrorObj);
             if ((RowCount > 0) && (Projects.Rows.Count > 0))
             {
                 Result  =   Projects.Vdata;
@@ -536,7 +536,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             // the default project hidden from them.
             string NewProjectID                 =   "D00001";
 
-            this.DataSvc.CreateDBParameters(5, ref Parameters);
+            this.DataSvc.CreateDBParameters(5, out Parameters);
 
             //项目ID
             Parameter                           =   Parameters[(int)ProjectIndex.ProjectID];

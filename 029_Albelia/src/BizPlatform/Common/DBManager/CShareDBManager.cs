@@ -122,11 +122,11 @@ namespace Albelia.BizPlatform.Common.DBManager
             string lsResult = string.Empty;
             string lsFilter = string.Format("{0} = ?", "m_part_id");
             IDataParameter[] lParams = null;
-            DataSvc.CreateDBParameters(1, ref lParams);
+            DataSvc.CreateDBParameters(1, out lParams);
             lParams[0].Value = AParentPartID;
             string lsFields = "m_stat_code";
             DataTable ldtbResult=null;
-            if(DataSvc.Select("T_Part",lsFields,lsFilter,ref ldtbResult,lParams)>0 && ldtbResult != null && ldtbResult.Rows.Count>0)
+            if(DataSvc.Select("T_Part",lsFields,lsFilter,out ldtbResult,lParams)>0 && ldtbResult != null && ldtbResult.Rows.Count>0)
             {
                 lsResult = ldtbResult.Rows[0]["m_stat_code"].ToString();
             }
@@ -169,7 +169,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             // over from the previous row. The count must equal the slots filled
                             // below, 0 to 45; adding a column means changing the count and the
                             // indexes together.
-                            this.DataSvc.CreateDBParameters(46, ref lParams);
+                            this.DataSvc.CreateDBParameters(46, out lParams);
 
                             lParam = lParams[0];
                             SetValue("m_project_id", DbType.String, lRow, ref lParam);
@@ -356,11 +356,11 @@ namespace Albelia.BizPlatform.Common.DBManager
             DataTable ldtbResult = null;
             string lsFilter = string.Format("{0} = ?", "m_bizpart_id");
             IDataParameter[] lParams = null;
-            DataSvc.CreateDBParameters(1, ref lParams);
+            DataSvc.CreateDBParameters(1, out lParams);
             //业务构件ID
             lParams[0].Value = ABizPartID;
             string lsFields = "*";
-            DataSvc.Select("T_Part", lsFields, lsFilter, ref ldtbResult, lParams);
+            DataSvc.Select("T_Part", lsFields, lsFilter, out ldtbResult, lParams);
             return ldtbResult;
         }
 
@@ -389,7 +389,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 IDataParameter[] lParams2 = null;
 
                 //得到UPDATE时的参数集合
-                this.DataSvc.CreateDBParameters(1, ref lParams1);
+                this.DataSvc.CreateDBParameters(1, out lParams1);
                 //area
                 lParam = lParams1[0];
                 lParam.ParameterName = "m_area_id";
@@ -397,7 +397,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 lParam.Value = AreaID;
 
                 //得到UPDATE时的参数集合
-                this.DataSvc.CreateDBParameters(1, ref lParams2);
+                this.DataSvc.CreateDBParameters(1, out lParams2);
                 //业务构件ID
                 lParams2[0].Value = ABizPartID;
 
@@ -445,7 +445,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     //update条件字段信息
                     IDataParameter[] lFilterParams = null;
                     //得到UPDATE时的参数集合
-                    this.DataSvc.CreateDBParameters(1, ref lFilterParams);
+                    this.DataSvc.CreateDBParameters(1, out lFilterParams);
                     foreach (DataRow lRow in AdtbPart.Rows)
                     {
                         lParams = this.DataSvc.GetInsertFields("T_Part", lRow);
@@ -503,7 +503,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     //update条件字段信息
                     IDataParameter[] lFilterParams = null;
                     //得到UPDATE时的参数集合
-                    this.DataSvc.CreateDBParameters(1, ref lFilterParams);
+                    this.DataSvc.CreateDBParameters(1, out lFilterParams);
                     foreach (DataRow lRow in AdtbPart.Rows)
                     {
                         lParams = this.DataSvc.GetInsertFields("T_Part", lRow);
@@ -540,7 +540,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 //update需要的字段信息
                 IDataParameter[] lFilterParams = null;
                 //得到UPDATE时的参数集合
-                this.DataSvc.CreateDBParameters(2, ref lFilterParams);
+                this.DataSvc.CreateDBParameters(2, out lFilterParams);
                 lFilterParams[0].Value = ADocID;
                 lFilterParams[1].Value = APartID;
 
@@ -548,7 +548,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 // An aggregate without grouping returns one row, so existence is decided by
                 // m_count, not by the row count alone.
                 string lsFields = "count(1) as m_count";
-                long llCount = this.DataSvc.Select("T_Part", lsFields, lsFilter, ref ldtbResult, lFilterParams);
+                long llCount = this.DataSvc.Select("T_Part", lsFields, lsFilter, out ldtbResult, lFilterParams);
                 if (llCount > 0 && ldtbResult != null && ldtbResult.Rows.Count > 0)
                 {
                     llResult = ExConvert.ToInt32(ldtbResult.Rows[0]["m_count"]) > 0;
@@ -581,8 +581,8 @@ namespace Albelia.BizPlatform.Common.DBManager
                 IDataParameter[] lFilterParams = null;
                 IDataParameter lParam = null;
                 //得到UPDATE时的参数集合
-                this.DataSvc.CreateDBParameters(3, ref lParams);
-                this.DataSvc.CreateDBParameters(1, ref lFilterParams);
+                this.DataSvc.CreateDBParameters(3, out lParams);
+                this.DataSvc.CreateDBParameters(1, out lFilterParams);
                 //开始事务
                 this.DataSvc.BeginTrans();
                 foreach(DataRow lRow in AdtbPart.Rows)
@@ -639,10 +639,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                 {
                     // Both parameter arrays are rebuilt for every row, so no value carries over
                     // between rows.
-                    this.DataSvc.CreateDBParameters(1, ref lParams);
+                    this.DataSvc.CreateDBParameters(1, out lParams);
                     lParam = lParams[0];
                     SetValue("m_part_path", DbType.String, lRow, ref lParam);
-                    this.DataSvc.CreateDBParameters(2, ref lFilterParams);
+                    this.DataSvc.CreateDBParameters(2, out lFilterParams);
                     lFilterParams[0].Value = lRow["m_brand_id"];
                     lFilterParams[1].Value = lRow["m_part_id"];
 
@@ -715,7 +715,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     foreach(DataRow lRow in AdtbPartProp.Rows)
                     {
                         string lsID=this.DataSvc.MakeSequence(MILETECSequenceDefine.PartPropID, "", 8, DBFieldDataType.String);
-                        this.DataSvc.CreateDBParameters(9, ref lParams);
+                        this.DataSvc.CreateDBParameters(9, out lParams);
 
                          lParam = lParams[0];
                         SetValue("m_brand_id", DbType.String, lRow, ref lParam);
@@ -829,7 +829,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
                     foreach (DataRow lRow in AdtbPartProp.Rows)
                     {
-                        this.DataSvc.CreateDBParameters(4, ref lParams);
+                        this.DataSvc.CreateDBParameters(4, out lParams);
                        
                          lParam = lParams[0];
                          SetValue("m_string_value", DbType.String, lRow, ref lParam);
@@ -843,7 +843,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                          lParam = lParams[3];
                          SetValue("m_reference_value", DbType.String, lRow, ref lParam);
 
-                        this.DataSvc.CreateDBParameters(2, ref lParamsCondition);
+                        this.DataSvc.CreateDBParameters(2, out lParamsCondition);
 
                         lParamsCondition[0].Value = lRow["m_part_id"];
                         lParamsCondition[1].Value = lRow["m_partprop_id"];
@@ -901,7 +901,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 string lsFilter = string.Format("{0} = ?", "m_part_id");
                 IDataParameter[] lParams = null;
 
-                this.DataSvc.CreateDBParameters(1, ref lParams);
+                this.DataSvc.CreateDBParameters(1, out lParams);
 
                 lParams[0].Value = APartID;
 
@@ -1076,7 +1076,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
                         // The count must equal the slots filled below, 0 to 44; adding a column
                         // means changing both.
-                        this.DataSvc.CreateDBParameters(45, ref lParams);
+                        this.DataSvc.CreateDBParameters(45, out lParams);
 
                         lParam = lParams[0];
                         SetValue("m_project_id", DbType.String, lRow, ref lParam);
@@ -1254,9 +1254,9 @@ namespace Albelia.BizPlatform.Common.DBManager
                     IDataParameter[] lFilterParams = null;
                     IDataParameter lParam = null;
                     
-                    this.DataSvc.CreateDBParameters(25, ref lParams);
+                    this.DataSvc.CreateDBParameters(25, out lParams);
 
-                    this.DataSvc.CreateDBParameters(1, ref lFilterParams);
+                    this.DataSvc.CreateDBParameters(1, out lFilterParams);
 
                     foreach (DataRow lRow in ATable.Rows)
                     {
@@ -1380,7 +1380,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 string lsFilter = string.Format("({0} = ?)", "m_bizpart_id");
                 IDataParameter[] lParams = null;
-                this.DataSvc.CreateDBParameters(1, ref lParams);
+                this.DataSvc.CreateDBParameters(1, out lParams);
                 lParams[0].Value = APartID;
                 lbSuccess = this.DataSvc.Delete("T_Part_Component", lsFilter, lParams,ref AErrorObj) > 0;
             }
@@ -1404,7 +1404,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             bool lbSuccess = false;
             string lsFilter = string.Format("({0} = ?)", "m_bizpart_id");
             IDataParameter[] lParams = null;
-            this.DataSvc.CreateDBParameters(1, ref lParams);
+            this.DataSvc.CreateDBParameters(1, out lParams);
             lParams[0].Value = ABizPartID;
             lbSuccess = this.DataSvc.Delete("T_Part_ProcessMode", lsFilter, lParams) > 0;
             return lbSuccess;
@@ -1430,12 +1430,12 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 string lsFilter = string.Format("({0} = ?)", "m_bizpart_id");
                 IDataParameter[] lParams = null;
-                DataSvc.CreateDBParameters(1, ref lParams);
+                DataSvc.CreateDBParameters(1, out lParams);
                 lParams[0].Value = ABizPartID;
 
                 string lsFields = "*";
                 DataTable lObjResult = null;
-                long llRecord = DataSvc.Select("T_Part", lsFields, lsFilter, ref lObjResult, lParams, ref AErrorObj);
+                long llRecord = DataSvc.Select("T_Part", lsFields, lsFilter, out lObjResult, lParams, ref AErrorObj);
                 if (llRecord > 0 && lObjResult != null && lObjResult.Rows.Count > 0)
                 {
                     lsStatCode = lObjResult.Rows[0]["m_stat_code"].ToString();
@@ -1477,14 +1477,14 @@ namespace Albelia.BizPlatform.Common.DBManager
                     , "m_brand_id", "m_parent_part_id", "m_code");
                 //取得FILTER参数
                 IDataParameter[] larParams = null;
-                DataSvc.CreateDBParameters(3, ref larParams);
+                DataSvc.CreateDBParameters(3, out larParams);
                 larParams[0].Value = ABrandID;
                 larParams[1].Value = AParentPartID;
                 larParams[2].Value = ACode;
 
                 string lsFields = "m_stat_code";
                 DataTable lObjResult = null;
-                long llRecord = DataSvc.Select("T_Part_Component", lsFields, lsFilter, ref lObjResult, larParams, ref AErrorObj);
+                long llRecord = DataSvc.Select("T_Part_Component", lsFields, lsFilter, out lObjResult, larParams, ref AErrorObj);
                 if (llRecord > 0 && lObjResult != null && lObjResult.Rows.Count>0)
                 {
                     lbSuccess = true;

@@ -1,0 +1,33 @@
+using System;
+using quaveTia.Common;
+
+namespace Albelia.PartPlatform.Common.Interfaces
+{
+	public interface IStatSortService : IService
+	{
+		bool Add(ref byte[] AData, ref byte[] ASysData);
+
+		bool BatchSave(ref byte[] AData, ref byte[] ASysData);
+
+		bool Remove(string ABrandID, string ASortID, ref byte[] ASysData);
+
+		bool Save(byte[] AData, ref byte[] ASysData);
+	}
+
+	public interface IStatSortQueryService : IService
+	{
+		byte[] Load(string ABrandID, ref byte[] ASysData);
+
+		byte[] QuerySortByCode(string ABrandID, string ASortCode, ref byte[] ASysData);
+
+		byte[] QuerySortByID(string ABrandID, string ASortID, ref byte[] ASysData);
+	}
+
+	public interface ILocalStatSortService : IStatSortService
+	{
+	}
+
+	public interface ILocalStatSortQueryService : IStatSortQueryService
+	{
+	}
+}
