@@ -109,6 +109,7 @@ namespace Albelia.PartPlatform.Services
 					{
 						break;
 					}
+					Row["m_calculate_mode_id"] = ANewIDValue;
 					Success = SavePriceGrade(Row);
 					if (Success)
 					{
