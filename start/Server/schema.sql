@@ -185,6 +185,7 @@ CREATE TABLE IF NOT EXISTS T_Model_MaterialColor (
     m_name varchar(100),
     m_pricegrade tinyint,
     m_texturebitmap varchar(255),
+    m_previewbitmap varchar(255),
     m_time int
 );
 -- T_Price_ComponentPrice: a component's price rule, the 28 fields QueryPriceParamsByCode reads.
@@ -209,7 +210,11 @@ CREATE TABLE IF NOT EXISTS T_Price_ComponentPrice (
     m_sizespec varchar(50),
     m_workingsort_code varchar(50),
     m_size_price blob,
-    m_color_price blob
+    m_color_price blob,
+    m_descriptionData blob,
+    m_remark varchar(255),
+    m_rec_state int,
+    m_time int
 );
 -- T_Price_CalculateMode: the calculate mode; its grade prices live in T_PriceGroup_PriceGrade
 -- (GetPriceGroup adds the m_pricegrade_N columns itself, so the table holds none).
@@ -363,4 +368,102 @@ CREATE TABLE IF NOT EXISTS T_Model_PartTemplete (
     m_prop_data image,
     m_time binary(8),
     m_rec_state tinyint
+);
+
+-- 029 price master data (the C<X>Manager services; columns from their SQL and the 013 client tables).
+CREATE TABLE IF NOT EXISTS T_ComponentSort (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_sort_id varchar(50),
+    m_parentsort_id varchar(50),
+    m_code varchar(50),
+    m_caption varchar(100),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_WorkingSort (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_sort_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_RawMaterial (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_rawmaterial_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_rawmaterial_kind int,
+    m_remark varchar(255),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_StatSort (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_statsort_id varchar(50),
+    m_code varchar(50),
+    m_name varchar(100),
+    m_report_name varchar(100),
+    m_report_displayname varchar(100),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_StatDetail (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_statsort_id varchar(50),
+    m_statdetail_id varchar(50),
+    m_name varchar(100),
+    m_remark varchar(255),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Stat_Relation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_component_code varchar(50),
+    m_statsort_id varchar(50),
+    m_statdetail_id varchar(50),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_PropertyKeyWord (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_keyword varchar(100),
+    m_group_id varchar(50),
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_AdjustSize_Mode (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_adjustmode_id int,
+    m_code varchar(50),
+    m_name varchar(100),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_BrandInfo (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_account_code varchar(50),
+    m_brand_id varchar(50),
+    m_brand_name varchar(100),
+    m_display_detail varchar(255),
+    m_is_owner bit,
+    m_is_custom bit,
+    m_is_calculatebylocal bit,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Model_MaterialColorSort (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_parentsort_id varchar(50),
+    m_sort_id varchar(50),
+    m_sort_code varchar(50),
+    m_minorIndex int,
+    m_caption varchar(100),
+    m_time int
 );

@@ -142,5 +142,123 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Area" }, Column(query.Load("CM", ref m_Sys), "m_name"));
 			Assert.Equal(new[] { "12.5" }, Column(query.QueryCalculateModeByID("CM", id, ref m_Sys), "m_pricegrade_1"));
 		}
+
+		[Fact]
+		public void ComponentSorts_GetCodesUnderTheirParent_AndAreListedByParent()
+		{
+			byte[] data = Table("T_ComponentSort", "m_rid,m_sort_id,m_brand_id,m_parentsort_id,m_code,m_caption", Row(-1L, null, "CS", "", "01", "Doors")).Vdata;
+			Assert.True(Svc<IComponentSortManagerService>().Add(ref data, ref m_Sys), Error());
+			string parent = Column(data, "m_ID")[0];
+			data = Table("T_ComponentSort", "m_rid,m_sort_id,m_brand_id,m_parentsort_id,m_code,m_caption", Row(-1L, null, "CS", parent, "0101", "Panels")).Vdata;
+			Assert.True(Svc<IComponentSortManagerService>().Add(ref data, ref m_Sys), Error());
+			Assert.Equal(new[] { parent + "001" }, Column(data, "m_ID"));
+			IComponentSortQueryService query = Svc<IComponentSortQueryService>();
+			Assert.Equal(new[] { "Panels" }, Column(query.GetChildList("CS", parent, ref m_Sys), "m_caption"));
+			Assert.Equal(new[] { "Doors", "Panels" }, Column(query.Load("CS", ref m_Sys), "m_caption"));
+		}
+
+		[Fact]
+		public void WorkingSorts_AreAdded_AndQueriedByBrandAndID()
+		{
+			byte[] data = Table("T_WorkingSort", "m_rid,m_brand_id,m_sort_id,m_code,m_name", Row(-1L, "WS", null, "W1", "Edging")).Vdata;
+			Assert.True(Svc<IWorkingSortService>().Add(ref data, ref m_Sys), Error());
+			string id = Column(data, "m_ID")[0];
+			IWorkingSortQueryService query = Svc<IWorkingSortQueryService>();
+			Assert.Equal(new[] { "Edging" }, Column(query.Load("WS", ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "W1" }, Column(query.QuerySortByID("WS", id, ref m_Sys), "m_code"));
+		}
+
+		[Fact]
+		public void RawMaterials_AreAdded_AndQueriedByBrandAndCode()
+		{
+			byte[] data = Table("T_RawMaterial", "m_rid,m_brand_id,m_rawmaterial_id,m_code,m_name,m_rawmaterial_kind,m_remark", Row(-1L, "RM", null, "R1", "Oak board", 1, "")).Vdata;
+			Assert.True(Svc<IRawMaterialService>().Add(ref data, ref m_Sys), Error());
+			IRawMaterialQueryServer query = Svc<IRawMaterialQueryServer>();
+			Assert.Equal(new[] { "Oak board" }, Column(query.Load("RM", ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "Oak board" }, Column(query.QueryRawMaterialByCode("RM", "R1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void StatSorts_AreAddedWithTheIDTheyAreGiven_AndQueriedByID()
+		{
+			byte[] data = Table("T_StatSort", "m_rid,m_brand_id,m_statsort_id,m_code,m_name,m_report_name,m_report_displayname", Row(-1L, "SS", null, "S1", "Boards", "board", "Boards")).Vdata;
+			Assert.True(Svc<IStatSortService>().Add(ref data, ref m_Sys), Error());
+			string id = Column(data, "m_ID").Single();
+			IStatSortQueryService query = Svc<IStatSortQueryService>();
+			Assert.Equal(new[] { "Boards" }, Column(query.QuerySortByID("SS", id, ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "Boards" }, Column(query.Load("SS", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void StatItems_AreAddedUnderTheirSort_AndHandBackTheirIDs()
+		{
+			byte[] data = Table("T_StatDetail", "m_rid,m_statsort_id,m_name,m_remark", Row(-1L, "SI", "Edge band", "")).Vdata;
+			Assert.True(Svc<IStatItemService>().Add(ref data, ref m_Sys), Error());
+			Assert.Equal(new[] { "SI" }, Column(data, "m_ParentID"));
+			Assert.Equal(new[] { "Edge band" }, Column(Svc<IStatItemQueryService>().Load("B", "SI", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void PropertyKeyWords_AreLoaded_AndAWordIsAKeyWordOnlyWhenListed()
+		{
+			m_Server.Execute("insert into T_PropertyKeyWord (m_keyword, m_group_id) values ('width', 'size')");
+			IPropertyKeyWordQueryService query = Svc<IPropertyKeyWordQueryService>();
+			Assert.True(query.IsKeyWord("width", ref m_Sys), Error());
+			Assert.False(query.IsKeyWord("colour", ref m_Sys));
+			Assert.Contains("width", Column(query.Load(ref m_Sys), "m_keyword"));
+		}
+
+		[Fact]
+		public void AdjustSizeModes_AreSavedWithTheirItems_AndItemsAreQueriedByMode()
+		{
+			ExDataTable modes = Table("T_AdjustSize_Mode", "m_rid,m_brand_id,m_adjustmode_id,m_code,m_name", Row(-1L, "AS", -5L, "M1", "Wide"));
+			ExDataTable items = Table("T_AdjustSize_Detail", "m_rid,m_brand_id,m_adjustmode_id,m_size_spec,m_size_sn,m_size_value", Row(-1L, "AS", -5L, "600", 1, 1.2));
+			byte[] data = Table("", "m_1,m_2", Row(modes.Delta, items.Delta)).Vdata;
+			Assert.True(Svc<IAdjustSizeModeService>().BatchSave(ref data, ref m_Sys), Error());
+			DataRow ids = ExDataTable.SetData(data).Rows[0];
+			string mode = Column((byte[])ids["m_1"], "m_ID").Single();
+			Assert.Equal(new[] { mode }, Column((byte[])ids["m_2"], "m_ParentID"));
+			Assert.Equal(new[] { "Wide" }, Column(Svc<IAdjustSizeModeQueryService>().Load("AS", ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "600" }, Column(Svc<IAdjustSizeDetailQueryService>().QueryList("AS", long.Parse(mode), ref m_Sys), "m_size_spec"));
+		}
+
+		[Fact]
+		public void BrandInfos_AreSavedForTheirAccount_AndTheLocalTwinAnswersTheBrandInfoServices()
+		{
+			byte[] data = Table("T_BrandInfo", "m_rid,m_account_code,m_brand_id,m_brand_name,m_display_detail,m_is_owner,m_is_custom,m_is_calculatebylocal",
+				Row(-1L, "A1", "BI", "Oak", "", true, false, false)).Vdata;
+			Assert.True(Svc<IBrandInfoService>().SaveBrandInfo(ref data, ref m_Sys), Error());
+			IBrandInfoQueryService query = Svc<IBrandInfoQueryService>();
+			Assert.Equal(new[] { "Oak" }, Column(query.QueryBrandInfo("A1", ref m_Sys), "m_brand_name"));
+			Assert.Equal(new[] { "BI" }, Column(query.QueryOwnerBrandInfo("A1", ref m_Sys), "m_brand_id"));
+		}
+
+		[Fact]
+		public void ColorSortsAndPrices_GradesAreSavedByColour_AndListedBySort()
+		{
+			m_Server.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('CP', '', '01', '01', 1, 'Woods')");
+			Assert.Equal(new[] { "Woods" }, Column(Svc<IColorSortQueryService>().GetList("CP", "", ref m_Sys), "m_caption"));
+			byte[] data = Table("T_Model_MaterialColor", "m_id,m_brand_id,m_sort_id,m_materialcolor_id,m_code,m_name,m_pricegrade,m_previewbitmap,m_texturebitmap",
+				Row(-1L, "CP", "01", "C1", "C1", "Walnut", (short)3, "", "")).Vdata;
+			Assert.True(Svc<IColorPriceService>().BatchSave(data, ref m_Sys), Error());
+			IColorPriceQueryService query = Svc<IColorPriceQueryService>();
+			Assert.Equal(new[] { "3" }, Column(query.GetList("CP", "01", ref m_Sys), "m_pricegrade"));
+			Assert.Equal(new[] { "Walnut" }, Column(query.Load("CP", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void ComponentPrices_AreAdded_QueriedBySort_AndCarryTheirStatItems()
+		{
+			byte[] data = Table("T_Price_ComponentPrice", "m_rid,m_component_id,m_brand_id,m_sort_id,m_workingsort_code,m_rawmaterial_code,m_component_code,m_name,m_calculate_mode_id,m_ischecksize,m_adjustmode_id,m_process_mode,m_pricegrade_1,m_pricegrade_2,m_pricegrade_3,m_pricegrade_4,m_pricegrade_5,m_pricegrade_6,m_pricegrade_7,m_pricegrade_8,m_pricegrade_9,m_pricegrade_10,m_minamount,m_iskey,m_is_calculate_price,m_sizespec,m_remark,m_descriptionData,m_color_price,m_size_price",
+				Row(-1L, -1L, "CPR", "01", "W1", "R1", "P1", "Panel", 1L, false, 0L, "", 20m, 0m, 0m, 0m, 0m, 0m, 0m, 0m, 0m, 0m, 1.0, false, true, "", "", new byte[0], new byte[0], new byte[0])).Vdata;
+			Assert.True(Svc<IComponentPriceService>().Add(ref data, ref m_Sys), Error());
+			IComponentPriceQueryService query = Svc<IComponentPriceQueryService>();
+			Assert.Equal(new[] { "Panel" }, Column(query.Load("CPR", ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "P1" }, Column(query.QueryPriceBySort("CPR", "01", ref m_Sys), "m_component_code"));
+			m_Server.Execute("insert into T_StatDetail (m_statsort_id, m_statdetail_id, m_name) values ('S9', 'D9', 'Hinges')");
+			Assert.True(Svc<IComponentPriceService>().AddStatItem("CPR", "P1", "S9", "D9", ref m_Sys), Error());
+			Assert.Equal(new[] { "S9" }, Column(query.QueryStatItemList("CPR", "P1", ref m_Sys), "m_statsort_id"));
+			Assert.Equal(new[] { "Hinges" }, Column(Svc<IStatItemQueryService>().QueryStatItemList("CPR", "S9", "P1", ref m_Sys), "m_name"));
+		}
 	}
 }

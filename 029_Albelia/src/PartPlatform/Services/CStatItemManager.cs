@@ -364,7 +364,6 @@ namespace Albelia.PartPlatform.Services
 
             if (vResult)
             {
-                AData = vNewIDTable.Vdata;
             }
             else
             {

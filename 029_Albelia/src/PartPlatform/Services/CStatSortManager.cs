@@ -743,7 +743,6 @@ namespace Albelia.PartPlatform.Services
 
             if (vResult)
             {
-                AData = vResultTable.Vdata;
             }
             else
             {
