@@ -260,5 +260,83 @@ namespace Program.Tests
 			Assert.Equal(new[] { "S9" }, Column(query.QueryStatItemList("CPR", "P1", ref m_Sys), "m_statsort_id"));
 			Assert.Equal(new[] { "Hinges" }, Column(Svc<IStatItemQueryService>().QueryStatItemList("CPR", "S9", "P1", ref m_Sys), "m_name"));
 		}
+
+		/// <summary>A design bill (quote document) of the project, as 026 CPartDocument sends it.</summary>
+		private string AddDocument(string AProject, string AName, string ACustomer)
+		{
+			byte[] data = Table("T_PartDocument", "m_rid,m_project_id,m_document_id,m_code,m_name,m_organ_code,m_customer_id,m_order_status,m_sum_money,m_discount_money,m_actual_money,m_shipment_address,m_undertaker,m_phone,m_mobile_phone,m_fax,m_email,m_remark,m_cbill_code,m_quote_date,m_usefullife_date,m_shipment_date",
+				Row(-1L, AProject, "", "", AName, "", ACustomer, (short)3, 100m, 0m, 100m, "", "Bob", "", "", "", "", "", "", DateTime.Today, DateTime.Today.AddDays(30), DateTime.Today)).Vdata;
+			Assert.True(Svc<IPartDocService>().Add(ref data, ref m_Sys), Error());
+			return Column(data, "m_ID").Single();
+		}
+
+		[Fact]
+		public void Projects_AreAddedWithTheirID_AndTheDefaultProjectIsMadeOnce()
+		{
+			byte[] data = Table("T_Project", "m_rid,m_code,m_name", Row(-1L, "P1", "Kitchen")).Vdata;
+			Assert.True(Svc<IProjectService>().Add(ref data, ref m_Sys), Error());
+			string id = Column(data, "m_ID").Single();
+			IProjectQueryService query = Svc<IProjectQueryService>();
+			Assert.Equal(new[] { "Kitchen" }, Column(query.QueryProjectByID(id, ref m_Sys), "m_name"));
+			Assert.Contains("Kitchen", Column(query.Load(ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "D00001" }, Column(query.QueryDefaultProject(ref m_Sys), "m_project_id"));
+			Assert.Equal(new[] { "D00001" }, Column(query.QueryDefaultProject(ref m_Sys), "m_project_id"));
+		}
+
+		[Fact]
+		public void PartDocuments_AreAddedUnderTheirProject_TheirStatusSet_AndFoundByTheColligateQuery()
+		{
+			string doc = AddDocument("PD", "Bill one", "CU1");
+			Assert.StartsWith("PD", doc);
+			IPartDocQueryService query = Svc<IPartDocQueryService>();
+			Assert.Equal(new[] { "Bill one" }, Column(query.QueryPartDocByProject("PD", ref m_Sys), "m_name"));
+			Assert.True(Svc<IPartDocService>().SetPartDocStatus("", doc, 2, ref m_Sys), Error());
+			Assert.Equal(new[] { "2" }, Column(query.QuerySpecifityDocument("", doc, ref m_Sys), "m_order_status"));
+
+			IDataParameterList keys = new CDataParameterList();
+			IExDataParameter key = new CExDataParameter();
+			key.ParameterName = "design_bill";
+			key.DbTypeName = DbType.String.ToString();
+			key.Value = doc;
+			keys.Add(key);
+			Assert.Equal(new[] { "Bill one" }, Column(Svc<IDesignBillColligateQueryService>().Query(keys.GetDataPacker(), ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void DocumentAreas_AreAddedUnderTheirDocument_AndQueriedByDocument()
+		{
+			byte[] data = Table("T_PartDocument_Area", "m_rid,m_project_id,m_document_id,m_name,m_designer_setting", Row(-1L, "PA", "PA001", "Kitchen", new byte[0])).Vdata;
+			Assert.True(Svc<IDocAreaService>().Add(ref data, ref m_Sys), Error());
+			Assert.Equal(new[] { "PA001" }, Column(data, "m_ParentID"));
+			Assert.Equal(new[] { "Kitchen" }, Column(Svc<IDocAreaQueryService>().QueryAreaByDocument("PA001", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void Parts_AreAddedToTheirDocument_MarkItChanged_AndAreQueriedByDocumentAndArea()
+		{
+			string doc = AddDocument("PT", "Bill two", "");
+			IPartService parts = Svc<IPartService>();
+			Assert.True(parts.CheckAuthoreion("albelia"));
+			byte[] data = Table("T_Part", "m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_part_path,m_item_tag",
+				Row(doc, doc + "1", "B", "BP1", "X1", "", "C1", "Cabinet", 1.0, 10m, 10m, "1", "1")).Vdata;
+			IPartQueryService query = Svc<IPartQueryService>();
+			Assert.False(query.GetPartDocUpdateFlag(doc, ref m_Sys));
+			Assert.True(parts.Add(ref data, ref m_Sys), Error());
+			Assert.True(query.GetPartDocUpdateFlag(doc, ref m_Sys));
+			Assert.Equal(new[] { "Cabinet" }, Column(query.QueryPartByDocID(doc, ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "Cabinet" }, Column(query.QueryPartByAreaID(doc, doc + "1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void Customers_AreAddedWithTheirID_AndQueriedByCodeAndWithinTheirOrgan()
+		{
+			byte[] data = Table("T_Customer", "m_rid,m_organ_code,m_customer_id,m_code,m_name,m_phone", Row(-1L, "OC", "", "K1", "Ann", "123")).Vdata;
+			Assert.True(Svc<ICustomerManagerService>().Add(ref data, ref m_Sys), Error());
+			string id = Column(data, "m_ID").Single();
+			Assert.Equal(new[] { "Ann" }, Column(Svc<ICustomerQueryService>().QueryCustomerByCode("K1", ref m_Sys), "m_name"));
+			IOrganCustomerQueryService organ = Svc<IOrganCustomerQueryService>();
+			Assert.Equal(new[] { "K1" }, Column(organ.QueryCustomerByID("OC", id, ref m_Sys), "m_code"));
+			Assert.Empty(Column(organ.Load("other", ref m_Sys), "m_code"));
+		}
 	}
 }
