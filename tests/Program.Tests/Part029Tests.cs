@@ -338,5 +338,58 @@ namespace Program.Tests
 			Assert.Equal(new[] { "K1" }, Column(organ.QueryCustomerByID("OC", id, ref m_Sys), "m_code"));
 			Assert.Empty(Column(organ.Load("other", ref m_Sys), "m_code"));
 		}
+
+		private static IDataParameterList Params(params string[] ANameValues)
+		{
+			IDataParameterList list = new CDataParameterList();
+			for (int i = 0; i < ANameValues.Length; i += 2)
+			{
+				IExDataParameter param = new CExDataParameter();
+				param.ParameterName = ANameValues[i];
+				param.DbTypeName = DbType.String.ToString();
+				param.Value = ANameValues[i + 1];
+				list.Add(param);
+			}
+			return list;
+		}
+
+		/// <summary>A design bill with one area and one part priced 10 in it.</summary>
+		private string AddPricedDocument(string AProject)
+		{
+			string doc = AddDocument(AProject, "Bill " + AProject, "");
+			byte[] data = Table("T_PartDocument_Area", "m_rid,m_project_id,m_document_id,m_name,m_designer_setting", Row(-1L, AProject, doc, "Hall", new byte[0])).Vdata;
+			Assert.True(Svc<IDocAreaService>().Add(ref data, ref m_Sys), Error());
+			string area = Column(data, "m_ID").Single();
+			data = Table("T_Part", "m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_unit,m_part_path,m_item_tag,m_is_quoteprice",
+				Row(doc, area, "B", "BP1", "Q1", "", "C1", "Cabinet", 1.0, 10m, 10m, "pc", "1", "1", true)).Vdata;
+			Assert.True(Svc<IPartService>().Add(ref data, ref m_Sys), Error());
+			return doc;
+		}
+
+		[Fact]
+		public void QuotePriceBills_AreMadeFromTheDesignBill_AndReadBackBySelect()
+		{
+			string doc = AddPricedDocument("QB");
+			string bill = Svc<IQuotePriceBillService>().CreateQuotePriceBill(doc, doc, ref m_Sys);
+			Assert.False(string.IsNullOrEmpty(bill), Error());
+			IReportService reports = Svc<IReportService>();
+			byte[] read = reports.Select("select m_name, m_design_bill_id from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
+			Assert.Equal(new[] { doc }, Column(read, "m_design_bill_id"));
+			read = reports.Select("select m_name, m_money from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
+			Assert.Contains("Cabinet", Column(read, "m_name"));
+		}
+
+		[Fact]
+		public void Reports_AskedForByID_MakeTheQuoteBill_AndComeWithTheirTemplateAndPageSettings()
+		{
+			string doc = AddPricedDocument("RP");
+			byte[] data = Svc<IReportService>().AskTable("", 1, "r_quotebill", Params("organ_code", "", "partdoc_id", doc).GetDataPacker(), ref m_Sys);
+			ExDataSet set = ExDataSet.SetData(data);
+			Assert.NotNull(set);
+			Assert.Equal(doc, set.Tables["master_data"].Rows[0]["m_design_bill_id"]);
+			Assert.Equal("Cabinet", set.Tables["detail_data"].Rows[0]["m_name"]);
+			Assert.Equal("QuoteBill.xls", set.Tables["T_ReportTemplate"].Rows[0]["m_file"]);
+			Assert.Equal(6, set.Tables["T_ReportGlobalSetting"].Rows.Count);
+		}
 	}
 }
