@@ -863,3 +863,30 @@ CREATE TABLE IF NOT EXISTS T_AreaQuotePrice (
     m_area_name varchar(255),
     m_money float
 );
+
+-- 029 price publish (CFactoryPriceDataPublishManager): the tables a brand's price publish copies
+-- (BrandPricePublishTableFieldDefine) and the brands' publish versions (T_Brand_Milestone).
+CREATE TABLE IF NOT EXISTS T_Price_PublishTable (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_tablename varchar(100),
+    m_is_publish bit,
+    m_remark varchar(255),
+    m_rec_state int,
+    m_time int
+);
+CREATE TABLE IF NOT EXISTS T_Brand_Milestone (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_publish_version bigint,
+    m_price_publish_version bigint,
+    m_time int
+);
+-- T_ColorPriceGrade: a brand's colour price grades as the local price publish hands them on
+-- (CLocalPricePublishDBManager) and the price install writes them (CPriceInstallService).
+CREATE TABLE IF NOT EXISTS T_ColorPriceGrade (
+    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_brand_id varchar(50),
+    m_materialcolor_id varchar(50),
+    m_pricegrade tinyint,
+    m_time int
+);

@@ -6,7 +6,10 @@ using System.Net;
 using System.Net.Sockets;
 using Albelia.BizPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common.Interfaces;
+using Albelia.BizPlatform.Services;
+using Albelia.PartPlatform.Services;
 using quaveTia.Common;
+using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;
 using quaveTia.Services;
@@ -81,6 +84,12 @@ namespace Program.Tests
 	/// The 029 and 014 services as the server start serves them: price master data, price publish and
 	/// subscribe, the business DB managers, the quote price bill and the report service.
 	/// </summary>
+	[CApplication(AppName = "Part029Local", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part029Local
+	{
+	}
+
 	public class Part029Tests : IClassFixture<Part029Server>
 	{
 		private readonly Part029Server m_Server;
@@ -390,6 +399,89 @@ namespace Program.Tests
 			Assert.Equal("Cabinet", set.Tables["detail_data"].Rows[0]["m_name"]);
 			Assert.Equal("QuoteBill.xls", set.Tables["T_ReportTemplate"].Rows[0]["m_file"]);
 			Assert.Equal(6, set.Tables["T_ReportGlobalSetting"].Rows.Count);
+		}
+
+		/// <summary>
+		/// A database of its own built from schema.sql, and a price service over it, created and
+		/// initialised as the offline installer (010 CDataSubscribeManager) and the local price
+		/// client do it.
+		/// </summary>
+		private T Local<T>(string AName, out AccessDataAccess AData) where T : CBaseManager, new()
+		{
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = Path.Combine(m_Server.Dir, AName + ".mdb");
+			AData = new AccessDataAccess(info, new CHelperContainer());
+			Assert.True(AData.CreateDataBase(info.FileName));
+			long affected;
+			AData.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")), out affected);
+			ISysConfigRole role;
+			IUserInfo user = CServerCommonUnit.GetServerUserInfo(CServerCommonUnit.GetAppRole(typeof(Part029Local)), typeof(Part029Local), "", out role);
+			T service = new T();
+			service.InitService(user, role, AData);
+			return service;
+		}
+
+		private static string[] Rows(AccessDataAccess AData, string ASQL, string AColumn)
+		{
+			DataTable table = null;
+			AData.GetDataTable(ASQL, ref table);
+			return table == null ? new string[0] : table.Rows.Cast<DataRow>().Select(r => r[AColumn].ToString()).ToArray();
+		}
+
+		[Fact]
+		public void Prices_PublishedByTheFactory_AreSubscribedAndInstalled_AndTheSubscriberKnowsItsLastVersion()
+		{
+			m_Server.Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)");
+			m_Server.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('PB', '01', 'W9', 'Drilling', 5)");
+			IFactoryPriceVersionPublishService factory = Svc<IFactoryPriceVersionPublishService>();
+			Assert.Equal(new[] { "T_WorkingSort" }, Column(factory.GetTableList("PB", ref m_Sys), TDataRequestTableField.Name));
+			// The subscriber's versions go in (none yet); the brand's tables with their row versions, and their schemas, come back.
+			ExDataSet versions = new ExDataSet();
+			versions.Tables.Add(Table("T_Brand_Milestone", "m_brand_id,m_publish_version,m_price_publish_version", Row("PB", 0L, 0L)));
+			byte[] amount = versions.Vdata;
+			Assert.True(factory.GetUpdateAmount(ref amount, ref m_Sys), Error());
+			ExDataSet answer = ExDataSet.SetData(amount);
+			ExDataTable enabled = (ExDataTable)answer.Tables["PB"];
+			Assert.Equal("5", enabled.Rows[0][TDataRequestTableField.ProviderMaxRowVersion].ToString());
+			enabled.AddProperty("SchemaInfo", ((ExDataTable)answer.Tables["T_Brand_Milestone"]).GetDataPropertyValue("SchemaInfo"));
+			byte[] request = enabled.Vdata;
+			byte[] data = factory.RequestData("PB", ref request, ref m_Sys);
+			Assert.Equal(new[] { "Drilling" }, Column(data, "m_name"));
+
+			AccessDataAccess client;
+			CPriceSubscribeControllerV3 subscriber = Local<CPriceSubscribeControllerV3>("subscriber", out client);
+			byte[] sys = null;
+			// As the sync engine hands a page on (027 CDataSyncEngine.CommitPartitionData): the brand in the parameters.
+			subscriber.ExecCommit(Params("BrandID", "PB").GetDataPacker(), data, ref request, ref sys);
+			Assert.Equal(new[] { "Drilling" }, Rows(client, "select m_name from T_WorkingSort where m_brand_id = 'PB'", "m_name"));
+			subscriber.GetPublishTableLastTime("PB", ref request, ref sys);
+			Assert.Equal(new[] { "5" }, Column(request, TDataRequestTableField.LastRowVersion));
+
+			AccessDataAccess offline;
+			CPriceInstallService installer = Local<CPriceInstallService>("installer", out offline);
+			// As the offline installer (010) hands on the published file: the brand's tables in one set.
+			ExDataSet file = new ExDataSet();
+			file.Tables.Add(ExDataTable.SetData(data));
+			installer.ExecCommit("PB", file.Vdata, ref request, ref sys);
+			Assert.Equal(new[] { "Drilling" }, Rows(offline, "select m_name from T_WorkingSort where m_brand_id = 'PB'", "m_name"));
+			client.Dispose();
+			offline.Dispose();
+		}
+
+		[Fact]
+		public void LocalPrices_ArePublishedForTheTablesTheClientEnables_AndTablesTheDatabaseLacksAreLeftOut()
+		{
+			m_Server.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('LP', '01', 'W7', 'Sawing')");
+			ILocalPricePublishService local = Svc<ILocalPricePublishService>();
+			ExDataTable enabled = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_WorkingSort"));
+			ExDataSet published = ExDataSet.SetData(local.GetPublishData("LP", enabled.Vdata, ref m_Sys));
+			Assert.Equal("Sawing", published.Tables["T_WorkingSort"].Rows[0]["m_name"]);
+			enabled = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_WorkingSort"), Row("T_NoSuchTable"));
+			enabled.AcceptChanges(); // as the table lists come to the client (accepted)
+			published = ExDataSet.SetData(local.GetPublishData("LP", enabled.Vdata, ref m_Sys));
+			Assert.True(published.Tables.Contains("T_WorkingSort"));
+			Assert.False(published.Tables.Contains("T_NoSuchTable"));
 		}
 	}
 }

@@ -75,7 +75,7 @@ namespace Albelia.BizPlatform.Services
 				string lvTableName;
 				foreach (DataRow lvTableRow in lvTables.Rows)
 				{
-					lvTableName = lvTableRow["name"].ToString();
+					lvTableName = lvTableRow["table_name"].ToString();
 					lvRow = ATable.NewRow();
 					lvRow[TDataRequestTableField.Name] = lvTableName;
 					lvRow[TDataRequestTableField.LastRowVersion] = this.GetMaxRowversion(lvTableName);
@@ -163,7 +163,7 @@ namespace Albelia.BizPlatform.Services
 				base.SetPrimaryKey(lvNewTable, new string[] { "m_table_name" });
 				foreach (DataRow lvTableRow in lvTables.Rows)
 				{
-					lvTableName = lvTableRow["name"].ToString();
+					lvTableName = lvTableRow["table_name"].ToString();
 					lvTableLogRow = lvNewTable.Rows.Find(lvTableName);
 					if (lvTableLogRow == null)
 					{
@@ -1495,7 +1495,7 @@ namespace Albelia.BizPlatform.Services
 			{
 				foreach (DataRow lvTableRow in lvTables.Rows)
 				{
-					if (CCommonOperation.SameText(lvTableRow["name"].ToString(), ATableName))
+					if (CCommonOperation.SameText(lvTableRow["table_name"].ToString(), ATableName))
 					{
 						return true;
 					}

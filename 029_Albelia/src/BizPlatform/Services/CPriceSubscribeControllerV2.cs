@@ -58,7 +58,7 @@ namespace Albelia.BizPlatform.Services
         }
 
         /// <summary>
-        /// Builds one request row per user table, read from the "name" column, with the newest
+        /// Builds one request row per user table, read from the "table_name" column, with the newest
         /// version held in that table. Tables without an m_row_version column report 0.
         /// </summary>
         private void CreateRequestTable(ref ExDataTable ATable)
@@ -71,7 +71,7 @@ namespace Albelia.BizPlatform.Services
                 DataRow lNewRow = null;
                 foreach (DataRow row in lTable.Rows)
                 {
-                    liTableName = row["name"].ToString();
+                    liTableName = row["table_name"].ToString();
                     lNewRow = ATable.NewRow();
                     lNewRow[TDataRequestTableField.Name] = liTableName;
                     lNewRow[TDataRequestTableField.LastRowVersion] = GetMaxRowversion(liTableName);
@@ -105,7 +105,7 @@ namespace Albelia.BizPlatform.Services
                     }
                     else
                     {
-                        liTableName = row["name"].ToString();
+                        liTableName = row["table_name"].ToString();
                     }
                     // Temporary tables whose names start with "~" are not reported.
                     // T_Model_MaterialColor is skipped here because T_ColorPriceGrade is reported
@@ -179,7 +179,7 @@ namespace Albelia.BizPlatform.Services
                 long lMaxRowversion = 0;
                 foreach (DataRow row in lTable.Rows)
                 {
-                    liTableName = row["name"].ToString();
+                    liTableName = row["table_name"].ToString();
 
                        lRequestRow = ATable.Rows.Find( liTableName);
                     // Only tables that have an m_row_version column and are not yet in the log get
