@@ -458,6 +458,15 @@ namespace Program.Tests
 			subscriber.GetPublishTableLastTime("PB", ref request, ref sys);
 			Assert.Equal(new[] { "5" }, Column(request, TDataRequestTableField.LastRowVersion));
 
+			// A row the factory marks deleted goes from the subscriber with the next publish.
+			m_Server.Execute("update T_WorkingSort set m_rec_state = 1, m_time = 6 where m_brand_id = 'PB'");
+			request = enabled.Vdata;
+			byte[] deleted = factory.RequestData("PB", ref request, ref m_Sys);
+			subscriber.ExecCommit(Params("BrandID", "PB").GetDataPacker(), deleted, ref request, ref sys);
+			Assert.Empty(Rows(client, "select m_name from T_WorkingSort where m_brand_id = 'PB' and ((m_rec_state is null) or (m_rec_state <> 1))", "m_name"));
+			subscriber.GetPublishTableLastTime("PB", ref request, ref sys);
+			Assert.Equal(new[] { "6" }, Column(request, TDataRequestTableField.LastRowVersion));
+
 			AccessDataAccess offline;
 			CPriceInstallService installer = Local<CPriceInstallService>("installer", out offline);
 			// As the offline installer (010) hands on the published file: the brand's tables in one set.
@@ -482,6 +491,26 @@ namespace Program.Tests
 			published = ExDataSet.SetData(local.GetPublishData("LP", enabled.Vdata, ref m_Sys));
 			Assert.True(published.Tables.Contains("T_WorkingSort"));
 			Assert.False(published.Tables.Contains("T_NoSuchTable"));
+		}
+
+		[Fact]
+		public void StatItems_RemovedFromAComponent_AreNoLongerListedForIt()
+		{
+			m_Server.Execute("insert into T_StatDetail (m_statsort_id, m_statdetail_id, m_name) values ('S8', 'D8', 'Locks')");
+			IComponentPriceService prices = Svc<IComponentPriceService>();
+			Assert.True(prices.AddStatItem("RS", "P8", "S8", "D8", ref m_Sys), Error());
+			Assert.Equal(new[] { "Locks" }, Column(Svc<IStatItemQueryService>().QueryStatItemList("RS", "S8", "P8", ref m_Sys), "m_name"));
+			Assert.True(prices.RemoveStatItem("RS", "P8", "D8", ref m_Sys), Error());
+			Assert.Empty(Column(Svc<IStatItemQueryService>().QueryStatItemList("RS", "S8", "P8", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void PartWrites_AreRefusedWithoutTheAuthorisation_AndReportsAndQuoteBillsNeedADesignBill()
+		{
+			Assert.False(Svc<IPartService>().CheckAuthoreion("other"));
+			Assert.Null(Svc<IReportService>().AskTable("", 1, "r_quotebill", Params("organ_code", "").GetDataPacker(), ref m_Sys));
+			Assert.Equal("", Svc<IQuotePriceBillService>().CreateQuotePriceBill("none", "none", ref m_Sys));
+			Assert.Empty(Column(Svc<IDesignBillColligateQueryService>().Query(Params("design_bill", "none").GetDataPacker(), ref m_Sys), "m_name"));
 		}
 	}
 }
