@@ -881,12 +881,3 @@ CREATE TABLE IF NOT EXISTS T_Brand_Milestone (
     m_price_publish_version bigint,
     m_time int
 );
--- T_ColorPriceGrade: a brand's colour price grades as the local price publish hands them on
--- (CLocalPricePublishDBManager) and the price install writes them (CPriceInstallService).
-CREATE TABLE IF NOT EXISTS T_ColorPriceGrade (
-    m_id INTEGER PRIMARY KEY AUTOINCREMENT,
-    m_brand_id varchar(50),
-    m_materialcolor_id varchar(50),
-    m_pricegrade tinyint,
-    m_time int
-);

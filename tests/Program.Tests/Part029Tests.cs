@@ -481,6 +481,8 @@ namespace Program.Tests
 		[Fact]
 		public void LocalPrices_ArePublishedForTheTablesTheClientEnables_AndTablesTheDatabaseLacksAreLeftOut()
 		{
+			// The local database's copy of the colour grades, as the price subscribe leaves it.
+			m_Server.Execute("create table if not exists T_ColorPriceGrade (m_brand_id varchar(50), m_materialcolor_id varchar(50), m_pricegrade tinyint)");
 			m_Server.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('LP', '01', 'W7', 'Sawing')");
 			ILocalPricePublishService local = Svc<ILocalPricePublishService>();
 			ExDataTable enabled = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_WorkingSort"));
