@@ -18,6 +18,19 @@ namespace quaveTia.Common
 		lcLocal = SCOPE_IDENTITY,
 		isScope = SCOPE_IDENTITY,
 		NoScope = IDENTITY,
-		AnyScope = IDENTITY
+		AnyScope = IDENTITY,
+		Local = SCOPE_IDENTITY,
+		local = SCOPE_IDENTITY,
+		Identity_Scope_Local = SCOPE_IDENTITY,
+		LastInsertInScope = SCOPE_IDENTITY,
+		TABLE = IDENT_CURRENT,
+		TABLE_SCOPE = IDENT_CURRENT,
+		OnlyCurrentIdentity = IDENT_CURRENT,
+		Sessoin = IDENTITY,
+		Session_Current = IDENTITY,
+		LastRecord = IDENTITY,
+		ISC_ALL = IDENTITY,
+		None = IDENTITY,
+		REPEATABLE_READ = IDENTITY
 	}
 }
