@@ -423,18 +423,7 @@ namespace Program.Tests
 			host.Start(Path.Combine(dir, "Server.config"), RemotePort);
 			try
 			{
-				ExDataTable account = new ExDataTable("T_Base_UserInfo");
-				foreach (string name in new string[] { "m_login_name", "m_password", "m_account_code", "m_user_id" })
-				{
-					account.Columns.Add(name, typeof(string));
-				}
-				account.Columns.Add("m_rid", typeof(long));
-				// the password as 023 CUserDBManager keeps it
-				account.Rows.Add("user017", new CHelperContainer().SecurityManager.EncryStringByMD5("secret017", EncodeMode.UTF8Code), null, null, -1L);
-				byte[] rows = account.Vdata;
-				byte[] sys = null;
-				Assert.True(((IUserManagerService)Activator.GetObject(typeof(IUserManagerService),
-					"tcp://127.0.0.1:" + RemotePort + "/Program/Albelia.Common.Services.CUserDBManager")).Add(ref rows, ref sys));
+				AddAccount(RemotePort, "user017", "secret017");
 
 				List<string> passwords = new List<string>();
 				List<string> errors = new List<string>();
@@ -492,7 +481,26 @@ namespace Program.Tests
 			Assert.True(cancel);
 		}
 
-		private static void ClickLabel(Form AForm, string AName)
+		/// <summary>
+		/// Adds an account to the user table of the server start at APort, through its user service
+		/// </summary>
+		internal static void AddAccount(int APort, string ALoginName, string APassword)
+		{
+			ExDataTable account = new ExDataTable("T_Base_UserInfo");
+			foreach (string name in new string[] { "m_login_name", "m_password", "m_account_code", "m_user_id" })
+			{
+				account.Columns.Add(name, typeof(string));
+			}
+			account.Columns.Add("m_rid", typeof(long));
+			// the password as 023 CUserDBManager keeps it
+			account.Rows.Add(ALoginName, new CHelperContainer().SecurityManager.EncryStringByMD5(APassword, EncodeMode.UTF8Code), null, null, -1L);
+			byte[] rows = account.Vdata;
+			byte[] sys = null;
+			Assert.True(((IUserManagerService)Activator.GetObject(typeof(IUserManagerService),
+				"tcp://127.0.0.1:" + APort + "/Program/Albelia.Common.Services.CUserDBManager")).Add(ref rows, ref sys));
+		}
+
+		internal static void ClickLabel(Form AForm, string AName)
 		{
 			Control label = Find(AForm, AName);
 			typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty });
