@@ -57,6 +57,19 @@ namespace Albelia.Common.Client
             m_DataTable.PrimaryKey = new DataColumn[] { m_DataTable.Columns["m_rid"] };
         }
 
+        /// <summary>
+        /// An item with a row of this table, as FillObject fills the activated brands a query reads
+        /// </summary>
+        protected override CAccountBrandDefine CreateCtrlItem()
+        {
+            CAccountBrandDefine obj = new CAccountBrandDefine(m_SysConfigRole);
+            NewItem(obj);
+            obj.RID = GetNewID("m_rid");
+            obj.SN = GetNewID("m_sn");
+            AddItem(obj);
+            return obj;
+        }
+
         public CAccountBrandDefine Create(string AAccountCode, string ABrandID)
         {
             CAccountBrandDefine obj = new CAccountBrandDefine(m_SysConfigRole);

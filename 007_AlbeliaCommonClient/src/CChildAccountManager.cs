@@ -77,6 +77,7 @@ namespace Albelia.Common.Client
             m_DataTable.Columns.Add("m_begin_date", typeof(DateTime));
             m_DataTable.Columns.Add("m_end_date", typeof(DateTime));
             m_DataTable.Columns.Add("m_is_webuser", typeof(bool));
+            m_DataTable.Columns.Add("m_is_debug", typeof(bool));
             m_DataTable.Columns.Add("m_area_id", typeof(Int32));
             m_DataTable.Columns.Add("m_city_id", typeof(Int32));
             m_DataTable.Columns.Add("m_zone_code", typeof(string));

@@ -230,7 +230,8 @@ namespace quaveTia.Common
 		}
 
 		/// <summary>
-		/// 新增记录ID对照表结构：旧RID、新RID、新ID
+		/// 新增记录ID对照表结构：旧RID、新RID、新ID、父ID (the parent's key that a child row took:
+		/// written by the server's child services, read by the client managers' UpdateID)
 		/// </summary>
 		public ExDataTable GetNewIDSchema(string ATableName)
 		{
@@ -238,6 +239,7 @@ namespace quaveTia.Common
 			Result.Columns.Add("m_OldRID", typeof(long));
 			Result.Columns.Add("m_NewRID", typeof(long));
 			Result.Columns.Add("m_ID", typeof(string));
+			Result.Columns.Add("m_ParentID", typeof(string));
 			return Result;
 		}
 

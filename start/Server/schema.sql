@@ -153,7 +153,8 @@ CREATE TABLE IF NOT EXISTS T_BrandList (
     m_name_en varchar(100), m_brand_product_type int, m_is_display bit, m_is_beforehandload bit, m_rec_state int, m_time datetime
 );
 CREATE TABLE IF NOT EXISTS T_System_Optional (
-    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_is_managerbyuser bit
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_is_managerbyuser bit,
+    m_sn int, m_optional_code int, m_key varchar(50), m_display_name varchar(100), m_is_group_policy bit, m_value blob
 );
 
 -- 023 applications, modules and their licences (009 AppDefineFieldDefine.cs, ModuleDefineFieldDefine;
@@ -363,4 +364,104 @@ CREATE TABLE IF NOT EXISTS T_Model_PartTemplete (
     m_prop_data image,
     m_time binary(8),
     m_rec_state tinyint
+);
+
+-- account services (issue 14): 023 CAccountDBManager and its fellows, the server side of 007's admin
+-- contracts (009 UserAccountFieldDefine, UserAppMachFieldDefine, TDeviceInfo, TUserDeviceInfo,
+-- TUserDeviceStructInfo, TUserActivateBrands, TAreaDefine, TCityDefine, TAreaAndServerRelation,
+-- TServerStructDefine, TServerAndBizTypeRelationDefine, TBizTypeDefine, TRemoteServiceDefine,
+-- AssociatorGradeFieldDefine, AssociatorGradeModuleFieldDefine, A_GPVersionTable, A_GPDefineTable,
+-- TWebCatalog, TRequestWebParams; T_User_Application and T_User_MachineDefine as 007's
+-- CAccountAppManager and CAccountMacManager name and hold them). T_System_Optional, T_BrandList and
+-- T_Base_ServerDefine stand above.
+CREATE TABLE IF NOT EXISTS T_Base_UserAccount (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_account_code varchar(50), m_login_name varchar(50),
+    m_server_id int, m_brand_id varchar(50), m_user_id varchar(50), m_web_user_id varchar(50), m_name_cn varchar(100),
+    m_name_en varchar(100), m_password varchar(100), m_user_group int, m_grade_id varchar(50), m_usertype int,
+    m_part_associator_type int, m_biz_associator_type int, m_begin_date datetime, m_end_date datetime,
+    m_linkmen varchar(50), m_telephone varchar(50), m_mobilephone varchar(50), m_fax varchar(50), m_address varchar(200),
+    m_email varchar(100), m_url varchar(255), m_status int, m_isactivate bit, m_is_debug bit, m_remark varchar(255),
+    m_parent_code varchar(50), m_zone_code varchar(50), m_is_webuser bit, m_user_sort varchar(50), m_web_area varchar(100),
+    m_area_id int, m_city_id int, m_sex int, m_userpic blob
+);
+CREATE TABLE IF NOT EXISTS T_User_Application (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_user_app_id varchar(50), m_account_code varchar(50),
+    m_app_id varchar(50), m_usedegree int, m_verifymode int, m_verifycode varchar(100), m_isactivate bit,
+    m_begin_date datetime, m_end_date datetime, m_availability_mode int, m_usefullife int, m_isbindmac bit,
+    m_machine_id varchar(50), m_used_amount int, m_activate_brand blob, m_group_policy blob,
+    m_certificate_policy blob, m_certificate blob, m_signature blob, m_is_download bit
+);
+CREATE TABLE IF NOT EXISTS T_User_MachineDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_account_code varchar(50), m_machine_id varchar(50),
+    m_machine_code varchar(100)
+);
+CREATE TABLE IF NOT EXISTS T_User_MachineList (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_user_app_id varchar(50), m_machine_id varchar(50),
+    m_verify_code varchar(100), m_isactivate bit, m_state bit
+);
+CREATE TABLE IF NOT EXISTS T_DeviceInfo (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_device_id varchar(50), m_key varchar(50), m_value varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_UserDeviceInfo (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_account_code varchar(50), m_app_id varchar(50),
+    m_user_app_id varchar(50), m_computer_code varchar(100), m_host_name varchar(100)
+);
+CREATE TABLE IF NOT EXISTS T_User_DeviceStruct (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_user_app_id varchar(50), m_computer_code varchar(100),
+    m_device_id varchar(50), m_use_frequency int
+);
+CREATE TABLE IF NOT EXISTS T_UserActivateBrands (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_account_brand_id int, m_app_brand_id int,
+    m_account_code varchar(50), m_user_app_id varchar(50), m_order int, m_is_activate bit, m_is_owner bit,
+    m_brand_id varchar(50), m_brand_name varchar(100), m_is_calculatebylocal bit, m_display_detail bit, m_is_debug bit,
+    m_is_display bit, m_brand_product_type int, m_is_beforehandload bit
+);
+CREATE TABLE IF NOT EXISTS T_Area (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_country_id int, m_area_id int, m_key varchar(50),
+    m_name varchar(100), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_City (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_area_id int, m_city_id int, m_name varchar(100),
+    m_zone_code varchar(50), m_postalcode varchar(50), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Area_Server_Relation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_area_id int, m_server_id int
+);
+CREATE TABLE IF NOT EXISTS T_Base_PartServerDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_area_id int, m_server_id int, m_part_server_id varchar(50)
+);
+CREATE TABLE IF NOT EXISTS T_ServerBizType_Relation (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_server_id int, m_biztype_id int
+);
+CREATE TABLE IF NOT EXISTS T_BizTypeDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_biztype_id int, m_key varchar(50), m_name varchar(100),
+    m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Base_RemoteService (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_user_type int, m_app_id varchar(50), m_service_id bigint,
+    m_platform_type int, m_biztype_id int, m_interface varchar(255), m_object_type varchar(100),
+    m_service_type varchar(50), m_uri varchar(255), m_summarize varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_Associator_Grade (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_grade_id varchar(50), m_code int, m_name varchar(100),
+    m_isgeneral bit
+);
+CREATE TABLE IF NOT EXISTS T_Grade_ModuleList (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_grade_id varchar(50), m_app_id varchar(50),
+    m_app_name varchar(100), m_module_id varchar(50), m_name_en varchar(100), m_name_cn varchar(100)
+);
+CREATE TABLE IF NOT EXISTS T_System_GroupPolicyVersion (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_group_code int, m_version_code int, m_name varchar(100),
+    m_version varchar(50), m_view_class varchar(100), m_editview_define blob
+);
+CREATE TABLE IF NOT EXISTS T_System_GroupPolicyDefine (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_version_code int, m_code int, m_name varchar(100),
+    m_value blob, m_processor_name varchar(100), m_program_summarize varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_WebCatalog (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_catalog_id varchar(50), m_url_key varchar(50),
+    m_base_url varchar(255), m_remark varchar(255)
+);
+CREATE TABLE IF NOT EXISTS T_RequestWebParams (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_catalog_id varchar(50), m_name varchar(50), m_value varchar(255)
 );

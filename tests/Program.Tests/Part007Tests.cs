@@ -29,16 +29,29 @@ namespace Program.Tests
 		public readonly ISysConfigRole Role;
 
 		public Part007App(int APort)
+			: this(APort, "AccountManagerTool")
+		{
+		}
+
+		/// <param name="AAppName">the tool's name (the process merges the services of each config
+		/// it registers under one name)</param>
+		/// <param name="AMissing">services left out of the config</param>
+		public Part007App(int APort, string AAppName, params string[] AMissing)
 		{
 			// the shipped client config, its server setting pointed at APort
 			string config = Path.Combine(Path.GetTempPath(), "part007_" + Guid.NewGuid().ToString("N") + ".ycf");
-			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
-				.Replace("Port=\"8085\"", "Port=\"" + APort + "\""));
+			string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
+				.Replace("Port=\"8085\"", "Port=\"" + APort + "\"");
+			foreach (string name in AMissing)
+			{
+				text = System.Text.RegularExpressions.Regex.Replace(text, "<Object Name=\"" + name + "\"[^>]*>", string.Empty);
+			}
+			File.WriteAllText(config, text);
 			// The process keeps one config path manager, made for its first client role
 			// (CConfigPathFactory); the 017 tests' application, which finds its config through it,
 			// is made first.
 			Assert.NotNull(Part017Tests.App);
-			IAppRole app = new CClientAppRole("AccountManagerTool", EAppType.Client, new CHelperContainer());
+			IAppRole app = new CClientAppRole(AAppName, EAppType.Client, new CHelperContainer());
 			Role = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application, config);
 			IClientUserManager users = (IClientUserManager)app.UserManager;
 			users.RegisterUser(string.Empty, string.Empty, app, ESysUserType.Executive, EPlatformType.Application, string.Empty);
@@ -62,31 +75,15 @@ namespace Program.Tests
 			return port;
 		}
 
-		private static readonly object m_Lock = new object();
-		private static Part007App m_Offline;
-
-		/// <summary>
-		/// The tool with no server running: every service call fails
-		/// </summary>
-		private static Part007App Offline
+		private static void WithServer(Action<int> AJob)
 		{
-			get
-			{
-				lock (m_Lock)
-				{
-					if (m_Offline == null)
-					{
-						m_Offline = new Part007App(FreePort());
-					}
-					return m_Offline;
-				}
-			}
+			WithServer((port, dir) => AJob(port));
 		}
 
 		/// <summary>
 		/// Runs AJob against the server start (shipped Server.config, a temp folder, a free port)
 		/// </summary>
-		private static void WithServer(Action<int> AJob)
+		private static void WithServer(Action<int, string> AJob)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part007_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -97,7 +94,7 @@ namespace Program.Tests
 			host.Start(config, port);
 			try
 			{
-				AJob(port);
+				AJob(port, dir);
 			}
 			finally
 			{
@@ -167,7 +164,11 @@ namespace Program.Tests
 		[Fact]
 		public void Views_OpenOverThePlatform_AsTheirConstructorsImply()
 		{
-			Part007App app = Offline;
+			WithServer(port => OpenViews(new Part007App(port)));
+		}
+
+		private static void OpenViews(Part007App app)
+		{
 			CAccountManagerPlatform platform = app.ManagerPlatform;
 			CAppHelper helper = new CAppHelper();
 			Open(new frmAccountManager(app));
@@ -197,152 +198,318 @@ namespace Program.Tests
 			Open(new AccountQueryDlg());
 			platform.AccountManager.CancelEdit();
 		}
-			[Fact]
-		public void Accounts_NewAccountDefaults_LoginNameLookup_AndTheMissingServiceOnSave()
+		/// <summary>
+		/// The platform of a new session at APort, as FrmAccountManager holds it (its new-account
+		/// callback set)
+		/// </summary>
+		private static CAccountManagerPlatform Session(int APort)
 		{
-			CAccountManagerPlatform platform = new Part007App(FreePort()).ManagerPlatform;
-			CAssociatorGrade grade = platform.AssociatorGradeManager.Create();
-			CAccountDefine account = platform.AccountManager.Create();
-			Assert.Equal(account.RID.ToString(), account.AccountCode);
-			Assert.Equal(grade.GradeID, account.GradID);
-			// every password path encodes as the server decodes (023 CUserDBManager: UTF8Code)
-			Assert.Equal(new CHelperContainer().SecurityManager.EncryStringByMD5(DefaultPassword.Value, EncodeMode.UTF8Code), account.Password);
-			account.LoginName = "shop'007";
-			Assert.True(platform.AccountManager.IsExistsLoginName("shop'007"));
-			Assert.Same(account, platform.AccountManager.GetAccountDefineByLoginName("shop'007"));
-			Assert.False(platform.AccountManager.IsExistsLoginName("shop"));
+			CAccountManagerPlatform platform = new Part007App(APort).ManagerPlatform;
+			platform.AccountManager.SetCallbackEvent(delegate { });
+			return platform;
+		}
 
-			// the accounts service is missing: the child is not created and the new account stays pending
-			Assert.Null(account.AddChildAccount());
-			Assert.Empty(account.GetChildAccount());
-			platform.AccountManager.BatchSave();
-			Assert.Equal(DataRowState.Added, account.Row.RowState);
+		/// <summary>Rows written straight into the server's database (data no client of 007 writes)</summary>
+		private static void Seed(string ADir, string ASQL)
+		{
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = Path.Combine(ADir, "Server.db");
+			using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+			{
+				long affected;
+				Assert.Equal(1, data.Execute(ASQL, out affected));
+			}
+		}
+
+		private static CAccountList Query(CAccountManager AAccounts, SQueryInfo AQuery)
+		{
+			Assert.Equal(1, AAccounts.LoadColligateQueryPaging(AQuery));
+			return AAccounts.Page(0);
 		}
 
 		[Fact]
-		public void AreasAndCities_CitiesAreListedUnderTheirArea_AndServersJoinAnArea()
+		public void Accounts_AreSavedWithTheirProducts_AndFoundByTheColligateQuery()
 		{
-			CAccountManagerPlatform platform = new Part007App(FreePort()).ManagerPlatform;
-			CAreaDefine north = platform.AreaManager.Create();
-			CAreaDefine south = platform.AreaManager.Create();
-			Assert.NotEqual(north.AreaID, south.AreaID);
-			CCityDefine city = north.AddCity();
-			Assert.Equal(north.AreaID, city.AreaID);
-			south.AddCity();
-			Assert.Equal(new[] { city }, north.GetCityList().Cast<CCityDefine>());
-			Assert.Same(north, platform.AreaManager.GetAreaByAreaID(north.AreaID));
-			CServerDefine server = platform.ServerManager.Create();
-			CAreaServerRelationDefine link = north.AddAreaServer(server);
-			Assert.Equal(north.AreaID, link.AreaID);
-			Assert.Equal(server.ServeID, link.ServeID);
-			Assert.Equal(new[] { link }, north.GetServerList().Cast<CAreaServerRelationDefine>());
-			Assert.Empty(south.GetServerList().Cast<CAreaServerRelationDefine>());
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				CAccountDefine east = accounts.Create();
+				// every password path encodes as the server decodes (023 CUserDBManager: UTF8Code)
+				Assert.Equal(new CHelperContainer().SecurityManager.EncryStringByMD5(DefaultPassword.Value, EncodeMode.UTF8Code), east.Password);
+				east.LoginName = "east";
+				east.NameCN = "东方门店";
+				east.IsActivate = true;
+				CAccountApp product = east.AddUserApp();
+				product.AppID = "app7";
+				CAccountDefine west = accounts.Create();
+				west.LoginName = "west";
+				west.NameCN = "西部";
+				accounts.BatchSave();
+				Assert.Equal(DataRowState.Unchanged, east.Row.RowState);
+				Assert.NotEqual(east.AccountCode, west.AccountCode);
+				Assert.Equal(east.AccountCode, product.AccountCode);
+
+				CAccountManager read = Session(port).AccountManager;
+				CAccountList found = Query(read, new SQueryInfo { CustomerName = "东方" });
+				Assert.Equal(new[] { "east" }, found.Cast<CAccountDefine>().Select(a => a.LoginName));
+				Assert.Equal("app7", found[0].GetAppList()[0].AppID);
+				Assert.Equal(new[] { "west" }, Query(read, new SQueryInfo { IsDisableAccount = true }).Cast<CAccountDefine>().Select(a => a.LoginName));
+				Assert.Equal(2, Query(read, new SQueryInfo { CustomerName = "东方", IsAll = true }).Count);
+			});
 		}
 
 		[Fact]
-		public void Servers_LoginServersAreListed_AndEachServerKeepsItsOwnBusinessTypes()
+		public void ChildAccounts_AreAddedUnderTheirAccount_AndLogInWithTheirCode()
 		{
-			CAccountManagerPlatform platform = new Part007App(FreePort()).ManagerPlatform;
-			CServerDefine login = platform.ServerManager.Create();
-			login.IsLoginServer = true;
-			CServerDefine other = platform.ServerManager.Create();
-			Assert.Equal(new[] { login }, platform.ServerManager.QueryLoginServer().Cast<CServerDefine>());
-			Assert.Same(other, platform.ServerManager.QueryServerDefine(other.ServeID));
-			CBizTypeDefine biz = platform.BizTypeManager.Create();
-			CServerBiztypeRelationDefine relation = login.CreateServerType(biz);
-			Assert.Equal(login.ServeID, relation.ServeID);
-			Assert.Equal(biz.BizTypeID, relation.BizTypeID);
-			Assert.Equal(new[] { relation }, login.QueryBizTypeList().Cast<CServerBiztypeRelationDefine>());
-			Assert.Empty(other.QueryBizTypeList().Cast<CServerBiztypeRelationDefine>());
-			Assert.NotEqual(login.ServeID, other.ServeID);
-			Assert.Equal(new[] { relation }, biz.QueryServerList().Cast<CServerBiztypeRelationDefine>());
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				CAccountDefine corp = accounts.Create();
+				corp.LoginName = "corp";
+				accounts.BatchSave();
+				CAccountDefine child = corp.AddChildAccount();
+				Assert.Equal(child.AccountCode, child.LoginName);
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				Assert.Null(read.GetAccountDefineByCode(child.AccountCode));
+				CAccountDefine readChild = read.GetAccountDefineByCode(corp.AccountCode).GetChildAccount()[0];
+				Assert.Equal(child.AccountCode, readChild.AccountCode);
+				Assert.Equal(child.AccountCode, readChild.LoginName);
+				Assert.Equal(corp.AccountCode, readChild.ParentAccountCode);
+			});
+		}
+
+		[Fact]
+		public void Accounts_ALoginNameInUse_IsRefused_AndTheNewAccountStaysPending()
+		{
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				accounts.Create().LoginName = "shop";
+				accounts.BatchSave();
+
+				CAccountManager other = Session(port).AccountManager;
+				CAccountDefine again = other.Create();
+				again.LoginName = "shop";
+				other.BatchSave();
+				Assert.Equal(DataRowState.Added, again.Row.RowState);
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				Assert.Equal(1, read.Count);
+			});
+		}
+
+		[Fact]
+		public void Machines_BoundToAnAccount_AreFoundByTheirProductAndCode()
+		{
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				CAccountDefine shop = accounts.Create();
+				shop.LoginName = "shop";
+				CAccountApp product = shop.AddUserApp();
+				product.AppID = "app7";
+				accounts.BatchSave();
+				CAccountMac machine = shop.CreateMachine();
+				machine.MachineCode = "PC-007";
+				Assert.True(shop.AddMachine(machine));
+				product.IsBindMc = true;
+				product.MachineID = machine.MachineID;
+				accounts.BatchSave();
+
+				CAccountManager read = Session(port).AccountManager;
+				Assert.Equal(new[] { shop.AccountCode }, read.FindBindMac("app7", "PC-007").Rows.Cast<DataRow>().Select(r => r["m_account_code"].ToString()));
+				Assert.Empty(read.FindBindMac("app8", "PC-007").Rows);
+				read.Load();
+				CAccountDefine readShop = read.GetAccountDefineByCode(shop.AccountCode);
+				Assert.Equal("PC-007", readShop.GetMacList()[0].MachineCode);
+				Assert.Equal("PC-007", readShop.GetAppList()[0].MachineCode);
+			});
+		}
+
+		[Fact]
+		public void AreasAndCities_AreSavedTogether_AndCitiesAreReadUnderTheirArea()
+		{
+			WithServer(port =>
+			{
+				CAreaManager areas = Session(port).AreaManager;
+				CAreaDefine north = areas.Create();
+				north.Name = "North";
+				north.AddCity().Name = "Harbour";
+				CAreaDefine south = areas.Create();
+				south.Name = "South";
+				south.AddCity().Name = "Bay";
+				areas.BatchSave();
+				Assert.True(north.AreaID > 0);
+
+				CAreaManager read = Session(port).AreaManager;
+				Assert.Equal(2, read.Count);
+				Assert.Equal(new[] { "Harbour" }, read.GetAreaByAreaID(north.AreaID).GetCityList().Cast<CCityDefine>().Select(c => c.Name));
+				Assert.Equal(new[] { "Bay" }, read.GetAreaByAreaID(south.AreaID).GetCityList().Cast<CCityDefine>().Select(c => c.Name));
+			});
+		}
+
+		[Fact]
+		public void Servers_AreSavedWithTheirAreasAndBusinessTypes()
+		{
+			WithServer(port =>
+			{
+				CAccountManagerPlatform platform = Session(port);
+				CAreaDefine north = platform.AreaManager.Create();
+				north.Name = "North";
+				platform.AreaManager.BatchSave();
+				CBizTypeDefine biz = platform.BizTypeManager.Create();
+				biz.Key = "LOGIN";
+				biz.Name = "Login";
+				platform.BizTypeManager.BatchSave();
+				CServerDefine login = platform.ServerManager.Create();
+				login.ServerKey = "S1";
+				login.IsLoginServer = true;
+				login.CreateServerType(biz);
+				north.AddAreaServer(login);
+				platform.ServerManager.Create().ServerKey = "S2";
+				platform.ServerManager.BatchSave();
+				Assert.True(login.ServeID > 0);
+
+				CAccountManagerPlatform read = Session(port);
+				CServerDefine readLogin = read.ServerManager.QueryLoginServer().Cast<CServerDefine>().Single();
+				Assert.Equal("S1", readLogin.ServerKey);
+				CServerBiztypeRelationDefine relation = readLogin.QueryBizTypeList().Cast<CServerBiztypeRelationDefine>().Single();
+				Assert.Equal(biz.BizTypeID, relation.BizTypeID);
+				Assert.Equal("LOGIN", relation.Key);
+				read.AreaManager.Load();
+				Assert.Equal(new[] { "S1" }, read.AreaManager.GetAreaByAreaID(north.AreaID).GetServerList().Cast<CAreaServerRelationDefine>().Select(s => s.ServerKey));
+			});
 		}
 
 		[Fact]
 		public void RemoteServices_AreListedByUserTypePlatformAndProduct()
 		{
-			CRemoteServiceManager services = new Part007App(FreePort()).ManagerPlatform.RemoteServiceManager;
-			CRemoteServiceDefine common = services.CreateRemoteService();
-			common.UserType = ESysUserType.LocalUser;
-			common.PlatformType = (int)EPlatformType.Application;
-			CRemoteServiceDefine product = services.CreateRemoteService();
-			product.UserType = ESysUserType.LocalUser;
-			product.PlatformType = (int)EPlatformType.Application;
-			product.AppID = "app'7";
-			CRemoteServiceDefine remote = services.CreateRemoteService();
-			remote.UserType = ESysUserType.Associator;
-			remote.PlatformType = (int)EPlatformType.Application;
-			Assert.Equal(common.RID, common.ServiceID);
-			CRemoteServiceList list = null;
-			services.QueryRemoteServcieByPlatform((int)ESysUserType.LocalUser, 0, string.Empty, ref list);
-			Assert.Equal(new[] { common }, list.Cast<CRemoteServiceDefine>());
-			services.QueryRemoteServcieByPlatform((int)ESysUserType.LocalUser, 0, "app'7", ref list);
-			Assert.Equal(new[] { product }, list.Cast<CRemoteServiceDefine>());
-			services.QueryRemoteServcieByPlatform((int)ESysUserType.Associator, 0, string.Empty, ref list);
-			Assert.Equal(new[] { remote }, list.Cast<CRemoteServiceDefine>());
+			WithServer(port =>
+			{
+				CRemoteServiceManager services = Session(port).RemoteServiceManager;
+				foreach (string app in new[] { "", "app'7" })
+				{
+					CRemoteServiceDefine service = services.CreateRemoteService();
+					service.UserType = ESysUserType.LocalUser;
+					service.PlatformType = (int)EPlatformType.Application;
+					service.ServiceName = "I" + app;
+				}
+				CRemoteServiceDefine remote = services.CreateRemoteService();
+				remote.UserType = ESysUserType.Associator;
+				remote.PlatformType = (int)EPlatformType.Application;
+				remote.ServiceName = "IRemote";
+				services[1].AppID = "app'7";
+				Assert.True(services.BatchSave());
+
+				CRemoteServiceManager read = Session(port).RemoteServiceManager;
+				CRemoteServiceList list = null;
+				read.QueryRemoteServcieByPlatform((int)ESysUserType.LocalUser, 0, string.Empty, ref list);
+				Assert.Equal(new[] { "I" }, list.Cast<CRemoteServiceDefine>().Select(s => s.ServiceName));
+				read.QueryRemoteServcieByPlatform((int)ESysUserType.LocalUser, 0, "app'7", ref list);
+				Assert.Equal(new[] { "Iapp'7" }, list.Cast<CRemoteServiceDefine>().Select(s => s.ServiceName));
+				Session(port).RemoteServiceManager.QueryRemoteServcieByPlatform((int)ESysUserType.Associator, 0, string.Empty, ref list);
+				Assert.Equal(new[] { "IRemote" }, list.Cast<CRemoteServiceDefine>().Select(s => s.ServiceName));
+			});
 		}
 
 		[Fact]
-		public void MemberGrades_ModulesBelongToTheirGrade_AndAFailedSaveKeepsThemPending()
+		public void MemberGrades_AreSavedWithTheirModules()
 		{
-			CAssociatorGradeManager grades = new Part007App(FreePort()).ManagerPlatform.AssociatorGradeManager;
-			grades.Load();
-			CAssociatorGrade gold = grades.Create();
-			CAssociatorGrade silver = grades.Create();
-			Assert.Equal(gold.RID.ToString(), gold.GradeID);
-			CGradeModule module = gold.CreateGradeModule();
-			Assert.Equal(gold.GradeID, module.GradeID);
-			Assert.Same(module, gold[0]);
-			Assert.Empty(silver.GetModuleList().Cast<CGradeModule>());
-			Assert.Same(gold, grades.QueryAssGrade(gold.GradeID));
-			// no grade service: nothing is saved and the edits stay pending
-			grades.BatchSave();
-			Assert.True(grades.IsModified);
-			Assert.Equal(DataRowState.Added, module.Row.RowState);
-			// a cancelled edit drops the new module
-			gold.CancelEdit();
-			Assert.Equal(0, gold.Count);
+			WithServer(port =>
+			{
+				CAssociatorGradeManager grades = Session(port).AssociatorGradeManager;
+				grades.Load();
+				CAssociatorGrade gold = grades.Create();
+				gold.Name = "Gold";
+				CGradeModule module = gold.CreateGradeModule();
+				module.AppID = "app7";
+				module.ModuleID = "print";
+				grades.Create().Name = "Silver";
+				grades.BatchSave();
+				Assert.False(grades.IsModified);
+
+				CAssociatorGradeManager read = Session(port).AssociatorGradeManager;
+				Assert.Equal(new[] { "print" }, read.QueryAssGrade(gold.GradeID).GetModuleList().Cast<CGradeModule>().Select(m => m.ModuleID));
+				Assert.Equal(2, read.Load().Count);
+			});
 		}
 
 		[Fact]
-		public void Rules_VersionsBelongToTheirOption_AndPoliciesToTheirVersion()
+		public void Rules_AnOptionWithAPolicyVersionAndItsPolicies_AreReadBack()
 		{
-			CSystemOptionalManager options = new Part007App(FreePort()).ManagerPlatform.SystemOptionalManager;
-			CSystemOptionalDefine login = options.Create();
-			login.Code = 1;
-			CSystemOptionalDefine brand = options.Create();
-			brand.Code = 2;
-			CAccountGPVersionDefine version = login.CreateGPVersionDefine();
-			Assert.Equal(1, version.GroupCode);
-			Assert.Equal(new[] { version }, login.GetList().Cast<CAccountGPVersionDefine>());
-			Assert.Empty(brand.GetList().Cast<CAccountGPVersionDefine>());
-			version.VersionCode = 3;
-			CAccountGPDefine policy = version.CreateGPDefine();
-			Assert.Equal(3, policy.VersionCode);
-			policy.Code = 9;
-			Assert.Same(policy, version.GetGPDefine(9));
-			Assert.Same(login, options.GetOptionalDefine(1));
-			// no rule service: the option is not added
-			Assert.False(options.Add(brand));
+			WithServer(port =>
+			{
+				CSystemOptionalManager options = Session(port).SystemOptionalManager;
+				CSystemOptionalDefine login = options.Create();
+				login.Key = "Login";
+				login.IsGroupPolicy = true;
+				Assert.True(options.Add(login));
+				CAccountGPVersionDefine version = login.CreateGPVersionDefine();
+				version.Name = "v1";
+				Assert.True(login.AddGPVersionDefine(version));
+				CAccountGPDefine policy = version.CreateGPDefine();
+				policy.Code = 9;
+				policy.Name = "machines";
+				Assert.True(version.AddGPDefine(policy));
+
+				CSystemOptionalManager read = Session(port).SystemOptionalManager;
+				read.Load();
+				Assert.True(read.IsGroupPolicy("Login"));
+				Assert.False(read.IsGroupPolicy("Brand"));
+				CAccountGPVersionDefine readVersion = read.GetOptionalDefine(login.Code).GetVersionDefine(version.VersionCode);
+				Assert.Equal("v1", readVersion.Name);
+				readVersion.GetList();
+				Assert.Equal("machines", readVersion.GetGPDefine(9).Name);
+			});
 		}
 
 		[Fact]
-		public void Brands_ActivatedBrandsAreKeptPerAccount_AndTheBrandListIsEmptyWithoutItsService()
+		public void Rules_AnOptionDeletedByAnotherSession_IsAMissingRow()
 		{
-			CAccountManagerPlatform platform = new Part007App(FreePort()).ManagerPlatform;
-			DataTable brands = platform.AccountBrandManager.GetBrandList();
-			Assert.Empty(brands.Rows);
-			Assert.True(brands.Columns.Contains("m_brand_name"));
-			Assert.Null(platform.AccountBrandManager.GetBrandDataRow(0));
-			CAccountDefine shop = platform.AccountManager.Create();
-			CAccountDefine other = platform.AccountManager.Create();
-			CAccountBrandDefine activated = shop.AddUserBrand(shop.AccountCode, "B007");
-			Assert.Equal("B007", activated.BrandID);
-			Assert.Equal(new[] { activated }, shop.GetUserBrandList().Cast<CAccountBrandDefine>());
-			Assert.Empty(other.GetUserBrandList().Cast<CAccountBrandDefine>());
-			Assert.True(CAccountBrandManager.ConstructUserBrandTable().Columns.Contains("m_is_activate"));
+			WithServer(port =>
+			{
+				CSystemOptionalManager options = Session(port).SystemOptionalManager;
+				CSystemOptionalDefine option = options.Create();
+				option.Key = "Brand";
+				Assert.True(options.Add(option));
+				CSystemOptionalManager other = Session(port).SystemOptionalManager;
+				other.Load();
+				Assert.True(other.Delete(other.GetOptionalDefine(option.Code)));
+
+				option.DisplayName = "brands";
+				Assert.False(options.Save(option));
+				Assert.False(options.Delete(option));
+			});
 		}
 
+		[Fact]
+		public void Brands_ARemoteServersBrandList_IsSaved_AndItsBrandActivatedForAnAccount()
+		{
+			WithServer((port, dir) =>
+			{
+				Seed(dir, "insert into T_BrandList (m_brand_id, m_brand_name) values ('B007', 'Brand007')");
+				CAccountManagerPlatform platform = Session(port);
+				// this server as the remote brand server a CRemoteServerInfo names
+				CRemoteServerInfo remote = new CRemoteServerInfo();
+				remote.Protocol = "tcp";
+				remote.IP = "127.0.0.1";
+				remote.Port = port.ToString();
+				Assert.True(platform.LocalBrandManager.TestServer(remote));
+				Assert.Equal(new[] { "B007" }, platform.LocalBrandManager.GetRemoteBrandList(remote).Rows.Cast<DataRow>().Select(r => r["m_brand_id"].ToString()));
+				CAccountDefine shop = platform.AccountManager.Create();
+				shop.LoginName = "shop";
+				Assert.Equal("Brand007", shop.AddUserBrand(shop.AccountCode, "B007").BrandName);
+				platform.AccountManager.BatchSave();
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				CAccountBrandDefine brand = read.GetAccountDefineByCode(shop.AccountCode).GetUserBrandList().Cast<CAccountBrandDefine>().Single();
+				Assert.Equal("B007", brand.BrandID);
+			});
+		}
 		/// <summary>
 		/// The account service as a client window holds it: what it reports is shown
 		/// </summary>
@@ -368,7 +535,7 @@ namespace Program.Tests
 		[Fact]
 		public void MissingService_IsReportedAsNotFound_AndItsCallsThroughIErrorMsg()
 		{
-			Part007AccountService service = new Part007AccountService(new Part007App(FreePort()).Role);
+			Part007AccountService service = new Part007AccountService(new Part007App(FreePort(), "AccountManagerTool0", "IAccountsManager", "IAccountsQuery").Role);
 			Assert.Contains(service.Shown, m => m.Contains("IAccountsManager"));
 			Assert.Contains(service.Shown, m => m.Contains("IAccountsQuery"));
 			service.Shown.Clear();

@@ -112,34 +112,6 @@ namespace Program.Tests
 		}
 	}
 
-	/// <summary>
-	/// The web catalogue service at the remote login server: one "ad" entry with one request parameter
-	/// </summary>
-	public class Part017WebCatalogService : CBaseManagerEx, IWebCatalogQueryService
-	{
-		public byte[] Load(ref byte[] ASysData)
-		{
-			ExDataSet catalog = new ExDataSet();
-			ExDataTable webs = new ExDataTable(TWebCatalogV1.TableName);
-			ExDataTable parameters = new ExDataTable(TRequestWebParamsV1.TableName);
-			foreach (string name in new string[] { "m_catalog_id", "m_url_key", "m_base_url" })
-			{
-				webs.Columns.Add(name, typeof(string));
-			}
-			foreach (string name in new string[] { "m_catalog_id", "m_name", "m_value" })
-			{
-				parameters.Columns.Add(name, typeof(string));
-			}
-			webs.Rows.Add("c1", "AD", "http://127.0.0.1/ad");
-			parameters.Rows.Add("c1", "lang", "cn");
-			catalog.Tables.Add(webs);
-			catalog.Tables.Add(parameters);
-			return catalog.Vdata;
-		}
-
-		public byte[] GetWebCatalog(string AKey, ref byte[] ASysData) { return null; }
-	}
-
 	[Collection("WinForms")]
 	public class Part017Tests
 	{
@@ -190,7 +162,7 @@ namespace Program.Tests
     <RemoteObjectSettings>
       <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@quaveTia.Common.Interfaces.IAssociatorLoginService"" />
       <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""/Program.Tests@Program.Tests.Part017LocalLoginService"" />
-      <Object Name=""IWebCatalogQueryService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@Program.Tests.Part017WebCatalogService"" />
+      <Object Name=""IWebCatalogQueryService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Program@Albelia.Common.Services.CWebCatalogDBManager"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>");
@@ -473,13 +445,20 @@ namespace Program.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "PartPlatform"));
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\PartPlatform");
 			key.SetValue("Path", Path.Combine(dir, "PartPlatform"));
-			System.Collections.Hashtable props = new System.Collections.Hashtable();
-			props["name"] = "part017web";
-			props["port"] = 18018;
-			props["bindTo"] = "127.0.0.1";
-			System.Runtime.Remoting.Channels.Tcp.TcpChannel channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(props, null, null);
-			System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(channel, false);
-			Part017WebCatalogService service = new Part017WebCatalogService();
+			// the remote login server of the config (port 18018): the server start, its catalogue one "ad" entry with one request parameter
+			string config = Path.Combine(dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			Server.CServerHost host = new Server.CServerHost();
+			host.Start(config, 18018);
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = Path.Combine(dir, "Server.db");
+			using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+			{
+				long affected;
+				data.Execute("insert into T_WebCatalog (m_catalog_id, m_url_key, m_base_url) values ('c1', 'AD', 'http://127.0.0.1/ad')", out affected);
+				data.Execute("insert into T_RequestWebParams (m_catalog_id, m_name, m_value) values ('c1', 'lang', 'cn')", out affected);
+			}
 			// the remote login server as a login's server list names it
 			CRemoteServerInfo server = new CRemoteServerInfo();
 			server.Protocol = "tcp";
@@ -488,7 +467,6 @@ namespace Program.Tests
 			server.PlatformType = EPlatformType.Application;
 			server.ServerBizType = EServerBizType.RemoteLogin;
 			((IServerList)app.AppRole).AddRemoteServer(server);
-			System.Runtime.Remoting.RemotingServices.Marshal(service, "Part017/Program.Tests.Part017WebCatalogService");
 			try
 			{
 				IWebList web = new CWebList(app.SysRole);
@@ -499,8 +477,7 @@ namespace Program.Tests
 			}
 			finally
 			{
-				System.Runtime.Remoting.RemotingServices.Disconnect(service);
-				System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+				host.Stop();
 				key.DeleteValue("Path");
 			}
 		}
