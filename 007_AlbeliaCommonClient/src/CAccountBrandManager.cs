@@ -160,6 +160,7 @@ namespace Albelia.Common.Client
         protected override void UpdateID(CAccountBrandDefine AObject, DataRow ARow)
         {
             AObject.RID = ExConvert.ToInt64(ARow["m_NewRID"]);
+            AObject.AccountCode = ARow["m_ParentID"].ToString();
             AcceptChanges(AObject);
         }
 

@@ -91,6 +91,7 @@ namespace Albelia.Common.Client
 		{
 			AObject.RID = ExConvert.ToInt64(ARow["m_NewRID"]);
 			AObject.CityID = ExConvert.ToInt32(ARow["m_ID"]);
+			AObject.AreaID = ExConvert.ToInt32(ARow["m_ParentID"]);
 			AcceptChanges(AObject);
 		}
 		#endregion 更新上送操作成功ID

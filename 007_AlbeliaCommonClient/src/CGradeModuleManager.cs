@@ -94,6 +94,7 @@ namespace Albelia.Common.Client
         protected override void UpdateID(CGradeModule AObject, DataRow ARow)
         {
             AObject.RID = ExConvert.ToInt64(ARow["m_NewRID"]);
+            AObject.GradeID = ARow["m_ParentID"].ToString();
             AcceptChanges(AObject);
         }
     }

@@ -337,12 +337,14 @@ namespace Program.Tests
 				CAreaManager areas = Session(port).AreaManager;
 				CAreaDefine north = areas.Create();
 				north.Name = "North";
-				north.AddCity().Name = "Harbour";
+				CCityDefine harbour = north.AddCity();
+				harbour.Name = "Harbour";
 				CAreaDefine south = areas.Create();
 				south.Name = "South";
 				south.AddCity().Name = "Bay";
 				areas.BatchSave();
 				Assert.True(north.AreaID > 0);
+				Assert.Equal(north.AreaID, harbour.AreaID);
 
 				CAreaManager read = Session(port).AreaManager;
 				Assert.Equal(2, read.Count);
@@ -430,6 +432,7 @@ namespace Program.Tests
 				grades.Create().Name = "Silver";
 				grades.BatchSave();
 				Assert.False(grades.IsModified);
+				Assert.Equal(gold.GradeID, module.GradeID);
 
 				CAssociatorGradeManager read = Session(port).AssociatorGradeManager;
 				Assert.Equal(new[] { "print" }, read.QueryAssGrade(gold.GradeID).GetModuleList().Cast<CGradeModule>().Select(m => m.ModuleID));
@@ -501,8 +504,10 @@ namespace Program.Tests
 				Assert.Equal(new[] { "B007" }, platform.LocalBrandManager.GetRemoteBrandList(remote).Rows.Cast<DataRow>().Select(r => r["m_brand_id"].ToString()));
 				CAccountDefine shop = platform.AccountManager.Create();
 				shop.LoginName = "shop";
-				Assert.Equal("Brand007", shop.AddUserBrand(shop.AccountCode, "B007").BrandName);
+				CAccountBrandDefine activated = shop.AddUserBrand(shop.AccountCode, "B007");
+				Assert.Equal("Brand007", activated.BrandName);
 				platform.AccountManager.BatchSave();
+				Assert.Equal(shop.AccountCode, activated.AccountCode);
 
 				CAccountManager read = Session(port).AccountManager;
 				read.Load();

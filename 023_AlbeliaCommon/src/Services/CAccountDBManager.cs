@@ -18,7 +18,7 @@ namespace Albelia.Common.Services
 		#region 私有变量
 		/// <summary>主账户(不含子账户)的条件</summary>
 		private const string MainAccount = "(m_parent_code is null or m_parent_code = '')";
-		private readonly CAccountMachineDBManager m_MachineManager = new CAccountMachineDBManager();
+		private readonly CAccountMachineDBManager m_MachineManager;
 		#endregion
 
 		#region 构造
@@ -37,6 +37,7 @@ namespace Albelia.Common.Services
 		{
 			if (AIsMaster)
 			{
+				m_MachineManager = new CAccountMachineDBManager();
 				AddChild(new CAccountAppDBManager());
 				AddChild(m_MachineManager);
 				AddChild(new CAccountTableDBManager(TUserActivateBrandTable.TableName, TUserActivateBrandTable.UserBrandID,

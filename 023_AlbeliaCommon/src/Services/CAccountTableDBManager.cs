@@ -21,8 +21,8 @@ namespace Albelia.Common.Services
 		private readonly long m_Sequence;
 		private readonly string m_ParentKeyName;
 		private readonly List<IBatchCommitChild> m_Children = new List<IBatchCommitChild>();
-		private readonly CBatchCommitManager m_BatchCommitManager = new CBatchCommitManager();
-		private readonly CBatchCommitChildManager m_ChildCommitManager = new CBatchCommitChildManager();
+		private CBatchCommitManager m_BatchCommitManager;
+		private CBatchCommitChildManager m_ChildCommitManager;
 		#endregion
 
 		#region 构造
@@ -36,7 +36,6 @@ namespace Albelia.Common.Services
 			m_KeyName = AKeyName;
 			m_Sequence = ASequence;
 			m_ParentKeyName = AParentKeyName;
-			m_ChildCommitManager.Init(ATableName, null);
 		}
 		#endregion
 
@@ -46,9 +45,33 @@ namespace Albelia.Common.Services
 			get { return m_TableName; }
 		}
 
-		protected string KeyName
+		/// <summary>
+		/// 批量提交管理者(首次批量提交时创建)
+		/// </summary>
+		private CBatchCommitManager BatchCommitManager
 		{
-			get { return m_KeyName; }
+			get
+			{
+				if (m_BatchCommitManager == null)
+				{
+					m_BatchCommitManager = new CBatchCommitManager();
+					m_BatchCommitManager.Init(DataSvc);
+				}
+				return m_BatchCommitManager;
+			}
+		}
+
+		private CBatchCommitChildManager ChildCommitManager
+		{
+			get
+			{
+				if (m_ChildCommitManager == null)
+				{
+					m_ChildCommitManager = new CBatchCommitChildManager();
+					m_ChildCommitManager.Init(m_TableName, DataSvc);
+				}
+				return m_ChildCommitManager;
+			}
 		}
 		#endregion
 
@@ -73,8 +96,14 @@ namespace Albelia.Common.Services
 		public override void InitService(IDataAccess ADataAccess)
 		{
 			base.InitService(ADataAccess);
-			m_BatchCommitManager.Init(ADataAccess);
-			m_ChildCommitManager.Init(m_TableName, ADataAccess);
+			if (m_BatchCommitManager != null)
+			{
+				m_BatchCommitManager.Init(ADataAccess);
+			}
+			if (m_ChildCommitManager != null)
+			{
+				m_ChildCommitManager.Init(m_TableName, ADataAccess);
+			}
 			foreach (CAccountTableDBManager child in m_Children)
 			{
 				child.InitService(ADataAccess);
@@ -315,7 +344,7 @@ namespace Albelia.Common.Services
 			using (DataSvc)
 			{
 				InitService(DataSvc);
-				m_BatchCommitManager.BatchSaveEntry(this, this, ref AData, ref AErrorObj);
+				BatchCommitManager.BatchSaveEntry(this, this, ref AData, ref AErrorObj);
 			}
 		}
 
@@ -326,22 +355,22 @@ namespace Albelia.Common.Services
 
 		public void SetCommitData(ExDataTable ATable)
 		{
-			m_ChildCommitManager.SetCommitData(this, ATable);
+			ChildCommitManager.SetCommitData(this, ATable);
 		}
 
 		public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj)
 		{
-			return m_ChildCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
+			return ChildCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
 		}
 
 		public bool BatchSave(ref IErrorMsg AErrorObj)
 		{
-			return m_ChildCommitManager.BatchSave(this, ref AErrorObj);
+			return ChildCommitManager.BatchSave(this, ref AErrorObj);
 		}
 
 		public bool BatchRemove(ref IErrorMsg AErrorObj)
 		{
-			return m_ChildCommitManager.BatchRemove(this, ref AErrorObj);
+			return ChildCommitManager.BatchRemove(this, ref AErrorObj);
 		}
 
 		public bool BatchAddToDB(DataTable ATable, ref ExDataTable ANewIDTable, ref IErrorMsg AErrorObj)
@@ -360,7 +389,7 @@ namespace Albelia.Common.Services
 			{
 				if (!string.IsNullOrEmpty(m_ParentKeyName))
 				{
-					row[m_ParentKeyName] = m_ChildCommitManager.GetParentID(AParentIDTable, row[m_ParentKeyName]);
+					row[m_ParentKeyName] = ChildCommitManager.GetParentID(AParentIDTable, row[m_ParentKeyName]);
 				}
 				object id = null;
 				if (m_Sequence > 0)
