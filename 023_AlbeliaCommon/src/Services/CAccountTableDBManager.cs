@@ -11,7 +11,8 @@ namespace Albelia.Common.Services
 	/// The account server's table services (the admin contracts of 007): one table of 009, its rows
 	/// saved in batches as 007's managers send them (CBaseManagerTemplateEx.GetChanges), alone or
 	/// under a parent whose new keys they take, and read by parameterised queries. A new row's key
-	/// (AKeyName) comes from its sequence (AccountSequenceDefine), else it is the row's new RID.
+	/// (AKeyName) comes from its sequence (AccountSequenceDefine); a table without one reports a new
+	/// row by its new RID.
 	/// </summary>
 	public class CAccountTableDBManager : CBaseDBManager, IBatchCommitMaster, IBatchCommitChild
 	{
@@ -28,7 +29,7 @@ namespace Albelia.Common.Services
 		#region 构造
 		/// <param name="ATableName">表名</param>
 		/// <param name="AKeyName">新记录的编码字段(可空)</param>
-		/// <param name="ASequence">编码序列号，0：编码取新RID</param>
+		/// <param name="ASequence">编码序列号，0：不编码(新ID取新RID)</param>
 		/// <param name="AParentKeyName">取父记录新编码的字段(可空)</param>
 		public CAccountTableDBManager(string ATableName, string AKeyName, long ASequence, string AParentKeyName)
 		{
@@ -407,15 +408,6 @@ namespace Albelia.Common.Services
 				if (id == null)
 				{
 					id = newRID;
-					if (!string.IsNullOrEmpty(m_KeyName))
-					{
-						long affected;
-						IDataParameter[] parameters = null;
-						DataSvc.CreateDBParameters(2, out parameters);
-						parameters[0].Value = newRID;
-						parameters[1].Value = newRID;
-						DataSvc.Execute(string.Format("update {0} set {1} = ? where m_rid = ?", m_TableName, m_KeyName), out affected, ref AErrorObj, parameters);
-					}
 				}
 				DataRow newRow = ANewIDTable.NewRow();
 				newRow[TPublicDefine.OldRID] = row.Table.Columns.Contains("m_rid") ? row["m_rid"] : DBNull.Value;
