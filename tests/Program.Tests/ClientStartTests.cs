@@ -141,36 +141,39 @@ namespace Program.Tests
 		[Fact]
 		public void Shell_ShowsEachViewFromItsMenuEntry_InPlaceOfTheShownOne()
 		{
-			Part007App app = new Part007App(ServerStartTests.FreePort());
-			// the views report their missing services
-			Timer timer = Part017Tests.Drive<Form>(f =>
+			Part007Tests.WithServer(APort =>
 			{
-				if (f.GetType().Name == "MessageBoxForm" && f.Tag == null)
+				Part007App app = new Part007App(APort);
+				// a view that reports an error closes its box
+				Timer timer = Part017Tests.Drive<Form>(f =>
 				{
-					f.Tag = f;
-					f.BeginInvoke(new MethodInvoker(f.Close));
+					if (f.GetType().Name == "MessageBoxForm" && f.Tag == null)
+					{
+						f.Tag = f;
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					return false;
+				});
+				using (CToolShell shell = new CToolShell(app))
+				{
+					shell.Show();
+					Panel area = (Panel)shell.Controls[0];
+					List<Control> shown = new List<Control>();
+					foreach (ToolStripItem entry in shell.MainMenuStrip.Items)
+					{
+						entry.PerformClick();
+						Application.DoEvents();
+						Assert.Equal(1, area.Controls.Count);
+						Assert.DoesNotContain(area.Controls[0], shown);
+						shown.Add(area.Controls[0]);
+					}
+					Assert.Equal(7, shown.Count);
+					// shown again: the view made at its first show
+					shell.MainMenuStrip.Items[0].PerformClick();
+					Assert.Same(shown[0], area.Controls[0]);
 				}
-				return false;
+				timer.Dispose();
 			});
-			using (CToolShell shell = new CToolShell(app))
-			{
-				shell.Show();
-				Panel area = (Panel)shell.Controls[0];
-				List<Control> shown = new List<Control>();
-				foreach (ToolStripItem entry in shell.MainMenuStrip.Items)
-				{
-					entry.PerformClick();
-					Application.DoEvents();
-					Assert.Equal(1, area.Controls.Count);
-					Assert.DoesNotContain(area.Controls[0], shown);
-					shown.Add(area.Controls[0]);
-				}
-				Assert.Equal(7, shown.Count);
-				// shown again: the view made at its first show
-				shell.MainMenuStrip.Items[0].PerformClick();
-				Assert.Same(shown[0], area.Controls[0]);
-			}
-			timer.Dispose();
 		}
 	}
 }
