@@ -3,7 +3,6 @@ using System.Data;
 
 using quaveTia.Common;
 
-using Albelia.ServiceInterfaces;
 using Albelia.Common;
 
 namespace TalbeRex

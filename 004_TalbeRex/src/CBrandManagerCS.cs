@@ -1,11 +1,9 @@
 namespace TalbeRex
 {
     using System;
-    using quaveTia.ClientCore;
     using quaveTia.Common;
     using quaveTia.Common.Data;
     using quaveTia.Common.Interfaces;
-    using quaveTia.Common.Security;
     using quaveTia.Client.Common;
     using Albelia.Common;
 

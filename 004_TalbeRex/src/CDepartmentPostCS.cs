@@ -19,7 +19,7 @@ namespace TalbeRex
 
         private Type MangerServiceType
         {
-            get { return typeof(IOrganManagerService); }
+            get { return typeof(IDeptPostManagerService); }
         }
         private Type QueryServiceType
         {

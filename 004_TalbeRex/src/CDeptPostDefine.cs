@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using quaveTia.Common;
 using Albelia.Common;
-using Albelia.SP.Services.V1.Application;
 
 namespace TalbeRex
 {        

@@ -2,7 +2,6 @@ using System;
 using quaveTia.Common.Data;
 using quaveTia.Common;
 using Albelia.Common;
-using Albelia.SP.Services.V1.Organization;
 using System.Data;
 
 namespace TalbeRex

@@ -1,6 +1,7 @@
 using System;
 using quaveTia.Common;
 using Albelia.Common;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {

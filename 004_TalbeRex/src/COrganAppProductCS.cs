@@ -1,6 +1,5 @@
 using System;
 using quaveTia.Common;
-using quaveTia.Common.Core ;
 using quaveTia.Common.Attribute ;
 using quaveTia.Common.Data;
 using quaveTia.Common.Interfaces;

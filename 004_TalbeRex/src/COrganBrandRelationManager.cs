@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using quaveTia.Common.Data;
 using quaveTia.Common;
 using Albelia.Common;
-using Albelia.SP.Services.V1.Organization;
 using System.Data;
 
 namespace TalbeRex

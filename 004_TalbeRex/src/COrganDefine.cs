@@ -2,7 +2,7 @@ using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.Common;
-using Albelia.SP.Common.ServiceInterfaces;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {

@@ -369,10 +369,10 @@ namespace TalbeRex
         {
             if (null != AOrganTable)
             {
-                AOrganTable.Columns[CBaseOrganDefine.OrganCode].Caption = GetLocalString("机构编号");
-                AOrganTable.Columns[TOrganDefine.Name].Caption = GetLocalString("机构名称");
-                AOrganTable.Columns[TOrganDefine.Address].Caption = GetLocalString("机构地址");
-                AOrganTable.Columns[CBaseOrganDefine.Remark].Caption = GetLocalString("备注");
+                AOrganTable.Columns.Items(CBaseOrganDefine.OrganCode).Caption = GetLocalString("机构编号");
+                AOrganTable.Columns.Items(TOrganDefine.Name).Caption = GetLocalString("机构名称");
+                AOrganTable.Columns.Items(TOrganDefine.Address).Caption = GetLocalString("机构地址");
+                AOrganTable.Columns.Items(CBaseOrganDefine.Remark).Caption = GetLocalString("备注");
             }
         }
 

@@ -4,6 +4,7 @@ namespace TalbeRex
     using quaveTia.Common;
     using quaveTia.Common.Attribute;
     using System;
+    using Albelia.Common.Client;
 
     /// <summary>
     /// Marks this class as the platform for EPlatformType.OrganManager.

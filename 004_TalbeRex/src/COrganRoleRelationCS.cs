@@ -2,7 +2,6 @@ using System;
 using quaveTia.Common;
 using quaveTia.Common.Attribute ;
 using quaveTia.Common.Data;
-using quaveTia.Common.Core ;
 using quaveTia.Common.Interfaces;
 using quaveTia.Client.Common;
 

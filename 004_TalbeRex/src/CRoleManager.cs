@@ -2,7 +2,6 @@ using System.Data ;
 using System.Collections ;
 using quaveTia.Common;
 using quaveTia.Common.Data ;
-using quaveTia.Common.Core ;
 using Albelia.Common;
 
 namespace TalbeRex

@@ -3,6 +3,7 @@ using quaveTia.Common;
 using Albelia.Common;
 using quaveTia.Common.Data;
 using System.Data;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {
@@ -202,7 +203,7 @@ namespace TalbeRex
                 loRet = ExDataTable.SetData(ActivateBrand);
                 if (loRet != null)
                 {
-                    SetPrimaryKey(loRet, new string[1] { TUserBrandRelation.BrandID });
+                    SetPrimaryKey(loRet, new string[1] { TUserAppActivateBrandTable.BrandID });
                 }
             }
 

@@ -3,7 +3,6 @@ using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Attribute ;
 using quaveTia.Common.Data;
-using quaveTia.Common.Core ;
 using quaveTia.Common.Interfaces ;
 using quaveTia.Client.Common;
 

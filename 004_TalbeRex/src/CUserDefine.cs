@@ -6,6 +6,7 @@ using System.Data;
 using quaveTia.Client.Common;
 using Albelia.Common;
 using System.Collections;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {   
@@ -114,13 +115,13 @@ namespace TalbeRex
         /// <summary>
         /// 实行用户类型校验
         /// </summary>
-        public ELocalUserType UserType
+        public ELocalUserKind UserType
         {
             get
             {
                 // The stored value is read as Int64, narrowed to int and then cast. A number with
                 // no named enum member still casts without error.
-                return (ELocalUserType)(int)ExConvert.ToInt64(Row[TUserInfoTable.UserType]);
+                return (ELocalUserKind)(int)ExConvert.ToInt64(Row[TUserInfoTable.UserType]);
             }
             set { Row[TUserInfoTable.UserType] = value; }
         }

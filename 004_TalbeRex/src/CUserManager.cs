@@ -6,7 +6,6 @@ namespace TalbeRex
     using quaveTia.Client.Common;
     using quaveTia.Common;
     using quaveTia.Common.Data;
-    using Albelia.Common.Security;
     using Albelia.Common;
 
     /// <summary>

@@ -1,3 +1,4 @@
+using Albelia.Common.Client;
 namespace TalbeRex
 { 
     //查询应用产品定义的接口。

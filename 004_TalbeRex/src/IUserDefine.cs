@@ -17,7 +17,7 @@ namespace TalbeRex
         /// </summary>
         public string EmployeeCode;
         public string UserPassword;
-        public ELocalUserType UserType;
+        public ELocalUserKind UserType;
         public ELocalUserState UserStatus;
         public string Remark;
     }

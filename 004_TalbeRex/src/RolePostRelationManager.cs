@@ -1,7 +1,6 @@
 using System.Data ;
 using quaveTia.Common;
 using quaveTia.Common.Data ;
-using quaveTia.Common.Core ;
 using quaveTia.Common.Attribute;
 using Albelia.Common;
 

@@ -12,7 +12,7 @@ namespace Albelia.Common.Client
     /// <summary>
     /// Office应用定义管理器
     /// </summary>
-    public class CAppDefineManager : CBaseManagerTemplateEx<CAppDefine>
+    public class CAppDefineManager : CBaseManagerTemplateEx<CAppDefine>, TalbeRex.IQueryAppProductSvc
     {
         /// <summary>
         /// Child manager shared with every CAppDefine this manager creates. It is refreshed, saved
@@ -46,6 +46,17 @@ namespace Albelia.Common.Client
 
             this.m_AppModuleManager = AppModuleManager;
             this.AppendChildManager(m_AppModuleManager);
+        }
+
+        /// <summary>
+        /// 004: the organisation manager's products; the organ-product relation manager joins this
+        /// manager's tree and asks it for its products
+        /// </summary>
+        public CAppDefineManager(ISysConfigRole ASysConfigRole, TalbeRex.COrganAppProductRelationManager AOragnAppProductSvc)
+            : this(ASysConfigRole, new CAppModuleManager(ASysConfigRole))
+        {
+            this.AppendChildManager(AOragnAppProductSvc);
+            AOragnAppProductSvc.SetAppProductQuerySvc(this);
         }
         protected override void CreateSchema()
         {

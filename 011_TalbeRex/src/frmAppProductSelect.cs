@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using Albelia.Common;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using FlexCell;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinGrid;
-using quaveTia.ClientCore;
 using quaveTia.Client;
 
 using Albelia.Common;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using quaveTia.Client.Core;
 using quaveTia.Common;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {

@@ -181,7 +181,7 @@ namespace TalbeRex
                 {
                     if (AView == null)
                     {
-                        AView = new frmUserRoleManagerView(OrganManagerPlatform);
+                        AView = new frmUserManagerView(OrganManagerPlatform, OrganManagerPlatform.AppDefineManager);
                         ASelectTab.Tag = AView;
                     }
                     InitUserManagerView(AView);
@@ -285,7 +285,7 @@ namespace TalbeRex
         private void InitUserManagerView(CBaseView AView)
         {
             COrganDefine OrganDefine = GetOrganDefine();
-            frmUserRoleManagerView UserManagerView = (frmUserRoleManagerView)AView;
+            frmUserManagerView UserManagerView = (frmUserManagerView)AView;
             UserManagerView.InitView(OrganDefine);
         }
         

@@ -258,7 +258,7 @@ namespace TalbeRex
                     m_dgvOrganKindDefine.AutoRedraw = false;
                     CGridHelper.ClearGrid( m_dgvOrganKindDefine );
 
-                    COrganKindList LstOrganKind = OrganKindManager.QueryOrganKind();
+                    COrganKindList LstOrganKind = null; OrganKindManager.QueryOrganKind(ref LstOrganKind);
                     if ( ( LstOrganKind != null ) && ( LstOrganKind.Count > 0 ) )
                     {
                         // Grid row 0 is the header, so list item I-1 goes into grid row I. The row

@@ -2,14 +2,12 @@ using System.Windows.Forms;
 using welmeTra.Client.ControlLibrary;
 
 using quaveTia.Common;
-using quaveTia.Client.Core;
 
 using Albelia.Common.Client;
 using Albelia.Common.Client.View;
 
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
-using Albelia.Common.ServiceInterfaces;
 
 namespace TalbeRex
 {

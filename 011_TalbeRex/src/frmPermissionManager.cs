@@ -4,6 +4,7 @@ using FlexCell;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using Albelia.Common.Client.View;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {
@@ -79,7 +80,7 @@ namespace TalbeRex
 		{
 			public object Tag = null;
 			public string NodeKey = string.Empty;
-			public EPlatformType PlatformType = EPlatformType.None;
+			public EPlatformType PlatformType = EPlatformType.Unkonw;
 			public CNodeTag()
 			{
 			}
@@ -113,21 +114,21 @@ namespace TalbeRex
 				TreeNode ParentNode = this.m_trvSort.Nodes.Add(this.GetLocalString("应用平台权限"));
 				CNodeTag tagob = new CNodeTag();
 				tagob.NodeKey = SNodeKey.AppPlatform;
-				tagob.PlatformType = EPlatformType.AppPlatform;
+				tagob.PlatformType = EPlatformType.Application;
 				tagob.Tag = null;
 				ParentNode.Tag = tagob;
 
 				TreeNode childNode = ParentNode.Nodes.Add(this.GetLocalString("公共权限"));
 				tagob = new CNodeTag();
 				tagob.NodeKey = SNodeKey.AppPlatformCommService;
-				tagob.PlatformType = EPlatformType.AppPlatform;
+				tagob.PlatformType = EPlatformType.Application;
 				tagob.Tag = null;
 				childNode.Tag = tagob;
 				
 				TreeNode RootTreeNode = ParentNode.Nodes.Add(this.GetLocalString("产品权限"));
 				tagob = new CNodeTag();
 				tagob.NodeKey = SNodeKey.AppProduct;
-				tagob.PlatformType = EPlatformType.AppPlatform;
+				tagob.PlatformType = EPlatformType.Application;
 				tagob.Tag = null;
 				RootTreeNode.Tag = tagob;
 				
@@ -143,7 +144,7 @@ namespace TalbeRex
 						// Product nodes use their AppID as key, and the SameText checks against
 						// the SNodeKey strings compare against it.
 						tagob.NodeKey = AppProduct.AppID;
-						tagob.PlatformType = EPlatformType.AppPlatform;
+						tagob.PlatformType = EPlatformType.Application;
 						tagob.Tag = AppProduct;
 						childNode.Tag = tagob;
 					}
@@ -321,7 +322,7 @@ namespace TalbeRex
 					// Product nodes load by their AppID and the common-service node loads with an
 					// empty AppID. The platform root and the product group node load nothing, so
 					// the grid stays cleared. Other platforms load with an empty AppID.
-					if (PlatformType == EPlatformType.AppPlatform)
+					if (PlatformType == EPlatformType.Application)
 					{
 						CAppDefine AppDefine = GetAppDefine();
 						if (AppDefine != null)
@@ -355,7 +356,7 @@ namespace TalbeRex
 		{
 			CAppDefine result = null;
 			CNodeTag NodeTag = GetNodeTag();
-			if (NodeTag != null && NodeTag.PlatformType == EPlatformType.AppPlatform)
+			if (NodeTag != null && NodeTag.PlatformType == EPlatformType.Application)
 			{
 				// For application-platform nodes Tag is either null or a CAppDefine, as set in
 				// InitTree.
@@ -375,7 +376,7 @@ namespace TalbeRex
 		}
 		private EPlatformType GetPlatformType()
 		{
-			EPlatformType result = EPlatformType.None;
+			EPlatformType result = EPlatformType.Unkonw;
 			CNodeTag NodeTag = GetNodeTag();
 			if (NodeTag != null)
 			{
@@ -542,7 +543,7 @@ namespace TalbeRex
 					// Only product nodes carry a CAppDefine, so objects created under the
 					// common-service node or other platforms get no AppID. NodeTag is non-null
 					// here because the click handler checked it.
-					if (NodeTag.PlatformType == EPlatformType.AppPlatform && AppDefine != null)
+					if (NodeTag.PlatformType == EPlatformType.Application && AppDefine != null)
 					{
 						ARightObject.AppID = AppDefine.AppID;
 						m_dgvRightObject.Cell(Row, c_RightObjectColNames.clAppID).Text = AppDefine.AppID;
@@ -717,7 +718,7 @@ namespace TalbeRex
 			CNodeTag NodeTag = GetNodeTag();
 			if (NodeTag != null)
 			{
-				if (NodeTag.PlatformType == EPlatformType.AppPlatform)
+				if (NodeTag.PlatformType == EPlatformType.Application)
 				{
 					// The platform root and the product group node have no single AppID, so a new
 					// object is refused there. The common-service node and the product nodes are

@@ -5,8 +5,6 @@ using Albelia.Common.Client.View;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using FlexCell;
-using quaveTia.Client.ControlLibrary;
-using quaveTia.ClientCore;
 
 namespace TalbeRex
 {

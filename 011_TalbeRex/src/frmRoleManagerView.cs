@@ -1,10 +1,10 @@
-using quaveTia.Client.ControlLibrary;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Albelia.Common.Client;
 namespace TalbeRex
 {
 	/// <summary>
@@ -32,7 +32,7 @@ namespace TalbeRex
 		private class CNodeTag
 		{
 			public string NodeKey = string.Empty;
-			public EPlatformType PlatformType = EPlatformType.ptNone;
+			public EPlatformType PlatformType = EPlatformType.Unkonw;
 			public object Tag;
 
 			public CNodeTag()
@@ -213,7 +213,7 @@ namespace TalbeRex
 				TreeNode treeNode = this.m_trvSort.Nodes.Add(base.GetLocalString("产品权限"));
 				frmRoleManagerView.CNodeTag cNodeTag = new frmRoleManagerView.CNodeTag();
 				cNodeTag.NodeKey = "m_AppProduct";
-				cNodeTag.PlatformType = EPlatformType.ptAppPlatform;
+				cNodeTag.PlatformType = EPlatformType.Application;
 				cNodeTag.Tag = null;
 				treeNode.Tag = cNodeTag;
 
@@ -229,7 +229,7 @@ namespace TalbeRex
 						// Product nodes are keyed by AppID. Only the root node uses the fixed
 						// "m_AppProduct" key.
 						cNodeTag.NodeKey = cAppDefine.AppID;
-						cNodeTag.PlatformType = EPlatformType.ptAppPlatform;
+						cNodeTag.PlatformType = EPlatformType.Application;
 						cNodeTag.Tag = cAppDefine;
 						treeNode2.Tag = cNodeTag;
 					}
@@ -270,7 +270,7 @@ namespace TalbeRex
 			frmRoleManagerView.CNodeTag nodeTag = this.GetNodeTag();
 			// Only product nodes return a value here, because the root node shares the platform
 			// type but carries a null Tag.
-			if (nodeTag != null && nodeTag.PlatformType == EPlatformType.ptAppPlatform)
+			if (nodeTag != null && nodeTag.PlatformType == EPlatformType.Application)
 			{
 				result = (CAppDefine)nodeTag.Tag;
 			}
@@ -279,7 +279,7 @@ namespace TalbeRex
 
 		private EPlatformType GetPlatformType()
 		{
-			EPlatformType result = EPlatformType.ptNone;
+			EPlatformType result = EPlatformType.Unkonw;
 			frmRoleManagerView.CNodeTag nodeTag = this.GetNodeTag();
 			if (nodeTag != null)
 			{

@@ -4,9 +4,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using TalbeRex;
 using quaveTia.Client;
-using Albelia.Build.Misc;
 using quaveTia.Common;
 using quaveTia.Common.Client;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {

@@ -2,11 +2,10 @@ using System;
 using System.Windows.Forms;
 using quaveTia.Common.Data;
 using quaveTia.Common;
-using quaveTia.Client.PluginExtend;
-using TalbeRex.AccountManager;
 using Albelia.Common;
 using Albelia.Common.Client.View;
 using System.Data;
+using Albelia.Common.Client;
 namespace TalbeRex
 {
     // 机构用户操作权限属性

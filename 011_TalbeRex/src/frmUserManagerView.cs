@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using quaveTia.Common;
 using TalbeRex;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {

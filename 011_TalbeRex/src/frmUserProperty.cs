@@ -6,6 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Client;
+using Albelia.Common.Client;
 
 namespace TalbeRex
 {
@@ -599,7 +600,7 @@ namespace TalbeRex
                 m_dgvAppDefine.PageSetup.PrintFixedRow = true;
                 m_dgvAppDefine.ExtendLastCol = true;
                 m_dgvAppDefine.DisplayRowArrow = true;
-                Common.Client.View.CAppHelper.SetGridColor(m_dgvAppDefine);
+                Albelia.Common.Client.View.CAppHelper.SetGridColor(m_dgvAppDefine);
                 // 初始化列
                 m_dgvAppDefine.Rows = 1;
                 // Column layout: 0 is the fixed row-header column, 1 is the number, 2 is the RID
@@ -655,7 +656,7 @@ namespace TalbeRex
 			{
 				m_ProductControl.BeginUpdate();
 				m_dgvAppDefine.AutoRedraw = false;
-				Common.Client.View.CGridHelper.ClearGrid(m_dgvAppDefine);
+				Albelia.Common.Client.View.CGridHelper.ClearGrid(m_dgvAppDefine);
 				m_dgvAppDefine.Rows = 1;
 			}
 			finally
@@ -788,7 +789,7 @@ namespace TalbeRex
                 if (m_UserDefine != null)
                 {
                     m_ProductControl.BeginUpdate();
-                    Common.Client.View.CGridHelper.ClearGrid(m_dgvAppDefine);
+                    Albelia.Common.Client.View.CGridHelper.ClearGrid(m_dgvAppDefine);
                     CUserAppProductList List = m_UserDefine.QueryUserProduct();
                     if (List != null && List.Count > 0)
                     {

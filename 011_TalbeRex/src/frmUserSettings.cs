@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Client;
 using quaveTia.Common.Data;
-using quaveTia.Client.ControlLibrary;
+using Albelia.Common.Client;
 
 
 namespace TalbeRex

@@ -14,7 +14,7 @@ namespace quaveTia.Common
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None)]
     [Serializable]
-    public class CBaseManagerTemplateEx<TCtrlItem> : CBaseManagerEx, IBaseManagerTemplateEx<TCtrlItem> where TCtrlItem : CBaseControllerEx, new()
+    public partial class CBaseManagerTemplateEx<TCtrlItem> : CBaseManagerEx, IBaseManagerTemplateEx<TCtrlItem> where TCtrlItem : CBaseControllerEx, new()
     {
         #region 字段
 

@@ -166,7 +166,7 @@ namespace quaveTia.Common
         /// </summary>
         /// <param name="AValue"></param>
         /// <returns></returns>
-        public static Int64 ToInt64(object AValue)
+        public static Int64 ToInt64(this object AValue)
         {
             Int64 AReValue = 0;
             if (!Convert.IsDBNull(AValue))

@@ -297,7 +297,9 @@ namespace quaveTia.Common
 		// 007: the password paths (new account, reset, child account) encode as the server decodes
 		MODE64 = UTF8Code,
 		Hexadecimal = UTF8Code,
-		Left = UTF8Code
+		Left = UTF8Code,
+		// 004: the password change encodes as the server decodes
+		BASE64 = UTF8Code
 	}
 
 	/// <summary>
@@ -432,7 +434,9 @@ namespace quaveTia.Common
 		quaveTia = 14,
 		// 007: the account manager tool and its platform
 		eInformationManager = 15,
-		AccountManager = 16
+		AccountManager = 16,
+		// 004: the organisation manager platform
+		OrganManager = 17
 	}
 
 	/// <summary>

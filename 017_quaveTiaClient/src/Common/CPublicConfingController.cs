@@ -326,9 +326,10 @@ namespace quaveTia.Client.Common
         /// <returns></returns>
         internal ISysConfigRole QueryConfigRole(IAppRole AppRole, EPlatformType APlatformType)
         {
-            // Any type other than application or biz is looked up among the partial roles.
+            // Any type other than application or biz is looked up among the partial roles. The
+            // organisation manager runs on its application's platform.
             ISysConfigRole sSysConfigRole = null;
-            if (APlatformType == EPlatformType.Application)
+            if (APlatformType == EPlatformType.Application || APlatformType == EPlatformType.OrganManager)
             {
                 sSysConfigRole = QueryAppPlatformConfigRole(AppRole);
             }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace Albelia.Common.Services
 {
-    public class CDeptPostSP : CBaseDBManager, IDeptPostManagerService, IBatchCommitMaster, IBatchCommitChild
+    public class CDeptPostSP : CBaseDBManager, IDeptPostManagerService, IDeptPostQueryService, IBatchCommitMaster, IBatchCommitChild
     {
         private CBatchCommitManager m_MainBatchCommitManager;
         private CBatchCommitChildManager m_BatchCommitManager;

@@ -10,7 +10,7 @@ namespace Albelia.Common.Services
     /// Department-employee relation service. It answers the three lookups as serialised tables and
     /// writes batches of relation rows as a child table in a batch commit.
     /// </summary>
-    public class CPostEmployeeRelationSP : CBaseDBManager, IDeptEmployeeRelationQueryService, IService, IBatchCommitChild
+    public class CPostEmployeeRelationSP : CBaseDBManager, IDeptEmployeeRelationQueryService, IDeptEmployeeRelationManagerService, IService, IBatchCommitChild
     {
         #region 内部变量
         private CBatchCommitChildManager m_BatchCommitManager;

@@ -12,7 +12,7 @@ namespace Albelia.Common.Services {
 	///“CRoleDeptPostRelationSP”类
 	///实现CRoleDeptPostRelationSP数据业务处理功能Service
 	///</summary>
-	public class CRoleDeptPostRelationSP : CBaseDBManager, IDeptPostRoleRelationQueryService, IService, IBatchCommitChild
+	public class CRoleDeptPostRelationSP : CBaseDBManager, IDeptPostRoleRelationQueryService, IDeptPostRoleRelationService, IService, IBatchCommitChild
 	{
 		#region 私有属性
 		//批量更新支持

@@ -13,7 +13,7 @@ namespace Albelia.Common.Services
     /// Links roles to departments within an organisation. As a batch-commit child it saves only its
     /// own rows. It also answers the two lookup queries as packed data.
     /// </summary>
-    public class CRoleDeptRelationSP: CBaseDBManager, IDeptRoleRelationQueryService, IBatchCommitChild
+    public class CRoleDeptRelationSP: CBaseDBManager, IDeptRoleRelationQueryService, IDeptRoleRelationManagerService, IBatchCommitChild
     {
         private CBatchCommitChildManager m_BatchCommitManager;
         public CRoleDeptRelationSP()

@@ -7,7 +7,7 @@ using quaveTia.Common.Data;
 
 namespace Albelia.Common.Services
 {
-	public class CUserDBManager : CBaseDBManager, IUserManagerService, IPswService, IBatchCommitMaster
+	public class CUserDBManager : CBaseDBManager, IUserManagerService, IUserQueryService, IPswService, IBatchCommitMaster
 	{
 		private CBatchCommitManager m_BatchCommitManager;
 		private CUserAppProductSP m_UserAppProductSP;

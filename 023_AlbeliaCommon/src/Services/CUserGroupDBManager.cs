@@ -13,7 +13,7 @@ namespace Albelia.Common.Services
     /// Manages user groups and, through two child managers, the users and roles assigned to each
     /// group.
     /// </summary>
-    public class CUserGroupDBManager : CBaseDBManager, IGroupManagerService, IBatchCommitMaster
+    public class CUserGroupDBManager : CBaseDBManager, IGroupManagerService, IGroupQueryService, IBatchCommitMaster
     {
         private CBatchCommitManager m_BatchCommitManager;
         private CGroupRoleRelationDBManager m_RoleManager;
