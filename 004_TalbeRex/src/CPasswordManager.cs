@@ -62,8 +62,8 @@ namespace TalbeRex
         {
             bool result= false;
             IUserInfo vUserInfo  = FindLocalUserInfo();
-           // The password is encrypted and BASE64-encoded before the comparison, so the stored
-           // password must be in the same form.
+           // The password is encrypted and BASE64-encoded before the comparison, and so is the
+           // password the login left on the user.
            string vPsw= m_HelperContainer.SecurityManager.EncryptString(APsw, EncodeMode.BASE64);
            // With no local user info, this returns false and shows no message.
            if (vUserInfo != null)
@@ -71,7 +71,7 @@ namespace TalbeRex
                if (vUserInfo.IsLogined)
                {
                    // Compared with SameText against the stored password.
-                   result = CCommonOperation.SameText(vPsw, vUserInfo.Password);
+                   result = CCommonOperation.SameText(vPsw, m_HelperContainer.SecurityManager.EncryptString(vUserInfo.Password, EncodeMode.BASE64));
                }
                else
                {

@@ -107,6 +107,11 @@ namespace Albelia.Common.Client
             bool Result = true;
             byte[] AData = GetChanges();
             Result = m_Svc.Save(ref AData);
+            if (Result)
+            {
+                // the saved products take the server's AppID (UpdateID)
+                UpdateID(AData);
+            }
             AcceptChanges();
             m_AppModuleManager.SaveSuccessCallBack();               
             return Result;

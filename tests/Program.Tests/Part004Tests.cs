@@ -1,0 +1,429 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using Albelia.Common.Client;
+using quaveTia.Client.Common;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using Server;
+using TalbeRex;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The organisation manager (004's managers, 011's screens) over the account manager tool's role
+	/// as a passed login leaves it (Part007App), against the server start.
+	/// </summary>
+	[Collection("WinForms")]
+	public class Part004Tests
+	{
+		private static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		/// <summary>
+		/// Runs AJob against the server start (shipped Server.config, a temp folder, a free port)
+		/// </summary>
+		private static void WithServer(Action<int> AJob)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "part004_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string config = Path.Combine(dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			int port = FreePort();
+			CServerHost host = new CServerHost();
+			host.Start(config, port);
+			try
+			{
+				AJob(port);
+			}
+			finally
+			{
+				host.Stop();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
+		/// The platform the shell creates: a COrganMangerPlatform over the application's role
+		/// </summary>
+		private static COrganMangerPlatform Platform(int APort)
+		{
+			return new COrganMangerPlatform(new Part007App(APort).Role.AppRole);
+		}
+
+		[Fact]
+		public void Organ_IsSavedWithItsKindDepartmentsPostsAndEmployees()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganKindDefine kind = platform.OrganKindManager.CreateOrganKind();
+				kind.Name = "Factory";
+				Assert.True(platform.OrganKindManager.BatchSave());
+				COrganDefine organ = platform.OrganManager.CreateOrgan(string.Empty);
+				organ.Name = "Head";
+				organ.KindCode = kind.KindCode;
+				Assert.True(platform.OrganManager.BatchSave());
+				CDepartmentDefine dept = organ.CreateDepartment(string.Empty);
+				dept.Name = "Sales";
+				Assert.True(organ.SaveDepartment());
+				CPostDefine post = organ.CreatePostDefine();
+				post.Name = "Clerk";
+				Assert.True(organ.SavePostDefine());
+				CEmployeeDefine employee = organ.CreateEmployee();
+				employee.Name = "Ann";
+				Assert.True(organ.SaveEmployeeDefine());
+				// the post joins the department, the employee the post; the department's posts are saved
+				CDeptPostDefine deptPost = dept.CreateDeptPost(post);
+				Assert.NotNull(deptPost.AddEmployee(employee));
+				Assert.True(dept.SavePost());
+
+				COrganMangerPlatform read = Platform(port);
+				COrganDefine head = read.OrganManager.FindObject(organ.OrganCode);
+				Assert.Equal("Head", head.Name);
+				COrganKindList kinds = null;
+				read.OrganKindManager.QueryOrganKind(ref kinds);
+				Assert.Equal(head.KindCode, kinds.Cast<COrganKindDefine>().Single().KindCode);
+				Assert.Equal(new[] { "Sales" }, head.QueryDepartmentList().Cast<CDepartmentDefine>().Select(d => d.Name));
+				Assert.Contains("Clerk", head.QueryPostDefineList().Cast<CPostDefine>().Select(p => p.Name));
+				CEmployeeDefine ann = head.QueryEmployeeList().Cast<CEmployeeDefine>().Single();
+				Assert.Equal("Ann", ann.Name);
+				Assert.Equal(post.PostCode, ann.QueryDeptPost().Cast<CDeptEmployee>().Single().PostCode);
+			});
+		}
+		/// <summary>A product saved through the tool's product manager, as frmSystemManager does</summary>
+		private static CAppDefine Product(COrganMangerPlatform APlatform, string AName)
+		{
+			APlatform.AppDefineManager.Load();
+			CAppDefine app = APlatform.AppDefineManager.Create();
+			app.NameCN = AName;
+			app.NameEN = AName;
+			Assert.True(APlatform.AppDefineManager.BatchSave());
+			return app;
+		}
+
+		private static CRoleDefine Role(COrganMangerPlatform APlatform, CAppDefine AApp, string AName)
+		{
+			CRoleDefine role = APlatform.RoleManager.CreateRole(AApp.AppID);
+			role.Name = AName;
+			Assert.True(APlatform.RoleManager.BatchSave());
+			return role;
+		}
+
+		private static COrganDefine Organ(COrganMangerPlatform APlatform)
+		{
+			COrganDefine organ = APlatform.OrganManager.CreateOrgan(string.Empty);
+			organ.Name = "Head";
+			Assert.True(APlatform.OrganManager.BatchSave());
+			return organ;
+		}
+
+		[Fact]
+		public void Organ_KeepsItsProductsBrandsAndRoles()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine app = Product(platform, "Tool");
+				CRoleDefine clerk = Role(platform, app, "Clerk");
+				COrganDefine organ = Organ(platform);
+				organ.AddProduct(app);
+				organ.AddBrand("B1");
+				organ.AddRole(clerk);
+				Assert.True(platform.OrganManager.BatchSave());
+
+				COrganDefine read = Platform(port).OrganManager.FindObject(organ.OrganCode);
+				Assert.Equal("Tool", read.QueryProductList().Cast<COrganAppProduct>().Single().AppName_CN);
+				Assert.Equal("B1", read.QueryBrandList().Cast<COrganBrand>().Single().BrandID);
+				Assert.Equal("Clerk", read.QueryRoleList().Cast<COrganRole>().Single().RoleName);
+			});
+		}
+
+		[Fact]
+		public void User_KeepsRolesGroupsAndProducts_AndChangesItsPasswordOnlyWithTheOldOne()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine app = Product(platform, "Tool");
+				CRoleDefine clerk = Role(platform, app, "Clerk");
+				COrganDefine organ = Organ(platform);
+				CUserGroupDefine desk = organ.CreateUserGroupDefine();
+				desk.Name = "Desk";
+				Assert.True(organ.SaveUserGroup());
+				CUserDefine ann = organ.CreateUserDefine();
+				ann.LoginName = "ann";
+				// the server keeps the password as its MD5 (023 CUserDBManager)
+				ann.UserPassword = new CHelperContainer().SecurityManager.EncryStringByMD5("old", EncodeMode.UTF8Code);
+				ann.AddRole(clerk.Code);
+				ann.AddProduct(app);
+				Assert.True(organ.SaveUser());
+				// members join a group with the group's batch
+				desk.AddUser(ann.AccountCode);
+				Assert.True(organ.SaveUserGroup());
+
+				COrganMangerPlatform session = Platform(port);
+				CUserDefine read = session.OrganManager.FindObject(organ.OrganCode).QueryUserDefineList().Cast<CUserDefine>().Single();
+				Assert.Equal("ann", read.LoginName);
+				Assert.Equal("Clerk", read.GetRoleList().Cast<CUserRoleRelationDefine>().Single().RoleName);
+				Assert.Equal(desk.UserGroupCode, read.GetGroupList().Cast<CGroupUserRelationDefine>().Single().UserGroupCode);
+				Assert.Equal(app.AppID, read.QueryUserProduct().Cast<CUserAppProduct>().Single().AppID);
+
+				// ann logged in (the login leaves her name and password on the local user)
+				IUserInfo login = session.LocalUserInfo;
+				login.IsLogined = true;
+				login.LoginName = "ann";
+				login.Password = "old";
+				login.AccountCode = read.AccountCode;
+				Assert.False(session.PswManager.ChangePsw("wrong", "new"));
+				Assert.True(session.PswManager.ChangePsw("old", "new"));
+				// the server refuses the old password once it has changed
+				Assert.False(session.PswManager.ChangePsw("old", "newer"));
+				login.Password = "new";
+				Assert.True(session.PswManager.ChangePsw("new", "newer"));
+			});
+		}
+
+		/// <summary>
+		/// A right object of the product with two rights, saved as frmPermissionManager saves them:
+		/// the object, then its rights once it has its code
+		/// </summary>
+		private static CRightObjectDefine Orders(COrganMangerPlatform APlatform, CAppDefine AApp)
+		{
+			CRightObjectDefine orders = APlatform.RightObjectManager.CreateRightObject();
+			orders.AppID = AApp.AppID;
+			orders.PlatformType = EPlatformType.Application;
+			orders.Key = "r_order";
+			orders.DisplayName = "Orders";
+			Assert.True(APlatform.RightObjectManager.BatchSave());
+			foreach (string key in new[] { "p_query", "p_edit" })
+			{
+				CRightDefine right = orders.Add();
+				right.Key = key;
+				right.Name = key;
+			}
+			Assert.True(APlatform.RightObjectManager.BatchSave());
+			return orders;
+		}
+
+		[Fact]
+		public void RightCatalogue_ListsEachProductsObjectsWithTheirRights()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine tool = Product(platform, "Tool");
+				CAppDefine other = Product(platform, "Other");
+				Orders(platform, tool);
+
+				COrganMangerPlatform session = Platform(port);
+				CRightObjectList catalogue = null;
+				session.RightObjectManager.QueryRightObjectByApp(tool.AppID, ref catalogue);
+				CRightObjectDefine listed = catalogue.Cast<CRightObjectDefine>().Single();
+				Assert.Equal("r_order", listed.Key);
+				Assert.Equal(new[] { "p_edit", "p_query" }, listed.GetRightList().Cast<CRightDefine>().Select(r => r.Key).OrderBy(k => k));
+				session.RightObjectManager.QueryRightObjectByApp(other.AppID, ref catalogue);
+				Assert.Empty(catalogue.Cast<CRightObjectDefine>());
+			});
+		}
+
+		[Fact]
+		public void Role_KeepsTheRightsItHoldsInARightObject()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine app = Product(platform, "Tool");
+				CRightObjectDefine orders = Orders(platform, app);
+				CRoleDefine clerk = Role(platform, app, "Clerk");
+				CRightDefine query = orders.GetRightList().Cast<CRightDefine>().First(r => r.Key == "p_query");
+				clerk.AddRightObject(orders).AddRight(query.RightCode);
+				Assert.True(platform.RoleManager.BatchSave());
+
+				COrganMangerPlatform session = Platform(port);
+				session.RoleManager.Load();
+				CRoleRightRelationDefine held = session.RoleManager.FindRole(clerk.Code).GetRightObjectList().Cast<CRoleRightRelationDefine>().Single();
+				Assert.Equal(orders.RightObjectCode, held.RightobjCode);
+				Assert.Equal("Orders", held.RightObjectName);
+				Assert.Equal(new[] { query.RightCode }, held.GetRoleRightList().Cast<CRoleRightDefine>().Select(r => r.RightCode));
+			});
+		}
+
+		private static T Field<T>(object AForm, string AName)
+		{
+			return (T)AForm.GetType().GetField(AName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AForm);
+		}
+
+		[Fact]
+		public void UserSettings_KeepEachProductsLanAndWebUserLimits()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				Product(platform, "Tool");
+				CAppDefine other = Product(platform, "Other");
+				// the administrator is logged in (the rights check lets admin edit the licences)
+				platform.LocalUserInfo.LoginName = "admin";
+				using (frmUserSettings form = new frmUserSettings(platform, platform.AppDefineManager))
+				{
+					form.Show();
+					Application.DoEvents();
+					FlexCell.Grid grid = Field<FlexCell.Grid>(form, "m_dgvAppDefine");
+					Assert.Equal(3, grid.Rows);
+					grid.Cell(2, 1).SetFocus();
+					Field<CheckBox>(form, "m_IsLimitLan").Checked = true;
+					Field<NumericUpDown>(form, "m_LanUserAmount").Value = 2;
+					Field<CheckBox>(form, "m_IsLimitWeb").Checked = true;
+					Field<NumericUpDown>(form, "m_WebUserAmount").Value = 1;
+					Field<ToolStripButton>(form, "m_btnSave").PerformClick();
+				}
+
+				COrganMangerPlatform session = Platform(port);
+				session.AppDefineManager.Load();
+				DataRow licence = ExDataSet.SetData(session.AppDefineManager.QueryAppProduct(other.AppID).AppLicenses).Tables["T_AppUserLicenses"].Rows[0];
+				Assert.Equal(other.AppID, licence["m_1"]);
+				Assert.Equal(new object[] { true, 2, true, 1 }, new[] { licence["m_5"], licence["m_6"], licence["m_7"], licence["m_8"] }.Select(v => (object)(v is decimal ? (object)Convert.ToInt32(v) : v)));
+				Assert.Null(session.AppDefineManager.Load().Cast<CAppDefine>().Single(a => a.AppID != other.AppID).AppLicenses);
+			});
+		}
+
+		/// <summary>
+		/// The rights a login leaves on the application's role: one right object and the rights the
+		/// role holds in it (the tables CPermissionController reads)
+		/// </summary>
+		private static ExDataSet Rights(string AObjectKey, string ARightKey)
+		{
+			ExDataTable objects = new ExDataTable(TRightObjectTableV1.TableName);
+			objects.Columns.Add(TRightObjectTableV1.Key, typeof(string));
+			objects.Columns.Add("m_rightobj_code", typeof(long));
+			objects.Rows.Add(AObjectKey, 1L);
+			ExDataTable rights = new ExDataTable(TRightListTableV1.TableName);
+			rights.Columns.Add("m_rightobj_code", typeof(long));
+			rights.Columns.Add(TRightListTableV1.Key, typeof(string));
+			rights.Rows.Add(1L, ARightKey);
+			ExDataSet set = new ExDataSet();
+			set.Tables.Add(objects);
+			set.Tables.Add(rights);
+			return set;
+		}
+
+		[Fact]
+		public void OrganManager_HidesTheTabsTheRoleHasNoRightFor()
+		{
+			Part007App app = new Part007App(FreePort());
+			IUserInfo user = ((CClientAppRole)app.Role.AppRole).FindLocalUser();
+			user.LoginName = "ann";
+			((CClientAppRole)app.Role.AppRole).SetRightObject(Rights("r_organ_manager", "p_query_list"));
+			using (frmOrganManager form = new frmOrganManager(app.ManagerPlatform.LocalBrandManager, new COrganMangerPlatform(app.Role.AppRole)))
+			{
+				Infragistics.Win.UltraWinTabControl.UltraTabStripControl tabs = Field<Infragistics.Win.UltraWinTabControl.UltraTabStripControl>(form, "PropertyTab");
+				Assert.True(tabs.Tabs["tpOrganManager"].Visible);
+				foreach (string hidden in new[] { "tpRoleDefine", "tpPermission", "tpOrganKind", "tpBrandManager" })
+				{
+					Assert.False(tabs.Tabs[hidden].Visible);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Shows a view the way its ShowView implies (its work area in a host window's panel), runs
+		/// AInit on it, then closes it
+		/// </summary>
+		private static void Open(TalbeRex.CBaseView AView, Action AInit = null)
+		{
+			using (Form host = new Form())
+			{
+				Panel area = new Panel();
+				host.Controls.Add(area);
+				AView.ShowView(area);
+				if (AInit != null)
+				{
+					AInit();
+				}
+				host.Show();
+				Application.DoEvents();
+				AView.CloseView(area);
+			}
+			AView.Dispose();
+		}
+
+		private static void Open(Form ADialog)
+		{
+			ADialog.Show();
+			Application.DoEvents();
+			ADialog.Close();
+			ADialog.Dispose();
+		}
+
+		[Fact]
+		public void Views_OpenOverThePlatform_AsTheirConstructorsImply()
+		{
+			WithServer(port =>
+			{
+				Part007App app = new Part007App(port);
+				COrganMangerPlatform platform = new COrganMangerPlatform(app.Role.AppRole);
+				platform.LocalUserInfo.LoginName = "admin";
+				CAppDefine product = Product(platform, "Tool");
+				COrganDefine organ = Organ(platform);
+				CUserDefine user = organ.CreateUserDefine();
+				user.LoginName = "ann";
+				Assert.True(organ.SaveUser());
+
+				frmOrganManager manager = new frmOrganManager(app.ManagerPlatform.LocalBrandManager, platform);
+				Open(manager, () =>
+				{
+					// each tab opens its view in the shared work area (the brand tab opens a modal dialog)
+					Infragistics.Win.UltraWinTabControl.UltraTabStripControl tabs = Field<Infragistics.Win.UltraWinTabControl.UltraTabStripControl>(manager, "PropertyTab");
+					foreach (string key in new[] { "tpOrganManager", "tpRoleDefine", "tpPermission", "tpOrganKind" })
+					{
+						tabs.SelectedTab = tabs.Tabs[key];
+						Assert.NotNull(tabs.Tabs[key].Tag);
+					}
+				});
+				frmOrganDefine define = new frmOrganDefine(platform);
+				Open(define);
+				frmOrganGeneralInfo general = new frmOrganGeneralInfo(platform);
+				Open(general, () => general.InitView(organ, MaintenanceFlag.Browser));
+				frmDeptDefine depts = new frmDeptDefine(platform);
+				Open(depts, () => depts.InitView(organ));
+				frmPostDefineView posts = new frmPostDefineView(platform);
+				Open(posts, () => posts.InitView(organ));
+				frmEmployeeDefineView employees = new frmEmployeeDefineView(platform);
+				Open(employees, () => employees.InitView(organ));
+				frmOrganAppProductView products = new frmOrganAppProductView(platform);
+				Open(products, () => products.InitView(organ));
+				frmOrganBrandView brands = new frmOrganBrandView(platform);
+				Open(brands, () => brands.InitView(organ));
+				frmOrganRoleView roles = new frmOrganRoleView(platform);
+				Open(roles, () => roles.InitView(organ));
+				frmUserManagerView users = new frmUserManagerView(platform, platform.AppDefineManager);
+				Open(users, () => users.InitView(organ));
+				frmOrganKindView kinds = new frmOrganKindView(platform);
+				Open(kinds, () => kinds.InitView());
+				frmRoleManagerView roleManager = new frmRoleManagerView(platform);
+				Open(roleManager, () => roleManager.InitView());
+				Open(new frmPermissionManager(platform));
+				Open(new frmUserProperty(platform));
+				Open(new frmUserAppProductProperty(platform));
+				Open(new frmRoleProperty(platform));
+				Open(new frmUserSettings(platform, platform.AppDefineManager));
+				Open(new frmAppProductSelect(platform));
+				Open(new frmBrandSelect(platform));
+				Open(new frmRoleSelectList(platform));
+				Open(new frmChangePsw(user));
+			});
+		}
+	}
+}
