@@ -33,6 +33,7 @@ namespace Client
 			AddView("远程服务", () => new frmRemoteService(AToolApp, new CAppHelper()));
 			AddView("规则定义", () => new frmRuleDefine(AToolApp));
 			AddView("系统管理", () => new frmSystemManager(AToolApp));
+			AddView("机构管理", () => new frmOrganManager(AToolApp.ManagerPlatform.LocalBrandManager, new COrganMangerPlatform(AToolApp.AppRole)));
 		}
 
 		/// <summary>

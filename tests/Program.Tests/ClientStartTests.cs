@@ -144,10 +144,10 @@ namespace Program.Tests
 			Part007Tests.WithServer(APort =>
 			{
 				Part007App app = new Part007App(APort);
-				// a view that reports an error closes its box
+				// a box a view reports an error in, or a dialog it opens (the organisation manager's brand tab), is closed
 				Timer timer = Part017Tests.Drive<Form>(f =>
 				{
-					if (f.GetType().Name == "MessageBoxForm" && f.Tag == null)
+					if ((f.Modal || f.GetType().Name == "MessageBoxForm") && f.Tag == null)
 					{
 						f.Tag = f;
 						f.BeginInvoke(new MethodInvoker(f.Close));
@@ -167,7 +167,7 @@ namespace Program.Tests
 						Assert.DoesNotContain(area.Controls[0], shown);
 						shown.Add(area.Controls[0]);
 					}
-					Assert.Equal(7, shown.Count);
+					Assert.Equal(8, shown.Count);
 					// shown again: the view made at its first show
 					shell.MainMenuStrip.Items[0].PerformClick();
 					Assert.Same(shown[0], area.Controls[0]);
