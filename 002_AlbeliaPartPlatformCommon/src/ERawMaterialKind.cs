@@ -12,6 +12,9 @@ namespace Albelia.PartPlatform.Common
         /// <summary>
         /// 五金加工件
         /// </summary>
-        Hardware
+        Hardware,
+        // 013: the kinds the price tool lists (CRawMaterialManager.KindList)
+        Metal,
+        NotMetal
     }
 }

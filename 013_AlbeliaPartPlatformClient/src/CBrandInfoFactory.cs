@@ -3,11 +3,8 @@ namespace Albelia.PartPlatform.Client
     using quaveTia.Client.Common;
     using quaveTia.Common;
     using quaveTia.Common.Data;
-    using quaveTia.SharedV1._0;
     using System.Collections;
-    using Albelia.Common.Utility;
     using Albelia.PartPlatform.Common.Interfaces;
-    using Albelia.SP.PartPlatform.MoldBalkHoleWorkBLL;
 
     /// <summary>
     /// 品牌管理类工厂

@@ -13,7 +13,6 @@ namespace Albelia.PartPlatform.Client
 {
     using Albelia.BizPlatform.Client.Services;
     using System.Collections.Generic;
-    using quaveTia.Common.Components;
 
     /// <summary>
     /// 客户端厂牌管理服务业务处理类

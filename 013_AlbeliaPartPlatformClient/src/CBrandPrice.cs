@@ -2,9 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 using quaveTia.Common;
-using quaveTia.BizSys;
 using quaveTia.Common.Data;
-using quaveTia.Common.DAF;
 using quaveTia.Client.Common;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;

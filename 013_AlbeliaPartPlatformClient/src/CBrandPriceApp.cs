@@ -12,7 +12,6 @@ using quaveTia.Client.Common;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
 using Albelia.Common.AppServices;
-using Albelia.Common.Utility;
 
 using Albelia.PartPlatform.Client.Application;
 using System.Windows.Forms;
@@ -24,7 +23,7 @@ namespace Albelia.PartPlatform.Client
     /// successful login and after each brand pick.
     /// </summary>
     [CPlatform(EPlatformType.pClient)]
-    [CApplication(EAppType.atClient, "BrandPriceTool")]
+    [CApplication(EAppType.Client, "BrandPriceTool")]
     [ClassInterface(ClassInterfaceType.None)]
     public class CBrandPriceApp : CBaseApplication, IBrandPriceApp
     {
@@ -60,14 +59,14 @@ namespace Albelia.PartPlatform.Client
             bool bSuccess = false;
 
             IErrorMsg vErrorMsg = null;
-            IUserInfo vUserInfo;
+            IUserInfo vUserInfo = null;
             byte[] vData = null;
             bool del = false;
 
             bSuccess = CLoginViewManager.DoExecLogin(
                 m_SysConfigRole, ESysUserType.atAccount,
-                out vUserInfo, false,
-                out vData, out del, sKey);
+                ref vUserInfo, false,
+                ref vData, ref del, sKey);
 
             if (bSuccess)
             {

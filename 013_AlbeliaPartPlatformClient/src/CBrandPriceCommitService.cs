@@ -109,7 +109,7 @@ namespace Albelia.PartPlatform.Client
             // upload.
             if (m_View == null)
             {
-                m_View = CProgressDlgManager.GetProcessDlg(false);
+                m_View = (IWithoutADViewNotify)CProgressDlgManager.GetProcessDlg(false);
             }
             return m_View;
         }

@@ -14,9 +14,7 @@ using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Client.Application;
 
 using quaveTia.Client.Common;
-using quaveTia.Client.OperationForm;
 
-using quaveTia.Common.Interface;
 using quaveTia.Common.Attribute;
 using quaveTia.Common;
 using quaveTia.Common.Data;
@@ -24,8 +22,6 @@ using Albelia.Common.AppServices;
 
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Entity.Interfaces;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -9,7 +9,6 @@ using quaveTia.Common;
 
 
 using Albelia.PartPlatform.Common;
-using Albelia.Common.Utility;
 
 namespace Albelia.PartPlatform.Client
 {

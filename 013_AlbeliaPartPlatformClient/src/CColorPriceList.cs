@@ -1,7 +1,6 @@
 namespace Albelia.PartPlatform.Client
 {
     using quaveTia.Common;
-    using quaveTia.Shared;
     using quaveTia.Client.Common;
     using System;
     using System.Runtime.InteropServices;

@@ -5,26 +5,16 @@ using Albelia.PartPlatform.Client;
 using quaveTia.Common;
 using System.Data;
 using quaveTia.Common.Data;
-using Albelia.Center.Common;
-using Albelia.PartPlatform.ClientCore.LoadSql;
-using quaveTia.ClientCore;
 using quaveTia.Client.Common;
-using quaveTia.ClientUI;
 
 using Albelia.Common;
 using Albelia.PartPlatform.Common;
 using System.Windows.Forms;
 using System.Windows;
 
-using quaveTia.SharedV1.Service;
 using System.Runtime.Remoting.Messaging;
 
-using TalbeRex.PartPlatfrom;
-using Albelia.BizPlatform.Common.Client;
-using Albelia.BizPlatform.Common.Client.Help;
 using Albelia.PartPlatform.Common.Interfaces;
-using TalbeRex.ClientEx;
-using Albelia.BizPlatform.Common.Client.Services;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -180,7 +180,7 @@ namespace Albelia.PartPlatform.Client
             string defer_0 = string.Format("{0} = ?", "m_brand_id");
             CCommonOperation.TransactSQLString(ref defer_0);
             IDataParameter[] paras = null;
-            DataSvc.CreateDBParameters(1, ref paras);
+            DataSvc.CreateDBParameters(1, out paras);
             paras[0].Value = m_BrandID;
 
             ExDataTable dt;
@@ -258,14 +258,14 @@ namespace Albelia.PartPlatform.Client
             string vSqlText = "select *,(select count(1)  from T_Model_MaterialColorSort as t1 INNER JOIN  T_Model_MaterialColorSort as t2 on t1.m_sort_id = t2.m_parentsort_id) as m_children_count from T_Model_MaterialColorSort where (m_brand_id = ?)  and (m_parentsort_id = ?) order by m_minorIndex asc";
             IDataParameter[] paras = null;
             // Parameters bind by position to the two ? marks: brand ID first, then parent sort ID.
-            DataSvc.CreateDBParameters(2, ref paras);
+            DataSvc.CreateDBParameters(2, out paras);
             paras[0].Value = m_BrandID;
             paras[1].Value = AParentSortID;
 
             ExDataTable vData = new ExDataTable();
             using (DataSvc)
             {
-                long retval = DataSvc.GetDataTable(vSqlText, out vData, paras);
+                long retval = DataSvc.GetDataTable(vSqlText, ref vData, paras);
                 if (retval > 0)
                 {
                     vBuff = vData.Vdata;
@@ -333,13 +333,13 @@ namespace Albelia.PartPlatform.Client
                 // Price grades are written to the database configured for IColorPriceService, not
                 // to the brand database that the colour reads use.
                 var vDataSvcCfg = m_SysConfigRole.PlatformConfigManager.GetRemoteObjectConfig(m_SysConfigRole, typeof(IColorPriceService));
-                var DataSvc = GetDataSvc(m_SysConfigRole, vDataSvcCfg, out m_ErrorObj);
+                var DataSvc = GetDataSvc(m_SysConfigRole, vDataSvcCfg, ref m_ErrorObj);
 
                 var vTable = ExDataTable.SetData(AData);
                 IDataParameter[] vParms = null;
                 IDataParameter[] vQueryParms = null;
-                DataSvc.CreateDBParameters(1, ref vParms);
-                DataSvc.CreateDBParameters(1, ref vQueryParms);
+                DataSvc.CreateDBParameters(1, out vParms);
+                DataSvc.CreateDBParameters(1, out vQueryParms);
 
                 foreach (DataRow row in vTable.Rows)
                 {
@@ -350,7 +350,7 @@ namespace Albelia.PartPlatform.Client
                     DataTable vAppTable = null;
                     // A row whose count query returns nothing is skipped and leaves the result
                     // unchanged.
-                    if (DataSvc.GetDataTable(vSelAppSql, out vAppTable, vQueryParms) > 0)
+                    if (DataSvc.GetDataTable(vSelAppSql, ref vAppTable, vQueryParms) > 0)
                     {
                         int vCount = ExConvert.ToInt32(vAppTable.Rows[0]["m_count"]);
                         if (vCount > 0)
@@ -391,8 +391,8 @@ namespace Albelia.PartPlatform.Client
             string vSqlWhere = string.Format("{0} = ?", "m_materialcolor_id");
             IDataParameter[] vParms = null;
             IDataParameter[] vParms2 = null;
-            DataSvc.CreateDBParameters(1, ref vParms);
-            DataSvc.CreateDBParameters(1, ref vParms2);
+            DataSvc.CreateDBParameters(1, out vParms);
+            DataSvc.CreateDBParameters(1, out vParms2);
 
             var vParm = vParms[0];
             int vPriceGrade = ExConvert.ToInt32(ARow["m_pricegrade"]);
@@ -420,7 +420,7 @@ namespace Albelia.PartPlatform.Client
             IDataParameter[] vParms = null;
             // Only brand ID, colour ID and price grade are inserted; the other colour columns are
             // not set here.
-            DataSvc.CreateDBParameters(3, ref vParms);
+            DataSvc.CreateDBParameters(3, out vParms);
             var vParm = vParms[0];
             vParm.ParameterName = "m_brand_id";
             vParm.DbType = DbType.String;
@@ -551,7 +551,7 @@ namespace Albelia.PartPlatform.Client
             string vSqlWhere = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_sort_id");
             CCommonOperation.TransactSQLString(ref vSqlWhere);
             IDataParameter[] vParms = null;
-            DataSvc.CreateDBParameters(2, ref vParms);
+            DataSvc.CreateDBParameters(2, out vParms);
             vParms[0].Value = m_BrandID;
             vParms[1].Value = ASortID;
             ExDataTable vTable;
@@ -584,7 +584,7 @@ namespace Albelia.PartPlatform.Client
             string vSqlWhere = string.Format("({0} = ?)", "m_brand_id");
             CCommonOperation.TransactSQLString(ref vSqlWhere);
             IDataParameter[] vParms = null;
-            DataSvc.CreateDBParameters(1, ref vParms);
+            DataSvc.CreateDBParameters(1, out vParms);
             vParms[0].Value = m_BrandID;
             ExDataTable vTable;
             using (DataSvc)
@@ -637,7 +637,7 @@ namespace Albelia.PartPlatform.Client
             {
                 // 从本地获取
                 var vDataSvcCfg = m_SysConfigRole.PlatformConfigManager.GetRemoteObjectConfig(m_SysConfigRole, typeof(IColorPriceService));
-                var DataSvc = GetDataSvc(m_SysConfigRole, vDataSvcCfg, out m_ErrorObj);
+                var DataSvc = GetDataSvc(m_SysConfigRole, vDataSvcCfg, ref m_ErrorObj);
 
                 string vSqlWhere = "";
                 IDataParameter[] vParms = null;

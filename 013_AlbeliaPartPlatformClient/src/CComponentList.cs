@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using quaveTia.General;
 using quaveTia.Common;
 
 namespace Albelia.PartPlatform.Client

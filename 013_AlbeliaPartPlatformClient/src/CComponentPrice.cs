@@ -6,10 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.SPClient.Core;
-using quaveTia.SPClient;
-using Albelia.Common.Utility;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
 namespace Albelia.PartPlatform.Client
 {
     /// <summary>
@@ -896,7 +892,6 @@ namespace Albelia.PartPlatform.Client
                 ATable.AcceptChanges();
                 string wSql, wCode;
                 DataRow[] wFindRows;
-                DataRow wNewRow;
                 double wD1, wD2, wD3, wPrice;
                 string wColorCode;
                 DataView wView = wETable.DefaultView;
@@ -927,7 +922,7 @@ namespace Albelia.PartPlatform.Client
                     wFindRows = ATable.Select(wSql);
                     if (wFindRows.Length == 0)
                     {
-                        wNewRow = ATable.NewRow();
+                        DataRow wNewRow = ATable.NewRow();
                         ATable.Rows.Add(wNewRow);
                         wNewRow["m_code"] = wRow["m_code"].ToString();
                         wNewRow["m_d1"] = wRow["m_d1"];

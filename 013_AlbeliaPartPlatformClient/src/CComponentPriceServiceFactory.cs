@@ -3,7 +3,6 @@ namespace Albelia.PartPlatform.Client
     using quaveTia.Client.Common;
     using quaveTia.Common;
     using Albelia.BizPlatform.Common;
-    using quaveTia.Shared;
     using Albelia.PartPlatform.Common;
     using Albelia.BizPlatform.Common.Interfaces;
     using Albelia.PartPlatform.Common.Interfaces;
@@ -84,7 +83,7 @@ namespace Albelia.PartPlatform.Client
             CComponentPriceServiceFactory factory = null;
             // The local user is looked up before the brand check but is only read inside it.
             IUserInfo aUserInfo = ASysConfigRole.UserAccountsManager.FindLocalUserInfo(ASysConfigRole.AppName);
-            CBrandInfoManager brandInfoSvc = CBrandInfoFactory.GetBrandInfoSvc(ASysConfigRole);
+            CBrandInfoManager brandInfoSvc = (CBrandInfoManager)CBrandInfoFactory.GetBrandInfoSvc(ASysConfigRole);
             if (brandInfoSvc != null)
             {
                 // The user kind is checked before the owner brand. As a result, a personal user's

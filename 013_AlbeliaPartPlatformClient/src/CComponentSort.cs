@@ -2,9 +2,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using quaveTia.Common;
-using quaveTia.BizSys;
 using quaveTia.Common.Data;
-using quaveTia.Common.DAF;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
 

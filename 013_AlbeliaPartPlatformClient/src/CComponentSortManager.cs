@@ -12,12 +12,7 @@ using quaveTia.Common.Data;
 using quaveTia.Client.Common;
 
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.ServiceInterfaces;
 
-using Albelia.SP.BizPlatform.Common;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
-using Albelia.SP.PartPlatform.Common;
-using quaveTia.SharedV1._0;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Client.Common;
-using Albelia.Common.Utility;
 
 using Albelia.PartPlatform.Common.Interfaces;
 

@@ -3,7 +3,6 @@ using System;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.BizPlatform.Common.Interfaces;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
 
 namespace Albelia.PartPlatform.Client
 {

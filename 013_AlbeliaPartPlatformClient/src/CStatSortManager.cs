@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Client.Common;
-using Albelia.Common.Utility;
-using Albelia.Common.Document;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using quaveTia.Common;
-using quaveTia.Common.DAF;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
 using System.Runtime.Remoting;

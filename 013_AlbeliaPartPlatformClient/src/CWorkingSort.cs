@@ -4,12 +4,10 @@ using System.Windows.Forms;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using Albelia.Common.Utility;
 using quaveTia.Client.Common;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Runtime.InteropServices;
-using Albelia.Common.Document;
 
 namespace Albelia.PartPlatform.Client
 {

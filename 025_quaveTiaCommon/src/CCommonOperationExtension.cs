@@ -19,5 +19,16 @@ namespace quaveTia.Common
 		{
 			return CCommonOperation.ToBool(AValue);
 		}
+
+		// 013: the string comparison and the parameter check on the value itself
+		public static bool StringEquals(this string AValue1, string AValue2)
+		{
+			return CCommonOperation.StringEquals(AValue1, AValue2);
+		}
+
+		public static bool CheckMethodParameters(this object[] AParams)
+		{
+			return CCommonOperation.CheckMethodParameters(AParams);
+		}
 	}
 }

@@ -54,7 +54,10 @@ namespace quaveTia.Common
 		WebForm = WebClient,
 		Service = WebService,
 		Factory,
-		BranchStore
+		BranchStore,
+		// 013: the app type whose personal users price through the shared services, and the test app type (config under bin\Config)
+		AppC = 40,
+		atTestAppType = 41
 	}
 
 	/// <summary>
@@ -235,7 +238,10 @@ namespace quaveTia.Common
 		GatewayProxy,
 		StorageServer,
 		BackupServer,
-		TaskService
+		TaskService,
+		// 013: the servers brand prices and factory prices are downloaded from
+		BrandPriceData = 40,
+		FactoryPriceData = 41
 	}
 
 	/// <summary>
@@ -305,7 +311,11 @@ namespace quaveTia.Common
 		MiletecServices = MSACCESS,
 		PartPriceDB = MSACCESS,
 		PRICE = MSACCESS,
-		PriceDB = MSACCESS
+		PriceDB = MSACCESS,
+		// 013: a brand's own Jet file, the price tool's test SQL Server; SQL Anywhere (a file under the business platform's Data)
+		OtherDB = MSACCESS,
+		dbMSSQL = SQL2000,
+		dbASA = 40
 	}
 
 	/// <summary>
@@ -381,7 +391,11 @@ namespace quaveTia.Common
 		Offline = 14,
 		ADMIN = 15,
 		buyer = 16,
-		quaveTiaApp = 17
+		quaveTiaApp = 17,
+		// 013: the brand price tool and its brand manager log in with a member (remote) account
+		atAccount = Associator,
+		SP_Organization_User = Associator,
+		SP_Organization_Personal = Associator
 	}
 	
 	/// <summary>
@@ -429,7 +443,9 @@ namespace quaveTia.Common
 	/// <summary>
 	/// 用户数据记录的编辑状态
 	/// </summary>
-	public enum EditState {ds_New, ds_Delete, ds_Modified, ds_UnModified, ds_AllChanged, ds_All ,ds_UnKnow}
+	public enum EditState {ds_New, ds_Delete, ds_Modified, ds_UnModified, ds_AllChanged, ds_All ,ds_UnKnow,
+		// 013: the deleted rows under their names
+		Deleted = ds_Delete, Remove = ds_Delete}
 
 	/// <summary>
 	/// 平台类型枚举
@@ -459,7 +475,10 @@ namespace quaveTia.Common
 		quaveTia = 14,
 		// 007: the account manager tool and its platform
 		eInformationManager = 15,
-		AccountManager = 16
+		AccountManager = 16,
+		// 013: the brand price client and its price application server
+		pClient = 40,
+		pAppServer = 41
 	}
 
 	/// <summary>
@@ -589,7 +608,13 @@ namespace quaveTia.Common
 		Local = SingleUser,
 		Login = 10,
 		BizService = 11,
-		OffLine = 12
+		OffLine = 12,
+		// 013: the kinds of user that pick the price service set and the colour source
+		Custom = 30,
+		LocalKO = 31,
+		Shared = 32,
+		PERSONAL = 33,
+		PhysicalFactory = 34
 	}
 
 	/// <summary>

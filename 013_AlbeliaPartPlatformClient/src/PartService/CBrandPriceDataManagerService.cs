@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Service;
-using quaveTia.Service22;
 using Albelia.PartPlatform.Common.Interfaces;
 
 

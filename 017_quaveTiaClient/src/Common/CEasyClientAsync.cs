@@ -199,7 +199,12 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum EDialogOPKey
     {
-        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate
+        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate,
+        // 013: the price tool's operations under their names
+        F6Download = DownloadBrand,
+        Data_Publish = CommitPrice,
+        ExportUICustom = CommitPrice,
+        Sys_Operation = Default
     }
 
     /// <summary>
@@ -208,7 +213,18 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum Status
     {
-        Default = 0, BeignWork, Working, Worked, FailWork, Wait, Pause, LoginFail
+        Default = 0, BeignWork, Working, Worked, FailWork, Wait, Pause, LoginFail,
+        // 013: the price tool's progress messages under their names
+        OnStart = BeignWork,
+        Start = BeignWork,
+        Connect = BeignWork,
+        Normal = Working,
+        OnProcess = Working,
+        OnWrite = Working,
+        Send = Working,
+        OnTerminal = Worked,
+        Operated = Worked,
+        Accept = Worked
     }
 
     public enum ePromptType

@@ -11,7 +11,7 @@ namespace Albelia.PartPlatform.Services
     /// <summary>
     /// 对应表 T_AdjustSize_Detail
     /// </summary>
-    public class CAdjustSizeDetailManager : CBaseDBManager, ILocalAdjustSizeDetailQueryService
+    public class CAdjustSizeDetailManager : CBaseDBManager, ILocalAdjustSizeDetailQueryService, ILocalAdjustSizeDetailService
     {
         public CAdjustSizeDetailManager()
         {

@@ -12,7 +12,7 @@ namespace Albelia.PartPlatform.Services
     /// 关联 T_Model_MaterialColor
     /// </summary>
     public class CColorPriceManager : CBaseDBManager,
-        ILocalColorPriceService, ILocalColorPriceQueryService
+        ILocalColorPriceService, ILocalColorPriceQueryService, IBizColorPriceQueryService
     {
         public CColorPriceManager()
         {

@@ -7,12 +7,9 @@ using System.Threading;
 using Albelia.PartPlatform.Client.PartService;
 
 
-using Albelia.PartPlatform.ClientCore;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common;
 using quaveTia.Common.Data;
-using Albelia.BizPlatform.Common.Client.Services;
-using Albelia.PartPlatform.Common.UpdateProtocol;
 using System.Runtime.Remoting.Messaging;
 using Albelia.PartPlatform.Client;
 using System.Collections;

@@ -5,7 +5,6 @@ using System.Collections;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.Remoting;
 using quaveTia.Client.Common;
 
 using Albelia.PartPlatform.Client;

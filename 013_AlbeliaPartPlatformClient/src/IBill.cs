@@ -1,0 +1,10 @@
+namespace Albelia.PartPlatform.Client
+{
+	public interface IBill
+	{
+	}
+
+	public interface IBillList
+	{
+	}
+}
