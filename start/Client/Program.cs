@@ -42,6 +42,13 @@ namespace Client
 			string vKeyPath = new CRegKeyHelper().GetAppKeyPath(vAttribute.AppName, vAttribute.RegisterKey, out vValueName);
 			Registry.SetValue(vKeyPath, string.IsNullOrEmpty(vAttribute.AppConfigKeyPath) ? vValueName : vAttribute.AppConfigKeyPath,
 				System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config"));
+			// The part platform's folder (its sp\*.spf, the price tool's part config) is Config\PartPlatform,
+			// unless an installation has named one.
+			string vPartKeyPath = new CRegKeyHelper().GetPartPlatKeyPath(out vValueName);
+			if (Registry.GetValue(vPartKeyPath, vValueName, null) == null)
+			{
+				Registry.SetValue(vPartKeyPath, vValueName, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "PartPlatform"));
+			}
 
 			ConstructorInfo vCtor = vType.GetConstructor(Type.EmptyTypes) ?? vType.GetConstructors()[0];
 			CBaseApplication vApp = (CBaseApplication)vCtor.Invoke(new object[vCtor.GetParameters().Length]);

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Albelia.PartPlatform.Client;
+using Albelia.PartPlatform.Client.Application;
+using Albelia.PartPlatform.Common;
+using Microsoft.Win32;
+using quaveTia.Client.Common;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using Server;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The brand price tool as a passed login leaves it (the token check passed): the tool's role
+	/// over the shipped client config, its local user, the member account the login returns
+	/// (logged in) and the part server the login reply names. Its own class carries no CApplication
+	/// attribute, so the base's Init finds no role and sets nothing up.
+	/// </summary>
+	public class Part013App : CBrandPriceApp
+	{
+		public Part013App(ISysConfigRole ARole, IUserInfo ALocalUser) : base(null)
+		{
+			m_SysConfigRole = ARole;
+			m_UserInfo = ALocalUser;
+		}
+	}
+
+	/// <summary>
+	/// One server start (shipped Server.config, schema.sql) and one price tool role over it for the
+	/// process: 013 keeps its brand info manager per platform type (CBrandInfoFactory), so every test
+	/// shares them. The part platform's price config (Client/Config/PartPlatform/sp) is found through
+	/// the registry as an installation names it; the local price database is built from schema.sql.
+	/// </summary>
+	public static class Part013World
+	{
+		public static readonly string Dir = Path.Combine(Path.GetTempPath(), "part013_" + Guid.NewGuid().ToString("N"));
+		public static readonly int Port = ServerStartTests.FreePort();
+		public static readonly string LocalDB = Path.Combine(Dir, "PartPrice.mdb");
+		public static ISysConfigRole Role;
+		public static IAppRole App;
+		public static IUserInfo LocalUser;
+		public static IUserInfo Member;
+		private static CServerHost m_Host;
+		private static readonly object m_Lock = new object();
+
+		public static void Start()
+		{
+			lock (m_Lock)
+			{
+				if (m_Host != null)
+				{
+					return;
+				}
+				// the process keeps one config path manager, made for its first client role
+				Assert.NotNull(Part017Tests.App);
+				Directory.CreateDirectory(Path.Combine(Dir, "sp"));
+				string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+				File.Copy(Path.Combine(baseDir, "Server.config"), Path.Combine(Dir, "Server.config"));
+				m_Host = new CServerHost();
+				m_Host.Start(Path.Combine(Dir, "Server.config"), Port);
+				AppDomain.CurrentDomain.ProcessExit += delegate { m_Host.Stop(); };
+
+				string common = Path.Combine(Dir, "CommonConfig.ycf");
+				File.WriteAllText(common, File.ReadAllText(Path.Combine(baseDir, "Client/Config/common/CommonConfig.ycf")).Replace("Port=\"8085\"", "Port=\"" + Port + "\""));
+				File.WriteAllText(Path.Combine(Dir, "sp", "PartPlatform_Price.spf"), File.ReadAllText(Path.Combine(baseDir, "Client/Config/PartPlatform/sp/PartPlatform_Price.spf"))
+					.Replace("Port=\"8085\"", "Port=\"" + Port + "\"").Replace("FileName=\"PartPrice.mdb\"", "FileName=\"" + LocalDB + "\""));
+				Registry.SetValue(@"HKEY_LOCAL_MACHINE\SoftWare\PridaLin\PartPlatform", "Path", Dir);
+				using (AccessDataAccess local = Open(LocalDB))
+				{
+					Assert.True(local.CreateDataBase(LocalDB));
+					long affected;
+					local.Execute(File.ReadAllText(Path.Combine(baseDir, "schema.sql")), out affected);
+				}
+
+				App = new CClientAppRole("BrandPriceTool", EAppType.Client, new CHelperContainer());
+				Role = CPublicConfingManager.RegisterPlatformConfig(App, EPlatformType.Application, common);
+				IClientUserManager users = (IClientUserManager)App.UserManager;
+				LocalUser = users.RegisterUser(string.Empty, string.Empty, App, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+				Member = users.RegisterUser("user013", string.Empty, App, ESysUserType.atAccount, EPlatformType.Application, string.Empty);
+				Member.AccountCode = "A013";
+				Member.IsLogined = true;
+				// the part server of the login reply
+				CRemoteServerInfo part = new CRemoteServerInfo();
+				part.IP = "127.0.0.1";
+				part.Port = Port.ToString();
+				part.Protocol = "tcp";
+				part.Description = "Part013";
+				part.PlatformType = EPlatformType.PartPlatform;
+				part.ServerBizType = EServerBizType.RemotePart;
+				((IServerList)App).AddRemoteServer(part);
+
+				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('B13', 'Oak', 'OakEN', 2, 0)");
+				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('T13', 'Trial', 'TrialEN', 1, 1)");
+				Execute("insert into T_BrandInfo (m_account_code, m_brand_id, m_brand_name, m_is_owner, m_is_custom, m_is_calculatebylocal) values ('A013', 'B13', 'Oak', 1, 0, 1)");
+			}
+		}
+
+		public static AccessDataAccess Open(string AFile)
+		{
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = AFile;
+			return new AccessDataAccess(info, new CHelperContainer());
+		}
+
+		/// <summary>Runs SQL on the server's database, as the test's own writes.</summary>
+		public static void Execute(string ASQL)
+		{
+			using (AccessDataAccess data = Open(Path.Combine(Dir, "Server.db")))
+			{
+				long affected;
+				Assert.True(data.Execute(ASQL, out affected) > 0, ASQL);
+			}
+		}
+
+		public static string[] Rows(string AFile, string ASQL, string AColumn)
+		{
+			using (AccessDataAccess data = Open(AFile))
+			{
+				DataTable table = null;
+				data.GetDataTable(ASQL, ref table);
+				return table == null ? new string[0] : table.Rows.Cast<DataRow>().Select(r => r[AColumn].ToString()).ToArray();
+			}
+		}
+
+		/// <summary>The price manager the login creates for the brand (CBrandPriceApp.Login).</summary>
+		public static CBrandPriceManager Manager(string ABrandID)
+		{
+			Start();
+			return new CBrandPriceManager(ABrandID, Member);
+		}
+	}
+
+	[Collection("WinForms")]
+	public class Part013Tests
+	{
+		private static readonly FieldInfo m_Grid = typeof(frmBrandSelect).GetField("m_dgvBrand", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		[Fact]
+		public void Brands_AreListedByTheStartsWindow_AndThePickedBrandsPricesAreOpened()
+		{
+			Part013World.Start();
+			Part013App app = new Part013App(Part013World.Role, Part013World.LocalUser);
+			List<string> listed = new List<string>();
+			Timer timer = Part017Tests.Drive<frmBrandSelect>(form =>
+			{
+				FlexCell.Grid grid = (FlexCell.Grid)m_Grid.GetValue(form);
+				for (int row = 1; row < grid.Rows; row++)
+				{
+					listed.Add(grid.Cell(row, 3).Text + "/" + grid.Cell(row, 5).Text + "/" + grid.Cell(row, 4).Text);
+				}
+				grid.Cell(2, 1).SetFocus();
+				((Button)Part017Tests.Find(form, "m_btnOk")).PerformClick();
+				return true;
+			});
+			using (Client.CBrandPriceWindow window = new Client.CBrandPriceWindow(app))
+			{
+				Application.Run(window);
+			}
+			timer.Dispose();
+			Assert.Equal(new[] { "B13/Oak/OakEN", "T13/Trial/TrialEN" }, listed.OrderBy(s => s));
+			CBrandPriceManager prices = (CBrandPriceManager)app.BrandPrices;
+			Assert.Equal(listed[1].Split('/')[0], prices.BrandID);
+			Assert.Equal(2, prices.Count);
+		}
+	}
+}
