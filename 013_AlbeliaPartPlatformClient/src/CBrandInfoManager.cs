@@ -132,7 +132,7 @@ namespace Albelia.PartPlatform.Client
             {
                 m_UserActivateBrandTable = new ExDataTable();
 
-                m_UserActivateBrandTable.Columns.Add("m_rid", typeof(int));							// 编号
+                m_UserActivateBrandTable.Columns.Add("m_rid", typeof(long));							// 编号
                 m_UserActivateBrandTable.Columns.Add("m_account_code", typeof(string));             // 用户账号
                 m_UserActivateBrandTable.Columns.Add("m_brand_id", typeof(string));						// 厂牌编号
                 m_UserActivateBrandTable.Columns.Add("m_brand_name", typeof(string));					// 厂牌名称

@@ -83,6 +83,7 @@ namespace Program.Tests
 				Role = CPublicConfingManager.RegisterPlatformConfig(App, EPlatformType.Application, common);
 				IClientUserManager users = (IClientUserManager)App.UserManager;
 				LocalUser = users.RegisterUser(string.Empty, string.Empty, App, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+				LocalUser.AccountCode = "A013";
 				Member = users.RegisterUser("user013", string.Empty, App, ESysUserType.atAccount, EPlatformType.Application, string.Empty);
 				Member.AccountCode = "A013";
 				Member.IsLogined = true;
@@ -113,6 +114,7 @@ namespace Program.Tests
 		/// <summary>Runs SQL on the server's database, as the test's own writes.</summary>
 		public static void Execute(string ASQL)
 		{
+			Start();
 			using (AccessDataAccess data = Open(Path.Combine(Dir, "Server.db")))
 			{
 				long affected;
@@ -143,6 +145,33 @@ namespace Program.Tests
 	{
 		private static readonly FieldInfo m_Grid = typeof(frmBrandSelect).GetField("m_dgvBrand", BindingFlags.Instance | BindingFlags.NonPublic);
 
+		/// <summary>Answers every message box with the button of AAnswer; the texts shown are kept.</summary>
+		private static Timer Answer(DialogResult AAnswer, List<string> AShown)
+		{
+			return Part017Tests.Drive<Form>(form =>
+			{
+				if (form.GetType().Name == "MessageBoxForm" && form.Tag == null)
+				{
+					form.Tag = AAnswer;
+					AShown.Add(form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form).ToString());
+					form.BeginInvoke(new MethodInvoker(() => form.DialogResult = AAnswer));
+				}
+				return false;
+			});
+		}
+
+		/// <summary>Pumps the message loop until ADone holds (the work threads call back on the pool).</summary>
+		private static void WaitFor(Func<bool> ADone)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!ADone() && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+			}
+			Assert.True(ADone());
+		}
+
 		[Fact]
 		public void Brands_AreListedByTheStartsWindow_AndThePickedBrandsPricesAreOpened()
 		{
@@ -169,6 +198,42 @@ namespace Program.Tests
 			CBrandPriceManager prices = (CBrandPriceManager)app.BrandPrices;
 			Assert.Equal(listed[1].Split('/')[0], prices.BrandID);
 			Assert.Equal(2, prices.Count);
+		}
+
+		[Fact]
+		public void BrandPrices_AreOpened_AndRevertedToTheServersPrices()
+		{
+			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_sort_id, m_pricegrade_1) values ('B13', '71', 'P71', 'Door', '01', 20)");
+			// the local copy as the price subscribe leaves it (the server's row under m_sync_id), its price since edited
+			string sync = Part013World.Rows(Path.Combine(Part013World.Dir, "Server.db"), "select m_rid from T_Price_ComponentPrice where m_component_id = '71'", "m_rid").Single();
+			using (AccessDataAccess local = Part013World.Open(Part013World.LocalDB))
+			{
+				long affected;
+				local.Execute("alter table T_Price_ComponentPrice add m_sync_id bigint", out affected);
+				local.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_sort_id, m_pricegrade_1, m_sync_id) values ('B13', '71', 'P71', 'Door', '01', 5, " + sync + ")", out affected);
+			}
+			CBrandPriceManager prices = Part013World.Manager("B13");
+			IBrandPrice brand = prices.OpenBrand("B13");
+			Assert.Equal("B13", brand.BrandID);
+			Assert.Same(brand, prices.CurrBrand);
+			Assert.Equal(EBrandKind.Owner, ((CBrandPrice)brand).BrandKind);
+			Assert.Null(prices.OpenBrand("none"));
+			Assert.Null(prices.CurrBrand);
+			prices.OpenBrand("B13");
+			CComponentPriceManager components = (CComponentPriceManager)prices.ComponentPriceManager;
+			components.Load();
+			CComponentPrice door = components.FindPriceObject(71);
+			Assert.Equal(20, door.PriceGrade_1);
+			door.PriceGrade_1 = 7;
+
+			List<string> shown = new List<string>();
+			Timer timer = Answer(DialogResult.Yes, shown);
+			prices.RevertAllPrice();
+			// the server's prices in the local database and on the open brand's component
+			WaitFor(() => door.PriceGrade_1 == 20);
+			timer.Dispose();
+			Assert.Equal(new[] { "20" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_component_id = '71'", "m_pricegrade_1"));
+			Assert.Single(shown);
 		}
 	}
 }

@@ -386,7 +386,7 @@ namespace Albelia.BizPlatform.Client.Services
             // Progress is set to the halfway point here. OnBrandPriceRevertCompleted sets it to
             // 100.
             m_ViewNotify.WorkProcess(50, 100);
-    
+            new CBrandPriceWorkThread(m_SysConfigRole, m_BrandID).RevertBrandPriceData(m_BrandID, AComponentList, new BrandPriceRevertCompletedEvent(OnBrandPriceRevertCompleted));
         }
         /// <summary>
         /// 重新计算系列中各部件的部件价格

@@ -857,7 +857,7 @@ namespace Albelia.BizPlatform.Client.Services
 
                 // SysData is passed by reference and handed back in finally whether or not this
                 // call throws.
-                DownloadData = m_DataDownSvc.RevertComponentPrice(ABrandID, ARequestData, ref SysData);
+                DownloadData = FindBrandDownloadService().RevertComponentPrice(ABrandID, ARequestData, ref SysData);
 
             }
             catch (System.Exception ee)
