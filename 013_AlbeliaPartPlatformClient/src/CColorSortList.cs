@@ -9,7 +9,7 @@ using Albelia.PartPlatform.Common;
 namespace Albelia.PartPlatform.Client
 {
 	[ClassInterface(ClassInterfaceType.None)]
-	public class CColorSortList : CBaseListEx<CColorPrice>, IColorSortList
+	public class CColorSortList : CBaseListEx<CColorSort>, IColorSortList
 	{
 		/// <summary>
 		/// 列表元素

@@ -79,6 +79,7 @@ namespace Albelia.PartPlatform.Client
             m_DataTable.Columns.Add("m_id", typeof(long));
             m_DataTable.Columns.Add("m_brand_id", typeof(string));
             m_DataTable.Columns.Add("m_sort_id", typeof(string));
+            m_DataTable.Columns.Add("m_parentsort_id", typeof(string));
             m_DataTable.Columns.Add("m_sort_code", typeof(string));
             m_DataTable.Columns.Add("m_caption", typeof(string));
             m_DataTable.PrimaryKey = new DataColumn[] { m_DataTable.Columns["m_id"] };

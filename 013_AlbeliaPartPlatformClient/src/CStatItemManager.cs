@@ -119,12 +119,12 @@ namespace Albelia.PartPlatform.Client
         public bool Add(IStatItem AItem)
         {
             Byte[] data = this.GetObjectData((CStatItem)AItem);
-            // The reply is the wrapped form read by UpdateID(Byte[]), with the mapping table
-            // inside column m_1.
+            // The reply is the mapping table itself (the service's Add hands back its new-ID
+            // table), unlike a batch reply, which wraps it in column m_1.
             bool Result = m_Svc.Add(ref data);
 
             if (Result && data != null)
-                this.UpdateID(data);
+                this.UpdateID(ExDataTable.SetData(data));
 
             return Result;
         }

@@ -235,5 +235,139 @@ namespace Program.Tests
 			Assert.Equal(new[] { "20" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_component_id = '71'", "m_pricegrade_1"));
 			Assert.Single(shown);
 		}
+
+		/// <summary>The brand's price data as a new session reads it.</summary>
+		private static CBrandPrice Reopened()
+		{
+			CBrandPriceManager prices = Part013World.Manager("B13");
+			return (CBrandPrice)prices.OpenBrand("B13");
+		}
+
+		[Fact]
+		public void PriceData_OfEachKind_IsAddedChangedAndReadBackThroughItsManager()
+		{
+			CBrandPrice brand = Reopened();
+
+			// calculate modes
+			CCalculateModeManager modes = (CCalculateModeManager)brand.CalculateModeManager;
+			CCalculateMode area = (CCalculateMode)modes.Create();
+			area.Name = "Area";
+			area.PriceGrade_1 = 12.5;
+			Assert.True(modes.Add(area));
+			area.DisplayName = "By area";
+			Assert.True(modes.Save(area));
+
+			// working sorts
+			CWorkingSortManager workings = (CWorkingSortManager)brand.WorkingSortManager;
+			CWorkingSort edging = (CWorkingSort)workings.Create();
+			edging.Code = "W1";
+			edging.Name = "Edging";
+			Assert.True(workings.Add(edging));
+			edging.Name = "Edge banding";
+			Assert.True(workings.Save(edging));
+
+			// raw materials
+			CRawMaterialManager materials = (CRawMaterialManager)brand.RawMaterialManager;
+			CRawMaterial oak = (CRawMaterial)materials.Create();
+			oak.Code = "R1";
+			oak.Name = "Oak board";
+			Assert.True(materials.Add(oak));
+			oak.Remark = "18mm";
+			Assert.True(materials.Save(oak));
+
+			// stat sorts and their items
+			CStatSortManager stats = (CStatSortManager)brand.StatSortManager;
+			CStatSort boards = (CStatSort)stats.Create();
+			boards.Code = "S1";
+			boards.Name = "Boards";
+			Assert.True(stats.Add(boards));
+			boards.ReportName = "board";
+			Assert.True(stats.Save(boards));
+
+			CStatItem band = (CStatItem)boards.Create();
+			band.Name = "Edge band";
+			Assert.True(boards.Add(band));
+
+			// component sorts and their components, which carry stat items
+			CComponentSortManager sorts = (CComponentSortManager)brand.ComponentSortManager;
+			CComponentSort doors = (CComponentSort)sorts.Create();
+			doors.Code = "91";
+			doors.Caption = "Doors";
+			Assert.True(sorts.Add(null, doors));
+			doors.Caption = "Cabinet doors";
+			Assert.True(sorts.Save(doors));
+			CComponentPriceManager components = (CComponentPriceManager)brand.ComponentPriceManager;
+			CComponentPrice panel = (CComponentPrice)doors.CreateComponent();
+			panel.ComponentCode = "P91";
+			panel.Name = "Panel";
+			panel.PriceGrade_1 = 30;
+			Assert.True(components.Add(panel));
+			panel.PriceGrade_1 = 35;
+			Assert.True(components.Save(panel));
+			Assert.True(components.AddStatItem("P91", boards.ID, band.ID));
+
+			// adjust-size modes with their items, saved together
+			CAdjustSizeManager sizes = (CAdjustSizeManager)brand.AdjustSizeManager;
+			CAdjustSizeInfo wide = (CAdjustSizeInfo)sizes.Create();
+			wide.Code = "M1";
+			wide.Name = "Wide";
+			CAdjustSizeItem size600 = (CAdjustSizeItem)wide.CreateItem("600");
+			size600.SizeValue = 1.2;
+			Assert.True(sizes.BatchSave());
+
+			// colour sorts and colours come with the brand; a colour's price grade is changed
+			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('B13', '', '01', '01', 1, 'Woods')");
+			Part013World.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_code, m_name, m_pricegrade) values ('B13', '01', 'C1', 'C1', 'Walnut', 3)");
+			Part013World.Execute("insert into T_PropertyKeyWord (m_keyword, m_group_id) values ('width013', 'size')");
+			ELocalUserKind kind = Part013World.LocalUser.LocalUserKind;
+			Part013World.LocalUser.LocalUserKind = ELocalUserKind.Shared;
+			try
+			{
+				CColorSortManager colourSorts = (CColorSortManager)brand.ColorSortManager;
+				CColorSort woods = (CColorSort)((CColorSortList)colourSorts.GetList(null))[0];
+				Assert.Equal("Woods", woods.Caption);
+				CColorPrice walnut = (CColorPrice)((CColorPriceList)woods.GetList())[0];
+				walnut.PriceGrade = 4;
+				Assert.True(woods.BatchSave());
+				CColorSort readWoods = (CColorSort)((CColorSortList)((CColorSortManager)Reopened().ColorSortManager).GetList(null))[0];
+				Assert.Equal(4, ((CColorPrice)((CColorPriceList)readWoods.GetList())[0]).PriceGrade);
+			}
+			finally
+			{
+				Part013World.LocalUser.LocalUserKind = kind;
+			}
+
+			CBrandPrice read = Reopened();
+			CCalculateModeManager readModes = (CCalculateModeManager)read.CalculateModeManager;
+			readModes.Load();
+			CCalculateMode readArea = (CCalculateMode)readModes.FindCalcMode(area.ID);
+			Assert.Equal("By area", readArea.DisplayName);
+			Assert.Equal(12.5, readArea.PriceGrade_1);
+			Assert.Equal("Edge banding", ((CWorkingSort)((CWorkingSortManager)read.WorkingSortManager).QuerySortByCode("W1")).Name);
+			Assert.Equal("18mm", ((CRawMaterial)((CRawMaterialManager)read.RawMaterialManager).QueryRawMaterialByCode("R1")).Remark);
+			CStatSortManager readStats = (CStatSortManager)read.StatSortManager;
+			readStats.Load();
+			CStatSort readBoards = (CStatSort)readStats.GetSortByID(boards.ID);
+			Assert.Equal("board", readBoards.ReportName);
+			Assert.Equal("Edge band", ((CStatItem)((CStatitemList)readBoards.GetList())[0]).Name);
+			CComponentSortManager readSorts = (CComponentSortManager)read.ComponentSortManager;
+			readSorts.Load();
+			CComponentSort readDoors = (CComponentSort)readSorts.RootItems(0);
+			Assert.Equal("Cabinet doors", readDoors.Caption);
+			CComponentPriceManager readComponents = (CComponentPriceManager)read.ComponentPriceManager;
+			CComponentList doorsList = readComponents.GetListBySort(readDoors);
+			Assert.Equal(35, ((CComponentPrice)doorsList[0]).PriceGrade_1);
+			CStatitemList panelStats = new CStatitemList();
+			readComponents.QueryStatItemList("P91", ref panelStats);
+			Assert.Equal(new[] { "Edge band" }, panelStats.Cast<CStatItem>().Select(i => i.Name));
+			CAdjustSizeManager readSizes = (CAdjustSizeManager)read.AdjustSizeManager;
+			readSizes.Load();
+			CAdjustSizeInfo readWide = (CAdjustSizeInfo)readSizes[0];
+			Assert.Equal("Wide", readWide.Name);
+			Assert.Equal(1.2, ((CAdjustSizeItem)((CAdjustSizeItemList)readWide.QueryItemBySpec("600"))[0]).SizeValue);
+			CPropKeywordManager keywords = (CPropKeywordManager)read.PropKeywordManager;
+			keywords.Load();
+			Assert.Equal(new[] { "width013" }, ((CPropKeywordList)keywords.GetListByGroup("size")).Cast<CPropKeyword>().Select(k => k.Keyword));
+		}
 	}
 }
