@@ -364,9 +364,11 @@ namespace Albelia.PartPlatform.Client
         public void CommitPriceData()
         {
             InitManager(m_SysConfigRole);
-            // Only the owner brand may be published; any other brand raises an error instead.
+            // Only the owner brand's costs are uploaded (OnGetPriceData hands them on) and its
+            // prices published; any other brand raises an error instead.
             if (m_BrandInfoManager.IsOwnerBrand(m_CurrBrand.BrandID))
             {
+                new CBrandPriceCommitService(m_SysConfigRole, m_CurrBrand.BrandID).CommitBrandPriceData(m_BrandInfoManager.GetOwnerBrand(), OnGetPriceData);
                 CBrandPricePublishCS vSenderCS = new CBrandPricePublishCS(m_SysConfigRole, m_CurrBrand.BrandID);
                 vSenderCS.CommitPriceData(m_CurrBrand.BrandID);
             }

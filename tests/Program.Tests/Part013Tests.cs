@@ -65,7 +65,11 @@ namespace Program.Tests
 				File.Copy(Path.Combine(baseDir, "Server.config"), Path.Combine(Dir, "Server.config"));
 				m_Host = new CServerHost();
 				m_Host.Start(Path.Combine(Dir, "Server.config"), Port);
-				AppDomain.CurrentDomain.ProcessExit += delegate { m_Host.Stop(); };
+				AppDomain.CurrentDomain.ProcessExit += delegate
+				{
+					m_Host.Stop();
+					try { Directory.Delete(Dir, true); } catch (IOException) { }
+				};
 
 				string common = Path.Combine(Dir, "CommonConfig.ycf");
 				File.WriteAllText(common, File.ReadAllText(Path.Combine(baseDir, "Client/Config/common/CommonConfig.ycf")).Replace("Port=\"8085\"", "Port=\"" + Port + "\""));
@@ -77,6 +81,8 @@ namespace Program.Tests
 					Assert.True(local.CreateDataBase(LocalDB));
 					long affected;
 					local.Execute(File.ReadAllText(Path.Combine(baseDir, "schema.sql")), out affected);
+					// the colour grades, as the price subscribe leaves them in a client's database
+					local.Execute("create table T_ColorPriceGrade (m_brand_id varchar(50), m_materialcolor_id varchar(50), m_pricegrade tinyint)", out affected);
 				}
 
 				App = new CClientAppRole("BrandPriceTool", EAppType.Client, new CHelperContainer());
@@ -368,6 +374,35 @@ namespace Program.Tests
 			CPropKeywordManager keywords = (CPropKeywordManager)read.PropKeywordManager;
 			keywords.Load();
 			Assert.Equal(new[] { "width013" }, ((CPropKeywordList)keywords.GetListByGroup("size")).Cast<CPropKeyword>().Select(k => k.Keyword));
+		}
+
+		private static void Local(string ASQL)
+		{
+			using (AccessDataAccess local = Part013World.Open(Part013World.LocalDB))
+			{
+				long affected;
+				Assert.True(local.Execute(ASQL, out affected) > 0, ASQL);
+			}
+		}
+
+		[Fact]
+		public void OwnerBrandCommit_UploadsTheLocalCosts_AndPublishesTheBrand()
+		{
+			Part013World.Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)");
+			Part013World.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('B13', '81', 'W8', 'Sawing')");
+			Local("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('B13', '81', 'W8', 'Local sawing')");
+			CBrandPriceManager prices = Part013World.Manager("B13");
+			prices.OpenBrand("B13");
+			Assert.True(prices.IsEnableCommitPriceData());
+			List<string> shown = new List<string>();
+			Timer timer = Answer(DialogResult.Yes, shown);
+			prices.CommitPriceData();
+			timer.Dispose();
+			// the costs are uploaded first, then the brand's prices are published (a price version)
+			Assert.Equal(2, shown.Count);
+			string server = Path.Combine(Part013World.Dir, "Server.db");
+			Assert.Equal(new[] { "Local sawing" }, Part013World.Rows(server, "select m_name from T_WorkingSort where m_code = 'W8'", "m_name"));
+			Assert.Equal(new[] { "1" }, Part013World.Rows(server, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'B13'", "m_price_publish_version"));
 		}
 	}
 }
