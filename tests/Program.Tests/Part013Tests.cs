@@ -47,6 +47,7 @@ namespace Program.Tests
 		public static IAppRole App;
 		public static IUserInfo LocalUser;
 		public static IUserInfo Member;
+		public static IUserInfo PartMember;
 		private static CServerHost m_Host;
 		private static readonly object m_Lock = new object();
 
@@ -93,6 +94,10 @@ namespace Program.Tests
 				Member = users.RegisterUser("user013", string.Empty, App, ESysUserType.atAccount, EPlatformType.Application, string.Empty);
 				Member.AccountCode = "A013";
 				Member.IsLogined = true;
+				// the same account on the part platform's tier, where the price managers look it up
+				PartMember = users.RegisterUser("user013", string.Empty, App, ESysUserType.atAccount, EPlatformType.PartPlatform, string.Empty);
+				PartMember.AccountCode = "A013";
+				PartMember.IsLogined = true;
 				// the part server of the login reply
 				CRemoteServerInfo part = new CRemoteServerInfo();
 				part.IP = "127.0.0.1";
@@ -105,6 +110,8 @@ namespace Program.Tests
 
 				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('B13', 'Oak', 'OakEN', 2, 0)");
 				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('T13', 'Trial', 'TrialEN', 1, 1)");
+				// the price tables the factory publishes and the price commit takes
+				Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)");
 				Execute("insert into T_BrandInfo (m_account_code, m_brand_id, m_brand_name, m_is_owner, m_is_custom, m_is_calculatebylocal) values ('A013', 'B13', 'Oak', 1, 0, 1)");
 			}
 		}
@@ -388,7 +395,6 @@ namespace Program.Tests
 		[Fact]
 		public void OwnerBrandCommit_UploadsTheLocalCosts_AndPublishesTheBrand()
 		{
-			Part013World.Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)");
 			Part013World.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('B13', '81', 'W8', 'Sawing')");
 			Local("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('B13', '81', 'W8', 'Local sawing')");
 			CBrandPriceManager prices = Part013World.Manager("B13");
@@ -403,6 +409,46 @@ namespace Program.Tests
 			string server = Path.Combine(Part013World.Dir, "Server.db");
 			Assert.Equal(new[] { "Local sawing" }, Part013World.Rows(server, "select m_name from T_WorkingSort where m_code = 'W8'", "m_name"));
 			Assert.Equal(new[] { "1" }, Part013World.Rows(server, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'B13'", "m_price_publish_version"));
+		}
+
+		[Fact]
+		public void StartSync_DownloadsTheLicensedBrandsPrices_AndKeepsTheirVersion()
+		{
+			// the factory's published prices of a brand the account is licensed for
+			Part013World.Execute("insert into T_Brand_Milestone (m_brand_id, m_publish_version, m_price_publish_version) values ('L13', 1, 2)");
+			Part013World.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('L13', '61', 'W6', 'Drilling', 4)");
+			// the login reply's licensed brands
+			ExDataSet reply = new ExDataSet();
+			ExDataTable licensed = new ExDataTable("T_UserActivateBrands");
+			foreach (string name in new[] { "m_account_code", "m_brand_id", "m_brand_name", "m_display_detail" })
+			{
+				licensed.Columns.Add(name, typeof(string));
+			}
+			licensed.Columns.Add("m_is_owner", typeof(bool));
+			licensed.Columns.Add("m_is_calculatebylocal", typeof(bool));
+			licensed.Rows.Add("A013", "L13", "Licensed", "", false, true);
+			reply.Tables.Add(licensed);
+			Part013World.Start();
+			Part013World.PartMember.UserData = reply.Vdata;
+
+			CBrandPrice brand = Reopened();
+			CBrandInfoManager sync = new CBrandInfoManager(brand.SysConfigRole);
+			IPlatformInitManager init = (IPlatformInitManager)Part013World.App;
+			init.InitProcRegister(sync);
+			Timer timer = Part017Tests.Drive<frmProgress>(form =>
+			{
+				Button next = (Button)Part017Tests.Find(form, "m_btnClose");
+				if (!next.Enabled || next.Text == CCommonOperation.LanguageConvert("取消"))
+				{
+					return false;
+				}
+				next.PerformClick();
+				return true;
+			});
+			init.BeginInit();
+			timer.Dispose();
+			Assert.Equal(new[] { "Drilling" }, Part013World.Rows(Part013World.LocalDB, "select m_name from T_WorkingSort where m_brand_id = 'L13'", "m_name"));
+			Assert.Equal(new[] { "2" }, Part013World.Rows(Part013World.LocalDB, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version"));
 		}
 	}
 }
