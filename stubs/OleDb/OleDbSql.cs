@@ -45,13 +45,14 @@ namespace System.Data.OleDb
         private static readonly Regex s_Declared = new Regex(@"^([a-z ]*?)\s*(?:\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\))?$");
         private static readonly Regex s_IdentCurrent = new Regex(@"\bIDENT_CURRENT\s*\(\s*[""'](\w+)[""']\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex s_IdentityKey = new Regex(@"\bint\s+identity\s*\(\s*1\s*,\s*1\s*\)\s+primary\s+key\b", RegexOptions.IgnoreCase);
+        private static readonly Regex s_LikeConcat = new Regex(@"(\blike\s+\?)\s*\+\s*'", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// "SELECT [DISTINCT] TOP n ..." becomes "SELECT [DISTINCT] ... LIMIT n"; LEFT( and RIGHT(, which
         /// SQLite reads as join words, call OLEDB_LEFT/OLEDB_RIGHT; @@IDENTITY and SCOPE_IDENTITY()
         /// read last_insert_rowid(), IDENT_CURRENT('T') the last number of T in sqlite_sequence; "int IDENTITY(1,1) PRIMARY KEY" numbers rows as SQLite does;
         /// "SELECT name = expr, ..." becomes "SELECT expr AS name, ..."; COLUMNPROPERTY(a.id, a.name,
-        /// 'P') reads column P of syscolumns a.
+        /// 'P') reads column P of syscolumns a; "LIKE ? + '...'" joins the parameter and the text with ||.
         /// </summary>
         internal static string Translate(string sql)
         {
@@ -64,6 +65,7 @@ namespace System.Data.OleDb
             sql = s_LeftRight.Replace(sql, "OLEDB_$1(");
             sql = s_Identity.Replace(sql, "last_insert_rowid()");
             sql = s_IdentCurrent.Replace(sql, "(SELECT seq FROM sqlite_sequence WHERE name = '$1')");
+            sql = s_LikeConcat.Replace(sql, "$1 || '");
             sql = s_ColumnProperty.Replace(RewriteAliases(sql), "$1.$2");
             return s_IdentityKey.Replace(sql, "INTEGER PRIMARY KEY AUTOINCREMENT");
         }

@@ -66,11 +66,6 @@ namespace Program.Tests
 				File.Copy(Path.Combine(baseDir, "Server.config"), Path.Combine(Dir, "Server.config"));
 				m_Host = new CServerHost();
 				m_Host.Start(Path.Combine(Dir, "Server.config"), Port);
-				AppDomain.CurrentDomain.ProcessExit += delegate
-				{
-					m_Host.Stop();
-					try { Directory.Delete(Dir, true); } catch (IOException) { }
-				};
 
 				string common = Path.Combine(Dir, "CommonConfig.ycf");
 				File.WriteAllText(common, File.ReadAllText(Path.Combine(baseDir, "Client/Config/common/CommonConfig.ycf")).Replace("Port=\"8085\"", "Port=\"" + Port + "\""));
@@ -116,6 +111,19 @@ namespace Program.Tests
 			}
 		}
 
+		/// <summary>The server stops (its service addresses are the process's) and its folder goes.</summary>
+		public static void Stop()
+		{
+			lock (m_Lock)
+			{
+				if (m_Host != null)
+				{
+					m_Host.Stop();
+					Directory.Delete(Dir, true);
+				}
+			}
+		}
+
 		public static AccessDataAccess Open(string AFile)
 		{
 			CDBInfo info = new CDBInfo();
@@ -153,7 +161,24 @@ namespace Program.Tests
 		}
 	}
 
-	[Collection("WinForms")]
+	public class Part013Fixture : IDisposable
+	{
+		public void Dispose()
+		{
+			Part013World.Stop();
+		}
+	}
+
+	/// <summary>
+	/// The 013 tests run alone, after the parallel ones: their server holds the process's service
+	/// addresses while they run, and they show windows.
+	/// </summary>
+	[CollectionDefinition("Part013", DisableParallelization = true)]
+	public class Part013Collection : ICollectionFixture<Part013Fixture>
+	{
+	}
+
+	[Collection("Part013")]
 	public class Part013Tests
 	{
 		private static readonly FieldInfo m_Grid = typeof(frmBrandSelect).GetField("m_dgvBrand", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -449,6 +474,69 @@ namespace Program.Tests
 			timer.Dispose();
 			Assert.Equal(new[] { "Drilling" }, Part013World.Rows(Part013World.LocalDB, "select m_name from T_WorkingSort where m_brand_id = 'L13'", "m_name"));
 			Assert.Equal(new[] { "2" }, Part013World.Rows(Part013World.LocalDB, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version"));
+		}
+
+		[Fact]
+		public void LocalPrices_AreHandedToThePublisher_ForTheTablesItAsksFor()
+		{
+			Local("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('H13', '51', 'W5', 'Planing')");
+			CBrandPriceManager prices = Part013World.Manager("B13");
+			ExDataTable enabled = new ExDataTable(TDataRequestTableField.TableName);
+			enabled.Columns.Add(TDataRequestTableField.Name, typeof(string));
+			enabled.Rows.Add("T_WorkingSort");
+			enabled.Rows.Add("T_NoSuchTable");
+			enabled.AcceptChanges();
+			byte[] data;
+			prices.OnGetPriceData("H13", enabled, out data);
+			ExDataSet published = ExDataSet.SetData(data);
+			Assert.Equal(new[] { "Planing" }, published.Tables["T_WorkingSort"].Rows.Cast<DataRow>().Select(r => r["m_name"].ToString()));
+			Assert.False(published.Tables.Contains("T_NoSuchTable"));
+		}
+
+		[Fact]
+		public void KeyMaterials_AreFoundByCodeThroughBothServices()
+		{
+			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_iskey) values ('B13', '41', 'K41', 'Hinge', 1)");
+			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_iskey) values ('B13', '42', 'K42', 'Screw', 0)");
+			ISysConfigRole role = Reopened().SysConfigRole;
+			foreach (CComponentPriceService keys in new CComponentPriceService[] { new CKeyMaterialService(role, ""), new CRemoteKeyMaterialService(role, "") })
+			{
+				ExDataTable found = ExDataTable.SetData(keys.QueryMatchMaterials("B13", "K4"));
+				Assert.Equal(new[] { "K41=Hinge" }, found.Rows.Cast<DataRow>().Select(r => r["m_component_code"] + "=" + r["m_name"]));
+			}
+		}
+
+		[Fact]
+		public void ServiceSet_IsShared_ForAnOwnerBrandOrAPersonalUserOfTheSharedAppType_ElseLocal()
+		{
+			ISysConfigRole role = Reopened().SysConfigRole;
+			CClientAppRole app = (CClientAppRole)Part013World.App;
+			IUserInfo user = Part013World.LocalUser;
+			ELocalUserKind kind = user.LocalUserKind;
+			try
+			{
+				// the account owns B13: the shared services, at the server
+				CComponentPriceServiceFactory owner = CComponentPriceServiceFactory.GetServiceFactory(role);
+				Assert.IsType<CPublicBrandPriceService>(owner);
+				Assert.True(System.Runtime.Remoting.RemotingServices.IsTransparentProxy(owner.FindCalculateModeQueryService()));
+				// an account that owns no brand: the local services, in process
+				user.AccountCode = "X13";
+				CComponentPriceServiceFactory none = CComponentPriceServiceFactory.GetServiceFactory(role);
+				Assert.IsType<CLocalBrandPriceService>(none);
+				Assert.IsType<Albelia.PartPlatform.Services.CCalculateModeManager>(none.FindCalculateModeQueryService());
+				// a personal user: local, unless the app is of the shared type, whatever it owns
+				user.AccountCode = "A013";
+				user.LocalUserKind = ELocalUserKind.PERSONAL;
+				Assert.IsType<CLocalBrandPriceService>(CComponentPriceServiceFactory.GetServiceFactory(role));
+				app.AppType = EAppType.AppC;
+				Assert.IsType<CPublicBrandPriceService>(CComponentPriceServiceFactory.GetServiceFactory(role));
+			}
+			finally
+			{
+				app.AppType = EAppType.Client;
+				user.AccountCode = "A013";
+				user.LocalUserKind = kind;
+			}
 		}
 	}
 }
