@@ -215,6 +215,19 @@ namespace Program.Tests
 		{
 			Part013World.Start();
 			Part013App app = new Part013App(Part013World.Role, Part013World.LocalUser);
+			// closed without a pick: no brand's prices are opened
+			Timer closer = Part017Tests.Drive<frmBrandSelect>(form =>
+			{
+				form.Close();
+				return true;
+			});
+			using (Client.CBrandPriceWindow window = new Client.CBrandPriceWindow(app))
+			{
+				Application.Run(window);
+			}
+			closer.Dispose();
+			Assert.Null(app.BrandPrices);
+
 			List<string> listed = new List<string>();
 			Timer timer = Part017Tests.Drive<frmBrandSelect>(form =>
 			{
@@ -474,6 +487,23 @@ namespace Program.Tests
 			timer.Dispose();
 			Assert.Equal(new[] { "Drilling" }, Part013World.Rows(Part013World.LocalDB, "select m_name from T_WorkingSort where m_brand_id = 'L13'", "m_name"));
 			Assert.Equal(new[] { "2" }, Part013World.Rows(Part013World.LocalDB, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version"));
+
+			// the next start finds the brand at the published version: a row changed since is not fetched before the next publish
+			Part013World.Execute("update T_WorkingSort set m_name = 'Boring', m_time = 5 where m_brand_id = 'L13'");
+			init.InitProcRegister(new CBrandInfoManager(brand.SysConfigRole));
+			timer = Part017Tests.Drive<frmProgress>(form =>
+			{
+				Button next = (Button)Part017Tests.Find(form, "m_btnClose");
+				if (!next.Enabled || next.Text == CCommonOperation.LanguageConvert("取消"))
+				{
+					return false;
+				}
+				next.PerformClick();
+				return true;
+			});
+			init.BeginInit();
+			timer.Dispose();
+			Assert.Equal(new[] { "Drilling" }, Part013World.Rows(Part013World.LocalDB, "select m_name from T_WorkingSort where m_brand_id = 'L13'", "m_name"));
 		}
 
 		[Fact]
@@ -537,6 +567,68 @@ namespace Program.Tests
 				user.AccountCode = "A013";
 				user.LocalUserKind = kind;
 			}
+		}
+
+		[Fact]
+		public void Start_CreatesTheBrandPriceApp_AndStopsWhereItsLoginIsRefused()
+		{
+			Part013World.Start();
+			// the login's windows: a login dialog is cancelled, a message is closed
+			Timer timer = Part017Tests.Drive<Form>(form =>
+			{
+				if (form is quaveTia.Client.Common.frmBelreviaLogin || form.GetType().Name == "MessageBoxForm")
+				{
+					form.BeginInvoke(new MethodInvoker(() => form.DialogResult = DialogResult.Cancel));
+				}
+				return false;
+			});
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(1, Client.CClientStart.Run(typeof(CBaseApplication).Assembly, "BrandPriceTool"));
+			}
+			finally
+			{
+				Console.SetOut(console);
+				timer.Dispose();
+			}
+			Assert.Equal(CLoginMessageKey.MsgFailLogin, output.ToString().Trim());
+		}
+
+		[Fact]
+		public void Rules_OnlyTheOwnersBrandIsEditableAndCommitted_AndADeclinedRevertChangesNothing()
+		{
+			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_pricegrade_1) values ('T13', '33', 'P33', 'Shelf', 9)");
+			string sync = Part013World.Rows(Path.Combine(Part013World.Dir, "Server.db"), "select m_rid from T_Price_ComponentPrice where m_component_id = '33'", "m_rid").Single();
+			Local("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_pricegrade_1) values ('T13', '33', 'P33', 'Shelf', 3)");
+			CBrandPriceManager prices = Part013World.Manager("B13");
+			CBrandInfoManager brands = (CBrandInfoManager)CBrandInfoFactory.GetBrandInfoSvc(((CBrandPrice)prices.OpenBrand("B13")).SysConfigRole);
+			// the owner's brand, once known, may be edited; a listed brand of another owner may not
+			Assert.True(brands.IsOwnerBrand("B13"));
+			Assert.False(brands.IsOwnerBrand("T13"));
+			Assert.True(brands.CheckRights("B13"));
+			Assert.False(brands.CheckRights("T13"));
+
+			// a brand the account does not own is neither uploaded nor published
+			prices.OpenBrand("T13");
+			List<string> shown = new List<string>();
+			Timer timer = Answer(DialogResult.No, shown);
+			Exception refused = Assert.ThrowsAny<Exception>(() => prices.CommitPriceData());
+			Assert.Contains(CCommonOperation.LanguageConvert("不能提交用户自定义厂牌！"), refused.Message);
+			Assert.Empty(shown);
+
+			// a revert the user declines leaves the local prices as they are
+			prices.RevertAllPrice();
+			for (int i = 0; i < 20; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+			}
+			timer.Dispose();
+			Assert.Single(shown);
+			Assert.Equal(new[] { "3" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_component_id = '33'", "m_pricegrade_1"));
 		}
 	}
 }
