@@ -13,7 +13,6 @@ namespace Albelia.PartPlatform.Client
 {
     using Albelia.BizPlatform.Client.Services;
     using System.Collections.Generic;
-    using quaveTia.Common.Components;
 
     /// <summary>
     /// 客户端厂牌管理服务业务处理类
@@ -133,7 +132,7 @@ namespace Albelia.PartPlatform.Client
             {
                 m_UserActivateBrandTable = new ExDataTable();
 
-                m_UserActivateBrandTable.Columns.Add("m_rid", typeof(int));							// 编号
+                m_UserActivateBrandTable.Columns.Add("m_rid", typeof(long));							// 编号
                 m_UserActivateBrandTable.Columns.Add("m_account_code", typeof(string));             // 用户账号
                 m_UserActivateBrandTable.Columns.Add("m_brand_id", typeof(string));						// 厂牌编号
                 m_UserActivateBrandTable.Columns.Add("m_brand_name", typeof(string));					// 厂牌名称

@@ -7,12 +7,9 @@ using System.Threading;
 using Albelia.PartPlatform.Client.PartService;
 
 
-using Albelia.PartPlatform.ClientCore;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common;
 using quaveTia.Common.Data;
-using Albelia.BizPlatform.Common.Client.Services;
-using Albelia.PartPlatform.Common.UpdateProtocol;
 using System.Runtime.Remoting.Messaging;
 using Albelia.PartPlatform.Client;
 using System.Collections;
@@ -389,7 +386,7 @@ namespace Albelia.BizPlatform.Client.Services
             // Progress is set to the halfway point here. OnBrandPriceRevertCompleted sets it to
             // 100.
             m_ViewNotify.WorkProcess(50, 100);
-    
+            new CBrandPriceWorkThread(m_SysConfigRole, m_BrandID).RevertBrandPriceData(m_BrandID, AComponentList, new BrandPriceRevertCompletedEvent(OnBrandPriceRevertCompleted));
         }
         /// <summary>
         /// 重新计算系列中各部件的部件价格
