@@ -457,7 +457,7 @@ namespace TalbeRex
             {
                 // Select returns the row count. With zero rows the method returns null and the
                 // control file is left as it was.
-                if (this.DataSvc.Select("T_Partition_PublishTable", vFieldName, vQualifter, ref vDataTable, vPars) > 0)
+                if (this.DataSvc.Select("T_Partition_PublishTable", vFieldName, vQualifter, out vDataTable, vPars) > 0)
                 {
                     vDataSet = new ExDataSet();
                     // The table is renamed so that LoadPublishTable finds it under this name when
@@ -610,7 +610,7 @@ namespace TalbeRex
             // The using block disposes the DataSvc instance when the query ends.
             using (IDataAccess vDataSvc = this.DataSvc)
             {
-                if (this.DataSvc.Select("T_Partition_PublishTable", vFieldName, vQualifter, ref vDataTable, vPars) > 0)
+                if (this.DataSvc.Select("T_Partition_PublishTable", vFieldName, vQualifter, out vDataTable, vPars) > 0)
                 {
                     vDataSet = new ExDataSet();
                     // The table is renamed so that LoadPublishTable finds it under this name when

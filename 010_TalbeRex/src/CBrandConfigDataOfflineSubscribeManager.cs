@@ -1,10 +1,8 @@
 using System;
 using System.Data;
 using quaveTia.Common;
-using quaveTia.ClientCore.Data;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common.Data;
-using quaveTia.Environment;
 
 namespace TalbeRex
 {
@@ -30,7 +28,7 @@ namespace TalbeRex
 
             LoadDataFile();
 
-            byte[] LastTime = GetSysData(typeof(IPartitionSubscribeService));
+            byte[] LastTime = GetSysData(typeof(IPartitionSubscribeServiceV2));
 
             DataRowCollection rows = m_PublishTable.Rows;
             DataRow row = rows.Find(new object[] { ASourceDBName, ABrandInfo.BrandID });

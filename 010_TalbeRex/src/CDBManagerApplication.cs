@@ -3,7 +3,6 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Client.Common;
 using quaveTia.Common.Attribute;
-using quaveTia.Common.Container;
 
 namespace TalbeRex
 {

@@ -469,7 +469,7 @@ namespace TalbeRex
 						if (Enable)
 						{
 							ExDataTable TableSchema = null;
-                            if (this.DataSvc.GetSpecifyTableSchemaInfo(TableName, ref TableSchema))
+                            if (this.DataSvc.GetSpecifyTableSchemaInfo(TableName, out TableSchema))
 							{
 								// Naming each schema after its source table keeps the tables in
 								// the set apart.
@@ -513,7 +513,7 @@ namespace TalbeRex
 						// Select runs only for enabled rows; tables that return no rows are left
 						// out of the set.
 						if (Enable
-                            && this.DataSvc.Select(TableName, FieldList, Where, ref TempDataTable, Parameters) > 0
+                            && this.DataSvc.Select(TableName, FieldList, Where, out TempDataTable, Parameters) > 0
 							&& TempDataTable != null)
 						{
 							TempDataTable.TableName=TableName;

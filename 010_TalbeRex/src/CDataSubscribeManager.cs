@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
 using System.Data;
-using quaveTia.ClientCore;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.ClientCore.Data;
-using quaveTia.Environment;
 
 namespace TalbeRex
 {
@@ -108,12 +105,12 @@ namespace TalbeRex
                 GetRemoteService(typeof(Albelia.PartPlatform.Common.Interfaces.IConfigSubscribeService), ServerUrl);
             return configSubscribeSvc;
         }
-        internal Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeService GetPartitionSubscribeService(CRemoteServerInfo AServerInfo)
+        internal Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeServiceV2 GetPartitionSubscribeService(CRemoteServerInfo AServerInfo)
         {
-            Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeService partitionSubscribeSvc = null;
+            Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeServiceV2 partitionSubscribeSvc = null;
             String ServerUrl = String.Format("{0}://{1}:{2}", AServerInfo.Protocol, AServerInfo.IP, AServerInfo.Port);
-            partitionSubscribeSvc = (Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeService)
-                GetRemoteService(typeof(Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeService), ServerUrl);
+            partitionSubscribeSvc = (Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeServiceV2)
+                GetRemoteService(typeof(Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeServiceV2), ServerUrl);
             return partitionSubscribeSvc;
         }
 
@@ -195,7 +192,7 @@ namespace TalbeRex
 
             LoadDataFile();
 
-            byte[] LastTime = GetSysData(typeof(Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeService));
+            byte[] LastTime = GetSysData(typeof(Albelia.PartPlatform.Common.Interfaces.IPartitionSubscribeServiceV2));
 
             DataRowCollection rows = m_PublishTable.Rows;
             // Same flow as InstallBrandConfigData, but through the partition service.

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using quaveTia.Common;
-using TalbeRex.WCFBizDataServices;
 namespace TalbeRex
 {
     /// <summary>

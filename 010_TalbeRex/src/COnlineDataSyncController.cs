@@ -6,7 +6,6 @@ namespace TalbeRex
     using System.Data;
     using quaveTia.Common;
     using Albelia.PartPlatform.Common.Interfaces;
-    using quaveTia.System;
 
     /// <summary>
     /// 在线数据同步控制。

@@ -1,7 +1,6 @@
 using System;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common;
-using Albelia.SP.Common.ServiceInterfaces;
 
 
 namespace TalbeRex

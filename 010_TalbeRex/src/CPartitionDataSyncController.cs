@@ -5,9 +5,6 @@ using quaveTia.Common;
 using System.Windows.Forms;
 using quaveTia.Common.Data;
 
-using Albelia.SP.PartPlatform.ServiceInterfaces;
-using Albelia.SP.PartPlatform;
-using Albelia.SP.SELMELIN.Client;
 
 namespace TalbeRex
 {

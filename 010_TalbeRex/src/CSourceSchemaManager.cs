@@ -127,7 +127,7 @@ namespace TalbeRex
             
             if (dataSvc != null)
             {
-                dataSvc.GetDbInfo(ref SchemaData, ref this.m_ErrorObj);
+                dataSvc.GetDbInfo(out SchemaData, ref this.m_ErrorObj);
             }
             else
             {
@@ -152,7 +152,7 @@ namespace TalbeRex
                 byte[] CurrDbInfo;
                 // If the user table list cannot be read, the schema is still saved, just without
                 // it.
-                if (dataSvc.GetUserTables(ref UserTableList, ref this.m_ErrorObj))
+                if (dataSvc.GetUserTables(out UserTableList, ref this.m_ErrorObj))
                 {
                     UserTableList.TableName = "UserTableList";
                     // The list is added only when no table of that name exists yet, which avoids a

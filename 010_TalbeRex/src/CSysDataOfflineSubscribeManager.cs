@@ -101,6 +101,16 @@ namespace TalbeRex
         }
 
         /// <summary>
+        /// Installs from the named data file: it is loaded in place of the publish file, then
+        /// installed as above.
+        /// </summary>
+        public override bool InstallData(CDBInfo ADBInfo, string ASourceDBName, ref SBrandInfo ABrandInfo, string ADataFilePath, out int AVersion)
+        {
+            LoadDataFile(ADataFilePath);
+            return InstallData(ADBInfo, ASourceDBName, ABrandInfo, out AVersion);
+        }
+
+        /// <summary>
         /// The control file, not the package, decides which tables are installed and in what order.
         /// Package tables it does not list are ignored, and listed tables missing from the package
         /// are skipped. A missing or empty control file returns false. Result reflects the last
@@ -230,7 +240,7 @@ namespace TalbeRex
                     // The '?' placeholder is positional. SetParams supplies the m_app_id value for
                     // the WHERE clause, separately from the five SET values.
                     StrWhere = string.Format("{0} = ?", "m_app_id");
-                    this.DataSvc.CreateDBParameters(5, ref UpdateParams);
+                    this.DataSvc.CreateDBParameters(5, out UpdateParams);
                     p = UpdateParams[0];
                     p.ParameterName = "m_app_id";
                     p.DbType = DbType.String;
@@ -257,7 +267,7 @@ namespace TalbeRex
                     p.Value = r["m_summarize"];
 
                     IDataParameter[] SetParams = null;
-                    this.DataSvc.CreateDBParameters(1, ref SetParams);
+                    this.DataSvc.CreateDBParameters(1, out SetParams);
                     SetParams[0].Value = Key;
 
                     Result = this.DataSvc.Update("T_Base_AppDefine", StrWhere, UpdateParams, SetParams) > 0;
@@ -289,14 +299,14 @@ namespace TalbeRex
             bool Result = false;
             IDataParameter[] Params = null;
             string StrWhere = string.Format("{0} = ?", "m_app_id");
-            this.DataSvc.CreateDBParameters(1, ref Params);
+            this.DataSvc.CreateDBParameters(1, out Params);
             Params[0].Value = AppDefineID;
 
             // count(1) is aliased m_count so that it can be read by name below.
             string FieldValue = "count(1) as m_count";
             DataTable dt = null;
             // A failed or empty select counts as not existing, which leads to an insert.
-            if (this.DataSvc.Select("T_Base_AppDefine", FieldValue, StrWhere, ref dt, Params) > 0)
+            if (this.DataSvc.Select("T_Base_AppDefine", FieldValue, StrWhere, out dt, Params) > 0)
             {
                 if (dt != null && dt.Rows.Count > 0)
                 {
@@ -322,7 +332,7 @@ namespace TalbeRex
             {
                 IDataParameter[] Params = null;
                 IDataParameter p = null;
-                this.DataSvc.CreateDBParameters(8, ref Params);
+                this.DataSvc.CreateDBParameters(8, out Params);
                 p = Params[0];
                 p.ParameterName = TUserInfoTable.AccountCode;
                 p.DbType = DbType.String;
@@ -378,13 +388,13 @@ namespace TalbeRex
             bool Result = false;
             string StrWhere = string.Format("{0} = ?", TUserInfoTable.LoginName);
             IDataParameter[] Params = null;
-            this.DataSvc.CreateDBParameters(1, ref Params);
+            this.DataSvc.CreateDBParameters(1, out Params);
             Params[0].Value = "admin";
 
             // Same count pattern as _IsExistsAppDefine: a failed select is treated as "no admin".
             string FieldValue = "count(1) as m_count";
             DataTable dt = null;
-            if (this.DataSvc.Select(TUserInfoTable.TableName, FieldValue, StrWhere, ref dt, Params) > 0)
+            if (this.DataSvc.Select(TUserInfoTable.TableName, FieldValue, StrWhere, out dt, Params) > 0)
             {
                 if (dt != null && dt.Rows.Count > 0)
                 {

@@ -39,7 +39,7 @@ namespace TalbeRex
             IDataParameter[] Parameters = null;
             Int64 RowCount = 0;
             SQLCommand = String.Format("DROP TABLE {0}",ATableName);
-            ADataSvc.Execute(SQLCommand,ref RowCount,Parameters);
+            ADataSvc.Execute(SQLCommand,out RowCount,Parameters);
             result = true;
             return result;
         }
@@ -51,7 +51,7 @@ namespace TalbeRex
             IDataParameter[] Parameters = null;
             Int64 RowCount = 0;
             SQLCommand = String.Format("EXEC sp_rename  N'{0}', N'{1}'",AOldTableName,ANewTableName);
-            ADataSvc.Execute(SQLCommand,ref RowCount,Parameters);
+            ADataSvc.Execute(SQLCommand,out RowCount,Parameters);
             result = true;
             return result;
         }
@@ -62,7 +62,7 @@ namespace TalbeRex
             bool result = false;
             ExDataTable TempDataTable = null;
 
-            if (ADataSvc.GetUserTables(ref TempDataTable) && TempDataTable != null)
+            if (ADataSvc.GetUserTables(out TempDataTable) && TempDataTable != null)
             {
                 // The key on table_name lets Rows.Contains look tables up by name.
                 base.SetPrimaryKey(TempDataTable, new string[] { "table_name" });

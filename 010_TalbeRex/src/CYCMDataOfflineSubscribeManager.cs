@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using quaveTia.Common;
 using TalbeRex;
-using quaveTia.ClientCore.Data;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common.Data;
-using quaveTia.Environment;
 using Albelia.PartPlatform.Services;
 
 namespace TalbeRex

@@ -71,6 +71,15 @@ namespace TalbeRex
             return Result;
         }
 
+        /// <summary>
+        /// Installs from the named data file: it is loaded in place of the publish file, then
+        /// installed as above.
+        /// </summary>
+        public override bool InstallData(CDBInfo ADBInfo, string ASourceDBName, ref SBrandInfo ABrandInfo, string ADataFilePath, out int AVersion)
+        {
+            LoadDataFile(ADataFilePath);
+            return InstallData(ADBInfo, ASourceDBName, ABrandInfo, out AVersion);
+        }
         #endregion
     }
 }

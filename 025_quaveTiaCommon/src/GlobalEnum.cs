@@ -54,7 +54,9 @@ namespace quaveTia.Common
 		WebForm = WebClient,
 		Service = WebService,
 		Factory,
-		BranchStore
+		BranchStore,
+		// 010: the database manager
+		C = Client
 	}
 
 	/// <summary>
@@ -305,7 +307,15 @@ namespace quaveTia.Common
 		MiletecServices = MSACCESS,
 		PartPriceDB = MSACCESS,
 		PRICE = MSACCESS,
-		PriceDB = MSACCESS
+		PriceDB = MSACCESS,
+		// 010: the database manager
+		ACCESS = MSACCESS,
+		OleAccess = MSACCESS,
+		C_DatabaseName_Access = MSACCESS,
+		SQLServer = SQL2000,
+		Sqlserver = SQL2000,
+		SqlServer2008 = SQL2000,
+		C_DatabaseName_Sever_Mssql = SQL2000
 	}
 
 	/// <summary>
@@ -459,7 +469,9 @@ namespace quaveTia.Common
 		quaveTia = 14,
 		// 007: the account manager tool and its platform
 		eInformationManager = 15,
-		AccountManager = 16
+		AccountManager = 16,
+		// 010: the database manager (client/server)
+		C_S = 17
 	}
 
 	/// <summary>

@@ -112,5 +112,18 @@ namespace quaveTia.Common
 		bool CheckDataBaseAndCreate(string ADataCatalog, ref IErrorMsg AErrorObj);
 
 		bool CompressDB(EDBCompressFlag AOPFlag);
+
+		// 010: the database manager checks databases, tables and their schemas
+		bool CheckDataBase(string ADataCatalog);
+
+		bool CheckDataBase(string ADataCatalog, ref IErrorMsg AErrorObj);
+
+		bool CheckTableSchema(ExDataTable ASourceSchema);
+
+		bool CheckTableSchema(ExDataTable ASourceSchema, ref IErrorMsg AErrorObj);
+
+		bool Exists(string ATableName);
+
+		bool Exists(string ATableName, ref IErrorMsg AErrorObj);
 	}
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Windows.Forms;
 using quaveTia.Common;
 using FlexCell;
+using ComboBox = System.Windows.Forms.ComboBox;
 using quaveTia.Common.Data;
 
 namespace TalbeRex.View

@@ -3,7 +3,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Data.SqlClient;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
 using Albelia.PartPlatform;
 
 namespace TalbeRex.View

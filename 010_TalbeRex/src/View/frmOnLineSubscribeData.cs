@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 using TalbeRex;
 
 using quaveTia.Common;
-using Albelia.SP.Common.ServiceInterfaces;
 
 namespace TalbeRex.View
 {

@@ -199,7 +199,9 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum EDialogOPKey
     {
-        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate
+        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate,
+        // 010
+        Cancel = CancelOperate
     }
 
     /// <summary>
@@ -208,7 +210,9 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum Status
     {
-        Default = 0, BeignWork, Working, Worked, FailWork, Wait, Pause, LoginFail
+        Default = 0, BeignWork, Working, Worked, FailWork, Wait, Pause, LoginFail,
+        // 010
+        Ready = BeignWork, Done = Worked, Information = Worked
     }
 
     public enum ePromptType
