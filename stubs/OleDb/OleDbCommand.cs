@@ -111,8 +111,13 @@ namespace System.Data.OleDb
             {
                 throw new InvalidOperationException("The command needs an open connection.");
             }
+            string text = OleDbSql.TranslateLogins(OleDbSql.Translate(m_CommandText), m_Connection.Database);
+            if (Regex.IsMatch(text, @"\bmaster\.", RegexOptions.IgnoreCase))
+            {
+                m_Connection.AttachMaster();
+            }
             SqliteCommand command = m_Connection.Inner.CreateCommand();
-            command.CommandText = OleDbSql.Translate(m_CommandText);
+            command.CommandText = text;
             command.CommandTimeout = m_CommandTimeout;
             if (m_Transaction != null)
             {

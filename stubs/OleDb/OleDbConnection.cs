@@ -5,7 +5,8 @@
 //   - a SQL Server string (Initial Catalog=X or Database=X) opens <dir>/X.db, created when missing,
 //     where <dir> is the PROGRAM_SQLITE_DIR environment variable, else the appSettings key
 //     "SqliteDir", else the application base directory. There, sysdatabases lists the folder's
-//     catalogs and CREATE DATABASE [X] (see OleDbCommand) makes <dir>/X.db.
+//     catalogs and CREATE DATABASE [X] (see OleDbCommand) makes <dir>/X.db. The folder's logins,
+//     which SQLite lacks, are rows of its master.db (see OleDbSql.TranslateLogins).
 using System.Configuration;
 using System.Data.Common;
 using System.IO;
@@ -84,8 +85,8 @@ namespace System.Data.OleDb
             {
                 command.CommandText = OleDbSql.CatalogViews;
                 command.ExecuteNonQuery();
-                // sysdatabases: the catalogs (*.db files) in this catalog's folder.
-                command.CommandText = "DROP TABLE IF EXISTS temp.sysdatabases; CREATE TEMP TABLE sysdatabases (name TEXT)";
+                // sysdatabases: the catalogs (*.db files) in this catalog's folder, each in status 0 (online).
+                command.CommandText = "DROP TABLE IF EXISTS temp.sysdatabases; CREATE TEMP TABLE sysdatabases (name TEXT, status INTEGER DEFAULT 0)";
                 command.ExecuteNonQuery();
                 if (isCatalog)
                 {
@@ -94,6 +95,28 @@ namespace System.Data.OleDb
                         AddCatalog(Path.GetFileNameWithoutExtension(catalog));
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The catalog folder's master.db (its logins, see OleDbSql.TranslateLogins), attached as
+        /// "master" once per open connection; a connection to master itself holds them in main.
+        /// </summary>
+        internal void AttachMaster()
+        {
+            bool isMaster = string.Equals(Database, "master", StringComparison.OrdinalIgnoreCase);
+            using (SqliteCommand command = m_Inner.CreateCommand())
+            {
+                command.CommandText = "SELECT count(1) FROM pragma_database_list WHERE name = 'master'";
+                if (!isMaster && Convert.ToInt64(command.ExecuteScalar()) == 0)
+                {
+                    command.CommandText = "ATTACH DATABASE ? AS master";
+                    command.Parameters.Add(new SqliteParameter { Value = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(DataSource)), "master.db") });
+                    command.ExecuteNonQuery();
+                    command.Parameters.Clear();
+                }
+                command.CommandText = isMaster ? OleDbSql.MasterTables.Replace("master.", "main.") : OleDbSql.MasterTables;
+                command.ExecuteNonQuery();
             }
         }
 

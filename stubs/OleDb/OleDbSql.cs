@@ -45,6 +45,41 @@ namespace System.Data.OleDb
         private static readonly Regex s_Declared = new Regex(@"^([a-z ]*?)\s*(?:\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\))?$");
         private static readonly Regex s_IdentCurrent = new Regex(@"\bIDENT_CURRENT\s*\(\s*[""'](\w+)[""']\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex s_IdentityKey = new Regex(@"\bint\s+identity\s*\(\s*1\s*,\s*1\s*\)\s+primary\s+key\b", RegexOptions.IgnoreCase);
+        private static readonly Regex s_Login = new Regex(@"\bexec(?:ute)?\s+(sp_addlogin|sp_grantdbaccess|sp_addrolemember)\s+('(?:[^']|'')*')(?:\s*,\s*('(?:[^']|'')*'))?", RegexOptions.IgnoreCase);
+        private static readonly Regex s_Dbo = new Regex(@"\b(\w+)\.dbo\.", RegexOptions.IgnoreCase);
+        private static readonly Regex s_IfExists = new Regex(@"\bIF\s+(NOT\s+)?EXISTS\s*(\((?>[^()']+|'[^']*'|\((?<d>)|\)(?<-d>))*(?(d)(?!))\))\s*INSERT\s+INTO\s+([\w.]+)\s*\(([^)]*)\)\s*VALUES\s*\(([^)]*)\);", RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// The logins of the catalog folder ("the server"), kept in its master.db, which a connection
+        /// attaches as "master" when its SQL names it.
+        /// </summary>
+        internal const string MasterTables =
+            "CREATE TABLE IF NOT EXISTS master.syslogins (name TEXT PRIMARY KEY, password TEXT);"
+            + "CREATE TABLE IF NOT EXISTS master.sysusers (dbname TEXT, name TEXT, PRIMARY KEY (dbname, name));"
+            + "CREATE TABLE IF NOT EXISTS master.sysmembers (dbname TEXT, role TEXT, name TEXT, PRIMARY KEY (dbname, role, name))";
+
+        /// <summary>
+        /// The T-SQL login statements (SQLite has no logins): sp_addlogin 'n', 'p' adds n to
+        /// master.syslogins; sp_grantdbaccess 'n' makes n a user of this database (master.sysusers);
+        /// sp_addrolemember 'r', 'n' puts that user in role r (master.sysmembers). "X.dbo.T" reads T
+        /// of catalog X, and "IF [NOT] EXISTS (query) statement" runs the statement when the query has
+        /// (no) rows.
+        /// </summary>
+        internal static string TranslateLogins(string sql, string database)
+        {
+            string name = "'" + database.Replace("'", "''") + "'";
+            sql = s_Login.Replace(sql, m =>
+            {
+                switch (m.Groups[1].Value.ToLowerInvariant())
+                {
+                    case "sp_addlogin": return "INSERT INTO master.syslogins (name, password) VALUES (" + m.Groups[2].Value + ", " + m.Groups[3].Value + ");";
+                    case "sp_grantdbaccess": return "INSERT INTO master.sysusers (dbname, name) VALUES (" + name + ", " + m.Groups[2].Value + ");";
+                    default: return "INSERT INTO master.sysmembers (dbname, role, name) VALUES (" + name + ", " + m.Groups[2].Value + ", " + m.Groups[3].Value + ");";
+                }
+            });
+            sql = s_IfExists.Replace(s_Dbo.Replace(sql, "$1."), "INSERT INTO $3 ($4) SELECT $5 WHERE $1EXISTS $2;");
+            return string.Equals(database, "master", StringComparison.OrdinalIgnoreCase) ? Regex.Replace(sql, @"\bmaster\.", "main.", RegexOptions.IgnoreCase) : sql;
+        }
 
         /// <summary>
         /// "SELECT [DISTINCT] TOP n ..." becomes "SELECT [DISTINCT] ... LIMIT n"; LEFT( and RIGHT(, which

@@ -1,0 +1,119 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using TalbeRex;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The database manager's offline jobs on SQL Server catalogs (SQLite files in PROGRAM_SQLITE_DIR).
+	/// It shares DataTests' collection, which sets the same process-wide folder.
+	/// </summary>
+	[Collection("Test collection for Program.Tests.DataTests")]
+	public class Part010DataTests : IDisposable
+	{
+		private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "part010_" + Guid.NewGuid().ToString("N"));
+		private readonly ITestOutputHelper m_Out;
+
+		public Part010DataTests(ITestOutputHelper AOut)
+		{
+			m_Out = AOut;
+			Directory.CreateDirectory(m_Dir);
+			Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", m_Dir);
+			File.Delete(CInnerCommonUnit.GetPublishDataFilePath());
+		}
+
+		public void Dispose()
+		{
+			File.Delete(CInnerCommonUnit.GetPublishDataFilePath());
+			Directory.Delete(m_Dir, true);
+		}
+
+		internal static CDBManagerApplication App
+		{
+			get
+			{
+				Assert.NotNull(Part017Tests.App);
+				return new CDBManagerApplication();
+			}
+		}
+
+		/// <summary>A SQL Server database as the views give it (GetDBInfo).</summary>
+		private static CDBInfo Sql(string AName)
+		{
+			CDBInfo info = new CDBInfo();
+			info.OleProvider = "SQLOLEDB.1";
+			info.DBMSID = EDatabaseName.SQLServer;
+			info.FileName = AName;
+			info.DBName = AName;
+			info.HostName = Environment.MachineName;
+			info.UserName = "sa";
+			info.PassWord = string.Empty;
+			info.ConnectionString = info.CreateConnectionString();
+			return info;
+		}
+
+		private static SQLDataAccess Open(CDBInfo AInfo)
+		{
+			return new SQLDataAccess(AInfo, new CHelperContainer());
+		}
+
+		private static void Exec(CDBInfo AInfo, params string[] ASql)
+		{
+			using (SQLDataAccess data = Open(AInfo))
+			{
+				foreach (string sql in ASql)
+				{
+					long affected;
+					Assert.True(data.Execute(sql, out affected) > 0, sql);
+				}
+			}
+		}
+
+		private static string[] Rows(CDBInfo AInfo, string ASql)
+		{
+			DataTable table = null;
+			using (SQLDataAccess data = Open(AInfo))
+			{
+				data.GetDataTable(ASql, ref table);
+			}
+			return table == null ? new string[0] : table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
+		}
+
+		[Fact]
+		public void BrandData_CollectedToTheFile_IsInstalledIntoANewDatabase_WithItsLogin()
+		{
+			CDBManagerApplication app = App;
+			CDBInfo source = Sql("Source010");
+			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
+				"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 1)",
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)",
+				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)",
+				"insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('B1', '01', 'W9', 'Drilling', 5)");
+			SBrandInfo brand = new SBrandInfo { BrandID = "B1", BrandName = "Oak" };
+			int version;
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PartitionData).OL_PublishData(source, brand, out version));
+			Assert.Equal(1, version);
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PriceData).OL_PublishData(source, brand, out version));
+
+			CDBInfo target = Sql("Target010");
+			IOfflineDataInstall install = app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PartitionData);
+			Assert.False(install.DBIsExists(target));
+			Assert.True(install.CreateDB(target));
+			Assert.True(install.DBIsExists(target));
+			Assert.True(install.InstallData(target, CPublishDataNameDefine.BrandPartitionData, brand, out version));
+			Assert.Equal(new[] { "Door" }, Rows(target, "select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+			Assert.True(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, brand, out version));
+			Assert.Equal(new[] { "Drilling" }, Rows(target, "select m_name from T_WorkingSort where m_brand_id = 'B1'"));
+			// the database's db_owner login
+			Assert.Equal(new[] { "appdba" }, Rows(Sql("master"), "select name from master.dbo.syslogins"));
+			Assert.Equal(new[] { "Target010,db_owner,appdba" }, Rows(Sql("master"), "select dbname, role, name from master.dbo.sysmembers"));
+		}
+	}
+}
