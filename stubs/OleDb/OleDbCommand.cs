@@ -111,7 +111,7 @@ namespace System.Data.OleDb
             {
                 throw new InvalidOperationException("The command needs an open connection.");
             }
-            string text = OleDbSql.TranslateLogins(OleDbSql.Translate(m_CommandText), m_Connection.Database);
+            string text = OleDbSql.TranslateProcedures(OleDbSql.Translate(m_CommandText), m_Connection.Database);
             if (Regex.IsMatch(text, @"\bmaster\.", RegexOptions.IgnoreCase))
             {
                 m_Connection.AttachMaster();

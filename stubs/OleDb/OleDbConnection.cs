@@ -6,7 +6,7 @@
 //     where <dir> is the PROGRAM_SQLITE_DIR environment variable, else the appSettings key
 //     "SqliteDir", else the application base directory. There, sysdatabases lists the folder's
 //     catalogs and CREATE DATABASE [X] (see OleDbCommand) makes <dir>/X.db. The folder's logins,
-//     which SQLite lacks, are rows of its master.db (see OleDbSql.TranslateLogins).
+//     which SQLite lacks, are rows of its master.db (see OleDbSql.TranslateProcedures).
 using System.Configuration;
 using System.Data.Common;
 using System.IO;
@@ -99,7 +99,7 @@ namespace System.Data.OleDb
         }
 
         /// <summary>
-        /// The catalog folder's master.db (its logins, see OleDbSql.TranslateLogins), attached as
+        /// The catalog folder's master.db (its logins, see OleDbSql.TranslateProcedures), attached as
         /// "master" once per open connection; a connection to master itself holds them in main.
         /// </summary>
         internal void AttachMaster()

@@ -46,6 +46,7 @@ namespace System.Data.OleDb
         private static readonly Regex s_IdentCurrent = new Regex(@"\bIDENT_CURRENT\s*\(\s*[""'](\w+)[""']\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex s_IdentityKey = new Regex(@"\bint\s+identity\s*\(\s*1\s*,\s*1\s*\)\s+primary\s+key\b", RegexOptions.IgnoreCase);
         private static readonly Regex s_Login = new Regex(@"\bexec(?:ute)?\s+(sp_addlogin|sp_grantdbaccess|sp_addrolemember)\s+('(?:[^']|'')*')(?:\s*,\s*('(?:[^']|'')*'))?", RegexOptions.IgnoreCase);
+        private static readonly Regex s_Rename = new Regex(@"\bexec(?:ute)?\s+sp_rename\s+N?'([^']*)'\s*,\s*N?'([^']*)'", RegexOptions.IgnoreCase);
         private static readonly Regex s_Dbo = new Regex(@"\b(\w+)\.dbo\.", RegexOptions.IgnoreCase);
         private static readonly Regex s_IfExists = new Regex(@"\bIF\s+(NOT\s+)?EXISTS\s*(\((?>[^()']+|'[^']*'|\((?<d>)|\)(?<-d>))*(?(d)(?!))\))\s*INSERT\s+INTO\s+([\w.]+)\s*\(([^)]*)\)\s*VALUES\s*\(([^)]*)\);", RegexOptions.IgnoreCase);
 
@@ -59,14 +60,16 @@ namespace System.Data.OleDb
             + "CREATE TABLE IF NOT EXISTS master.sysmembers (dbname TEXT, role TEXT, name TEXT, PRIMARY KEY (dbname, role, name))";
 
         /// <summary>
-        /// The T-SQL login statements (SQLite has no logins): sp_addlogin 'n', 'p' adds n to
+        /// The T-SQL system procedures the given SQL calls: sp_rename N'T', N'U' renames table T
+        /// to U, and the login statements (SQLite has no logins): sp_addlogin 'n', 'p' adds n to
         /// master.syslogins; sp_grantdbaccess 'n' makes n a user of this database (master.sysusers);
         /// sp_addrolemember 'r', 'n' puts that user in role r (master.sysmembers). "X.dbo.T" reads T
         /// of catalog X, and "IF [NOT] EXISTS (query) statement" runs the statement when the query has
         /// (no) rows.
         /// </summary>
-        internal static string TranslateLogins(string sql, string database)
+        internal static string TranslateProcedures(string sql, string database)
         {
+            sql = s_Rename.Replace(sql, "ALTER TABLE \"$1\" RENAME TO \"$2\"");
             string name = "'" + database.Replace("'", "''") + "'";
             sql = s_Login.Replace(sql, m =>
             {

@@ -115,5 +115,24 @@ namespace Program.Tests
 			Assert.Equal(new[] { "appdba" }, Rows(Sql("master"), "select name from master.dbo.syslogins"));
 			Assert.Equal(new[] { "Target010,db_owner,appdba" }, Rows(Sql("master"), "select dbname, role, name from master.dbo.sysmembers"));
 		}
+
+		[Fact]
+		public void Schema_CollectedFromASource_UpgradesAndCompletesTheTarget()
+		{
+			CDBInfo source = Sql("Schema010");
+			Exec(source, "create table T_PartDocument (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name nvarchar(50), m_area decimal(18,2))",
+				"create table T_Customer (m_rid int IDENTITY(1,1) PRIMARY KEY, m_code varchar(20), m_name nvarchar(50))");
+			Assert.True(new CDBController(source).SaveSourceSchema());
+
+			// an older database: its quote bills become the documents
+			CDBInfo target = Sql("Old010");
+			Exec(target, "create table T_PartDocument (m_rid int IDENTITY(1,1) PRIMARY KEY, m_old varchar(10))",
+				"create table T_QuotePriceBill (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name nvarchar(50))",
+				"insert into T_QuotePriceBill (m_name) values ('Bill 1')");
+			Assert.True(new CDBController().SyncTargetSchema(target, "Schema010"));
+			Assert.Equal(new[] { "Bill 1," }, Rows(target, "select m_name, m_area from T_PartDocument"));
+			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_QuotePriceBill'"));
+			Assert.Empty(Rows(target, "select m_code, m_name from T_Customer"));
+		}
 	}
 }
