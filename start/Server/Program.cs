@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Remoting.Lifetime;
 using System.Threading;
@@ -20,7 +21,9 @@ namespace Server
 	/// creates the database from schema.sql when its file is missing, and publishes over .NET
 	/// Remoting (TCP on the ServerURL setting, port ServerPort) each service its RemoteObjectSettings
 	/// name, created and initialised by the middleware's GetServiceObject, at the address a client
-	/// builds from the same Uri (CBaseDomainController.CreatorRemoteObject).
+	/// builds from the same Uri (CBaseDomainController.CreatorRemoteObject). With an HttpPort
+	/// setting it publishes them over http on that port too, where the database manager's online
+	/// views (010) reach their servers.
 	/// </summary>
 	[CApplication(AppName = "Server", AppType = EAppType.Server)]
 	[CPlatform(EPlatformType.BizPlatform)]
@@ -28,6 +31,7 @@ namespace Server
 	{
 		private string m_ConfigFile;
 		private TcpChannel m_Channel;
+		private HttpChannel m_HttpChannel;
 		private readonly ClientSponsor m_Sponsor = new ClientSponsor();
 		private readonly Dictionary<string, MarshalByRefObject> m_Services = new Dictionary<string, MarshalByRefObject>();
 
@@ -35,15 +39,21 @@ namespace Server
 		{
 			string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config");
 			CServerHost host = new CServerHost();
-			host.Start(config, Convert.ToInt32(ConfigurationManagerHelper.GetAppSettingsValue(config, "ServerPort")));
+			string httpPort = ConfigurationManagerHelper.GetAppSettingsValue(config, "HttpPort");
+			host.Start(config, Convert.ToInt32(ConfigurationManagerHelper.GetAppSettingsValue(config, "ServerPort")),
+				string.IsNullOrEmpty(httpPort) ? 0 : Convert.ToInt32(httpPort));
 			foreach (string uri in host.m_Services.Keys)
 			{
 				Console.WriteLine("{0}/{1}", host.m_Channel.GetUrlsForUri("")[0].TrimEnd('/'), uri);
+				if (host.m_HttpChannel != null)
+				{
+					Console.WriteLine("{0}/{1}", host.m_HttpChannel.GetUrlsForUri("")[0].TrimEnd('/'), uri);
+				}
 			}
 			Thread.Sleep(Timeout.Infinite);
 		}
 
-		public void Start(string AConfigFile, int APort)
+		public void Start(string AConfigFile, int APort, int AHttpPort = 0)
 		{
 			m_ConfigFile = AConfigFile;
 			// The server loads its services from <HKLM\SoftWare\PridaLin\Server Path>\<asm>.dll.
@@ -57,6 +67,15 @@ namespace Server
 			properties["bindTo"] = config.ServerURL;
 			m_Channel = new TcpChannel(properties, null, null);
 			ChannelServices.RegisterChannel(m_Channel, false);
+			if (AHttpPort > 0)
+			{
+				properties["port"] = AHttpPort;
+				// Mono's http client sink leaves each answer's connection open until it is collected,
+				// so calls to one server would wait on the default two connections.
+				properties["clientConnectionLimit"] = 100;
+				m_HttpChannel = new HttpChannel(properties, new BinaryClientFormatterSinkProvider(), null);
+				ChannelServices.RegisterChannel(m_HttpChannel, false);
+			}
 			Type[] types = typeof(IService).Assembly.GetExportedTypes();
 			foreach (CRemoteObjectConfig item in config.RemoteObjectManager)
 			{
@@ -82,6 +101,10 @@ namespace Server
 			}
 			m_Services.Clear();
 			ChannelServices.UnregisterChannel(m_Channel);
+			if (m_HttpChannel != null)
+			{
+				ChannelServices.UnregisterChannel(m_HttpChannel);
+			}
 		}
 
 		/// <summary>

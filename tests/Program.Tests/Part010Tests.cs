@@ -2,9 +2,16 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Data;
+using Server;
 using TalbeRex;
+using TalbeRex.View;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -133,6 +140,162 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Bill 1," }, Rows(target, "select m_name, m_area from T_PartDocument"));
 			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_QuotePriceBill'"));
 			Assert.Empty(Rows(target, "select m_code, m_name from T_Customer"));
+		}
+	}
+
+	/// <summary>
+	/// The server start with its shipped Server.config and schema.sql in a folder of its own, over
+	/// tcp and http; in an application domain of its own when a second one runs beside it (the
+	/// services are published at the same addresses).
+	/// </summary>
+	public sealed class Part010Server : IDisposable
+	{
+		public readonly string Dir = Path.Combine(Path.GetTempPath(), "part010_" + Guid.NewGuid().ToString("N"));
+		public readonly int Port = ServerStartTests.FreePort();
+		public readonly int HttpPort = ServerStartTests.FreePort();
+		private readonly AppDomain m_Domain;
+		private readonly CServerHost m_Host;
+
+		public Part010Server(bool AOwnDomain)
+		{
+			Directory.CreateDirectory(Dir);
+			string config = Path.Combine(Dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			if (AOwnDomain)
+			{
+				m_Domain = AppDomain.CreateDomain(Dir, null, AppDomain.CurrentDomain.SetupInformation);
+				m_Host = (CServerHost)m_Domain.CreateInstanceAndUnwrap(typeof(CServerHost).Assembly.FullName, typeof(CServerHost).FullName);
+			}
+			else
+			{
+				m_Host = new CServerHost();
+			}
+			m_Host.Start(config, Port, HttpPort);
+		}
+
+		/// <summary>The address the server listens on (its ServerURL setting).</summary>
+		public static string Address
+		{
+			get { return ConfigurationManagerHelper.GetAppSettingsValue(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), "ServerURL"); }
+		}
+
+		public CDBInfo DB
+		{
+			get
+			{
+				CDBInfo info = new CDBInfo();
+				info.DBMSID = EDatabaseName.MSACCESS;
+				info.FileName = Path.Combine(Dir, "Server.db");
+				return info;
+			}
+		}
+
+		public void Execute(params string[] ASql)
+		{
+			using (AccessDataAccess data = new AccessDataAccess(DB, new CHelperContainer()))
+			{
+				foreach (string sql in ASql)
+				{
+					long affected;
+					Assert.True(data.Execute(sql, out affected) > 0, sql);
+				}
+			}
+		}
+
+		public string[] Rows(string ASql)
+		{
+			DataTable table = null;
+			using (AccessDataAccess data = new AccessDataAccess(DB, new CHelperContainer()))
+			{
+				data.GetDataTable(ASql, ref table);
+			}
+			return table == null ? new string[0] : table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
+		}
+
+		public void Dispose()
+		{
+			m_Host.Stop();
+			if (m_Domain != null)
+			{
+				AppDomain.Unload(m_Domain);
+			}
+			Directory.Delete(Dir, true);
+		}
+	}
+
+	/// <summary>
+	/// The database manager over the shipped client config, its role made as Init makes it: the
+	/// process keeps one config path manager (CConfigPathFactory), made for the 017 tests' client,
+	/// so the application's own Init would read that client's config. The controllers are made
+	/// over this role as the constructor makes them.
+	/// </summary>
+	public class Part010App : CDBManagerApplication
+	{
+		public Part010App()
+		{
+			Assert.NotNull(Part017Tests.App);
+			IAppRole app = new CClientAppRole("AlbeliaDBManager", EAppType.Client, new CHelperContainer());
+			m_SysConfigRole = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application,
+				Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"));
+			m_UserInfo = ((IClientUserManager)app.UserManager).RegisterUser(string.Empty, string.Empty, app, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+			Set("m_OnlineSyncManager", new COnlineDataSyncController(m_SysConfigRole));
+			Set("m_OnlinePartitionSyncManager", new CPartitionDataSyncController(m_SysConfigRole));
+		}
+
+		private void Set(string AField, object AValue)
+		{
+			typeof(CDBManagerApplication).GetField(AField, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, AValue);
+		}
+	}
+
+	/// <summary>The database manager's online jobs against the server start.</summary>
+	[Collection("WinForms")]
+	public class Part010Tests
+	{
+		private static Control Find(Control AParent, string AName)
+		{
+			return AParent.Controls.Find(AName, true)[0];
+		}
+
+		/// <summary>
+		/// Runs AJob with the application config path (where the online view saves the servers it
+		/// subscribes) kept as it was.
+		/// </summary>
+		private static void KeepingConfig(CDBManagerApplication AApp, Action AJob)
+		{
+			string config = AApp.AppRole.AppConfigPath;
+			string text = File.ReadAllText(config);
+			try
+			{
+				AJob();
+			}
+			finally
+			{
+				File.WriteAllText(config, text);
+			}
+		}
+
+		[Fact]
+		public void BrandConfig_PublishedOnline_IsCommittedAtTheSubscribeServer()
+		{
+			using (Part010Server publisher = new Part010Server(true))
+			using (Part010Server subscriber = new Part010Server(false))
+			{
+				publisher.Execute("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+				Part010App app = new Part010App();
+				frmOnLineSubscribeData view = new frmOnLineSubscribeData(new CInnerCommonUnit(app), app, OnlinePublishOPName.OP_BrandConfig);
+				Panel panel = new Panel();
+				view.ShowView(panel, OnlinePublishOPName.OP_BrandConfig);
+				Find(panel, "m_txtPublish").Text = Part010Server.Address;
+				Find(panel, "m_txtPort").Text = publisher.HttpPort.ToString();
+				FlexCell.Grid servers = (FlexCell.Grid)Find(panel, "m_dgvSubscribeServer");
+				servers.Cell(1, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
+				servers.Cell(1, (int)ESubscribeServerGridCol.Port).Text = subscriber.HttpPort.ToString();
+				servers.Cell(1, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+			}
 		}
 	}
 }
