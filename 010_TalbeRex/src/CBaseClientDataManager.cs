@@ -33,9 +33,19 @@ namespace TalbeRex
         protected quaveTia.Common.Data.ExDataTable m_PublishTable;//发布库列表
         #endregion
 
+        private static quaveTia.Client.Common.IViewNotify s_ViewNotify;
+
+        /// <summary>
+        /// The progress dialog that is shown, so that later messages and the end of the task reach
+        /// it; a new one when none is shown.
+        /// </summary>
         protected quaveTia.Client.Common.IViewNotify GetViewNotify()
         {
-            return quaveTia.Client.Common.CProgressDlgManager.GetProcessDlg(false);
+            if (s_ViewNotify == null || !s_ViewNotify.IsShowed)
+            {
+                s_ViewNotify = quaveTia.Client.Common.CProgressDlgManager.GetProcessDlg(false);
+            }
+            return s_ViewNotify;
         }
 
         #region 发布文件

@@ -284,17 +284,68 @@ namespace Program.Tests
 				publisher.Execute("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
 					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
 				Part010App app = new Part010App();
-				frmOnLineSubscribeData view = new frmOnLineSubscribeData(new CInnerCommonUnit(app), app, OnlinePublishOPName.OP_BrandConfig);
-				Panel panel = new Panel();
-				view.ShowView(panel, OnlinePublishOPName.OP_BrandConfig);
-				Find(panel, "m_txtPublish").Text = Part010Server.Address;
-				Find(panel, "m_txtPort").Text = publisher.HttpPort.ToString();
-				FlexCell.Grid servers = (FlexCell.Grid)Find(panel, "m_dgvSubscribeServer");
-				servers.Cell(1, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
-				servers.Cell(1, (int)ESubscribeServerGridCol.Port).Text = subscriber.HttpPort.ToString();
-				servers.Cell(1, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_BrandConfig, publisher, subscriber);
 				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
 				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+			}
+		}
+
+		/// <summary>
+		/// The online view of AOPName, its work area in a panel, with the publish server and one
+		/// subscribe server filled in as the user fills them.
+		/// </summary>
+		private static Panel OnlineView(CDBManagerApplication AApp, string AOPName, Part010Server APublisher, Part010Server ASubscriber)
+		{
+			frmOnLineSubscribeData view = new frmOnLineSubscribeData(new CInnerCommonUnit(AApp), AApp, AOPName);
+			Panel panel = new Panel();
+			view.ShowView(panel, AOPName);
+			Find(panel, "m_txtPublish").Text = Part010Server.Address;
+			Find(panel, "m_txtPort").Text = APublisher.HttpPort.ToString();
+			FlexCell.Grid servers = (FlexCell.Grid)Find(panel, "m_dgvSubscribeServer");
+			servers.Cell(1, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
+			servers.Cell(1, (int)ESubscribeServerGridCol.Port).Text = ASubscriber.HttpPort.ToString();
+			servers.Cell(1, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
+			return panel;
+		}
+
+		[Fact]
+		public void PartitionData_OfABrandPickedFromThePublishServer_IsSyncedToTheSubscribeServer()
+		{
+			using (Part010Server publisher = new Part010Server(true))
+			using (Part010Server subscriber = new Part010Server(false))
+			{
+				publisher.Execute("insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (1, 'B1', 'Oak')",
+					"insert into T_Partition_PublishTable (m_tablename, m_is_publish, m_is_remote_publish) values ('T_Model_PartDefine', 1, 1)",
+					"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 3)",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, publisher, subscriber);
+				ComboBox brands = (ComboBox)Find(panel, "m_cboBrandList");
+				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("全部"), "Oak" }, brands.Items.Cast<string>());
+				brands.SelectedIndex = 1;
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				DateTime end = DateTime.Now.AddMinutes(1);
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					// the task's end reaches the dialog it showed (its button turns to Next); a dialog
+					// still waiting after a minute is cancelled
+					else if (f is frmProgressWithoutAD && (Find(f, "m_btnClose").Text == CCommonOperation.LanguageConvert("下一步") || DateTime.Now > end))
+					{
+						((Button)Find(f, "m_btnClose")).PerformClick();
+					}
+					return false;
+				});
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				timer.Dispose();
+				Assert.Empty(messages);
+				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+				Assert.Equal(new[] { "3" }, subscriber.Rows("select m_publish_version from T_Brand_Milestone where m_brand_id = 'B1'"));
 			}
 		}
 	}
