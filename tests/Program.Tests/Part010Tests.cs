@@ -38,6 +38,7 @@ namespace Program.Tests
 		public void Dispose()
 		{
 			File.Delete(CInnerCommonUnit.GetPublishDataFilePath());
+			File.Delete(CInnerCommonUnit.GetPublishSchemaDataFilePath());
 			Directory.Delete(m_Dir, true);
 		}
 
@@ -140,6 +141,46 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Bill 1," }, Rows(target, "select m_name, m_area from T_PartDocument"));
 			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_QuotePriceBill'"));
 			Assert.Empty(Rows(target, "select m_code, m_name from T_Customer"));
+		}
+
+		private static System.Collections.Generic.IEnumerable<TreeNode> Leaves(TreeNodeCollection ANodes)
+		{
+			foreach (TreeNode node in ANodes)
+			{
+				if (node.Nodes.Count == 0)
+				{
+					yield return node;
+				}
+				foreach (TreeNode leaf in Leaves(node.Nodes))
+				{
+					yield return leaf;
+				}
+			}
+		}
+
+		[Fact]
+		public void Window_ShowsTheViewOfEachTreeNodeInItsPanel()
+		{
+			using (Client.frmDBManager window = new Client.frmDBManager(App))
+			{
+				window.Show();
+				System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+				foreach (TreeNode node in Leaves(window.Tree.Nodes))
+				{
+					window.Tree.SelectedNode = node;
+					Control workArea = window.Controls.Find("m_WorkArea", true).Single();
+					Assert.Same(window, workArea.FindForm());
+					shown.Add(node.Name + " " + window.View.GetType().Name);
+				}
+				Assert.Equal(new[]
+				{
+					"dbSchemaCollect frmSchemaData", "dbSchemaInstall frmSchemaData",
+					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall",
+					"OP_BrandConfig frmDataCollect", "OP_PartitionData frmDataCollect", "OP_PriceData frmDataCollect", "RALLEZOBrandDataPublish frmDataCollectRALLEZO",
+					"SysDataPublish frmDataCollect", "BizDataPublish frmDataCollect",
+					"Online_PublishBrandConfig frmOnLineSubscribeData", "Online_PublishPartitionData frmOnLineSubscribeData", "Online_SubscribePriceData frmOnLineSubscribeData",
+				}, shown);
+			}
 		}
 	}
 
@@ -347,6 +388,22 @@ namespace Program.Tests
 				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
 				Assert.Equal(new[] { "3" }, subscriber.Rows("select m_publish_version from T_Brand_Milestone where m_brand_id = 'B1'"));
 			}
+		}
+
+		[Fact]
+		public void Start_CreatesTheDatabaseManager_AndRunsItsWindow()
+		{
+			Assert.NotNull(Part017Tests.App);
+			Client.frmDBManager window = null;
+			Timer timer = Part017Tests.Drive<Client.frmDBManager>(f =>
+			{
+				window = f;
+				f.Close();
+				return true;
+			});
+			Assert.Equal(0, Client.CClientStart.Run(typeof(CDBManagerApplication).Assembly, "AlbeliaDBManager"));
+			timer.Dispose();
+			Assert.Equal(new[] { CTreeViewMenuKey.DatabaseManager }, window.Tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
 		}
 	}
 }
