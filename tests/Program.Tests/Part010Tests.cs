@@ -108,6 +108,9 @@ namespace Program.Tests
 			int version;
 			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PartitionData).OL_PublishData(source, brand, out version));
 			Assert.Equal(1, version);
+			// a second collect replaces the package and counts its version up
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PartitionData).OL_PublishData(source, brand, out version));
+			Assert.Equal(2, version);
 			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PriceData).OL_PublishData(source, brand, out version));
 
 			CDBInfo target = Sql("Target010");
@@ -141,6 +144,21 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Bill 1," }, Rows(target, "select m_name, m_area from T_PartDocument"));
 			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_QuotePriceBill'"));
 			Assert.Empty(Rows(target, "select m_code, m_name from T_Customer"));
+			// a schema that was not collected changes nothing
+			Assert.False(new CDBController().SyncTargetSchema(Sql("Other010"), "NoSuch010"));
+			Assert.Empty(Rows(Sql("Other010"), "select name from sysobjects where xtype = 'U'"));
+		}
+
+		[Fact]
+		public void Install_WithoutThePublishedFile_InstallsNothing()
+		{
+			CDBManagerApplication app = App;
+			CDBInfo target = Sql("Empty010");
+			SBrandInfo brand = new SBrandInfo { BrandID = "B1", BrandName = "Oak" };
+			int version;
+			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PartitionData).InstallData(target, CPublishDataNameDefine.BrandPartitionData, brand, out version));
+			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, ref brand, Path.Combine(m_Dir, "missing.dat"), out version));
+			Assert.Empty(Rows(target, "select name from sysobjects where xtype = 'U'"));
 		}
 
 		private static System.Collections.Generic.IEnumerable<TreeNode> Leaves(TreeNodeCollection ANodes)
@@ -404,6 +422,34 @@ namespace Program.Tests
 			Assert.Equal(0, Client.CClientStart.Run(typeof(CDBManagerApplication).Assembly, "AlbeliaDBManager"));
 			timer.Dispose();
 			Assert.Equal(new[] { CTreeViewMenuKey.DatabaseManager }, window.Tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
+		}
+
+		[Fact]
+		public void PartitionSync_FromAPublishServerWithoutBrands_IsRefused()
+		{
+			using (Part010Server server = new Part010Server(false))
+			{
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, server, server);
+				ComboBox brands = (ComboBox)Find(panel, "m_cboBrandList");
+				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+				// only "all", which the partition sync does not take
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("全部") }, brands.Items.Cast<string>());
+				brands.SelectedIndex = 0;
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					return false;
+				});
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				timer.Dispose();
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("必须选择一个厂牌") }, messages);
+			}
 		}
 	}
 }
