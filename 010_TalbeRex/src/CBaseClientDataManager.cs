@@ -220,7 +220,9 @@ namespace TalbeRex
                 else
                 {
                     CreatePublishTable();
-                    WritePublishData(m_PublishTable.Vdata);
+                    // WritePublishData writes the publish file: a missing named file leaves it as it is
+                    if (FileName == CInnerCommonUnit.GetPublishDataFilePath())
+                        WritePublishData(m_PublishTable.Vdata);
                 }
                 m_IsLoaded = true;
             }

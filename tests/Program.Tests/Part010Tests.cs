@@ -122,6 +122,10 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Door" }, Rows(target, "select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
 			Assert.True(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, brand, out version));
 			Assert.Equal(new[] { "Drilling" }, Rows(target, "select m_name from T_WorkingSort where m_brand_id = 'B1'"));
+			// a named file that is missing installs nothing, and the published packages stay
+			byte[] packages = File.ReadAllBytes(CInnerCommonUnit.GetPublishDataFilePath());
+			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, ref brand, Path.Combine(m_Dir, "missing.dat"), out version));
+			Assert.Equal(packages, File.ReadAllBytes(CInnerCommonUnit.GetPublishDataFilePath()));
 			// the database's db_owner login
 			Assert.Equal(new[] { "appdba" }, Rows(Sql("master"), "select name from master.dbo.syslogins"));
 			Assert.Equal(new[] { "Target010,db_owner,appdba" }, Rows(Sql("master"), "select dbname, role, name from master.dbo.sysmembers"));
@@ -157,7 +161,6 @@ namespace Program.Tests
 			SBrandInfo brand = new SBrandInfo { BrandID = "B1", BrandName = "Oak" };
 			int version;
 			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PartitionData).InstallData(target, CPublishDataNameDefine.BrandPartitionData, brand, out version));
-			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, ref brand, Path.Combine(m_Dir, "missing.dat"), out version));
 			Assert.Empty(Rows(target, "select name from sysobjects where xtype = 'U'"));
 		}
 
