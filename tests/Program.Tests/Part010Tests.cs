@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using quaveTia.Client.Common;
@@ -13,23 +11,20 @@ using Server;
 using TalbeRex;
 using TalbeRex.View;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Program.Tests
 {
 	/// <summary>
-	/// The database manager's offline jobs on SQL Server catalogs (SQLite files in PROGRAM_SQLITE_DIR).
-	/// It shares DataTests' collection, which sets the same process-wide folder.
+	/// The database manager's offline jobs on SQL Server databases (SQLite files in PROGRAM_SQLITE_DIR,
+	/// set for the process, as DataTests does; the suite runs one test at a time) and its window.
 	/// </summary>
-	[Collection("Test collection for Program.Tests.DataTests")]
+	[Collection("WinForms")]
 	public class Part010DataTests : IDisposable
 	{
 		private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "part010_" + Guid.NewGuid().ToString("N"));
-		private readonly ITestOutputHelper m_Out;
 
-		public Part010DataTests(ITestOutputHelper AOut)
+		public Part010DataTests()
 		{
-			m_Out = AOut;
 			Directory.CreateDirectory(m_Dir);
 			Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", m_Dir);
 			File.Delete(CInnerCommonUnit.GetPublishDataFilePath());
@@ -42,6 +37,10 @@ namespace Program.Tests
 			Directory.Delete(m_Dir, true);
 		}
 
+		/// <summary>
+		/// The application as the start creates it. The process keeps one config path manager, made
+		/// for its first client role (CConfigPathFactory); the 017 tests' application is made first.
+		/// </summary>
 		internal static CDBManagerApplication App
 		{
 			get
