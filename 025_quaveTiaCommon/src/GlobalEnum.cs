@@ -57,7 +57,9 @@ namespace quaveTia.Common
 		BranchStore,
 		// 013: the app type whose personal users price through the shared services, and the test app type (config under bin\Config)
 		AppC = 40,
-		atTestAppType = 41
+		atTestAppType = 41,
+		// 010: the database manager
+		C = Client
 	}
 
 	/// <summary>
@@ -315,7 +317,15 @@ namespace quaveTia.Common
 		// 013: a brand's own Jet file, the price tool's test SQL Server; SQL Anywhere (a file under the business platform's Data)
 		OtherDB = MSACCESS,
 		dbMSSQL = SQL2000,
-		dbASA = 40
+		dbASA = 40,
+		// 010: the database manager
+		ACCESS = MSACCESS,
+		OleAccess = MSACCESS,
+		C_DatabaseName_Access = MSACCESS,
+		SQLServer = SQL2000,
+		Sqlserver = SQL2000,
+		SqlServer2008 = SQL2000,
+		C_DatabaseName_Sever_Mssql = SQL2000
 	}
 
 	/// <summary>
@@ -482,7 +492,9 @@ namespace quaveTia.Common
 		OrganManager = 17,
 		// 013: the brand price client and its price application server
 		pClient = 40,
-		pAppServer = 41
+		pAppServer = 41,
+		// 010: the database manager (client/server)
+		C_S = 18
 	}
 
 	/// <summary>

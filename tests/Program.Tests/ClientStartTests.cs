@@ -85,10 +85,10 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// Client.exe AccountManagerTool in a new AppDomain; what it printed, the messages shown and
-		/// the number of login dialogs
+		/// Client.exe AAppName in a new AppDomain; its exit code, what it printed, the number of login
+		/// dialogs and the messages shown
 		/// </summary>
-		private static string Start(string ALoginName, string APassword)
+		internal static string Start(string AAppName, string ALoginName, string APassword)
 		{
 			AppDomain domain = AppDomain.CreateDomain("ClientStart", null, AppDomain.CurrentDomain.SetupInformation);
 			try
@@ -97,7 +97,7 @@ namespace Program.Tests
 				string output;
 				string[] shown;
 				int dialogs;
-				int code = driver.Run("AccountManagerTool", ALoginName, APassword, out output, out shown, out dialogs);
+				int code = driver.Run(AAppName, ALoginName, APassword, out output, out shown, out dialogs);
 				return string.Join("|", code, output, dialogs, string.Join(";", shown));
 			}
 			finally
@@ -124,9 +124,9 @@ namespace Program.Tests
 				Part017Tests.AddAccount(port, "user13", "secret13");
 				string failed = CLoginMessageKey.MsgFailLogin;
 				// refused by the sign-in server with its text, the dialog comes again and is cancelled
-				Assert.Equal("1|" + failed + "|2|" + CCommonOperation.LanguageConvert("登录名或密码错误"), Start("user13", "wrong13"));
+				Assert.Equal("1|" + failed + "|2|" + CCommonOperation.LanguageConvert("登录名或密码错误"), Start("AccountManagerTool", "user13", "wrong13"));
 				// accepted, and refused at the token check: no message, no second dialog
-				Assert.Equal("1|" + failed + "|1|", Start("user13", "secret13"));
+				Assert.Equal("1|" + failed + "|1|", Start("AccountManagerTool", "user13", "secret13"));
 			}
 			finally
 			{

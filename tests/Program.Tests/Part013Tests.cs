@@ -573,28 +573,20 @@ namespace Program.Tests
 		public void Start_CreatesTheBrandPriceApp_AndStopsWhereItsLoginIsRefused()
 		{
 			Part013World.Start();
-			// the login's windows: a login dialog is cancelled, a message is closed
-			Timer timer = Part017Tests.Drive<Form>(form =>
-			{
-				if (form is quaveTia.Client.Common.frmBelreviaLogin || form.GetType().Name == "MessageBoxForm")
-				{
-					form.BeginInvoke(new MethodInvoker(() => form.DialogResult = DialogResult.Cancel));
-				}
-				return false;
-			});
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
+			// the tool's config in its folder (Config beside the start), its login in an AppDomain of
+			// its own (the login keeps static state): CBrandPriceApp logs in without its dialog, from
+			// the accounts stored in its folder, so with none stored it is refused at once
+			string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, "BrandPriceTool.ycf");
+			File.Copy(Path.Combine(Part013World.Dir, "CommonConfig.ycf"), config, true);
 			try
 			{
-				Assert.Equal(1, Client.CClientStart.Run(typeof(CBaseApplication).Assembly, "BrandPriceTool"));
+				Assert.StartsWith("1|" + CLoginMessageKey.MsgFailLogin + "|0|", ClientStartTests.Start("BrandPriceTool", "", ""));
 			}
 			finally
 			{
-				Console.SetOut(console);
-				timer.Dispose();
+				File.Delete(config);
+				File.Delete(Path.Combine(Path.GetDirectoryName(config), "Data", "BrandPriceTool_UserData.dat"));
 			}
-			Assert.Equal(CLoginMessageKey.MsgFailLogin, output.ToString().Trim());
 		}
 
 		[Fact]

@@ -204,7 +204,9 @@ namespace quaveTia.Client.Common
         F6Download = DownloadBrand,
         Data_Publish = CommitPrice,
         ExportUICustom = CommitPrice,
-        Sys_Operation = Default
+        Sys_Operation = Default,
+        // 010
+        Cancel = CancelOperate
     }
 
     /// <summary>
@@ -224,7 +226,9 @@ namespace quaveTia.Client.Common
         Send = Working,
         OnTerminal = Worked,
         Operated = Worked,
-        Accept = Worked
+        Accept = Worked,
+        // 010
+        Ready = BeignWork, Done = Worked, Information = Worked
     }
 
     public enum ePromptType

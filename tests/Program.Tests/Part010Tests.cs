@@ -1,0 +1,457 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using quaveTia.Client.Common;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using Server;
+using TalbeRex;
+using TalbeRex.View;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The database manager's offline jobs on SQL Server databases (SQLite files in PROGRAM_SQLITE_DIR,
+	/// set for the process, as DataTests does; the suite runs one test at a time) and its window.
+	/// </summary>
+	[Collection("WinForms")]
+	public class Part010DataTests : IDisposable
+	{
+		private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "part010_" + Guid.NewGuid().ToString("N"));
+
+		public Part010DataTests()
+		{
+			Directory.CreateDirectory(m_Dir);
+			Environment.SetEnvironmentVariable("PROGRAM_SQLITE_DIR", m_Dir);
+			File.Delete(CInnerCommonUnit.GetPublishDataFilePath());
+		}
+
+		public void Dispose()
+		{
+			File.Delete(CInnerCommonUnit.GetPublishDataFilePath());
+			File.Delete(CInnerCommonUnit.GetPublishSchemaDataFilePath());
+			Directory.Delete(m_Dir, true);
+		}
+
+		/// <summary>
+		/// The application as the start creates it. The process keeps one config path manager, made
+		/// for its first client role (CConfigPathFactory); the 017 tests' application is made first.
+		/// </summary>
+		internal static CDBManagerApplication App
+		{
+			get
+			{
+				Assert.NotNull(Part017Tests.App);
+				return new CDBManagerApplication();
+			}
+		}
+
+		/// <summary>A SQL Server database as the views give it (GetDBInfo).</summary>
+		private static CDBInfo Sql(string AName)
+		{
+			CDBInfo info = new CDBInfo();
+			info.OleProvider = "SQLOLEDB.1";
+			info.DBMSID = EDatabaseName.SQLServer;
+			info.FileName = AName;
+			info.DBName = AName;
+			info.HostName = Environment.MachineName;
+			info.UserName = "sa";
+			info.PassWord = string.Empty;
+			info.ConnectionString = info.CreateConnectionString();
+			return info;
+		}
+
+		private static SQLDataAccess Open(CDBInfo AInfo)
+		{
+			return new SQLDataAccess(AInfo, new CHelperContainer());
+		}
+
+		private static void Exec(CDBInfo AInfo, params string[] ASql)
+		{
+			using (SQLDataAccess data = Open(AInfo))
+			{
+				foreach (string sql in ASql)
+				{
+					long affected;
+					Assert.True(data.Execute(sql, out affected) > 0, sql);
+				}
+			}
+		}
+
+		private static string[] Rows(CDBInfo AInfo, string ASql)
+		{
+			DataTable table = null;
+			using (SQLDataAccess data = Open(AInfo))
+			{
+				data.GetDataTable(ASql, ref table);
+			}
+			return table == null ? new string[0] : table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
+		}
+
+		[Fact]
+		public void BrandData_CollectedToTheFile_IsInstalledIntoANewDatabase_WithItsLogin()
+		{
+			CDBManagerApplication app = App;
+			CDBInfo source = Sql("Source010");
+			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
+				"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 1)",
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)",
+				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)",
+				"insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('B1', '01', 'W9', 'Drilling', 5)");
+			SBrandInfo brand = new SBrandInfo { BrandID = "B1", BrandName = "Oak" };
+			int version;
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PartitionData).OL_PublishData(source, brand, out version));
+			Assert.Equal(1, version);
+			// a second collect replaces the package and counts its version up
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PartitionData).OL_PublishData(source, brand, out version));
+			Assert.Equal(2, version);
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PriceData).OL_PublishData(source, brand, out version));
+
+			CDBInfo target = Sql("Target010");
+			IOfflineDataInstall install = app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PartitionData);
+			Assert.False(install.DBIsExists(target));
+			Assert.True(install.CreateDB(target));
+			Assert.True(install.DBIsExists(target));
+			Assert.True(install.InstallData(target, CPublishDataNameDefine.BrandPartitionData, brand, out version));
+			Assert.Equal(new[] { "Door" }, Rows(target, "select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+			Assert.True(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, brand, out version));
+			Assert.Equal(new[] { "Drilling" }, Rows(target, "select m_name from T_WorkingSort where m_brand_id = 'B1'"));
+			// a named file that is missing installs nothing, and the published packages stay
+			byte[] packages = File.ReadAllBytes(CInnerCommonUnit.GetPublishDataFilePath());
+			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PriceData).InstallData(target, CPublishDataNameDefine.BrandPriceData, ref brand, Path.Combine(m_Dir, "missing.dat"), out version));
+			Assert.Equal(packages, File.ReadAllBytes(CInnerCommonUnit.GetPublishDataFilePath()));
+			// the database's db_owner login
+			Assert.Equal(new[] { "appdba" }, Rows(Sql("master"), "select name from master.dbo.syslogins"));
+			Assert.Equal(new[] { "Target010,db_owner,appdba" }, Rows(Sql("master"), "select dbname, role, name from master.dbo.sysmembers"));
+		}
+
+		[Fact]
+		public void Schema_CollectedFromASource_UpgradesAndCompletesTheTarget()
+		{
+			CDBInfo source = Sql("Schema010");
+			Exec(source, "create table T_PartDocument (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name nvarchar(50), m_area decimal(18,2))",
+				"create table T_Customer (m_rid int IDENTITY(1,1) PRIMARY KEY, m_code varchar(20), m_name nvarchar(50))");
+			Assert.True(new CDBController(source).SaveSourceSchema());
+
+			// an older database: its quote bills become the documents
+			CDBInfo target = Sql("Old010");
+			Exec(target, "create table T_PartDocument (m_rid int IDENTITY(1,1) PRIMARY KEY, m_old varchar(10))",
+				"create table T_QuotePriceBill (m_rid int IDENTITY(1,1) PRIMARY KEY, m_name nvarchar(50))",
+				"insert into T_QuotePriceBill (m_name) values ('Bill 1')");
+			Assert.True(new CDBController().SyncTargetSchema(target, "Schema010"));
+			Assert.Equal(new[] { "Bill 1," }, Rows(target, "select m_name, m_area from T_PartDocument"));
+			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_QuotePriceBill'"));
+			Assert.Empty(Rows(target, "select m_code, m_name from T_Customer"));
+			// a schema that was not collected changes nothing
+			Assert.False(new CDBController().SyncTargetSchema(Sql("Other010"), "NoSuch010"));
+			Assert.Empty(Rows(Sql("Other010"), "select name from sysobjects where xtype = 'U'"));
+		}
+
+		[Fact]
+		public void Install_WithoutThePublishedFile_InstallsNothing()
+		{
+			CDBManagerApplication app = App;
+			CDBInfo target = Sql("Empty010");
+			SBrandInfo brand = new SBrandInfo { BrandID = "B1", BrandName = "Oak" };
+			int version;
+			Assert.False(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_PartitionData).InstallData(target, CPublishDataNameDefine.BrandPartitionData, brand, out version));
+			Assert.Empty(Rows(target, "select name from sysobjects where xtype = 'U'"));
+		}
+
+		private static System.Collections.Generic.IEnumerable<TreeNode> Leaves(TreeNodeCollection ANodes)
+		{
+			foreach (TreeNode node in ANodes)
+			{
+				if (node.Nodes.Count == 0)
+				{
+					yield return node;
+				}
+				foreach (TreeNode leaf in Leaves(node.Nodes))
+				{
+					yield return leaf;
+				}
+			}
+		}
+
+		[Fact]
+		public void Window_ShowsTheViewOfEachTreeNodeInItsPanel()
+		{
+			using (Client.frmDBManager window = new Client.frmDBManager(App))
+			{
+				window.Show();
+				System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+				foreach (TreeNode node in Leaves(window.Tree.Nodes))
+				{
+					window.Tree.SelectedNode = node;
+					Control workArea = window.Controls.Find("m_WorkArea", true).Single();
+					Assert.Same(window, workArea.FindForm());
+					shown.Add(node.Name + " " + window.View.GetType().Name);
+				}
+				Assert.Equal(new[]
+				{
+					"dbSchemaCollect frmSchemaData", "dbSchemaInstall frmSchemaData",
+					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall",
+					"OP_BrandConfig frmDataCollect", "OP_PartitionData frmDataCollect", "OP_PriceData frmDataCollect", "RALLEZOBrandDataPublish frmDataCollectRALLEZO",
+					"SysDataPublish frmDataCollect", "BizDataPublish frmDataCollect",
+					"Online_PublishBrandConfig frmOnLineSubscribeData", "Online_PublishPartitionData frmOnLineSubscribeData", "Online_SubscribePriceData frmOnLineSubscribeData",
+				}, shown);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The server start with its shipped Server.config and schema.sql in a folder of its own, over
+	/// tcp and http; in an application domain of its own when a second one runs beside it (the
+	/// services are published at the same addresses).
+	/// </summary>
+	public sealed class Part010Server : IDisposable
+	{
+		public readonly string Dir = Path.Combine(Path.GetTempPath(), "part010_" + Guid.NewGuid().ToString("N"));
+		public readonly int Port = ServerStartTests.FreePort();
+		public readonly int HttpPort = ServerStartTests.FreePort();
+		private readonly AppDomain m_Domain;
+		private readonly CServerHost m_Host;
+
+		public Part010Server(bool AOwnDomain)
+		{
+			Directory.CreateDirectory(Dir);
+			string config = Path.Combine(Dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			if (AOwnDomain)
+			{
+				m_Domain = AppDomain.CreateDomain(Dir, null, AppDomain.CurrentDomain.SetupInformation);
+				m_Host = (CServerHost)m_Domain.CreateInstanceAndUnwrap(typeof(CServerHost).Assembly.FullName, typeof(CServerHost).FullName);
+			}
+			else
+			{
+				m_Host = new CServerHost();
+			}
+			m_Host.Start(config, Port, HttpPort);
+		}
+
+		/// <summary>The address the server listens on (its ServerURL setting).</summary>
+		public static string Address
+		{
+			get { return ConfigurationManagerHelper.GetAppSettingsValue(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), "ServerURL"); }
+		}
+
+		public CDBInfo DB
+		{
+			get
+			{
+				CDBInfo info = new CDBInfo();
+				info.DBMSID = EDatabaseName.MSACCESS;
+				info.FileName = Path.Combine(Dir, "Server.db");
+				return info;
+			}
+		}
+
+		public void Execute(params string[] ASql)
+		{
+			using (AccessDataAccess data = new AccessDataAccess(DB, new CHelperContainer()))
+			{
+				foreach (string sql in ASql)
+				{
+					long affected;
+					Assert.True(data.Execute(sql, out affected) > 0, sql);
+				}
+			}
+		}
+
+		public string[] Rows(string ASql)
+		{
+			DataTable table = null;
+			using (AccessDataAccess data = new AccessDataAccess(DB, new CHelperContainer()))
+			{
+				data.GetDataTable(ASql, ref table);
+			}
+			return table == null ? new string[0] : table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)).ToArray();
+		}
+
+		public void Dispose()
+		{
+			m_Host.Stop();
+			if (m_Domain != null)
+			{
+				AppDomain.Unload(m_Domain);
+			}
+			Directory.Delete(Dir, true);
+		}
+	}
+
+	/// <summary>
+	/// The database manager over the shipped client config, its role made as Init makes it: the
+	/// process keeps one config path manager (CConfigPathFactory), made for the 017 tests' client,
+	/// so the application's own Init would read that client's config. The controllers are made
+	/// over this role as the constructor makes them.
+	/// </summary>
+	public class Part010App : CDBManagerApplication
+	{
+		public Part010App()
+		{
+			Assert.NotNull(Part017Tests.App);
+			IAppRole app = new CClientAppRole("AlbeliaDBManager", EAppType.Client, new CHelperContainer());
+			m_SysConfigRole = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application,
+				Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"));
+			m_UserInfo = ((IClientUserManager)app.UserManager).RegisterUser(string.Empty, string.Empty, app, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+			Set("m_OnlineSyncManager", new COnlineDataSyncController(m_SysConfigRole));
+			Set("m_OnlinePartitionSyncManager", new CPartitionDataSyncController(m_SysConfigRole));
+		}
+
+		private void Set(string AField, object AValue)
+		{
+			typeof(CDBManagerApplication).GetField(AField, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, AValue);
+		}
+	}
+
+	/// <summary>The database manager's online jobs against the server start.</summary>
+	[Collection("WinForms")]
+	public class Part010Tests
+	{
+		private static Control Find(Control AParent, string AName)
+		{
+			return AParent.Controls.Find(AName, true)[0];
+		}
+
+		/// <summary>
+		/// Runs AJob with the application config path (where the online view saves the servers it
+		/// subscribes) kept as it was.
+		/// </summary>
+		private static void KeepingConfig(CDBManagerApplication AApp, Action AJob)
+		{
+			string config = AApp.AppRole.AppConfigPath;
+			string text = File.ReadAllText(config);
+			try
+			{
+				AJob();
+			}
+			finally
+			{
+				File.WriteAllText(config, text);
+			}
+		}
+
+		[Fact]
+		public void BrandConfig_PublishedOnline_IsCommittedAtTheSubscribeServer()
+		{
+			using (Part010Server publisher = new Part010Server(true))
+			using (Part010Server subscriber = new Part010Server(false))
+			{
+				publisher.Execute("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_BrandConfig, publisher, subscriber);
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+			}
+		}
+
+		/// <summary>
+		/// The online view of AOPName, its work area in a panel, with the publish server and one
+		/// subscribe server filled in as the user fills them.
+		/// </summary>
+		private static Panel OnlineView(CDBManagerApplication AApp, string AOPName, Part010Server APublisher, Part010Server ASubscriber)
+		{
+			frmOnLineSubscribeData view = new frmOnLineSubscribeData(new CInnerCommonUnit(AApp), AApp, AOPName);
+			Panel panel = new Panel();
+			view.ShowView(panel, AOPName);
+			Find(panel, "m_txtPublish").Text = Part010Server.Address;
+			Find(panel, "m_txtPort").Text = APublisher.HttpPort.ToString();
+			FlexCell.Grid servers = (FlexCell.Grid)Find(panel, "m_dgvSubscribeServer");
+			servers.Cell(1, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
+			servers.Cell(1, (int)ESubscribeServerGridCol.Port).Text = ASubscriber.HttpPort.ToString();
+			servers.Cell(1, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
+			return panel;
+		}
+
+		[Fact]
+		public void PartitionData_OfABrandPickedFromThePublishServer_IsSyncedToTheSubscribeServer()
+		{
+			using (Part010Server publisher = new Part010Server(true))
+			using (Part010Server subscriber = new Part010Server(false))
+			{
+				publisher.Execute("insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (1, 'B1', 'Oak')",
+					"insert into T_Partition_PublishTable (m_tablename, m_is_publish, m_is_remote_publish) values ('T_Model_PartDefine', 1, 1)",
+					"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 3)",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, publisher, subscriber);
+				ComboBox brands = (ComboBox)Find(panel, "m_cboBrandList");
+				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("全部"), "Oak" }, brands.Items.Cast<string>());
+				brands.SelectedIndex = 1;
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				DateTime end = DateTime.Now.AddMinutes(1);
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					// the task's end reaches the dialog it showed (its button turns to Next); a dialog
+					// still waiting after a minute is cancelled
+					else if (f is frmProgressWithoutAD && (Find(f, "m_btnClose").Text == CCommonOperation.LanguageConvert("下一步") || DateTime.Now > end))
+					{
+						((Button)Find(f, "m_btnClose")).PerformClick();
+					}
+					return false;
+				});
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				timer.Dispose();
+				Assert.Empty(messages);
+				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+				Assert.Equal(new[] { "3" }, subscriber.Rows("select m_publish_version from T_Brand_Milestone where m_brand_id = 'B1'"));
+			}
+		}
+
+		[Fact]
+		public void Start_CreatesTheDatabaseManager_AndRunsItsWindow()
+		{
+			Assert.NotNull(Part017Tests.App);
+			Client.frmDBManager window = null;
+			Timer timer = Part017Tests.Drive<Client.frmDBManager>(f =>
+			{
+				window = f;
+				f.Close();
+				return true;
+			});
+			Assert.Equal(0, Client.CClientStart.Run(typeof(CDBManagerApplication).Assembly, "AlbeliaDBManager"));
+			timer.Dispose();
+			Assert.Equal(new[] { CTreeViewMenuKey.DatabaseManager }, window.Tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
+		}
+
+		[Fact]
+		public void PartitionSync_FromAPublishServerWithoutBrands_IsRefused()
+		{
+			using (Part010Server server = new Part010Server(false))
+			{
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, server, server);
+				ComboBox brands = (ComboBox)Find(panel, "m_cboBrandList");
+				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+				// only "all", which the partition sync does not take
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("全部") }, brands.Items.Cast<string>());
+				brands.SelectedIndex = 0;
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					return false;
+				});
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				timer.Dispose();
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("必须选择一个厂牌") }, messages);
+			}
+		}
+	}
+}
