@@ -26,5 +26,9 @@ namespace Albelia.PartPlatform.Common
         String,  // 文本类型
         Boolean, // 布尔类型
         Integer = Number,
+        // 028: designer parameters
+        Enum = 10,
+        Location = 11,
+        emString = String
     }
 }

@@ -9,7 +9,7 @@ using Albelia.PartPlatform.Common.Interfaces;
 namespace Albelia.PartPlatform.Client
 {
     [ClassInterface(ClassInterfaceType.None)]
-    [CPlatform(EPlatformType.eBSBusiBody)]
+    [CPlatform(EPlatformType.PartPlatform)]
     public class CDyncMenuManager : CBaseClientManager
     {
         private IProductCatalogInfoServicesV2 m_PCService;

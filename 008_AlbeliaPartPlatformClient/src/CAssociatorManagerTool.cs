@@ -1,7 +1,7 @@
 using System;
-using Albelia.Common.Error;
-using Albelia.Framework.Client.Common;
-using Albelia.Common.Attribute;
+using quaveTia.Common;
+using quaveTia.Client.Common;
+using quaveTia.Common.Attribute;
 using Albelia.Common;
 using System.Data;
 using System.Runtime.InteropServices;
@@ -12,9 +12,9 @@ namespace Albelia.PartPlatform.Client
     /// Signs in with a fixed manager account when it is constructed, then adds, saves and queries
     /// member accounts.
     /// </summary>
-    [CPlatformAttribute(EPlatformType.ePlf_Windows)]
+    [CPlatformAttribute(EPlatformType.Application)]
     [ClassInterface(ClassInterfaceType.None)]
-    [CApplicationAttribute(EAppType.eAppWebC, "WebAssociatorManagerTool")]
+    [CApplicationAttribute(EAppType.WebClient, "WebAssociatorManagerTool")]
     public class CAssociatorManagerTool : CBaseApplication
     {
         public CAssociatorManagerTool() :
@@ -38,7 +38,7 @@ namespace Albelia.PartPlatform.Client
             Byte[] lLoginReplyBytes = null;
             String lLoginNamePara = "WebManager";
             String lPasswordPara = "<manager-password>";
-            lResult = m_UserManager.WebLogin(lLoginNamePara, lPasswordPara, ESysUserType.eust_Manager, m_SysConfigRole,
+            lResult = UserManager.WebLogin(lLoginNamePara, lPasswordPara, ESysUserType.RemoteManager, m_SysConfigRole,
                 out lServiceLoginInfo, null, out lLoginReplyBytes, out lErrorObj);
             if (lResult)
             {
@@ -77,7 +77,7 @@ namespace Albelia.PartPlatform.Client
             Albelia.Common.Interfaces.IWebAccountService lIWebAccountService = (Albelia.Common.Interfaces.IWebAccountService)GetServiceObject(typeof(Albelia.Common.Interfaces.IWebAccountService));
             if (lIWebAccountService != null)
             {
-                IUserInfo lLocalUserInfo = m_UserManager.FindLocalUserInfo();
+                IUserInfo lLocalUserInfo = UserManager.FindLocalUserInfo();
                 // The passport is saved here and restored in the finally block, so the local
                 // session passport survives the call even if it throws.
                 Byte[] lPassportBuffer = GetPassport(lLocalUserInfo);
@@ -106,7 +106,7 @@ namespace Albelia.PartPlatform.Client
             Albelia.Common.Interfaces.IWebAccountService lIWebAccountService = (Albelia.Common.Interfaces.IWebAccountService)GetServiceObject(typeof(Albelia.Common.Interfaces.IWebAccountService));
             if (lIWebAccountService != null)
             {
-                IUserInfo lLocalUserInfo = m_UserManager.FindLocalUserInfo();
+                IUserInfo lLocalUserInfo = UserManager.FindLocalUserInfo();
                 // The passport is saved and restored the same way as in AddAccount.
                 Byte[] lPassportBuffer = GetPassport(lLocalUserInfo);
                 Byte[] lErrorObjBuffer = null;
@@ -136,7 +136,7 @@ namespace Albelia.PartPlatform.Client
             Albelia.Common.Interfaces.IWebAccountService lIWebAccountService = (Albelia.Common.Interfaces.IWebAccountService)GetServiceObject(typeof(Albelia.Common.Interfaces.IWebAccountService));
             if (lIWebAccountService != null)
             {
-                IUserInfo lLocalUserInfo = m_UserManager.FindLocalUserInfo();
+                IUserInfo lLocalUserInfo = UserManager.FindLocalUserInfo();
                 // The passport is saved and restored the same way as in AddAccount. Unlike the add
                 // and save methods, failures here are not raised.
                 Byte[] lPassportBuffer = GetPassport(lLocalUserInfo);

@@ -1,17 +1,17 @@
 using System;
 using System.Data;
-using Albelia.Framework.Client.Common;
+using quaveTia.Client.Common;
 using Albelia.Common;
-using Albelia.Common.Error;
-using Albelia.Common.Attribute;
+using quaveTia.Common;
+using quaveTia.Common.Attribute;
 using System.Runtime.InteropServices;
 
 
 namespace Albelia.PartPlatform.Client
 {
-    [CPlatformAttribute(EPlatformType.ePlf_Windows)]
+    [CPlatformAttribute(EPlatformType.Application)]
     [ClassInterface(ClassInterfaceType.None)]
-    [CApplicationAttribute(EAppType.eAppWebC, "QuariLio")]
+    [CApplicationAttribute(EAppType.WebClient, "QuariLio")]
     public class CQuariLio : CBaseApplication
     {
         public CQuariLio():
@@ -29,7 +29,7 @@ namespace Albelia.PartPlatform.Client
             AErrorObj = null;
             IUserInfo lServiceLoginInfo;
             Byte[] lLoginReplyBytes = null;
-            lResult = m_UserManager.WebLogin(ALoginName, APassword, ESysUserType.eust_Personal, m_SysConfigRole,
+            lResult = UserManager.WebLogin(ALoginName, APassword, ESysUserType.Associator, m_SysConfigRole,
                 out lServiceLoginInfo, null, out lLoginReplyBytes, out AErrorObj);
             if (lResult)
             {
@@ -56,7 +56,7 @@ namespace Albelia.PartPlatform.Client
             Albelia.Common.Interfaces.IWebAccountService lIWebAccountService = (Albelia.Common.Interfaces.IWebAccountService)GetServiceObject(typeof(Albelia.Common.Interfaces.IWebAccountService));
             if (lIWebAccountService != null)
             {
-                IUserInfo lLocalUserInfo = m_UserManager.FindLocalUserInfo();
+                IUserInfo lLocalUserInfo = UserManager.FindLocalUserInfo();
                 // The passport is read before the service call and written back in the finally
                 // block. This restores the local user's session passport whether the call returns
                 // or throws.

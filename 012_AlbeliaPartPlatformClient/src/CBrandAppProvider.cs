@@ -6,14 +6,12 @@ using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Interfaces;
 using quaveTia.Common.Data;
-using quaveTia.Common.DB;
 using quaveTia.Common.Attribute;
 
 using quaveTia.Client.Common;
 
 
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Common.Cryptography;
 using Albelia.PartPlatform.Common.Interfaces;
 
 namespace Albelia.PartPlatform.Client
@@ -25,7 +23,7 @@ namespace Albelia.PartPlatform.Client
     /// publishing. Publishing runs in a progress dialog as an IAsyncExecute, and this class also
     /// acts as the sync engine's service factory.
     /// </summary>
-    [CPlatformAttribute(EPlatformType.V1_0_4_5_Client)]
+    [CPlatformAttribute(EPlatformType.PartPlatform)]
     [ClassInterface(ClassInterfaceType.None)]
     public class CBrandAppProvider : CBaseClientManager, IAsyncExecute, IBrandAppProvider ,IDataSyncServiceFactory
     {
@@ -207,7 +205,7 @@ namespace Albelia.PartPlatform.Client
             }
             else
             {
-                if (ASysConfigRole.AppRole.AppType != EAppType.WebSite)
+                if (ASysConfigRole.AppRole.AppType != EAppType.WebClient)
                 {
                     eDBInfo = GetDBInfo(ARemoteObjConfig);
                     string eDir = Path.GetDirectoryName(eDBInfo.FileName);
@@ -255,7 +253,7 @@ namespace Albelia.PartPlatform.Client
                 try
                 {
                     byte[] versiondata = null;
-                    blnRe = re_Svc.EditBrand(ABrandID, ref versiondata, ref bSysData);
+                    blnRe = re_Svc.EditBrand(ABrandID, out versiondata, ref bSysData);
                     if (blnRe)
                     {
                         DataToDataTable(versiondata);
@@ -328,7 +326,7 @@ namespace Albelia.PartPlatform.Client
                 try
                 {
                     byte[] versiondata = null;
-                    blnRe = re_Svc.BrandPublish(ABrandID, ref versiondata, ref bSysData);
+                    blnRe = re_Svc.BrandPublish(ABrandID, out versiondata, ref bSysData);
                     if (blnRe && versiondata != null)
                     {
                         DataToDataTable(versiondata);
@@ -366,7 +364,7 @@ namespace Albelia.PartPlatform.Client
                 try
                 {
                     byte[] versiondata = null;
-                    blnRe = re_Svc.IsEnableEdit(ABrandID, ref versiondata, ref bSysData);
+                    blnRe = re_Svc.IsEnableEdit(ABrandID, out versiondata, ref bSysData);
                     if (blnRe)
                     {
                         if (versiondata != null)

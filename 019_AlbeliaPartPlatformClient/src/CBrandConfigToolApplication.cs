@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using quaveTia.Common;
 using quaveTia.Client.Common;
 using Albelia.PartPlatform.Client;
-using TalbeRex.BrandManager;
 using quaveTia.Common.Attribute;
 
 namespace Albelia.PartPlatform.Client
@@ -15,8 +14,8 @@ namespace Albelia.PartPlatform.Client
     /// interfaces.
     /// </summary>
     [ClassInterfaceAttribute(ClassInterfaceType.None)]
-    [CApplicationAttribute(EAppType.General, "BrandTool")]
-    [CPlatformAttribute(EPlatformType.PP)]
+    [CApplicationAttribute(EAppType.Client, "BrandTool")]
+    [CPlatformAttribute(EPlatformType.PartPlatform)]
     public class CBrandConfigToolApplication : CBasePartApplication, IBrandApplication
     {
         #region 变量声明

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using TalbeRex.BrandManager;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -11,7 +11,7 @@ namespace quaveTia.Common
 	/// <summary>
 	/// 公共操作：字符串、类型、错误对象序列化等共用的辅助方法
 	/// </summary>
-	public class CCommonOperation
+	public partial class CCommonOperation
 	{
 		#region 字符串
 

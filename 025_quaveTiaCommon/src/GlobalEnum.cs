@@ -52,7 +52,14 @@ namespace quaveTia.Common
 		Unknown = UnKnow,
 		WinForm = Client,
 		WebForm = WebClient,
-		Service = WebService
+		Service = WebService,
+		// 028: the part platform's application kinds
+		ClientNode = 30,
+		eAppTypeB2B = 31,
+		Designer = 32,
+		iDesignOne = 33,
+		iPrint = 34,
+		SingleItem = 35
 	}
 
 	/// <summary>
@@ -183,7 +190,10 @@ namespace quaveTia.Common
 		BizFile,
 		Biz = 10,
 		Account = 11,
-		TCP = 12
+		TCP = 12,
+		// 028: an embedded (Access) user brand, a remoting login service
+		Embedded = 20,
+		ARemotingLoginer = 21
 	}
 
 	/// <summary>
@@ -233,7 +243,12 @@ namespace quaveTia.Common
 		GatewayProxy,
 		StorageServer,
 		BackupServer,
-		TaskService
+		TaskService,
+		// 028: the servers brand data is downloaded from
+		PackDataDownLoad = 40,
+		StdDataDownLoad = 41,
+		cBrandDownloadPQK = 42,
+		cBrandDownloadFromServerWithHistory = 43
 	}
 
 	/// <summary>
@@ -285,7 +300,12 @@ namespace quaveTia.Common
 		dbFactory = MSACCESS,
 		JetSqlLand = MSACCESS,
 		MSSQL2000 = SQL2000,
-		SqlServer = SQL2000
+		SqlServer = SQL2000,
+		// 028: Access files (the brand .dat files, ppc_PartPlatform)
+		AccessV1 = MSACCESS,
+		msAccess = MSACCESS,
+		dnAccess = MSACCESS,
+		ppc_PartPlatform = MSACCESS
 	}
 
 	/// <summary>
@@ -361,7 +381,16 @@ namespace quaveTia.Common
 		Offline = 14,
 		ADMIN = 15,
 		buyer = 16,
-		quaveTiaApp = 17
+		quaveTiaApp = 17,
+		// 028, 019: the remote (member) accounts the part platform logs in with, and its own system user
+		General = Associator,
+		Normal = Associator,
+		Co = Associator,
+		Public = Associator,
+		Experience = Associator,
+		User = Associator,
+		utDeveloper = Associator,
+		iSystem = LocalUser
 	}
 	
 	/// <summary>
@@ -386,7 +415,9 @@ namespace quaveTia.Common
 		/// </summary>
 		OUT_PROCESS,
 		SingleMode = Standard,
-		Client = 10
+		Client = 10,
+		// 028: a browser/server client
+		EBSClient = 11
 	}
 
 	/// <summary>
@@ -562,7 +593,14 @@ namespace quaveTia.Common
 		Local = SingleUser,
 		Login = 10,
 		BizService = 11,
-		OffLine = 12
+		OffLine = 12,
+		// 028: LoginUser logs in at the server, Remote works through the remote biz service
+		LoginUser = Login,
+		Remote = BizService,
+		DeveloperUser = 20,
+		OnDiggerUser = 21,
+		Vistor = 22,
+		cYPQK = 23
 	}
 
 	/// <summary>

@@ -9,6 +9,10 @@ namespace quaveTia.Common
 	{
 		IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole);
 
+		IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole, IUserInfo AUserInfo);
+
+		CRemoteObjectConfig GetRemoteObjectConfig(ISysConfigRole ASysConfigRole, Type AType);
+
 		CRemoteObjectConfig GetRemoteObjectConfig(ISysConfigRole ASysConfigRole, Type AType, DoExecLogin ALoginEvent, out IUserInfo AUserInfo);
 
 		bool CheckServcie(ISysConfigRole ASysConfigRole, string AServiceName, out IUserInfo AUserInfo);

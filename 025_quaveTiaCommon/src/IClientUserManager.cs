@@ -25,5 +25,11 @@ namespace quaveTia.Common
 		bool Login(IUserInfo AUserInfo, ESysUserType AUserType, ISysConfigRole ASysConfigRole, out IUserInfo ANewUserInfo, quaveTia.Client.Common.LoginCallBack ACallBack, out byte[] AUserData, out IErrorMsg AErrorObj, out byte[] AES);
 
 		bool Logout(IUserInfo AUserInfo);
+
+		byte[] RequestServerPassport();
+
+		void FreeServerPassport();
+
+		bool WebLogin(string ALoginName, string APassword, ESysUserType AUserType, ISysConfigRole ASysConfigRole, out IUserInfo AUserInfo, quaveTia.Client.Common.LoginCallBack ACallBack, out byte[] AUserData, out IErrorMsg AErrorObj);
 	}
 }

@@ -93,6 +93,8 @@ namespace quaveTia.Common
 
 		bool GetSpecifyTableSchemaInfo(string ATableName, out ExDataTable AdtbResult, ref IErrorMsg AErrorObj);
 
+		bool CheckTableSchema(ExDataTable ASourceSchema);
+
 		bool CheckTableSchemaBySync(ExDataTable ASourceSchema);
 
 		bool CheckTableSchemaBySync(ExDataTable ASourceSchema, ref IErrorMsg AErrorObj);

@@ -10,5 +10,9 @@ namespace quaveTia.Common
 		IDataAccess GetDataSvc(string AAppName, string ACatalog, ref IErrorMsg AErrorObj);
 
 		IDataAccess CreateDataSvc(string AAppName, string ACatalog, string AConnectionString, EDatabaseName ACurrDataBase, bool AIsReadOnly, ref IErrorMsg AErrorObj);
+
+		IDataAccess CreatePrivateDataSvc(string AAppName, string ACatalog, string AConnectionString, EDatabaseName ACurrDataBase, bool AIsReadOnly, ref IErrorMsg AErrorObj);
+
+		void Add(IDataAccess ADataSvc, ref IErrorMsg AErrorObj);
 	}
 }

@@ -12,5 +12,7 @@ namespace quaveTia.Common
 		IAppConfigManager GetPlatformConfig(ISysConfigRole AConfigRole, IUserInfo AUserInfo);
 
 		CRemoteObjectConfig GetRemoteObjectConfig(ISysConfigRole ASysConfigRole, Type AType);
+
+		ISysConfigRole QueryConfigRole(IAppRole AppRole);
 	}
 }

@@ -62,7 +62,10 @@ namespace quaveTia.Common
 		WebService = 1,
 		MiddleWare = 2,
 		Both = 3,
-		UnKnow = 4
+		UnKnow = 4,
+		// the part services served by this machine (028 CPartitionWorkThread) or by the cloud server (CPartPartitionService)
+		Local = 5,
+		ClouldServer = 6
 	}
 	#endregion
 
@@ -93,7 +96,9 @@ namespace quaveTia.Common
 		BIG5 = 1,
 		DBC_case = 2,
 		SBC_case = 3,
-		ProperCase = 4
+		ProperCase = 4,
+		// 019: English
+		FromDBToLan2_1 = 5
 	}
 	#endregion
 

@@ -1,7 +1,7 @@
 using System;
 using quaveTia.Common;
 
-using Albelia.Framework.Client.Common;
+using quaveTia.Client.Common;
 
 namespace Albelia.PartPlatform.Client
 {

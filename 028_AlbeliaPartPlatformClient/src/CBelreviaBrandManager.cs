@@ -1,5 +1,6 @@
 using System;
 using quaveTia.Common;
+using quaveTia.Common.Data;
 using quaveTia.Client.Common;
 using System.Data;
 

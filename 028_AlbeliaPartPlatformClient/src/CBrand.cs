@@ -7,13 +7,11 @@ using System.Runtime.InteropServices;
 
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
-using Albelia.PartPlatform.Common.QueryProperty;
 
 using Albelia.PartPlatform.Client.PartService;
 using Albelia.PartPlatform.Client.ExpertSystem;
 
 using quaveTia.Common;
-using quaveTia.Common.Object;
 
 #endregion
 
@@ -540,7 +538,7 @@ namespace Albelia.PartPlatform.Client
         /// <param name="APartDefineCode">部件代码</param>
         /// <param name="ABrandID">品牌标识</param>
         /// <returns></returns>
-        IPartDefine IPartDefineQuery.GetPartDefineByCode(string APartDefineCode, string ABrandID)
+        public IPartDefine GetPartDefineByCode(string APartDefineCode, string ABrandID)
         {
             // As above, ABrandID is not used.
             return PartBrand.GetPartDefineByCode(APartDefineCode);
@@ -684,7 +682,7 @@ namespace Albelia.PartPlatform.Client
         {
             // Only client applications download brand data. Any other application type returns
             // without doing anything.
-            if (m_SysConfigRole.AppRole.AppType == EAppType.ClientApp)//如果是客户端服务
+            if (m_SysConfigRole.AppRole.AppType == EAppType.Client)//如果是客户端服务
             {
                 //下载部件平台的授权资源文件（部件定义，结构，材料等等）
                 PartBrand.DownloadBrandData();

@@ -1025,7 +1025,7 @@ namespace Albelia.PartPlatform.Client
         {
             // Skipped on a server and when no brands are loaded. It does not read Count, so it
             // never triggers a load, and it posts only brands marked IsBeforehandLoad.
-            if (AppRole.AppType != EAppType.EServer && m_BrandList.Count > 0)
+            if (AppRole.AppType != EAppType.Server && m_BrandList.Count > 0)
             {
                 List<CBrand> AList = new List<CBrand>();
                 foreach (CBrand ABrand in m_BrandList)

@@ -4,7 +4,6 @@ using System.Threading;
 using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Environment;
 using Albelia.PartPlatform.Client.PartService;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;

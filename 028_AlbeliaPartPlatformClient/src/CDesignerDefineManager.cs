@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Client.PartService;
-using quaveTia.ClientCore;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -1,5 +1,4 @@
 using System;
-using Albelia.PartPlatform.Common.MetaInfo;
 using Albelia.PartPlatform.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common;

@@ -7,7 +7,6 @@ using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Client.PartService;
 using Albelia.PartPlatform.Common.Entity;
 using System.Runtime.InteropServices;
-using quaveTia.ClientCore;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using quaveTia.Common;
 using Albelia.PartPlatform.Client;
-using Albelia.PartPlatform.Common.MetaInfo;
 using Albelia.PartPlatform.Common.PartModel;
 using System.Runtime.InteropServices;
 

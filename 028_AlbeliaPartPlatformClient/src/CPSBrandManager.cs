@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using quaveTia.Common;
-using Albelia.SP.PartPlatform.Core.Common;
 
 namespace Albelia.PartPlatform.Client
 {

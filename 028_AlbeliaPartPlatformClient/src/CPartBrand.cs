@@ -6,19 +6,9 @@ using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Client.ExpertSystem;
 
 using Albelia.PartPlatform.Common.PartModel;
-using Albelia.PartPlatform.Client.LocalData;
-using Albelia.Common.SystemLog;
-using Albelia.PartPlatform.PartDefine.Common;
-using Albelia.PartPlatform.Common.VirtualColormap;
 using System.Data;
-using TalbeRex.Core;
 using Albelia.PartPlatform.Client.PartService;
-using Albelia.PartPlatform.PartService.Facade;
-using Albelia.PartPlatform.Common.Service;
-using quaveTia.Common.DataAccess;
-using Albelia.Common.Utility;
 using quaveTia.Client.Common;
-using quaveTia.SP.PartPlatform.Facade.Common;
 
 namespace Albelia.PartPlatform.Client
 {
@@ -356,7 +346,7 @@ namespace Albelia.PartPlatform.Client
         /// <summary>
         /// The brand ID argument is ignored here as well.
         /// </summary>
-        IPartDefine IPartDefineQuery.GetPartDefineByCode(string APartDefineCode, string ABrandID)
+        public IPartDefine GetPartDefineByCode(string APartDefineCode, string ABrandID)
         {
             return GetPartDefineByCode(APartDefineCode);
         }

@@ -12,7 +12,7 @@ using Albelia.PartPlatform.Client.Stream;
 
 namespace Albelia.PartPlatform.Client
 {
-    [quaveTia.Common.Attribute.CPlatform(EPlatformType.enuWinCSPClient)]
+    [quaveTia.Common.Attribute.CPlatform(EPlatformType.PartPlatform)]
     [ClassInterface(ClassInterfaceType.None)]
     public class CPartPlatform : quaveTia.Client.Common.CBaseClientManager, IPartPlatform,
         IPartDefineQuery
@@ -66,7 +66,7 @@ namespace Albelia.PartPlatform.Client
 
             if (AUserInfo != null)
             {
-                AppPlatformType platformType = m_HelperContainer.SecurityManager.GetPlatformType();
+                EPlatformType platformType = m_HelperContainer.SecurityManager.GetPlatformType();
 
                 IAppRole lAppRole = AUserInfo.AppRole;
 
@@ -116,7 +116,7 @@ namespace Albelia.PartPlatform.Client
                         }
                         else if (CCommonOperation.SameText(ASysConfigRole.AppName, "ProductShow"))
                         {
-                            m_Brands = new CYPSBrandManager();
+                            m_Brands = new CPSBrandManager();
                         }
                         else if (CCommonOperation.SameText(ASysConfigRole.AppName, "Belrevia"))
                         {
@@ -538,7 +538,7 @@ namespace Albelia.PartPlatform.Client
                 }
 
                 // True only when the designer closes with ModalResult.Ok.
-                if (lPlugIn.EditProduct(AProduct) == (int)ModalResult.Ok)
+                if (lPlugIn.EditProduct(AProduct) == (int)System.Windows.Forms.DialogResult.OK)
                 {
                     return true;
                 }

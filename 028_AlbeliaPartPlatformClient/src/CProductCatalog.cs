@@ -11,7 +11,6 @@ using quaveTia.Client.Common;
 using Albelia.PartPlatform.Client.PartService;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
-using Albelia.Common.Utility;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Common.PartModel;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using quaveTia.Common;
+using quaveTia.Common.Data;
 
 using Albelia.PartPlatform.Client.PartService;
 using Albelia.PartPlatform.Common;

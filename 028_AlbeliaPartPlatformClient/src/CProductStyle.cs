@@ -5,7 +5,6 @@ using Albelia.PartPlatform.Common.PartModel;
 using quaveTia.Common;
 using System.Data.SqlClient;
 using System.Drawing;
-using Albelia.SP.PartPlatform.PartStyleService;
 using quaveTia.Common.Data;
 
 namespace Albelia.PartPlatform.Client

@@ -4,7 +4,6 @@ using System.Collections;
 using quaveTia.Common;
 
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Common.BrandDesigner;
 
 
 namespace Albelia.PartPlatform.Client
@@ -98,7 +97,7 @@ namespace Albelia.PartPlatform.Client
         /// two styles: RecNo 0 returns [0] then [1], leaving RecNo 2 and EOF true. Further calls
         /// return null.
         /// </summary>
-        public void GetStyleAndMove(out Common.BrandDesigner.IProductStyle AStyleDefine)
+        public void GetStyleAndMove(out IProductStyle AStyleDefine)
         {
             AStyleDefine = null;
             if (m_RecNo < m_List.Count)

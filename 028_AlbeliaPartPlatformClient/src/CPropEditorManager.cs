@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Runtime.InteropServices;
 using quaveTia.Common;
-using quaveTia.Common.Entity;
 using Albelia.PartPlatform.Client.PartService;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Common.PartModel;

@@ -5,7 +5,6 @@ using Albelia.PartPlatform.Client.PartService;
 using quaveTia.Client.Common;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
-using quaveTia.Common.ErrorCenter.ErrorDef;
 
 namespace Albelia.PartPlatform.Client
 {

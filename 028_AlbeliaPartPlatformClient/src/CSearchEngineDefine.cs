@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Runtime.InteropServices;
 using quaveTia.Common;
-using quaveTia.Common.Entity;
 using Albelia.PartPlatform.Common.Entity;
 
 namespace Albelia.PartPlatform.Client

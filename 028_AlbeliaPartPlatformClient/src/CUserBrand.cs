@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -6,7 +6,6 @@ namespace Albelia.PartPlatform.Client
     using quaveTia.Client.Common;
     using quaveTia.Common;
     using quaveTia.Common.Data;
-    using quaveTia.IFace;
     using Albelia.PartPlatform.Client.PartService;
     using Albelia.PartPlatform.Common.Entity;
 

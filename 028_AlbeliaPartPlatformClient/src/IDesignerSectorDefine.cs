@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
+using Albelia.PartPlatform.Common.ExpertSystem;
 namespace Albelia.PartPlatform.Client
 {
     /// <summary>

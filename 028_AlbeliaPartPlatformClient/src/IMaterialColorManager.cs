@@ -1,6 +1,5 @@
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.ErrorCenter.ErrorDef;
 using quaveTia.Client.Common;
 using System.Runtime.InteropServices;
 

@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.IO;
 using Albelia.PartPlatform.Common.PartModel;
 using Albelia.PartPlatform.Client.Attribute;
+using Albelia.Common.AppServices;
 
 namespace Albelia.PartPlatform.Client
 {

@@ -14,5 +14,8 @@ namespace Albelia.PartPlatform.Common.Interfaces
         /// </summary>
         /// <param name="ASysData">远程调用信息</param>
         byte[] GetBrandList(ref byte[] ASysData);
+
+        // One member for the GetUpdateAmount both bases declare
+        new bool GetUpdateAmount(ref byte[] AData, ref byte[] ASysData);
     }
 }

@@ -24,5 +24,38 @@ namespace quaveTia.Client.Common
             List<CRemoteServerInfo> list = ((IServerList)AppRole).FindLocalLoginServer();
             return list.Count > 0 ? list[0] : null;
         }
+
+        /// <summary>
+        /// 角色的第一个远程部件服务器；没有时为 null
+        /// </summary>
+        protected CRemoteServerInfo FindRemotePartServer()
+        {
+            List<CRemoteServerInfo> list = ((IServerList)AppRole).FindRemotePartServer();
+            return list.Count > 0 ? list[0] : null;
+        }
+
+        /// <summary>
+        /// 网络版：本机用户不是单机用户
+        /// </summary>
+        protected bool IsNetVersion()
+        {
+            IUserInfo lUserInfo = FindLocalUserInfo();
+            return lUserInfo != null && lUserInfo.LocalUserKind != ELocalUserKind.SingleUser;
+        }
+
+        /// <summary>
+        /// 显示服务器随调用返回的消息（系统数据的 Message、ErrorMessage）
+        /// </summary>
+        protected void TransactServerMessage()
+        {
+            foreach (string lKey in new string[] { "Message", "ErrorMessage" })
+            {
+                string lMessage = (string)DataWrapSvc.GetSysDataProperty(lKey);
+                if (!string.IsNullOrEmpty(lMessage))
+                {
+                    ShowErrorMessage(GetLocalString(lMessage));
+                }
+            }
+        }
     }
 }

@@ -199,7 +199,14 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum EDialogOPKey
     {
-        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate
+        Default, DownloadBrand, PartPartition, Login, Loginfail, CommitPrice, UpdateData, CancelOperate,
+        // 028, 012: the dialog answers under their names
+        None = Default,
+        emNone = Default,
+        EDlgOPOK = Default,
+        Cancel = CancelOperate,
+        md_Cancel = CancelOperate,
+        CVM110_Update = UpdateData
     }
 
     /// <summary>
@@ -208,7 +215,18 @@ namespace quaveTia.Client.Common
     /// </summary>
     public enum Status
     {
-        Default = 0, BeignWork, Working, Worked, FailWork, Wait, Pause, LoginFail
+        Default = 0, BeignWork, Working, Worked, FailWork, Wait, Pause, LoginFail,
+        // 028, 012: progress messages under their names
+        Running = Working,
+        EWork = Working,
+        EInfo = Working,
+        sMsg = Working,
+        iProgress = Working,
+        Completed = Worked,
+        ECompleted = Worked,
+        iSucceed = Worked,
+        Fail = FailWork,
+        Waitting = Wait
     }
 
     public enum ePromptType

@@ -14,7 +14,7 @@ namespace quaveTia.Common.Data {
     /// byte properties and keeps a side table listing which columns changed in each Modified row,
     /// keyed by primary key.
     /// </summary>
-    public class ExDataTable : DataTable {
+    public partial class ExDataTable : DataTable {
         #region private Member
         private IDataPackerFormatter m_IDataPackFormater;
         protected byte[] m_bytOriginalityDataArr;

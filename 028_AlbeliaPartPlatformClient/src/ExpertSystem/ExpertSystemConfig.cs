@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Albelia.PartPlatform.Common.PartModel;
 using Albelia.PartPlatform.Client;
-using Albelia.PartPlatform.Common.MetaInfo;
 using quaveTia.Common.Data;
 using Albelia.PartPlatform.Common;
 
@@ -30,7 +29,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
         private ArrayList m_CollectionsList = new ArrayList();
         private ArrayList m_RuleList = new ArrayList();
 
-        public ExpertSystemConfig(string ABrandID, Albelia.PartPlatform.Client.RuleFactDBHelper ADBHelper, ArrayList AFactItemsCathe, ArrayList ARuleFactsCathe)
+        public ExpertSystemConfig(string ABrandID, Albelia.PartPlatform.Client.ExpertSystem.RuleFactDBHelper ADBHelper, ArrayList AFactItemsCathe, ArrayList ARuleFactsCathe)
             :base(ADBHelper, AFactItemsCathe, ARuleFactsCathe)
         {
             CurBrandID = ABrandID;

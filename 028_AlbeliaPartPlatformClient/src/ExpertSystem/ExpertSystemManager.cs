@@ -4,13 +4,10 @@ using quaveTia.Common;
 using Albelia.PartPlatform.Common.PartModel;
 using Albelia.PartPlatform.Client.PartService;
 using System.Runtime.InteropServices;
-using quaveTia.ClientCore;
 using Albelia.PartPlatform.Common.Entity;
 using System.Collections;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PartPlatform.Client.ServiceImplement;
-using quaveTia.SharedV1;
 
 #endregion
 

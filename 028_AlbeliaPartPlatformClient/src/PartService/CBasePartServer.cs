@@ -5,8 +5,6 @@ using Albelia.Common.AppServices;
 using System.IO;
 using System.Windows.Forms;
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Client.Services;
-using Albelia.PartPlatform.Common.Data;
 using quaveTia.Client.Common;
 using quaveTia.Common.Data;
 
@@ -121,7 +119,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
             if (!String.IsNullOrEmpty(m_DBName))
             {
-                m_SysConfigRole.PlatformConfigManager.InitRemoteObject(m_SysConfigRole, ARemoteObject, ARemoteObjConfig, AType, m_DBName, ref AErrorObj);
+                ConfigManager.InitRemoteObject(m_SysConfigRole, ARemoteObject, ARemoteObjConfig, AType, m_DBName, ref AErrorObj);
             }
         }
 

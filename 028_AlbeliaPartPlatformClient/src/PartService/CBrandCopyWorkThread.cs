@@ -4,7 +4,6 @@ using System.Threading;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.SystemData;
 using Albelia.PartPlatform.Common.DBManager;
 
 namespace Albelia.PartPlatform.Client.PartService
@@ -116,7 +115,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
         private void StartBrandCopyTask()
         {
-            var errorObj = GetErrorObj(ref m_ErrorObj);
+            IErrorMsg errorObj = GetErrorObj(ref m_ErrorObj);
             var svc = FindService();
             if (svc != null) {
                 var t = typeof(IBrandCopyService);

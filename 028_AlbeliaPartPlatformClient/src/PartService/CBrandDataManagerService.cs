@@ -1,14 +1,9 @@
 using System;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Common.BusinessEntity;
-using TalbeRex.PartPlatform.PartWebServiceProxy;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PartPlatform.Client.ServiceImplement;
-using Albelia.PartPlatform.Client.WebService;
 using System.Windows.Forms;
-using Albelia.Common.Utility;
 
 namespace Albelia.PartPlatform.Client.PartService
 {
@@ -44,15 +39,15 @@ namespace Albelia.PartPlatform.Client.PartService
                 // initialised with data access for the requested brand. If that data access cannot
                 // be obtained, the service is returned without this initialisation.
                 // GetRemoteObjectConfig must return a config here.
-                if (AppRole.AppType != EAppType.AT_Client)
+                if (AppRole.AppType != EAppType.Client)
                 {
                     CRemoteObjectConfig lRemoteConfig =
                       GetRemoteObjectConfig(typeof(IBrandDataService));
-                    if (lRemoteConfig.ObjectType == ServiceComponentType.Remoting
+                    if (lRemoteConfig.ObjectType == ServiceComponentType.Remote
                         && lRemoteConfig.ServiceType == EServiceType.ARemotingLoginer)
                     {
                         IDataAccess lDataSvc =
-                            CBasePartServer.GetDataSvc(ABrandID,
+                            GetDataSvc(ABrandID,
                             m_SysConfigRole,
                             lRemoteConfig,
                             ref m_ErrorObj);

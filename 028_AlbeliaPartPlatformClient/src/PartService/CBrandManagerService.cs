@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using Albelia.Common.AppServices;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.SP.PartPlatform.Interfaces;
 using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Data;
@@ -66,7 +65,7 @@ namespace Albelia.PartPlatform.Client.PartService
                     m_BrandManagerSvc = (IBrandManagerService) GetServiceObject(typeof (IBrandManagerService));
                 }
 
-                if (AppRole.AppType != EAppType.atBS) {
+                if (AppRole.AppType != EAppType.WebClient) {
                     var remoteObj = GetRemoteObjectConfig(typeof (IBrandDataService));
                     var dataObjSvc = GetDataSvc(BrandID, m_SysConfigRole, remoteObj, ref m_ErrorObj);
                     // When GetDataSvc returns null the service keeps whatever data service it was
@@ -93,7 +92,7 @@ namespace Albelia.PartPlatform.Client.PartService
         public bool UpdateLocalBrandVersion(string ABrandID, long AVersion)
         {
             var result = false;
-            var AErrorObj = GetErrorObj(ref m_ErrorObj);
+            IErrorMsg AErrorObj = GetErrorObj(ref m_ErrorObj);
             // Must come before FindBrandManagerService, which binds the data service to BrandID.
             m_BrandID = ABrandID;
 
@@ -151,7 +150,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
                 var passportData = GetPassport(userInfo);
                 try {
-                    result = svc.Add(ref passportData, Param, ref ErrorObj);
+                    result = svc.Add(ref passportData, Param, out ErrorObj);
                 }
                 finally {
                     // The passport is written back in finally, so any change the server made to it
@@ -204,7 +203,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
                 var passportData = GetPassport(userInfo);
                 try {
-                    result = svc.Save(ref passportData, Param, ref ErrorObj);
+                    result = svc.Save(ref passportData, Param, out ErrorObj);
                 }
                 finally {
                     SetPassport(userInfo, passportData);
@@ -232,7 +231,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 if (m_BrandTable == null) {
                     IUserInfo userInfo = m_SysConfigRole.UserAccountsManager.FindLocalUserInfo(m_SysConfigRole.AppName);
                     var appType = userInfo.AppType;
-                    if (appType == EAppType.atBS) {
+                    if (appType == EAppType.WebClient) {
                         m_BrandTable = GetRemoteBrandList(ref AErrorObj);
                     }
                     else {
@@ -455,7 +454,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] param;
                 var passportData = GetPassport(userInfo);
                 try {
-                    param = svc.GetBrandInfo(ref passportData, ref ErrorObj);
+                    param = svc.GetBrandInfo(ref passportData, out ErrorObj);
                 }
                 finally 
                 {

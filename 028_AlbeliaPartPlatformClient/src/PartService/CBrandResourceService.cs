@@ -51,7 +51,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] pport = GetPassport(user);
                 try
                 {
-                    PakcFile = svc.PackByMaterialColorInfoV1(ref pport, AMaterialColorCode, ABrandID, ATimestamp, ref APackData);
+                    PakcFile = svc.PackByMaterialColorInfoV1(ref pport, AMaterialColorCode, ABrandID, ATimestamp, out APackData);
                 }
                 finally
                 {
@@ -73,7 +73,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] pport = GetPassport(user);
                 try 
                 {
-                    PakcFile = svc.PackByPartDefineInfoV1( ref pport, APartDefineID, ABrandID, ATimestamp, ref APackData );
+                    PakcFile = svc.PackByPartDefineInfoV1( ref pport, APartDefineID, ABrandID, ATimestamp, out APackData );
                 }
                 finally 
                 {

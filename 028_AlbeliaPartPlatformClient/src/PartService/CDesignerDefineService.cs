@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 
 using quaveTia.Common;
-using quaveTia.ClientCore;
 
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PartPlatform.Client.ComponentProviders;
 
 namespace Albelia.PartPlatform.Client.PartService
 {

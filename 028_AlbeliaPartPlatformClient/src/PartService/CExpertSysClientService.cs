@@ -60,7 +60,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] vResult;
                 try
                 {
-                    vResult = service.MatchRuleV1(ref passport, m_BrandID  , AFacts   , AIgnoreUnknowFact   , ref errObj);
+                    vResult = service.MatchRuleV1(ref passport, m_BrandID  , AFacts   , AIgnoreUnknowFact   , out errObj);
                 }
                 finally
                 {
@@ -110,7 +110,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] vResult ;
                 try
                 {
-                    vResult = service.MatchRuleRangeV1(ref passport, m_BrandID, ARestrictPartDefineIDList, AFacts, AIgnoreUnknowFact, ref errObj);
+                    vResult = service.MatchRuleRangeV1(ref passport, m_BrandID, ARestrictPartDefineIDList, AFacts, AIgnoreUnknowFact, out errObj);
                 }
                 finally
                 {

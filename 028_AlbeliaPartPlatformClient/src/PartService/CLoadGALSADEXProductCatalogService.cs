@@ -1,4 +1,5 @@
 using quaveTia.Common;
+using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common.Data;
 using System.IO;

@@ -1,14 +1,11 @@
 using System;
 using quaveTia.Common;
 using quaveTia.Client.Common;
-using Albelia.PartPlatform.Client.MetaInfoDefine;
 using quaveTia.Common.Data;
-using quaveTia.Common.ExceptionProcess;
 using Albelia.PartPlatform.Common.Interfaces;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
 using System.IO;
-using quaveTia.Client.Core;
 
 
 namespace Albelia.PartPlatform.Client.PartService

@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using Albelia.PartPlatform.Common.RolePartService;
 using Albelia.PartPlatform.Common.Interfaces;
 
 using quaveTia.Common;
-using quaveTia.Common.Object;
 using quaveTia.Common.Data;
 #endregion
 
@@ -127,7 +125,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // AStyleData is passed by ref, so the caller ends up holding the data as
                     // returned by the server.
-                    Rst = StyleDefineService.Add(ref Passport, ref AStyleData,ref FaultInfo);
+                    Rst = StyleDefineService.Add(ref Passport, ref AStyleData,out FaultInfo);
                 }
                 finally
                 {
@@ -167,7 +165,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // The passport handling is the same as in Add: it is written back in finally
                     // whatever the call does.
-                    Rst = StyleDefineService.Remove(ref Passport, ABrandID, AStyleID,ref FaultInfo);
+                    Rst = StyleDefineService.Remove(ref Passport, ABrandID, AStyleID,out FaultInfo);
                 }
                 finally
                 {
@@ -204,7 +202,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // The passport handling is the same as in Add. AStyleData is not by ref here,
                     // so server changes do not reach the caller.
-                    Rst = StyleDefineService.Save(ref Passport, AStyleData,ref FaultInfo);
+                    Rst = StyleDefineService.Save(ref Passport, AStyleData,out FaultInfo);
                 }
                 finally
                 {
@@ -247,12 +245,12 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // The same Passport variable is reused for the second call, so the factory
                     // service receives whatever passport the first call returned.
-                    StyleObj = StyleDefineQueryService.QuerySpecifityBrandUnitStyle(ref Passport, ABrandID, ref FaultInfo);
+                    StyleObj = StyleDefineQueryService.QuerySpecifityBrandUnitStyle(ref Passport, ABrandID, out FaultInfo);
                     StyleTable = ExDataTable.SetData(StyleObj);
                     SetFactoryFlag(ref StyleTable, false);
 
                     StyleDefineQueryService = FindFactoryStyleDefineQueryService();
-                    StyleObj = StyleDefineQueryService.QuerySpecifityBrandUnitStyle(ref Passport, ABrandID, ref FaultInfo);
+                    StyleObj = StyleDefineQueryService.QuerySpecifityBrandUnitStyle(ref Passport, ABrandID, out FaultInfo);
                     ExDataTable FactoryStyleTable = ExDataTable.SetData(StyleObj);
                     // Factory rows are marked only for users holding p_edit on
                     // r_product_standed_style. Brand rows are never marked.
@@ -298,12 +296,12 @@ namespace Albelia.PartPlatform.Client.PartService
                     // This is the same brand-then-factory sequence as
                     // QuerySpecifityBrandUnitStyle, with the catalogue and designer filters passed
                     // to both services.
-                    StyleObj = StyleDefineQueryService.QueryUnitStyle(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, ref FaultInfo);
+                    StyleObj = StyleDefineQueryService.QueryUnitStyle(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, out FaultInfo);
                     StyleTable = ExDataTable.SetData(StyleObj);
                     SetFactoryFlag(ref StyleTable, false);
 
                     StyleDefineQueryService = FindFactoryStyleDefineQueryService();
-                    StyleObj = StyleDefineQueryService.QueryUnitStyle(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, ref FaultInfo);
+                    StyleObj = StyleDefineQueryService.QueryUnitStyle(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, out FaultInfo);
                     ExDataTable FactoryStyleTable = ExDataTable.SetData(StyleObj);
                     bool AIsFactory = base.AppRole.CheckPermission("r_product_standed_style", "p_edit");
                     SetFactoryFlag(ref FactoryStyleTable, AIsFactory);
@@ -345,12 +343,12 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // This is the same brand-then-factory sequence, with width and height passed
                     // unchanged to both services.
-                    StyleObj = StyleDefineQueryService.SearchCStyleDefine(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, AWidth, AHeight, ref FaultInfo);
+                    StyleObj = StyleDefineQueryService.SearchCStyleDefine(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, AWidth, AHeight, out FaultInfo);
                     StyleTable = ExDataTable.SetData(StyleObj);
                     SetFactoryFlag(ref StyleTable, false);
 
                     StyleDefineQueryService = FindFactoryStyleDefineQueryService();
-                    StyleObj = StyleDefineQueryService.SearchCStyleDefine(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, AWidth, AHeight, ref FaultInfo);
+                    StyleObj = StyleDefineQueryService.SearchCStyleDefine(ref Passport, ABrandID, AProductCatalogID, AProductDesignerID, AWidth, AHeight, out FaultInfo);
                     ExDataTable FactoryStyleTable = ExDataTable.SetData(StyleObj);
                     bool AIsFactory = base.AppRole.CheckPermission("r_product_standed_style", "p_edit");
                     SetFactoryFlag(ref FactoryStyleTable, AIsFactory);

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using quaveTia.Common;
 using Albelia.PartPlatform.Client.Services;
-using Albelia.PartPlatform.Common.Data;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common.Data;
@@ -80,7 +79,7 @@ namespace Albelia.PartPlatform.Client.PartService
                         m_ServerInfo = m_AppConfig.GetDefaultServerInfo(ESysUserType.Experience);
                     }
 
-                    ASysConfigRole.PartServerInfo = String.Format("{0}({1}://{2}:{3})",
+                    ((IServerInfo)ASysConfigRole).PartServerInfo = String.Format("{0}({1}://{2}:{3})",
                         m_ServerInfo.Description, m_ServerInfo.Protocol, m_ServerInfo.IP, m_ServerInfo.Port);
                 }
             }
@@ -131,7 +130,7 @@ namespace Albelia.PartPlatform.Client.PartService
             IPartitionServices m_TmpPartPartitionServ = FindService();
             if (m_TmpPartPartitionServ != null)
             {
-                m_VdataPartPartition = m_TmpPartPartitionServ.PartPartitionV2(AVdata, ref APassport, ref AErrorObj);
+                m_VdataPartPartition = m_TmpPartPartitionServ.PartPartitionV2(AVdata, ref APassport, out AErrorObj);
             }
 
             return m_VdataPartPartition;

@@ -2,9 +2,6 @@
 
 using quaveTia.Common;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PartPlatform.Client.ServiceImplement;
-using Albelia.PartPlatform.Client.PartBLL;
-using Albelia.PartPlatform.Client.PartDAL;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Entity;
 
@@ -46,7 +43,7 @@ namespace Albelia.PartPlatform.Client.PartService
             // Client applications get the config-based factory, and every other application type
             // gets the MILETEC one. The role, its UserAccountsManager and its AppRole must be
             // non-null.
-            if (ASysConfigRole.AppRole.AppType == EAppType.AT_Client)
+            if (ASysConfigRole.AppRole.AppType == EAppType.Client)
             {
                 lResult = new CPartPlatformServiceFactoryByConfig(ASysConfigRole, ABrandID, ADataSvc);
             }

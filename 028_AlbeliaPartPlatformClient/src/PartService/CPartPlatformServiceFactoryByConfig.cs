@@ -1,5 +1,4 @@
 using quaveTia.Common;
-using Albelia.PartPlatform.Client.ServiceImplement;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Interfaces;
 
@@ -17,6 +16,26 @@ namespace Albelia.PartPlatform.Client.PartService
             this.m_SysConfigRole = ASysConfigRole;
             this.m_BrandID = ABrandID;
             this.m_DataSvc = ADataSvc;
+        }
+
+        // A client finds the style services its config names at the server.
+        public override IStyleDefineService FindStyleDefineService()
+        {
+            if (m_StyleDefineService == null)
+                m_StyleDefineService = (IStyleDefineService)GetServiceObject(typeof(IRemoteStyleDefineServiceByConfig));
+            return m_StyleDefineService;
+        }
+
+        public override IStyleDefineQueryService FindStyleDefineQueryService()
+        {
+            if (m_StyleDefineQueryService == null)
+                m_StyleDefineQueryService = (IStyleDefineQueryService)GetServiceObject(typeof(IRemoteStyleDefineQueryServiceByConfig));
+            return m_StyleDefineQueryService;
+        }
+
+        public override IStyleDefineQueryService FindFactoryStyleQueryService()
+        {
+            return (IStyleDefineQueryService)GetServiceObject(typeof(IRemoteFactoryStyleQueryService));
         }
     }
 }

@@ -8,7 +8,6 @@ using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.Entity;
 using System.Diagnostics;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PlatformShare.Common;
 
 
 namespace Albelia.PartPlatform.Client.PartService

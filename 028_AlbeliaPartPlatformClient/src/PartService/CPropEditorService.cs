@@ -3,9 +3,7 @@
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common;
-using TalbeRex.PartPlatform.PartWebServiceProxy;
 using System.Data.Common;
-using Albelia.PartPlatform.Client.ServiceImplement;
 using Albelia.PartPlatform.Common.Entity;
 
 #endregion

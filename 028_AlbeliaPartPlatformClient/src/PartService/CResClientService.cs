@@ -3,12 +3,8 @@
 using System;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Common.BusinessEntity;
-using TalbeRex.PartPlatform.PartWebServiceProxy;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Common.Interfaces;
-using Albelia.PartPlatform.Client.ServiceImplement;
-using Albelia.PartPlatform.Client.WebService;
 
 #endregion
 

@@ -125,7 +125,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // The service may replace both the passport and AStyleData. AStyleData reaches
                     // the caller through the same ref.
-                    Result = xStyleDefineService.Add(ref xPassport, ref AStyleData, ref TempErrors);
+                    Result = xStyleDefineService.Add(ref xPassport, ref AStyleData, out TempErrors);
                 }
                 finally
                 {
@@ -157,7 +157,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
                 try
                 {
-                    Result = xStyleDefineService.Remove(ref xPassport, ABrandID, AStyleID, ref TempErrors);
+                    Result = xStyleDefineService.Remove(ref xPassport, ABrandID, AStyleID, out TempErrors);
                 }
                 finally
                 {
@@ -185,7 +185,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
                 try
                 {
-                    Result = xStyleDefineService.Save(ref xPassport, AStyleData, ref TempErrors);
+                    Result = xStyleDefineService.Save(ref xPassport, AStyleData, out TempErrors);
                 }
                 finally
                 {
@@ -212,7 +212,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] xData;
                 try
                 {
-                    xData = xStyleDefineQueryService.QuerySpecifityBrandUnitStyle(ref xPassport, ABrandID, ref TempErrors);
+                    xData = xStyleDefineQueryService.QuerySpecifityBrandUnitStyle(ref xPassport, ABrandID, out TempErrors);
                 }
                 finally
                 {
@@ -256,7 +256,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 byte[] xData;
                 try
                 {
-                    xData = xStyleDefineQueryService.QueryUnitStyle(ref xPassport, ABrandID, AProductCatalogID, AProductDesignerID, ref TempErrors);
+                    xData = xStyleDefineQueryService.QueryUnitStyle(ref xPassport, ABrandID, AProductCatalogID, AProductDesignerID, out TempErrors);
                 }
                 finally
                 {
@@ -291,7 +291,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 try
                 {
                     xData = xStyleDefineQueryService.SearchCStyleDefine(ref xPassport, ABrandID, AProductCatalogID, AProductDesignerID,
-                                            AWidth, AHeight, ref TempErrors);
+                                            AWidth, AHeight, out TempErrors);
                 }
                 finally
                 {

@@ -64,7 +64,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 lErrObjData = null;
                 try
                 {
-                    lResult = lService.GetMaterialColorList(ref lPassPort, ref lErrObjData);
+                    lResult = lService.GetMaterialColorList(ref lPassPort, out lErrObjData);
                 }
                 finally
                 {
@@ -96,7 +96,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     // Colours are queried from the colour service and then handed as raw bytes to
                     // the brand service. The second call runs only if data came back.
-                    lUsrMaterialColorData = lSrv.QueryUserMaterialColor(ref lPassPort, ref lErrObjData);
+                    lUsrMaterialColorData = lSrv.QueryUserMaterialColor(ref lPassPort, out lErrObjData);
                 }
                 finally
                 {
@@ -112,7 +112,7 @@ namespace Albelia.PartPlatform.Client.PartService
                         if (lBrandSrv != null)
                         {
                             // Reuses the passport returned by the first call.
-                            lResult = lBrandSrv.SyncMaterialColor(ref lPassPort, lUsrMaterialColorData, ref lErrObjData);
+                            lResult = lBrandSrv.SyncMaterialColor(ref lPassPort, lUsrMaterialColorData, out lErrObjData);
                         }
                     }
                     finally
@@ -141,7 +141,7 @@ namespace Albelia.PartPlatform.Client.PartService
             System.Data.DataTable lResult = null;
             // Selects all rows and columns of T_BrandList. The select's error is reported before
             // StopService reuses the same error object.
-            ADataSvc.Select("T_BrandList", "*", "", ref lResult, (System.Data.IDataParameter[])null, ref AErrorObj);
+            ADataSvc.Select("T_BrandList", "*", "", out lResult, (System.Data.IDataParameter[])null, ref AErrorObj);
             this.ErrorTransact(AErrorObj);
             ADataSvc.StopService(ref AErrorObj);
             return lResult;

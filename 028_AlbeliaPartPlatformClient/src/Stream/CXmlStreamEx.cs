@@ -3,6 +3,7 @@ namespace Albelia.PartPlatform.Client.Stream
     using System;
     using System.Collections.Generic;
     using System.Xml;
+    using Albelia.PartPlatform.Common.PartModel;
 
     /// <summary>
     /// 用Xml序列化对象的类。

@@ -8,8 +8,8 @@ namespace Albelia.PartPlatform.Common.PartModel
         new string ID { get; set; }
         bool IdEquals(string AID);
         IPartPropertyList Properties { get; }
-        IPartDefine PartDefine { get; }
-        string BrandID { get; }
+        IPartDefine PartDefine { get; set; }
+        string BrandID { get; set; }
         string PartDefineID { get; }
         IPart Parent { get; }
         void SetParent(IPart AParent);
@@ -24,5 +24,14 @@ namespace Albelia.PartPlatform.Common.PartModel
         IPart Accessories(int index);
         IPartShapeList Shapes { get; }
         IRootSpace RootSpace { get; set; }
+        // as 028 CPartPlatform and CProductStyle load, persist and store parts
+        string DesignerID { get; set; }
+        string DesignData { get; set; }
+        byte[] PartBitmap { get; set; }
+        bool IsCreatedByEditor { get; set; }
+        bool IsVirtual { get; set; }
+        EProductKind ProductKind { get; }
+        int NamedElementCount { get; }
+        void RemoveAllElement();
     }
 }

@@ -9,6 +9,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         string Code { get; }
         string Name { get; }
         string BrandID { get; }
+        string DesignerID { get; set; }
         int Order { get; }
         EProductKind ProductKind { get; }
         IPropertyDefineList PropertyDefines { get; }

@@ -5,6 +5,7 @@ namespace Albelia.PartPlatform.Common.PartModel
     /// </summary>
     public interface IPartProperty
     {
+        string ID { get; set; }
         string Name { get; set; }
         object Value { get; set; }
         string StringValue { get; set; }

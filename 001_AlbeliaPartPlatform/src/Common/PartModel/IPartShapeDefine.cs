@@ -5,5 +5,6 @@ namespace Albelia.PartPlatform.Common.PartModel
         int ParamDefineCount { get; }
         IPluginParamDefine ParamDefines(int AIndex);
         IPartShape CreateShape();
+        bool IsPath { get; }
     }
 }

@@ -6,6 +6,7 @@ namespace Albelia.PartPlatform.Common.PartModel
     {
         Read,
         Write,
+        Load = Read
     }
 
     public interface IStream

@@ -7,6 +7,10 @@ namespace Albelia.PartPlatform.Common.PartModel
     {
         Product,
         Part,
-        Style
+        Style,
+        // 028 CPartPlatform: a part by reference (its accessories and sub-parts apart), a whole style
+        enuReferPersistent = Part,
+        enuNoChildPersistent = Part,
+        enuAllItemPersistent = Style
     }
 }

@@ -110,7 +110,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         // vPartStructModel is passed by ref and reused for every item. Only a
                         // non-null result is assigned, so a part keeps its current model when null
                         // comes back.
-                        APartStructManager.GetPartStructModel(item, ref vPartStructModel);
+                        APartStructManager.GetPartStructModel(item, out vPartStructModel);
                         if (vPartStructModel != null)
                         {
                             item.PartStructModel = vPartStructModel;
