@@ -421,7 +421,8 @@ CREATE TABLE IF NOT EXISTS T_Model_MaterialColorSort (
 );
 CREATE TABLE IF NOT EXISTS T_Model_Material (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_color_id varchar(50), m_material_id varchar(50), m_code varchar(50),
-    m_name varchar(100), m_material varchar(100), m_singleweight float, m_pricegrade tinyint, m_remark varchar(255), m_rec_state tinyint, m_time int
+    m_name varchar(100), m_material varchar(100), m_singleweight float, m_pricegrade tinyint, m_remark varchar(255), m_rec_state tinyint, m_time int,
+    m_thick float, m_price float
 );
 CREATE TABLE IF NOT EXISTS T_User_MaterialColor (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_account_code varchar(50), m_brand_id varchar(50), m_color_id varchar(50),
@@ -496,3 +497,15 @@ CREATE TABLE IF NOT EXISTS T_GoodsSort (
 CREATE TABLE IF NOT EXISTS T_Goods (
     m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100), m_ManufacturerID int, m_SortID int
 );
+-- 028: the part prices of IPartPriceServices (CPartPriceDBManager): each price part's grade prices and
+-- size adjustments (002 PartPriceGradeFieldDefine, PartAdjustSizeFieldDefine).
+CREATE TABLE IF NOT EXISTS T_PricePart_PriceGrade (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_pricepart_id varchar(50), m_grade tinyint, m_price float
+);
+CREATE TABLE IF NOT EXISTS T_Price_AdjustSize_Detail (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_size_sn int, m_brand_id varchar(50), m_pricepart_id varchar(50),
+    m_size_spec varchar(50), m_size_value float
+);
+-- 028: the colour price grades the part price calculation reads (001 CCalculateLocalBrandPrice; a
+-- client gets them published under this name): on the server, the grades of the material colours.
+CREATE VIEW IF NOT EXISTS T_ColorPriceGrade AS SELECT m_brand_id, m_code, m_pricegrade FROM T_Model_MaterialColor;

@@ -15,7 +15,7 @@ namespace Albelia.PartPlatform.Services
     /// state back to the caller in ASysData.
     /// </summary>
     public class CPartitionPublishControllerV2 : CBasePublishController,
-        IFactoryBrandDataVersionPublishService, IPartitionPublishService
+        IFactoryBrandDataVersionPublishService, IPartitionPublishService, IBrandDownloadService
     {
         private CPartitionDataPublishManager m_PartitionPublishManager = null;
 
