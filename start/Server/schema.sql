@@ -506,6 +506,3 @@ CREATE TABLE IF NOT EXISTS T_Price_AdjustSize_Detail (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_size_sn int, m_brand_id varchar(50), m_pricepart_id varchar(50),
     m_size_spec varchar(50), m_size_value float
 );
--- 028: the colour price grades the part price calculation reads (001 CCalculateLocalBrandPrice; a
--- client gets them published under this name): on the server, the grades of the material colours.
-CREATE VIEW IF NOT EXISTS T_ColorPriceGrade AS SELECT m_brand_id, m_code, m_pricegrade FROM T_Model_MaterialColor;
