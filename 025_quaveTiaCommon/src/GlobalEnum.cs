@@ -53,6 +53,8 @@ namespace quaveTia.Common
 		WinForm = Client,
 		WebForm = WebClient,
 		Service = WebService,
+		Factory,
+		BranchStore,
 		// 028: the part platform's application kinds
 		ClientNode = 30,
 		eAppTypeB2B = 31,
@@ -301,6 +303,24 @@ namespace quaveTia.Common
 		JetSqlLand = MSACCESS,
 		MSSQL2000 = SQL2000,
 		SqlServer = SQL2000,
+		SQLite = 17,
+		dnOracle = ORACLE,
+		DEFAULT_ACCESS = MSACCESS,
+		Albelia_Brand = MSACCESS,
+		Albelia_PartPlatform = MSACCESS,
+		Business = MSACCESS,
+		DB_ITEM = MSACCESS,
+		data_local = MSACCESS,
+		data_part = MSACCESS,
+		EasyBom = MSACCESS,
+		EPPSDB = MSACCESS,
+		FixedStandard = MSACCESS,
+		Main = MSACCESS,
+		MAIN = MSACCESS,
+		MiletecServices = MSACCESS,
+		PartPriceDB = MSACCESS,
+		PRICE = MSACCESS,
+		PriceDB = MSACCESS,
 		// 028: Access files (the brand .dat files, ppc_PartPlatform)
 		AccessV1 = MSACCESS,
 		msAccess = MSACCESS,
@@ -544,7 +564,14 @@ namespace quaveTia.Common
 		dbdtString = String,
 		Character = String,
 		CDT_Long = Int64,
-		ftInteger = Int32
+		ftInteger = Int32,
+		Int = Int32,
+		UnsignedInt = UInt32,
+		ftInt64 = Int64,
+		Number = Int64,
+		DBString = String,
+		WideString = String,
+		GUID_TYPE = Guid
 		}
 	
 	/// <summary>
