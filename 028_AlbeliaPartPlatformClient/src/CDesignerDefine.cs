@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Serialization;
 using quaveTia.Common;
 using Albelia.PartPlatform.Common.Entity;
 using Albelia.PartPlatform.Client.PartService;
@@ -305,15 +305,15 @@ namespace Albelia.PartPlatform.Client
         #endregion
 
         #region Serial
-        /// <summary>The designer with its sectors and parameters, as a string.</summary>
+        /// <summary>The designer with its sectors and parameters, as XML.</summary>
         internal string SerialDesignerDefine()
         {
             m_EntityItem.DesignerSectorList = DesignerSectorList.ConvertAll(s => s.GetEntityItem());
             m_EntityItem.DesignerParamList = DesignerParamList.ConvertAll(p => p.GetEntityItem());
-            using (MemoryStream stream = new MemoryStream())
+            using (StringWriter writer = new StringWriter())
             {
-                new BinaryFormatter().Serialize(stream, m_EntityItem);
-                return Convert.ToBase64String(stream.ToArray());
+                new XmlSerializer(typeof(CDesignerDefineEntity)).Serialize(writer, m_EntityItem);
+                return writer.ToString();
             }
         }
 
@@ -321,9 +321,9 @@ namespace Albelia.PartPlatform.Client
         {
             try
             {
-                using (MemoryStream stream = new MemoryStream(Convert.FromBase64String(ASerialString)))
+                using (StringReader reader = new StringReader(ASerialString))
                 {
-                    m_EntityItem = (CDesignerDefineEntity)new BinaryFormatter().Deserialize(stream);
+                    m_EntityItem = (CDesignerDefineEntity)new XmlSerializer(typeof(CDesignerDefineEntity)).Deserialize(reader);
                 }
             }
             catch (Exception e)

@@ -359,6 +359,10 @@ namespace Albelia.PartPlatform.Client
             {
                 this.m_PartDefineSortItem.MinorIndex = MinorIndex;
                 lResult = this.m_PartDefineSortManager.Save(m_PartDefineSortItem, ref m_ErrorObj);
+                // the sibling it changed places with keeps its new place too
+                CPartDefineSortNode lSibling = (CPartDefineSortNode)PrevSibling;
+                lSibling.PartDefineSortItem.MinorIndex = lSibling.MinorIndex;
+                lResult = lResult && this.m_PartDefineSortManager.Save(lSibling.PartDefineSortItem, ref m_ErrorObj);
             }
             ErrorTransact(m_ErrorObj );
             return lResult;
@@ -372,6 +376,10 @@ namespace Albelia.PartPlatform.Client
             {
                 this.m_PartDefineSortItem.MinorIndex = MinorIndex;
                 lResult = this.m_PartDefineSortManager.Save(m_PartDefineSortItem, ref m_ErrorObj);
+                // the sibling it changed places with keeps its new place too
+                CPartDefineSortNode lSibling = (CPartDefineSortNode)NextSibling;
+                lSibling.PartDefineSortItem.MinorIndex = lSibling.MinorIndex;
+                lResult = lResult && this.m_PartDefineSortManager.Save(lSibling.PartDefineSortItem, ref m_ErrorObj);
             }
             ErrorTransact(m_ErrorObj);
             return lResult;

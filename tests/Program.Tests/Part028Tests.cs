@@ -28,6 +28,15 @@ namespace Program.Tests
 		public readonly CPartPlatform Platform;
 		public readonly string CatalogID = Guid.NewGuid().ToString().ToUpper();
 
+		/// <summary>The message boxes the client shows (closed as they open).</summary>
+		public readonly Part028Dialogs Dialogs = new Part028Dialogs();
+
+		/// <summary>The brand in the user's folder named ABrandID, opened through the platform.</summary>
+		public IBrand Open(string ABrandID)
+		{
+			return Platform.Brands.Open(ABrandID);
+		}
+
 		public Part028Client(int APort, string AAppName = "Part028", ELocalUserKind AKind = ELocalUserKind.SingleUser, params string[] AActivatedBrands)
 		{
 			string config = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N") + ".ycf");
@@ -36,8 +45,11 @@ namespace Program.Tests
 			// The process keeps one config path manager, made for its first client role.
 			Assert.NotNull(Part017Tests.App);
 			IAppRole app = new CClientAppRole(AAppName, EAppType.Client, new CHelperContainer());
+			ISysConfigRole appConfig = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application, config);
 			Role = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.PartPlatform, config);
 			CPrivateUserManager users = (CPrivateUserManager)app.UserManager;
+			// as the login leaves the user manager: with the application's role
+			users.SysConfigRole = appConfig;
 			string localLogin = "l" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			IUserInfo local = users.RegisterUser(localLogin, string.Empty, app, ESysUserType.Executive, EPlatformType.Application, Licences(localLogin, AActivatedBrands));
 			// The single-user kind works on the brand files alone; the network kind (Login) also asks
@@ -98,6 +110,38 @@ namespace Program.Tests
 		public string BrandDir
 		{
 			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "{" + CatalogID + "}"); }
+		}
+	}
+
+	/// <summary>
+	/// Closes the modal windows (message boxes, progress dialogs) that open while it is kept,
+	/// keeping what they said: the client reports its errors in message boxes.
+	/// </summary>
+	public class Part028Dialogs : IDisposable
+	{
+		public readonly List<string> Shown = new List<string>();
+		private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
+
+		public Part028Dialogs()
+		{
+			m_Timer.Interval = 200;
+			m_Timer.Tick += delegate
+			{
+				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+				{
+					if (form.Modal)
+					{
+						Shown.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)));
+						form.Close();
+					}
+				}
+			};
+			m_Timer.Start();
+		}
+
+		public void Dispose()
+		{
+			m_Timer.Dispose();
 		}
 	}
 
@@ -163,6 +207,197 @@ namespace Program.Tests
 				Assert.Same(oak, brands.OpenByName("OAK"));
 				Assert.Equal("Pine", brands.GetNameByID("B2"));
 				Assert.Null(brands.Open("B9"));
+			});
+		}
+
+		[Fact]
+		public void PartDefines_AddedUnderASort_AreLoadedFromTheBrandByCodeAndID()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IBrand brand = client.Open("B1");
+			IPartDefineSortNode doors = brand.PartDefineSortTree.Add("01", "Doors", null);
+			Albelia.PartPlatform.Common.PartModel.CPartDefine door = (Albelia.PartPlatform.Common.PartModel.CPartDefine)doors.CreatePartDefine();
+			door.Code = "D1";
+			door.Name = "Door";
+			door.AddNumberPropDefine("W", "Width", "", 600, true);
+			Assert.True(doors.AddPartDefine(door));
+
+			// A new platform reads them from the brand file.
+			IBrand again = new CPartPlatform(client.User).Brands.Open("B1");
+			Albelia.PartPlatform.Common.PartModel.IPartDefine read = again.GetPartDefineByCode("D1");
+			Assert.Equal("Door", read.Name);
+			Assert.Equal("Door", again.GetPartDefineByID(read.ID).Name);
+			Assert.True(again.PartDefineSortTree.Load(null));
+			Assert.Equal(1, again.PartDefineSortTree.RootCount);
+			Assert.True(again.PartDefineSortTree.RootItems(0).LoadPartDefine());
+			Assert.Equal("D1", again.PartDefineSortTree.RootItems(0).PartDefines(0).Code);
+			Assert.Null(again.GetPartDefineByCode("D9"));
+		}
+
+		[Fact]
+		public void PartDefineSorts_AreAddedMovedAndReadBack()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPartDefineSort sorts = client.Open("B1").PartDefineSortTree;
+			IPartDefineSortNode doors = sorts.Add("01", "Doors", null);
+			sorts.Add("02", "Shelves", null);
+			IPartDefineSortNode glass = doors.AddChild("0101", "Glass doors", 0);
+			Assert.Equal("Glass doors", glass.Caption);
+			Assert.True(sorts.RootItems(1).MoveUp());
+
+			IPartDefineSort read = new CPartPlatform(client.User).Brands.Open("B1").PartDefineSortTree;
+			Assert.True(read.Load(null));
+			Assert.Equal(new[] { "Shelves", "Doors" }, new[] { read.RootItems(0).Caption, read.RootItems(1).Caption });
+			Assert.True(read.RootItems(1).LoadChildren());
+			Assert.Equal("0101", read.RootItems(1).Children(0).Code);
+		}
+
+		[Fact]
+		public void MaterialColours_AndTheirMaterials_AreAddedAndFoundByCode()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IBrand brand = client.Open("B1");
+			IMaterialSortNode woods = brand.MaterialColorSortTree.Add("01", "Woods", null);
+			CMaterialColor oak = woods.CreateMaterialColor();
+			oak.Code = "W1";
+			oak.Name = "Oak";
+			Assert.True(woods.AddColor(oak));
+			IMaterial board = oak.AddMaterial("M1", 18);
+			Assert.NotNull(board);
+
+			IBrand again = new CPartPlatform(client.User).Brands.Open("B1");
+			IMaterialColor read = again.GetMaterialColorByCode("W1");
+			Assert.Equal("Oak", read.Name);
+			Assert.Equal(18.0, again.GetMaterialByCode("M1").Thick);
+			Assert.Null(again.GetMaterialColorByCode("W9"));
+		}
+
+		/// <summary>The expert tables of a brand: doors of 600 are D1, glass doors are TP-GLASS.</summary>
+		private static readonly string[] Rules = {
+			"insert into T_Expert_Fact (m_id, m_brand_id, m_name, m_arg) values (1, 'B1', 'kind', 'door')",
+			"insert into T_Expert_Fact (m_id, m_brand_id, m_name, m_arg) values (2, 'B1', 'w', '600')",
+			"insert into T_Expert_Fact (m_id, m_brand_id, m_name, m_arg) values (3, 'B1', 'glass', 'yes')",
+			"insert into T_Expert_Rule (m_id, m_brand_id, m_rule_name, m_partDefine_id, m_bind_object_type) values (10, 'B1', 'doors', 'D1', 'T_Model_PartDefine')",
+			"insert into T_Expert_Rule (m_id, m_brand_id, m_rule_name, m_partDefine_id, m_bind_object_type) values (11, 'B1', 'glass', 'TP-GLASS', 'T_Model_PartTemplete')",
+			"insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (100, 10, 1, 'B1')",
+			"insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (101, 10, 2, 'B1')",
+			"insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (102, 11, 1, 'B1')",
+			"insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id) values (103, 11, 3, 'B1')",
+			"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('B1', 'D1', 'DOOR', 'Door')" };
+
+		[Fact]
+		public void Rules_AreMatchedOnTheBrandFile_AndByTheServersNavigator()
+		{
+			WithServer((port, server) =>
+			{
+				foreach (string sql in Rules)
+				{
+					Sql(server, sql);
+				}
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B1", "Oak", Rules).Dispose();
+				CBrand brand = (CBrand)client.Open("B1");
+				ExDataTable bound;
+				Albelia.PartPlatform.Client.ExpertSystem.CRuleTag rule = brand.MatchRule(null, "kind=door;w=600", out bound, false);
+				Assert.Equal(new List<string> { "D1" }, rule.BindIDList);
+				Assert.Equal("Door", bound.Rows[0]["Name"]);
+
+				// The server's navigator answers the facts the matched rules still ask for.
+				ExDataTable spare;
+				ExDataTable defines = null;
+				brand.RemoteExpertNavigator.MatchRuleV1("kind=door", out spare, ref defines, false);
+				Assert.Equal(new[] { "glass", "w" }, spare.Rows.Cast<DataRow>().Select(r => r["m_name"].ToString()).OrderBy(n => n).ToArray());
+				brand.RemoteExpertNavigator.MatchRuleRangeV1(new List<string> { "TP-GLASS" }, "kind=door", out spare, ref defines, false);
+				Assert.Equal(new[] { "glass" }, spare.Rows.Cast<DataRow>().Select(r => r["m_name"].ToString()).ToArray());
+			});
+		}
+
+		[Fact]
+		public void Catalogs_AndTheirSearchEngines_AreKeptInTheBrandFile()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IProductCatalogManager catalogs = client.Open("B1").ProductCatalogs;
+			IProductCatalog kitchen = catalogs.Add("Kitchen");
+			kitchen.Code = "K1";
+			Assert.True(catalogs.Save(kitchen));
+			Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo engine = new Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo();
+			engine.PluginID = "S1";
+			engine.Name = "By width";
+			engine.ProgramName = "se.dll@S1";
+			Assert.NotNull(kitchen.AddSearchEngine(engine));
+
+			IProductCatalogManager read = new CPartPlatform(client.User).Brands.Open("B1").ProductCatalogs;
+			Assert.Equal(1, read.Count);
+			IProductCatalog catalog = read.QueryCatalogByCode("K1");
+			Assert.Equal("Kitchen", catalog.Name);
+			Assert.Equal(1, catalog.SearchEngineCount);
+			Assert.Equal("se.dll@S1", catalog.GetSearchEngine(0).ProgramName);
+			Assert.Empty(client.Dialogs.Shown);
+		}
+
+		[Fact]
+		public void Designers_TheirSectorsAndParameters_TakeTheValuesOfTheirPropertyEditors()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IBrand brand = client.Open("B1");
+			IPropEditor finish = brand.PropEditors.Add("FINISH");
+			finish.AddValueItem("oak", "Oak");
+			finish.AddValueItem("ash", "Ash");
+			CDesignerMetaInfo meta = new CDesignerMetaInfo();
+			((Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo)meta.ProgramInfo).PluginID = "G1";
+			((Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo)meta.ProgramInfo).Name = "Wall unit";
+			((Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo)meta.ProgramInfo).ProgramName = "wall.dll@G1";
+			meta.AddSector(new CDesignerSectorMetaInfo { Name = "Top", Description = "Top" });
+			meta.AddParam(new CDesignerParamMetaInfo { Name = "Finish", Description = "Finish" });
+			IDesignerDefine wall = brand.DesingerDefines.Add(meta);
+			IDesignerParamDefine param = wall.GetParam(0);
+			param.EditorID = finish.EditorID;
+			param.DefaultValue = "oak";
+			Assert.True(wall.SaveParam(param));
+
+			IBrand again = new CPartPlatform(client.User).Brands.Open("B1");
+			IDesignerDefine read = again.DesingerDefines.QueryDesignerByID(wall.ID);
+			Assert.Equal("Wall unit", read.Name);
+			Assert.Equal("Top", read.GetSector(0).Name);
+			IDesignerParamObject values = read.CreateParamObject();
+			Assert.Equal("Finish", values[0].Name);
+			Assert.Equal(new[] { "Ash", "Oak" }, Enumerable.Range(0, values[0].Count).Select(v => values[0][v].DisplayName).OrderBy(n => n).ToArray());
+			Assert.Equal(2, again.PropEditors.GetPropEditorByCode("FINISH").ItemCount);
+			// a designer copied through its string form keeps its parameters
+			IDesignerDefine copy = again.DesingerDefines.UnserialDesignerDefine(again.DesingerDefines.SerialDesignerDefine(read));
+			Assert.Equal(finish.EditorID, copy.FindParam("Finish").EditorID);
+		}
+
+		[Fact]
+		public void Parts_ArePriced_ThroughThePartitionService()
+		{
+			WithServer((port, server) =>
+			{
+				Sql(server, "insert into T_Price_ComponentPrice (m_brand_id, m_component_code, m_calculate_mode_id, m_ischecksize, m_pricegrade_1) values ('B1', 'SHELF', 6, 0, 30)");
+				Sql(server, "insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_minamount, m_computunit, m_calculate_1, m_expressions, m_pricecarry) values ('B1', 6, 0, 'm', 'D2', '0.001', 0)");
+				Part028Client client = new Part028Client(port);
+				Albelia.PartPlatform.Common.PartModel.CPartDefine shelf = (Albelia.PartPlatform.Common.PartModel.CPartDefine)new Albelia.PartPlatform.Common.PartModel.CPartDefineManager(null, null, null, "B1", null).CreatePartDefine();
+				shelf.ID = "P1";
+				shelf.Code = "SHELF";
+				shelf.AddNumberPropDefine("D2", "", "", 720, true);
+				ExDataTable properties;
+				Albelia.PartPlatform.Common.CPartCommonHelper.ConvertPartPropToDataRow(shelf.CreatePart().Properties, out properties);
+				ExDataTable parts = new ExDataTable("T_Part");
+				parts.Columns.Add("m_brand_id", typeof(string));
+				parts.Columns.Add("m_partdefine_id", typeof(string));
+				parts.Columns.Add("m_properties", typeof(byte[]));
+				parts.Rows.Add("B1", "P1", properties.Vdata);
+				ExDataSet design = new ExDataSet();
+				design.Tables.Add(parts);
+				DataRow priced = ExDataSet.SetData(client.Platform.PartPartitionV2(design.Vdata)).Tables["T_Part"].Rows[0];
+				// 0.72 m at 30 a metre
+				Assert.Equal(21.6, Convert.ToDouble(priced["m_price"]), 6);
+				Assert.Equal("m", priced["m_priceunit"]);
 			});
 		}
 	}

@@ -72,6 +72,8 @@ namespace Albelia.PartPlatform.Client.PartService
         {
             // With no ARemoteObjConfig the name stays empty and the platform initialisation below
             // is skipped.
+            // In-process services get their role and data service as the base gives them
+            base.InitRemoteObject(ARemoteObject, ARemoteObjConfig, AType, ref AErrorObj);
             String m_DBName = String.Empty;
             if (ARemoteObjConfig != null)
             {

@@ -53,7 +53,10 @@ namespace Albelia.PartPlatform.Common.DBManager
         {
             if (ARow == null || ARow.Rows.Count == 0)
                 return CheckBrandPackageInfoResult.NotFound;
-            return ExConvert.ToInt64(ARow.Rows[0]["m_time"]) <= ATimestamp ? CheckBrandPackageInfoResult.ClientIsNewest : CheckBrandPackageInfoResult.Old;
+            // m_time: a row version, or a timestamp's bytes (as 002's packers read it)
+            object lTime = ARow.Rows[0]["m_time"];
+            long lVersion = lTime is byte[] ? CCommonOperation.GetRowVersion((byte[])lTime) : ExConvert.ToInt64(lTime);
+            return lVersion <= ATimestamp ? CheckBrandPackageInfoResult.ClientIsNewest : CheckBrandPackageInfoResult.Old;
         }
 
         public string PackByPartDefineInfoV1(ref byte[] APassport, String APartDefineID, string ABrandID, long ATimestamp, out byte[] APackData)
