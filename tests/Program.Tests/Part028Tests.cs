@@ -400,5 +400,188 @@ namespace Program.Tests
 				Assert.Equal("m", priced["m_priceunit"]);
 			});
 		}
+
+		/// <summary>A server brand B1 with a door define, published once (version 1).</summary>
+		private static void PublishBrand(IDataAccess AServer)
+		{
+			foreach (string sql in new[] {
+				"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B1', 'Oak', 'Oak')",
+				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
+				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)",
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('B1', 'P1', 'DOOR', 'Door', 7)" })
+			{
+				Sql(AServer, sql);
+			}
+		}
+
+		[Fact]
+		public void BrandTool_EditsAndPublishesABrand_AndReadsItsVersions()
+		{
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Part028Client client = new Part028Client(port);
+				// as CBrandConfigToolApplication.Login makes it
+				IBrandAppProvider brands = new CBrandAppProvider(client.Role.AppRole);
+				Assert.Null(brands.FindBrandVersion("B1"));
+				Assert.True(brands.EditBrand("B1"));
+				Assert.True(brands.IsEnableEdit("B1"));
+				Assert.True(brands.BrandPublish("B1"));
+				IBrandVersion version = new CBrandAppProvider(client.Role.AppRole).FindBrandVersion("B1");
+				Assert.Equal(version.InnerVersion, version.PublishVersion);
+				Assert.True(version.PublishVersion > 0);
+				Assert.False(brands.BrandPublish("B1"));
+			});
+		}
+
+		[Fact]
+		public void Menus_AndTheCatalogList_ComeFromTheServersCatalogInfo()
+		{
+			WithServer((port, server) =>
+			{
+				Sql(server, "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name, m_index, m_visible) values ('B1', 'C2', 'K2', 'Bath', 2, 1)");
+				Sql(server, "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name, m_index, m_visible) values ('B1', 'C1', 'K1', 'Kitchen', 1, 1)");
+				Sql(server, "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name, m_index, m_visible) values ('B1', 'C3', 'K3', 'Hidden', 3, 0)");
+				Part028Client client = new Part028Client(port);
+				ExDataTable menus = new CDyncMenuManager(client.Role.AppRole).QueryProductCatalogForBelrevia("B1");
+				Assert.Equal(new[] { "Kitchen", "Bath" }, menus.Rows.Cast<DataRow>().Select(r => r["m_name"].ToString()).ToArray());
+				ExDataTable catalogs = new CLoadProductCatalogServiceV2(client.Role).QueryProductCatalog("B1");
+				Assert.Equal(3, catalogs.Rows.Count);
+				Assert.Equal(32, new CLoadProductCatalogServiceV2(client.Role).AESEByte().Length);
+			});
+		}
+
+		[Fact]
+		public void Styles_AreSavedAtTheServer_AndFoundBySize()
+		{
+			WithServer((port, server) =>
+			{
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B1", "Oak").Dispose();
+				IProductStyleManager styles = client.Open("B1").ProductStyles;
+				IProductStyle glass = styles.CreateStyle();
+				glass.BrandID = "B1";
+				glass.CatalogID = "C1";
+				glass.DesignerID = "G1";
+				glass.Code = "Y1";
+				glass.Name = "Glass";
+				glass.MinWidth = 300;
+				glass.MaxWidth = 900;
+				glass.MinHeight = 300;
+				glass.MaxHeight = 900;
+				Assert.True(styles.Add(glass));
+				Assert.Equal(1, styles.QueryStyle("B1", "C1", "G1").Count);
+				Assert.Equal(1, styles.QueryStyle("B1", "C1", "G1", 600, 600).Count);
+				Assert.Equal("Glass", styles.QueryStyle("B1", "C1", "G1", 600, 600)[0].Name);
+				Assert.Equal(0, styles.QueryStyle("B1", "C1", "G1", 1600, 600).Count);
+				Assert.Empty(client.Dialogs.Shown);
+			});
+		}
+
+		[Fact]
+		public void PartPrices_GradesAndSizeAdjustments_AreKeptAtTheServer()
+		{
+			WithServer((port, server) =>
+			{
+				Part028Client client = new Part028Client(port);
+				CPartPriceService prices = new CPartPriceService(client.Role, "B1", null);
+				CErrorMsg error = new CErrorMsg();
+				ExDataTable grades = new ExDataTable(PartPriceGradeFieldDefine.TableName);
+				grades.Columns.Add("m_brand_id", typeof(string));
+				grades.Columns.Add("m_pricepart_id", typeof(string));
+				grades.Columns.Add("m_grade", typeof(int));
+				grades.Columns.Add("m_price", typeof(double));
+				grades.Rows.Add("B1", "PP1", 1, 30.0);
+				grades.Rows.Add("B1", "PP1", 2, 45.0);
+				byte[] data = grades.Vdata;
+				Assert.True(prices.AddPriceGrade(ref data, null, ref error));
+				Assert.True(ExDataTable.SetData(data).Rows.Cast<DataRow>().All(r => Convert.ToInt64(r["m_rid"]) > 0));
+				Assert.Equal(new[] { 30.0, 45.0 }, ExDataTable.SetData(prices.QueryPriceGrade("B1", "PP1", null, ref error)).Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["m_price"])).ToArray());
+				Assert.True(prices.DeletePriceGrade("B1", "PP1", 1, null, ref error));
+				Assert.Single(ExDataTable.SetData(prices.QueryPriceGrade("B1", "PP1", null, ref error)).Rows);
+				Assert.True(error.IsOK);
+			});
+		}
+
+		[Fact]
+		public void UserMaterialColours_AreSyncedIntoTheUserBrand()
+		{
+			WithServer((port, server) =>
+			{
+				Part028Client client = new Part028Client(port);
+				ExDataTable colours = new ExDataTable("T_User_MaterialColor");
+				foreach (string name in new[] { "m_account_code", "m_brand_id", "m_color_id", "m_color_code" })
+				{
+					colours.Columns.Add(name, typeof(string));
+				}
+				colours.Rows.Add("A1", "B1", "W1", "12");
+				Sql(server, "insert into T_Model_MaterialColor (m_brand_id, m_code, m_name) values ('B1', 'W1', 'Oak')");
+				byte[] passport = null;
+				byte[] error;
+				Assert.True(new ServerStartTests.Client(port).Lookup<quaveTia.Common.Interfaces.IUserMaterialColorService>().Add(ref passport, colours.Vdata, out error));
+				CUserBrandService users = new CUserBrandService("CustomerBrand", client.Role);
+				Assert.True(users.SyncMaterialColor());
+				Assert.Equal("Oak", ExDataTable.SetData(users.GetMaterialColorList()).Rows[0]["m_name"]);
+				DataTable kept = null;
+				server.GetDataTable("select m_color_code from T_User_MaterialColor where m_color_id = 'W1'", ref kept);
+				Assert.Equal("12", kept.Rows[0][0].ToString());
+			});
+		}
+
+		[Fact]
+		public void ResourcePackages_OfAPartDefine_ComeOnlyToAnOlderCopy()
+		{
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Sql(server, "insert into T_Model_PartStruct (m_brand_id, m_parentdefine_id, m_name, m_elementdefine_id) values ('B1', 'P1', 'knob', 'K1')");
+				// the define's timestamp, version 7
+				Sql(server, "update T_Model_PartDefine set m_time = x'0000000000000007' where m_partdefine_id = 'P1'");
+				Part028Client client = new Part028Client(port);
+				CBrandResourceService resources = new CBrandResourceService(client.Role, "B1");
+				byte[] package;
+				Assert.Equal("Old", resources.PackByPartDefineInfoV1("P1", "B1", 0, out package));
+				Assert.Equal("knob", ExDataSet.SetData(package).Tables["T_Model_PartStruct"].Rows[0]["m_name"]);
+				Assert.Equal("ClientIsNewest", resources.PackByPartDefineInfoV1("P1", "B1", 7, out package));
+				Assert.Null(package);
+				Assert.Equal("NotFound", resources.PackByPartDefineInfoV1("P9", "B1", 0, out package));
+			});
+		}
+
+		[Fact]
+		public void BrandDownload_AsksTheServerForTheBrandsThatChanged()
+		{
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				byte[] sys = null;
+				byte[] version;
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B1", out version, ref sys));
+				Part028Client client = new Part028Client(port);
+				CBrandDownLoadServiceV2 download = new CBrandDownLoadServiceV2(client.Role, "B1");
+				System.Collections.Hashtable brands = new System.Collections.Hashtable();
+				brands.Add("B1", new SBrandInfo { BrandID = "B1", BrandName_CN = "Oak" });
+				ExDataSet answer = download.GetUpdateList(ref brands);
+				// the brand's file is made with its milestone table, and the server lists what it publishes
+				Assert.True(File.Exists(Path.Combine(client.BrandDir, "B1.dat")));
+				Assert.Equal(new[] { "T_Model_PartDefine" }, answer.Tables["B1"].Rows.Cast<DataRow>().Select(r => r[TDataRequestTableField.Name].ToString()).ToArray());
+
+				// as CBrandManager.DoExecute goes on: the brand's tables made, then its rows paged in
+				download.SyncDBSchema("B1", ((ExDataTable)answer.Tables["T_Brand_Milestone"]).GetDataPropertyValue("SchemaInfo"));
+				System.Threading.ManualResetEvent done = new System.Threading.ManualResetEvent(false);
+				ExDataTable tables = (ExDataTable)answer.Tables["B1"];
+				download.DownloadBrandData(id => done.Set(), (SBrandInfo)brands["B1"], ref tables);
+				Assert.True(done.WaitOne(60000));
+				CDBInfo info = new CDBInfo();
+				info.DBMSID = EDatabaseName.MSACCESS;
+				info.FileName = Path.Combine(client.BrandDir, "B1.dat");
+				using (AccessDataAccess local = new AccessDataAccess(info, new CHelperContainer()))
+				{
+					DataTable read = null;
+					local.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = 'B1'", ref read);
+					Assert.Equal("Door", read.Rows[0]["m_name"]);
+				}
+			});
+		}
 	}
 }

@@ -358,12 +358,8 @@ namespace Albelia.PartPlatform.Client.PartService
                 {
                     SetPassport(RemoteUserInfo, Passport);
                 }
-                if (StyleObj != null)
-                {  
-                    StyleTable = new ExDataTable();
-                    StyleTable.Vdata = StyleObj;
-                }
-                else
+                // the merged table stays the answer; a failed factory query is reported
+                if (StyleObj == null)
                 {
                     AErrorObj = CCommonOperation.DeserializeErrorObj(FaultInfo);
                     this.ErrorTransact(AErrorObj);
