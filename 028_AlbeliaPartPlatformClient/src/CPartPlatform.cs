@@ -296,6 +296,7 @@ namespace Albelia.PartPlatform.Client
         {
             // m_ErrorObj is a shared field filled by ref, so it reflects only the latest plugin
             // load.
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             IPropEditorPlugIn lPropEditorPlugIn = ((CPropEditorProgramManager)m_PropEditorPlugins).GetObject(AProgramName,
                 ref m_ErrorObj);
 
@@ -316,6 +317,7 @@ namespace Albelia.PartPlatform.Client
 
         public IDesignerPlugin LoadDesignerPlugIn(string AProgramName)
         {
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             IDesignerPlugin lDesignerPlugIn = ((CDesignerProgramManager)m_DesignerPlugins).GetObject(AProgramName,
               ref m_ErrorObj);
 
@@ -365,6 +367,7 @@ namespace Albelia.PartPlatform.Client
         /// <returns></returns>
         public ISearchEnginePlugin LoadSearchEnginePlugIn(string AProgramName)
         {
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             ISearchEnginePlugin lSearchEnginePlugIn = ((CSearchEngineProgramManager)m_SearchEnginePlugins).GetObject(AProgramName,
                 ref m_ErrorObj);
 
@@ -378,6 +381,7 @@ namespace Albelia.PartPlatform.Client
 
         public IProgramMetaInfoList GetPlugInMetaInfos(string AsmeFileName)
         {
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             IProgramMetaInfoList lProgramMetaInfoList = m_Programs.GetPlugInMetaInfo(AsmeFileName,
                 ref m_ErrorObj);
 

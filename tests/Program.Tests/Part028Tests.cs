@@ -583,5 +583,67 @@ namespace Program.Tests
 				}
 			});
 		}
+	
+
+		/// <summary>A search engine plugin as one comes from outside: its own assembly, over Program.dll.</summary>
+		private static void BuildPlugin(string AFile)
+		{
+			string source = @"
+using System.Collections.Generic;
+using Albelia.PartPlatform.Client;
+using Albelia.PartPlatform.Client.Attribute;
+[CProgramInfo(""S1"", ""By width"", ""1.0"", ""Part028Tests"", ""2024-01-01"", ""Finds products by width"")]
+public class WidthEngine : ISearchEnginePlugin
+{
+	public IPartPlatform PartPlatform { get; set; }
+	public IProductCatalog ProductCatalog { get; set; }
+	public IBrand CurBrand { get; set; }
+	public IDesignerDefine DefParamsSettingInfo { get; set; }
+	public ISeachEngineDefine SearchEngineDefine { get; set; }
+	public List<IDesignerDefine> DesignerDefineList { get { return new List<IDesignerDefine>(); } }
+	public IDesignerPlugin DesignerPlugIn { get { return null; } }
+	public void SetPoint(int AScreenX, int AScreenY) { }
+	public void SetProductList(IPartAdder APartAdder) { }
+	public int ShowSearchEngine() { return 7; }
+}";
+			System.CodeDom.Compiler.CompilerParameters options = new System.CodeDom.Compiler.CompilerParameters();
+			options.OutputAssembly = AFile;
+			options.ReferencedAssemblies.Add("System.dll");
+			options.ReferencedAssemblies.Add(typeof(CPartPlatform).Assembly.Location);
+			System.CodeDom.Compiler.CompilerResults built = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, source);
+			Assert.Empty(built.Errors.Cast<System.CodeDom.Compiler.CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()));
+		}
+
+		[Fact]
+		public void Plugins_AreLoadedByFileAndPluginID_FromTheBinFolder()
+		{
+			// the plugin folder is the installed Bin path (HKLM\SoftWare\PridaLin\Bin, its active version)
+			string bin = Path.Combine(Path.GetTempPath(), "part028_bin_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(bin);
+			string plugin = "p" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dll";
+			BuildPlugin(Path.Combine(bin, plugin));
+			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Bin");
+			key.SetValue("Version", "28");
+			key.CreateSubKey("Bin28").SetValue("Path", bin);
+			key.Close();
+
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			IProgramMetaInfoList infos = client.Platform.GetPlugInMetaInfos(plugin);
+			Assert.Equal(1, infos.Count);
+			Assert.Equal(plugin + "@S1", infos[0].ProgramName);
+			Assert.Equal("By width", infos[0].Name);
+
+			ISearchEnginePlugin engine = client.Platform.LoadSearchEnginePlugIn(plugin + "@S1");
+			Assert.Equal("WidthEngine", engine.GetType().Name);
+			Assert.Equal(7, engine.ShowSearchEngine());
+			// the ID is matched without regard to case
+			Assert.NotNull(client.Platform.LoadSearchEnginePlugIn(plugin + "@s1"));
+
+			// an ID the file does not have, and a file the folder does not have, are refused
+			Assert.Contains("GetPluginInfo fail", Assert.Throws<Exception>(() => client.Platform.LoadSearchEnginePlugIn(plugin + "@S9")).Message);
+			Assert.Throws<Exception>(() => client.Platform.LoadSearchEnginePlugIn("missing.dll@S1"));
+			// and a refusal does not stay with the platform
+			Assert.NotNull(client.Platform.LoadSearchEnginePlugIn(plugin + "@S1"));
+		}
 	}
 }
