@@ -172,7 +172,9 @@ namespace Albelia.PartPlatform.Client
                 if (State != null)
                 {
                     State.ResPath = AResInfo.ResPath;
-                    CMessageManageHelper.PostMessage(m_Handle, this.m_MessageView.ResDownMessage, 0, (uint)State.ThreadID);
+                    // Posted to the message form's thread as user32 PostMessage did (that call has
+                    // no counterpart off Windows); the form's thread then tells the listeners.
+                    m_MessageView.BeginInvoke(new SinkResDownloadCompletedEvent(OnSinkReceiveCompleted), new object[] { State.ThreadID });
                 }
             }
         }

@@ -38,10 +38,26 @@ namespace Program.Tests
 		}
 
 		public Part028Client(int APort, string AAppName = "Part028", ELocalUserKind AKind = ELocalUserKind.SingleUser, params string[] AActivatedBrands)
+			: this(null, APort, AAppName, AKind, AActivatedBrands)
+		{
+		}
+
+		/// <summary>A client whose config names the resource web site (appSettings WebResourceAddress).</summary>
+		public static Part028Client WithResourceSite(int APort, string AWebResourceAddress)
+		{
+			return new Part028Client(AWebResourceAddress, APort, "Part028", ELocalUserKind.SingleUser, new string[0]);
+		}
+
+		private Part028Client(string AWebResourceAddress, int APort, string AAppName, ELocalUserKind AKind, string[] AActivatedBrands)
 		{
 			string config = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N") + ".ycf");
-			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
-				.Replace("Port=\"8085\"", "Port=\"" + APort + "\""));
+			string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
+				.Replace("Port=\"8085\"", "Port=\"" + APort + "\"");
+			if (AWebResourceAddress != null)
+			{
+				text = text.Replace("<appSettings>", "<appSettings><add key=\"WebResourceAddress\" value=\"" + AWebResourceAddress + "\" />");
+			}
+			File.WriteAllText(config, text);
 			// The process keeps one config path manager, made for its first client role.
 			Assert.NotNull(Part017Tests.App);
 			IAppRole app = new CClientAppRole(AAppName, EAppType.Client, new CHelperContainer());
@@ -644,6 +660,105 @@ public class WidthEngine : ISearchEnginePlugin
 			Assert.Throws<Exception>(() => client.Platform.LoadSearchEnginePlugIn("missing.dll@S1"));
 			// and a refusal does not stay with the platform
 			Assert.NotNull(client.Platform.LoadSearchEnginePlugIn(plugin + "@S1"));
+		}
+	
+		private class ResourceSink : IResourceEventSink
+		{
+			public readonly List<string> Changes = new List<string>();
+
+			public void ResourceChange(int AHandle, string AResID, string AResPath)
+			{
+				Changes.Add(AHandle + " " + AResID + " " + File.ReadAllText(AResPath));
+			}
+		}
+
+		[Fact]
+		public void Resources_MissingLocally_AreDownloadedFromTheResourceSite()
+		{
+			// the resource site (outside the program): files under /res/
+			int webPort = ServerStartTests.FreePort();
+			System.Net.HttpListener site = new System.Net.HttpListener();
+			site.Prefixes.Add("http://127.0.0.1:" + webPort + "/res/");
+			site.Start();
+			List<string> asked = new List<string>();
+			System.Threading.Thread serve = new System.Threading.Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						System.Net.HttpListenerContext call = site.GetContext();
+						string name = call.Request.Url.AbsolutePath.Substring("/res/".Length);
+						lock (asked) { asked.Add(name); }
+						byte[] body = System.Text.Encoding.UTF8.GetBytes("content of " + name);
+						call.Response.StatusCode = name.StartsWith("missing") ? 404 : 200;
+						call.Response.OutputStream.Write(body, 0, body.Length);
+						call.Response.Close();
+					}
+				}
+				catch (Exception)
+				{
+					// the site stopped
+				}
+			});
+			serve.IsBackground = true;
+			serve.Start();
+			// the resources sit in <PartPlatform path>\Resource
+			string platformDir = Path.Combine(Path.GetTempPath(), "part028_pp_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(platformDir);
+			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\PartPlatform");
+			key.SetValue("Path", platformDir);
+			try
+			{
+				Part028Client client = Part028Client.WithResourceSite(ServerStartTests.FreePort(), "http://127.0.0.1:" + webPort + "/res/");
+				key.DeleteValue("Path");
+				IResourceManager resources = client.Platform.Resources;
+				ResourceSink sink = new ResourceSink();
+				resources.SinkResourceEvent(sink);
+				string file;
+				// not there yet: asked for, and the listeners told when it has come
+				Assert.False(resources.GetResourceFile(5, "door.jpg", out file));
+				Assert.Equal(string.Empty, file);
+				Wait(() => sink.Changes.Count > 0);
+				Assert.Equal(new[] { "5 door.jpg content of door.jpg" }, sink.Changes);
+				Assert.True(resources.GetResourceFile(6, "door.jpg", out file));
+				Assert.Equal(Path.Combine(platformDir, "Resource", "jpg", "door.jpg"), file);
+				// other kinds come packed (.rar) and are kept under their own kind
+				Assert.False(resources.GetResourceFile(7, "cab.xml", out file));
+				Wait(() => sink.Changes.Count > 1);
+				Assert.Equal("7 cab.xml content of cab.xml.rar", sink.Changes[1]);
+				Assert.True(File.Exists(Path.Combine(platformDir, "Resource", "xml", "cab.xml")));
+
+				// the site does not have it: nothing comes, no listener is told
+				Assert.False(resources.GetResourceFile(8, "missing.png", out file));
+				Wait(() => { lock (asked) { return asked.Contains("missing.png"); } });
+				System.Threading.Thread.Sleep(500);
+				System.Windows.Forms.Application.DoEvents();
+				Assert.Equal(2, sink.Changes.Count);
+				Assert.False(File.Exists(Path.Combine(platformDir, "Resource", "png", "missing.png")));
+				// a name that leads out of the Resource folder is not asked for
+				Assert.False(resources.GetResourceFile(9, "../../outside.jpg", out file));
+				Assert.Equal(string.Empty, file);
+				lock (asked) { Assert.DoesNotContain(asked, n => n.Contains("outside")); }
+				Assert.Empty(client.Dialogs.Shown);
+			}
+			finally
+			{
+				site.Stop();
+				Directory.Delete(platformDir, true);
+			}
+		}
+
+		/// <summary>Pumps the client's window messages until ADone holds (the downloads end on the window's thread).</summary>
+		private static void Wait(Func<bool> ADone)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!ADone())
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
 		}
 	}
 }
