@@ -136,6 +136,8 @@ namespace Program.Tests
 	public class Part028Dialogs : IDisposable
 	{
 		public readonly List<string> Shown = new List<string>();
+		/// <summary>The progress dialogs whose task ended (their titles at the end).</summary>
+		public readonly List<string> Progress = new List<string>();
 		private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
 
 		public Part028Dialogs()
@@ -145,7 +147,17 @@ namespace Program.Tests
 			{
 				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
 				{
-					if (form.Modal)
+					if (form is IViewNotify)
+					{
+						// a progress dialog: its task runs; Next is pressed once the task has ended
+						System.Windows.Forms.Control next = form.Controls["m_btnClose"];
+						if (next != null && next.Enabled && next.Text == CCommonOperation.LanguageConvert("下一步"))
+						{
+							Progress.Add(form.Text);
+							((System.Windows.Forms.Button)next).PerformClick();
+						}
+					}
+					else if (form.Modal)
 					{
 						Shown.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)));
 						form.Close();
@@ -759,6 +771,32 @@ public class WidthEngine : ISearchEnginePlugin
 				System.Windows.Forms.Application.DoEvents();
 				System.Threading.Thread.Sleep(20);
 			}
+		}
+	
+		[Fact]
+		public void Brands_AreCopiedAtTheServer_BehindAProgressDialog()
+		{
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Part028Client client = new Part028Client(port);
+				// a table marked for copying that the server lacks: the copy fails, its dialog closes at once
+				Sql(server, "insert into T_BrandCopyTable (m_name, m_iscopy) values ('T_NoSuchTable', 1)");
+				Assert.False(client.Platform.Brands.CopyBrand("B1", "B2"));
+				Assert.Empty(client.Dialogs.Progress);
+
+				Sql(server, "update T_BrandCopyTable set m_name = 'T_Model_PartDefine'");
+				Assert.True(client.Platform.Brands.CopyBrand("B1", "B2"));
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("复制完成") }, client.Dialogs.Progress);
+				DataTable copied = null;
+				server.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = 'B2'", ref copied);
+				Assert.Equal("Door", copied.Rows[0]["m_name"]);
+				// the server's copy service serves the next copy too
+				Assert.True(client.Platform.Brands.CopyBrand("B1", "B3"));
+				server.GetDataTable("select m_brand_id from T_BrandList order by m_brand_id", ref copied);
+				Assert.Equal(new[] { "B1", "B2", "B3" }, copied.Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray());
+				Assert.Empty(client.Dialogs.Shown);
+			});
 		}
 	}
 }

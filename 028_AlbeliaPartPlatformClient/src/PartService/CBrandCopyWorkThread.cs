@@ -4,7 +4,6 @@ using System.Threading;
 using Albelia.PartPlatform.Common.Interfaces;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using Albelia.PartPlatform.Common.DBManager;
 
 namespace Albelia.PartPlatform.Client.PartService
 {
@@ -31,12 +30,6 @@ namespace Albelia.PartPlatform.Client.PartService
         {
             if (m_Svc == null) {
                 m_Svc = (IBrandCopyService) GetServiceObject(typeof (IBrandCopyService));
-                IUserInfo vUserInfo = m_SysConfigRole.UserAccountsManager.FindLocalUserInfo(
-                    m_SysConfigRole.AppName);
-                var orgConnStr1 = "Provider=SQLOLEDB.1;Data Source=192.168.1.26;Initial Catalog=BrandConfigDB10;User ID=sa;Password=<password>;MinPoolSize=5;MaxPoolSize=30;Persist Security Info=False";
-                CreateTestEnvironment("BrandConfigDB10", orgConnStr1);
-                m_Svc = new CBrandCopyDBManager();
-                m_Svc.InitService(vUserInfo, m_SysConfigRole, m_DataSvc);
             }
             return m_Svc;
         }

@@ -497,7 +497,8 @@ namespace Albelia.PartPlatform.Client.PartService
             }
             // Also removes the source and target IDs stored by CopyBrand.
             DataWrapSvc.ClearUserData(); 
-            m_ViewNotify.WorkMsg(Status.sMsg, "", GetLocalString("复制完成"));
+            // The copy's end ends the dialog's work (Next closes it with OK); a failed copy fails it.
+            m_ViewNotify.WorkMsg(IsOk ? Status.Worked : Status.FailWork, "", GetLocalString("复制完成"));
             m_ViewNotify.WorkProcess(100, 100);
         }
         /// <summary>
