@@ -616,7 +616,7 @@ namespace Program.Tests
 		/// <summary>A search engine plugin as one comes from outside: its own assembly, over Program.dll.</summary>
 		private static void BuildPlugin(string AFile)
 		{
-			string source = @"
+			BuildPlugin(AFile, @"
 using System.Collections.Generic;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Client.Attribute;
@@ -633,7 +633,11 @@ public class WidthEngine : ISearchEnginePlugin
 	public void SetPoint(int AScreenX, int AScreenY) { }
 	public void SetProductList(IPartAdder APartAdder) { }
 	public int ShowSearchEngine() { return 7; }
-}";
+}");
+		}
+
+		private static void BuildPlugin(string AFile, string source)
+		{
 			System.CodeDom.Compiler.CompilerParameters options = new System.CodeDom.Compiler.CompilerParameters();
 			options.OutputAssembly = AFile;
 			options.ReferencedAssemblies.Add("System.dll");
@@ -642,36 +646,58 @@ public class WidthEngine : ISearchEnginePlugin
 			Assert.Empty(built.Errors.Cast<System.CodeDom.Compiler.CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()));
 		}
 
+		/// <summary>
+		/// A new plugin folder made the installed Bin path (HKLM\SoftWare\PridaLin\Bin, its active
+		/// version) until disposed: the plugin managers read it when made. (A client config read
+		/// meanwhile would look for Program.dll there too, as an install keeps it in Bin; the
+		/// tests' configs are read without it, from the test's own folder.)
+		/// </summary>
+		private sealed class BinFolder : IDisposable
+		{
+			public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "part028_bin_" + Guid.NewGuid().ToString("N"));
+
+			public BinFolder()
+			{
+				Directory.CreateDirectory(Path);
+				Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Bin");
+				key.SetValue("Version", "28");
+				key.CreateSubKey("Bin28").SetValue("Path", Path);
+				key.Close();
+			}
+
+			public void Dispose()
+			{
+				Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SoftWare\PridaLin\Bin", false);
+			}
+		}
+
 		[Fact]
 		public void Plugins_AreLoadedByFileAndPluginID_FromTheBinFolder()
 		{
-			// the plugin folder is the installed Bin path (HKLM\SoftWare\PridaLin\Bin, its active version)
-			string bin = Path.Combine(Path.GetTempPath(), "part028_bin_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(bin);
 			string plugin = "p" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dll";
-			BuildPlugin(Path.Combine(bin, plugin));
-			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\Bin");
-			key.SetValue("Version", "28");
-			key.CreateSubKey("Bin28").SetValue("Path", bin);
-			key.Close();
-
 			Part028Client client = new Part028Client(ServerStartTests.FreePort());
-			IProgramMetaInfoList infos = client.Platform.GetPlugInMetaInfos(plugin);
+			CPartPlatform platform;
+			using (BinFolder bin = new BinFolder())
+			{
+				BuildPlugin(Path.Combine(bin.Path, plugin));
+				platform = new CPartPlatform(client.User);
+			}
+			IProgramMetaInfoList infos = platform.GetPlugInMetaInfos(plugin);
 			Assert.Equal(1, infos.Count);
 			Assert.Equal(plugin + "@S1", infos[0].ProgramName);
 			Assert.Equal("By width", infos[0].Name);
 
-			ISearchEnginePlugin engine = client.Platform.LoadSearchEnginePlugIn(plugin + "@S1");
+			ISearchEnginePlugin engine = platform.LoadSearchEnginePlugIn(plugin + "@S1");
 			Assert.Equal("WidthEngine", engine.GetType().Name);
 			Assert.Equal(7, engine.ShowSearchEngine());
 			// the ID is matched without regard to case
-			Assert.NotNull(client.Platform.LoadSearchEnginePlugIn(plugin + "@s1"));
+			Assert.NotNull(platform.LoadSearchEnginePlugIn(plugin + "@s1"));
 
 			// an ID the file does not have, and a file the folder does not have, are refused
-			Assert.Contains("GetPluginInfo fail", Assert.Throws<Exception>(() => client.Platform.LoadSearchEnginePlugIn(plugin + "@S9")).Message);
-			Assert.Throws<Exception>(() => client.Platform.LoadSearchEnginePlugIn("missing.dll@S1"));
+			Assert.Contains("GetPluginInfo fail", Assert.Throws<Exception>(() => platform.LoadSearchEnginePlugIn(plugin + "@S9")).Message);
+			Assert.Throws<Exception>(() => platform.LoadSearchEnginePlugIn("missing.dll@S1"));
 			// and a refusal does not stay with the platform
-			Assert.NotNull(client.Platform.LoadSearchEnginePlugIn(plugin + "@S1"));
+			Assert.NotNull(platform.LoadSearchEnginePlugIn(plugin + "@S1"));
 		}
 	
 		private class ResourceSink : IResourceEventSink
@@ -797,6 +823,78 @@ public class WidthEngine : ISearchEnginePlugin
 				Assert.Equal(new[] { "B1", "B2", "B3" }, copied.Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray());
 				Assert.Empty(client.Dialogs.Shown);
 			});
+		}
+	
+		[Fact]
+		public void Shapes_OfAPartDefine_AreBuiltForItsPartsFromTheirFormulas()
+		{
+			// a shape plugin names its parameters
+			string plugin = "s" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dll";
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			IPartShapePlugInManager shapePlugins;
+			using (BinFolder bin = new BinFolder())
+			{
+				BuildPlugin(Path.Combine(bin.Path, plugin), @"
+using Albelia.PartPlatform.Client;
+using Albelia.PartPlatform.Client.Attribute;
+[CProgramInfo(""R1"", ""Rectangle"", ""1.0"", ""Part028Tests"", ""2024-01-01"", ""A rectangle"")]
+[CCommParam(""Width"", ""Width"", ""across"")]
+[CCommParam(""Height"", ""Height"", ""up"")]
+public class Rectangle : IPartShapePlugin
+{
+}");
+				shapePlugins = client.Platform.ShapePlugInManager;
+			}
+			client.AddBrand("B1", "Oak").Dispose();
+			IPartDefineSortNode doors = client.Open("B1").PartDefineSortTree.Add("01", "Doors", null);
+			Albelia.PartPlatform.Common.PartModel.CPartDefine door = (Albelia.PartPlatform.Common.PartModel.CPartDefine)doors.CreatePartDefine();
+			door.Code = "D1";
+			door.Name = "Door";
+			door.AddNumberPropDefine("W", "Width", "", 600, true);
+			door.AddNumberPropDefine("H", "Height", "", 2000, true);
+			Assert.True(doors.AddPartDefine(door));
+
+			IPartShapeMetaInfoList shapes = shapePlugins.GetShapeMetaInfo(plugin);
+			Assert.Equal(1, shapes.Count);
+			Assert.Equal(plugin + "@R1", shapes[0].ProgramInfo.ProgramName);
+			Assert.Equal(new[] { "Width", "Height" }, Enumerable.Range(0, shapes[0].ParamCount).Select(i => shapes[0][i].Name).OrderBy(n => n == "Height").ToArray());
+			Assert.Equal("Rectangle", shapePlugins.LoadPlugIn(plugin + "@R1").GetType().Name);
+			Assert.Null(shapePlugins.LoadPlugIn(plugin + "@R9"));
+
+			// the define's shape: its parameters as formulas over the part's properties; and its path's points
+			Albelia.PartPlatform.Common.PartModel.IPartShapeDefine rectangle = door.ShapeDefines.AddShapeDefine(shapes[0]);
+			for (int i = 0; i < rectangle.ParamDefineCount; i++)
+			{
+				rectangle.ParamDefines(i).Formula = rectangle.ParamDefines(i).Name == "Width" ? "W / 2" : "H";
+				Assert.True(door.ShapeDefines.SaveShapeParamDefine(rectangle.ParamDefines(i)));
+			}
+			Assert.True(door.ShapeDefines.AddShapePathPoint("0", "0", "0"));
+			Assert.True(door.ShapeDefines.AddShapePathPoint("W", "H", "10"));
+
+			// a part of the define, read from the brand file by a new platform
+			Albelia.PartPlatform.Common.PartModel.IPart part = new CPartPlatform(client.User).Brands.Open("B1").GetPartDefineByCode("D1").CreatePart();
+			client.Platform.BuildPartShapes(part);
+			Assert.Equal(1, part.Shapes.Count);
+			Albelia.PartPlatform.Common.PartModel.CPartShape shape = (Albelia.PartPlatform.Common.PartModel.CPartShape)part.Shapes[0];
+			Assert.Equal(plugin + "@R1", shape.ProgramName);
+			Albelia.PartPlatform.Common.PartModel.IPartShapeParamList values = shape.Params;
+			Assert.Equal(new[] { "Height 2000", "Width 300" }, Enumerable.Range(0, values.ParamCount).Select(i => values[i].Name + " " + values[i].Value).OrderBy(v => v).ToArray());
+			// the path's points, as the point shapes take them
+			Albelia.PartPlatform.Common.PartModel.IPartShapeParamList path = ((Albelia.PartPlatform.Common.PartModel.CPartShape)part.Shapes.Path).Params;
+			Assert.Equal(6, path.ParamCount);
+			CPointShape outline = new CPointShape();
+			for (int i = 0; i < path.ParamCount; i += 3)
+			{
+				outline.AddPoint(path[i].Value, path[i + 1].Value, path[i + 2].Value);
+			}
+			Assert.Equal(2, outline.Count);
+			Assert.Equal(600, outline.GetPoints(1).X);
+			Assert.Equal(2000, outline.GetPoints(1).Y);
+			Assert.Equal(10, outline.GetPoints(1).Z);
+			// rebuilt, the shapes are replaced, not added to
+			client.Platform.BuildPartShapes(part);
+			Assert.Equal(1, part.Shapes.Count);
+			Assert.Empty(client.Dialogs.Shown);
 		}
 	}
 }
