@@ -896,5 +896,35 @@ public class Rectangle : IPartShapePlugin
 			Assert.Equal(1, part.Shapes.Count);
 			Assert.Empty(client.Dialogs.Shown);
 		}
+	
+		[Fact]
+		public void Catalogs_AndSearchEngines_AreQueriedOffline_ByTheProductShowClient()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IProductCatalog kitchen = client.Open("B1").ProductCatalogs.Add("Kitchen");
+			kitchen.Code = "K1";
+			Assert.True(client.Open("B1").ProductCatalogs.Save(kitchen));
+			Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo engine = new Albelia.PartPlatform.Common.PartModel.CProgramMetaInfo();
+			engine.PluginID = "S1";
+			engine.ProgramName = "se.dll@S1";
+			Assert.NotNull(kitchen.AddSearchEngine(engine));
+
+			// ProductShow (its brand manager CPSBrandManager, its search engines read on the brand file
+			// by a local CSearchEngineDBManager), over the same user's brand files
+			Part028Client show = new Part028Client(ServerStartTests.FreePort(), "ProductShow");
+			Directory.CreateDirectory(show.BrandDir);
+			File.Copy(Path.Combine(client.BrandDir, "B1.dat"), Path.Combine(show.BrandDir, "B1.dat"));
+			Assert.IsType<CPSBrandManager>(show.Platform.Brands);
+			IBrand brand = show.Platform.Brands.Open("B1");
+			Assert.Equal("Oak", brand.Name);
+			IProductCatalog catalog = brand.ProductCatalogs.QueryCatalogByCode("K1");
+			Assert.Equal("Kitchen", catalog.Name);
+			Assert.Equal(1, catalog.SearchEngineCount);
+			Assert.Equal("se.dll@S1", catalog.GetSearchEngine(0).ProgramName);
+			// a brand it does not have
+			Assert.Null(show.Platform.Brands.Open("B9"));
+			Assert.Empty(show.Dialogs.Shown);
+		}
 	}
 }
