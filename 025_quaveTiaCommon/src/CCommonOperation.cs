@@ -240,7 +240,8 @@ namespace quaveTia.Common
 		}
 
 		/// <summary>
-		/// 新增记录ID对照表结构：旧RID、新RID、新ID
+		/// 新增记录ID对照表结构：旧RID、新RID、新ID、父ID (the parent's key that a child row took:
+		/// written by the server's child services, read by the client managers' UpdateID)
 		/// </summary>
 		public ExDataTable GetNewIDSchema(string ATableName)
 		{

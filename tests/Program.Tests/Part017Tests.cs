@@ -79,34 +79,6 @@ namespace Program.Tests
 		public Infragistics.Win.UltraWinTabControl.UltraTabStripControl Tabs { get { return PropertyTab; } }
 	}
 
-	/// <summary>
-	/// The web catalogue service at the remote login server: one "ad" entry with one request parameter
-	/// </summary>
-	public class Part017WebCatalogService : CBaseManagerEx, IWebCatalogQueryService
-	{
-		public byte[] Load(ref byte[] ASysData)
-		{
-			ExDataSet catalog = new ExDataSet();
-			ExDataTable webs = new ExDataTable(TWebCatalogV1.TableName);
-			ExDataTable parameters = new ExDataTable(TRequestWebParamsV1.TableName);
-			foreach (string name in new string[] { "m_catalog_id", "m_url_key", "m_base_url" })
-			{
-				webs.Columns.Add(name, typeof(string));
-			}
-			foreach (string name in new string[] { "m_catalog_id", "m_name", "m_value" })
-			{
-				parameters.Columns.Add(name, typeof(string));
-			}
-			webs.Rows.Add("c1", "AD", "http://127.0.0.1/ad");
-			parameters.Rows.Add("c1", "lang", "cn");
-			catalog.Tables.Add(webs);
-			catalog.Tables.Add(parameters);
-			return catalog.Vdata;
-		}
-
-		public byte[] GetWebCatalog(string AKey, ref byte[] ASysData) { return null; }
-	}
-
 	[Collection("WinForms")]
 	public class Part017Tests
 	{
@@ -159,7 +131,7 @@ namespace Program.Tests
     <RemoteObjectSettings>
       <Object Name=""IAssociatorLoginService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Program@SignIn.CSignInService"" />
       <Object Name=""ILocalSingleUserLoginService"" Type=""Local"" ServerType=""Local"" Uri=""Program@Albelia.Common.Services.CLocalAccountsManager"" />
-      <Object Name=""IWebCatalogQueryService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Part017@Program.Tests.Part017WebCatalogService"" />
+      <Object Name=""IWebCatalogQueryService"" Type=""Remote"" ServerType=""Remote"" ServiceID=""2"" Uri=""Program@Albelia.Common.Services.CWebCatalogDBManager"" />
     </RemoteObjectSettings>
   </AlbeliaAppSettings>
 </configuration>", LocalPort, RemotePort));
@@ -423,18 +395,7 @@ namespace Program.Tests
 			host.Start(Path.Combine(dir, "Server.config"), RemotePort);
 			try
 			{
-				ExDataTable account = new ExDataTable("T_Base_UserInfo");
-				foreach (string name in new string[] { "m_login_name", "m_password", "m_account_code", "m_user_id" })
-				{
-					account.Columns.Add(name, typeof(string));
-				}
-				account.Columns.Add("m_rid", typeof(long));
-				// the password as 023 CUserDBManager keeps it
-				account.Rows.Add("user017", new CHelperContainer().SecurityManager.EncryStringByMD5("secret017", EncodeMode.UTF8Code), null, null, -1L);
-				byte[] rows = account.Vdata;
-				byte[] sys = null;
-				Assert.True(((IUserManagerService)Activator.GetObject(typeof(IUserManagerService),
-					"tcp://127.0.0.1:" + RemotePort + "/Program/Albelia.Common.Services.CUserDBManager")).Add(ref rows, ref sys));
+				AddAccount(RemotePort, "user017", "secret017");
 
 				List<string> passwords = new List<string>();
 				List<string> errors = new List<string>();
@@ -492,7 +453,26 @@ namespace Program.Tests
 			Assert.True(cancel);
 		}
 
-		private static void ClickLabel(Form AForm, string AName)
+		/// <summary>
+		/// Adds an account to the user table of the server start at APort, through its user service
+		/// </summary>
+		internal static void AddAccount(int APort, string ALoginName, string APassword)
+		{
+			ExDataTable account = new ExDataTable("T_Base_UserInfo");
+			foreach (string name in new string[] { "m_login_name", "m_password", "m_account_code", "m_user_id" })
+			{
+				account.Columns.Add(name, typeof(string));
+			}
+			account.Columns.Add("m_rid", typeof(long));
+			// the password as 023 CUserDBManager keeps it
+			account.Rows.Add(ALoginName, new CHelperContainer().SecurityManager.EncryStringByMD5(APassword, EncodeMode.UTF8Code), null, null, -1L);
+			byte[] rows = account.Vdata;
+			byte[] sys = null;
+			Assert.True(((IUserManagerService)Activator.GetObject(typeof(IUserManagerService),
+				"tcp://127.0.0.1:" + APort + "/Program/Albelia.Common.Services.CUserDBManager")).Add(ref rows, ref sys));
+		}
+
+		internal static void ClickLabel(Form AForm, string AName)
 		{
 			Control label = Find(AForm, AName);
 			typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty });
@@ -506,13 +486,20 @@ namespace Program.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "PartPlatform"));
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\PartPlatform");
 			key.SetValue("Path", Path.Combine(dir, "PartPlatform"));
-			System.Collections.Hashtable props = new System.Collections.Hashtable();
-			props["name"] = "part017web";
-			props["port"] = RemotePort;
-			props["bindTo"] = "127.0.0.1";
-			System.Runtime.Remoting.Channels.Tcp.TcpChannel channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(props, null, null);
-			System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(channel, false);
-			Part017WebCatalogService service = new Part017WebCatalogService();
+			// the remote login server of the config (RemotePort): the server start, its catalogue one "ad" entry with one request parameter
+			string config = Path.Combine(dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			Server.CServerHost host = new Server.CServerHost();
+			host.Start(config, RemotePort);
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = Path.Combine(dir, "Server.db");
+			using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+			{
+				long affected;
+				data.Execute("insert into T_WebCatalog (m_catalog_id, m_url_key, m_base_url) values ('c1', 'AD', 'http://127.0.0.1/ad')", out affected);
+				data.Execute("insert into T_RequestWebParams (m_catalog_id, m_name, m_value) values ('c1', 'lang', 'cn')", out affected);
+			}
 			// the remote login server as a login's server list names it
 			CRemoteServerInfo server = new CRemoteServerInfo();
 			server.Protocol = "tcp";
@@ -521,7 +508,6 @@ namespace Program.Tests
 			server.PlatformType = EPlatformType.Application;
 			server.ServerBizType = EServerBizType.RemoteLogin;
 			((IServerList)app.AppRole).AddRemoteServer(server);
-			System.Runtime.Remoting.RemotingServices.Marshal(service, "Part017/Program.Tests.Part017WebCatalogService");
 			try
 			{
 				IWebList web = new CWebList(app.SysRole);
@@ -532,8 +518,7 @@ namespace Program.Tests
 			}
 			finally
 			{
-				System.Runtime.Remoting.RemotingServices.Disconnect(service);
-				System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+				host.Stop();
 				key.DeleteValue("Path");
 			}
 		}
