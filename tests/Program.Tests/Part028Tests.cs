@@ -37,6 +37,9 @@ namespace Program.Tests
 			return Platform.Brands.Open(ABrandID);
 		}
 
+		/// <summary>Set in an AppDomain whose first client role is the one a Part028Client makes.</summary>
+		public static bool OwnDomain;
+
 		public Part028Client(int APort, string AAppName = "Part028", ELocalUserKind AKind = ELocalUserKind.SingleUser, params string[] AActivatedBrands)
 			: this(null, APort, AAppName, AKind, AActivatedBrands)
 		{
@@ -58,8 +61,12 @@ namespace Program.Tests
 				text = text.Replace("<appSettings>", "<appSettings><add key=\"WebResourceAddress\" value=\"" + AWebResourceAddress + "\" />");
 			}
 			File.WriteAllText(config, text);
-			// The process keeps one config path manager, made for its first client role.
-			Assert.NotNull(Part017Tests.App);
+			// The process keeps one config path manager, made for its first client role (017's,
+			// unless the client is made in a domain of its own: then its own).
+			if (!OwnDomain)
+			{
+				Assert.NotNull(Part017Tests.App);
+			}
 			IAppRole app = new CClientAppRole(AAppName, EAppType.Client, new CHelperContainer());
 			ISysConfigRole appConfig = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application, config);
 			Role = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.PartPlatform, config);
@@ -170,6 +177,43 @@ namespace Program.Tests
 		public void Dispose()
 		{
 			m_Timer.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// A part platform client in an AppDomain of its own, whose first client role is its own (so its
+	/// login services are those of its config, Config/&lt;app&gt;.ycf, as in the client start).
+	/// </summary>
+	public class Part028Domain : MarshalByRefObject
+	{
+		/// <summary>The designers' partition (PartPartitionV3) of ADesign; what came back.</summary>
+		public byte[] PartPartitionV3(int APort, string AAppName, byte[] ADesign)
+		{
+			Part028Client.OwnDomain = true;
+			Part028Client client = new Part028Client(APort, AAppName);
+			byte[] data = ADesign;
+			client.Platform.PartPartitionV3(ref data, null);
+			client.Dialogs.Dispose();
+			if (data == null) throw new Exception(string.Join(";", client.Dialogs.Shown));
+			return data;
+		}
+
+		/// <summary>Runs AJob in a new AppDomain, its app config Config/AAppName.ycf the shipped client config at APort.</summary>
+		public static T Run<T>(int APort, string AAppName, Func<Part028Domain, T> AJob)
+		{
+			string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, AAppName + ".ycf");
+			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
+				.Replace("Port=\"8085\"", "Port=\"" + APort + "\""));
+			AppDomain domain = AppDomain.CreateDomain(AAppName, null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				return AJob((Part028Domain)domain.CreateInstanceAndUnwrap(typeof(Part028Domain).Assembly.FullName, typeof(Part028Domain).FullName));
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+				File.Delete(config);
+			}
 		}
 	}
 
@@ -426,6 +470,13 @@ namespace Program.Tests
 				// 0.72 m at 30 a metre
 				Assert.Equal(21.6, Convert.ToDouble(priced["m_price"]), 6);
 				Assert.Equal("m", priced["m_priceunit"]);
+				// as the designers ask (PartPartitionV3: the same service, the part data given back,
+				// then the login service's passport freed), in a client whose login config is its own
+				// (V3 takes the T_Part table alone, as 026's CWorkThread hands it)
+				ExDataTable single = new ExDataTable("T_Part");
+				single.Merge(parts);
+				byte[] data = Part028Domain.Run(port, "Part028V3", domain => domain.PartPartitionV3(port, "Part028V3", single.Vdata));
+				Assert.Equal(21.6, Convert.ToDouble(ExDataTable.SetData(data).Rows[0]["m_price"]), 6);
 			});
 		}
 
