@@ -59,7 +59,14 @@ namespace quaveTia.Common
 		AppC = 40,
 		atTestAppType = 41,
 		// 010: the database manager
-		C = Client
+		C = Client,
+		// 028: the part platform's application kinds
+		ClientNode = 30,
+		eAppTypeB2B = 31,
+		Designer = 32,
+		iDesignOne = 33,
+		iPrint = 34,
+		SingleItem = 35
 	}
 
 	/// <summary>
@@ -190,7 +197,10 @@ namespace quaveTia.Common
 		BizFile,
 		Biz = 10,
 		Account = 11,
-		TCP = 12
+		TCP = 12,
+		// 028: an embedded (Access) user brand, a remoting login service
+		Embedded = 20,
+		ARemotingLoginer = 21
 	}
 
 	/// <summary>
@@ -243,7 +253,12 @@ namespace quaveTia.Common
 		TaskService,
 		// 013: the servers brand prices and factory prices are downloaded from
 		BrandPriceData = 40,
-		FactoryPriceData = 41
+		FactoryPriceData = 41,
+		// 028: the servers brand data is downloaded from
+		PackDataDownLoad = 50,
+		StdDataDownLoad = 51,
+		cBrandDownloadPQK = 52,
+		cBrandDownloadFromServerWithHistory = 53
 	}
 
 	/// <summary>
@@ -325,7 +340,12 @@ namespace quaveTia.Common
 		SQLServer = SQL2000,
 		Sqlserver = SQL2000,
 		SqlServer2008 = SQL2000,
-		C_DatabaseName_Sever_Mssql = SQL2000
+		C_DatabaseName_Sever_Mssql = SQL2000,
+		// 028: Access files (the brand .dat files, ppc_PartPlatform)
+		AccessV1 = MSACCESS,
+		msAccess = MSACCESS,
+		dnAccess = MSACCESS,
+		ppc_PartPlatform = MSACCESS
 	}
 
 	/// <summary>
@@ -407,7 +427,16 @@ namespace quaveTia.Common
 		// 013: the brand price tool and its brand manager log in with a member (remote) account
 		atAccount = Associator,
 		SP_Organization_User = Associator,
-		SP_Organization_Personal = Associator
+		SP_Organization_Personal = Associator,
+		// 028, 019: the remote (member) accounts the part platform logs in with, and its own system user
+		General = Associator,
+		Normal = Associator,
+		Co = Associator,
+		Public = Associator,
+		Experience = Associator,
+		User = Associator,
+		utDeveloper = Associator,
+		iSystem = LocalUser
 	}
 	
 	/// <summary>
@@ -432,7 +461,9 @@ namespace quaveTia.Common
 		/// </summary>
 		OUT_PROCESS,
 		SingleMode = Standard,
-		Client = 10
+		Client = 10,
+		// 028: a browser/server client
+		EBSClient = 11
 	}
 
 	/// <summary>
@@ -630,7 +661,14 @@ namespace quaveTia.Common
 		LocalKO = 31,
 		Shared = 32,
 		PERSONAL = 33,
-		PhysicalFactory = 34
+		PhysicalFactory = 34,
+		// 028: LoginUser logs in at the server, Remote works through the remote biz service
+		LoginUser = Login,
+		Remote = BizService,
+		DeveloperUser = 20,
+		OnDiggerUser = 21,
+		Vistor = 22,
+		cYPQK = 23
 	}
 
 	/// <summary>

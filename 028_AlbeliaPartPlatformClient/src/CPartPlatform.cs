@@ -12,7 +12,7 @@ using Albelia.PartPlatform.Client.Stream;
 
 namespace Albelia.PartPlatform.Client
 {
-    [quaveTia.Common.Attribute.CPlatform(EPlatformType.enuWinCSPClient)]
+    [quaveTia.Common.Attribute.CPlatform(EPlatformType.PartPlatform)]
     [ClassInterface(ClassInterfaceType.None)]
     public class CPartPlatform : quaveTia.Client.Common.CBaseClientManager, IPartPlatform,
         IPartDefineQuery
@@ -66,7 +66,7 @@ namespace Albelia.PartPlatform.Client
 
             if (AUserInfo != null)
             {
-                AppPlatformType platformType = m_HelperContainer.SecurityManager.GetPlatformType();
+                EPlatformType platformType = m_HelperContainer.SecurityManager.GetPlatformType();
 
                 IAppRole lAppRole = AUserInfo.AppRole;
 
@@ -116,7 +116,7 @@ namespace Albelia.PartPlatform.Client
                         }
                         else if (CCommonOperation.SameText(ASysConfigRole.AppName, "ProductShow"))
                         {
-                            m_Brands = new CYPSBrandManager();
+                            m_Brands = new CPSBrandManager();
                         }
                         else if (CCommonOperation.SameText(ASysConfigRole.AppName, "Belrevia"))
                         {
@@ -296,6 +296,7 @@ namespace Albelia.PartPlatform.Client
         {
             // m_ErrorObj is a shared field filled by ref, so it reflects only the latest plugin
             // load.
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             IPropEditorPlugIn lPropEditorPlugIn = ((CPropEditorProgramManager)m_PropEditorPlugins).GetObject(AProgramName,
                 ref m_ErrorObj);
 
@@ -316,6 +317,7 @@ namespace Albelia.PartPlatform.Client
 
         public IDesignerPlugin LoadDesignerPlugIn(string AProgramName)
         {
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             IDesignerPlugin lDesignerPlugIn = ((CDesignerProgramManager)m_DesignerPlugins).GetObject(AProgramName,
               ref m_ErrorObj);
 
@@ -365,6 +367,7 @@ namespace Albelia.PartPlatform.Client
         /// <returns></returns>
         public ISearchEnginePlugin LoadSearchEnginePlugIn(string AProgramName)
         {
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             ISearchEnginePlugin lSearchEnginePlugIn = ((CSearchEngineProgramManager)m_SearchEnginePlugins).GetObject(AProgramName,
                 ref m_ErrorObj);
 
@@ -378,6 +381,7 @@ namespace Albelia.PartPlatform.Client
 
         public IProgramMetaInfoList GetPlugInMetaInfos(string AsmeFileName)
         {
+            m_ErrorObj = new CErrorMsg(); // each load reports its own errors
             IProgramMetaInfoList lProgramMetaInfoList = m_Programs.GetPlugInMetaInfo(AsmeFileName,
                 ref m_ErrorObj);
 
@@ -538,7 +542,7 @@ namespace Albelia.PartPlatform.Client
                 }
 
                 // True only when the designer closes with ModalResult.Ok.
-                if (lPlugIn.EditProduct(AProduct) == (int)ModalResult.Ok)
+                if (lPlugIn.EditProduct(AProduct) == (int)System.Windows.Forms.DialogResult.OK)
                 {
                     return true;
                 }

@@ -44,6 +44,15 @@ namespace quaveTia.Client.Common
         }
 
         /// <summary>
+        /// 网络版：本机用户不是单机用户
+        /// </summary>
+        protected bool IsNetVersion()
+        {
+            IUserInfo lUserInfo = FindLocalUserInfo();
+            return lUserInfo != null && lUserInfo.LocalUserKind != ELocalUserKind.SingleUser;
+        }
+
+        /// <summary>
         /// 显示服务器随调用返回的消息（系统数据的 Message、ErrorMessage）
         /// </summary>
         protected void TransactServerMessage()

@@ -206,7 +206,13 @@ namespace quaveTia.Client.Common
         ExportUICustom = CommitPrice,
         Sys_Operation = Default,
         // 010
-        Cancel = CancelOperate
+        Cancel = CancelOperate,
+        // 028, 012: the dialog answers under their names
+        None = Default,
+        emNone = Default,
+        EDlgOPOK = Default,
+        md_Cancel = CancelOperate,
+        CVM110_Update = UpdateData
     }
 
     /// <summary>
@@ -228,7 +234,18 @@ namespace quaveTia.Client.Common
         Operated = Worked,
         Accept = Worked,
         // 010
-        Ready = BeignWork, Done = Worked, Information = Worked
+        Ready = BeignWork, Done = Worked, Information = Worked,
+        // 028, 012: progress messages under their names
+        Running = Working,
+        EWork = Working,
+        EInfo = Working,
+        sMsg = Working,
+        iProgress = Working,
+        Completed = Worked,
+        ECompleted = Worked,
+        iSucceed = Worked,
+        Fail = FailWork,
+        Waitting = Wait
     }
 
     public enum ePromptType

@@ -5,8 +5,6 @@ using Albelia.Common.AppServices;
 using System.IO;
 using System.Windows.Forms;
 using Albelia.PartPlatform.Common;
-using Albelia.PartPlatform.Client.Services;
-using Albelia.PartPlatform.Common.Data;
 using quaveTia.Client.Common;
 using quaveTia.Common.Data;
 
@@ -74,6 +72,8 @@ namespace Albelia.PartPlatform.Client.PartService
         {
             // With no ARemoteObjConfig the name stays empty and the platform initialisation below
             // is skipped.
+            // In-process services get their role and data service as the base gives them
+            base.InitRemoteObject(ARemoteObject, ARemoteObjConfig, AType, ref AErrorObj);
             String m_DBName = String.Empty;
             if (ARemoteObjConfig != null)
             {
@@ -121,7 +121,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
             if (!String.IsNullOrEmpty(m_DBName))
             {
-                m_SysConfigRole.PlatformConfigManager.InitRemoteObject(m_SysConfigRole, ARemoteObject, ARemoteObjConfig, AType, m_DBName, ref AErrorObj);
+                ConfigManager.InitRemoteObject(m_SysConfigRole, ARemoteObject, ARemoteObjConfig, AType, m_DBName, ref AErrorObj);
             }
         }
 
