@@ -144,7 +144,8 @@ namespace Program.Tests
 	{
 		public readonly List<string> Shown = new List<string>();
 		/// <summary>The progress dialogs whose task ended (their titles at the end).</summary>
-		public readonly List<string> Progress = new List<string>();
+		/// (Any kept instance may close a dialog; the list is the process's.)
+		public static readonly List<string> Progress = new List<string>();
 		private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
 
 		public Part028Dialogs()
@@ -158,8 +159,9 @@ namespace Program.Tests
 					{
 						// a progress dialog: its task runs; Next is pressed once the task has ended
 						System.Windows.Forms.Control next = form.Controls["m_btnClose"];
-						if (next != null && next.Enabled && next.Text == CCommonOperation.LanguageConvert("下一步"))
+						if (form.Tag == null && next != null && next.Enabled && next.Text == CCommonOperation.LanguageConvert("下一步"))
 						{
+							form.Tag = Progress;
 							Progress.Add(form.Text);
 							((System.Windows.Forms.Button)next).PerformClick();
 						}
@@ -499,6 +501,7 @@ namespace Program.Tests
 			WithServer((port, server) =>
 			{
 				PublishBrand(server);
+				Part028Dialogs.Progress.Clear();
 				Part028Client client = new Part028Client(port);
 				// as CBrandConfigToolApplication.Login makes it
 				IBrandAppProvider brands = new CBrandAppProvider(client.Role.AppRole);
@@ -509,6 +512,8 @@ namespace Program.Tests
 				IBrandVersion version = new CBrandAppProvider(client.Role.AppRole).FindBrandVersion("B1");
 				Assert.Equal(version.InnerVersion, version.PublishVersion);
 				Assert.True(version.PublishVersion > 0);
+				// published behind its progress dialog, which the task's steps found again
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("厂牌发布完成") }, Part028Dialogs.Progress);
 				Assert.False(brands.BrandPublish("B1"));
 			});
 		}
@@ -856,15 +861,16 @@ public class WidthEngine : ISearchEnginePlugin
 			WithServer((port, server) =>
 			{
 				PublishBrand(server);
+				Part028Dialogs.Progress.Clear();
 				Part028Client client = new Part028Client(port);
 				// a table marked for copying that the server lacks: the copy fails, its dialog closes at once
 				Sql(server, "insert into T_BrandCopyTable (m_name, m_iscopy) values ('T_NoSuchTable', 1)");
 				Assert.False(client.Platform.Brands.CopyBrand("B1", "B2"));
-				Assert.Empty(client.Dialogs.Progress);
+				Assert.Empty(Part028Dialogs.Progress);
 
 				Sql(server, "update T_BrandCopyTable set m_name = 'T_Model_PartDefine'");
 				Assert.True(client.Platform.Brands.CopyBrand("B1", "B2"));
-				Assert.Equal(new[] { CCommonOperation.LanguageConvert("复制完成") }, client.Dialogs.Progress);
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("复制完成") }, Part028Dialogs.Progress);
 				DataTable copied = null;
 				server.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = 'B2'", ref copied);
 				Assert.Equal("Door", copied.Rows[0]["m_name"]);
