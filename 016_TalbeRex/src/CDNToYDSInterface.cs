@@ -12,10 +12,8 @@ namespace TalbeRex
     using System.Windows.Forms;
     using Albelia.BizPlatform.Client;
     using Albelia.Common.AppServices;
-    using Albelia.Common.Utility;
     using Albelia.PartPlatform.Client;
     using Albelia.PartPlatform.Common.PartModel;
-    using Albelia.SP.PartPlatform.Core;
 
     /// <summary>
     /// Init must run before any member that reads m_Application; until then those members throw
@@ -25,7 +23,7 @@ namespace TalbeRex
     public class CDNToYDSInterface : IDNToYDSInterface
     {
         private CBelreviaApplicationV2 m_Application;
-        private IDranoMexPathConfig m_AYSPCH;
+        private IDranoMexPathConfig m_AYSPCH = new DranoMexPathConfigHelper();
         /// <summary>
         /// GetPart checks this cache, keyed by menu key, before it creates any part.
         /// </summary>
@@ -432,7 +430,7 @@ namespace TalbeRex
 
         public string GetIOSearchDlgADURl(string AKey)
         {
-            return this.GetIOSearchDlgADURl(AKey);
+            return this.m_Application.GetIOSearchDlgADURl(AKey);
         }
     }
 }

@@ -10,14 +10,8 @@ using System.Runtime.InteropServices;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Attribute;
-using quaveTia.Common.AttrHelper;
 using quaveTia.Client.Common;
-using quaveTia.Client.Control;
-using quaveTia.Client.DBAccess;
-using quaveTia.Client.HelperContainer;
 
-using quaveTia.Helper.Language;
-using quaveTia.System.Security.SecurityManager;
 
 using Albelia.BizPlatform.Client;
 using Albelia.PartPlatform.Client;

@@ -66,7 +66,9 @@ namespace quaveTia.Common
 		Designer = 32,
 		iDesignOne = 33,
 		iPrint = 34,
-		SingleItem = 35
+		SingleItem = 35,
+		// 022: Belrevia, the design program's client exe
+		EXE = Client
 	}
 
 	/// <summary>
@@ -436,7 +438,9 @@ namespace quaveTia.Common
 		Experience = Associator,
 		User = Associator,
 		utDeveloper = Associator,
-		iSystem = LocalUser
+		iSystem = LocalUser,
+		// 022: Belrevia logs in with a member (remote) account
+		ESysUser_BackStageMan = Associator
 	}
 	
 	/// <summary>
@@ -525,7 +529,9 @@ namespace quaveTia.Common
 		pClient = 40,
 		pAppServer = 41,
 		// 010: the database manager (client/server)
-		C_S = 18
+		C_S = 18,
+		// 022: Belrevia, the design program's platform
+		Belrevia = 22
 	}
 
 	/// <summary>

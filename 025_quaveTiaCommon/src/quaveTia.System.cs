@@ -98,7 +98,9 @@ namespace quaveTia.Common
 		SBC_case = 3,
 		ProperCase = 4,
 		// 019: English
-		FromDBToLan2_1 = 5
+		FromDBToLan2_1 = 5,
+		// 022: simplified Chinese
+		Simple = SimplifiedChinese
 	}
 	#endregion
 
