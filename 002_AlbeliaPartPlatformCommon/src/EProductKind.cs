@@ -21,6 +21,10 @@ namespace Albelia.PartPlatform.Common
         /// 零件组类型
         /// </summary>
         PartGroup,
-        pkVirtualPackGroup
+        pkVirtualPackGroup,
+        // 026: the business parts' kinds (a box is a product; rooms and areas group a design)
+        ProductBox = Product,
+        Room = 10,
+        Area = 11
     }
 }

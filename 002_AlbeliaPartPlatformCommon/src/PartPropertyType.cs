@@ -35,6 +35,8 @@ namespace Albelia.PartPlatform.Common
         BOOLEAN = Boolean,
         ptReference = Reference,
         ReferenceProperty = Reference,
-        REFERENCE = Reference
+        REFERENCE = Reference,
+        // 026: a property row without its type
+        Unknow = 255
     }
 }

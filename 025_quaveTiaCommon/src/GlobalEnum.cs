@@ -66,7 +66,9 @@ namespace quaveTia.Common
 		Designer = 32,
 		iDesignOne = 33,
 		iPrint = 34,
-		SingleItem = 35
+		SingleItem = 35,
+		// 026: the business application server
+		BizServer = 36
 	}
 
 	/// <summary>
@@ -345,7 +347,9 @@ namespace quaveTia.Common
 		AccessV1 = MSACCESS,
 		msAccess = MSACCESS,
 		dnAccess = MSACCESS,
-		ppc_PartPlatform = MSACCESS
+		ppc_PartPlatform = MSACCESS,
+		// 026
+		Sql2000 = SQL2000, MsAccess = MSACCESS
 	}
 
 	/// <summary>
@@ -463,7 +467,9 @@ namespace quaveTia.Common
 		SingleMode = Standard,
 		Client = 10,
 		// 028: a browser/server client
-		EBSClient = 11
+		EBSClient = 11,
+		// 026: run inside the application server
+		Server = 12
 	}
 
 	/// <summary>
@@ -488,7 +494,9 @@ namespace quaveTia.Common
 	/// </summary>
 	public enum EditState {ds_New, ds_Delete, ds_Modified, ds_UnModified, ds_AllChanged, ds_All ,ds_UnKnow,
 		// 013: the deleted rows under their names
-		Deleted = ds_Delete, Remove = ds_Delete}
+		Deleted = ds_Delete, Remove = ds_Delete,
+		// 026
+		Edit = ds_Modified}
 
 	/// <summary>
 	/// 平台类型枚举
@@ -525,7 +533,9 @@ namespace quaveTia.Common
 		pClient = 40,
 		pAppServer = 41,
 		// 010: the database manager (client/server)
-		C_S = 18
+		C_S = 18,
+		// 026: the business platform (a local database, or SQL Server)
+		StandAlone = 19
 	}
 
 	/// <summary>
@@ -549,7 +559,9 @@ namespace quaveTia.Common
 		/// 未知
 		/// </summary>
 		Unknow,
-		Default = DB
+		Default = DB,
+		// 026: no compress flag (a local Access file is compacted whole)
+		None = 10
 	}
 
 	/// <summary>
@@ -668,7 +680,10 @@ namespace quaveTia.Common
 		DeveloperUser = 20,
 		OnDiggerUser = 21,
 		Vistor = 22,
-		cYPQK = 23
+		cYPQK = 23,
+		// 026: the business platform's kinds of user
+		Organ = 50, Business = 51, Coust = 52, ErpUser = 53, Kind_Client = 54, TradingPlatform = 55,
+		SelfUser = 56, ELUK_ENTERPRISE = 57, Designer = 58
 	}
 
 	/// <summary>

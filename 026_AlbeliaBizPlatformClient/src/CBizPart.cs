@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Data;
 using quaveTia.Common;
-using Albelia.Common.Utility;
 using Albelia.BizPlatform.Common;
 using Albelia.Common.AppServices;
 using Albelia.PartPlatform.Common;
@@ -725,13 +724,13 @@ namespace Albelia.BizPlatform.Client {
         #region 私有 处理PartDefine
         private string GetPartStringPropValue(IPart APart, string APropName) {
             string value = string.Empty;
-            APart.Properties.SafeGetValue<string>(
+            APart.Properties.SafeGetValue(
                 APropName, ref value);
             return value;
         }
         private double GetPartNumberPropValue(IPart APart, string APropName) {
             double value = 0;
-            APart.Properties.SafeGetValue<double>(
+            APart.Properties.SafeGetValue(
                 APropName, ref value);
             return value;
         }
@@ -804,7 +803,7 @@ namespace Albelia.BizPlatform.Client {
         /// </summary>
         private int GetConfigValue(IPart APart, IPartProperty PropDefine, string FiledValue) {
             string value = string.Empty;
-            if (APart.Properties.Find(FiledValue, ref PropDefine)) {
+            if (APart.Properties.Find(FiledValue, out PropDefine)) {
 
                 if (PropDefine.Value.ToString() == "0")
                     return 999;

@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Diagnostics;
-using Albelia.Common.Utility.Shared;
-using quaveTia.Brand.Client.CommonInterface;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.OOPAdapter;
-using quaveTia.Common.WebServiceClient;
-using quaveTia.Common.Security;
 using quaveTia.Common.Attribute;
 using quaveTia.Client.Common;
 
@@ -17,15 +12,10 @@ using Albelia.BizPlatform.Common.Interfaces;
 using System.Runtime.InteropServices;
 
 using Albelia.PartPlatform.Client;
-using quaveTia.Common.Communication;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
 
 
-using Albelia.SP.BizPlatform.ServiceInterfaces;
-using Albelia.SP.BizPlatform;
-using Albelia.SP.PartPlatform;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 using Albelia.BizPlatform.Client.Services;
 
 

@@ -182,7 +182,7 @@ namespace Albelia.BizPlatform.Client
                         ls_ID = ldrData["m_customer_id"].ToString();
                         // A customer already cached under the same id is kept as it is and is not
                         // overwritten by the server row.
-                        ls_Item = Find(ls_ID);
+                        ls_Item = Find((object)ls_ID);
 
                         if (ls_Item == null)
                         {
@@ -268,7 +268,7 @@ namespace Albelia.BizPlatform.Client
             else
             { 
                 //在本机电找到
-                ls_Result = Find(ACustomerID);
+                ls_Result = Find((object)ACustomerID);
                 // A customer fetched from the server is added to the cache and accepted. The next
                 // lookup finds it locally.
                 if (ls_Result == null)

@@ -5,9 +5,7 @@ using Albelia.BizPlatform.Client.Services;
 using Albelia.BizPlatform.Client;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using Albelia.BizPlatform.Client.BizPartDefines;
 using System.Runtime.InteropServices;
-using Albelia.BizPlatform.Client.Comm;
 
 namespace Albelia.BizPlatform.Client
 {
@@ -163,7 +161,7 @@ namespace Albelia.BizPlatform.Client
             // exception.
             if (ABuff != null)
             {
-                ExDataTable dtTable = GetNewIDSchema();
+                ExDataTable dtTable = GetNewIDSchema(CDocAreaTable.TableName);
                 dtTable.Vdata = ABuff;
                 if (dtTable.Rows.Count > 0)
                 {

@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 
-using Albelia.Common.Utility;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
@@ -34,7 +33,7 @@ namespace Albelia.BizPlatform.Client
     /// 
     /// 
     /// </summary>
-    interface IDocumentArea : IBizPartOperator, IDataRowHelper
+    interface IDocumentAreaInner : IBizPartOperator, IDataRowHelper
     {
         /// <summary>
         /// 业务分区的ID

@@ -2,13 +2,8 @@ using System;
 using System.Collections ;
 using quaveTia.Common ;
 using quaveTia.Client.Common;
-using Albelia.SP.PartPlatform.Core ;
 using Albelia.BizPlatform.Common;
-using Albelia.SP.Common.ServiceInterfaces;
 using System.Windows.Forms;
-using Albelia.Common.Utility;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
-using Albelia.SP.CommonLib;
 using Albelia.PartPlatform.Common.PartModel;
 
 namespace Albelia.BizPlatform.Client 

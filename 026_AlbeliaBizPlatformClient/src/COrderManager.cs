@@ -4,13 +4,7 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 
 using Albelia.BizPlatform.Common;
-using Albelia.SP.PartPlatform.Core;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
-using Albelia.SP.Common.ServiceInterfaces;
-using Albelia.SP.CommonLib;
 using Albelia.Common;
-using Albelia.Common.Utility;
 using System.Windows.Forms;
 using Albelia.BizPlatform.Client.Services;
 
@@ -187,7 +181,7 @@ namespace Albelia.BizPlatform.Client
                 ExDataTable T = S.QuerySpecifityOrder(AOrderID);
                 if (T != null)
                 {
-                    FillData(T);
+                    FillData(T, null);
                     // The lookup is restricted to the local user's organ code. A row the server
                     // returns for another organ fills the table but is not returned here.
                     X = FindObject(AOrderID);
@@ -263,7 +257,7 @@ namespace Albelia.BizPlatform.Client
                 ExDataTable T = S.QueryDesignerBill();
                 if (T != null)
                 {
-                    FillData(T);
+                    FillData(T, null);
                     // Gives an empty list when nothing has this status, and null only when there
                     // is no service or no table.
                     L = QueryOrderListByStatus(EOrderStatus.ReadyCreateOrder);
@@ -288,7 +282,7 @@ namespace Albelia.BizPlatform.Client
                 ExDataTable T = S.QueryOrderForAudit();
                 if (T != null)
                 {
-                    FillData(T);
+                    FillData(T, null);
                     L = QueryOrderListByStatus(EOrderStatus.UnAudit);
                 }
             }
@@ -311,7 +305,7 @@ namespace Albelia.BizPlatform.Client
                 ExDataTable T = S.QueryUnAuditOrder();
                 if (T != null)
                 {
-                    FillData(T);
+                    FillData(T, null);
                     L = QueryOrderListByStatus(EOrderStatus.Audited);
                 }
             }

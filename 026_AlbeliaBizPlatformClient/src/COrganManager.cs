@@ -3,13 +3,9 @@ using System.Data ;
 using quaveTia.Common ;
 using quaveTia.Common.Data ;
 using quaveTia.Client.Common ;
-using quaveTia.Client.PartPlatform ;
 using Albelia.Common ;
-using Albelia.Common.ExInterfaces ;
 using Albelia.BizPlatform.Common ;
 using Albelia.BizPlatform.Client ;
-using Albelia.BizPlatform.Modules.StockConstruct ;
-using Albelia.SP.BizPlatform.ServiceInterfaces ;
 
 namespace Albelia.BizPlatform.Client
 {

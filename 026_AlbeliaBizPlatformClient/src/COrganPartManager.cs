@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using quaveTia.Common;
-using quaveTia.Core;
-using quaveTia.Core.Client;
-using quaveTia.ClientCore;
 
 using Albelia;
 using Albelia.Common;
 using TalbeRex;
-using TalbeRex.Common;
 using Albelia.PartPlatform.Client;
 using Albelia.BizPlatform.Common;
 

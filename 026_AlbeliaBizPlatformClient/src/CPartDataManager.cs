@@ -3,22 +3,16 @@ namespace Albelia.BizPlatform.Client
     using quaveTia.Client.Common;
     using quaveTia.Common;
     using quaveTia.Common.Data;
-    using quaveTia.SharedV1.Common.Data;
     using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.Data;
     using Albelia.BizPlatform.Client.Services;
     using Albelia.BizPlatform.Common;
-    using Albelia.BizPlatform.StatConfig.Common;
-    using Albelia.BizPlatform.StockDefine.Common.Interface;
-    using Albelia.Common.Utility;
     using Albelia.PartPlatform.Client;
     using Albelia.PartPlatform.Common;
     using Albelia.PartPlatform.Common.PartModel;
     using Albelia.PartPlatform.Services;
-    using Albelia.SP.Common.ServiceInterfaces;
-    using Albelia.SP.PartPlatform.ServiceInterfaces;
 
     /// <summary>
     /// Client manager for the parts of one order document. It caches the document's part rows in

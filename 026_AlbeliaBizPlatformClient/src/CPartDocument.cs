@@ -5,8 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-using Albelia.Common.Entity;
-using Albelia.Common.CalcEngine;
 using Albelia.Framework.Client.Common;
 
 using quaveTia.Common;

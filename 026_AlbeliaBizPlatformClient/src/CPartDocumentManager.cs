@@ -6,7 +6,6 @@ using quaveTia.Common.Data;
 using quaveTia.Client;
 using Albelia.BizPlatform.Common;
 using Albelia.BizPlatform.Client.Services;
-using quaveTia.Client.Data.Localhost;
 using System.Runtime.InteropServices;
 
 namespace Albelia.BizPlatform.Client

@@ -7,11 +7,9 @@ using System.Data;
 using System.Text;
 
 using Albelia.BizPlatform.Common;
-using Albelia.Common.Utility;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
-using Albelia.SP.Common.ServiceInterfaces;
 
 using quaveTia.Common;
 using quaveTia.Common.Data;

@@ -3,18 +3,7 @@ using System.Data;
 using System.Runtime.InteropServices;
 using Albelia.BizPlatform.Client.Services;
 using Albelia.BizPlatform.Client;
-using Albelia.SP.BizPlatform.ServiceInterfaces.DataServ;
-using Albelia.SP.PartPlatform.ServiceInterfaces.DataServ;
-using Albelia.SP.BizPlatform;
-using Albelia.SP.BizPlatform.Consts;
-using Albelia.SP.BizPlatform.DataServ;
-using Albelia.SP.PartPlatform.Core;
-using Albelia.SP.PartPlatform.DataServ;
 using quaveTia.Common.Data;
-using Albelia.BizPlatform.Client.BizPartDefines;
-using Albelia.BizPlatform.Client.DBDefine;
-using Albelia.BizPlatform.Client.Comm;
-using Albelia.SP.PartPlatform;
 
 namespace Albelia.BizPlatform.Client
 {
@@ -266,7 +255,7 @@ namespace Albelia.BizPlatform.Client
             CheckError(m_ErrorObj);
 
             //2、添加成功从服务器返回数据中获取新工题对象的RID
-            ExDataTable dtTable = GetNewIDSchema();
+            ExDataTable dtTable = GetNewIDSchema(CProjectTable.TableName);
             dtTable.Vdata = ABuff;
             if (dtTable.Rows.Count > 0)
             {

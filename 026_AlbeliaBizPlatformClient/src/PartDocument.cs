@@ -3,11 +3,9 @@ using System.Data;
 using quaveTia.Common ;
 using quaveTia.Common.Data ;
 using quaveTia.Client.Common ;
-using quaveTia.Client.PartPlatform ;
 using Albelia.Common ;
 using Albelia.BizPlatform.Client.Services ;
 using Albelia.BizPlatform.Common ;
-using Albelia.BizPlatform.Modules.StockConstruct ;
 using System.Collections.Generic;
 
 namespace Albelia.BizPlatform.Client

@@ -212,7 +212,9 @@ namespace quaveTia.Client.Common
         emNone = Default,
         EDlgOPOK = Default,
         md_Cancel = CancelOperate,
-        CVM110_Update = UpdateData
+        CVM110_Update = UpdateData,
+        // 026: every dialog answer
+        DialogALL = 20
     }
 
     /// <summary>
@@ -245,7 +247,9 @@ namespace quaveTia.Client.Common
         ECompleted = Worked,
         iSucceed = Worked,
         Fail = FailWork,
-        Waitting = Wait
+        Waitting = Wait,
+        // 026
+        Complete = Worked
     }
 
     public enum ePromptType

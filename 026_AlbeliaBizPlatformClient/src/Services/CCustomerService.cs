@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using quaveTia.Common;
-using Albelia.SP.PartPlatform;
-using Albelia.SP.BizPlatform;
-using Albelia.PartPlatform.Core.PartModel;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
 using Albelia.BizPlatform.Common.Interfaces;
 
 namespace Albelia.BizPlatform.Client.Services

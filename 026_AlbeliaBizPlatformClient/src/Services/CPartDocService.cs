@@ -6,7 +6,6 @@ using quaveTia.Common ;
 using quaveTia.Common.Data ;
 using quaveTia.Client.Common ;
 using Albelia.Common ;
-using Albelia.BizPlatform.IVI ;
 using Albelia.BizPlatform.Client ;
 using Albelia.BizPlatform.Common ;
 using Albelia.BizPlatform.Common.Interfaces ;

@@ -8,9 +8,7 @@ using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Client.Common;
 
-using Albelia.Common.Utility;
 using Albelia.BizPlatform.Common.Interfaces;
-using Albelia.SP.BizPlatform.ServiceInterfaces;
 using Albelia.PartPlatform.Common.Interfaces;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Remoting.Lifetime;
 using System.Runtime.Remoting.Messaging;
 
-using TalbeRex.BizPlatform.StockManager;
 using Albelia.BizPlatform.Client;
 using Albelia.BizPlatform.Client.Services;
 using Albelia.BizPlatform.Common;
@@ -12,8 +11,6 @@ using Albelia.BizPlatform.Common.Interfaces;
 using quaveTia.Client.Common;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.Log;
-using Albelia.Common.MessageManager;
 
 namespace Albelia.BizPlatform.Client.Services
 {

@@ -22,6 +22,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         bool FindElementByID(string APartID, out IPart AElement);
         int AccessoryCount { get; }
         IPart Accessories(int index);
+        void AddAccessory(IPart accessory);
         IPartShapeList Shapes { get; }
         IRootSpace RootSpace { get; set; }
         // as 028 CPartPlatform and CProductStyle load, persist and store parts

@@ -32,7 +32,9 @@ namespace Albelia.BizPlatform.Common
         ///所有单据状态
         ///</summary>
         All = 99,
-        osNone = UnKnow
+        osNone = UnKnow,
+        // 026: a new bill (no status yet), in design, submitted and audited under their names
+        New = UnKnow, Designing = Designer, ReadyCreateOrder = Designer, Saved = Commit, UnAudit = Commit, Audited = Audit
     }
     #endregion
     /// <summary>
