@@ -167,6 +167,8 @@ namespace quaveTia.Common
         /// <returns></returns>
         public static string StaticReadString(string AIniFile, string ASection, string AIdent, string ADefaultValue)
         {
+            // a file that is not there gives the default, as GetPrivateProfileString does (and kernel32, which Mono lacks, is not called)
+            if (!System.IO.File.Exists(AIniFile)) return (ADefaultValue ?? string.Empty).Trim();
             byte[] vReturnStr = new byte[65535];//缓冲区已提到足够大,不用担心装不下(一般配置文件没有这么大. 
             int vk = GetPrivateProfileString(ASection, AIdent, ADefaultValue, vReturnStr, vReturnStr.GetUpperBound(0), AIniFile);
             string vStr = System.Text.Encoding.GetEncoding(0).GetString(vReturnStr);

@@ -227,7 +227,7 @@ namespace Albelia.BizPlatform.Client
                 m_AppConfigManager = m_ConfigManager.GetPlatformConfig(ASysConfigRole);
 
                 //增加文件检查功能
-                if (Convert.ToString(m_AppConfigManager.DBInfo.DBMSName) == EDatabaseName.Access.ToString())
+                if (m_AppConfigManager.DBInfo.DBMSID == EDatabaseName.Access)
                 {
                     // The configured file name is replaced: DBName "Shop" becomes
                     // <BizPlatformPath>\Data\Shop.mdb. Must run before CheckBizDB, which restores
@@ -440,7 +440,7 @@ namespace Albelia.BizPlatform.Client
                     // The length test keeps Substring(0, 3) from throwing on short names.
                     if (!CCommonOperation.SameText(fileItem, ASourceFile) &&
                         shortName.Length >= 3 &&
-                        CCommonOperation.SameText(shortName.Substring(0, 3), "MILETEC") &&
+                        CCommonOperation.SameText(shortName.Substring(0, 3), "YRS") &&
                         CCommonOperation.SameText(Path.GetExtension(fileItem), ".mdb"))
                     {
                         ret.Add(fileItem);

@@ -898,7 +898,8 @@ CREATE TABLE IF NOT EXISTS T_Part_Property (
     m_type int,
     m_bool_value bit,
     m_number_value float,
-    m_string_value varchar(255)
+    m_string_value varchar(255),
+    m_reference_value varchar(255)
 );
 CREATE TABLE IF NOT EXISTS T_Order (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -1096,4 +1097,16 @@ CREATE TABLE IF NOT EXISTS T_WebCatalog (
 );
 CREATE TABLE IF NOT EXISTS T_RequestWebParams (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_catalog_id varchar(50), m_name varchar(50), m_value varchar(255)
+);
+
+-- 026: the process analysis' cutting files of a design bill's boards (029 TProcessAnalyseFile)
+CREATE TABLE IF NOT EXISTS T_ProcessAnalyseFile (
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_organ_code varchar(255),
+    m_doc_token varchar(255),
+    m_partdoc_id varchar(255),
+    m_part_id varchar(255),
+    m_topface_cnc_file blob,
+    m_bottom_face_cnc_file blob,
+    m_file_ext_name varchar(50)
 );

@@ -328,12 +328,13 @@ namespace quaveTia.Client.Common
         {
             // Any type other than application or biz is looked up among the partial roles. The
             // organisation manager runs on its application's platform.
+            // The stand-alone business platform (026 CBizPlatform) runs on the biz platform.
             ISysConfigRole sSysConfigRole = null;
             if (APlatformType == EPlatformType.Application || APlatformType == EPlatformType.OrganManager)
             {
                 sSysConfigRole = QueryAppPlatformConfigRole(AppRole);
             }
-            else if (APlatformType == EPlatformType.BizPlatform)
+            else if (APlatformType == EPlatformType.BizPlatform || APlatformType == EPlatformType.StandAlone)
             {
                 sSysConfigRole = QueryBizPlatformConfigRole(AppRole);
             }

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Albelia.BizPlatform.Client;
+using Albelia.PartPlatform.Client;
+using Microsoft.Win32;
+using quaveTia.Client.Common;
+using quaveTia.Common;
+using quaveTia.Common.Data;
+using Server;
+using Xunit;
+
+namespace Program.Tests
+{
+	/// <summary>
+	/// The business platform as 022's CBelreviaApplicationV2.Login leaves it once the token check has
+	/// passed: the application's role over the shipped client config (its server at the port given),
+	/// its local user (an organ's client user) and the logged-in user, from whom the platform is made
+	/// (new CBizPlatform(user)). The business platform's folder (HKLM\SoftWare\PridaLin\BizPlatform
+	/// Path) holds the shipped sp\BizPlatform.spf and the local database Data\YRSDB.mdb, as the
+	/// database manager leaves it.
+	/// </summary>
+	public class Part026Client
+	{
+		public readonly string BizDir = Path.Combine(Path.GetTempPath(), "part026_" + Guid.NewGuid().ToString("N"));
+		public readonly IAppRole App;
+		public readonly IUserInfo Local;
+		public readonly IUserInfo User;
+		public CBizPlatform Platform;
+		public const string Organ = "O26";
+
+		public string DB
+		{
+			get { return Path.Combine(BizDir, "Data", "YRSDB.mdb"); }
+		}
+
+		public string Backup
+		{
+			get { return Path.Combine(BizDir, "Data", "YRSDB_" + DateTime.Now.ToString("yyyyMMdd") + ".mdb"); }
+		}
+
+		public Part026Client(int APort, string AAppName = "Part026")
+		{
+			Assert.NotNull(Part017Tests.App);
+			string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+			Directory.CreateDirectory(Path.Combine(BizDir, "sp"));
+			Directory.CreateDirectory(Path.Combine(BizDir, "Data"));
+			File.WriteAllText(Path.Combine(BizDir, "sp", "BizPlatform.spf"), File.ReadAllText(Path.Combine(baseDir, "Client/Config/BizPlatform/sp/BizPlatform.spf"))
+				.Replace("Port=\"8085\"", "Port=\"" + APort + "\""));
+			string common = Path.Combine(BizDir, "CommonConfig.ycf");
+			File.WriteAllText(common, File.ReadAllText(Path.Combine(baseDir, "Client/Config/common/CommonConfig.ycf")).Replace("Port=\"8085\"", "Port=\"" + APort + "\""));
+			Registry.SetValue(@"HKEY_LOCAL_MACHINE\SoftWare\PridaLin\BizPlatform", "Path", BizDir);
+			CreateDB(DB);
+
+			App = new CClientAppRole(AAppName, EAppType.Client, new CHelperContainer());
+			ISysConfigRole appConfig = CPublicConfingManager.RegisterPlatformConfig(App, EPlatformType.Application, common);
+			CPublicConfingManager.RegisterPlatformConfig(App, EPlatformType.PartPlatform, common);
+			CPrivateUserManager users = (CPrivateUserManager)App.UserManager;
+			users.SysConfigRole = appConfig;
+			Local = users.RegisterUser("l026", string.Empty, App, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+			Local.OrganCode = Organ;
+			Local.LocalUserKind = ELocalUserKind.Kind_Client;
+			User = users.RegisterUser("u026", string.Empty, App, ESysUserType.NormalUser, EPlatformType.PartPlatform, string.Empty);
+			User.OrganCode = Organ;
+			User.IsLogined = true;
+		}
+
+		/// <summary>The platform as the login makes it.</summary>
+		public CBizPlatform Start()
+		{
+			Platform = new CBizPlatform(User);
+			return Platform;
+		}
+
+		/// <summary>An Access file (the data stand-in's SQLite) with one table.</summary>
+		public static void CreateDB(string AFile)
+		{
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = AFile;
+			using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+			{
+				Assert.True(data.CreateDataBase(AFile));
+				long affected;
+				data.Execute("create table T_Local (m_name varchar(50), m_data blob)", out affected);
+			}
+		}
+
+		public static long Execute(string AFile, string ASql)
+		{
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = AFile;
+			using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+			{
+				long affected;
+				data.Execute(ASql, out affected);
+				return affected;
+			}
+		}
+	}
+
+	[Collection("WinForms")]
+	public class Part026Tests
+	{
+		private static void WithServer(Action<int, IDataAccess> AJob)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "part026s_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string config = Path.Combine(dir, "Server.config");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			int port = ServerStartTests.FreePort();
+			CServerHost host = new CServerHost();
+			host.Start(config, port);
+			CDBInfo info = new CDBInfo();
+			info.DBMSID = EDatabaseName.MSACCESS;
+			info.FileName = Path.Combine(dir, "Server.db");
+			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
+			try
+			{
+				AJob(port, data);
+			}
+			finally
+			{
+				data.Dispose();
+				host.Stop();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void PlatformStart_OpensTheLocalDatabase_BacksItUpCompactsAndRestoresIt()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				// rows written and deleted leave free pages that a compaction gives back
+				Part026Client.Execute(client.DB, "insert into T_Local (m_name, m_data) values ('keep', zeroblob(1000))");
+				Part026Client.Execute(client.DB, "insert into T_Local (m_name, m_data) values ('gone', zeroblob(400000))");
+				Part026Client.Execute(client.DB, "delete from T_Local where m_name = 'gone'");
+				long before = new FileInfo(client.DB).Length;
+
+				CBizPlatform platform = client.Start();
+				Assert.NotNull(platform.ProjectManager);
+				Assert.NotNull(platform.CustomerManager);
+				Assert.NotNull(platform.OrderManager);
+				Assert.True(File.Exists(client.Backup));
+				Assert.True(new FileInfo(client.DB).Length < before);
+
+				// the database lost: the next start restores today's backup
+				File.Delete(client.DB);
+				client.Start();
+				Assert.True(File.Exists(client.DB));
+				Assert.Equal(1, Part026Client.Execute(client.DB, "update T_Local set m_name = 'kept' where m_name = 'keep'"));
+			});
+		}
+	}
+}
