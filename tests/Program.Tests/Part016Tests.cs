@@ -57,22 +57,22 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// Belrevia (022) as its login leaves it past the token check: the role over the shipped client
-	/// config (server at APort), the logged-in user with the login reply's activated brands, the
-	/// business platform made from that user, and the menus of the default brand (the one the code
-	/// picks for the config's language) read, as CBelreviaApplicationV2.Login does. The base
-	/// constructor's Init finds no CApplication attribute on this subclass and sets nothing.
+	/// Belrevia (022) as its login leaves it past the token check (CBelreviaApplicationV2.Login): the
+	/// application's role over the shipped client config (server at APort), the logged-in user with
+	/// the login reply's activated brands, the business platform made from that user (Part026Client),
+	/// and the menus of the default brand (the one the code picks for the config's language) read.
+	/// The base constructor's Init finds no CApplication attribute on this subclass and sets nothing.
 	/// </summary>
 	public class Part022App : CBelreviaApplicationV2
 	{
 		/// <summary>The brand whose catalog the login reads for simplified Chinese, the shipped config's language.</summary>
 		public const string DefaultBrand = "b1dbd956-8b84-4215-ae87-23d86a14f11a";
-		public readonly Part028Client Client;
+		public readonly Part026Client Client;
 
 		public Part022App(int APort, params string[] AActivatedBrands)
 		{
-			Client = new Part028Client(APort, "Belrevia", ELocalUserKind.SingleUser, AActivatedBrands);
-			m_SysConfigRole = Client.Role;
+			Client = new Part026Client(APort, "Belrevia");
+			m_SysConfigRole = CPublicConfingManager.QueryConfigRole(Client.App, EPlatformType.Application);
 			m_UserInfo = Client.User;
 			// the login reply the user manager keeps: the activated brands
 			ExDataSet reply = new ExDataSet();
@@ -85,10 +85,9 @@ namespace Program.Tests
 			}
 			reply.Tables.Add(activated);
 			m_UserInfo.UserData = reply.Vdata;
-			Set("m_BizPlatform", new CBizPlatform(m_UserInfo));
-			DataTable brands = ExDataSet.SetData(m_UserInfo.UserData).Tables["T_UserActivateBrands"];
-			Set("m_UserActivateBrand", brands);
-			if (brands.Rows.Count > 0)
+			Set("m_BizPlatform", Client.Start());
+			Set("m_UserActivateBrand", activated);
+			if (activated.Rows.Count > 0)
 			{
 				typeof(CBelreviaApplicationV2).GetMethod("TransactProductCatalog", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(this, new object[] { DefaultBrand });
 			}
