@@ -183,6 +183,11 @@ namespace Program.Tests
 				Assert.Equal("B1", app.GetBrandID(ExDataSet.SetData(app.Client.User.UserData).Tables["T_UserActivateBrands"]));
 				Assert.Equal(app.Client.User.LoginName + ";" + new CHelperContainer().SecurityManager.Get_MD5_Method2(DateTime.Now.ToString("yyyy-MM-dd")), design.AccountsServerInfo);
 				Assert.Same(app.BizPlatform, design.BizPlatform);
+				// a passed login is kept: no dialog, no second check
+				using (new Part028Dialogs())
+				{
+					Assert.True(design.Login(string.Empty));
+				}
 				Assert.NotNull(design.BizPlatform.PartPlatform);
 			});
 		}
