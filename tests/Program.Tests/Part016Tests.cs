@@ -107,32 +107,27 @@ namespace Program.Tests
 		[Fact]
 		public void DesignHost_InitCreatesBelrevia_AndItsLoginStopsAtTheTokenCheck()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "part016_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), Path.Combine(dir, "Server.config"));
-			int port = ServerStartTests.FreePort();
-			CServerHost host = new CServerHost();
-			host.Start(Path.Combine(dir, "Server.config"), port);
-			// Belrevia's own config in its folder, which the example names: Config beside it
-			string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, "Belrevia.ycf");
-			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
-				.Replace("Port=\"8085\"", "Port=\"" + port + "\""));
-			AppDomain domain = AppDomain.CreateDomain("DesignHost", null, AppDomain.CurrentDomain.SetupInformation);
-			try
+			WithServer((port, server) =>
 			{
-				Part017Tests.AddAccount(port, "user16", "secret16");
-				DesignHostDriver driver = (DesignHostDriver)domain.CreateInstanceAndUnwrap(typeof(DesignHostDriver).Assembly.FullName, typeof(DesignHostDriver).FullName);
-				// the sign-in server accepts the account; the token check refuses: no message, one dialog
-				Assert.Equal("1|" + CLoginMessageKey.MsgFailLogin + "|1|", driver.Run("user16", "secret16"));
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-				host.Stop();
-				File.Delete(config);
-				File.Delete(Path.Combine(Path.GetDirectoryName(config), "Data", "Belrevia_UserData.dat"));
-				Directory.Delete(dir, true);
-			}
+				// Belrevia's own config in its folder, which the example names: Config beside it
+				string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, "Belrevia.ycf");
+				File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
+					.Replace("Port=\"8085\"", "Port=\"" + port + "\""));
+				AppDomain domain = AppDomain.CreateDomain("DesignHost", null, AppDomain.CurrentDomain.SetupInformation);
+				try
+				{
+					Part017Tests.AddAccount(port, "user16", "secret16");
+					DesignHostDriver driver = (DesignHostDriver)domain.CreateInstanceAndUnwrap(typeof(DesignHostDriver).Assembly.FullName, typeof(DesignHostDriver).FullName);
+					// the sign-in server accepts the account; the token check refuses: no message, one dialog
+					Assert.Equal("1|" + CLoginMessageKey.MsgFailLogin + "|1|", driver.Run("user16", "secret16"));
+				}
+				finally
+				{
+					AppDomain.Unload(domain);
+					File.Delete(config);
+					File.Delete(Path.Combine(Path.GetDirectoryName(config), "Data", "Belrevia_UserData.dat"));
+				}
+			});
 		}
 
 		private static void WithServer(Action<int, IDataAccess> AJob)
