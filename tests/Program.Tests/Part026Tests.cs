@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using Albelia.BizPlatform.Client;
 using Albelia.PartPlatform.Client;
+using Albelia.PartPlatform.Common;
+using Albelia.PartPlatform.Common.PartModel;
 using Microsoft.Win32;
 using quaveTia.Client.Common;
 using quaveTia.Common;
@@ -154,6 +156,131 @@ namespace Program.Tests
 				client.Start();
 				Assert.True(File.Exists(client.DB));
 				Assert.Equal(1, Part026Client.Execute(client.DB, "update T_Local set m_name = 'kept' where m_name = 'keep'"));
+			});
+		}
+
+		private static DataTable Rows(IDataAccess AServer, string ASql)
+		{
+			DataTable table = null;
+			AServer.GetDataTable(ASql, ref table);
+			return table;
+		}
+
+		[Fact]
+		public void Projects_AddedSavedFoundAndRemoved_AtTheServer()
+		{
+			WithServer((port, server) =>
+			{
+				IProjectManager projects = new Part026Client(port).Start().ProjectManager;
+				IProject kitchen = projects.CreateProject("Kitchen");
+				kitchen.Code = "K1";
+				Assert.True(projects.Add(kitchen));
+				Assert.False(string.IsNullOrEmpty(kitchen.ID));
+				kitchen.Name = "Kitchen two";
+				Assert.True(projects.Save(kitchen));
+				Assert.Equal("Kitchen two", Rows(server, "select m_name from T_Project").Rows[0][0]);
+
+				// another login's platform loads it from the server
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				Assert.Equal("K1", again.QueryProjectByID(kitchen.ID).Code);
+				Assert.True(projects.Remove(kitchen));
+				Assert.Equal(0, Rows(server, "select * from T_Project").Rows.Count);
+			});
+		}
+
+		[Fact]
+		public void QuoteDocuments_AddedToAProject_AreFoundByTheColligateQuery()
+		{
+			WithServer((port, server) =>
+			{
+				IProjectManager projects = new Part026Client(port).Start().ProjectManager;
+				IProject project = projects.CreateProject("Hall");
+				Assert.True(projects.Add(project));
+				IPartDocument bill = project.CreatePartDocument();
+				bill.Name = "Hall quote";
+				bill.Code = "Q1";
+				Assert.True(project.Add(bill));
+				Assert.Equal(Part026Client.Organ, Rows(server, "select m_organ_code from T_PartDocument").Rows[0][0]);
+
+				IDataParameterList keys = new CDataParameterList();
+				IExDataParameter key = new CExDataParameter();
+				key.DbTypeName = typeof(string).Name;
+				key.ParameterName = "design_bill";
+				key.Value = bill.ID;
+				keys.Add(key);
+				// another login's platform finds it by the query's keys
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				IProject hall = again.QueryProjectByID(project.ID);
+				hall.ColligateQuery(keys);
+				Assert.Equal(1, hall.PartDocCount);
+				Assert.Equal("Hall quote", hall[0].Name);
+				key.Value = "none";
+				hall.ColligateQuery(keys);
+				Assert.Equal(0, hall.PartDocCount);
+			});
+		}
+
+		/// <summary>A project with a quote document of the platform's organ.</summary>
+		private static IPartDocument NewBill(CBizPlatform APlatform, string AName)
+		{
+			IProject project = APlatform.ProjectManager.CreateProject(AName);
+			Assert.True(APlatform.ProjectManager.Add(project));
+			IPartDocument bill = project.CreatePartDocument();
+			bill.Name = AName;
+			bill.Code = AName;
+			Assert.True(project.Add(bill));
+			return bill;
+		}
+
+		private static IPart Part(string ACode, string AName, EProductKind AKind)
+		{
+			CPartDefine define = new CPartDefine();
+			define.BrandID = "B26";
+			define.Code = ACode;
+			define.Name = AName;
+			define.ProductKind = AKind;
+			return define.CreatePart();
+		}
+
+		/// <summary>A cabinet (a product group) of a side and a door, as the designer adds them to the area.</summary>
+		private static IBizPart Cabinet(IDocumentArea AArea, double ACount)
+		{
+			IBizPart cabinet = AArea.CreateBizPart(null, Part("C1", "Cabinet", EProductKind.ProductGroup), ACount);
+			AArea.CreateBizPart(cabinet, Part("S1", "Side", EProductKind.Part), 2);
+			AArea.CreateBizPart(cabinet, Part("D1", "Door", EProductKind.Part), 1);
+			return cabinet;
+		}
+
+		[Fact]
+		public void DocumentAreas_AndTheirBusinessPartTree_AreSavedAndLoadedAgain()
+		{
+			WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Kitchen");
+				IDocumentArea area = bill.CreateDocArea();
+				area.Name = "North wall";
+				Assert.True(bill.Add(area));
+				// the designer opens the area (its parts, none yet, read from the server) and adds a cabinet
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 2);
+				Assert.True(area.AddBizPart(cabinet));
+				Assert.Equal(2, cabinet.ElementCount);
+
+				// another login reads the area and its parts from the server
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				IPartDocument readBill = again.QueryProjectByID(bill.ProjectID).QuerySpecifityDocument(bill.ID);
+				Assert.Equal(1, readBill.Count);
+				IDocumentArea read = readBill[0];
+				Assert.Equal("North wall", read.Name);
+				Assert.True(read.Load());
+				Assert.Equal(1, read.Count);
+				IBizPart readCabinet = read[0];
+				Assert.Equal("Cabinet", readCabinet.Name);
+				Assert.Equal(new[] { "Door", "Side" }, Enumerable.Range(0, readCabinet.ElementCount).Select(i => readCabinet.Elements(i).Name).OrderBy(n => n).ToArray());
 			});
 		}
 	}
