@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Albelia.BizPlatform.Client;
+using Albelia.BizPlatform.Common;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
@@ -32,6 +33,7 @@ namespace Program.Tests
 		public readonly IUserInfo User;
 		public CBizPlatform Platform;
 		public const string Organ = "O26";
+		public const string Employee = "E26";
 
 		public string DB
 		{
@@ -43,7 +45,7 @@ namespace Program.Tests
 			get { return Path.Combine(BizDir, "Data", "YRSDB_" + DateTime.Now.ToString("yyyyMMdd") + ".mdb"); }
 		}
 
-		public Part026Client(int APort, string AAppName = "Part026")
+		public Part026Client(int APort, ELocalUserKind AKind = ELocalUserKind.Kind_Client, string AAppName = "Part026")
 		{
 			Assert.NotNull(Part017Tests.App);
 			string baseDir = AppDomain.CurrentDomain.BaseDirectory;
@@ -61,9 +63,19 @@ namespace Program.Tests
 			CPublicConfingManager.RegisterPlatformConfig(App, EPlatformType.PartPlatform, common);
 			CPrivateUserManager users = (CPrivateUserManager)App.UserManager;
 			users.SysConfigRole = appConfig;
-			Local = users.RegisterUser("l026", string.Empty, App, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+			// the licences of the login reply: the user's employee code
+			ExDataSet licences = new ExDataSet();
+			ExDataTable info = new ExDataTable("T_UserInfo");
+			foreach (string column in new[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code", "m_employee_code" })
+			{
+				info.Columns.Add(column, typeof(string));
+			}
+			info.Rows.Add("1", "", "A26", AAppName, "l026", "", "", "l026", "l026", "", "", Employee);
+			licences.Tables.Add(info);
+			Local = users.RegisterUser("l026", string.Empty, App, ESysUserType.Executive, EPlatformType.Application, licences.Vdata);
 			Local.OrganCode = Organ;
-			Local.LocalUserKind = ELocalUserKind.Kind_Client;
+			// a client user keeps its design bills at the server under its organ; an organ user its customers
+			Local.LocalUserKind = AKind;
 			User = users.RegisterUser("u026", string.Empty, App, ESysUserType.NormalUser, EPlatformType.PartPlatform, string.Empty);
 			User.OrganCode = Organ;
 			User.IsLogined = true;
@@ -281,6 +293,74 @@ namespace Program.Tests
 				IBizPart readCabinet = read[0];
 				Assert.Equal("Cabinet", readCabinet.Name);
 				Assert.Equal(new[] { "Door", "Side" }, Enumerable.Range(0, readCabinet.ElementCount).Select(i => readCabinet.Elements(i).Name).OrderBy(n => n).ToArray());
+			});
+		}
+
+		[Fact]
+		public void Orders_AppliedForAuditedAndQueried()
+		{
+			WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Bedroom");
+				Assert.True(bill.ReferOrder());
+				DataRow order = Rows(server, "select * from T_Order").Rows[0];
+				Assert.Equal(bill.ID, order["m_design_bill_id"]);
+				Assert.Equal(Part026Client.Employee, order["m_apply_man_code"]);
+				// sent again while it waits for audit: refused
+				Assert.False(bill.ReferOrder());
+
+				IOrderManager orders = platform.OrderManager;
+				IPartDocList waiting = orders.QueryAuditOrder();
+				Assert.Equal(1, waiting.Count);
+				Assert.True(orders.AbandonToAudit(waiting[0]));
+				Assert.Equal((int)EOrderStatus.Audited, waiting[0].OrderStatus);
+				// an audited order is not cancelled
+				Assert.False(orders.CancelOrder(waiting[0]));
+				Assert.Equal(1, orders.QueryUnAuditOrder().Count);
+				Assert.Equal(0, orders.QueryAuditOrder().Count);
+
+				IDataParameterList keys = new CDataParameterList();
+				IExDataParameter key = new CExDataParameter();
+				key.DbTypeName = typeof(string).Name;
+				key.ParameterName = "design_bill";
+				key.Value = bill.ID;
+				keys.Add(key);
+				IPartDocList found = orders.ColligateQuery(keys);
+				Assert.Equal("Bedroom", found[0].Name);
+			});
+		}
+
+		[Fact]
+		public void Customers_AddedFoundAndSearched()
+		{
+			WithServer((port, server) =>
+			{
+				ICustomerManager customers = new Part026Client(port, ELocalUserKind.Organ).Start().CustomerManager;
+				ICustomer smith = customers.Create();
+				smith.Code = "C01";
+				smith.Name = "Smith";
+				smith.Phone = "5550100";
+				Assert.True(customers.Add(smith));
+				ICustomer jones = customers.Create();
+				jones.Code = "C02";
+				jones.Name = "Jones";
+				Assert.True(customers.Add(jones));
+				smith.Mobile = "13900000001";
+				Assert.True(customers.Save(smith));
+				Assert.Equal(Part026Client.Organ, Rows(server, "select m_organ_code from T_Customer where m_code = 'C01'").Rows[0][0]);
+
+				// another login loads them from the server
+				ICustomerManager again = new Part026Client(port, ELocalUserKind.Organ).Start().CustomerManager;
+				again.Load();
+				Assert.Equal(2, again.Count);
+				Assert.Equal("13900000001", again.QueryCustomerByCode("C01", null).Mobile);
+				// a code another customer holds is found, the customer's own is not
+				ICustomer readSmith = again.QueryCustomerByID(smith.CustomerID);
+				Assert.Null(again.QueryCustomerByCode("C01", readSmith));
+				ICustomerList blur = again.BlurQuery(eCustomerFiled.Name, "Jo");
+				Assert.Equal(1, blur.Count);
+				Assert.Equal("C02", blur[0].Code);
 			});
 		}
 	}

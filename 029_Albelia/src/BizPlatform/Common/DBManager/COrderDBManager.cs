@@ -153,8 +153,8 @@ namespace Albelia.BizPlatform.Common.DBManager
 						DataRow row = table.NewRow();
 						row.ItemArray = bill.Rows[0].ItemArray;
 						row["m_organ_code"] = AOrganCode;
-						row[TOrderFieldDefine.OrderID] = Guid.NewGuid().ToString();
-						row[TOrderFieldDefine.OrderCode] = "D" + bill.Rows[0]["m_code"];
+						// the order's number is its ID and its code (026 COrderManager finds an order by its code among the IDs)
+						row[TOrderFieldDefine.OrderID] = row[TOrderFieldDefine.OrderCode] = "O" + AOrderID;
 						row[TOrderFieldDefine.ApplyManCode] = AEmpCode;
 						row[TOrderFieldDefine.ApplyDate] = DateTime.Now;
 						row[TOrderFieldDefine.DesignBillID] = AOrderID;
