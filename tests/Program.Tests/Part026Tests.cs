@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Albelia.BizPlatform.Client;
 using Albelia.BizPlatform.Common;
+using Albelia.BizPlatform.Client.Services;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
@@ -361,6 +362,46 @@ namespace Program.Tests
 				ICustomerList blur = again.BlurQuery(eCustomerFiled.Name, "Jo");
 				Assert.Equal(1, blur.Count);
 				Assert.Equal("C02", blur[0].Code);
+			});
+		}
+
+		private static IDataParameterList Keys(string AName, object AValue)
+		{
+			IDataParameterList keys = new CDataParameterList();
+			IExDataParameter key = new CExDataParameter();
+			key.DbTypeName = AValue.GetType().Name;
+			key.ParameterName = AName;
+			key.Value = AValue;
+			keys.Add(key);
+			return keys;
+		}
+
+		[Fact]
+		public void QuotePriceBill_IsCreatedFromTheDesignBill_AndPrintedThroughTheReportService()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				CBizPlatform platform = client.Start();
+				IPartDocument bill = NewBill(platform, "Study");
+				IDocumentArea area = bill.CreateDocArea();
+				area.Name = "Desk";
+				Assert.True(bill.Add(area));
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 2);
+				cabinet.Price = 150;
+				cabinet.Money = 300;
+				cabinet.IsQuotePrice = true;
+				Assert.True(area.AddBizPart(cabinet));
+
+				string quote = bill.CreateQuotePriceBill(bill.ID, bill.ID);
+				Assert.False(string.IsNullOrEmpty(quote));
+				// the print reads the bill's lines through the report service
+				CQuotePriceBillClientService print = new CQuotePriceBillClientService(CPublicConfingManager.QueryConfigRole(client.App, EPlatformType.BizPlatform), null);
+				IClientDataTable lines = print.Select("select m_name, m_money from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Keys("quotebill_id", quote));
+				IClientDataRow line = Enumerable.Range(0, lines.RowCount).Select(i => lines.GetRow(i)).Single(r => "Cabinet".Equals(r.GetValue("m_name")));
+				Assert.Equal(300.0, Convert.ToDouble(line.GetValue("m_money")));
+				Assert.Equal(0, print.Select("select m_name from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Keys("quotebill_id", "none")).RowCount);
 			});
 		}
 	}
