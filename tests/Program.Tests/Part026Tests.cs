@@ -404,5 +404,42 @@ namespace Program.Tests
 				Assert.Equal(0, print.Select("select m_name from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Keys("quotebill_id", "none")).RowCount);
 			});
 		}
+
+		[Fact]
+		public void ProcessModeAnalysis_WritesTheBoardsCuttingFiles_AndTheComponentsModesAreRead()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				CBizPlatform platform = client.Start();
+				IPartDocument bill = NewBill(platform, "Wardrobe");
+				// a board and a handle of the bill, as the partition leaves them at the server, and the board's modes
+				long affected;
+				server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_part_id, m_code, m_name, m_final_length, m_final_width, m_thickness, m_line_hole, m_slot) values ('{0}', '{1}', 'BD1', 'S1', 'Side', 720, 560, 18, '32,37;64,37', '0,100,720,100')", Part026Client.Organ, bill.ID), out affected);
+				server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_part_id, m_code, m_name) values ('{0}', '{1}', 'HD1', 'H1', 'Handle')", Part026Client.Organ, bill.ID), out affected);
+				server.Execute(string.Format("insert into T_Part_ProcessMode (m_organ_code, m_partdoc_id, m_part_id, m_owner_component_id, m_name, m_process_mode) values ('{0}', '{1}', 'PM1', 'BD1', 'Edge', 'band')", Part026Client.Organ, bill.ID), out affected);
+				string app = Path.Combine(client.BizDir, "App");
+				Registry.SetValue(@"HKEY_LOCAL_MACHINE\SoftWare\PridaLin\Part026", "Path", app);
+
+				using (Part028Dialogs dialogs = new Part028Dialogs())
+				{
+					platform.ProcessModeOperation(Part026Client.Organ, bill.ID);
+					Assert.Single(dialogs.Shown);
+				}
+				Assert.Equal(new object[] { "BD1" }, Rows(server, "select m_part_id from T_ProcessAnalyseFile").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+				string top, bottom;
+				platform.QueryBoardCNCFile(Part026Client.Organ, bill.ID, "BD1", out top, out bottom);
+				string cut = File.ReadAllText(top);
+				Assert.Contains("G1 X720 Y560", cut);
+				Assert.Contains("G0 X64 Y37\r\nG81 Z-18", cut);
+				Assert.Contains("G1 X720 Y100", File.ReadAllText(bottom));
+				// a board without an analysis has no files
+				platform.QueryBoardCNCFile(Part026Client.Organ, bill.ID, "HD1", out top, out bottom);
+				Assert.Equal(string.Empty, top);
+
+				List<IPart> modes = platform.LoadSpecifityComponentProcessMode(Part026Client.Organ, "BD1");
+				Assert.Equal("PM1", modes.Single().ID);
+			});
+		}
 	}
 }
