@@ -209,8 +209,9 @@ namespace Albelia.BizPlatform.Common.DBManager
 		}
 
 		/// <summary>
-		/// 价格分摊到子项: in the set's part table, each part's money is shared among its children (by
-		/// m_parent_part_id) in proportion to their amounts, top down; the set comes back.
+		/// 价格分摊到子项: in the set's part table (T_Part: a product and its parts), each part's money is
+		/// shared among its children (by m_parent_part_id) in proportion to their amounts, top down; the
+		/// table comes back, as the part service's SaveBizPartPrice takes it (026 CWorkThread saves it so).
 		/// </summary>
 		public byte[] PartPartition(string AOrganCode, string ADocID, byte[] AData, ref byte[] ASysData)
 		{
@@ -219,16 +220,13 @@ namespace Albelia.BizPlatform.Common.DBManager
 			BeginTransactSystemData(ASysData);
 			try
 			{
-				ExDataSet set = ExDataSet.SetData(AData);
-				foreach (DataTable table in set.Tables)
+				ExDataTable table = (ExDataTable)ExDataSet.SetData(AData).Tables["T_Part"];
+				foreach (DataRow parent in table.Select("m_parent_part_id is null or m_parent_part_id = ''"))
 				{
-					if (!table.Columns.Contains("m_parent_part_id") || !table.Columns.Contains("m_money")) continue;
-					foreach (DataRow parent in table.Select("m_parent_part_id is null or m_parent_part_id = ''"))
-					{
-						Apportion(table, parent);
-					}
+					Apportion(table, parent);
 				}
-				result = set.Vdata;
+				table.AcceptChanges();
+				result = table.Vdata;
 			}
 			catch (Exception e)
 			{
