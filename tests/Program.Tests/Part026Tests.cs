@@ -4,7 +4,11 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Albelia.BizPlatform.Client;
+using Albelia.BizPlatform.Common;
+using Albelia.BizPlatform.Client.Services;
 using Albelia.PartPlatform.Client;
+using Albelia.PartPlatform.Common;
+using Albelia.PartPlatform.Common.PartModel;
 using Microsoft.Win32;
 using quaveTia.Client.Common;
 using quaveTia.Common;
@@ -30,6 +34,7 @@ namespace Program.Tests
 		public readonly IUserInfo User;
 		public CBizPlatform Platform;
 		public const string Organ = "O26";
+		public const string Employee = "E26";
 
 		public string DB
 		{
@@ -41,7 +46,7 @@ namespace Program.Tests
 			get { return Path.Combine(BizDir, "Data", "YRSDB_" + DateTime.Now.ToString("yyyyMMdd") + ".mdb"); }
 		}
 
-		public Part026Client(int APort, string AAppName = "Part026")
+		public Part026Client(int APort, ELocalUserKind AKind = ELocalUserKind.Kind_Client, string AAppName = "Part026")
 		{
 			Assert.NotNull(Part017Tests.App);
 			string baseDir = AppDomain.CurrentDomain.BaseDirectory;
@@ -59,9 +64,19 @@ namespace Program.Tests
 			CPublicConfingManager.RegisterPlatformConfig(App, EPlatformType.PartPlatform, common);
 			CPrivateUserManager users = (CPrivateUserManager)App.UserManager;
 			users.SysConfigRole = appConfig;
-			Local = users.RegisterUser("l026", string.Empty, App, ESysUserType.Executive, EPlatformType.Application, string.Empty);
+			// the licences of the login reply: the user's employee code
+			ExDataSet licences = new ExDataSet();
+			ExDataTable info = new ExDataTable("T_UserInfo");
+			foreach (string column in new[] { "m_userid", "m_password", "m_accountcode", "m_appid", "m_loginname", "m_machineid", "m_role", "m_username_cn", "m_username_en", "m_catalog_id", "m_verify_code", "m_employee_code" })
+			{
+				info.Columns.Add(column, typeof(string));
+			}
+			info.Rows.Add("1", "", "A26", AAppName, "l026", "", "", "l026", "l026", "", "", Employee);
+			licences.Tables.Add(info);
+			Local = users.RegisterUser("l026", string.Empty, App, ESysUserType.Executive, EPlatformType.Application, licences.Vdata);
 			Local.OrganCode = Organ;
-			Local.LocalUserKind = ELocalUserKind.Kind_Client;
+			// a client user keeps its design bills at the server under its organ; an organ user its customers
+			Local.LocalUserKind = AKind;
 			User = users.RegisterUser("u026", string.Empty, App, ESysUserType.NormalUser, EPlatformType.PartPlatform, string.Empty);
 			User.OrganCode = Organ;
 			User.IsLogined = true;
@@ -154,6 +169,276 @@ namespace Program.Tests
 				client.Start();
 				Assert.True(File.Exists(client.DB));
 				Assert.Equal(1, Part026Client.Execute(client.DB, "update T_Local set m_name = 'kept' where m_name = 'keep'"));
+			});
+		}
+
+		private static DataTable Rows(IDataAccess AServer, string ASql)
+		{
+			DataTable table = null;
+			AServer.GetDataTable(ASql, ref table);
+			return table;
+		}
+
+		[Fact]
+		public void Projects_AddedSavedFoundAndRemoved_AtTheServer()
+		{
+			WithServer((port, server) =>
+			{
+				IProjectManager projects = new Part026Client(port).Start().ProjectManager;
+				IProject kitchen = projects.CreateProject("Kitchen");
+				kitchen.Code = "K1";
+				Assert.True(projects.Add(kitchen));
+				Assert.False(string.IsNullOrEmpty(kitchen.ID));
+				kitchen.Name = "Kitchen two";
+				Assert.True(projects.Save(kitchen));
+				Assert.Equal("Kitchen two", Rows(server, "select m_name from T_Project").Rows[0][0]);
+
+				// another login's platform loads it from the server
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				Assert.Equal("K1", again.QueryProjectByID(kitchen.ID).Code);
+				Assert.True(projects.Remove(kitchen));
+				Assert.Equal(0, Rows(server, "select * from T_Project").Rows.Count);
+			});
+		}
+
+		[Fact]
+		public void QuoteDocuments_AddedToAProject_AreFoundByTheColligateQuery()
+		{
+			WithServer((port, server) =>
+			{
+				IProjectManager projects = new Part026Client(port).Start().ProjectManager;
+				IProject project = projects.CreateProject("Hall");
+				Assert.True(projects.Add(project));
+				IPartDocument bill = project.CreatePartDocument();
+				bill.Name = "Hall quote";
+				bill.Code = "Q1";
+				Assert.True(project.Add(bill));
+				Assert.Equal(Part026Client.Organ, Rows(server, "select m_organ_code from T_PartDocument").Rows[0][0]);
+
+				IDataParameterList keys = new CDataParameterList();
+				IExDataParameter key = new CExDataParameter();
+				key.DbTypeName = typeof(string).Name;
+				key.ParameterName = "design_bill";
+				key.Value = bill.ID;
+				keys.Add(key);
+				// another login's platform finds it by the query's keys
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				IProject hall = again.QueryProjectByID(project.ID);
+				hall.ColligateQuery(keys);
+				Assert.Equal(1, hall.PartDocCount);
+				Assert.Equal("Hall quote", hall[0].Name);
+				key.Value = "none";
+				hall.ColligateQuery(keys);
+				Assert.Equal(0, hall.PartDocCount);
+			});
+		}
+
+		/// <summary>A project with a quote document of the platform's organ.</summary>
+		private static IPartDocument NewBill(CBizPlatform APlatform, string AName)
+		{
+			IProject project = APlatform.ProjectManager.CreateProject(AName);
+			Assert.True(APlatform.ProjectManager.Add(project));
+			IPartDocument bill = project.CreatePartDocument();
+			bill.Name = AName;
+			bill.Code = AName;
+			Assert.True(project.Add(bill));
+			return bill;
+		}
+
+		private static IPart Part(string ACode, string AName, EProductKind AKind)
+		{
+			CPartDefine define = new CPartDefine();
+			define.BrandID = "B26";
+			define.Code = ACode;
+			define.Name = AName;
+			define.ProductKind = AKind;
+			return define.CreatePart();
+		}
+
+		/// <summary>A cabinet (a product group) of a side and a door, as the designer adds them to the area.</summary>
+		private static IBizPart Cabinet(IDocumentArea AArea, double ACount)
+		{
+			IBizPart cabinet = AArea.CreateBizPart(null, Part("C1", "Cabinet", EProductKind.ProductGroup), ACount);
+			AArea.CreateBizPart(cabinet, Part("S1", "Side", EProductKind.Part), 2);
+			AArea.CreateBizPart(cabinet, Part("D1", "Door", EProductKind.Part), 1);
+			return cabinet;
+		}
+
+		[Fact]
+		public void DocumentAreas_AndTheirBusinessPartTree_AreSavedAndLoadedAgain()
+		{
+			WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Kitchen");
+				IDocumentArea area = bill.CreateDocArea();
+				area.Name = "North wall";
+				Assert.True(bill.Add(area));
+				// the designer opens the area (its parts, none yet, read from the server) and adds a cabinet
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 2);
+				Assert.True(area.AddBizPart(cabinet));
+				Assert.Equal(2, cabinet.ElementCount);
+
+				// another login reads the area and its parts from the server
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				IPartDocument readBill = again.QueryProjectByID(bill.ProjectID).QuerySpecifityDocument(bill.ID);
+				Assert.Equal(1, readBill.Count);
+				IDocumentArea read = readBill[0];
+				Assert.Equal("North wall", read.Name);
+				Assert.True(read.Load());
+				Assert.Equal(1, read.Count);
+				IBizPart readCabinet = read[0];
+				Assert.Equal("Cabinet", readCabinet.Name);
+				Assert.Equal(new[] { "Door", "Side" }, Enumerable.Range(0, readCabinet.ElementCount).Select(i => readCabinet.Elements(i).Name).OrderBy(n => n).ToArray());
+			});
+		}
+
+		[Fact]
+		public void Orders_AppliedForAuditedAndQueried()
+		{
+			WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Bedroom");
+				Assert.True(bill.ReferOrder());
+				DataRow order = Rows(server, "select * from T_Order").Rows[0];
+				Assert.Equal(bill.ID, order["m_design_bill_id"]);
+				Assert.Equal(Part026Client.Employee, order["m_apply_man_code"]);
+				// sent again while it waits for audit: refused
+				Assert.False(bill.ReferOrder());
+
+				IOrderManager orders = platform.OrderManager;
+				IPartDocList waiting = orders.QueryAuditOrder();
+				Assert.Equal(1, waiting.Count);
+				Assert.True(orders.AbandonToAudit(waiting[0]));
+				Assert.Equal((int)EOrderStatus.Audited, waiting[0].OrderStatus);
+				// an audited order is not cancelled
+				Assert.False(orders.CancelOrder(waiting[0]));
+				Assert.Equal(1, orders.QueryUnAuditOrder().Count);
+				Assert.Equal(0, orders.QueryAuditOrder().Count);
+
+				IDataParameterList keys = new CDataParameterList();
+				IExDataParameter key = new CExDataParameter();
+				key.DbTypeName = typeof(string).Name;
+				key.ParameterName = "design_bill";
+				key.Value = bill.ID;
+				keys.Add(key);
+				IPartDocList found = orders.ColligateQuery(keys);
+				Assert.Equal("Bedroom", found[0].Name);
+			});
+		}
+
+		[Fact]
+		public void Customers_AddedFoundAndSearched()
+		{
+			WithServer((port, server) =>
+			{
+				ICustomerManager customers = new Part026Client(port, ELocalUserKind.Organ).Start().CustomerManager;
+				ICustomer smith = customers.Create();
+				smith.Code = "C01";
+				smith.Name = "Smith";
+				smith.Phone = "5550100";
+				Assert.True(customers.Add(smith));
+				ICustomer jones = customers.Create();
+				jones.Code = "C02";
+				jones.Name = "Jones";
+				Assert.True(customers.Add(jones));
+				smith.Mobile = "13900000001";
+				Assert.True(customers.Save(smith));
+				Assert.Equal(Part026Client.Organ, Rows(server, "select m_organ_code from T_Customer where m_code = 'C01'").Rows[0][0]);
+
+				// another login loads them from the server
+				ICustomerManager again = new Part026Client(port, ELocalUserKind.Organ).Start().CustomerManager;
+				again.Load();
+				Assert.Equal(2, again.Count);
+				Assert.Equal("13900000001", again.QueryCustomerByCode("C01", null).Mobile);
+				// a code another customer holds is found, the customer's own is not
+				ICustomer readSmith = again.QueryCustomerByID(smith.CustomerID);
+				Assert.Null(again.QueryCustomerByCode("C01", readSmith));
+				ICustomerList blur = again.BlurQuery(eCustomerFiled.Name, "Jo");
+				Assert.Equal(1, blur.Count);
+				Assert.Equal("C02", blur[0].Code);
+			});
+		}
+
+		private static IDataParameterList Keys(string AName, object AValue)
+		{
+			IDataParameterList keys = new CDataParameterList();
+			IExDataParameter key = new CExDataParameter();
+			key.DbTypeName = AValue.GetType().Name;
+			key.ParameterName = AName;
+			key.Value = AValue;
+			keys.Add(key);
+			return keys;
+		}
+
+		[Fact]
+		public void QuotePriceBill_IsCreatedFromTheDesignBill_AndPrintedThroughTheReportService()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				CBizPlatform platform = client.Start();
+				IPartDocument bill = NewBill(platform, "Study");
+				IDocumentArea area = bill.CreateDocArea();
+				area.Name = "Desk";
+				Assert.True(bill.Add(area));
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 2);
+				cabinet.Price = 150;
+				cabinet.Money = 300;
+				cabinet.IsQuotePrice = true;
+				Assert.True(area.AddBizPart(cabinet));
+
+				string quote = bill.CreateQuotePriceBill(bill.ID, bill.ID);
+				Assert.False(string.IsNullOrEmpty(quote));
+				// the print reads the bill's lines through the report service
+				CQuotePriceBillClientService print = new CQuotePriceBillClientService(CPublicConfingManager.QueryConfigRole(client.App, EPlatformType.BizPlatform), null);
+				IClientDataTable lines = print.Select("select m_name, m_money from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Keys("quotebill_id", quote));
+				IClientDataRow line = Enumerable.Range(0, lines.RowCount).Select(i => lines.GetRow(i)).Single(r => "Cabinet".Equals(r.GetValue("m_name")));
+				Assert.Equal(300.0, Convert.ToDouble(line.GetValue("m_money")));
+				Assert.Equal(0, print.Select("select m_name from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Keys("quotebill_id", "none")).RowCount);
+			});
+		}
+
+		[Fact]
+		public void ProcessModeAnalysis_WritesTheBoardsCuttingFiles_AndTheComponentsModesAreRead()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				CBizPlatform platform = client.Start();
+				IPartDocument bill = NewBill(platform, "Wardrobe");
+				// a board and a handle of the bill, as the partition leaves them at the server, and the board's modes
+				long affected;
+				server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_part_id, m_code, m_name, m_final_length, m_final_width, m_thickness, m_line_hole, m_slot) values ('{0}', '{1}', 'BD1', 'S1', 'Side', 720, 560, 18, '32,37;64,37', '0,100,720,100')", Part026Client.Organ, bill.ID), out affected);
+				server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_part_id, m_code, m_name) values ('{0}', '{1}', 'HD1', 'H1', 'Handle')", Part026Client.Organ, bill.ID), out affected);
+				server.Execute(string.Format("insert into T_Part_ProcessMode (m_organ_code, m_partdoc_id, m_part_id, m_owner_component_id, m_name, m_process_mode) values ('{0}', '{1}', 'PM1', 'BD1', 'Edge', 'band')", Part026Client.Organ, bill.ID), out affected);
+				string app = Path.Combine(client.BizDir, "App");
+				Registry.SetValue(@"HKEY_LOCAL_MACHINE\SoftWare\PridaLin\Part026", "Path", app);
+
+				using (Part028Dialogs dialogs = new Part028Dialogs())
+				{
+					platform.ProcessModeOperation(Part026Client.Organ, bill.ID);
+					Assert.Single(dialogs.Shown);
+				}
+				Assert.Equal(new object[] { "BD1" }, Rows(server, "select m_part_id from T_ProcessAnalyseFile").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+				string top, bottom;
+				platform.QueryBoardCNCFile(Part026Client.Organ, bill.ID, "BD1", out top, out bottom);
+				string cut = File.ReadAllText(top);
+				Assert.Contains("G1 X720 Y560", cut);
+				Assert.Contains("G0 X64 Y37\r\nG81 Z-18", cut);
+				Assert.Contains("G1 X720 Y100", File.ReadAllText(bottom));
+				// a board without an analysis has no files
+				platform.QueryBoardCNCFile(Part026Client.Organ, bill.ID, "HD1", out top, out bottom);
+				Assert.Equal(string.Empty, top);
+
+				List<IPart> modes = platform.LoadSpecifityComponentProcessMode(Part026Client.Organ, "BD1");
+				Assert.Equal("PM1", modes.Single().ID);
 			});
 		}
 	}
