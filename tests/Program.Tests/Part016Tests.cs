@@ -71,7 +71,7 @@ namespace Program.Tests
 
 		public Part022App(int APort, params string[] AActivatedBrands)
 		{
-			Client = new Part026Client(APort, "Belrevia");
+			Client = new Part026Client(APort, AAppName: "Belrevia");
 			m_SysConfigRole = CPublicConfingManager.QueryConfigRole(Client.App, EPlatformType.Application);
 			m_UserInfo = Client.User;
 			// the login reply the user manager keeps: the activated brands
