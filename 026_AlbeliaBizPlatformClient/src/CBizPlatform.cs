@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Diagnostics;
-using Albelia.Common.Utility.Shared;
-using quaveTia.Brand.Client.CommonInterface;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.OOPAdapter;
-using quaveTia.Common.WebServiceClient;
-using quaveTia.Common.Security;
 using quaveTia.Common.Attribute;
 using quaveTia.Client.Common;
 
@@ -17,15 +12,10 @@ using Albelia.BizPlatform.Common.Interfaces;
 using System.Runtime.InteropServices;
 
 using Albelia.PartPlatform.Client;
-using quaveTia.Common.Communication;
 using Albelia.PartPlatform.Common;
 using Albelia.PartPlatform.Common.PartModel;
 
 
-using Albelia.SP.BizPlatform.ServiceInterfaces;
-using Albelia.SP.BizPlatform;
-using Albelia.SP.PartPlatform;
-using Albelia.SP.PartPlatform.ServiceInterfaces;
 using Albelia.BizPlatform.Client.Services;
 
 
@@ -237,7 +227,7 @@ namespace Albelia.BizPlatform.Client
                 m_AppConfigManager = m_ConfigManager.GetPlatformConfig(ASysConfigRole);
 
                 //增加文件检查功能
-                if (Convert.ToString(m_AppConfigManager.DBInfo.DBMSName) == EDatabaseName.Access.ToString())
+                if (m_AppConfigManager.DBInfo.DBMSID == EDatabaseName.Access)
                 {
                     // The configured file name is replaced: DBName "Shop" becomes
                     // <BizPlatformPath>\Data\Shop.mdb. Must run before CheckBizDB, which restores
@@ -450,7 +440,7 @@ namespace Albelia.BizPlatform.Client
                     // The length test keeps Substring(0, 3) from throwing on short names.
                     if (!CCommonOperation.SameText(fileItem, ASourceFile) &&
                         shortName.Length >= 3 &&
-                        CCommonOperation.SameText(shortName.Substring(0, 3), "MILETEC") &&
+                        CCommonOperation.SameText(shortName.Substring(0, 3), "YRS") &&
                         CCommonOperation.SameText(Path.GetExtension(fileItem), ".mdb"))
                     {
                         ret.Add(fileItem);
