@@ -7,7 +7,6 @@ using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
 using Albelia.BizPlatform.Common.Interfaces;
-using Albelia.BizPlatform.Common.Remoting;
 using quaveTia.Client.Common;
 
 namespace TalbeRex

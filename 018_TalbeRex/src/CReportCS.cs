@@ -1,9 +1,7 @@
 using System;
 using quaveTia.Common;
 using Albelia.BizPlatform.Common.Interfaces;
-using Albelia.BizPlatform.Common.Remoting;
 using quaveTia.Client.Common;
-using quaveTia.Common.Remoting;
 
 
 //系统业务报表组

@@ -3,8 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using quaveTia.Common;
 using Albelia.BizPlatform.Common.Interfaces;
-using Albelia.BizPlatform.ClientCommon;
-using quaveTia.Common.Serialization;
 using quaveTia.Common.Data;
 
 namespace TalbeRex

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using quaveTia.Common;
 using quaveTia.Common.Data;
-using quaveTia.Common.AssemblyMirror;
 using quaveTia.Client.Common;
 using Albelia.BizPlatform.Client;
-using Albelia.BizPlatform.ClientCommon;
 
 namespace TalbeRex
 {

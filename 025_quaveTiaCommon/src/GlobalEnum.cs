@@ -525,7 +525,9 @@ namespace quaveTia.Common
 		pClient = 40,
 		pAppServer = 41,
 		// 010: the database manager (client/server)
-		C_S = 18
+		C_S = 18,
+		// 018: the business report client (client/server)
+		CS = C_S
 	}
 
 	/// <summary>

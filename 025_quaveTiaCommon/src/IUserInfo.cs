@@ -30,6 +30,7 @@ namespace quaveTia.Common
 		string UserName_EN { get; set; }
 		string UserName { get; set; }
 		string OrganCode { get; set; }
+		string OrganDisplayName { get; set; }
 		string Machine_ID { get; set; }
 	}
 }
