@@ -56,6 +56,7 @@ namespace TalbeRex
                 if (ReportParameterIDOrgan == null)
                 {
                     ReportParameterIDOrgan = new CExDataParameter();
+                    ReportParameterIDOrgan.ParameterName = "organ_code";
                     AParams.Add(ReportParameterIDOrgan);
                 }
                 string IDOrgan = ExConvert.ToString(ReportParameterIDOrgan.Value);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -20,14 +21,17 @@ namespace Client
 		[STAThread]
 		public static int Main(string[] AArgs)
 		{
-			return Run(typeof(CBaseApplication).Assembly, AArgs.Length > 0 ? AArgs[0] : string.Empty);
+			return Run(typeof(CBaseApplication).Assembly, AArgs.Length > 0 ? AArgs[0] : string.Empty,
+				AArgs.Length > 2 && AArgs[1] == "report" ? AArgs.Skip(2).ToArray() : null);
 		}
 
 		/// <summary>
 		/// Starts the application class of AAssembly named AAppName; the exit code tells where it
-		/// stopped: 0 its main window closed, 1 the login refused, 2 no such class, 3 no main window
+		/// stopped: 0 its main window closed, 1 the login refused, 2 no such class, 3 no main window.
+		/// With AReport (018's report example, CReportExample: &lt;ReportType&gt; &lt;ReportID&gt;
+		/// [&lt;name&gt;=&lt;value&gt; ...]) it reads that report in place of the main window.
 		/// </summary>
-		public static int Run(Assembly AAssembly, string AAppName)
+		public static int Run(Assembly AAssembly, string AAppName, string[] AReport = null)
 		{
 			Type vType = FindApplication(AAssembly, AAppName);
 			if (vType == null)
@@ -57,6 +61,10 @@ namespace Client
 			{
 				Console.WriteLine(CLoginMessageKey.MsgFailLogin);
 				return 1;
+			}
+			if (AReport != null)
+			{
+				return CReportExample.Run(vApp.AppRole, AReport);
 			}
 			Type vWindow = FindMainWindow(vType);
 			if (vWindow == null)

@@ -27,6 +27,7 @@ namespace Program.Tests
 		public readonly string Dir = Path.Combine(Path.GetTempPath(), "part029_" + Guid.NewGuid().ToString("N"));
 		private readonly CServerHost m_Host = new CServerHost();
 		private readonly Client m_Client;
+		public readonly int Port;
 
 		private class Client : CAppSettingManager
 		{
@@ -49,10 +50,10 @@ namespace Program.Tests
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			m_Host.Start(config, port);
-			m_Client = new Client(port);
+			m_Host.Start(config, Port);
+			m_Client = new Client(Port);
 		}
 
 		public T Lookup<T>()
@@ -363,7 +364,7 @@ namespace Program.Tests
 		}
 
 		/// <summary>A design bill with one area and one part priced 10 in it.</summary>
-		private string AddPricedDocument(string AProject)
+		internal string AddPricedDocument(string AProject)
 		{
 			string doc = AddDocument(AProject, "Bill " + AProject, "");
 			byte[] data = Table("T_PartDocument_Area", "m_rid,m_project_id,m_document_id,m_name,m_designer_setting", Row(-1L, AProject, doc, "Hall", new byte[0])).Vdata;
