@@ -39,7 +39,7 @@ namespace Client
 				vParams.Add(vParam);
 			}
 			IClientDataTableList vTables = vReports.AskTable(vReportID, vReport.RightObjectID, vParams);
-			if (vTables == null)
+			if (vTables == null || vTables.Count == 0)
 			{
 				Console.WriteLine("Report {0} gave no data.", vReportID);
 				return 5;
