@@ -22,7 +22,7 @@ namespace Client
 		public static int Main(string[] AArgs)
 		{
 			return Run(typeof(CBaseApplication).Assembly, AArgs.Length > 0 ? AArgs[0] : string.Empty,
-				AArgs.Length > 2 && AArgs[1] == "report" ? AArgs.Skip(2).ToArray() : null);
+				AArgs.Length > 3 && AArgs[1] == "report" ? AArgs.Skip(2).ToArray() : null);
 		}
 
 		/// <summary>

@@ -109,7 +109,7 @@ namespace Program.Tests
 		{
 			string key = @"HKEY_LOCAL_MACHINE\SoftWare\PridaLin\PartPlatform";
 			object path = Registry.GetValue(key, "Path", null);
-			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "part018_" + Guid.NewGuid().ToString("N"), "sp")).Parent.FullName;
+			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "part018_" + Guid.NewGuid().ToString("N"), "PartPlatform", "sp")).Parent.FullName;
 			File.WriteAllText(Path.Combine(dir, "sp", "PartPlatform_Price.spf"), File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/PartPlatform/sp/PartPlatform_Price.spf"))
 				.Replace("Port=\"8085\"", "Port=\"" + m_Server.Port + "\""));
 			Registry.SetValue(key, "Path", dir);
@@ -128,6 +128,11 @@ namespace Program.Tests
 				{
 					Registry.SetValue(key, "Path", path);
 				}
+				else
+				{
+					Registry.LocalMachine.OpenSubKey(@"SoftWare\PridaLin\PartPlatform", true).DeleteValue("Path");
+				}
+				Directory.Delete(Path.GetDirectoryName(dir), true);
 			}
 			return output.ToString().Trim().Replace(Environment.NewLine, "|");
 		}
