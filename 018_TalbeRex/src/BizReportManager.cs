@@ -7,7 +7,6 @@ using quaveTia.Common;
 using quaveTia.Common.Attribute;
 using quaveTia.Common.Data;
 using Albelia.BizPlatform.Common.Interfaces;
-using Albelia.BizPlatform.Common.Remoting;
 using quaveTia.Client.Common;
 
 namespace TalbeRex
@@ -57,6 +56,7 @@ namespace TalbeRex
                 if (ReportParameterIDOrgan == null)
                 {
                     ReportParameterIDOrgan = new CExDataParameter();
+                    ReportParameterIDOrgan.ParameterName = "organ_code";
                     AParams.Add(ReportParameterIDOrgan);
                 }
                 string IDOrgan = ExConvert.ToString(ReportParameterIDOrgan.Value);

@@ -541,7 +541,9 @@ namespace quaveTia.Common
 		// 026: the business platform (a local database, or SQL Server)
 		StandAlone = 19,
 		// 022: Belrevia, the design program's platform
-		Belrevia = 22
+		Belrevia = 22,
+		// 018: the business report client (client/server)
+		CS = C_S
 	}
 
 	/// <summary>
