@@ -441,5 +441,31 @@ namespace Program.Tests
 				Assert.Equal("PM1", modes.Single().ID);
 			});
 		}
+
+		[Fact]
+		public void BusinessParts_BillOfMaterials_IsReadFromTheLeafsComponents()
+		{
+			WithServer((port, server) =>
+			{
+				// a designer reads the bill of materials
+				CBizPlatform platform = new Part026Client(port, ELocalUserKind.Designer).Start();
+				IPartDocument bill = NewBill(platform, "Office");
+				IDocumentArea area = bill.CreateDocArea();
+				Assert.True(bill.Add(area));
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 1);
+				Assert.True(area.AddBizPart(cabinet));
+				IBizPart side = cabinet.Elements(0);
+				// the side's components as the partition leaves them at the server (a panel, its edge band; a door's hinge)
+				long affected;
+				foreach (string[] row in new[] { new[] { side.ID, "Panel" }, new[] { side.ID, "Edge band" }, new[] { cabinet.Elements(1).ID, "Hinge" } })
+				{
+					server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_bizpart_id, m_part_id, m_parent_part_id, m_name, m_islast, m_isvirtual) values ('{0}', '{1}', '{2}', '{3}', '', '{4}', 1, 0)",
+						Part026Client.Organ, bill.ID, row[0], Guid.NewGuid(), row[1]), out affected);
+				}
+				IBizPartList bom = ((CDocumentArea)area).QueryPartComponentTree(side);
+				Assert.Equal(new[] { "Edge band", "Panel" }, Enumerable.Range(0, bom.Count).Select(i => bom[i].Name).OrderBy(n => n).ToArray());
+			});
+		}
 	}
 }
