@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Albelia.BizPlatform.Client;
 using Albelia.BizPlatform.Common;
+using Albelia.BizPlatform.Common.Interfaces;
 using Albelia.BizPlatform.Client.Services;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
@@ -466,6 +467,78 @@ namespace Program.Tests
 				IBizPartList bom = ((CDocumentArea)area).QueryPartComponentTree(side);
 				Assert.Equal(new[] { "Edge band", "Panel" }, Enumerable.Range(0, bom.Count).Select(i => bom[i].Name).OrderBy(n => n).ToArray());
 			});
+		}
+
+		private static ExDataTable Table(byte[] AData)
+		{
+			return ExDataTable.SetData(AData);
+		}
+
+		[Fact]
+		public void OrderStates_MoveOnlyFromTheirAllowedStates_AndAreReadByOrgan()
+		{
+			using (Part029Server server = new Part029Server())
+			{
+				byte[] sys = null;
+				IApplyforOrderService apply = server.Lookup<IApplyforOrderService>();
+				IAuditOrderService audit = server.Lookup<IAuditOrderService>();
+				Assert.False(apply.CheckAuthoreion("other"));
+				server.Execute("insert into T_PartDocument (m_document_id, m_code, m_name, m_organ_code) values ('DB1', 'Q9', 'Hall', 'O1')");
+				Assert.False(apply.ReferOrder("O1", "none", "E1", ref sys));
+				Assert.True(apply.ReferOrder("O1", "DB1", "E1", ref sys));
+				// waiting for audit: not sent to audit again, sent back to design, then waiting again and audited
+				Assert.False(audit.ToAuditOrder("O1", "DB1", "E2", ref sys));
+				Assert.True(audit.CancelOrder("O1", "DB1", "E2", ref sys));
+				Assert.False(audit.AbandonToAudit("O1", "DB1", "E2", ref sys));
+				Assert.True(audit.ToAuditOrder("O1", "DB1", "E2", ref sys));
+				Assert.True(audit.AbandonToAudit("O1", "DB1", "E2", ref sys));
+				Assert.False(apply.DeleteOrder("O1", "DB1", ref sys));
+				Assert.False(audit.CancelOrder("O2", "DB1", "E2", ref sys));
+
+				IOrderQueryService query = server.Lookup<IOrderQueryService>();
+				Assert.Equal("E2", Table(query.QuerySpecifityOrder("O1", "ODB1", null, ref sys)).Rows[0]["m_ccheck_code"]);
+				Assert.Equal(0, Table(query.QuerySpecifityOrder("O2", "ODB1", null, ref sys)).Rows.Count);
+				Assert.Equal(1, Table(query.QueryUnAuditOrder("O1", null, ref sys)).Rows.Count);
+				Assert.Equal(0, Table(query.QueryOrderForAudit("O1", null, ref sys)).Rows.Count);
+
+				ExDataTable bills = new ExDataTable();
+				bills.Columns.Add("m_organ_code", typeof(string));
+				bills.Columns.Add("m_design_bill_id", typeof(string));
+				bills.Rows.Add("O1", "DB1");
+				bills.Rows.Add("O1", "DB9");
+				ExDataTable statuses = Table(server.Lookup<IOrderBillColligateQueryService>().QueryOrderStatusByAnge("O1", bills.Vdata, null, ref sys));
+				Assert.Equal((int)EOrderStatus.Audit, Convert.ToInt32(statuses.Rows.Cast<DataRow>().Single()["m_order_status"]));
+			}
+		}
+
+		[Fact]
+		public void OrderMoney_IsSummedUpTheTree_AndAGroupsMoneySharedByAmount()
+		{
+			using (Part029Server server = new Part029Server())
+			{
+				byte[] sys = null;
+				IApplyforOrderService apply = server.Lookup<IApplyforOrderService>();
+				server.Execute("insert into T_PartDocument (m_document_id, m_name) values ('DB2', 'Kitchen')");
+				server.Execute("insert into T_Part (m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price) values ('DB2', 'G', '', 1, 0)");
+				server.Execute("insert into T_Part (m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price) values ('DB2', 'A', 'G', 2, 10)");
+				server.Execute("insert into T_Part (m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price) values ('DB2', 'B', 'G', 4, 5)");
+				ExDataTable sums = Table(apply.SummaryMoney("O1", "DB2", ref sys));
+				Func<DataTable, string, double> money = (t, id) => Convert.ToDouble(t.Select("m_part_id = '" + id + "'")[0]["m_money"]);
+				Assert.Equal(20.0, money(sums, "A"));
+				Assert.Equal(40.0, money(sums, "G"));
+
+				ExDataTable parts = new ExDataTable("T_Part", null);
+				foreach (string column in new[] { "m_part_id", "m_parent_part_id" }) parts.Columns.Add(column, typeof(string));
+				foreach (string column in new[] { "m_amount", "m_price", "m_money" }) parts.Columns.Add(column, typeof(double));
+				parts.Rows.Add("G", "", 1.0, 90.0, 90.0);
+				parts.Rows.Add("A", "G", 1.0, 0.0, 0.0);
+				parts.Rows.Add("B", "G", 2.0, 0.0, 0.0);
+				ExDataSet set = new ExDataSet();
+				set.Tables.Add(parts);
+				ExDataTable shared = Table(apply.PartPartition("O1", "DB2", set.Vdata, ref sys));
+				Assert.Equal(30.0, money(shared, "A"));
+				Assert.Equal(60.0, money(shared, "B"));
+			}
 		}
 	}
 }
