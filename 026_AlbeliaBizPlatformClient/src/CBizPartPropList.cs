@@ -11,9 +11,9 @@ namespace Albelia.BizPlatform.Client
     public class CBizPartPropList : IBizPartPropList
     {
         /// <summary>
-        /// Created on the first Add, so it stays null until a part has been added.
+        /// Empty until a part has been added.
         /// </summary>
-        private List<CBizPartProperty> m_List;
+        private List<CBizPartProperty> m_List = new List<CBizPartProperty>();
         /// <summary>
         /// 商品配件个数
         /// </summary>

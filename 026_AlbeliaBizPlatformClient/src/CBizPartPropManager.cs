@@ -130,11 +130,11 @@ namespace Albelia.BizPlatform.Client
             {
                 CBizPartPropManager propHelper = this;
 
-                result.PartID = APartID;
                 // m_sn is numbered per part: for APartID "P01" the filter is "(m_part_id ='P01')",
-                // so only that part's rows count.
+                // so only that part's rows count (the new row takes the part after, its own empty m_sn is no number).
                 result.SN = propHelper.GetNewID("m_sn", string.Format(
                         "({0} ='{1}')", new string[] { "m_part_id", APartID }));
+                result.PartID = APartID;
             }
 
             return result;

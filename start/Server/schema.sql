@@ -891,6 +891,7 @@ CREATE TABLE IF NOT EXISTS T_Part_ProcessMode (
 );
 CREATE TABLE IF NOT EXISTS T_Part_Property (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
+    m_sn int,
     m_brand_id varchar(255),
     m_part_id varchar(255),
     m_partprop_id varchar(255),

@@ -540,5 +540,31 @@ namespace Program.Tests
 				Assert.Equal(60.0, money(shared, "B"));
 			}
 		}
+
+		[Fact]
+		public void BusinessPartProperties_AddedAndSaved_AreReadByAnotherManager()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				client.Start();
+				ISysConfigRole role = CPublicConfingManager.QueryConfigRole(client.App, EPlatformType.BizPlatform);
+				CBizPartPropManager props = new CBizPartPropManager(role, null);
+				IBizPartProperty colour = props.CreatePartProp("P1");
+				colour.Name = "colour";
+				colour.ValueType = PartPropertyType.String;
+				colour.StringValue = "oak";
+				CErrorMsg error = null;
+				Assert.True(props.Add(colour, ref error));
+				Assert.True(colour.RID > 0);
+				colour.StringValue = "walnut";
+				Assert.True(props.Save(colour));
+
+				IBizPartPropList read = new CBizPartPropManager(role, null).QueryPartProp("P1");
+				Assert.Equal(1, read.Count);
+				Assert.Equal("walnut", read[0].StringValue);
+				Assert.Equal(0, new CBizPartPropManager(role, null).QueryPartProp("P2").Count);
+			});
+		}
 	}
 }
