@@ -566,5 +566,40 @@ namespace Program.Tests
 				Assert.Equal(0, new CBizPartPropManager(role, null).QueryPartProp("P2").Count);
 			});
 		}
+
+		[Fact]
+		public void ProcessModes_AddedAndChanged_AndReadAsRootsAndLeafComponents()
+		{
+			using (Part029Server server = new Part029Server())
+			{
+				byte[] sys = null;
+				IProcessModeOpQueryService query = server.Lookup<IProcessModeOpQueryService>();
+				ExDataTable modes = Table(query.LoadPartProcessMode("O1", "DB3", ref sys));
+				modes.Rows.Add(modes.NewRow().ItemArray);
+				modes.Rows[0]["m_organ_code"] = "O1";
+				modes.Rows[0]["m_partdoc_id"] = "DB3";
+				modes.Rows[0]["m_name"] = "Root mode";
+				DataRow owned = modes.NewRow();
+				owned.ItemArray = modes.Rows[0].ItemArray;
+				owned["m_owner_component_id"] = "K1";
+				owned["m_name"] = "Edge";
+				modes.Rows.Add(owned);
+				Assert.True(server.Lookup<IProcessModeOpService>().SaveProcessMode(modes.Vdata, ref sys));
+				ExDataTable roots = Table(query.LoadPartProcessMode("O1", "DB3", ref sys));
+				Assert.Equal("Root mode", roots.Rows.Cast<DataRow>().Single()["m_name"]);
+				// a changed row
+				ExDataTable component = Table(query.LoadSpecifityComponentProcessMode("O1", "K1", ref sys));
+				component.Rows[0]["m_name"] = "Edge band";
+				Assert.True(server.Lookup<IProcessModeOpService>().SaveProcessMode(component.Vdata, ref sys));
+				Assert.Equal("Edge band", Table(query.LoadSpecifityComponentProcessMode("O1", "K1", ref sys)).Rows[0]["m_name"]);
+
+				// a part's leaves through the components that hold others
+				foreach (string[] row in new[] { new[] { "M", "P" }, new[] { "L1", "M" }, new[] { "L2", "M" }, new[] { "L3", "P" }, new[] { "X", "Q" } })
+				{
+					server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_part_id, m_parent_part_id) values ('O1', 'DB3', '{0}', '{1}')", row[0], row[1]));
+				}
+				Assert.Equal(new[] { "L1", "L2", "L3" }, Table(query.LoadOwnerLeafComponent("O1", "DB3", "P", ref sys)).Rows.Cast<DataRow>().Select(r => r["m_part_id"].ToString()).OrderBy(id => id).ToArray());
+			}
+		}
 	}
 }

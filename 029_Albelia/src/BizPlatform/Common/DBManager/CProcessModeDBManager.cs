@@ -112,7 +112,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 		#endregion
 
 		#region IProcessModeOpService
-		/// <summary>保存制作方式: the table's new rows are added, changed rows saved and deleted rows removed (by m_rid).</summary>
+		/// <summary>保存制作方式: the table's rows are saved by their m_rid (a row without one, or a local one below 1, is added; a deleted row is removed).</summary>
 		public bool SaveProcessMode(byte[] AData, ref byte[] ASysData)
 		{
 			bool result = false;
@@ -133,12 +133,12 @@ namespace Albelia.BizPlatform.Common.DBManager
 							parms[0].Value = row["m_rid", DataRowVersion.Original];
 							result &= DataSvc.Delete(table, "(m_rid = ?)", parms) > 0;
 						}
-						else if (row.RowState == DataRowState.Modified)
+						else if (ExConvert.ToInt64(row["m_rid"]) > 0)
 						{
 							parms[0].Value = row["m_rid"];
 							result &= DataSvc.Update(table, "(m_rid = ?)", DataSvc.GetInsertFields(table, row), parms) > 0;
 						}
-						else if (row.RowState == DataRowState.Added)
+						else
 						{
 							result &= DataSvc.Insert(table, DataSvc.GetInsertFields(table, row)) > 0;
 						}
