@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Albelia.BizPlatform.Client;
 using Albelia.BizPlatform.Common;
+using Albelia.BizPlatform.Common.Interfaces;
 using Albelia.BizPlatform.Client.Services;
 using Albelia.PartPlatform.Client;
 using Albelia.PartPlatform.Common;
@@ -440,6 +441,165 @@ namespace Program.Tests
 				List<IPart> modes = platform.LoadSpecifityComponentProcessMode(Part026Client.Organ, "BD1");
 				Assert.Equal("PM1", modes.Single().ID);
 			});
+		}
+
+		[Fact]
+		public void BusinessParts_BillOfMaterials_IsReadFromTheLeafsComponents()
+		{
+			WithServer((port, server) =>
+			{
+				// a designer reads the bill of materials
+				CBizPlatform platform = new Part026Client(port, ELocalUserKind.Designer).Start();
+				IPartDocument bill = NewBill(platform, "Office");
+				IDocumentArea area = bill.CreateDocArea();
+				Assert.True(bill.Add(area));
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 1);
+				Assert.True(area.AddBizPart(cabinet));
+				IBizPart side = cabinet.Elements(0);
+				// the side's components as the partition leaves them at the server (a panel, its edge band; a door's hinge)
+				long affected;
+				foreach (string[] row in new[] { new[] { side.ID, "Panel" }, new[] { side.ID, "Edge band" }, new[] { cabinet.Elements(1).ID, "Hinge" } })
+				{
+					server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_bizpart_id, m_part_id, m_parent_part_id, m_name, m_islast, m_isvirtual) values ('{0}', '{1}', '{2}', '{3}', '', '{4}', 1, 0)",
+						Part026Client.Organ, bill.ID, row[0], Guid.NewGuid(), row[1]), out affected);
+				}
+				IBizPartList bom = ((CDocumentArea)area).QueryPartComponentTree(side);
+				Assert.Equal(new[] { "Edge band", "Panel" }, Enumerable.Range(0, bom.Count).Select(i => bom[i].Name).OrderBy(n => n).ToArray());
+			});
+		}
+
+		private static ExDataTable Table(byte[] AData)
+		{
+			return ExDataTable.SetData(AData);
+		}
+
+		[Fact]
+		public void OrderStates_MoveOnlyFromTheirAllowedStates_AndAreReadByOrgan()
+		{
+			using (Part029Server server = new Part029Server())
+			{
+				byte[] sys = null;
+				IApplyforOrderService apply = server.Lookup<IApplyforOrderService>();
+				IAuditOrderService audit = server.Lookup<IAuditOrderService>();
+				Assert.False(apply.CheckAuthoreion("other"));
+				server.Execute("insert into T_PartDocument (m_document_id, m_code, m_name, m_organ_code) values ('DB1', 'Q9', 'Hall', 'O1')");
+				Assert.False(apply.ReferOrder("O1", "none", "E1", ref sys));
+				Assert.True(apply.ReferOrder("O1", "DB1", "E1", ref sys));
+				// waiting for audit: not sent to audit again, sent back to design, then waiting again and audited
+				Assert.False(audit.ToAuditOrder("O1", "DB1", "E2", ref sys));
+				Assert.True(audit.CancelOrder("O1", "DB1", "E2", ref sys));
+				Assert.False(audit.AbandonToAudit("O1", "DB1", "E2", ref sys));
+				Assert.True(audit.ToAuditOrder("O1", "DB1", "E2", ref sys));
+				Assert.True(audit.AbandonToAudit("O1", "DB1", "E2", ref sys));
+				Assert.False(apply.DeleteOrder("O1", "DB1", ref sys));
+				Assert.False(audit.CancelOrder("O2", "DB1", "E2", ref sys));
+
+				IOrderQueryService query = server.Lookup<IOrderQueryService>();
+				Assert.Equal("E2", Table(query.QuerySpecifityOrder("O1", "ODB1", null, ref sys)).Rows[0]["m_ccheck_code"]);
+				Assert.Equal(0, Table(query.QuerySpecifityOrder("O2", "ODB1", null, ref sys)).Rows.Count);
+				Assert.Equal(1, Table(query.QueryUnAuditOrder("O1", null, ref sys)).Rows.Count);
+				Assert.Equal(0, Table(query.QueryOrderForAudit("O1", null, ref sys)).Rows.Count);
+
+				ExDataTable bills = new ExDataTable();
+				bills.Columns.Add("m_organ_code", typeof(string));
+				bills.Columns.Add("m_design_bill_id", typeof(string));
+				bills.Rows.Add("O1", "DB1");
+				bills.Rows.Add("O1", "DB9");
+				ExDataTable statuses = Table(server.Lookup<IOrderBillColligateQueryService>().QueryOrderStatusByAnge("O1", bills.Vdata, null, ref sys));
+				Assert.Equal((int)EOrderStatus.Audit, Convert.ToInt32(statuses.Rows.Cast<DataRow>().Single()["m_order_status"]));
+			}
+		}
+
+		[Fact]
+		public void OrderMoney_IsSummedUpTheTree_AndAGroupsMoneySharedByAmount()
+		{
+			using (Part029Server server = new Part029Server())
+			{
+				byte[] sys = null;
+				IApplyforOrderService apply = server.Lookup<IApplyforOrderService>();
+				server.Execute("insert into T_PartDocument (m_document_id, m_name) values ('DB2', 'Kitchen')");
+				server.Execute("insert into T_Part (m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price) values ('DB2', 'G', '', 1, 0)");
+				server.Execute("insert into T_Part (m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price) values ('DB2', 'A', 'G', 2, 10)");
+				server.Execute("insert into T_Part (m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price) values ('DB2', 'B', 'G', 4, 5)");
+				ExDataTable sums = Table(apply.SummaryMoney("O1", "DB2", ref sys));
+				Func<DataTable, string, double> money = (t, id) => Convert.ToDouble(t.Select("m_part_id = '" + id + "'")[0]["m_money"]);
+				Assert.Equal(20.0, money(sums, "A"));
+				Assert.Equal(40.0, money(sums, "G"));
+
+				ExDataTable parts = new ExDataTable("T_Part", null);
+				foreach (string column in new[] { "m_part_id", "m_parent_part_id" }) parts.Columns.Add(column, typeof(string));
+				foreach (string column in new[] { "m_amount", "m_price", "m_money" }) parts.Columns.Add(column, typeof(double));
+				parts.Rows.Add("G", "", 1.0, 90.0, 90.0);
+				parts.Rows.Add("A", "G", 1.0, 0.0, 0.0);
+				parts.Rows.Add("B", "G", 2.0, 0.0, 0.0);
+				ExDataSet set = new ExDataSet();
+				set.Tables.Add(parts);
+				ExDataTable shared = Table(apply.PartPartition("O1", "DB2", set.Vdata, ref sys));
+				Assert.Equal(30.0, money(shared, "A"));
+				Assert.Equal(60.0, money(shared, "B"));
+			}
+		}
+
+		[Fact]
+		public void BusinessPartProperties_AddedAndSaved_AreReadByAnotherManager()
+		{
+			WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				client.Start();
+				ISysConfigRole role = CPublicConfingManager.QueryConfigRole(client.App, EPlatformType.BizPlatform);
+				CBizPartPropManager props = new CBizPartPropManager(role, null);
+				IBizPartProperty colour = props.CreatePartProp("P1");
+				colour.Name = "colour";
+				colour.ValueType = PartPropertyType.String;
+				colour.StringValue = "oak";
+				CErrorMsg error = null;
+				Assert.True(props.Add(colour, ref error));
+				Assert.True(colour.RID > 0);
+				colour.StringValue = "walnut";
+				Assert.True(props.Save(colour));
+
+				IBizPartPropList read = new CBizPartPropManager(role, null).QueryPartProp("P1");
+				Assert.Equal(1, read.Count);
+				Assert.Equal("walnut", read[0].StringValue);
+				Assert.Equal(0, new CBizPartPropManager(role, null).QueryPartProp("P2").Count);
+			});
+		}
+
+		[Fact]
+		public void ProcessModes_AddedAndChanged_AndReadAsRootsAndLeafComponents()
+		{
+			using (Part029Server server = new Part029Server())
+			{
+				byte[] sys = null;
+				IProcessModeOpQueryService query = server.Lookup<IProcessModeOpQueryService>();
+				ExDataTable modes = Table(query.LoadPartProcessMode("O1", "DB3", ref sys));
+				modes.Rows.Add(modes.NewRow().ItemArray);
+				modes.Rows[0]["m_organ_code"] = "O1";
+				modes.Rows[0]["m_partdoc_id"] = "DB3";
+				modes.Rows[0]["m_name"] = "Root mode";
+				DataRow owned = modes.NewRow();
+				owned.ItemArray = modes.Rows[0].ItemArray;
+				owned["m_owner_component_id"] = "K1";
+				owned["m_name"] = "Edge";
+				modes.Rows.Add(owned);
+				Assert.True(server.Lookup<IProcessModeOpService>().SaveProcessMode(modes.Vdata, ref sys));
+				ExDataTable roots = Table(query.LoadPartProcessMode("O1", "DB3", ref sys));
+				Assert.Equal("Root mode", roots.Rows.Cast<DataRow>().Single()["m_name"]);
+				// a changed row
+				ExDataTable component = Table(query.LoadSpecifityComponentProcessMode("O1", "K1", ref sys));
+				component.Rows[0]["m_name"] = "Edge band";
+				Assert.True(server.Lookup<IProcessModeOpService>().SaveProcessMode(component.Vdata, ref sys));
+				Assert.Equal("Edge band", Table(query.LoadSpecifityComponentProcessMode("O1", "K1", ref sys)).Rows[0]["m_name"]);
+
+				// a part's leaves through the components that hold others
+				foreach (string[] row in new[] { new[] { "M", "P" }, new[] { "L1", "M" }, new[] { "L2", "M" }, new[] { "L3", "P" }, new[] { "X", "Q" } })
+				{
+					server.Execute(string.Format("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_part_id, m_parent_part_id) values ('O1', 'DB3', '{0}', '{1}')", row[0], row[1]));
+				}
+				Assert.Equal(new[] { "L1", "L2", "L3" }, Table(query.LoadOwnerLeafComponent("O1", "DB3", "P", ref sys)).Rows.Cast<DataRow>().Select(r => r["m_part_id"].ToString()).OrderBy(id => id).ToArray());
+			}
 		}
 	}
 }
