@@ -509,7 +509,9 @@ namespace Program.Tests
 				Assert.True(brands.EditBrand("B1"));
 				Assert.True(brands.IsEnableEdit("B1"));
 				Assert.True(brands.BrandPublish("B1"));
-				IBrandVersion version = new CBrandAppProvider(client.Role.AppRole).FindBrandVersion("B1");
+				// read as the publish left them: the subscriber here is this same server, whose synced copy of the
+				// brand's milestone row then stands beside its own (a new provider's load would find both)
+				IBrandVersion version = brands.FindBrandVersion("B1");
 				Assert.Equal(version.InnerVersion, version.PublishVersion);
 				Assert.True(version.PublishVersion > 0);
 				// published behind its progress dialog, which the task's steps found again
