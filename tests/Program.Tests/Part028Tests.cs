@@ -45,10 +45,14 @@ namespace Program.Tests
 		{
 		}
 
-		/// <summary>A client whose config names the resource web site (appSettings WebResourceAddress).</summary>
+		/// <summary>
+		/// A client whose config names the resource web site (appSettings WebResourceAddress), under an
+		/// application of its own: a later config of an application already registered only merges its
+		/// servers and objects into the one the process holds, so its appSettings would be lost.
+		/// </summary>
 		public static Part028Client WithResourceSite(int APort, string AWebResourceAddress)
 		{
-			return new Part028Client(AWebResourceAddress, APort, "Part028", ELocalUserKind.SingleUser, new string[0]);
+			return new Part028Client(AWebResourceAddress, APort, "Part028Resources", ELocalUserKind.SingleUser, new string[0]);
 		}
 
 		private Part028Client(string AWebResourceAddress, int APort, string AAppName, ELocalUserKind AKind, string[] AActivatedBrands)
