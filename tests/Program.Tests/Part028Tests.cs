@@ -161,11 +161,13 @@ namespace Program.Tests
 				{
 					if (form is IViewNotify)
 					{
-						// a progress dialog: its task runs; Next is pressed once the task has ended
+						// a progress dialog: its task runs; Next is pressed once the task has ended, once a showing
+						// (a service shows its dialog again for its next task; the mark goes as it hides)
 						System.Windows.Forms.Control next = form.Controls["m_btnClose"];
-						if (form.Tag == null && next != null && next.Enabled && next.Text == CCommonOperation.LanguageConvert("下一步"))
+						if (form.Visible && form.Tag == null && next != null && next.Enabled && next.Text == CCommonOperation.LanguageConvert("下一步"))
 						{
 							form.Tag = Progress;
+							form.VisibleChanged += delegate { form.Tag = null; };
 							Progress.Add(form.Text);
 							((System.Windows.Forms.Button)next).PerformClick();
 						}
