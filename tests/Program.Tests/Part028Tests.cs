@@ -489,13 +489,13 @@ namespace Program.Tests
 		}
 
 		/// <summary>A server brand B1 with a door define, published once (version 1).</summary>
-		private static void PublishBrand(IDataAccess AServer)
+		private static void PublishBrand(IDataAccess AServer, string ABrandID = "B1")
 		{
 			foreach (string sql in new[] {
-				"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B1', 'Oak', 'Oak')",
+				"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('" + ABrandID + "', 'Oak', 'Oak')",
 				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
 				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)",
-				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('B1', 'P1', 'DOOR', 'Door', 7)" })
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('" + ABrandID + "', 'P1', 'DOOR', 'Door', 7)" })
 			{
 				Sql(AServer, sql);
 			}
@@ -645,32 +645,33 @@ namespace Program.Tests
 		{
 			WithServer((port, server) =>
 			{
-				PublishBrand(server);
+				// a brand no other test's client opened: the process keeps one file per brand ID (its first user's)
+				PublishBrand(server, "B5");
 				byte[] sys = null;
 				byte[] version;
-				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B1", out version, ref sys));
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B5", out version, ref sys));
 				Part028Client client = new Part028Client(port);
-				CBrandDownLoadServiceV2 download = new CBrandDownLoadServiceV2(client.Role, "B1");
+				CBrandDownLoadServiceV2 download = new CBrandDownLoadServiceV2(client.Role, "B5");
 				System.Collections.Hashtable brands = new System.Collections.Hashtable();
-				brands.Add("B1", new SBrandInfo { BrandID = "B1", BrandName_CN = "Oak" });
+				brands.Add("B5", new SBrandInfo { BrandID = "B5", BrandName_CN = "Oak" });
 				ExDataSet answer = download.GetUpdateList(ref brands);
 				// the brand's file is made with its milestone table, and the server lists what it publishes
-				Assert.True(File.Exists(Path.Combine(client.BrandDir, "B1.dat")));
-				Assert.Equal(new[] { "T_Model_PartDefine" }, answer.Tables["B1"].Rows.Cast<DataRow>().Select(r => r[TDataRequestTableField.Name].ToString()).ToArray());
+				Assert.True(File.Exists(Path.Combine(client.BrandDir, "B5.dat")));
+				Assert.Equal(new[] { "T_Model_PartDefine" }, answer.Tables["B5"].Rows.Cast<DataRow>().Select(r => r[TDataRequestTableField.Name].ToString()).ToArray());
 
 				// as CBrandManager.DoExecute goes on: the brand's tables made, then its rows paged in
-				download.SyncDBSchema("B1", ((ExDataTable)answer.Tables["T_Brand_Milestone"]).GetDataPropertyValue("SchemaInfo"));
+				download.SyncDBSchema("B5", ((ExDataTable)answer.Tables["T_Brand_Milestone"]).GetDataPropertyValue("SchemaInfo"));
 				System.Threading.ManualResetEvent done = new System.Threading.ManualResetEvent(false);
-				ExDataTable tables = (ExDataTable)answer.Tables["B1"];
-				download.DownloadBrandData(id => done.Set(), (SBrandInfo)brands["B1"], ref tables);
+				ExDataTable tables = (ExDataTable)answer.Tables["B5"];
+				download.DownloadBrandData(id => done.Set(), (SBrandInfo)brands["B5"], ref tables);
 				Assert.True(done.WaitOne(60000));
 				CDBInfo info = new CDBInfo();
 				info.DBMSID = EDatabaseName.MSACCESS;
-				info.FileName = Path.Combine(client.BrandDir, "B1.dat");
+				info.FileName = Path.Combine(client.BrandDir, "B5.dat");
 				using (AccessDataAccess local = new AccessDataAccess(info, new CHelperContainer()))
 				{
 					DataTable read = null;
-					local.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = 'B1'", ref read);
+					local.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = 'B5'", ref read);
 					Assert.Equal("Door", read.Rows[0]["m_name"]);
 				}
 			});
