@@ -225,7 +225,16 @@ namespace Program.Tests
 		}
 	}
 
-	[Collection("WinForms")]
+	/// <summary>
+	/// The 028 tests run alone, after the parallel ones: their clients register application roles
+	/// and platform configs the process keeps, which the 017 and 026 tests would otherwise meet.
+	/// </summary>
+	[CollectionDefinition("Part028", DisableParallelization = true)]
+	public class Part028Collection
+	{
+	}
+
+	[Collection("Part028")]
 	public class Part028Tests
 	{
 		internal static string Schema
