@@ -226,10 +226,10 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// The 028 tests run alone, after the parallel ones: their clients register application roles
-	/// and platform configs the process keeps, which the 017 and 026 tests would otherwise meet.
+	/// The 028 tests' collection, which CollectionOrder runs last: their clients register application
+	/// roles and platform configs the process keeps, which the 013, 017 and 026 tests would otherwise meet.
 	/// </summary>
-	[CollectionDefinition("Part028", DisableParallelization = true)]
+	[CollectionDefinition("Part028")]
 	public class Part028Collection
 	{
 	}
