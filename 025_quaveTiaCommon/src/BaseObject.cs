@@ -60,7 +60,7 @@ namespace quaveTia.Common
 
         protected void InitCultureInfo()
         {
-            System.Globalization.CultureInfo objCi = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+            System.Globalization.CultureInfo objCi = CCommonOperation.GetConsoleFallbackUICulture();
             if (objCi.ToString().Equals("zh-CN", StringComparison.OrdinalIgnoreCase))
             {
                 m_LanagueType = enumConvertFlag.SimplifiedChinese;

@@ -286,12 +286,35 @@ namespace quaveTia.Common
 
 		#region 027 调用的辅助方法
 
+		private static readonly object m_CultureObj = new object();
+		private static System.Globalization.CultureInfo m_UICulture;
+		private static System.Globalization.CultureInfo m_FallbackUICulture;
+
+		/// <summary>
+		/// The console fallback culture of the thread's UI culture, kept for the last UI culture
+		/// asked: Mono builds its whole culture list on every GetConsoleFallbackUICulture call, and
+		/// every helper container asks it.
+		/// </summary>
+		public static System.Globalization.CultureInfo GetConsoleFallbackUICulture()
+		{
+			System.Globalization.CultureInfo objCi = System.Threading.Thread.CurrentThread.CurrentUICulture;
+			lock (m_CultureObj)
+			{
+				if (!objCi.Equals(m_UICulture))
+				{
+					m_FallbackUICulture = objCi.GetConsoleFallbackUICulture();
+					m_UICulture = objCi;
+				}
+				return m_FallbackUICulture;
+			}
+		}
+
 		/// <summary>
 		/// 按当前界面语言取转换标志：zh-CN 为简体，其余为繁体（同 BaseObject.InitCultureInfo）
 		/// </summary>
 		public static enumConvertFlag InitCultureInfo()
 		{
-			System.Globalization.CultureInfo objCi = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+			System.Globalization.CultureInfo objCi = GetConsoleFallbackUICulture();
 			if (objCi.ToString().Equals("zh-CN", StringComparison.OrdinalIgnoreCase))
 			{
 				return enumConvertFlag.SimplifiedChinese;

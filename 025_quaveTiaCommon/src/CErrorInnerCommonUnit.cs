@@ -117,7 +117,7 @@ namespace quaveTia.Common
             // Uses the console fallback culture, which can differ from CurrentUICulture. For
             // "en-US" the paths are Language\en-US\ErrorMessage.en-US.xml and
             // Language\en-US\LanuageMessage.en-US.xml under the application base directory.
-            CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+            CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
             this.m_strErrorMessageFilePath = AppDomain.CurrentDomain.BaseDirectory + "Language\\" + objCultureInfo.ToString() + "\\ErrorMessage" + "." + objCultureInfo.ToString() + ".xml";
             this.m_strMessageFilePath = AppDomain.CurrentDomain.BaseDirectory + "Language\\" + objCultureInfo.ToString() + "\\LanuageMessage" + "." + objCultureInfo.ToString() + ".xml";
         }
@@ -143,7 +143,7 @@ namespace quaveTia.Common
         {
             try
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 // The language is recorded before the file is read. After a missing or unreadable
                 // file, lookups in the same culture do not retry and report Error_LanguageNoExist
                 // instead.
@@ -203,7 +203,7 @@ namespace quaveTia.Common
             }
             else
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 if ( m_strErrMsg_CurrLanguage.Equals( objCultureInfo.ToString().Trim() ) == false )
                 {
                     this.ReLoadErrorMsgData();
@@ -223,7 +223,7 @@ namespace quaveTia.Common
         {
             try
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 m_strMessage_CurrLanguage = objCultureInfo.ToString().Trim();
 				m_strFullMessageFileName = m_strMessageFilePath;
                 if ( File.Exists( this.m_strMessageFilePath ) == true )
@@ -272,7 +272,7 @@ namespace quaveTia.Common
             }
             else
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 if ( m_strMessage_CurrLanguage.Equals( objCultureInfo.ToString().Trim() ) == false )
                 {
                     this.ReLoadMsgData();
@@ -305,7 +305,7 @@ namespace quaveTia.Common
             //*******************************************************************************
             lock ( m_ErrMsg_obj )
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 // Reloads when another thread or ChangeCultureInfo left the shared table on a
                 // different culture.
                 if ( m_strErrMsg_CurrLanguage.Equals( objCultureInfo.ToString().Trim() ) == false )
@@ -430,7 +430,7 @@ namespace quaveTia.Common
             //*******************************************************************************
             lock ( m_ErrMsg_obj )
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 if ( m_strErrMsg_CurrLanguage.Equals( objCultureInfo.ToString().Trim() ) == false )
                 {
                     this.ReLoadErrorMsgData();
@@ -536,7 +536,7 @@ namespace quaveTia.Common
 
             lock ( m_Message_obj )
             {
-                CultureInfo objCultureInfo = Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+                CultureInfo objCultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
                 if ( m_strMessage_CurrLanguage.Equals( objCultureInfo.ToString().Trim() ) == false )
                 {
                     this.ReLoadMsgData();

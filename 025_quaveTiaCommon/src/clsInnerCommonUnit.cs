@@ -129,7 +129,7 @@ namespace quaveTia.Common
 		{
 			// Both the folder and the file name use the culture name, e.g. "en-US" gives
 			// Language\en-US\ErrorMessage.en-US.xml and Language\en-US\LanuageMessage.en-US.xml.
-			System.Globalization.CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+			System.Globalization.CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 	
 			this.m_strErrorMessageFilePath = System.AppDomain.CurrentDomain.BaseDirectory  + "Language\\" + UICultureInfo.ToString() + "\\ErrorMessage." + UICultureInfo.ToString() + ".xml";
 			this.m_strMessageFilePath = System.AppDomain.CurrentDomain.BaseDirectory  + "Language\\" + UICultureInfo.ToString() + "\\LanuageMessage." + UICultureInfo.ToString() + ".xml";
@@ -158,7 +158,7 @@ namespace quaveTia.Common
 		{
 			try
 			{
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				// The language is recorded before reading, so a failed load is not retried through
 				// the culture comparison until the UI culture changes.
 				m_strErrMsg_CurrLanguage = UICultureInfo.ToString().Trim();
@@ -215,7 +215,7 @@ namespace quaveTia.Common
 			else  //如果不为空再判断语言是否切换
 			{
 				//判断当前语言是否已切换
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				if( !m_strErrMsg_CurrLanguage.Equals( UICultureInfo.ToString().Trim() ) )
 				{
 					this.ReLoadErrorMsgData();
@@ -233,7 +233,7 @@ namespace quaveTia.Common
 		{
 			try
 			{
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				m_strMessage_CurrLanguage = UICultureInfo.ToString().Trim();
 				this.m_strFullMessageFileName = m_strMessageFilePath;
 				if ( File.Exists( m_strMessageFilePath ) )
@@ -280,7 +280,7 @@ namespace quaveTia.Common
 			else  //如果不为空再判断语言是否切换
 			{
 				//判断当前语言是否已切换
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				if( !m_strMessage_CurrLanguage.Equals( UICultureInfo.ToString().Trim() ) )
 				{
 					this.ReLoadMsgData();
@@ -312,7 +312,7 @@ namespace quaveTia.Common
 			lock( m_ErrMsg_obj )
 			{
 				//判断当前语言是否已切换
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				if( !m_strErrMsg_CurrLanguage.Equals( UICultureInfo.ToString().Trim() ) )
 				{
 					this.ReLoadErrorMsgData();
@@ -440,7 +440,7 @@ namespace quaveTia.Common
 			lock( m_ErrMsg_obj )
 			{
 				//判断当前语言是否已切换
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				if( !m_strErrMsg_CurrLanguage.Equals( UICultureInfo.ToString().Trim() ) )
 				{
 					this.ReLoadErrorMsgData();
@@ -531,7 +531,7 @@ namespace quaveTia.Common
 			lock( m_Message_obj )
 			{
 				//判断当前语言是否已切换
-				CultureInfo UICultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture.GetConsoleFallbackUICulture();
+				CultureInfo UICultureInfo = CCommonOperation.GetConsoleFallbackUICulture();
 				if( !m_strMessage_CurrLanguage.Equals( UICultureInfo.ToString().Trim() ) )
 				{
 					this.ReLoadMsgData();
