@@ -19,23 +19,26 @@ namespace Program.Tests
 	/// </summary>
 	public class ClientStartDriver : MarshalByRefObject
 	{
-		public int Run(string AAppName, string ALoginName, string APassword, out string AOutput, out string[] AShown, out int ADialogs)
+		/// <summary>
+		/// Answers the start's windows as a user does: the login window filled with the name and
+		/// password (a second one cancelled; ADialogs[0] counts them), each message box read into
+		/// AShown and closed, the progress dialog closed once its task is done.
+		/// </summary>
+		internal static Timer DriveLogin(string ALoginName, string APassword, List<string> AShown, int[] ADialogs)
 		{
-			List<string> shown = new List<string>();
-			int dialogs = 0;
-			Timer timer = Part017Tests.Drive<Form>(f =>
+			return Part017Tests.Drive<Form>(f =>
 			{
 				if (f is frmBelreviaLogin && f.Tag == null)
 				{
-					f.Tag = ++dialogs;
+					f.Tag = ++ADialogs[0];
 					((ComboBox)Part017Tests.Find(f, "m_cboAccounts")).Text = ALoginName;
 					((TextBox)Part017Tests.Find(f, "m_txtPassword")).Text = APassword;
-					Part017Tests.ClickLabel(f, dialogs == 1 ? "m_lblLogin" : "m_lblCancel");
+					Part017Tests.ClickLabel(f, ADialogs[0] == 1 ? "m_lblLogin" : "m_lblCancel");
 				}
 				else if (f.GetType().Name == "MessageBoxForm" && f.Tag == null)
 				{
-					f.Tag = shown;
-					shown.Add(f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f).ToString());
+					f.Tag = AShown;
+					AShown.Add(f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f).ToString());
 					f.BeginInvoke(new MethodInvoker(f.Close));
 				}
 				else if (f is frmProgress && ((Button)Part017Tests.Find(f, "m_btnClose")).Enabled && ((Button)Part017Tests.Find(f, "m_btnClose")).Text != CCommonOperation.LanguageConvert("取消"))
@@ -44,13 +47,20 @@ namespace Program.Tests
 				}
 				return false;
 			});
+		}
+
+		public int Run(string AAppName, string ALoginName, string APassword, out string AOutput, out string[] AShown, out int ADialogs)
+		{
+			List<string> shown = new List<string>();
+			int[] dialogs = new int[1];
+			Timer timer = DriveLogin(ALoginName, APassword, shown, dialogs);
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
 			int code = CClientStart.Run(typeof(CBaseApplication).Assembly, AAppName);
 			timer.Dispose();
 			AOutput = output.ToString().Trim();
 			AShown = shown.ToArray();
-			ADialogs = dialogs;
+			ADialogs = dialogs[0];
 			return code;
 		}
 	}

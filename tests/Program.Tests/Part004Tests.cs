@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Albelia.Common.Client;
@@ -23,15 +21,6 @@ namespace Program.Tests
 	[Collection("WinForms")]
 	public class Part004Tests
 	{
-		private static int FreePort()
-		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
 		/// <summary>
 		/// Runs AJob against the server start (shipped Server.config, a temp folder, a free port)
 		/// </summary>
@@ -41,7 +30,7 @@ namespace Program.Tests
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = FreePort();
+			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
 			host.Start(config, port);
 			try
@@ -322,7 +311,7 @@ namespace Program.Tests
 		[Fact]
 		public void OrganManager_HidesTheTabsTheRoleHasNoRightFor()
 		{
-			Part007App app = new Part007App(FreePort());
+			Part007App app = new Part007App(ServerStartTests.FreePort());
 			IUserInfo user = ((CClientAppRole)app.Role.AppRole).FindLocalUser();
 			user.LoginName = "ann";
 			((CClientAppRole)app.Role.AppRole).SetRightObject(Rights("r_organ_manager", "p_query_list"));
@@ -341,7 +330,7 @@ namespace Program.Tests
 		/// Shows a view the way its ShowView implies (its work area in a host window's panel), runs
 		/// AInit on it, then closes it
 		/// </summary>
-		private static void Open(TalbeRex.CBaseView AView, Action AInit = null)
+		internal static void Open(TalbeRex.CBaseView AView, Action AInit = null)
 		{
 			using (Form host = new Form())
 			{
@@ -359,7 +348,7 @@ namespace Program.Tests
 			AView.Dispose();
 		}
 
-		private static void Open(Form ADialog)
+		internal static void Open(Form ADialog)
 		{
 			ADialog.Show();
 			Application.DoEvents();

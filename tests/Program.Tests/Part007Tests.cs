@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Albelia.Common;
@@ -66,15 +64,6 @@ namespace Program.Tests
 	[Collection("WinForms")]
 	public class Part007Tests
 	{
-		private static int FreePort()
-		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
 		internal static void WithServer(Action<int> AJob)
 		{
 			WithServer((port, dir) => AJob(port));
@@ -89,7 +78,7 @@ namespace Program.Tests
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = FreePort();
+			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
 			host.Start(config, port);
 			try
@@ -135,31 +124,6 @@ namespace Program.Tests
 				Assert.Equal(new byte[] { 7, 0, 7 }, new Part007App(port).ManagerPlatform.AppDefineManager.Load()[0].CertificatePolicy);
 			});
 		}
-			/// <summary>
-		/// Shows a view the way its ShowView implies (its work area in a host window's panel), then
-		/// closes it
-		/// </summary>
-		private static void Open(TalbeRex.CBaseView AView)
-		{
-			using (Form host = new Form())
-			{
-				Panel area = new Panel();
-				host.Controls.Add(area);
-				AView.ShowView(area);
-				host.Show();
-				Application.DoEvents();
-				AView.CloseView(area);
-			}
-			AView.Dispose();
-		}
-
-		private static void Open(Form ADialog)
-		{
-			ADialog.Show();
-			Application.DoEvents();
-			ADialog.Close();
-			ADialog.Dispose();
-		}
 
 		[Fact]
 		public void Views_OpenOverThePlatform_AsTheirConstructorsImply()
@@ -171,31 +135,31 @@ namespace Program.Tests
 		{
 			CAccountManagerPlatform platform = app.ManagerPlatform;
 			CAppHelper helper = new CAppHelper();
-			Open(new frmAccountManager(app));
-			Open(new frmAreaManager(app));
-			Open(new frmAssociatorGrade(app));
-			Open(new frmNewServerDefine(app));
-			Open(new frmRemoteService(app, helper));
-			Open(new frmRuleDefine(app));
-			Open(new frmSystemManager(app));
-			Open(new frmAccountGroupPolicy());
+			Part004Tests.Open(new frmAccountManager(app));
+			Part004Tests.Open(new frmAreaManager(app));
+			Part004Tests.Open(new frmAssociatorGrade(app));
+			Part004Tests.Open(new frmNewServerDefine(app));
+			Part004Tests.Open(new frmRemoteService(app, helper));
+			Part004Tests.Open(new frmRuleDefine(app));
+			Part004Tests.Open(new frmSystemManager(app));
+			Part004Tests.Open(new frmAccountGroupPolicy());
 			CAccountApp product = platform.AccountManager.Create().AddUserApp();
 			foreach (IGroupPolicyEditor editor in new IGroupPolicyEditor[] { new frmLoginGroupPolicy(), new frmCertificateManager(), new frmBrandManager(helper, product) })
 			{
 				editor.Initialize(app, null, delegate { });
-				Open((TalbeRex.CBaseView)editor);
+				Part004Tests.Open((TalbeRex.CBaseView)editor);
 			}
-			Open(new frmChildAccount(helper, platform, new CHelperContainer()));
-			Open(new frmRemoteBrandManager(platform.AccountBrandManager));
-			Open(new frmServerSelect(platform.ServerManager));
-			Open(new frmPassword());
-			Open(new frmSystemOptional());
-			Open(new frmSystemOptionalEdit());
-			Open(new frmEditGroupPolicyVersion());
-			Open(new frmColligateQuery());
-			Open(new frmBindMacManager());
-			Open(new frmAppProperty(app, helper, product));
-			Open(new AccountQueryDlg());
+			Part004Tests.Open(new frmChildAccount(helper, platform, new CHelperContainer()));
+			Part004Tests.Open(new frmRemoteBrandManager(platform.AccountBrandManager));
+			Part004Tests.Open(new frmServerSelect(platform.ServerManager));
+			Part004Tests.Open(new frmPassword());
+			Part004Tests.Open(new frmSystemOptional());
+			Part004Tests.Open(new frmSystemOptionalEdit());
+			Part004Tests.Open(new frmEditGroupPolicyVersion());
+			Part004Tests.Open(new frmColligateQuery());
+			Part004Tests.Open(new frmBindMacManager());
+			Part004Tests.Open(new frmAppProperty(app, helper, product));
+			Part004Tests.Open(new AccountQueryDlg());
 			platform.AccountManager.CancelEdit();
 		}
 		/// <summary>
@@ -540,7 +504,7 @@ namespace Program.Tests
 		[Fact]
 		public void MissingService_IsReportedAsNotFound_AndItsCallsThroughIErrorMsg()
 		{
-			Part007AccountService service = new Part007AccountService(new Part007App(FreePort(), "AccountManagerTool0", "IAccountsManager", "IAccountsQuery").Role);
+			Part007AccountService service = new Part007AccountService(new Part007App(ServerStartTests.FreePort(), "AccountManagerTool0", "IAccountsManager", "IAccountsQuery").Role);
 			Assert.Contains(service.Shown, m => m.Contains("IAccountsManager"));
 			Assert.Contains(service.Shown, m => m.Contains("IAccountsQuery"));
 			service.Shown.Clear();

@@ -26,33 +26,13 @@ namespace Program.Tests
 		public string Run(string ALoginName, string APassword)
 		{
 			List<string> shown = new List<string>();
-			int dialogs = 0;
-			Timer timer = Part017Tests.Drive<Form>(f =>
-			{
-				if (f is frmBelreviaLogin && f.Tag == null)
-				{
-					f.Tag = ++dialogs;
-					((ComboBox)Part017Tests.Find(f, "m_cboAccounts")).Text = ALoginName;
-					((TextBox)Part017Tests.Find(f, "m_txtPassword")).Text = APassword;
-					Part017Tests.ClickLabel(f, dialogs == 1 ? "m_lblLogin" : "m_lblCancel");
-				}
-				else if (f.GetType().Name == "MessageBoxForm" && f.Tag == null)
-				{
-					f.Tag = shown;
-					shown.Add(f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f).ToString());
-					f.BeginInvoke(new MethodInvoker(f.Close));
-				}
-				else if (f is frmProgress && ((Button)Part017Tests.Find(f, "m_btnClose")).Enabled && ((Button)Part017Tests.Find(f, "m_btnClose")).Text != CCommonOperation.LanguageConvert("取消"))
-				{
-					((Button)Part017Tests.Find(f, "m_btnClose")).PerformClick();
-				}
-				return false;
-			});
+			int[] dialogs = new int[1];
+			Timer timer = ClientStartDriver.DriveLogin(ALoginName, APassword, shown, dialogs);
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
 			int code = CDesignHost.Run(string.Empty);
 			timer.Dispose();
-			return string.Join("|", code, output.ToString().Trim(), dialogs, string.Join(";", shown));
+			return string.Join("|", code, output.ToString().Trim(), dialogs[0], string.Join(";", shown));
 		}
 	}
 
@@ -107,7 +87,7 @@ namespace Program.Tests
 		[Fact]
 		public void DesignHost_InitCreatesBelrevia_AndItsLoginStopsAtTheTokenCheck()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				// Belrevia's own config in its folder, which the example names: Config beside it
 				string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, "Belrevia.ycf");
@@ -130,36 +110,6 @@ namespace Program.Tests
 			});
 		}
 
-		private static void WithServer(Action<int, IDataAccess> AJob)
-		{
-			string dir = Path.Combine(Path.GetTempPath(), "part016_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), Path.Combine(dir, "Server.config"));
-			int port = ServerStartTests.FreePort();
-			CServerHost host = new CServerHost();
-			host.Start(Path.Combine(dir, "Server.config"), port);
-			CDBInfo info = new CDBInfo();
-			info.DBMSID = EDatabaseName.MSACCESS;
-			info.FileName = Path.Combine(dir, "Server.db");
-			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
-			try
-			{
-				AJob(port, data);
-			}
-			finally
-			{
-				data.Dispose();
-				host.Stop();
-				Directory.Delete(dir, true);
-			}
-		}
-
-		private static void Sql(IDataAccess AData, string ASql)
-		{
-			long affected;
-			Assert.Equal(1, AData.Execute(ASql, out affected));
-		}
-
 		private static IDNToYDSInterface Design(Part022App AApp)
 		{
 			IDNToYDSInterface design = new CDNToYDSInterface();
@@ -170,7 +120,7 @@ namespace Program.Tests
 		[Fact]
 		public void Brands_AreTheLoginsActivatedBrands_AndTheAccountsServerGetsTheDailyToken()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				Part022App app = new Part022App(port, "B1", "B2");
 				IDNToYDSInterface design = Design(app);
@@ -190,14 +140,14 @@ namespace Program.Tests
 		[Fact]
 		public void MenuXML_HoldsTheDefaultBrandsVisibleCatalogs_AndMapsTheirKeysToTypeIDs()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				string insert = "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_index, m_name, m_key, m_catalog_path, m_isshortcut, m_visible) values ('" + Part022App.DefaultBrand + "', ";
-				Sql(server, insert + "'C2', 2, 'Wall', 'K2', '', 0, 1)");
-				Sql(server, insert + "'C1', 1, 'Base', 'K1(;)T9', 'Kitchen', 1, 1)");
-				Sql(server, insert + "'C3', 3, 'Hidden', 'K3(;)T3', '', 0, 0)");
-				Sql(server, insert + "'C4', 4, 'Tall', 'K1(;)T8', '', 0, 1)");
-				Sql(server, "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_index, m_name, m_key, m_visible) values ('B1', 'C5', 1, 'Other', 'K5(;)T5', 1)");
+				Part028Tests.Sql(server, insert + "'C2', 2, 'Wall', 'K2', '', 0, 1)");
+				Part028Tests.Sql(server, insert + "'C1', 1, 'Base', 'K1(;)T9', 'Kitchen', 1, 1)");
+				Part028Tests.Sql(server, insert + "'C3', 3, 'Hidden', 'K3(;)T3', '', 0, 0)");
+				Part028Tests.Sql(server, insert + "'C4', 4, 'Tall', 'K1(;)T8', '', 0, 1)");
+				Part028Tests.Sql(server, "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_index, m_name, m_key, m_visible) values ('B1', 'C5', 1, 'Other', 'K5(;)T5', 1)");
 				IDNToYDSInterface design = Design(new Part022App(port, "B1"));
 				string type = "x";
 				// the keys are known once the menus were read
@@ -219,7 +169,7 @@ namespace Program.Tests
 		[Fact]
 		public void PartsMaterialsAndIO_AreEmptyAsWritten_AndResourcesLieUnderThePartPlatform()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				IDNToYDSInterface design = Design(new Part022App(port, "B1"));
 				// the part side's bodies are empty in the first commit: no part is found for a part define
@@ -239,7 +189,7 @@ namespace Program.Tests
 		[Fact]
 		public void AdPages_AndTheMachineID_ComeFromTheApplication()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				Part022App app = new Part022App(port);
 				IDNToYDSInterface design = Design(app);

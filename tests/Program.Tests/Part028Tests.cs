@@ -250,7 +250,7 @@ namespace Program.Tests
 			}
 		}
 
-		private static void WithServer(Action<int, IDataAccess> AJob)
+		internal static void WithServer(Action<int, IDataAccess> AJob)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -275,7 +275,7 @@ namespace Program.Tests
 			}
 		}
 
-		private static void Sql(IDataAccess AData, string ASql)
+		internal static void Sql(IDataAccess AData, string ASql)
 		{
 			long affected;
 			Assert.Equal(1, AData.Execute(ASql, out affected));
