@@ -235,8 +235,8 @@ namespace quaveTia.Client.Common
         OnTerminal = Worked,
         Operated = Worked,
         Accept = Worked,
-        // 010
-        Ready = BeignWork, Done = Worked, Information = Worked,
+        // 010; 026 (an information while the work goes on: 010 ends its task after it)
+        Ready = BeignWork, Done = Worked, Information = Working,
         // 028, 012: progress messages under their names
         Running = Working,
         EWork = Working,
