@@ -1914,7 +1914,7 @@ namespace Albelia.BizPlatform.Client
         {
             lock (m_Obj)
             {
-                return true;
+                return this.m_PartServ.SaveBizPartPrice(AData);
             }
         }
 

@@ -209,9 +209,10 @@ namespace Albelia.BizPlatform.Common.DBManager
 		}
 
 		/// <summary>
-		/// 价格分摊到子项: in the set's part table (T_Part: a product and its parts), each part's money is
-		/// shared among its children (by m_parent_part_id) in proportion to their amounts, top down; the
-		/// table comes back, as the part service's SaveBizPartPrice takes it (026 CWorkThread saves it so).
+		/// 价格分摊到子项: in the set's part table (T_Part: a product and its parts) and the bill's other parts,
+		/// each part's money is shared among its children (by m_parent_part_id) in proportion to their amounts,
+		/// top down; the table comes back, as the part service's SaveBizPartPrice takes it (026 CWorkThread
+		/// saves it so).
 		/// </summary>
 		public byte[] PartPartition(string AOrganCode, string ADocID, byte[] AData, ref byte[] ASysData)
 		{
@@ -221,6 +222,20 @@ namespace Albelia.BizPlatform.Common.DBManager
 			try
 			{
 				ExDataTable table = (ExDataTable)ExDataSet.SetData(AData).Tables["T_Part"];
+				// 026 CWorkThread hands one leaf and its parents at a time: the bill's other parts, as stored,
+				// are taken in, so that a part's money is shared among all its children
+				using (DataSvc)
+				{
+					ExDataTable stored;
+					IDataParameter[] parms;
+					DataSvc.CreateDBParameters(1, out parms);
+					parms[0].Value = ADocID;
+					DataSvc.Select("T_Part", "m_partdoc_id, m_part_id, m_parent_part_id, m_amount, m_price, m_money", "(m_partdoc_id = ?)", out stored, parms);
+					foreach (DataRow part in stored.Rows)
+					{
+						if (table.Select(string.Format("m_part_id = '{0}'", part["m_part_id"].ToString().Replace("'", "''"))).Length == 0) table.ImportRow(part);
+					}
+				}
 				foreach (DataRow parent in table.Select("m_parent_part_id is null or m_parent_part_id = ''"))
 				{
 					Apportion(table, parent);
