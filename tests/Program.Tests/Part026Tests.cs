@@ -469,6 +469,32 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void BusinessParts_Partitioned_ShareTheQuotedMoneyByAmount_AndTheBillIsSummedAgain()
+		{
+			WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Lounge");
+				IDocumentArea area = bill.CreateDocArea();
+				Assert.True(bill.Add(area));
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 1);
+				cabinet.Price = 300;
+				cabinet.Money = 300;
+				Assert.True(area.AddBizPart(cabinet));
+				// the cabinet's leaves partitioned at the server, under the progress dialog
+				using (new Part028Dialogs())
+				{
+					Assert.True(area.PartPartition(area.GetProductGroupList()));
+				}
+				// its 300 shared by amount (two sides 200, the door 100) and summed up again
+				IBizPart side = cabinet.Elements(0), door = cabinet.Elements(1);
+				Assert.Equal(new[] { 100.0, 200.0, 100.0, 100.0, 300.0 }, new[] { side.Price, side.Money, door.Price, door.Money, cabinet.Money });
+				Assert.Equal(300.0, Convert.ToDouble(Rows(server, "select m_sum_money from T_PartDocument").Rows[0][0]));
+			});
+		}
+
 		private static ExDataTable Table(byte[] AData)
 		{
 			return ExDataTable.SetData(AData);
