@@ -121,35 +121,10 @@ namespace Program.Tests
 	[Collection("WinForms")]
 	public class Part026Tests
 	{
-		private static void WithServer(Action<int, IDataAccess> AJob)
-		{
-			string dir = Path.Combine(Path.GetTempPath(), "part026s_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			string config = Path.Combine(dir, "Server.config");
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = ServerStartTests.FreePort();
-			CServerHost host = new CServerHost();
-			host.Start(config, port);
-			CDBInfo info = new CDBInfo();
-			info.DBMSID = EDatabaseName.MSACCESS;
-			info.FileName = Path.Combine(dir, "Server.db");
-			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
-			try
-			{
-				AJob(port, data);
-			}
-			finally
-			{
-				data.Dispose();
-				host.Stop();
-				Directory.Delete(dir, true);
-			}
-		}
-
 		[Fact]
 		public void PlatformStart_OpensTheLocalDatabase_BacksItUpCompactsAndRestoresIt()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				Part026Client client = new Part026Client(port);
 				// rows written and deleted leave free pages that a compaction gives back
@@ -183,7 +158,7 @@ namespace Program.Tests
 		[Fact]
 		public void Projects_AddedSavedFoundAndRemoved_AtTheServer()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				IProjectManager projects = new Part026Client(port).Start().ProjectManager;
 				IProject kitchen = projects.CreateProject("Kitchen");
@@ -206,7 +181,7 @@ namespace Program.Tests
 		[Fact]
 		public void QuoteDocuments_AddedToAProject_AreFoundByTheColligateQuery()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				IProjectManager projects = new Part026Client(port).Start().ProjectManager;
 				IProject project = projects.CreateProject("Hall");
@@ -270,7 +245,7 @@ namespace Program.Tests
 		[Fact]
 		public void DocumentAreas_AndTheirBusinessPartTree_AreSavedAndLoadedAgain()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				CBizPlatform platform = new Part026Client(port).Start();
 				IPartDocument bill = NewBill(platform, "Kitchen");
@@ -301,7 +276,7 @@ namespace Program.Tests
 		[Fact]
 		public void Orders_AppliedForAuditedAndQueried()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				CBizPlatform platform = new Part026Client(port).Start();
 				IPartDocument bill = NewBill(platform, "Bedroom");
@@ -336,7 +311,7 @@ namespace Program.Tests
 		[Fact]
 		public void Customers_AddedFoundAndSearched()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				ICustomerManager customers = new Part026Client(port, ELocalUserKind.Organ).Start().CustomerManager;
 				ICustomer smith = customers.Create();
@@ -380,7 +355,7 @@ namespace Program.Tests
 		[Fact]
 		public void QuotePriceBill_IsCreatedFromTheDesignBill_AndPrintedThroughTheReportService()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				Part026Client client = new Part026Client(port);
 				CBizPlatform platform = client.Start();
@@ -409,7 +384,7 @@ namespace Program.Tests
 		[Fact]
 		public void ProcessModeAnalysis_WritesTheBoardsCuttingFiles_AndTheComponentsModesAreRead()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				Part026Client client = new Part026Client(port);
 				CBizPlatform platform = client.Start();
@@ -446,7 +421,7 @@ namespace Program.Tests
 		[Fact]
 		public void BusinessParts_BillOfMaterials_IsReadFromTheLeafsComponents()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				// a designer reads the bill of materials
 				CBizPlatform platform = new Part026Client(port, ELocalUserKind.Designer).Start();
@@ -472,7 +447,7 @@ namespace Program.Tests
 		[Fact]
 		public void BusinessParts_Partitioned_ShareTheQuotedMoneyByAmount_AndTheBillIsSummedAgain()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				CBizPlatform platform = new Part026Client(port).Start();
 				IPartDocument bill = NewBill(platform, "Lounge");
@@ -570,7 +545,7 @@ namespace Program.Tests
 		[Fact]
 		public void BusinessPartProperties_AddedAndSaved_AreReadByAnotherManager()
 		{
-			WithServer((port, server) =>
+			Part028Tests.WithServer((port, server) =>
 			{
 				Part026Client client = new Part026Client(port);
 				client.Start();
