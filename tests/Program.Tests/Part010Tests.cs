@@ -309,8 +309,11 @@ namespace Program.Tests
 		}
 	}
 
-	/// <summary>The database manager's online jobs against the server start.</summary>
-	[Collection("WinForms")]
+	/// <summary>
+	/// The database manager's online jobs against the server start, over http; their collection runs
+	/// first (CollectionOrder).
+	/// </summary>
+	[Collection("Part010")]
 	public class Part010Tests
 	{
 		private static Control Find(Control AParent, string AName)

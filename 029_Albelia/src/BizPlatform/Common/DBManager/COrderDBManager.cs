@@ -208,6 +208,8 @@ namespace Albelia.BizPlatform.Common.DBManager
 			return result;
 		}
 
+		private readonly object m_PartitionObj = new object();
+
 		/// <summary>
 		/// 价格分摊到子项: in the set's part table (T_Part: a product and its parts) and the bill's other parts,
 		/// each part's money is shared among its children (by m_parent_part_id) in proportion to their amounts,
@@ -223,7 +225,9 @@ namespace Albelia.BizPlatform.Common.DBManager
 			{
 				ExDataTable table = (ExDataTable)ExDataSet.SetData(AData).Tables["T_Part"];
 				// 026 CWorkThread hands one leaf and its parents at a time: the bill's other parts, as stored,
-				// are taken in, so that a part's money is shared among all its children
+				// are taken in, so that a part's money is shared among all its children (its workers call at
+				// once, and the service's data access is one)
+				lock (m_PartitionObj)
 				using (DataSvc)
 				{
 					ExDataTable stored;
