@@ -116,10 +116,16 @@ namespace Program.Tests
 		/// </summary>
 		public AccessDataAccess AddBrand(string ABrandID, string AName, params string[] ASql)
 		{
-			Directory.CreateDirectory(BrandDir);
+			return AddBrandIn(BrandDir, ABrandID, AName, ASql);
+		}
+
+		/// <summary>The same in the brand folder ADir (of another client's user).</summary>
+		public static AccessDataAccess AddBrandIn(string ADir, string ABrandID, string AName, params string[] ASql)
+		{
+			Directory.CreateDirectory(ADir);
 			CDBInfo info = new CDBInfo();
 			info.DBMSID = EDatabaseName.MSACCESS;
-			info.FileName = Path.Combine(BrandDir, ABrandID + ".dat");
+			info.FileName = Path.Combine(ADir, ABrandID + ".dat");
 			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
 			Assert.True(data.CreateDataBase(info.FileName));
 			long affected;
