@@ -101,13 +101,29 @@ namespace TalbeRex
 
         private IPart CreatePart(string AKey)
         {
-            IPart part = null;
+            IPart part = this.BizPlatform.PartPlatform.Brands.Brands(0).CreatePartByKey(AKey);
+            // A key the brand's resources do not hold gives a part without ID or properties.
+            if (string.IsNullOrEmpty(part.ID))
+            {
+                return null;
+            }
+            this.m_Parts[AKey] = part;
             return part;
         }
 
         private IPart CreatePartByStyle(string AStyleID, string AKey)
         {
             IPart part = null;
+            IBrand brand = this.BizPlatform.PartPlatform.Brands.Brands(0);
+            IProductStyleList styles = brand.ProductStyles.QuerySpecifityBrandStyle(brand.BrandID);
+            for (int i = 0; i < styles.Count; i++)
+            {
+                if (styles[i].StyleID == AStyleID)
+                {
+                    part = this.BizPlatform.PartPlatform.CreateProductByStyle(styles[i].Data, null);
+                    this.m_Parts[AKey] = part;
+                }
+            }
             return part;
         }
 
@@ -132,6 +148,14 @@ namespace TalbeRex
         public IYDSMaterial GetMaterialInfo(string AMaterialColor)
         {
             IYDSMaterial material = new CYDSMaterial();
+            IMaterialColor color = this.BizPlatform.PartPlatform.Brands.Brands(0).GetMaterialColorByCode(AMaterialColor);
+            if (color != null)
+            {
+                material.Code = color.Code;
+                material.Name = color.Name;
+                material.MatParam = color.StdMatParamsName;
+                material.TextureBitmap = color.TextureBitmap;
+            }
             return material;
         }
 
@@ -159,7 +183,7 @@ namespace TalbeRex
 
         private IPart GetPartByPartDefineID(string APartDefineID)
         {
-            return null;
+            return this.BizPlatform.PartPlatform.Brands.Brands(0).GetPartDefineByID(APartDefineID).CreatePart();
         }
 
         public string GetPartPropValue(string APartDefineID, string APropName)

@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Albelia.BizPlatform.Client;
 using Albelia.PartPlatform.Client;
+using Albelia.PartPlatform.Common.PartModel;
 using DesignHostExample;
 using quaveTia.Client.Common;
 using quaveTia.Common;
@@ -49,9 +52,14 @@ namespace Program.Tests
 		public const string DefaultBrand = "b1dbd956-8b84-4215-ae87-23d86a14f11a";
 		public readonly Part026Client Client;
 
-		public Part022App(int APort, params string[] AActivatedBrands)
+		public Part022App(int APort, params string[] AActivatedBrands) : this(APort, ELocalUserKind.Kind_Client, AActivatedBrands)
 		{
-			Client = new Part026Client(APort, AAppName: "Belrevia");
+		}
+
+		/// <summary>AKind: the local user's kind (the login's network user by default).</summary>
+		public Part022App(int APort, ELocalUserKind AKind, params string[] AActivatedBrands)
+		{
+			Client = new Part026Client(APort, AKind, AAppName: "Belrevia");
 			m_SysConfigRole = CPublicConfingManager.QueryConfigRole(Client.App, EPlatformType.Application);
 			m_UserInfo = Client.User;
 			// the login reply the user manager keeps: the activated brands
@@ -166,23 +174,104 @@ namespace Program.Tests
 			});
 		}
 
+		/// <summary>
+		/// AJob over Belrevia whose user has one brand, B30: its file in the user's folder, as the brand
+		/// download leaves it (gone afterwards). The user works on its brand files alone (a network user's
+		/// brand, as it opens, asks the login server for a passport, which no login here gave).
+		/// </summary>
+		private static void WithBrand(int APort, Action<Part022App, IBrand> AJob)
+		{
+			Part022App app = new Part022App(APort, ELocalUserKind.SingleUser, "B30");
+			string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "{" + CUserLicensesManager.GetUserCatalogID(app.Client.Local.LoginName) + "}");
+			Part028Client.AddBrandIn(dir, "B30", "Oak").Dispose();
+			try
+			{
+				AJob(app, app.BizPlatform.PartPlatform.Brands.Brands(0));
+			}
+			finally
+			{
+				File.Delete(Path.Combine(dir, "B30.dat"));
+			}
+		}
+
 		[Fact]
-		public void PartsMaterialsAndIO_AreEmptyAsWritten_AndResourcesLieUnderThePartPlatform()
+		public void Parts_AreTheBrandsResourceOfAKey_TheProductOfAStyle_AndThePartOfADefine()
 		{
 			Part028Tests.WithServer((port, server) =>
 			{
-				IDNToYDSInterface design = Design(new Part022App(port, "B1"));
-				// the part side's bodies are empty in the first commit: no part is found for a part define
-				Assert.Equal(string.Empty, design.GetPartPropValue("P1", "x_len"));
-				Assert.Equal(string.Empty, design.GetPartPropValue("-1", "x_len"));
-				Assert.Null(design.IOInfos("P1"));
-				Assert.Null(design.IOInfos("-1"));
-				Assert.Equal("<XML><Part><Version>1</Version>", design.ObjectInfos(string.Empty, "K1", "T9"));
-				Assert.False(design.HasSearchObject("K1"));
-				IYDSMaterial material = design.GetMaterialInfo("M1");
-				Assert.Equal(new[] { "", "", "", "" }, new[] { material.Code, material.Name, material.TextureBitmap, material.MatParam });
-				Assert.False(design.SearchMaterial(ref material));
-				Assert.Equal(new Albelia.Common.AppServices.DranoMexPathConfigHelper().GetPartPlatformPath() + "\\Resource\\", design.ResourcePath());
+				// a resource of the brand priced by its sizes
+				Part028Tests.Sql(server, "insert into T_Brand_Res (m_brand_id, m_calculate_mode_id, m_code, m_name) values ('B30', 7, 'K1', 'Sink')");
+				Part028Tests.Sql(server, "insert into T_Brand_CalculateMode (m_brand_id, m_calculate_mode_id, m_calculate_1, m_calculate_2, m_calculate_3) values ('B30', 7, 'x_len', 'y_len', 'z_len')");
+				WithBrand(port, (app, brand) =>
+				{
+					IPartDefineSortNode doors = brand.PartDefineSortTree.Add("01", "Doors", null);
+					CPartDefine door = (CPartDefine)doors.CreatePartDefine();
+					door.Name = "Door";
+					door.AddNumberPropDefine("x_len", "Width", "", 600, true);
+					door.AddNumberPropDefine("y_len", "Depth", "", 20, true);
+					door.AddNumberPropDefine("z_len", "Height", "", 700, true);
+					Assert.True(doors.AddPartDefine(door));
+					// a style of the brand: a door as a designer saved it
+					IPart saved = door.CreatePart();
+					((IPartPersistent)saved).Name = "Door 600";
+					string data = BitConverter.ToString(Encoding.UTF8.GetBytes(app.BizPlatform.PartPlatform.CheckPersistentStyle(saved))).Replace("-", "");
+					Part028Tests.Sql(server, "insert into T_ProductStyle (m_brand_id, m_style_id, m_name, m_data) values ('B30', 'S1', 'Door', X'" + data + "')");
+					IDNToYDSInterface design = Design(app);
+					string resource = design.ResourcePath();
+					Assert.Equal(new Albelia.Common.AppServices.DranoMexPathConfigHelper().GetPartPlatformPath() + "\\Resource\\", resource);
+					string files = "<BOK>" + resource + "</BOK><BOK2D>" + resource + "</BOK2D></Part></XML>";
+					string product = design.ObjectInfos("S1", "K2", string.Empty);
+					Assert.Equal("<XML><Part><Version>1</Version><ID>" + Regex.Match(product, "<ID>(.*)</ID>").Groups[1].Value + "</ID><Name>Door 600</Name>"
+						+ "<Width>600</Width><Height>700</Height><Depth>20</Depth>" + files, product);
+					// the part made for a key is kept
+					Assert.Equal(product, design.ObjectInfos(string.Empty, "K2", string.Empty));
+					// the resource of a key: the sizes its price reads (its name is its property "name", not the part's name)
+					string sink = design.ObjectInfos(string.Empty, "K1", string.Empty);
+					Assert.Equal("<XML><Part><Version>1</Version><ID>" + Regex.Match(sink, "<ID>(.+)</ID>").Groups[1].Value + "</ID><Name></Name>"
+						+ "<Width>0</Width><Height>0</Height><Depth>0</Depth>" + files, sink);
+					// no such resource or style: no part
+					Assert.Equal("<XML><Part><Version>1</Version>", design.ObjectInfos(string.Empty, "K9", string.Empty));
+					Assert.Equal("<XML><Part><Version>1</Version>", design.ObjectInfos("S9", "K3", string.Empty));
+					// the part of a define
+					Assert.Equal("600", design.GetPartPropValue(door.ID, "x_len"));
+					IYDSIO io = design.IOInfos(door.ID);
+					Assert.Equal(new[] { "600", "700", "20", resource }, new[] { io.Width, io.Height, io.Depth, io.Path });
+					Assert.Equal(string.Empty, design.GetPartPropValue("-1", "x_len"));
+					Assert.Null(design.IOInfos("-1"));
+					Assert.False(design.HasSearchObject("K1"));
+				});
+			});
+		}
+
+		[Fact]
+		public void MaterialInfo_IsTheBrandsMaterialColourOfTheCode()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				WithBrand(port, (app, brand) =>
+				{
+					IMaterialSortNode woods = brand.MaterialColorSortTree.Add("01", "Woods", null);
+					foreach (string[] colour in new[] { new[] { "W1", "Oak", "wood", "oak.jpg" }, new[] { "W2", "Ash", "ash", "ash.jpg" } })
+					{
+						CMaterialColor item = woods.CreateMaterialColor();
+						item.Code = colour[0];
+						item.Name = colour[1];
+						item.StdMatParamsName = colour[2];
+						item.TextureBitmap = colour[3];
+						Assert.True(woods.AddColor(item));
+					}
+					IDNToYDSInterface design = Design(app);
+					Func<string, string[]> read = code =>
+					{
+						IYDSMaterial found = design.GetMaterialInfo(code);
+						return new[] { found.Code, found.Name, found.MatParam, found.TextureBitmap };
+					};
+					Assert.Equal(new[] { "W1", "Oak", "wood", "oak.jpg" }, read("W1"));
+					Assert.Equal(new[] { "W2", "Ash", "ash", "ash.jpg" }, read("W2"));
+					Assert.Equal(new[] { "", "", "", "" }, read("W9"));
+					IYDSMaterial material = design.GetMaterialInfo("W1");
+					Assert.False(design.SearchMaterial(ref material));
+				});
 			});
 		}
 
