@@ -514,7 +514,7 @@ namespace TalbeRex
 						// out of the set.
 						if (Enable
                             && this.DataSvc.Select(TableName, FieldList, Where, out TempDataTable, Parameters) > 0
-							&& TempDataTable != null)
+							&& TempDataTable != null && TempDataTable.Rows.Count > 0)
 						{
 							TempDataTable.TableName=TableName;
 							DataContent.Tables.Add(TempDataTable);

@@ -130,6 +130,57 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Target010,db_owner,appdba" }, Rows(Sql("master"), "select dbname, role, name from master.dbo.sysmembers"));
 		}
 
+		/// <summary>
+		/// Publishes AOPName's data of ASource by the control list shipped beside the program and
+		/// installs it into a new database, as the views call their managers (the brand picked, the
+		/// grid's publish row).
+		/// </summary>
+		private static CDBInfo PublishAndInstall(CDBInfo ASource, string AOPName, string AInstallOPName, string ADataName)
+		{
+			CDBManagerApplication app = App;
+			SBrandInfo brand = new SBrandInfo { BrandID = "all", BrandName = "all" };
+			int version;
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(AOPName).OL_PublishData(ASource, brand, out version));
+			Assert.Equal(1, version);
+			CDBInfo target = Sql(ASource.DBName + "Target");
+			IOfflineDataInstall install = app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(AInstallOPName);
+			Assert.True(install.CreateDB(target));
+			Assert.True(install.InstallData(target, ADataName, new SBrandInfo { BrandID = ADataName }, out version));
+			return target;
+		}
+
+		[Fact]
+		public void BizData_PublishedByItsControlList_IsInstalledIntoANewDatabase()
+		{
+			CDBInfo source = Sql("Biz010");
+			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+				"insert into T_Project (m_project_id, m_name) values ('J1', 'Kitchen')",
+				"insert into T_Customer (m_customer_id, m_name) values ('C1', 'Li')",
+				"insert into T_PartDocument (m_project_id, m_name) values ('J1', 'Bill 1')",
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+			CDBInfo target = PublishAndInstall(source, DataPublishOPName.OP_BizDataPublish, DataSubscribeOPName.OS_BizData, CPublishDataNameDefine.BizData);
+			Assert.Equal(new[] { "J1,Kitchen" }, Rows(target, "select m_project_id, m_name from T_Project"));
+			Assert.Equal(new[] { "C1,Li" }, Rows(target, "select m_customer_id, m_name from T_Customer"));
+			Assert.Equal(new[] { "J1,Bill 1" }, Rows(target, "select m_project_id, m_name from T_PartDocument"));
+			// a brand's tables are not business data
+			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_Model_PartDefine'"));
+		}
+
+		[Fact]
+		public void SysData_PublishedByItsControlList_IsInstalledIntoANewDatabase_WithItsAdministrator()
+		{
+			CDBInfo source = Sql("Sys010");
+			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+				"insert into T_Base_AppDefine (m_app_id, m_name_cn, m_hasmodule) values ('A1', 'Shop', 1)",
+				"insert into T_Base_ModuleDefine (m_app_id, m_module_id, m_name_cn) values ('A1', 'M1', 'Orders')",
+				"insert into T_Base_UserInfo (m_login_name, m_password) values ('li', 'x')");
+			CDBInfo target = PublishAndInstall(source, DataPublishOPName.OP_SysDataPublish, DataSubscribeOPName.OS_SysData, CPublishDataNameDefine.SysData);
+			Assert.Equal(new[] { "A1,Shop" }, Rows(target, "select m_app_id, m_name_cn from T_Base_AppDefine"));
+			Assert.Equal(new[] { "A1,M1,Orders" }, Rows(target, "select m_app_id, m_module_id, m_name_cn from T_Base_ModuleDefine"));
+			// the users are not copied: the administrator is made
+			Assert.Equal(new[] { "admin" }, Rows(target, "select m_login_name from T_Base_UserInfo"));
+		}
+
 		[Fact]
 		public void Schema_CollectedFromASource_UpgradesAndCompletesTheTarget()
 		{
