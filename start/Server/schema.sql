@@ -494,7 +494,7 @@ CREATE TABLE IF NOT EXISTS T_Brand_CalculateMode (
 -- The YCM brand data (CYCMBrandDataPublishManager/-SubscribeManager, 010's YCM publish and install):
 -- makers, goods sorts and goods, keyed by m_ID; goods point at their maker and sort.
 CREATE TABLE IF NOT EXISTS T_Manufacturer (
-    m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100)
+    m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100), m_Code varchar(50)
 );
 CREATE TABLE IF NOT EXISTS T_GoodsSort (
     m_ID INTEGER PRIMARY KEY AUTOINCREMENT, m_Name varchar(100)

@@ -182,6 +182,67 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void RALLEZOData_OfTwoManufacturers_PublishedInItsView_IsInstalledIntoANewDatabase()
+		{
+			CDBManagerApplication app = App;
+			using (Client.frmDBManager window = new Client.frmDBManager(app))
+			{
+				window.Show();
+				window.Tree.SelectedNode = window.Tree.Nodes.Find(DataPublishOPName.OP_RALLEZOPublish, true).Single();
+				// the Access file as the open button takes it
+				Part017Tests.Find(window, "m_txtFilePath").Text = Path.Combine(m_Dir, "Rallezo.mdb");
+				ComboBox database = (ComboBox)Part017Tests.Find(window, "m_cboDBName");
+				database.DropDownStyle = ComboBoxStyle.DropDown;
+				database.Text = "Rallezo";
+				CDBInfo source = ((frmDataCollect)window.View).GetDBInfo();
+				Assert.True(app.OfflineDataSubscribeTaskCtrl.CreateDB(source));
+				Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+					"insert into T_Manufacturer (m_ID, m_Name) values (5, 'Oak Works')",
+					"insert into T_Manufacturer (m_ID, m_Name) values (6, 'Pine Co')",
+					"insert into T_GoodsSort (m_ID, m_Name) values (7, 'Doors')",
+					"insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Door', 5, 7)",
+					"insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Gate', 6, 7)");
+				ComboBox brands = (ComboBox)Part017Tests.Find(window, "m_cboBrandList");
+				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("所有厂牌"), "Oak Works", "Pine Co" }, brands.Items.Cast<object>().Select(brands.GetItemText));
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					return false;
+				});
+				foreach (int index in new[] { 1, 2 })
+				{
+					brands.SelectedIndex = index;
+					((ToolStrip)Part017Tests.Find(window, "toolStrip1")).Items["m_tbCollect"].PerformClick();
+				}
+				timer.Dispose();
+				Assert.Equal(Enumerable.Repeat(CCommonOperation.LanguageConvert("离线发布数据成功，请查看文件版本！"), 2), messages);
+			}
+
+			// a new database with the tables as the schema install leaves them; each maker's file installed
+			CDBInfo target = Sql("Rallezo010");
+			Assert.True(app.OfflineDataSubscribeTaskCtrl.CreateDB(target));
+			Exec(target, File.ReadAllText(DataTests.SchemaFile()));
+			string folder = Path.GetDirectoryName(CInnerCommonUnit.GetPublishDataFilePath());
+			foreach (string maker in new[] { "Oak Works", "Pine Co" })
+			{
+				SBrandInfo brand = new SBrandInfo { BrandID = maker == "Oak Works" ? "5" : "6" };
+				int version;
+				Assert.True(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_RALLEZOData).InstallData(target, "DB", ref brand, Path.Combine(folder, maker + ".rallezo"), out version));
+				Assert.Equal(maker, brand.BrandName);
+				File.Delete(Path.Combine(folder, maker + ".rallezo"));
+				File.Delete(Path.Combine(folder, brand.BrandID + ".rallezo"));
+			}
+			Assert.Equal(new[] { "Door,Oak Works,Doors", "Gate,Pine Co,Doors" }, Rows(target,
+				"select g.m_Name, m.m_Name, s.m_Name from T_Goods g join T_Manufacturer m on m.m_ID = g.m_ManufacturerID join T_GoodsSort s on s.m_ID = g.m_SortID order by g.m_Name"));
+		}
+
+		[Fact]
 		public void Schema_CollectedFromASource_UpgradesAndCompletesTheTarget()
 		{
 			CDBInfo source = Sql("Schema010");
@@ -246,7 +307,7 @@ namespace Program.Tests
 				Assert.Equal(new[]
 				{
 					"dbSchemaCollect frmSchemaData", "dbSchemaInstall frmSchemaData",
-					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall",
+					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall", "RALLEZOBrandDataSubscribe frmDataInstall",
 					"OP_BrandConfig frmDataCollect", "OP_PartitionData frmDataCollect", "OP_PriceData frmDataCollect", "RALLEZOBrandDataPublish frmDataCollectRALLEZO",
 					"SysDataPublish frmDataCollect", "BizDataPublish frmDataCollect",
 					"Online_PublishBrandConfig frmOnLineSubscribeData", "Online_PublishPartitionData frmOnLineSubscribeData", "Online_SubscribePriceData frmOnLineSubscribeData",

@@ -215,7 +215,7 @@ namespace TalbeRex.View
         {
             int vRecArea = 0;
             IOfflineDataPublish vIOfflineUserManager = GetManager(AKey);
-            if (vIOfflineUserManager.OL_PublishData(ADBInfo, GetBrandInfo(),out vRecArea))
+            if (vIOfflineUserManager.OL_PublishData(ADBInfo, CCommonOperation.StringEquals(AKey, DataPublishOPName.OP_RALLEZOPublish) ? GetRALLEZOBrandInfo() : GetBrandInfo(),out vRecArea))
             {
                 ///发布数据成功
                 MessageBox.Show(CCommonOperation.LanguageConvert("离线发布数据成功，请查看文件版本！"), CCommonOperation.LanguageConvert("离线发布"), MessageBoxButtons.OK, MessageBoxIcon.Information);
