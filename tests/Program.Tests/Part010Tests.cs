@@ -130,6 +130,118 @@ namespace Program.Tests
 			Assert.Equal(new[] { "Target010,db_owner,appdba" }, Rows(Sql("master"), "select dbname, role, name from master.dbo.sysmembers"));
 		}
 
+		/// <summary>
+		/// Publishes AOPName's data of ASource by the control list shipped beside the program and
+		/// installs it into a new database, as the views call their managers (the brand picked, the
+		/// grid's publish row).
+		/// </summary>
+		private static CDBInfo PublishAndInstall(CDBInfo ASource, string AOPName, string AInstallOPName, string ADataName)
+		{
+			CDBManagerApplication app = App;
+			SBrandInfo brand = new SBrandInfo { BrandID = "all", BrandName = "all" };
+			int version;
+			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(AOPName).OL_PublishData(ASource, brand, out version));
+			Assert.Equal(1, version);
+			CDBInfo target = Sql(ASource.DBName + "Target");
+			IOfflineDataInstall install = app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(AInstallOPName);
+			Assert.True(install.CreateDB(target));
+			Assert.True(install.InstallData(target, ADataName, new SBrandInfo { BrandID = ADataName }, out version));
+			return target;
+		}
+
+		[Fact]
+		public void BizData_PublishedByItsControlList_IsInstalledIntoANewDatabase()
+		{
+			CDBInfo source = Sql("Biz010");
+			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+				"insert into T_Project (m_project_id, m_name) values ('J1', 'Kitchen')",
+				"insert into T_Customer (m_customer_id, m_name) values ('C1', 'Li')",
+				"insert into T_PartDocument (m_project_id, m_name) values ('J1', 'Bill 1')",
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+			CDBInfo target = PublishAndInstall(source, DataPublishOPName.OP_BizDataPublish, DataSubscribeOPName.OS_BizData, CPublishDataNameDefine.BizData);
+			Assert.Equal(new[] { "J1,Kitchen" }, Rows(target, "select m_project_id, m_name from T_Project"));
+			Assert.Equal(new[] { "C1,Li" }, Rows(target, "select m_customer_id, m_name from T_Customer"));
+			Assert.Equal(new[] { "J1,Bill 1" }, Rows(target, "select m_project_id, m_name from T_PartDocument"));
+			// a brand's tables are not business data
+			Assert.Empty(Rows(target, "select name from sysobjects where name = 'T_Model_PartDefine'"));
+		}
+
+		[Fact]
+		public void SysData_PublishedByItsControlList_IsInstalledIntoANewDatabase_WithItsAdministrator()
+		{
+			CDBInfo source = Sql("Sys010");
+			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+				"insert into T_Base_AppDefine (m_app_id, m_name_cn, m_hasmodule) values ('A1', 'Shop', 1)",
+				"insert into T_Base_ModuleDefine (m_app_id, m_module_id, m_name_cn) values ('A1', 'M1', 'Orders')",
+				"insert into T_Base_UserInfo (m_login_name, m_password) values ('li', 'x')");
+			CDBInfo target = PublishAndInstall(source, DataPublishOPName.OP_SysDataPublish, DataSubscribeOPName.OS_SysData, CPublishDataNameDefine.SysData);
+			Assert.Equal(new[] { "A1,Shop" }, Rows(target, "select m_app_id, m_name_cn from T_Base_AppDefine"));
+			Assert.Equal(new[] { "A1,M1,Orders" }, Rows(target, "select m_app_id, m_module_id, m_name_cn from T_Base_ModuleDefine"));
+			// the users are not copied: the administrator is made
+			Assert.Equal(new[] { "admin" }, Rows(target, "select m_login_name from T_Base_UserInfo"));
+		}
+
+		[Fact]
+		public void RALLEZOData_OfTwoManufacturers_PublishedInItsView_IsInstalledIntoANewDatabase()
+		{
+			CDBManagerApplication app = App;
+			using (Client.frmDBManager window = new Client.frmDBManager(app))
+			{
+				window.Show();
+				window.Tree.SelectedNode = window.Tree.Nodes.Find(DataPublishOPName.OP_RALLEZOPublish, true).Single();
+				// the Access file as the open button takes it
+				Part017Tests.Find(window, "m_txtFilePath").Text = Path.Combine(m_Dir, "Rallezo.mdb");
+				ComboBox database = (ComboBox)Part017Tests.Find(window, "m_cboDBName");
+				database.DropDownStyle = ComboBoxStyle.DropDown;
+				database.Text = "Rallezo";
+				CDBInfo source = ((frmDataCollect)window.View).GetDBInfo();
+				Assert.True(app.OfflineDataSubscribeTaskCtrl.CreateDB(source));
+				Exec(source, File.ReadAllText(DataTests.SchemaFile()),
+					"insert into T_Manufacturer (m_ID, m_Name) values (5, 'Oak Works')",
+					"insert into T_Manufacturer (m_ID, m_Name) values (6, 'Pine Co')",
+					"insert into T_GoodsSort (m_ID, m_Name) values (7, 'Doors')",
+					"insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Door', 5, 7)",
+					"insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Gate', 6, 7)");
+				ComboBox brands = (ComboBox)Part017Tests.Find(window, "m_cboBrandList");
+				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("所有厂牌"), "Oak Works", "Pine Co" }, brands.Items.Cast<object>().Select(brands.GetItemText));
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					return false;
+				});
+				foreach (int index in new[] { 1, 2 })
+				{
+					brands.SelectedIndex = index;
+					((ToolStrip)Part017Tests.Find(window, "toolStrip1")).Items["m_tbCollect"].PerformClick();
+				}
+				timer.Dispose();
+				Assert.Equal(Enumerable.Repeat(CCommonOperation.LanguageConvert("离线发布数据成功，请查看文件版本！"), 2), messages);
+			}
+
+			// a new database with the tables as the schema install leaves them; each maker's file installed
+			CDBInfo target = Sql("Rallezo010");
+			Assert.True(app.OfflineDataSubscribeTaskCtrl.CreateDB(target));
+			Exec(target, File.ReadAllText(DataTests.SchemaFile()));
+			string folder = Path.GetDirectoryName(CInnerCommonUnit.GetPublishDataFilePath());
+			foreach (string maker in new[] { "Oak Works", "Pine Co" })
+			{
+				SBrandInfo brand = new SBrandInfo { BrandID = maker == "Oak Works" ? "5" : "6" };
+				int version;
+				Assert.True(app.OfflineDataSubscribeTaskCtrl.GetDataInstallService(DataSubscribeOPName.OS_RALLEZOData).InstallData(target, "DB", ref brand, Path.Combine(folder, maker + ".rallezo"), out version));
+				Assert.Equal(maker, brand.BrandName);
+				File.Delete(Path.Combine(folder, maker + ".rallezo"));
+				File.Delete(Path.Combine(folder, brand.BrandID + ".rallezo"));
+			}
+			Assert.Equal(new[] { "Door,Oak Works,Doors", "Gate,Pine Co,Doors" }, Rows(target,
+				"select g.m_Name, m.m_Name, s.m_Name from T_Goods g join T_Manufacturer m on m.m_ID = g.m_ManufacturerID join T_GoodsSort s on s.m_ID = g.m_SortID order by g.m_Name"));
+		}
+
 		[Fact]
 		public void Schema_CollectedFromASource_UpgradesAndCompletesTheTarget()
 		{
@@ -195,7 +307,7 @@ namespace Program.Tests
 				Assert.Equal(new[]
 				{
 					"dbSchemaCollect frmSchemaData", "dbSchemaInstall frmSchemaData",
-					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall",
+					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall", "RALLEZOBrandDataSubscribe frmDataInstall",
 					"OP_BrandConfig frmDataCollect", "OP_PartitionData frmDataCollect", "OP_PriceData frmDataCollect", "RALLEZOBrandDataPublish frmDataCollectRALLEZO",
 					"SysDataPublish frmDataCollect", "BizDataPublish frmDataCollect",
 					"Online_PublishBrandConfig frmOnLineSubscribeData", "Online_PublishPartitionData frmOnLineSubscribeData", "Online_SubscribePriceData frmOnLineSubscribeData",
