@@ -42,6 +42,8 @@ namespace Albelia.PartPlatform.Client
             {
                 
                 DBInfo = this.GetDBInfo(ARemoteObjConfig);
+                // No brand ID (a brand manager's own service): no brand file, null as for B2B.
+                if (DBInfo == null) return returnValue;
 
                 //获得系统文件地址
 

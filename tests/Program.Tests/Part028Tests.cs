@@ -300,6 +300,32 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Brands_AddedAndSaved_ReachTheServersBrandList()
+		{
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B1", "Oak").Dispose();
+				IBrandManager brands = client.Platform.Brands;
+				// an opened brand, renamed
+				IBrand oak = brands.Open("B1");
+				oak.Name = "Old Oak";
+				Assert.True(brands.Save(oak));
+				IBrand pine = brands.Add("PINE", "Pine Works");
+				IBrand ash = brands.Add("ASH", "Ash");
+				pine.Name = "Pine";
+				Assert.True(brands.Save(pine));
+				Assert.True(brands.Save(ash));
+				DataTable rows = null;
+				server.GetDataTable("select m_brand_id, m_name_en, m_brand_name from T_BrandList", ref rows);
+				Assert.Equal(new[] { ash.BrandID + " ASH Ash", "B1 Oak Old Oak", pine.BrandID + " PINE Pine" },
+					rows.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).OrderBy(r => r.Substring(r.IndexOf(' '))).ToArray());
+				Assert.Empty(client.Dialogs.Shown);
+			});
+		}
+
+		[Fact]
 		public void PartDefines_AddedUnderASort_AreLoadedFromTheBrandByCodeAndID()
 		{
 			Part028Client client = new Part028Client(ServerStartTests.FreePort());
