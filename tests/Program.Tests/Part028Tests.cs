@@ -326,6 +326,42 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Parts_AreBuiltFromTheirDefinesStructure_TheirSizesByFormulas()
+		{
+			WithServer((port, server) =>
+			{
+				// a parameter of the brand at the server (a number): the edge
+				Sql(server, "insert into T_Brand_Partition_Parameter (m_brand_id, m_name, m_display_name, m_default_value, m_type) values ('B1', 'edge', 'Edge', '2', 0)");
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B1", "Oak").Dispose();
+				IBrand brand = client.Open("B1");
+				IPartDefineSortNode cabinets = brand.PartDefineSortTree.Add("01", "Cabinets", null);
+				Albelia.PartPlatform.Common.PartModel.CPartDefine cabinet = (Albelia.PartPlatform.Common.PartModel.CPartDefine)cabinets.CreatePartDefine();
+				cabinet.Code = "C1";
+				cabinet.Name = "Cabinet";
+				cabinet.AddNumberPropDefine("x_len", "Width", "", 600, true);
+				((Albelia.PartPlatform.Common.PartModel.CPropertyDefine)cabinet.AddNumberPropDefine("y_len", "Depth", "", 0, true)).Formula = "x_len / 2 + 18";
+				Assert.True(cabinets.AddPartDefine(cabinet));
+				Albelia.PartPlatform.Common.PartModel.CPartDefine shelf = (Albelia.PartPlatform.Common.PartModel.CPartDefine)cabinets.CreatePartDefine();
+				shelf.Code = "S1";
+				shelf.Name = "Shelf";
+				shelf.AddNumberPropDefine("x_len", "Width", "", 0, true);
+				Assert.True(cabinets.AddPartDefine(shelf));
+				Albelia.PartPlatform.Common.PartModel.IPartStructItem item = brand.PartStructManager.Add("B1", "shelf", "Shelf", "", cabinet, shelf);
+				item.AddPropExpression("x_len").Add("1", "P.x_len - 2 * edge");
+				Assert.True(brand.PartStructManager.SaveStructItem(item));
+
+				CPartPlatform platform = new CPartPlatform(client.User);
+				Albelia.PartPlatform.Common.PartModel.IPart part = platform.Brands.Open("B1").GetPartDefineByCode("C1").CreatePart();
+				platform.BuildPartStruct(part, false);
+				Assert.Equal(318.0, part.Properties["y_len"]);
+				Assert.Equal(1, part.ElementCount);
+				Assert.Equal(596.0, part.Elements(0).Properties["x_len"]);
+				Assert.Empty(client.Dialogs.Shown);
+			});
+		}
+
+		[Fact]
 		public void PartDefines_AddedUnderASort_AreLoadedFromTheBrandByCodeAndID()
 		{
 			Part028Client client = new Part028Client(ServerStartTests.FreePort());

@@ -97,7 +97,8 @@ namespace Albelia.PartPlatform.Common.PartModel
                     {
                         LDBInfo = ARemoteObjConfig.DBInfo;
                     }
-                    DBName = LDBInfo.DBName;
+                    // A config with no DBInfo (a remote service) leaves the name empty.
+                    if (LDBInfo != null) DBName = LDBInfo.DBName;
                 }
                 else    // 当本品牌的时候，需要设置远程对象的数据库名为品牌文件名称  
                 {
