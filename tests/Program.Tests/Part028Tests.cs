@@ -712,6 +712,32 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BrandDownload_ReadsEachBrandsVersionInItsOwnFile()
+		{
+			WithServer((port, server) =>
+			{
+				// two brands published once (version 1), which the user has at that version
+				PublishBrand(server, "B7");
+				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B8', 'Pine', 'Pine')");
+				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('B8', 'P2', 'SHELF', 'Shelf', 7)");
+				byte[] sys = null;
+				byte[] version;
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B7", out version, ref sys));
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B8", out version, ref sys));
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B7", "Oak").Dispose();
+				client.AddBrand("B8", "Pine").Dispose();
+				System.Collections.Hashtable brands = new System.Collections.Hashtable();
+				brands.Add("B7", new SBrandInfo { BrandID = "B7", BrandName_CN = "Oak" });
+				brands.Add("B8", new SBrandInfo { BrandID = "B8", BrandName_CN = "Pine" });
+				// as the brand manager's init asks (its download service under the manager's empty brand ID)
+				ExDataSet answer = new CBrandDownLoadServiceV2(client.Role, "").GetUpdateList(ref brands);
+				// each brand's version read in its own file: neither is fetched again
+				Assert.Equal(new[] { "T_Brand_Milestone 0" }, answer.Tables.Cast<DataTable>().Select(t => t.TableName + " " + t.Rows.Count).ToArray());
+			});
+		}
+
+		[Fact]
 		public void BrandDownload_AsksTheServerForTheBrandsThatChanged()
 		{
 			WithServer((port, server) =>

@@ -33,6 +33,9 @@ namespace Albelia.PartPlatform.Client.PartService
             IBrandDataService lBrandDataSvc = null;
             lock (m_Obj)
             {
+                // A client's in-process service takes this manager's data service from the base,
+                // which keeps the first brand's: it is found again for the brand the callers set.
+                if (AppRole.AppType == EAppType.Client) m_DataSvc = null;
                 lBrandDataSvc = (IBrandDataService)GetServiceObject(
                          typeof(IBrandDataService));
                 // Outside client applications, a Remoting service of type ARemotingLoginer is
