@@ -306,6 +306,68 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Brands_AddedAndSaved_ReachTheServersBrandList()
+		{
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B1", "Oak").Dispose();
+				IBrandManager brands = client.Platform.Brands;
+				// an opened brand, renamed
+				IBrand oak = brands.Open("B1");
+				oak.Name = "Old Oak";
+				Assert.True(brands.Save(oak));
+				IBrand pine = brands.Add("PINE", "Pine Works");
+				IBrand ash = brands.Add("ASH", "Ash");
+				pine.Name = "Pine";
+				Assert.True(brands.Save(pine));
+				Assert.True(brands.Save(ash));
+				DataTable rows = null;
+				server.GetDataTable("select m_brand_id, m_name_en, m_brand_name from T_BrandList", ref rows);
+				Assert.Equal(new[] { ash.BrandID + " ASH Ash", "B1 Oak Old Oak", pine.BrandID + " PINE Pine" },
+					rows.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).OrderBy(r => r.Substring(r.IndexOf(' '))).ToArray());
+				Assert.Empty(client.Dialogs.Shown);
+			});
+		}
+
+		[Fact]
+		public void Parts_AreBuiltFromTheirDefinesStructure_TheirSizesByFormulas()
+		{
+			WithServer((port, server) =>
+			{
+				// a parameter of the brand at the server (a number): the edge
+				Sql(server, "insert into T_Brand_Partition_Parameter (m_brand_id, m_name, m_display_name, m_default_value, m_type) values ('B1', 'edge', 'Edge', '2', 0)");
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B1", "Oak").Dispose();
+				IBrand brand = client.Open("B1");
+				IPartDefineSortNode cabinets = brand.PartDefineSortTree.Add("01", "Cabinets", null);
+				Albelia.PartPlatform.Common.PartModel.CPartDefine cabinet = (Albelia.PartPlatform.Common.PartModel.CPartDefine)cabinets.CreatePartDefine();
+				cabinet.Code = "C1";
+				cabinet.Name = "Cabinet";
+				cabinet.AddNumberPropDefine("x_len", "Width", "", 600, true);
+				((Albelia.PartPlatform.Common.PartModel.CPropertyDefine)cabinet.AddNumberPropDefine("y_len", "Depth", "", 0, true)).Formula = "x_len / 2 + 18";
+				Assert.True(cabinets.AddPartDefine(cabinet));
+				Albelia.PartPlatform.Common.PartModel.CPartDefine shelf = (Albelia.PartPlatform.Common.PartModel.CPartDefine)cabinets.CreatePartDefine();
+				shelf.Code = "S1";
+				shelf.Name = "Shelf";
+				shelf.AddNumberPropDefine("x_len", "Width", "", 0, true);
+				Assert.True(cabinets.AddPartDefine(shelf));
+				Albelia.PartPlatform.Common.PartModel.IPartStructItem item = brand.PartStructManager.Add("B1", "shelf", "Shelf", "", cabinet, shelf);
+				item.AddPropExpression("x_len").Add("1", "P.x_len - 2 * edge");
+				Assert.True(brand.PartStructManager.SaveStructItem(item));
+
+				CPartPlatform platform = new CPartPlatform(client.User);
+				Albelia.PartPlatform.Common.PartModel.IPart part = platform.Brands.Open("B1").GetPartDefineByCode("C1").CreatePart();
+				platform.BuildPartStruct(part, false);
+				Assert.Equal(318.0, part.Properties["y_len"]);
+				Assert.Equal(1, part.ElementCount);
+				Assert.Equal(596.0, part.Elements(0).Properties["x_len"]);
+				Assert.Empty(client.Dialogs.Shown);
+			});
+		}
+
+		[Fact]
 		public void PartDefines_AddedUnderASort_AreLoadedFromTheBrandByCodeAndID()
 		{
 			Part028Client client = new Part028Client(ServerStartTests.FreePort());
@@ -652,6 +714,32 @@ namespace Program.Tests
 				Assert.Equal("ClientIsNewest", resources.PackByPartDefineInfoV1("P1", "B1", 7, out package));
 				Assert.Null(package);
 				Assert.Equal("NotFound", resources.PackByPartDefineInfoV1("P9", "B1", 0, out package));
+			});
+		}
+
+		[Fact]
+		public void BrandDownload_ReadsEachBrandsVersionInItsOwnFile()
+		{
+			WithServer((port, server) =>
+			{
+				// two brands published once (version 1), which the user has at that version
+				PublishBrand(server, "B7");
+				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B8', 'Pine', 'Pine')");
+				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('B8', 'P2', 'SHELF', 'Shelf', 7)");
+				byte[] sys = null;
+				byte[] version;
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B7", out version, ref sys));
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B8", out version, ref sys));
+				Part028Client client = new Part028Client(port);
+				client.AddBrand("B7", "Oak").Dispose();
+				client.AddBrand("B8", "Pine").Dispose();
+				System.Collections.Hashtable brands = new System.Collections.Hashtable();
+				brands.Add("B7", new SBrandInfo { BrandID = "B7", BrandName_CN = "Oak" });
+				brands.Add("B8", new SBrandInfo { BrandID = "B8", BrandName_CN = "Pine" });
+				// as the brand manager's init asks (its download service under the manager's empty brand ID)
+				ExDataSet answer = new CBrandDownLoadServiceV2(client.Role, "").GetUpdateList(ref brands);
+				// each brand's version read in its own file: neither is fetched again
+				Assert.Equal(new[] { "T_Brand_Milestone 0" }, answer.Tables.Cast<DataTable>().Select(t => t.TableName + " " + t.Rows.Count).ToArray());
 			});
 		}
 
