@@ -126,6 +126,49 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Certificates_EachProductsPolicy_IsShownAndSavedOnItsOwnRow()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				apps.Create().NameEN = "One";
+				apps.Create().NameEN = "Two";
+				Assert.True(apps.BatchSave());
+				using (Client.CToolShell shell = new Client.CToolShell(new Part007App(port)))
+				{
+					shell.Show();
+					shell.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "系统管理").PerformClick();
+					FlexCell.Grid products = (FlexCell.Grid)Part017Tests.Find(shell, "m_dgvAppDefine");
+					// the product rows in the order the server lists them (English name in column 6)
+					Func<string, FlexCell.Cell> product = AName => products.Cell(products.Cell(1, 6).Text == AName ? 1 : 2, 1);
+					// the certificate tab opened on the empty row below the products shows no policy
+					products.Cell(3, 1).SetFocus();
+					((TabControl)Part017Tests.Find(shell, "m_tpAppProperty")).SelectedIndex = 2;
+					Control certificates = Part017Tests.Find(shell, "m_CertificateWorkArea");
+					CheckBox byRegistration = (CheckBox)Part017Tests.Find(certificates, "m_A_AutoCreatByReg");
+					ToolStripItem save = ((ToolStrip)Part017Tests.Find(certificates, "toolStrip1")).Items["m_tbSave"];
+					Assert.False(byRegistration.Checked);
+					// product One: certificates made at registration; product Two shows and saves its own policy
+					product("One").SetFocus();
+					byRegistration.Checked = true;
+					save.PerformClick();
+					product("Two").SetFocus();
+					Assert.False(byRegistration.Checked);
+					save.PerformClick();
+					product("One").SetFocus();
+					Assert.True(byRegistration.Checked);
+				}
+
+				CAppDefineList read = new Part007App(port).ManagerPlatform.AppDefineManager.Load();
+				CDataWrapHelper policy = new CDataWrapHelper();
+				policy.UserData = read.Cast<CAppDefine>().Single(a => a.NameEN == "One").CertificatePolicy;
+				Assert.True(policy.ToBoolean(CAssociatorCertificateGroupPolicyPropertyName.AutoRegistCertificate));
+				policy.UserData = read.Cast<CAppDefine>().Single(a => a.NameEN == "Two").CertificatePolicy;
+				Assert.False(policy.ToBoolean(CAssociatorCertificateGroupPolicyPropertyName.AutoRegistCertificate));
+			});
+		}
+
+		[Fact]
 		public void Views_OpenOverThePlatform_AsTheirConstructorsImply()
 		{
 			WithServer(port => OpenViews(new Part007App(port)));

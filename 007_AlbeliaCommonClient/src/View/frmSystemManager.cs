@@ -1025,6 +1025,8 @@ namespace Albelia.Common.Client.View
                     // reads the active row.
                     LoadGroupPolicy();
                 }
+                // so does the certificate page when it is shown
+                m_tpAppProperty_SelectedIndexChanged(m_tpAppProperty, EventArgs.Empty);
             }
             finally
             {
@@ -1163,9 +1165,8 @@ namespace Albelia.Common.Client.View
                 // order modules, policies, certificate, default brands, so reordering the pages in
                 // the designer changes which index reaches this case.
                 case 2:
-                    // The certificate editor is built once and cached in m_ViewList. Initialize
-                    // runs only at that point, with the product selected at that moment. Later
-                    // visits to the tab reuse the cached editor without initializing it again.
+                    // The certificate editor is built once and cached in m_ViewList. Each visit
+                    // initializes it with the policy of the product selected (none on an empty row).
                     if (m_ViewList.Contains("CertificateView"))
                     {
                         View = (IGroupPolicyEditor)m_ViewList["CertificateView"];
@@ -1173,10 +1174,10 @@ namespace Albelia.Common.Client.View
                     else
                     {
                         View = new frmCertificateManager();
-                        CAppDefine appDefine = GetAppDefine();
-                        View.Initialize(m_Application, appDefine.CertificatePolicy, OnSaveCertificateEvent);
                         m_ViewList.Add("CertificateView", View);
                     }
+                    CAppDefine appDefine = GetAppDefine();
+                    View.Initialize(m_Application, appDefine == null ? null : appDefine.CertificatePolicy, OnSaveCertificateEvent);
                     View.ShowView(m_CertificateWorkArea);
                     break;
             }
