@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Client;
 using Microsoft.Win32;
@@ -22,13 +23,52 @@ namespace Program.Tests
 		/// <summary>
 		/// Answers the start's windows as a user does: the login window filled with the name and
 		/// password (a second one cancelled; ADialogs[0] counts them), each message box read into
-		/// AShown and closed, the progress dialog closed once its task is done.
+		/// AShown and closed, the progress dialog closed once its task is done. With AServerPort the
+		/// first login window's server is first set to that port in its settings (更多>>, the server
+		/// entry's 设置..., the server editor).
 		/// </summary>
-		internal static Timer DriveLogin(string ALoginName, string APassword, List<string> AShown, int[] ADialogs)
+		internal static Timer DriveLogin(string ALoginName, string APassword, List<string> AShown, int[] ADialogs, string AServerPort = null)
 		{
+			bool[] serverSet = { AServerPort == null };
 			return Part017Tests.Drive<Form>(f =>
 			{
-				if (f is frmBelreviaLogin && f.Tag == null)
+				if (f is frmBelreviaLogin && f.Tag == null && !serverSet[0])
+				{
+					// the editor is modal: chosen after this tick, so that the timer answers it
+					serverSet[0] = true;
+					f.Tag = AServerPort;
+					f.BeginInvoke(new MethodInvoker(delegate
+					{
+						Part017Tests.ClickLabel(f, "m_lblProp");
+						FlexCell.Grid grid = (FlexCell.Grid)Part017Tests.Find(f, "m_PropList");
+						for (int row = 1; row < grid.Rows; row++)
+						{
+							if (grid.Cell(row, 2).Text == CCommonOperation.LanguageConvert("伺服器"))
+							{
+								DataGridView view = (DataGridView)grid.Controls[0];
+								view.CurrentCell = view.Rows[row - 1].Cells[2];
+								view.BeginEdit(true);
+								ComboBox list = grid.Controls.OfType<ComboBox>().Single(c => c.Visible);
+								list.SelectedIndex = list.Items.IndexOf(CCommonOperation.LanguageConvert("设置..."));
+								typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+							}
+						}
+						f.Tag = null;
+					}));
+				}
+				else if (f is frmAppSetting && f.Tag == null)
+				{
+					// the server's port typed in the server editor, saved as its node is left
+					f.Tag = f;
+					TreeView tree = (TreeView)Part017Tests.Find(f, "m_trvList");
+					tree.SelectedNode = tree.Nodes[0].Nodes[0];
+					Part017Tests.Find(f, "m_txtPort").Focus();
+					Part017Tests.Find(f, "m_txtPort").Text = AServerPort;
+					Part017Tests.Find(f, "m_txtHostName").Focus();
+					tree.SelectedNode = tree.Nodes[0];
+					((ToolStrip)Part017Tests.Find(f, "toolStrip1")).Items["m_tbExit"].PerformClick();
+				}
+				else if (f is frmBelreviaLogin && f.Tag == null)
 				{
 					f.Tag = ++ADialogs[0];
 					((ComboBox)Part017Tests.Find(f, "m_cboAccounts")).Text = ALoginName;
@@ -49,11 +89,11 @@ namespace Program.Tests
 			});
 		}
 
-		public int Run(string AAppName, string ALoginName, string APassword, out string AOutput, out string[] AShown, out int ADialogs)
+		public int Run(string AAppName, string ALoginName, string APassword, string AServerPort, out string AOutput, out string[] AShown, out int ADialogs)
 		{
 			List<string> shown = new List<string>();
 			int[] dialogs = new int[1];
-			Timer timer = DriveLogin(ALoginName, APassword, shown, dialogs);
+			Timer timer = DriveLogin(ALoginName, APassword, shown, dialogs, AServerPort);
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
 			int code = CClientStart.Run(typeof(CBaseApplication).Assembly, AAppName);
@@ -96,9 +136,9 @@ namespace Program.Tests
 
 		/// <summary>
 		/// Client.exe AAppName in a new AppDomain; its exit code, what it printed, the number of login
-		/// dialogs and the messages shown
+		/// dialogs and the messages shown (AServerPort: see ClientStartDriver.DriveLogin)
 		/// </summary>
-		internal static string Start(string AAppName, string ALoginName, string APassword)
+		internal static string Start(string AAppName, string ALoginName, string APassword, string AServerPort = null)
 		{
 			AppDomain domain = AppDomain.CreateDomain("ClientStart", null, AppDomain.CurrentDomain.SetupInformation);
 			try
@@ -107,7 +147,7 @@ namespace Program.Tests
 				string output;
 				string[] shown;
 				int dialogs;
-				int code = driver.Run(AAppName, ALoginName, APassword, out output, out shown, out dialogs);
+				int code = driver.Run(AAppName, ALoginName, APassword, AServerPort, out output, out shown, out dialogs);
 				return string.Join("|", code, output, dialogs, string.Join(";", shown));
 			}
 			finally
@@ -146,6 +186,31 @@ namespace Program.Tests
 				File.Delete(Path.Combine(Path.GetDirectoryName(config), "Data", "AccountManagerTool_UserData.dat"));
 				Directory.Delete(dir, true);
 			}
+		}
+
+		[Fact]
+		public void Start_TheLoginSettingsServerEntry_OpensTheServerEditor_AndThePortSavedIsTheNextLogins()
+		{
+			Part007Tests.WithServer(port =>
+			{
+				// the tool's config names a port where no server is; the user sets the server's port
+				string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, "AccountManagerTool.ycf");
+				File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
+					.Replace("Port=\"8085\"", "Port=\"" + ServerStartTests.FreePort() + "\""));
+				try
+				{
+					Part017Tests.AddAccount(port, "user31", "secret31");
+					// the login goes to the server set: its sign-in refuses the wrong password
+					Assert.Equal("1|" + CLoginMessageKey.MsgFailLogin + "|2|" + CCommonOperation.LanguageConvert("登录名或密码错误"),
+						Start("AccountManagerTool", "user31", "wrong31", port.ToString()));
+					Assert.Contains("Port=\"" + port + "\"", File.ReadAllText(config));
+				}
+				finally
+				{
+					File.Delete(config);
+					File.Delete(Path.Combine(Path.GetDirectoryName(config), "Data", "AccountManagerTool_UserData.dat"));
+				}
+			});
 		}
 
 		[Fact]

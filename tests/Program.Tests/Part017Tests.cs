@@ -587,11 +587,11 @@ namespace Program.Tests
 			{
 				editor.Show();
 				FlexCell.Grid grid = (FlexCell.Grid)Find(editor, "m_PropList");
-				// the remote host row shows the config's remote accounts server; the policy adds the activation rows
+				// the remote host row shows the config's remote accounts server; the policy adds the activation rows below the server row
 				Assert.Equal("127.0.0.1", grid.Cell(2, 3).Text);
 				DataGridView view = (DataGridView)grid.Controls[0];
-				view.CurrentCell = view.Rows[3].Cells[2];
-				view.Rows[3].Cells[2].Value = "ACT017";
+				view.CurrentCell = view.Rows[4].Cells[2];
+				view.Rows[4].Cells[2].Value = "ACT017";
 				Assert.Equal("ACT017", login.VerifyCode);
 			}
 		}

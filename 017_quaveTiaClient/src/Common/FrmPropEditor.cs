@@ -186,9 +186,9 @@ namespace quaveTia.Client.Common
 				m_PropList.Cols = 4;
 				// The row count is fixed, so every builder must stay below row 12. For an admin
 				// the business block uses rows 1 to 3 and returns 4. For another user the remote
-				// heading is row 1, the host row 2, the optional activation rows 3 and 4, and the
-				// machine code row 5, or row 3 without activation. For BrandPriceTool the remote
-				// block starts at 4, putting the machine code at 8 or 6.
+				// heading is row 1, the host row 2, the server row 3, the optional activation rows
+				// 4 and 5, and the machine code row 6, or row 4 without activation. For
+				// BrandPriceTool the remote block starts at 4, putting the machine code at 9 or 7.
 				m_PropList.Rows = 12;
 				m_PropList.Row(0).Visible = false;
 				m_PropList.Column(0).Visible = false;
@@ -584,8 +584,8 @@ namespace quaveTia.Client.Common
 			return ARowIndex;
 		}
 		/// <summary>
-		/// Builds the remote login, optional activation and machine code rows and returns the last
-		/// row used.
+		/// Builds the remote login host and server, optional activation and machine code rows and
+		/// returns the last row used.
 		/// </summary>
 		private int SetRemoteProp(int ARowIndex)
 		{
@@ -629,6 +629,12 @@ namespace quaveTia.Client.Common
 			m_PropList.Cell(ARowIndex, 3).Tag = "RemoteAccountsHostName";
 			m_TitleList.Add(ARowIndex,"RemoteAccountsHostName");	
 			m_PropList.Cell(ARowIndex, 3).CellType = FlexCell.CellTypeEnum.TextBox;
+			// the remote accounts server: its entries, and 设置... (the server editor)
+			ARowIndex = ARowIndex + 1;
+			m_PropList.Cell(ARowIndex, 2).Text = CCommonOperation.LanguageConvert("伺服器");
+			m_PropList.Cell(ARowIndex, 3).Text = GetDefaultValue("RemoteAccountsServer");
+			m_TitleList.Add(ARowIndex,"RemoteAccountsServer");
+			m_PropList.Cell(ARowIndex, 3).CellType = FlexCell.CellTypeEnum.ComboBox;
 
 			// The cast assumes FindPolicy returns AppPolicy_RemoteLogin. The activation rows exist
 			// only when the policy asks for them, and they move the machine code row down by two.
@@ -902,6 +908,12 @@ namespace quaveTia.Client.Common
 					case "RemoteAccountsServer":
 					{
 						CRemoteServerInfo  oServerInfo =oAppConfig[ASelectIndex-1];
+						if(ASelectIndex == 0)
+						{
+							// 设置...: the servers are edited and saved in the server editor
+							GetDBSettingView().ShowView(out oServerInfo, EditType.Server);
+							m_PropList.ActiveCell.Text = GetDefaultValue(sTitle);
+						}
 						if(oServerInfo==null)
 						{
 							break;
