@@ -360,6 +360,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Settings_TheServerEditorsTest_AnswersForTheServerTyped()
+		{
+			Part007Tests.WithServer(port =>
+			{
+				// the settings manager as the login dialog's editor makes it, over the role's application
+				CClientAppSettingManager settings = new CClientAppSettingManager(new Part007App(port).Role.AppRole);
+				CRemoteServerInfo server = new CRemoteServerInfo();
+				server.Protocol = "tcp";
+				server.IP = "127.0.0.1";
+				server.Port = port.ToString();
+				Assert.True(settings.TestServer(server));
+				server.Port = ServerStartTests.FreePort().ToString();
+				Assert.False(settings.TestServer(server));
+			});
+		}
+
+		[Fact]
 		public void Login_IsRefusedAtTheTokenCheck_AWrongPasswordByTheSignInServer_AndAnEmptyNameIsNotSent()
 		{
 			Part017App app = App;

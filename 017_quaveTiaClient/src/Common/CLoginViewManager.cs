@@ -279,6 +279,8 @@ namespace quaveTia.Client.Common
     {
         public CClientAppSettingManager(IAppRole AAppRole) : base(AAppRole)
         {
+            // The role the services are looked up in (TestServer)
+            SysConfigRole = CPublicConfingManager.QueryConfigRole(AAppRole, EPlatformType.Application);
         }
 
         public override string GetCommonFilePath()
@@ -310,10 +312,18 @@ namespace quaveTia.Client.Common
 
         public bool TestServer(quaveTia.Common.CRemoteServerInfo AServerInfo)
         {
-            IRemoteManagerLoginService loginService = (IRemoteManagerLoginService)this.GetServiceObject(typeof(IRemoteManagerLoginService));
-            // Only a return value of 1 counts as reachable. Exceptions from the call propagate to
-            // the caller.
-            return loginService.Nothing() == 1;
+            // The login service at the server handed in; only a return value of 1 counts as
+            // reachable, a server that cannot be reached answers false.
+            IRemoteManagerLoginService loginService = (IRemoteManagerLoginService)this.GetServiceObject(typeof(IRemoteManagerLoginService),
+                string.Format("{0}://{1}:{2}", AServerInfo.Protocol, AServerInfo.IP, AServerInfo.Port));
+            try
+            {
+                return loginService.Nothing() == 1;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public bool TestDB(CDBInfo ADBInfo)
