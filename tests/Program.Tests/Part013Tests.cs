@@ -570,22 +570,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void Start_CreatesTheBrandPriceApp_AndStopsWhereItsLoginIsRefused()
+		public void Start_WithNoStoredAccount_ShowsTheLoginDialog_AWrongPasswordIsRefusedByTheSignIn_ARightOneAtTheTokenCheck()
 		{
 			Part013World.Start();
-			// the tool's config in its folder (Config beside the start), its login in an AppDomain of
-			// its own (the login keeps static state): CBrandPriceApp logs in without its dialog, from
-			// the accounts stored in its folder, so with none stored it is refused at once
-			string config = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName, "BrandPriceTool.ycf");
+			Part017Tests.AddAccount(Part013World.Port, "user13", "secret13");
+			// the tool's config in its folder (Config beside the start) and the business platform's
+			// config as the start ships it there (Config\BizPlatform\sp), which the login dialog's
+			// settings show; its login in an AppDomain of its own (the login keeps static state)
+			string dir = Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")).FullName;
+			string config = Path.Combine(dir, "BrandPriceTool.ycf");
 			File.Copy(Path.Combine(Part013World.Dir, "CommonConfig.ycf"), config, true);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/BizPlatform/sp/BizPlatform.spf"),
+				Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "BizPlatform", "sp")).FullName, "BizPlatform.spf"), true);
 			try
 			{
-				Assert.StartsWith("1|" + CLoginMessageKey.MsgFailLogin + "|0|", ClientStartTests.Start("BrandPriceTool", "", ""));
+				Assert.Equal("1|" + CLoginMessageKey.MsgFailLogin + "|2|" + CCommonOperation.LanguageConvert("登录名或密码错误"), ClientStartTests.Start("BrandPriceTool", "user13", "wrong13"));
+				Assert.Equal("1|" + CLoginMessageKey.MsgFailLogin + "|1|", ClientStartTests.Start("BrandPriceTool", "user13", "secret13"));
 			}
 			finally
 			{
 				File.Delete(config);
-				File.Delete(Path.Combine(Path.GetDirectoryName(config), "Data", "BrandPriceTool_UserData.dat"));
+				Directory.Delete(Path.Combine(dir, "BizPlatform"), true);
+				File.Delete(Path.Combine(dir, "Data", "BrandPriceTool_UserData.dat"));
 			}
 		}
 

@@ -545,8 +545,8 @@ namespace Program.Tests
 		{
 			Part017App app = App;
 			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(dir, "SP"));
-			File.WriteAllText(Path.Combine(dir, "SP", "BizPlatform.spf"),
+			Directory.CreateDirectory(Path.Combine(dir, "sp"));
+			File.WriteAllText(Path.Combine(dir, "sp", "BizPlatform.spf"),
 				"<configuration><configSections><section name=\"AlbeliaAppSettings\" type=\"System.Configuration.IgnoreSectionHandler\" /></configSections>" +
 				"<appSettings /><AlbeliaAppSettings><DBSettings><Optional><AppType Value=\"Client\" DBInfoID=\"1\" /></Optional><DBInfo ID=\"1\" DBMSID=\"MSACCESS\" DBName=\"Biz017\" Description=\"biz\" /></DBSettings></AlbeliaAppSettings></configuration>");
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\BizPlatform");

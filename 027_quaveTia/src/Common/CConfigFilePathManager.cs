@@ -290,7 +290,7 @@ namespace quaveTia.Common
             String m_PlatformPath = _GetPlatformPath(EPlatformType.BizPlatform);
             if (!String.IsNullOrEmpty(m_PlatformPath))
             {
-                m_PlatformPath = Path.Combine(m_PlatformPath, "SP");
+                m_PlatformPath = Path.Combine(m_PlatformPath, "sp");
                 m_FilePath = Path.Combine(m_PlatformPath, String.Format(@"{0}_{1}.spf", EPlatformType.BizPlatform.ToString(), AppRole.AppName));
                 if (!File.Exists(m_FilePath))
                 {
@@ -310,8 +310,8 @@ namespace quaveTia.Common
             String m_PlatformPath = _GetPlatformPath(EPlatformType.BizPlatform);
             if (!String.IsNullOrEmpty(m_PlatformPath))
             {
-                m_PlatformPath = Path.Combine(m_PlatformPath, "SP");
-                // Tries SP\BizPlatform_<AppName>.user, then SP\BizPlatform.user.
+                m_PlatformPath = Path.Combine(m_PlatformPath, "sp");
+                // Tries sp\BizPlatform_<AppName>.user, then sp\BizPlatform.user.
                 m_FilePath = Path.Combine(m_PlatformPath, String.Format(@"{0}_{1}.user", EPlatformType.BizPlatform.ToString(), AppRole.AppName));
                 if (!File.Exists(m_FilePath))
                 {
