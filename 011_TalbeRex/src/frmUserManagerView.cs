@@ -137,6 +137,13 @@ namespace TalbeRex
             TempItem.Click += new EventHandler(m_btnNewUser_Click);
             Result.Items.Add(TempItem);
 
+            // the products' user licences (frmUserSettings), for a role shown their menu
+            if (new CAppPermissionService(OrganManagerPlatform.AppRole).IsDisplayUserLicensesMenu)
+            {
+                TempItem = Result.Items.Add("应用系统用户设置");
+                TempItem.Click += new EventHandler(m_btnUserSettings_Click);
+            }
+
             return Result;
         }
 
@@ -265,6 +272,14 @@ namespace TalbeRex
         private void m_btnNewUser_Click(object sender, EventArgs e)
         {
             CreateUser();
+        }
+
+        private void m_btnUserSettings_Click(object sender, EventArgs e)
+        {
+            using (frmUserSettings UserSettingsDlg = new frmUserSettings(OrganManagerPlatform, AppProductManager))
+            {
+                UserSettingsDlg.ShowDialog();
+            }
         }
 
         private void m_btnDeleteUser_Click(object sender, EventArgs e)

@@ -256,28 +256,38 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void UserSettings_KeepEachProductsLanAndWebUserLimits()
+		public void UserSettings_OpenedFromTheUserView_KeepEachProductsLanAndWebUserLimits()
 		{
 			WithServer(port =>
 			{
 				COrganMangerPlatform platform = Platform(port);
 				Product(platform, "Tool");
 				CAppDefine other = Product(platform, "Other");
-				// the administrator is logged in (the rights check lets admin edit the licences)
+				// the administrator is logged in (the rights check lets admin see the licence menu and edit the licences)
 				platform.LocalUserInfo.LoginName = "admin";
-				using (frmUserSettings form = new frmUserSettings(platform, platform.AppDefineManager))
+				int rows = 0;
+				Timer timer = Part017Tests.Drive<frmUserSettings>(form =>
 				{
-					form.Show();
-					Application.DoEvents();
 					FlexCell.Grid grid = Field<FlexCell.Grid>(form, "m_dgvAppDefine");
-					Assert.Equal(3, grid.Rows);
+					rows = grid.Rows;
 					grid.Cell(2, 1).SetFocus();
 					Field<CheckBox>(form, "m_IsLimitLan").Checked = true;
 					Field<NumericUpDown>(form, "m_LanUserAmount").Value = 2;
 					Field<CheckBox>(form, "m_IsLimitWeb").Checked = true;
 					Field<NumericUpDown>(form, "m_WebUserAmount").Value = 1;
 					Field<ToolStripButton>(form, "m_btnSave").PerformClick();
-				}
+					form.Close();
+					return true;
+				});
+				// opened from the organisation's user view (frmOrganDefine's user tab), its menu's entry
+				frmUserManagerView users = new frmUserManagerView(platform, platform.AppDefineManager);
+				Open(users, () =>
+				{
+					users.InitView(Organ(platform));
+					Field<ListView>(users, "UserListView").ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "应用系统用户设置").PerformClick();
+				});
+				timer.Dispose();
+				Assert.Equal(3, rows);
 
 				COrganMangerPlatform session = Platform(port);
 				session.AppDefineManager.Load();
