@@ -309,6 +309,30 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ChildAccounts_ARenameToALoginNameInUse_IsRefused()
+		{
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				accounts.Create().LoginName = "shop";
+				CAccountDefine corp = accounts.Create();
+				corp.LoginName = "corp";
+				accounts.BatchSave();
+				CAccountDefine child = corp.AddChildAccount();
+				child.LoginName = "shop";
+				corp.SaveChild();
+				Assert.Equal(DataRowState.Modified, child.Row.RowState);
+				// a name no other account has is saved
+				child.LoginName = "branch";
+				corp.SaveChild();
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				Assert.Equal("branch", read.GetAccountDefineByCode(corp.AccountCode).GetChildAccount()[0].LoginName);
+			});
+		}
+
+		[Fact]
 		public void Machines_BoundToAnAccount_AreFoundByTheirProductAndCode()
 		{
 			WithServer(port =>

@@ -49,10 +49,10 @@ namespace Albelia.Common.Services
 
 		#region 规则
 		/// <summary>
-		/// A login name is held by one account only (as 023 CUserDBManager keeps it for users); a
-		/// child account added without one logs in with its code.
+		/// A login name is held by one account only (as 023 CUserDBManager keeps it for users), on
+		/// new and changed rows; a child account added without one logs in with its code.
 		/// </summary>
-		protected override bool CheckNewRow(DataRow ARow, ref IErrorMsg AErrorObj)
+		protected override bool CheckRow(DataRow ARow, ref IErrorMsg AErrorObj)
 		{
 			string loginName = ARow[UserAccountFieldDefine.LoginName].ToString();
 			if (string.IsNullOrEmpty(loginName) && !string.IsNullOrEmpty(ARow[UserAccountFieldDefine.ParentCode].ToString()))
@@ -61,7 +61,8 @@ namespace Albelia.Common.Services
 				ARow[UserAccountFieldDefine.LoginName] = loginName;
 			}
 			bool result = string.IsNullOrEmpty(loginName)
-				|| Count(string.Format("{0} = ?", UserAccountFieldDefine.LoginName), ref AErrorObj, loginName) == 0;
+				|| Count(string.Format("{0} = ? and m_rid <> ?", UserAccountFieldDefine.LoginName), ref AErrorObj, loginName,
+					ARow.RowState == DataRowState.Added ? 0L : ExConvert.ToInt64(ARow["m_rid"])) == 0;
 			if (!result)
 			{
 				SetErrorMessage(GetLocalString("登录名已存在！"), ref AErrorObj);

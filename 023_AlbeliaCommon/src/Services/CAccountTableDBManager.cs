@@ -398,7 +398,7 @@ namespace Albelia.Common.Services
 					id = DataSvc.MakeSequence(m_Sequence, "", 0, DBFieldDataType.AUTOINC);
 					row[m_KeyName] = id;
 				}
-				result = CheckNewRow(row, ref AErrorObj)
+				result = CheckRow(row, ref AErrorObj)
 					&& DataSvc.Insert(m_TableName, DataSvc.GetInsertFields(m_TableName, row), ref AErrorObj) > 0;
 				if (!result)
 				{
@@ -424,9 +424,9 @@ namespace Albelia.Common.Services
 		}
 
 		/// <summary>
-		/// 新记录入库前的规则检查
+		/// 新记录和修改的记录入库前的规则检查
 		/// </summary>
-		protected virtual bool CheckNewRow(DataRow ARow, ref IErrorMsg AErrorObj)
+		protected virtual bool CheckRow(DataRow ARow, ref IErrorMsg AErrorObj)
 		{
 			return true;
 		}
@@ -459,6 +459,11 @@ namespace Albelia.Common.Services
 				if (row.RowState != DataRowState.Modified)
 				{
 					continue;
+				}
+				result = CheckRow(row, ref AErrorObj);
+				if (!result)
+				{
+					break;
 				}
 				long rid = ExConvert.ToInt64(row["m_rid"]);
 				List<object> values = new List<object>();
