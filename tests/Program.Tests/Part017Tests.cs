@@ -360,6 +360,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Settings_TheServerEditorsTest_AnswersForTheServerTyped()
+		{
+			Part007Tests.WithServer(port =>
+			{
+				// the settings manager as the login dialog's editor makes it, over the role's application
+				CClientAppSettingManager settings = new CClientAppSettingManager(new Part007App(port).Role.AppRole);
+				CRemoteServerInfo server = new CRemoteServerInfo();
+				server.Protocol = "tcp";
+				server.IP = "127.0.0.1";
+				server.Port = port.ToString();
+				Assert.True(settings.TestServer(server));
+				server.Port = ServerStartTests.FreePort().ToString();
+				Assert.False(settings.TestServer(server));
+			});
+		}
+
+		[Fact]
 		public void Login_IsRefusedAtTheTokenCheck_AWrongPasswordByTheSignInServer_AndAnEmptyNameIsNotSent()
 		{
 			Part017App app = App;
@@ -528,8 +545,8 @@ namespace Program.Tests
 		{
 			Part017App app = App;
 			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(dir, "SP"));
-			File.WriteAllText(Path.Combine(dir, "SP", "BizPlatform.spf"),
+			Directory.CreateDirectory(Path.Combine(dir, "sp"));
+			File.WriteAllText(Path.Combine(dir, "sp", "BizPlatform.spf"),
 				"<configuration><configSections><section name=\"AlbeliaAppSettings\" type=\"System.Configuration.IgnoreSectionHandler\" /></configSections>" +
 				"<appSettings /><AlbeliaAppSettings><DBSettings><Optional><AppType Value=\"Client\" DBInfoID=\"1\" /></Optional><DBInfo ID=\"1\" DBMSID=\"MSACCESS\" DBName=\"Biz017\" Description=\"biz\" /></DBSettings></AlbeliaAppSettings></configuration>");
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SoftWare\PridaLin\BizPlatform");
@@ -587,11 +604,11 @@ namespace Program.Tests
 			{
 				editor.Show();
 				FlexCell.Grid grid = (FlexCell.Grid)Find(editor, "m_PropList");
-				// the remote host row shows the config's remote accounts server; the policy adds the activation rows
+				// the remote host row shows the config's remote accounts server; the policy adds the activation rows below the server row
 				Assert.Equal("127.0.0.1", grid.Cell(2, 3).Text);
 				DataGridView view = (DataGridView)grid.Controls[0];
-				view.CurrentCell = view.Rows[3].Cells[2];
-				view.Rows[3].Cells[2].Value = "ACT017";
+				view.CurrentCell = view.Rows[4].Cells[2];
+				view.Rows[4].Cells[2].Value = "ACT017";
 				Assert.Equal("ACT017", login.VerifyCode);
 			}
 		}
