@@ -250,7 +250,7 @@ namespace Program.Tests
 			});
 		}
 
-		private static T Field<T>(object AForm, string AName)
+		internal static T Field<T>(object AForm, string AName)
 		{
 			return (T)AForm.GetType().GetField(AName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AForm);
 		}

@@ -479,6 +479,41 @@ namespace Program.Tests
 				Assert.Equal("B007", brand.BrandID);
 			});
 		}
+		[Fact]
+		public void AccountsView_ABrandNoAccountActivated_IsTickedAndSaved_AndShownAfterTheBrandDialogCloses()
+		{
+			WithServer((port, dir) =>
+			{
+				Seed(dir, "insert into T_BrandList (m_brand_id, m_brand_name) values ('B007', 'Brand007')");
+				CAccountManagerPlatform platform = Session(port);
+				CAccountDefine shop = platform.AccountManager.Create();
+				shop.LoginName = "shop";
+				platform.AccountManager.BatchSave();
+
+				frmAccountManager view = new frmAccountManager(new Part007App(port));
+				FlexCell.Grid brands = Part004Tests.Field<FlexCell.Grid>(view, "GridAccountDefBrands");
+				Part004Tests.Open(view, () =>
+				{
+					view.UpdateView();
+					Assert.Equal("False", brands.Cell(1, 3).Text);
+					brands.Cell(1, 3).Text = "True";
+					Part004Tests.Field<ToolStripButton>(view, "m_tbAppSave").PerformClick();
+					Timer closer = Part017Tests.Drive<frmRemoteBrandManager>(form =>
+					{
+						((Button)Part017Tests.Find(form, "m_btnCancel")).PerformClick();
+						return true;
+					});
+					Part004Tests.Field<ToolStripButton>(view, "btnRefreshGridAccountDefBrands").PerformClick();
+					closer.Dispose();
+					Assert.Equal("B007", brands.Cell(1, 7).Text);
+					Assert.Equal("True", brands.Cell(1, 3).Text);
+				});
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				Assert.Equal("B007", read.GetAccountDefineByCode(shop.AccountCode).GetUserBrandList().Cast<CAccountBrandDefine>().Single().BrandID);
+			});
+		}
+
 		/// <summary>
 		/// The account service as a client window holds it: what it reports is shown
 		/// </summary>

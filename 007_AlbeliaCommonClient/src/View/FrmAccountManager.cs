@@ -1038,6 +1038,7 @@ namespace Albelia.Common.Client.View
         {
             if (aAccountDefine != null)
             {
+                LoadAppBrandList(null);
                 m_AccountDefBrandGridUpdateControl.BeginUpdate();
                 try
                 {
