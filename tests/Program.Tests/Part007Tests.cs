@@ -480,6 +480,39 @@ namespace Program.Tests
 			});
 		}
 		[Fact]
+		public void AccountsView_AnAccountWithAnActivatedBrand_IsShownWithItsBrand()
+		{
+			WithServer((port, dir) =>
+			{
+				Seed(dir, "insert into T_BrandList (m_brand_id, m_brand_name) values ('B007', 'Brand007')");
+				CAccountManagerPlatform platform = Session(port);
+				CAccountDefine shop = platform.AccountManager.Create();
+				shop.LoginName = "shop";
+				shop.AddUserBrand(shop.AccountCode, "B007").IsLocalCalculate = true;
+				platform.AccountManager.Create().LoginName = "other";
+				platform.AccountManager.BatchSave();
+
+				frmAccountManager view = new frmAccountManager(new Part007App(port));
+				FlexCell.Grid accounts = Part004Tests.Field<FlexCell.Grid>(view, "GridAccount");
+				FlexCell.Grid brands = Part004Tests.Field<FlexCell.Grid>(view, "GridAccountDefBrands");
+				Part004Tests.Open(view, () =>
+				{
+					view.UpdateView();
+					Assert.Equal(3, accounts.Rows);
+					// each account's row entered shows its own brand flags
+					for (int row = 1; row < accounts.Rows; row++)
+					{
+						accounts.Cell(row, 4).SetFocus();
+						bool isShop = accounts.Cell(row, 3).Text == shop.RID.ToString();
+						Assert.Equal("B007", brands.Cell(1, 7).Text);
+						Assert.Equal(isShop.ToString(), brands.Cell(1, 3).Text);
+						Assert.Equal(isShop.ToString(), brands.Cell(1, 4).Text);
+					}
+				});
+			});
+		}
+
+		[Fact]
 		public void AccountsView_ABrandNoAccountActivated_IsTickedAndSaved_AndShownAfterTheBrandDialogCloses()
 		{
 			WithServer((port, dir) =>

@@ -1114,8 +1114,8 @@ namespace Albelia.Common.Client.View
             if (curAccountDefine != null)
             {
                 string BrandID = ARow["m_brand_id"].ToString();
-                // Only brands the account has activated get their flags copied. The other rows
-                // keep the defaults from the brand list.
+                // The brands the account has activated get their flags copied. The other rows
+                // are cleared, as the brand list holds the flags of the account shown before.
                 CAccountBrandDefine curActivateBrand = curAccountDefine.GetActivateBrand(BrandID);
                 if (curActivateBrand != null)
                 {
@@ -1123,6 +1123,13 @@ namespace Albelia.Common.Client.View
                     ARow["m_is_calculatebylocal"] = curActivateBrand.IsLocalCalculate;
                     ARow["m_is_debug"] = curActivateBrand.IsDebug;
                     ARow["m_display_detail"] = curActivateBrand.IsDisplayDetail;
+                }
+                else
+                {
+                    ARow["m_is_activate"] = false;
+                    ARow["m_is_calculatebylocal"] = false;
+                    ARow["m_is_debug"] = false;
+                    ARow["m_display_detail"] = false;
                 }
                 // AcceptChanges makes the flags copied from the account the baseline. Without it,
                 // every loaded row would appear in GetChanges and SaveActivateBrand would rewrite
