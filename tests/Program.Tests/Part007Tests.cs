@@ -547,6 +547,27 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void AreasView_OpenedAndSaved_LeavesTheAreasAsTheyWere()
+		{
+			WithServer(port =>
+			{
+				CAreaManager areas = Session(port).AreaManager;
+				areas.Create().Name = "North";
+				areas.Create().Name = "South";
+				areas.BatchSave();
+
+				frmAreaManager view = new frmAreaManager(new Part007App(port));
+				Part004Tests.Open(view, () =>
+				{
+					view.UpdateView();
+					Part004Tests.Field<ToolStripButton>(view, "m_tbSave").PerformClick();
+				});
+				CAreaManager read = Session(port).AreaManager;
+				Assert.Equal(new[] { "North", "South" }, Enumerable.Range(0, read.Count).Select(i => read[i].Name).OrderBy(n => n));
+			});
+		}
+
 		/// <summary>
 		/// The account service as a client window holds it: what it reports is shown
 		/// </summary>

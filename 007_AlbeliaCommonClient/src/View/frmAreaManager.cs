@@ -674,13 +674,17 @@ namespace Albelia.Common.Client.View
         #endregion
 
         /// <summary>
-        /// The area grid copies each change to its object as soon as the cell changes. The city
-        /// grid waits until the cell or row is left.
+        /// The area grid copies each change to its object as soon as the cell changes, but not the
+        /// cells the code writes while it holds m_AreaControl. The city grid waits until the cell
+        /// or row is left.
         /// </summary>
         private void m_dgvArea_CellChange(object Sender, Grid.CellChangeEventArgs e)
         {
-            m_dgvArea.EndCurrentEdit();
-            SetAreaEditValue(e.Row, e.Col);
+            if (!m_AreaControl.IsUpdating)
+            {
+                m_dgvArea.EndCurrentEdit();
+                SetAreaEditValue(e.Row, e.Col);
+            }
         }
 
         private quaveTia.Common.Client.CUpdateControl m_AreaControl = new quaveTia.Common.Client.CUpdateControl();
