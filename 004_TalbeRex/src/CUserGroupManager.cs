@@ -309,6 +309,7 @@ namespace TalbeRex
         public CGroupRoleRelationDefine AddRole(long ARoleCode)
         {
             CGroupRoleRelationDefine result = m_GroupRoleManager.CreateGroupRole();
+            result.OrganCode = this.OrganCode;
             result.UserGroupCode = this.UserGroupCode;
             result.RoleCode = ARoleCode;
             m_RoleList.Add(result);

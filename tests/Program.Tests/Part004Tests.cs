@@ -185,6 +185,25 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void Group_ItsRole_IsReadBack()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CRoleDefine clerk = Role(platform, Product(platform, "Tool"), "Clerk");
+				COrganDefine organ = Organ(platform);
+				CUserGroupDefine desk = organ.CreateUserGroupDefine();
+				desk.Name = "Desk";
+				Assert.True(organ.SaveUserGroup());
+				desk.AddRole(clerk.Code);
+				Assert.True(organ.SaveUserGroup());
+
+				CUserGroupDefine read = Platform(port).OrganManager.FindObject(organ.OrganCode).FindUserGroup(desk.UserGroupCode);
+				Assert.Equal(clerk.Code, read.GetRoleList().Cast<CGroupRoleRelationDefine>().Single().RoleCode);
+			});
+		}
+
 		/// <summary>
 		/// A right object of the product with two rights, saved as frmPermissionManager saves them:
 		/// the object, then its rights once it has its code
