@@ -186,6 +186,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void User_ALoginNameInUse_IsRefused_AndTheNewUserStaysPending()
+		{
+			WithServer(port =>
+			{
+				COrganDefine organ = Organ(Platform(port));
+				organ.CreateUserDefine().LoginName = "ann";
+				Assert.True(organ.SaveUser());
+				CUserDefine again = organ.CreateUserDefine();
+				again.LoginName = "ann";
+				Assert.False(organ.SaveUser());
+				Assert.Equal(DataRowState.Added, again.Row.RowState);
+				Assert.Single(Platform(port).OrganManager.FindObject(organ.OrganCode).QueryUserDefineList().Cast<CUserDefine>());
+			});
+		}
+
+		[Fact]
 		public void Group_ItsRole_IsReadBack()
 		{
 			WithServer(port =>

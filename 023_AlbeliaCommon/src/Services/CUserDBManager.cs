@@ -765,7 +765,7 @@ namespace Albelia.Common.Services
 			try
 			{
 				BatchSaveEntry(ref AData, ref pError);
-				RetObj = true;
+				RetObj = pError.IsOK;
 			}
 			catch (Exception ex)
 			{
@@ -796,7 +796,8 @@ namespace Albelia.Common.Services
 
 				if (_UserIsExists(AOrganCode, ALoginName))
 				{
-					throw new Exception(GetLocalString("登录名已存在！"));
+					SetErrorMessage(GetLocalString("登录名已存在！"), ref AErrorObj);
+					return false;
 				}
 				string FAccountCode = DataSvc.MakeSequence(UserSequenceDefine.UserCode, "", 4);
 				string FUserID = Guid.NewGuid().ToString();
