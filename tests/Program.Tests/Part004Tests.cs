@@ -361,6 +361,26 @@ namespace Program.Tests
 			}
 		}
 
+		[Fact]
+		public void OrganManager_ShowsItsFirstTabsView_OnOpening()
+		{
+			WithServer(port =>
+			{
+				Part007App app = new Part007App(port);
+				COrganMangerPlatform platform = new COrganMangerPlatform(app.AppRole);
+				platform.LocalUserInfo.LoginName = "admin";
+				frmOrganManager manager = new frmOrganManager(app.ManagerPlatform.LocalBrandManager, platform);
+				Open(manager, () =>
+				{
+					manager.UpdateView();
+					Infragistics.Win.UltraWinTabControl.UltraTab first = Field<Infragistics.Win.UltraWinTabControl.UltraTabStripControl>(manager, "PropertyTab").SelectedTab;
+					Assert.Equal("tpRoleDefine", first.Key);
+					Assert.IsType<frmRoleManagerView>(first.Tag);
+					Assert.Single(Field<Panel>(manager, "m_MainWorkArea").Controls);
+				});
+			});
+		}
+
 		/// <summary>
 		/// Shows a view the way its ShowView implies (its work area in a host window's panel), runs
 		/// AInit on it, then closes it
