@@ -185,6 +185,41 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void User_ALoginNameInUse_IsRefused_AndTheNewUserStaysPending()
+		{
+			WithServer(port =>
+			{
+				COrganDefine organ = Organ(Platform(port));
+				organ.CreateUserDefine().LoginName = "ann";
+				Assert.True(organ.SaveUser());
+				CUserDefine again = organ.CreateUserDefine();
+				again.LoginName = "ann";
+				Assert.False(organ.SaveUser());
+				Assert.Equal(DataRowState.Added, again.Row.RowState);
+				Assert.Single(Platform(port).OrganManager.FindObject(organ.OrganCode).QueryUserDefineList().Cast<CUserDefine>());
+			});
+		}
+
+		[Fact]
+		public void Group_ItsRole_IsReadBack()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CRoleDefine clerk = Role(platform, Product(platform, "Tool"), "Clerk");
+				COrganDefine organ = Organ(platform);
+				CUserGroupDefine desk = organ.CreateUserGroupDefine();
+				desk.Name = "Desk";
+				Assert.True(organ.SaveUserGroup());
+				desk.AddRole(clerk.Code);
+				Assert.True(organ.SaveUserGroup());
+
+				CUserGroupDefine read = Platform(port).OrganManager.FindObject(organ.OrganCode).FindUserGroup(desk.UserGroupCode);
+				Assert.Equal(clerk.Code, read.GetRoleList().Cast<CGroupRoleRelationDefine>().Single().RoleCode);
+			});
+		}
+
 		/// <summary>
 		/// A right object of the product with two rights, saved as frmPermissionManager saves them:
 		/// the object, then its rights once it has its code
@@ -250,7 +285,7 @@ namespace Program.Tests
 			});
 		}
 
-		private static T Field<T>(object AForm, string AName)
+		internal static T Field<T>(object AForm, string AName)
 		{
 			return (T)AForm.GetType().GetField(AName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AForm);
 		}
@@ -334,6 +369,26 @@ namespace Program.Tests
 					Assert.False(tabs.Tabs[hidden].Visible);
 				}
 			}
+		}
+
+		[Fact]
+		public void OrganManager_ShowsItsFirstTabsView_OnOpening()
+		{
+			WithServer(port =>
+			{
+				Part007App app = new Part007App(port);
+				COrganMangerPlatform platform = new COrganMangerPlatform(app.AppRole);
+				platform.LocalUserInfo.LoginName = "admin";
+				frmOrganManager manager = new frmOrganManager(app.ManagerPlatform.LocalBrandManager, platform);
+				Open(manager, () =>
+				{
+					manager.UpdateView();
+					Infragistics.Win.UltraWinTabControl.UltraTab first = Field<Infragistics.Win.UltraWinTabControl.UltraTabStripControl>(manager, "PropertyTab").SelectedTab;
+					Assert.Equal("tpRoleDefine", first.Key);
+					Assert.IsType<frmRoleManagerView>(first.Tag);
+					Assert.Single(Field<Panel>(manager, "m_MainWorkArea").Controls);
+				});
+			});
 		}
 
 		/// <summary>
