@@ -1,4 +1,7 @@
 -- The server's tables in plain SQLite, columns read from the code's SQL.
+-- Row versions: each column declared timestamp (m_time) is SQL Server's rowversion, raised from one
+-- database-wide counter on each insert and update of its row (the data stand-in's triggers, stubs/OleDb);
+-- it reads as 8 bytes, and as a number in "(m_time + 0)". T_BrandList.m_time (datetime) is none.
 -- T_Base_Sequence: CBaseDataSvc.MakeSequence/ResetSequence; the same table AccessDataAccess.CheckDataBase creates.
 CREATE TABLE IF NOT EXISTS T_Base_Sequence (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -42,7 +45,7 @@ CREATE TABLE IF NOT EXISTS T_OnlineUser (
     m_machine_code varchar(100),
     m_login_date datetime,
     m_rec_state tinyint,
-    m_time bigint,
+    m_time timestamp,
     m_app_name varchar(100),
     m_user_ip varchar(50),
     m_ip varchar(50),
@@ -187,7 +190,7 @@ CREATE TABLE IF NOT EXISTS T_Model_MaterialColor (
     m_name varchar(100),
     m_pricegrade tinyint,
     m_texturebitmap varchar(255),
-    m_time int,
+    m_time timestamp,
     m_previewbitmap varchar(255), m_materialcolor image, m_color_rgb int, m_colorfile varchar(255), m_stdmatparamsname varchar(100),
     m_matparams1 varchar(255), m_matparams2 varchar(255), m_matparams3 varchar(255), m_rec_state tinyint
 );
@@ -217,7 +220,7 @@ CREATE TABLE IF NOT EXISTS T_Price_ComponentPrice (
     m_descriptionData blob,
     m_remark varchar(255),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 -- T_Price_CalculateMode: the calculate mode; its grade prices live in T_PriceGroup_PriceGrade
 -- (GetPriceGroup adds the m_pricegrade_N columns itself, so the table holds none).
@@ -236,7 +239,7 @@ CREATE TABLE IF NOT EXISTS T_Price_CalculateMode (
     m_expressions varchar(255),
     m_pricecarry int,
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_PriceGroup_PriceGrade (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -245,7 +248,7 @@ CREATE TABLE IF NOT EXISTS T_PriceGroup_PriceGrade (
     m_grade_name varchar(50),
     m_value float,
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_AdjustSize_Detail (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -255,11 +258,11 @@ CREATE TABLE IF NOT EXISTS T_AdjustSize_Detail (
     m_size_sn int,
     m_size_value float,
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 
 -- Part defines of a brand, as 002 CPartDefineInfoDBPacker packs them (PartDefineFieldDefine and the other
--- *FieldDefine structs of 002 DataLayDefine; m_partdefine: the define's XML; m_time: its row version).
+-- *FieldDefine structs of 002 DataLayDefine; m_partdefine: the define's XML).
 CREATE TABLE IF NOT EXISTS T_Model_PartDefine (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT,
     m_sn bigint,
@@ -282,7 +285,7 @@ CREATE TABLE IF NOT EXISTS T_Model_PartDefine (
     m_part_struct image,
     m_use_frequency bigint,
     m_order int,
-    m_time binary(8),
+    m_time timestamp,
     m_rec_state tinyint
 );
 
@@ -369,64 +372,64 @@ CREATE TABLE IF NOT EXISTS T_Model_PartTemplete (
     m_name varchar(100),
     m_preview_path varchar(255),
     m_prop_data image,
-    m_time binary(8),
+    m_time timestamp,
     m_rec_state tinyint
 );
 
--- 015 part platform server. m_time stands for SQL Server's rowversion: the code reads it as "(m_time + 0)"
--- and publishes rows above a client's last one, so the rows carry an ever larger number there.
+-- 015 part platform server. m_time is the row version: the code reads it as "(m_time + 0)" and publishes
+-- rows above a client's last one.
 -- Brand versions (002 TBrandMilestone, TBrandMilestoneDetail) and the tables that decide what is copied
 -- (BrandCopyFilterTableFieldDefine) and published (Brand-, BrandPartition-, BrandPricePublishTableFieldDefine,
 -- BrandDownloadFilterTableFieldDefine).
 CREATE TABLE IF NOT EXISTS T_Brand_Milestone (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_inner_version bigint, m_publish_version bigint,
-    m_price_inner_version bigint, m_price_publish_version bigint, m_rec_state int, m_time int
+    m_price_inner_version bigint, m_price_publish_version bigint, m_rec_state int, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Brand_MilestoneDetail (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_table_name varchar(100),
-    m_publish_row_version bigint, m_rec_state int, m_time int
+    m_publish_row_version bigint, m_rec_state int, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_BrandCopyTable (
-    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_name varchar(100), m_iscopy bit, m_rec_state int, m_time int
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_name varchar(100), m_iscopy bit, m_rec_state int, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Brand_PublishTable (
-    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_remark varchar(255), m_rec_state int, m_time int
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_remark varchar(255), m_rec_state int, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Partition_PublishTable (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_exception_brand varchar(255),
-    m_is_remote_publish bit, m_remote_exception_brand varchar(255), m_remark varchar(255), m_rec_state int, m_time int
+    m_is_remote_publish bit, m_remote_exception_brand varchar(255), m_remark varchar(255), m_rec_state int, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Price_PublishTable (
-    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_remark varchar(255), m_rec_state int, m_time int
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_is_publish bit, m_remark varchar(255), m_rec_state int, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Brand_FilterTable (
-    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_brand_id varchar(50), m_remark varchar(255), m_rec_state int, m_time int
+    m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_tablename varchar(100), m_brand_id varchar(50), m_remark varchar(255), m_rec_state int, m_time timestamp
 );
 -- Partition parameters of a brand (002 TBrandPartitionParameterFieldDefine).
 CREATE TABLE IF NOT EXISTS T_Brand_Partition_Parameter (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_param_id int, m_brand_id varchar(50), m_name varchar(100), m_display_name varchar(100),
-    m_default_value varchar(255), m_value varchar(255), m_type int, m_remark varchar(255), m_rec_state int, m_time int
+    m_default_value varchar(255), m_value varchar(255), m_type int, m_remark varchar(255), m_rec_state int, m_time timestamp
 );
 -- Part define sorts, property editors, colour sorts, materials and users' colours (002 DataLayDefine field defines).
 CREATE TABLE IF NOT EXISTS T_Model_PartDefineSort (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_parentsort_id varchar(50), m_sort_id varchar(50),
-    m_sort_code varchar(50), m_minorIndex int, m_caption varchar(100), m_partdifine_sort image, m_rec_state tinyint, m_time int
+    m_sort_code varchar(50), m_minorIndex int, m_caption varchar(100), m_partdifine_sort image, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_PropEditor (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_editor_id varchar(50), m_editor_code varchar(50),
-    m_editor_type int, m_program_name varchar(255), m_ValueList image, m_ispropose bit, m_rec_state tinyint, m_time int
+    m_editor_type int, m_program_name varchar(255), m_ValueList image, m_ispropose bit, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_PropEditor_ValueList (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_editor_id varchar(50), m_value_id varchar(50),
-    m_value varchar(255), m_display_name varchar(255), m_rec_state tinyint, m_time int
+    m_value varchar(255), m_display_name varchar(255), m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Model_MaterialColorSort (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_parentsort_id varchar(50), m_sort_id varchar(50),
-    m_sort_code varchar(50), m_minorIndex int, m_caption varchar(100), m_materialcolor_sort image, m_rec_state tinyint, m_time int
+    m_sort_code varchar(50), m_minorIndex int, m_caption varchar(100), m_materialcolor_sort image, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Model_Material (
     m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_color_id varchar(50), m_material_id varchar(50), m_code varchar(50),
-    m_name varchar(100), m_material varchar(100), m_singleweight float, m_pricegrade tinyint, m_remark varchar(255), m_rec_state tinyint, m_time int,
+    m_name varchar(100), m_material varchar(100), m_singleweight float, m_pricegrade tinyint, m_remark varchar(255), m_rec_state tinyint, m_time timestamp,
     m_thick float, m_price float
 );
 CREATE TABLE IF NOT EXISTS T_User_MaterialColor (
@@ -439,57 +442,57 @@ CREATE TABLE IF NOT EXISTS T_User_MaterialColor (
 CREATE TABLE IF NOT EXISTS T_ProductCatalog (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_catalog_id varchar(50), m_index int, m_code varchar(50),
     m_name varchar(100), m_key varchar(100), m_catalog_path varchar(255), m_isshortcut bit, m_shortcut_sort varchar(50), m_visible bit,
-    m_from_ground float, m_is_top_to_ground bit, m_has_desktop bit, m_has_plinth bit, m_remark varchar(255), m_rec_state tinyint, m_time int
+    m_from_ground float, m_is_top_to_ground bit, m_has_desktop bit, m_has_plinth bit, m_remark varchar(255), m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_ProductCatalog_Designer (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_catalog_id varchar(50), m_designer_id varchar(50),
-    m_order int, m_rec_state tinyint, m_time int
+    m_order int, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_ProductCatalog_SearchEngine (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_catalog_id varchar(50), m_engine_id varchar(50),
-    m_code varchar(50), m_name varchar(100), m_facts image, m_plugin_id varchar(50), m_program_name varchar(255), m_rec_state tinyint, m_time int
+    m_code varchar(50), m_name varchar(100), m_facts image, m_plugin_id varchar(50), m_program_name varchar(255), m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_ProductDesigner (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_designer_id varchar(50), m_plugin_id varchar(50),
     m_code varchar(50), m_name varchar(100), m_picture_path varchar(255), m_program_name varchar(255), m_remark varchar(255),
     m_program_description varchar(255), m_partdefine_id varchar(50), m_template_id varchar(50), m_belrevia_dimension_program_id varchar(50),
-    m_rec_state tinyint, m_time int
+    m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Designer_Sectors (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_designer_id varchar(50), m_sector_id varchar(50),
     m_name varchar(100), m_display_name varchar(100), m_facts image, m_sector_searcher_id varchar(50), m_sector_designer_id varchar(50),
     m_description varchar(255), m_remark varchar(255), m_iscustom bit, m_default_partdefine_id varchar(50), m_default_template_id varchar(50),
-    m_default_params image, m_rec_state tinyint, m_time int
+    m_default_params image, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Designer_Params (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_brand_id varchar(50), m_designer_id varchar(50), m_param_id varchar(50),
     m_name varchar(100), m_display_name varchar(100), m_editor_id varchar(50), m_value_type int, m_defvalue varchar(255), m_is_show bit,
-    m_description varchar(255), m_rec_state tinyint, m_time int
+    m_description varchar(255), m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_ProductStyle (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_catalog_id varchar(50), m_style_id varchar(50),
     m_designer_id varchar(50), m_code varchar(50), m_name varchar(100), m_previewfile varchar(255), m_preview_bmp image,
     m_minwidth int, m_maxwidth int, m_minheight int, m_maxheight int, m_data image, m_flashfile varchar(255), m_rule_id varchar(50),
-    m_order int, m_rec_state tinyint, m_time int
+    m_order int, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Factory_ProductStyle (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_catalog_id varchar(50), m_style_id varchar(50),
     m_designer_id varchar(50), m_code varchar(50), m_name varchar(100), m_previewfile varchar(255), m_preview_bmp image,
     m_minwidth int, m_maxwidth int, m_minheight int, m_maxheight int, m_data image, m_flashfile varchar(255), m_rule_id varchar(50),
-    m_order int, m_rec_state tinyint, m_time int
+    m_order int, m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_FactoryStyle_Size (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_style_id varchar(50), m_d1 float, m_d2 float, m_d3 float,
-    m_rec_state tinyint, m_time int
+    m_rec_state tinyint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Brand_Res (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_calculate_mode_id bigint, m_code varchar(50), m_name varchar(50),
-    m_rec_state tinyint, m_sync_id bigint, m_time int
+    m_rec_state tinyint, m_sync_id bigint, m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Brand_CalculateMode (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_brand_id varchar(50), m_calculate_mode_id bigint, m_calculate_1 varchar(50),
     m_calculate_2 varchar(50), m_calculate_3 varchar(50), m_displayname_1 varchar(50), m_displayname_2 varchar(50),
-    m_displayname_3 varchar(50), m_rec_state tinyint, m_sync_id bigint, m_time int
+    m_displayname_3 varchar(50), m_rec_state tinyint, m_sync_id bigint, m_time timestamp
 );
 -- The YCM brand data (CYCMBrandDataPublishManager/-SubscribeManager, 010's YCM publish and install):
 -- makers, goods sorts and goods, keyed by m_ID; goods point at their maker and sort.
@@ -521,7 +524,7 @@ CREATE TABLE IF NOT EXISTS T_ComponentSort (
     m_code varchar(50),
     m_caption varchar(100),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_WorkingSort (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -530,7 +533,7 @@ CREATE TABLE IF NOT EXISTS T_WorkingSort (
     m_code varchar(50),
     m_name varchar(100),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_RawMaterial (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -541,7 +544,7 @@ CREATE TABLE IF NOT EXISTS T_RawMaterial (
     m_rawmaterial_kind int,
     m_remark varchar(255),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_StatSort (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -552,7 +555,7 @@ CREATE TABLE IF NOT EXISTS T_StatSort (
     m_report_name varchar(100),
     m_report_displayname varchar(100),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_StatDetail (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -562,7 +565,7 @@ CREATE TABLE IF NOT EXISTS T_StatDetail (
     m_name varchar(100),
     m_remark varchar(255),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_Stat_Relation (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -571,13 +574,13 @@ CREATE TABLE IF NOT EXISTS T_Stat_Relation (
     m_statsort_id varchar(50),
     m_statdetail_id varchar(50),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_PropertyKeyWord (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
     m_keyword varchar(100),
     m_group_id varchar(50),
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_AdjustSize_Mode (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -586,7 +589,7 @@ CREATE TABLE IF NOT EXISTS T_AdjustSize_Mode (
     m_code varchar(50),
     m_name varchar(100),
     m_rec_state int,
-    m_time int
+    m_time timestamp
 );
 CREATE TABLE IF NOT EXISTS T_BrandInfo (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -597,7 +600,7 @@ CREATE TABLE IF NOT EXISTS T_BrandInfo (
     m_is_owner bit,
     m_is_custom bit,
     m_is_calculatebylocal bit,
-    m_time int
+    m_time timestamp
 );
 
 -- 029 business data (the CBasePartDocumentFieldDefine, PartDocumentFieldDefine, DocAreaFieldDefine, CustomerFieldDefine,

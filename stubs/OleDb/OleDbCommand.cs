@@ -13,6 +13,8 @@ namespace System.Data.OleDb
     {
         // CREATE DATABASE [name] ... (T-SQL) makes a new catalog file; SQLite has no such statement.
         private static readonly Regex s_CreateDatabase = new Regex(@"^\s*create\s+database\s+\[((?:[^\]]|\]\])+)\]", RegexOptions.IgnoreCase);
+        // After these the row-version columns are kept (OleDbConnection.KeepRowVersions).
+        private static readonly Regex s_TableChange = new Regex(@"\b(create|alter)\s+table\b|\bsp_rename\b", RegexOptions.IgnoreCase);
 
         private OleDbConnection m_Connection;
         private OleDbTransaction m_Transaction;
@@ -83,7 +85,12 @@ namespace System.Data.OleDb
             }
             using (SqliteCommand command = CreateSqliteCommand())
             {
-                return command.ExecuteNonQuery();
+                int result = command.ExecuteNonQuery();
+                if (s_TableChange.IsMatch(m_CommandText))
+                {
+                    m_Connection.KeepRowVersions(command.Transaction);
+                }
+                return result;
             }
         }
 
@@ -97,7 +104,7 @@ namespace System.Data.OleDb
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            return CreateSqliteCommand().ExecuteReader(behavior);
+            return new OleDbDataReader(CreateSqliteCommand().ExecuteReader(behavior));
         }
 
         protected override DbParameter CreateDbParameter()

@@ -7,6 +7,7 @@
 //     "SqliteDir", else the application base directory. There, sysdatabases lists the folder's
 //     catalogs and CREATE DATABASE [X] (see OleDbCommand) makes <dir>/X.db. The folder's logins,
 //     which SQLite lacks, are rows of its master.db (see OleDbSql.TranslateProcedures).
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data.Common;
 using System.IO;
@@ -138,6 +139,69 @@ namespace System.Data.OleDb
             {
                 command.CommandText = "INSERT INTO temp.sysdatabases (name) VALUES (?)";
                 command.Parameters.Add(new SqliteParameter { Value = name });
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Whether a declared column type is SQL Server's row version (timestamp, rowversion).</summary>
+        internal static bool IsRowVersionType(string declared)
+        {
+            declared = (declared ?? string.Empty).Trim();
+            return string.Equals(declared, "timestamp", StringComparison.OrdinalIgnoreCase)
+                   || string.Equals(declared, "rowversion", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// SQL Server raises a row-version column (timestamp, rowversion) from one database-wide
+        /// counter on each insert and update of its row; SQLite has no such type. Run after each
+        /// CREATE or ALTER TABLE: each table with such a column gets two triggers that do it, over the
+        /// counter in the table sqlitedbts (named sqlite... so that the catalog answers leave it out),
+        /// and its rows without a value get one, as SQL Server gives them when the column is added.
+        /// The triggers of a renamed table are made again under its name.
+        /// </summary>
+        internal void KeepRowVersions(SqliteTransaction transaction)
+        {
+            List<string[]> stale = new List<string[]>();
+            List<string[]> wanted = new List<string[]>();
+            using (SqliteCommand command = m_Inner.CreateCommand())
+            {
+                command.Transaction = transaction;
+                command.CommandText = "SELECT name, NULL FROM main.sqlite_master WHERE type = 'trigger' AND name LIKE 'rowversion!_%' ESCAPE '!' "
+                                      + "AND name NOT IN ('rowversion_insert_' || tbl_name, 'rowversion_update_' || tbl_name); "
+                                      + "SELECT m.name, p.name FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' "
+                                      + "AND lower(trim(p.type)) IN ('timestamp', 'rowversion') AND NOT EXISTS (SELECT 1 FROM main.sqlite_master t "
+                                      + "WHERE t.type = 'trigger' AND t.tbl_name = m.name AND t.name = 'rowversion_insert_' || m.name)";
+                using (SqliteDataReader reader = command.ExecuteReader())
+                {
+                    foreach (List<string[]> list in new[] { stale, wanted })
+                    {
+                        while (reader.Read())
+                        {
+                            list.Add(new[] { reader.GetString(0), reader.IsDBNull(1) ? null : reader.GetString(1) });
+                        }
+                        reader.NextResult();
+                    }
+                }
+                if (stale.Count + wanted.Count == 0)
+                {
+                    return;
+                }
+                System.Text.StringBuilder sql = new System.Text.StringBuilder(
+                    "CREATE TABLE IF NOT EXISTS sqlitedbts (dbts INTEGER); INSERT INTO sqlitedbts SELECT 0 WHERE NOT EXISTS (SELECT 1 FROM sqlitedbts);");
+                foreach (string[] trigger in stale)
+                {
+                    sql.AppendFormat("DROP TRIGGER \"{0}\";", trigger[0]);
+                }
+                foreach (string[] column in wanted)
+                {
+                    foreach (string verb in new[] { "insert", "update" })
+                    {
+                        sql.AppendFormat("CREATE TRIGGER \"rowversion_{0}_{1}\" AFTER {0} ON \"{1}\" BEGIN UPDATE sqlitedbts SET dbts = dbts + 1; "
+                                         + "UPDATE \"{1}\" SET \"{2}\" = (SELECT dbts FROM sqlitedbts) WHERE rowid = NEW.rowid; END;", verb, column[0], column[1]);
+                    }
+                    sql.AppendFormat("UPDATE \"{0}\" SET \"{1}\" = NULL WHERE \"{1}\" IS NULL;", column[0], column[1]);
+                }
+                command.CommandText = sql.ToString();
                 command.ExecuteNonQuery();
             }
         }

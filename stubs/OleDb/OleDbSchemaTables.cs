@@ -34,7 +34,7 @@ namespace System.Data.OleDb
                 result = NewTable("Tables", "TABLE_CATALOG", "TABLE_SCHEMA", "TABLE_NAME", "TABLE_TYPE");
                 foreach (string[] item in Query(connection, "SELECT name, type FROM sqlite_master WHERE type IN ('table', 'view') ORDER BY name"))
                 {
-                    string type = item[1] == "view" ? "VIEW" : item[0].StartsWith("sqlite_", StringComparison.Ordinal) ? "SYSTEM TABLE" : "TABLE";
+                    string type = item[1] == "view" ? "VIEW" : item[0].StartsWith("sqlite", StringComparison.OrdinalIgnoreCase) ? "SYSTEM TABLE" : "TABLE";
                     result.Rows.Add(DBNull.Value, DBNull.Value, item[0], type);
                 }
             }
@@ -211,6 +211,12 @@ namespace System.Data.OleDb
             else if (name.Contains("int") || name == "long" || name == "counter" || name == "autoincrement")
             {
                 column.DataType = 3;
+            }
+            else if (OleDbConnection.IsRowVersionType(name))
+            {
+                // SQL Server's row version: 8 bytes (see OleDbDataReader).
+                column.DataType = 128;
+                column.MaxLength = 8L;
             }
             else if (name == "real" || name == "single")
             {

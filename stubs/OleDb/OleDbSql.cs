@@ -252,7 +252,7 @@ namespace System.Data.OleDb
             public override object Invoke(object[] args)
             {
                 Match declared = s_Declared.Match(IsNull(args[0]) ? string.Empty : Text(args[0]).Trim().ToLowerInvariant());
-                string name = declared.Groups[1].Value == "integer" ? "int" : declared.Groups[1].Value;
+                string name = declared.Groups[1].Value == "integer" ? "int" : declared.Groups[1].Value == "rowversion" ? "timestamp" : declared.Groups[1].Value;
                 int size = declared.Groups[2].Success ? int.Parse(declared.Groups[2].Value, CultureInfo.InvariantCulture) : 0;
                 int scale = declared.Groups[3].Success ? int.Parse(declared.Groups[3].Value, CultureInfo.InvariantCulture) : 0;
                 int length = 0;

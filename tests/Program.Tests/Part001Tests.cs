@@ -413,11 +413,10 @@ namespace Program.Tests
                 head.Columns.Add("m_Prototype", typeof(string));
                 head.Rows.Add(define[1]);
                 xml.Tables.Add(head);
-                data.CreateDBParameters(3, out fields);
+                data.CreateDBParameters(2, out fields);
                 fields[0].Value = define[0];
                 fields[1].Value = System.Text.Encoding.UTF8.GetBytes(xml.ExDataConvertToXml());
-                fields[2].Value = BitConverter.GetBytes(7L);
-                data.Execute("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_partdefine, m_time) values ('B1', ?, ?, ?)", out rows, fields);
+                data.Execute("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_partdefine) values ('B1', ?, ?)", out rows, fields);
             }
             foreach (string sql in new[] {
                 "insert into T_Model_PartStruct (m_brand_id, m_parentdefine_id, m_name, m_elementdefine_id) values ('B1', 'D1', 'handle', 'H1')",
@@ -442,7 +441,8 @@ namespace Program.Tests
 
             CPartDefineInfoDBPacker checker = new CPartDefineInfoDBPacker(data, new ErrorManagerHelper(), new CErrorMsg());
             Assert.Equal(CheckBrandPackageInfoResult.Newest, checker.CheckPackageIsOld(package, "D1", "B1", 0));
-            data.Execute("update T_Model_PartDefine set m_time = x'0800000000000000' where m_partdefine_id = 'D1'", out rows);
+            // a change of the define raises its row version
+            data.Execute("update T_Model_PartDefine set m_name = 'Door' where m_partdefine_id = 'D1'", out rows);
             Assert.Equal(CheckBrandPackageInfoResult.Old, checker.CheckPackageIsOld(package, "D1", "B1", 0));
             Assert.Equal(CheckBrandPackageInfoResult.NotFound, checker.CheckPackageIsOld(package, "D2", "B1", 0));
             System.IO.File.Delete(file);

@@ -100,9 +100,9 @@ namespace Program.Tests
 			Exec(source, File.ReadAllText(DataTests.SchemaFile()),
 				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
 				"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 1)",
-				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)",
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')",
 				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)",
-				"insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('B1', '01', 'W9', 'Drilling', 5)");
+				"insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('B1', '01', 'W9', 'Drilling')");
 			SBrandInfo brand = new SBrandInfo { BrandID = "B1", BrandName = "Oak" };
 			int version;
 			Assert.True(app.OfflineDataPublishTaskController.GetDataPublishService(DataPublishOPName.OP_PartitionData).OL_PublishData(source, brand, out version));
@@ -346,7 +346,7 @@ namespace Program.Tests
 			using (Part010Server subscriber = new Part010Server(false))
 			{
 				publisher.Execute("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
-					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')");
 				Part010App app = new Part010App();
 				Panel panel = OnlineView(app, OnlinePublishOPName.OP_BrandConfig, publisher, subscriber);
 				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
@@ -381,7 +381,7 @@ namespace Program.Tests
 				publisher.Execute("insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (1, 'B1', 'Oak')",
 					"insert into T_Partition_PublishTable (m_tablename, m_is_publish, m_is_remote_publish) values ('T_Model_PartDefine', 1, 1)",
 					"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 3)",
-					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')");
 				Part010App app = new Part010App();
 				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, publisher, subscriber);
 				ComboBox brands = (ComboBox)Find(panel, "m_cboBrandList");

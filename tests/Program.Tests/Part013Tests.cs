@@ -454,7 +454,7 @@ namespace Program.Tests
 		{
 			// the factory's published prices of a brand the account is licensed for
 			Part013World.Execute("insert into T_Brand_Milestone (m_brand_id, m_publish_version, m_price_publish_version) values ('L13', 1, 2)");
-			Part013World.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('L13', '61', 'W6', 'Drilling', 4)");
+			Part013World.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('L13', '61', 'W6', 'Drilling')");
 			// the login reply's licensed brands
 			ExDataSet reply = new ExDataSet();
 			ExDataTable licensed = new ExDataTable("T_UserActivateBrands");
@@ -489,7 +489,7 @@ namespace Program.Tests
 			Assert.Equal(new[] { "2" }, Part013World.Rows(Part013World.LocalDB, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version"));
 
 			// the next start finds the brand at the published version: a row changed since is not fetched before the next publish
-			Part013World.Execute("update T_WorkingSort set m_name = 'Boring', m_time = 5 where m_brand_id = 'L13'");
+			Part013World.Execute("update T_WorkingSort set m_name = 'Boring' where m_brand_id = 'L13'");
 			init.InitProcRegister(new CBrandInfoManager(brand.SysConfigRole));
 			timer = Part017Tests.Drive<frmProgress>(form =>
 			{

@@ -165,6 +165,14 @@ namespace Program.Tests
 			return Column(AData == null ? null : ExDataTable.SetData(AData), AName);
 		}
 
+		/// <summary>The row versions the database gave a table's rows (its m_time, read as the publish reads it).</summary>
+		private string[] RowVersions(string ATable)
+		{
+			DataTable rows = null;
+			m_Data.GetDataTable("select (m_time + 0) as m_row_version from " + ATable, ref rows);
+			return Column(rows, "m_row_version");
+		}
+
 		[Fact]
 		public void Brands_AreAddedListedQueriedAndCopied()
 		{
@@ -177,7 +185,7 @@ namespace Program.Tests
 			// Publishing records the brand's version and, per published table, its last row version.
 			Sql("insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)");
 			Sql("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)");
-			Sql("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+			Sql("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')");
 			byte[] version;
 			Assert.True(brands.BrandPublish("B1", out version, ref sys));
 			Assert.Equal(1, brands.GetBrandVersion("B1", ref sys));
@@ -313,7 +321,7 @@ namespace Program.Tests
 		{
 			Sql("insert into T_Partition_PublishTable (m_tablename, m_is_publish, m_is_remote_publish, m_remote_exception_brand) values ('T_Model_PartDefine', 1, 1, 'X')");
 			Sql("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)");
-			Sql("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+			Sql("insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')");
 			byte[] sys = null;
 			byte[] version;
 			Assert.True(Service<CBrandManagerDBManager>().BrandPublish("B1", out version, ref sys));
@@ -330,7 +338,7 @@ namespace Program.Tests
 			DataTable copied = null;
 			client.GetDataTable("select m_name, m_row_version from T_Model_PartDefine", ref copied);
 			Assert.Equal(new[] { "Door" }, Column(copied, "m_name"));
-			Assert.Equal(new[] { "7" }, Column(copied, "m_row_version"));
+			Assert.Equal(RowVersions("T_Model_PartDefine"), Column(copied, "m_row_version"));
 			Assert.True(subscriber.PublishBrandVersion(Service<CBrandManagerDBManager>().GetVersionData("B1", ref sys), ref sys));
 			Assert.Equal(1, subscriber.GetBrandVersion("B1", ref sys));
 
@@ -353,7 +361,7 @@ namespace Program.Tests
 		public void Config_IsPublishedAndSubscribed()
 		{
 			Sql("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_ProductCatalog', 1)");
-			Sql("insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name, m_time) values ('B1', 'C1', 'K1', 'Kitchen', 5)");
+			Sql("insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name) values ('B1', 'C1', 'K1', 'Kitchen')");
 			CConfigPublishController publisher = Service<CConfigPublishController>();
 			AccessDataAccess client = Other(false);
 			CConfigSubscribeController subscriber = Service<CConfigSubscribeController>(null, client);
@@ -367,14 +375,14 @@ namespace Program.Tests
 			DataTable copied = null;
 			client.GetDataTable("select m_name, m_row_version from T_ProductCatalog", ref copied);
 			Assert.Equal(new[] { "Kitchen" }, Column(copied, "m_name"));
-			Assert.Equal(new[] { "5" }, Column(copied, "m_row_version"));
+			Assert.Equal(RowVersions("T_ProductCatalog"), Column(copied, "m_row_version"));
 		}
 
 		[Fact]
 		public void Prices_ArePublished_Collected_AndCommitted()
 		{
 			Sql("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_CalculateMode', 1)");
-			Sql("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name, m_time) values ('B1', 3, 'By area', 4)");
+			Sql("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name) values ('B1', 3, 'By area')");
 			Sql("insert into T_Brand_Milestone (m_brand_id, m_publish_version, m_price_publish_version) values ('B1', 2, 3)");
 			byte[] sys = null;
 

@@ -504,7 +504,7 @@ namespace Program.Tests
 				"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('" + ABrandID + "', 'Oak', 'Oak')",
 				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
 				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)",
-				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('" + ABrandID + "', 'P1', 'DOOR', 'Door', 7)" })
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('" + ABrandID + "', 'P1', 'DOOR', 'Door')" })
 			{
 				Sql(AServer, sql);
 			}
@@ -636,14 +636,16 @@ namespace Program.Tests
 			{
 				PublishBrand(server);
 				Sql(server, "insert into T_Model_PartStruct (m_brand_id, m_parentdefine_id, m_name, m_elementdefine_id) values ('B1', 'P1', 'knob', 'K1')");
-				// the define's timestamp, version 7
-				Sql(server, "update T_Model_PartDefine set m_time = x'0000000000000007' where m_partdefine_id = 'P1'");
+				// the define's row version, which the server gave it
+				DataTable define = null;
+				server.GetDataTable("select (m_time + 0) as m_row_version from T_Model_PartDefine where m_partdefine_id = 'P1'", ref define);
+				long version = Convert.ToInt64(define.Rows[0]["m_row_version"]);
 				Part028Client client = new Part028Client(port);
 				CBrandResourceService resources = new CBrandResourceService(client.Role, "B1");
 				byte[] package;
 				Assert.Equal("Old", resources.PackByPartDefineInfoV1("P1", "B1", 0, out package));
 				Assert.Equal("knob", ExDataSet.SetData(package).Tables["T_Model_PartStruct"].Rows[0]["m_name"]);
-				Assert.Equal("ClientIsNewest", resources.PackByPartDefineInfoV1("P1", "B1", 7, out package));
+				Assert.Equal("ClientIsNewest", resources.PackByPartDefineInfoV1("P1", "B1", version, out package));
 				Assert.Null(package);
 				Assert.Equal("NotFound", resources.PackByPartDefineInfoV1("P9", "B1", 0, out package));
 			});

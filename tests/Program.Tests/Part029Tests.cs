@@ -434,7 +434,9 @@ namespace Program.Tests
 		public void Prices_PublishedByTheFactory_AreSubscribedAndInstalled_AndTheSubscriberKnowsItsLastVersion()
 		{
 			m_Server.Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)");
-			m_Server.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name, m_time) values ('PB', '01', 'W9', 'Drilling', 5)");
+			// the factory's working sort, saved through its service: the server gives the row its version
+			byte[] saved = Table("T_WorkingSort", "m_rid,m_brand_id,m_sort_id,m_code,m_name", Row(-1L, "PB", null, "W9", "Drilling")).Vdata;
+			Assert.True(Svc<IWorkingSortService>().Add(ref saved, ref m_Sys), Error());
 			IFactoryPriceVersionPublishService factory = Svc<IFactoryPriceVersionPublishService>();
 			Assert.Equal(new[] { "T_WorkingSort" }, Column(factory.GetTableList("PB", ref m_Sys), TDataRequestTableField.Name));
 			// The subscriber's versions go in (none yet); the brand's tables with their row versions, and their schemas, come back.
@@ -444,7 +446,8 @@ namespace Program.Tests
 			Assert.True(factory.GetUpdateAmount(ref amount, ref m_Sys), Error());
 			ExDataSet answer = ExDataSet.SetData(amount);
 			ExDataTable enabled = (ExDataTable)answer.Tables["PB"];
-			Assert.Equal("5", enabled.Rows[0][TDataRequestTableField.ProviderMaxRowVersion].ToString());
+			string version = enabled.Rows[0][TDataRequestTableField.ProviderMaxRowVersion].ToString();
+			Assert.NotEqual("0", version);
 			enabled.AddProperty("SchemaInfo", ((ExDataTable)answer.Tables["T_Brand_Milestone"]).GetDataPropertyValue("SchemaInfo"));
 			byte[] request = enabled.Vdata;
 			byte[] data = factory.RequestData("PB", ref request, ref m_Sys);
@@ -457,16 +460,16 @@ namespace Program.Tests
 			subscriber.ExecCommit(Params("BrandID", "PB").GetDataPacker(), data, ref request, ref sys);
 			Assert.Equal(new[] { "Drilling" }, Rows(client, "select m_name from T_WorkingSort where m_brand_id = 'PB'", "m_name"));
 			subscriber.GetPublishTableLastTime("PB", ref request, ref sys);
-			Assert.Equal(new[] { "5" }, Column(request, TDataRequestTableField.LastRowVersion));
+			Assert.Equal(new[] { version }, Column(request, TDataRequestTableField.LastRowVersion));
 
 			// A row the factory marks deleted goes from the subscriber with the next publish.
-			m_Server.Execute("update T_WorkingSort set m_rec_state = 1, m_time = 6 where m_brand_id = 'PB'");
+			m_Server.Execute("update T_WorkingSort set m_rec_state = 1 where m_brand_id = 'PB'");
 			request = enabled.Vdata;
 			byte[] deleted = factory.RequestData("PB", ref request, ref m_Sys);
 			subscriber.ExecCommit(Params("BrandID", "PB").GetDataPacker(), deleted, ref request, ref sys);
 			Assert.Empty(Rows(client, "select m_name from T_WorkingSort where m_brand_id = 'PB' and ((m_rec_state is null) or (m_rec_state <> 1))", "m_name"));
 			subscriber.GetPublishTableLastTime("PB", ref request, ref sys);
-			Assert.Equal(new[] { "6" }, Column(request, TDataRequestTableField.LastRowVersion));
+			Assert.True(long.Parse(Column(request, TDataRequestTableField.LastRowVersion).Single()) > long.Parse(version));
 
 			AccessDataAccess offline;
 			CPriceInstallService installer = Local<CPriceInstallService>("installer", out offline);
