@@ -7,6 +7,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Remoting.Lifetime;
+using System.Runtime.Remoting.Messaging;
 using System.Threading;
 using Microsoft.Win32;
 using quaveTia.Common;
@@ -65,7 +66,7 @@ namespace Server
 			properties["name"] = string.Empty;
 			properties["port"] = APort;
 			properties["bindTo"] = config.ServerURL;
-			m_Channel = new TcpChannel(properties, null, null);
+			m_Channel = new TcpChannel(properties, null, new BinaryServerFormatterSinkProvider { Next = new CallSinkProvider() });
 			ChannelServices.RegisterChannel(m_Channel, false);
 			if (AHttpPort > 0)
 			{
@@ -73,7 +74,8 @@ namespace Server
 				// Mono's http client sink leaves each answer's connection open until it is collected,
 				// so calls to one server would wait on the default two connections.
 				properties["clientConnectionLimit"] = 100;
-				m_HttpChannel = new HttpChannel(properties, new BinaryClientFormatterSinkProvider(), null);
+				m_HttpChannel = new HttpChannel(properties, new BinaryClientFormatterSinkProvider(),
+					new SoapServerFormatterSinkProvider { Next = new BinaryServerFormatterSinkProvider { Next = new CallSinkProvider() } });
 				ChannelServices.RegisterChannel(m_HttpChannel, false);
 			}
 			Type[] types = typeof(IService).Assembly.GetExportedTypes();
@@ -104,6 +106,77 @@ namespace Server
 			if (m_HttpChannel != null)
 			{
 				ChannelServices.UnregisterChannel(m_HttpChannel);
+			}
+		}
+
+		/// <summary>
+		/// Hands each service's calls on one at a time: a service of the code keeps one data connection,
+		/// which each call closes as it ends ("using (DataSvc)"), and a call's schema answer, errors and
+		/// system data in fields of its own, while its callers call it from several threads at once (010
+		/// CPartitionDataSync up to 10, 013 CBrandPriceCommitService one a table), where the calls met
+		/// lost rows and tables.
+		/// </summary>
+		private sealed class CallSinkProvider : IServerChannelSinkProvider
+		{
+			public IServerChannelSinkProvider Next { get; set; }
+
+			public void GetChannelData(IChannelDataStore AChannelData)
+			{
+			}
+
+			public IServerChannelSink CreateSink(IChannelReceiver AChannel)
+			{
+				return new CallSink(Next.CreateSink(AChannel));
+			}
+		}
+
+		private sealed class CallSink : IServerChannelSink
+		{
+			private static readonly Dictionary<string, object> s_Calls = new Dictionary<string, object>();
+			private readonly IServerChannelSink m_Next;
+
+			public CallSink(IServerChannelSink ANext)
+			{
+				m_Next = ANext;
+			}
+
+			public IServerChannelSink NextChannelSink
+			{
+				get { return m_Next; }
+			}
+
+			public IDictionary Properties
+			{
+				get { return null; }
+			}
+
+			public ServerProcessing ProcessMessage(IServerChannelSinkStack ASinkStack, IMessage ARequestMsg, ITransportHeaders ARequestHeaders, Stream ARequestStream,
+				out IMessage AResponseMsg, out ITransportHeaders AResponseHeaders, out Stream AResponseStream)
+			{
+				// the service's own name (Program/<class>), however the address was written
+				string uri = ARequestMsg is IMethodMessage ? ((IMethodMessage)ARequestMsg).Uri : string.Empty;
+				uri = uri.Substring(uri.LastIndexOf('/') + 1);
+				object call;
+				lock (s_Calls)
+				{
+					if (!s_Calls.TryGetValue(uri, out call))
+					{
+						s_Calls.Add(uri, call = new object());
+					}
+				}
+				lock (call)
+				{
+					return m_Next.ProcessMessage(ASinkStack, ARequestMsg, ARequestHeaders, ARequestStream, out AResponseMsg, out AResponseHeaders, out AResponseStream);
+				}
+			}
+
+			public void AsyncProcessResponse(IServerResponseChannelSinkStack ASinkStack, object AState, IMessage AMsg, ITransportHeaders AHeaders, Stream AStream)
+			{
+			}
+
+			public Stream GetResponseStream(IServerResponseChannelSinkStack ASinkStack, object AState, IMessage AMsg, ITransportHeaders AHeaders)
+			{
+				return null;
 			}
 		}
 

@@ -483,6 +483,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PriceCommits_OfTwoTablesAtOnce_BothLand()
+		{
+			// As 013's cost upload (CBrandPriceCommitService): a commit a table, each on a thread of its own, to the one service served.
+			IPriceCommitService commit = Svc<IPriceCommitService>();
+			System.Threading.Thread[] threads = new[] { "T_WorkingSort", "T_RawMaterial" }.Select(name =>
+			{
+				ExDataSet data = new ExDataSet();
+				data.Tables.Add(Table(name, "m_brand_id,m_code,m_name", Enumerable.Range(0, 50).Select(i => Row("PC", "C" + i, name)).ToArray()));
+				byte[] commitData = data.Vdata;
+				byte[] request = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row(name)).Vdata;
+				return new System.Threading.Thread(() =>
+				{
+					byte[] sys = null;
+					commit.ExecCommit(commitData, ref request, ref sys);
+				});
+			}).ToArray();
+			Array.ForEach(threads, t => t.Start());
+			Array.ForEach(threads, t => t.Join());
+			Assert.Equal(50, Column(Svc<IWorkingSortQueryService>().Load("PC", ref m_Sys), "m_name").Length);
+			Assert.Equal(50, Column(Svc<IRawMaterialQueryServer>().Load("PC", ref m_Sys), "m_name").Length);
+		}
+
+		[Fact]
 		public void LocalPrices_ArePublishedForTheTablesTheClientEnables_AndTablesTheDatabaseLacksAreLeftOut()
 		{
 			// The local database's copy of the colour grades, as the price subscribe leaves it.

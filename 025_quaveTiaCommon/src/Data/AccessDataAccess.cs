@@ -75,7 +75,7 @@ namespace quaveTia.Common.Data
             CreateTypeMinSize();
 
             CreateDBSchemaDataSet();
-            CreateSchemaResult();
+            m_SchemaResult = CreateSchemaResult();
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace quaveTia.Common.Data
             CreateTypeMinSize();
 
             CreateDBSchemaDataSet();
-            CreateSchemaResult();
+            m_SchemaResult = CreateSchemaResult();
         }
 
         public override void Dispose()
@@ -625,9 +625,7 @@ namespace quaveTia.Common.Data
             // A new result table is built on every call, so earlier results are not shared. The
             // result is true only when the table has at least one column in the schema. A failed
             // schema load or an empty type list gives false with an empty table.
-            CreateSchemaResult();
-
-            AdtbResult = m_SchemaResult;
+            AdtbResult = CreateSchemaResult();
 
             ExDataSet DBSchemaDataSet;
             if (GetDbInfo(out DBSchemaDataSet))
@@ -748,9 +746,7 @@ namespace quaveTia.Common.Data
         public bool GetSpecifyTableSchemaInfo(string ATableName, out ExDataTable AdtbResult, ref IErrorMsg AErrorObj)
         {
             bool lngRet = false;
-            CreateSchemaResult();
-
-            AdtbResult = m_SchemaResult;
+            AdtbResult = CreateSchemaResult();
             try
             {
                 lngRet = GetSpecifyTableSchemaInfo(ATableName, out AdtbResult);
@@ -1935,19 +1931,20 @@ namespace quaveTia.Common.Data
         /// <summary>
         /// 
         /// </summary>
-        private void CreateSchemaResult()
+        private ExDataTable CreateSchemaResult()
         {
             // PrimaryKey and IsIdentity are string columns, so bool values are stored as "True" or
             // "False". Readers convert them back through ExConvert.ToBoolean.
-            m_SchemaResult = new ExDataTable("T_Schema");
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.UserTableName, typeof(string));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.FieldName, typeof(string));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.PrimaryKey, typeof(string));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.Type, typeof(string));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.TypeSize, typeof(int));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.Length, typeof(int));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.IsIdentity, typeof(string));
-            m_SchemaResult.Columns.Add(SchemaTableFieldDefine.XsWidth, typeof(int));
+            ExDataTable dtbResult = new ExDataTable("T_Schema");
+            dtbResult.Columns.Add(SchemaTableFieldDefine.UserTableName, typeof(string));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.FieldName, typeof(string));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.PrimaryKey, typeof(string));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.Type, typeof(string));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.TypeSize, typeof(int));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.Length, typeof(int));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.IsIdentity, typeof(string));
+            dtbResult.Columns.Add(SchemaTableFieldDefine.XsWidth, typeof(int));
+            return dtbResult;
         }
 
         /// <summary>
