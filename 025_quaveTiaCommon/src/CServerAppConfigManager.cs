@@ -534,6 +534,12 @@ namespace quaveTia.Common
                     // Only the first DBSettings block is processed.
                     break;
                 }
+                // The servers that Remote objects name by ServerID (GetServerInfoByID), read as the
+                // client's config manager reads them: before DBSettings.
+                else if (AXmlReader.Name.Equals("ServerSettings", StringComparison.OrdinalIgnoreCase))
+                {
+                    GetServerList(AXmlReader, ref ACServerAppConfig);
+                }
             }
 
             return ACServerAppConfig;

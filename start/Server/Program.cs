@@ -38,7 +38,8 @@ namespace Server
 
 		public static void Main(string[] AArgs)
 		{
-			string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config");
+			// Server.config, or the config named (Subscriber.config: the publishes' subscriber, a server of its own)
+			string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AArgs.Length > 0 ? AArgs[0] : "Server.config");
 			CServerHost host = new CServerHost();
 			string httpPort = ConfigurationManagerHelper.GetAppSettingsValue(config, "HttpPort");
 			host.Start(config, Convert.ToInt32(ConfigurationManagerHelper.GetAppSettingsValue(config, "ServerPort")),
@@ -83,7 +84,8 @@ namespace Server
 			{
 				string[] uri = CCommonOperation.CustomSplit(item.Uri, "@");
 				string objectUri = Path.GetFileName(uri[0].Replace('\\', '/')) + "/" + uri[1];
-				if (!m_Services.ContainsKey(objectUri))
+				// a Remote object is served by the server its ServerID names
+				if (!m_Services.ContainsKey(objectUri) && item.ObjectType != ServiceComponentType.Remote)
 				{
 					Type type = Array.Find(types, t => t.IsInterface && t.Name == item.Name);
 					MarshalByRefObject service = (MarshalByRefObject)GetServiceObject(type);

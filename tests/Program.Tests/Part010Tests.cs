@@ -205,9 +205,9 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// The server start with its shipped Server.config and schema.sql in a folder of its own, over
-	/// tcp and http; in an application domain of its own when a second one runs beside it (the
-	/// services are published at the same addresses).
+	/// The server start with its shipped Server.config (or Subscriber.config, the subscriber server)
+	/// and schema.sql in a folder of its own, over tcp and http; in an application domain of its own
+	/// when a second one runs beside it (the services are published at the same addresses).
 	/// </summary>
 	public sealed class Part010Server : IDisposable
 	{
@@ -216,12 +216,14 @@ namespace Program.Tests
 		public readonly int HttpPort = ServerStartTests.FreePort();
 		private readonly AppDomain m_Domain;
 		private readonly CServerHost m_Host;
+		private readonly string m_Config;
 
-		public Part010Server(bool AOwnDomain)
+		public Part010Server(bool AOwnDomain, string AConfig = "Server.config")
 		{
 			Directory.CreateDirectory(Dir);
-			string config = Path.Combine(Dir, "Server.config");
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			m_Config = AConfig;
+			string config = Path.Combine(Dir, AConfig);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AConfig), config);
 			if (AOwnDomain)
 			{
 				m_Domain = AppDomain.CreateDomain(Dir, null, AppDomain.CurrentDomain.SetupInformation);
@@ -246,7 +248,7 @@ namespace Program.Tests
 			{
 				CDBInfo info = new CDBInfo();
 				info.DBMSID = EDatabaseName.MSACCESS;
-				info.FileName = Path.Combine(Dir, "Server.db");
+				info.FileName = Path.Combine(Dir, Path.ChangeExtension(m_Config, ".db"));
 				return info;
 			}
 		}

@@ -33,8 +33,9 @@ namespace Program.Tests
 	}
 
 	/// <summary>
-	/// One server start (shipped Server.config, schema.sql) and one price tool role over it for the
-	/// process: 013 keeps its brand info manager per platform type (CBrandInfoFactory), so every test
+	/// One server start (shipped Server.config, schema.sql), with its subscriber server (Subscriber.config),
+	/// and one price tool role over it for the process: 013 keeps its brand info manager per platform
+	/// type (CBrandInfoFactory), so every test
 	/// shares them. The part platform's price config (Client/Config/PartPlatform/sp) is found through
 	/// the registry as an installation names it; the local price database is built from schema.sql.
 	/// </summary>
@@ -49,6 +50,9 @@ namespace Program.Tests
 		public static IUserInfo Member;
 		public static IUserInfo PartMember;
 		private static CServerHost m_Host;
+		private static AppDomain m_Domain;
+		/// <summary>The factory publish's subscriber (server 2 of Server.config).</summary>
+		public static Part010Server Subscriber;
 		private static readonly object m_Lock = new object();
 
 		public static void Start()
@@ -63,8 +67,13 @@ namespace Program.Tests
 				Assert.NotNull(Part017Tests.App);
 				Directory.CreateDirectory(Path.Combine(Dir, "sp"));
 				string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-				File.Copy(Path.Combine(baseDir, "Server.config"), Path.Combine(Dir, "Server.config"));
-				m_Host = new CServerHost();
+				Subscriber = new Part010Server(true, "Subscriber.config");
+				File.WriteAllText(Path.Combine(Dir, "Server.config"), File.ReadAllText(Path.Combine(baseDir, "Server.config"))
+					.Replace("Port=\"8087\"", "Port=\"" + Subscriber.Port + "\""));
+				// in a domain of its own, whose server config (its server 2) is its own: the process keeps the
+				// first server config it reads
+				m_Domain = AppDomain.CreateDomain(Dir, null, AppDomain.CurrentDomain.SetupInformation);
+				m_Host = (CServerHost)m_Domain.CreateInstanceAndUnwrap(typeof(CServerHost).Assembly.FullName, typeof(CServerHost).FullName);
 				m_Host.Start(Path.Combine(Dir, "Server.config"), Port);
 
 				string common = Path.Combine(Dir, "CommonConfig.ycf");
@@ -119,6 +128,8 @@ namespace Program.Tests
 				if (m_Host != null)
 				{
 					m_Host.Stop();
+					AppDomain.Unload(m_Domain);
+					Subscriber.Dispose();
 					Directory.Delete(Dir, true);
 				}
 			}
@@ -447,6 +458,15 @@ namespace Program.Tests
 			string server = Path.Combine(Part013World.Dir, "Server.db");
 			Assert.Equal(new[] { "Local sawing" }, Part013World.Rows(server, "select m_name from T_WorkingSort where m_code = 'W8'", "m_name"));
 			Assert.Equal(new[] { "1" }, Part013World.Rows(server, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'B13'", "m_price_publish_version"));
+			// published into the subscriber server, the server's own tables as they were
+			Assert.Equal(new[] { "Local sawing" }, Part013World.Subscriber.Rows("select m_name from T_WorkingSort where m_code = 'W8'"));
+			Assert.Equal(new[] { "B13,1" }, Part013World.Subscriber.Rows("select m_brand_id, m_price_publish_version from T_Brand_Milestone"));
+			using (AccessDataAccess data = Part013World.Open(server))
+			{
+				ExDataTable schema;
+				Assert.True(data.GetSpecifyTableSchemaInfo("T_WorkingSort", out schema));
+				Assert.Null(schema.Rows.Find("m_sync_id"));
+			}
 		}
 
 		[Fact]

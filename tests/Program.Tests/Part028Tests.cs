@@ -45,6 +45,12 @@ namespace Program.Tests
 		{
 		}
 
+		/// <summary>A client whose config names the subscriber server (its server 2) at ASubscriberPort.</summary>
+		public Part028Client(int APort, int ASubscriberPort)
+			: this(null, APort, "Part028", ELocalUserKind.SingleUser, new string[0], ASubscriberPort)
+		{
+		}
+
 		/// <summary>
 		/// A client whose config names the resource web site (appSettings WebResourceAddress), under an
 		/// application of its own: a later config of an application already registered only merges its
@@ -55,11 +61,11 @@ namespace Program.Tests
 			return new Part028Client(AWebResourceAddress, APort, "Part028Resources", ELocalUserKind.SingleUser, new string[0]);
 		}
 
-		private Part028Client(string AWebResourceAddress, int APort, string AAppName, ELocalUserKind AKind, string[] AActivatedBrands)
+		private Part028Client(string AWebResourceAddress, int APort, string AAppName, ELocalUserKind AKind, string[] AActivatedBrands, int ASubscriberPort = 8087)
 		{
 			string config = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N") + ".ycf");
 			string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
-				.Replace("Port=\"8085\"", "Port=\"" + APort + "\"");
+				.Replace("Port=\"8085\"", "Port=\"" + APort + "\"").Replace("Port=\"8087\"", "Port=\"" + ASubscriberPort + "\"");
 			if (AWebResourceAddress != null)
 			{
 				text = text.Replace("<appSettings>", "<appSettings><add key=\"WebResourceAddress\" value=\"" + AWebResourceAddress + "\" />");
@@ -250,12 +256,14 @@ namespace Program.Tests
 			}
 		}
 
-		internal static void WithServer(Action<int, IDataAccess> AJob)
+		/// <summary>A server start of its own; its subscriber server (server 2 of its config) at ASubscriberPort.</summary>
+		internal static void WithServer(Action<int, IDataAccess> AJob, int ASubscriberPort = 8087)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
+			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"))
+				.Replace("Port=\"8087\"", "Port=\"" + ASubscriberPort + "\""));
 			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
 			host.Start(config, port);
@@ -513,26 +521,47 @@ namespace Program.Tests
 		[Fact]
 		public void BrandTool_EditsAndPublishesABrand_AndReadsItsVersions()
 		{
-			WithServer((port, server) =>
+			// the brand is published into the subscriber server (the server start with Subscriber.config)
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
 			{
-				PublishBrand(server);
-				Part028Dialogs.Progress.Clear();
-				Part028Client client = new Part028Client(port);
-				// as CBrandConfigToolApplication.Login makes it
-				IBrandAppProvider brands = new CBrandAppProvider(client.Role.AppRole);
-				Assert.Null(brands.FindBrandVersion("B1"));
-				Assert.True(brands.EditBrand("B1"));
-				Assert.True(brands.IsEnableEdit("B1"));
-				Assert.True(brands.BrandPublish("B1"));
-				// read as the publish left them: the subscriber here is this same server, whose synced copy of the
-				// brand's milestone row then stands beside its own (a new provider's load would find both)
-				IBrandVersion version = brands.FindBrandVersion("B1");
-				Assert.Equal(version.InnerVersion, version.PublishVersion);
-				Assert.True(version.PublishVersion > 0);
-				// published behind its progress dialog, which the task's steps found again
-				Assert.Equal(new[] { CCommonOperation.LanguageConvert("厂牌发布完成") }, Part028Dialogs.Progress);
-				Assert.False(brands.BrandPublish("B1"));
-			});
+				WithServer((port, server) =>
+				{
+					PublishBrand(server);
+					Part028Dialogs.Progress.Clear();
+					Part028Client client = new Part028Client(port, subscriber.Port);
+					// as CBrandConfigToolApplication.Login makes it
+					IBrandAppProvider brands = new CBrandAppProvider(client.Role.AppRole);
+					Assert.Null(brands.FindBrandVersion("B1"));
+					Assert.True(brands.EditBrand("B1"));
+					Assert.True(brands.IsEnableEdit("B1"));
+					Assert.True(brands.BrandPublish("B1"));
+					IBrandVersion version = brands.FindBrandVersion("B1");
+					Assert.Equal(version.InnerVersion, version.PublishVersion);
+					Assert.True(version.PublishVersion > 0);
+					// published behind its progress dialog, which the task's steps found again
+					Assert.Equal(new[] { CCommonOperation.LanguageConvert("厂牌发布完成") }, Part028Dialogs.Progress);
+					Assert.False(brands.BrandPublish("B1"));
+
+					// edited and published a second time: a new provider still reads the brand's one version,
+					// and the brand download still finds the brand
+					Assert.True(brands.EditBrand("B1"));
+					Sql(server, "update T_Model_PartDefine set m_name = 'Tall door' where m_partdefine_id = 'P1'");
+					Assert.True(brands.BrandPublish("B1"));
+					Assert.Equal(version.PublishVersion + 1, new CBrandAppProvider(client.Role.AppRole).FindBrandVersion("B1").PublishVersion);
+					ExDataTable mine = new ExDataTable("T_Brand_Milestone");
+					mine.Columns.Add("m_brand_id", typeof(string));
+					mine.Columns.Add("m_publish_version", typeof(string));
+					mine.Rows.Add("B1", "0");
+					ExDataSet versions = new ExDataSet();
+					versions.Tables.Add(mine);
+					byte[] request = versions.Vdata;
+					byte[] sys = null;
+					Assert.True(new ServerStartTests.Client(port).Lookup<IBrandDownloadService>().GetUpdateAmount(ref request, ref sys));
+					// the subscriber holds the brand once, at that version, with its define as edited
+					Assert.Equal(new[] { (version.PublishVersion + 1).ToString() }, subscriber.Rows("select m_publish_version from T_Brand_Milestone where m_brand_id = 'B1'"));
+					Assert.Equal(new[] { "Tall door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
+				}, subscriber.Port);
+			}
 		}
 
 		[Fact]
