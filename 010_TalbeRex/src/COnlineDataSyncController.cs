@@ -496,7 +496,7 @@ namespace TalbeRex
                         if (vData != null)
                         {
                             /// 去订阅方提交配置报价
-                            this.CommitConfigData(vSubscribeServer, vData, ref vRequestData, ref vSysData);
+                            this.CommitConfigData(ABrandID, vSubscribeServer, vData, ref vRequestData, ref vSysData);
                         }
                     }
                 }
@@ -519,6 +519,23 @@ namespace TalbeRex
                 if (vObject != null)
                 {
                     vObject.GetPublishTableLastTime(ABrandID, ref ARequestData, ref ASysData);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 配置订阅表的提交(按品牌): the publisher hands a brand's config data one table a call,
+        /// which the subscriber's brand commit takes.
+        /// </summary>
+        private void CommitConfigData(string ABrandID, CRemoteServerInfo AServerInfo, byte[] AData, ref byte[] ARequestData, ref byte[] ASysData)
+        {
+            if (this.CheckMethodParameters(AData))
+            {
+                IConfigSubscribeService vObject = this.m_SubscribeManager.GetConfigSubscribeService(AServerInfo);
+
+                if (vObject != null)
+                {
+                    vObject.ExecCommit(ABrandID, AData, ref ARequestData, ref ASysData);
                 }
             }
         }

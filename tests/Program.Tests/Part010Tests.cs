@@ -479,11 +479,44 @@ namespace Program.Tests
 			view.ShowView(panel, AOPName);
 			Find(panel, "m_txtPublish").Text = Part010Server.Address;
 			Find(panel, "m_txtPort").Text = APublisher.HttpPort.ToString();
-			FlexCell.Grid servers = (FlexCell.Grid)Find(panel, "m_dgvSubscribeServer");
+			Subscribe(panel, ASubscriber);
+			return panel;
+		}
+
+		/// <summary>The subscribe server typed into the view's first server row and ticked.</summary>
+		private static void Subscribe(Panel APanel, Part010Server ASubscriber)
+		{
+			FlexCell.Grid servers = (FlexCell.Grid)Find(APanel, "m_dgvSubscribeServer");
 			servers.Cell(1, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
 			servers.Cell(1, (int)ESubscribeServerGridCol.Port).Text = ASubscriber.HttpPort.ToString();
 			servers.Cell(1, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
-			return panel;
+		}
+
+		/// <summary>The brand of that name picked in the view's brand list, which the publish server fills.</summary>
+		private static void PickBrand(Panel APanel, string AName)
+		{
+			ComboBox brands = (ComboBox)Find(APanel, "m_cboBrandList");
+			typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
+			brands.SelectedIndex = brands.Items.IndexOf(AName);
+		}
+
+		[Fact]
+		public void BrandConfig_OfABrandPicked_IsCommittedAtTheSubscriberServer()
+		{
+			using (Part010Server publisher = new Part010Server(true))
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
+			{
+				publisher.Execute("insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (1, 'B1', 'Oak')",
+					"insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (2, 'B2', 'Pine')",
+					"insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B2', 'P2', 'Shelf')");
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_BrandConfig, publisher, subscriber);
+				PickBrand(panel, "Oak");
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				Assert.Equal(new[] { "B1,Door" }, subscriber.Rows("select m_brand_id, m_name from T_Model_PartDefine"));
+			}
 		}
 
 		[Fact]
