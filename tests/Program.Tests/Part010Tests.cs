@@ -520,6 +520,32 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PriceData_OfABrandPicked_IsSubscribedByTheSubscriberServer()
+		{
+			using (Part010Server publisher = new Part010Server(true))
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
+			{
+				publisher.Execute("insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (1, 'B1', 'Oak')",
+					"insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (2, 'B2', 'Pine')",
+					"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)",
+					"insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_name, m_pricegrade_1) values ('B1', 'C1', 'Door', 120)",
+					"insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_name, m_pricegrade_1) values ('B1', 'C2', 'Drawer', 80)",
+					"insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_name, m_pricegrade_1) values ('B2', 'C3', 'Shelf', 45)",
+					"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_CalculateMode', 1)",
+					"insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_name) values ('B1', 7, 'Area')",
+					"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Model_MaterialColor', 1)",
+					"insert into T_Model_MaterialColor (m_brand_id, m_materialcolor_id, m_code, m_name, m_pricegrade) values ('B1', 'M1', 'W01', 'White', 2)");
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlineSubscribeOPName.OS_PriceData, publisher, subscriber);
+				PickBrand(panel, "Oak");
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				Assert.Equal(new[] { "B1,Door,120", "B1,Drawer,80" }, subscriber.Rows("select m_brand_id, m_name, m_pricegrade_1 from T_Price_ComponentPrice order by m_component_id"));
+				Assert.Equal(new[] { "B1,Area" }, subscriber.Rows("select m_brand_id, m_name from T_Price_CalculateMode"));
+				Assert.Equal(new[] { "B1,W01,2" }, subscriber.Rows("select m_brand_id, m_code, m_pricegrade from T_Model_MaterialColor"));
+			}
+		}
+
+		[Fact]
 		public void PartitionData_OfABrandPickedFromThePublishServer_IsSyncedToTheSubscribeServer()
 		{
 			using (Part010Server publisher = new Part010Server(true))

@@ -180,7 +180,7 @@ namespace Albelia.PartPlatform.Services
                     CPricePublishManager l_BPMgr = GetPricePublishManager();
                     if (l_BPMgr != null)
                     {
-                        result = l_BPMgr.GetUpdateAmount(ref AData, ref ASysData);
+                        result = l_BPMgr.GetUpdateAmount(ABrandID, ref AData);
                     }
                 }
             }

@@ -126,17 +126,26 @@ namespace Albelia.PartPlatform.Services
             byte[] result = null;
             // An empty dataset is still serialised and returned when no table was produced.
             ExDataSet dSource = new ExDataSet();
-            ExDataTable tempTable;
-            tempTable = GetSourceDataTable(ABrandID, ref ARequestData);
-            if (tempTable != null)
-            {
-                dSource.Tables.Add(tempTable);
-            }
+            GetSourceDataTable(ABrandID, ref ARequestData, dSource);
             result = dSource.Vdata;
             return result;
         }
 
-        internal ExDataTable GetSourceDataTable(string ABrandID, ref byte[] ARequestData)
+        /// <summary>
+        /// 更新品牌请求表的数据量: each requested table takes the brand's highest row version here,
+        /// one without the brand's rows is dropped, and the tables' schemas go with the request
+        /// (SchemaInfo), from which the subscriber adds its sync columns.
+        /// </summary>
+        public bool GetUpdateAmount(string ABrandID, ref byte[] AData)
+        {
+            ExDataTable requestTable = ExDataTable.SetData(AData);
+            TransactClientRequestTable(ABrandID, ref m_SchemaDataSet, ref requestTable, ref requestTable);
+            requestTable.AddProperty("SchemaInfo", m_SchemaDataSet.Vdata);
+            AData = requestTable.Vdata;
+            return true;
+        }
+
+        internal ExDataTable GetSourceDataTable(string ABrandID, ref byte[] ARequestData, ExDataSet ASource = null)
         {
             ExDataTable result = null;
             ExDataTable dReqData;
@@ -159,8 +168,12 @@ namespace Albelia.PartPlatform.Services
                     if (totalAmount > 0)
                     {
                         // Each qualifying row replaces the result, so only the data of the last
-                        // row with a positive total is returned.
+                        // row with a positive total is returned; ASource gets each of them.
                         result = GetSpecifityTableData(ABrandID, tableRow);
+                        if ((ASource != null) && (result != null))
+                        {
+                            ASource.Tables.Add(result);
+                        }
                     }
                 }
                 dReqData.AcceptChanges();

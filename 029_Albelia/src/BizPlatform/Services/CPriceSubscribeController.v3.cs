@@ -391,15 +391,18 @@ namespace Albelia.BizPlatform.Services
 		{
 			if (CCommonOperation.CheckMethodParameters(AData, ARequestTableData))
 			{
-				ExDataTable lvTable = ExDataTable.SetData(AData);
 				ExDataTable lvRequestTable = ExDataTable.SetData(ARequestTableData);
-				this.UpdateLocalDataV1(lvTable, ref lvRequestTable);
+				// the publisher hands its tables in a data set (CPricePublishManager.GetSourceData)
+				foreach (ExDataTable lvTable in ExDataSet.SetData(AData).Tables)
+				{
+					this.UpdateLocalDataV1(lvTable, ref lvRequestTable);
+				}
 				ARequestTableData = lvRequestTable.Vdata;
 			}
 		}
 		/// <summary>
-		/// For each request row the same ATable is schema-checked, trimmed or reconciled as its
-		/// table requires, and then written. The first failed write stops the loop, and the data
+		/// At its own request row ATable is schema-checked, trimmed or reconciled as its table
+		/// requires, and then written. The first failed write stops the loop, and the data
 		/// service is disposed afterwards even on error.
 		/// </summary>
 		public virtual void UpdateLocalDataV1(ExDataTable ATable, ref ExDataTable ARequestTable)
@@ -424,6 +427,11 @@ namespace Albelia.BizPlatform.Services
 						foreach (DataRow lvRow in ARequestTable.Rows)
 						{
 							lvTableName = lvRow[TDataRequestTableField.Name].ToString();
+							// another table's request row: that table comes in its own call
+							if (!CCommonOperation.SameText(lvTableName, ATable.TableName))
+							{
+								continue;
+							}
 							lvSourceTableSchema = this.GetSourceSchema(lvTableName, lvSourceDataSet);
 							//先检查指定的表结构
 							if (lvSourceTableSchema != null)
