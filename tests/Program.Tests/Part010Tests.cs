@@ -546,23 +546,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void PartitionData_OfABrandPickedFromThePublishServer_IsSyncedToTheSubscribeServer()
+		public void PartitionData_OfTwoBrandsPickedFromThePublishServer_IsSyncedToTheSubscriberServer()
 		{
 			using (Part010Server publisher = new Part010Server(true))
-			using (Part010Server subscriber = new Part010Server(false))
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
 			{
 				publisher.Execute("insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (1, 'B1', 'Oak')",
+					"insert into T_BrandList (m_id, m_brand_id, m_brand_name) values (2, 'B2', 'Pine')",
 					"insert into T_Partition_PublishTable (m_tablename, m_is_publish, m_is_remote_publish) values ('T_Model_PartDefine', 1, 1)",
 					"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B1', 3)",
-					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')");
+					"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('B2', 5)",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')",
+					"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B2', 'P2', 'Shelf')");
 				Part010App app = new Part010App();
 				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, publisher, subscriber);
 				ComboBox brands = (ComboBox)Find(panel, "m_cboBrandList");
 				typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(brands, new object[] { EventArgs.Empty });
-				Assert.Equal(new[] { CCommonOperation.LanguageConvert("全部"), "Oak" }, brands.Items.Cast<string>());
-				brands.SelectedIndex = 1;
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("全部"), "Oak", "Pine" }, brands.Items.Cast<string>());
 				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
-				DateTime end = DateTime.Now.AddMinutes(1);
+				DateTime end = DateTime.Now.AddMinutes(2);
 				Timer timer = Part017Tests.Drive<Form>(f =>
 				{
 					if (f.GetType().Name == "MessageBoxForm")
@@ -571,18 +573,24 @@ namespace Program.Tests
 						f.BeginInvoke(new MethodInvoker(f.Close));
 					}
 					// the task's end reaches the dialog it showed (its button turns to Next); a dialog
-					// still waiting after a minute is cancelled
+					// still waiting after two minutes is cancelled
 					else if (f is frmProgressWithoutAD && (Find(f, "m_btnClose").Text == CCommonOperation.LanguageConvert("下一步") || DateTime.Now > end))
 					{
 						((Button)Find(f, "m_btnClose")).PerformClick();
 					}
 					return false;
 				});
-				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				foreach (string brand in new[] { "Oak", "Pine" })
+				{
+					// the grid shows the config's servers again, unticked: the subscriber is typed and ticked again
+					Subscribe(panel, subscriber);
+					PickBrand(panel, brand);
+					KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				}
 				timer.Dispose();
 				Assert.Empty(messages);
-				Assert.Equal(new[] { "Door" }, subscriber.Rows("select m_name from T_Model_PartDefine where m_brand_id = 'B1'"));
-				Assert.Equal(new[] { "3" }, subscriber.Rows("select m_publish_version from T_Brand_Milestone where m_brand_id = 'B1'"));
+				Assert.Equal(new[] { "B1,Door", "B2,Shelf" }, subscriber.Rows("select m_brand_id, m_name from T_Model_PartDefine order by m_brand_id"));
+				Assert.Equal(new[] { "B1,3", "B2,5" }, subscriber.Rows("select m_brand_id, m_publish_version from T_Brand_Milestone order by m_brand_id"));
 			}
 		}
 
