@@ -835,6 +835,7 @@ namespace Albelia.PartPlatform.Client
                                 ANewMileStone.AcceptChanges();
                                 m_BrandSchemaDataSet = ASchemaDataSet;
                                 ANewMileStone.TableName = "T_Brand_Milestone";
+                                ASchemaDataSet.Tables.Remove("T_Brand_Milestone");
                                 ASchemaDataSet.Tables.Add(ANewMileStone);
                                 WriteBrandSchema(ASchemaDataSet);
                             }
