@@ -775,6 +775,61 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BrandDownload_ByThePlatformsInit_FillsTheUsersBrandFiles()
+		{
+			WithServer((port, server) =>
+			{
+				// two brands published at the server, under IDs of this test's own (the process keeps one file per brand ID)
+				PublishBrand(server, "I26A");
+				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('I26B', 'Pine', 'Pine')");
+				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('I26B', 'P2', 'SHELF', 'Shelf')");
+				byte[] sys = null;
+				byte[] version;
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("I26A", out version, ref sys));
+				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("I26B", out version, ref sys));
+				Part028Dialogs.Progress.Clear();
+				Part028Client client = new Part028Client(port);
+				// the login reply's activated brands
+				ExDataSet reply = new ExDataSet();
+				ExDataTable activated = new ExDataTable("T_UserActivateBrands");
+				activated.Columns.Add("m_brand_id", typeof(string));
+				activated.Columns.Add("m_brand_name", typeof(string));
+				activated.Rows.Add("I26A", "Oak");
+				activated.Rows.Add("I26B", "Pine");
+				reply.Tables.Add(activated);
+				client.User.UserData = reply.Vdata;
+
+				// as 026 runs it; a download that stalls has its dialog closed after a minute
+				IPlatformInitManager init = (IPlatformInitManager)client.Role.AppRole;
+				client.Platform.RegisterInitProc(init);
+				using (System.Windows.Forms.Timer stall = new System.Windows.Forms.Timer { Interval = 60000 })
+				{
+					stall.Tick += delegate { System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f is IViewNotify).ToList().ForEach(f => f.Close()); };
+					stall.Start();
+					Assert.True(init.BeginInit());
+				}
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("初始化已完成") }, Part028Dialogs.Progress);
+				// each brand's file holds its define, and the Local brand data service reads its published version there
+				foreach (string[] brand in new[] { new[] { "I26A", "Door" }, new[] { "I26B", "Shelf" } })
+				{
+					DataTable published = null;
+					server.GetDataTable("select m_publish_version from T_Brand_Milestone where m_brand_id = '" + brand[0] + "'", ref published);
+					Assert.Equal(Convert.ToInt64(published.Rows[0][0]), new CBrandDataManagerService(client.Role, brand[0]).GetBrandVersion(brand[0]));
+					CDBInfo info = new CDBInfo();
+					info.DBMSID = EDatabaseName.MSACCESS;
+					info.FileName = Path.Combine(client.BrandDir, brand[0] + ".dat");
+					using (AccessDataAccess local = new AccessDataAccess(info, new CHelperContainer()))
+					{
+						DataTable read = null;
+						local.GetDataTable("select m_name from T_Model_PartDefine where m_brand_id = '" + brand[0] + "'", ref read);
+						Assert.Equal(brand[1], read.Rows[0]["m_name"]);
+					}
+				}
+				Assert.Empty(client.Dialogs.Shown);
+			});
+		}
+
+		[Fact]
 		public void BrandDownload_AsksTheServerForTheBrandsThatChanged()
 		{
 			WithServer((port, server) =>

@@ -55,8 +55,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
         /// <summary>
         /// Outside BS mode the cached service is re-initialised with the data service for the
-        /// current BrandID on every call, so m_BrandID must be set before calling, as
-        /// UpdateLocalBrandVersion does.
+        /// current BrandID on every call, so m_BrandID must be set before calling.
         /// </summary>
         private IBrandManagerService FindBrandManagerService()
         {
@@ -93,10 +92,12 @@ namespace Albelia.PartPlatform.Client.PartService
         {
             var result = false;
             IErrorMsg AErrorObj = GetErrorObj(ref m_ErrorObj);
-            // Must come before FindBrandManagerService, which binds the data service to BrandID.
+            // The version is written in this brand's own file, by the in-process brand data service
+            // (a brand manager too) bound to it: the brand manager service is the server's.
             m_BrandID = ABrandID;
+            m_DataSvc = null;
 
-            var svc = FindBrandManagerService();
+            var svc = (IBrandManagerService) GetServiceObject(typeof (IBrandDataService));
 
             if (svc != null) {
                 var dataSvcType = typeof (IBrandDataService);
