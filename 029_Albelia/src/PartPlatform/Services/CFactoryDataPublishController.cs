@@ -129,6 +129,8 @@ namespace Albelia.PartPlatform.Services
 				try
 				{
 					this.m_BrandID = ABrandID;
+					// only this publish's pair of services: the object serves every publish
+					this.m_DataSyncServices = null;
 					base.BeginTransactSystemData(ASysData);
 					using (IDataAccess dataSvc = this.m_DataSvc)
 					{
