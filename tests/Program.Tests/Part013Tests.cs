@@ -114,8 +114,14 @@ namespace Program.Tests
 
 				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('B13', 'Oak', 'OakEN', 2, 0)");
 				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('T13', 'Trial', 'TrialEN', 1, 1)");
-				// the price tables the factory publishes and the price commit takes
+				// two factories' brands, licensed to the tool's users
+				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('L13', 'Larch', 'LarchEN', 3, 0)");
+				Execute("insert into T_BrandList (m_brand_id, m_brand_name, m_name_en, m_order, m_is_test) values ('N13', 'Nut', 'NutEN', 4, 0)");
+				Execute("insert into T_BrandInfo (m_account_code, m_brand_id, m_brand_name, m_is_owner, m_is_custom, m_is_calculatebylocal) values ('F13', 'L13', 'Larch', 1, 0, 1)");
+				Execute("insert into T_BrandInfo (m_account_code, m_brand_id, m_brand_name, m_is_owner, m_is_custom, m_is_calculatebylocal) values ('G13', 'N13', 'Nut', 1, 0, 1)");
+				// the price tables the factories publish and the price commit takes
 				Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_WorkingSort', 1)");
+				Execute("insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)");
 				Execute("insert into T_BrandInfo (m_account_code, m_brand_id, m_brand_name, m_is_owner, m_is_custom, m_is_calculatebylocal) values ('A013', 'B13', 'Oak', 1, 0, 1)");
 			}
 		}
@@ -256,24 +262,15 @@ namespace Program.Tests
 				Application.Run(window);
 			}
 			timer.Dispose();
-			Assert.Equal(new[] { "B13/Oak/OakEN", "T13/Trial/TrialEN" }, listed.OrderBy(s => s));
+			Assert.Equal(new[] { "B13/Oak/OakEN", "L13/Larch/LarchEN", "N13/Nut/NutEN", "T13/Trial/TrialEN" }, listed.OrderBy(s => s));
 			CBrandPriceManager prices = (CBrandPriceManager)app.BrandPrices;
 			Assert.Equal(listed[1].Split('/')[0], prices.BrandID);
-			Assert.Equal(2, prices.Count);
+			Assert.Equal(4, prices.Count);
 		}
 
 		[Fact]
-		public void BrandPrices_AreOpened_AndRevertedToTheServersPrices()
+		public void BrandPrices_AreOpened_ForAListedBrandOnly()
 		{
-			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_sort_id, m_pricegrade_1) values ('B13', '71', 'P71', 'Door', '01', 20)");
-			// the local copy as the price subscribe leaves it (the server's row under m_sync_id), its price since edited
-			string sync = Part013World.Rows(Path.Combine(Part013World.Dir, "Server.db"), "select m_rid from T_Price_ComponentPrice where m_component_id = '71'", "m_rid").Single();
-			using (AccessDataAccess local = Part013World.Open(Part013World.LocalDB))
-			{
-				long affected;
-				local.Execute("alter table T_Price_ComponentPrice add m_sync_id bigint", out affected);
-				local.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_name, m_sort_id, m_pricegrade_1, m_sync_id) values ('B13', '71', 'P71', 'Door', '01', 5, " + sync + ")", out affected);
-			}
 			CBrandPriceManager prices = Part013World.Manager("B13");
 			IBrandPrice brand = prices.OpenBrand("B13");
 			Assert.Equal("B13", brand.BrandID);
@@ -281,21 +278,6 @@ namespace Program.Tests
 			Assert.Equal(EBrandKind.Owner, ((CBrandPrice)brand).BrandKind);
 			Assert.Null(prices.OpenBrand("none"));
 			Assert.Null(prices.CurrBrand);
-			prices.OpenBrand("B13");
-			CComponentPriceManager components = (CComponentPriceManager)prices.ComponentPriceManager;
-			components.Load();
-			CComponentPrice door = components.FindPriceObject(71);
-			Assert.Equal(20, door.PriceGrade_1);
-			door.PriceGrade_1 = 7;
-
-			List<string> shown = new List<string>();
-			Timer timer = Answer(DialogResult.Yes, shown);
-			prices.RevertAllPrice();
-			// the server's prices in the local database and on the open brand's component
-			WaitFor(() => door.PriceGrade_1 == 20);
-			timer.Dispose();
-			Assert.Equal(new[] { "20" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_component_id = '71'", "m_pricegrade_1"));
-			Assert.Single(shown);
 		}
 
 		/// <summary>The brand's price data as a new session reads it.</summary>
@@ -460,7 +442,7 @@ namespace Program.Tests
 			Assert.Equal(new[] { "1" }, Part013World.Rows(server, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'B13'", "m_price_publish_version"));
 			// published into the subscriber server, the server's own tables as they were
 			Assert.Equal(new[] { "Local sawing" }, Part013World.Subscriber.Rows("select m_name from T_WorkingSort where m_code = 'W8'"));
-			Assert.Equal(new[] { "B13,1" }, Part013World.Subscriber.Rows("select m_brand_id, m_price_publish_version from T_Brand_Milestone"));
+			Assert.Equal(new[] { "B13,1" }, Part013World.Subscriber.Rows("select m_brand_id, m_price_publish_version from T_Brand_Milestone where m_brand_id = 'B13'"));
 			using (AccessDataAccess data = Part013World.Open(server))
 			{
 				ExDataTable schema;
@@ -469,13 +451,57 @@ namespace Program.Tests
 			}
 		}
 
-		[Fact]
-		public void StartSync_DownloadsTheLicensedBrandsPrices_AndKeepsTheirVersion()
+		/// <summary>Runs AWork as the account ACode (the tool's users as its login leaves them).</summary>
+		private static void AsAccount(string ACode, Action AWork)
 		{
-			// the factory's published prices of a brand the account is licensed for
-			Part013World.Execute("insert into T_Brand_Milestone (m_brand_id, m_publish_version, m_price_publish_version) values ('L13', 1, 2)");
-			Part013World.Execute("insert into T_WorkingSort (m_brand_id, m_sort_id, m_code, m_name) values ('L13', '61', 'W6', 'Drilling')");
-			// the login reply's licensed brands
+			Part013World.Start();
+			try
+			{
+				Part013World.LocalUser.AccountCode = ACode;
+				Part013World.Member.AccountCode = ACode;
+				Part013World.PartMember.AccountCode = ACode;
+				AWork();
+			}
+			finally
+			{
+				Part013World.LocalUser.AccountCode = "A013";
+				Part013World.Member.AccountCode = "A013";
+				Part013World.PartMember.AccountCode = "A013";
+			}
+		}
+
+		/// <summary>
+		/// A factory's brand (AOwner owns it): its prices saved through the brand's managers, at the
+		/// server, by ASave; then, unless only saved, committed (both questions answered Yes): the
+		/// costs uploaded and the brand's prices published.
+		/// </summary>
+		private static void Factory(string AOwner, string ABrandID, Action<CBrandPrice> ASave, bool ACommit = true)
+		{
+			AsAccount(AOwner, () =>
+			{
+				CBrandPriceManager prices = new CBrandPriceManager(ABrandID, Part013World.Member);
+				ASave((CBrandPrice)prices.OpenBrand(ABrandID));
+				if (ACommit)
+				{
+					List<string> shown = new List<string>();
+					Timer timer = Answer(DialogResult.Yes, shown);
+					prices.CommitPriceData();
+					timer.Dispose();
+					Assert.Equal(2, shown.Count);
+					// published into the subscriber at the price version the server gave the brand
+					string version = Part013World.Rows(Path.Combine(Part013World.Dir, "Server.db"), "select m_price_publish_version from T_Brand_Milestone where m_brand_id = '" + ABrandID + "'", "m_price_publish_version").Single();
+					Assert.Equal(new[] { ABrandID + "," + version }, Part013World.Subscriber.Rows("select m_brand_id, m_price_publish_version from T_Brand_Milestone where m_brand_id = '" + ABrandID + "'"));
+				}
+			});
+		}
+
+		/// <summary>
+		/// The brand info manager run as an init step under the init dialog (its button pressed once it
+		/// may close), for the account the login reply licenses for ABrandID; the reply lists the
+		/// account's own brand too, if it has one (the start saves the listed brands as the account's).
+		/// </summary>
+		private static void StartSync(string AAccount, string ABrandID, string AOwnBrandID = null)
+		{
 			ExDataSet reply = new ExDataSet();
 			ExDataTable licensed = new ExDataTable("T_UserActivateBrands");
 			foreach (string name in new[] { "m_account_code", "m_brand_id", "m_brand_name", "m_display_detail" })
@@ -484,15 +510,16 @@ namespace Program.Tests
 			}
 			licensed.Columns.Add("m_is_owner", typeof(bool));
 			licensed.Columns.Add("m_is_calculatebylocal", typeof(bool));
-			licensed.Rows.Add("A013", "L13", "Licensed", "", false, true);
+			licensed.Rows.Add(AAccount, ABrandID, "", "", false, true);
+			if (AOwnBrandID != null)
+			{
+				licensed.Rows.Add(AAccount, AOwnBrandID, "", "", true, true);
+			}
 			reply.Tables.Add(licensed);
-			Part013World.Start();
 			Part013World.PartMember.UserData = reply.Vdata;
 
-			CBrandPrice brand = Reopened();
-			CBrandInfoManager sync = new CBrandInfoManager(brand.SysConfigRole);
 			IPlatformInitManager init = (IPlatformInitManager)Part013World.App;
-			init.InitProcRegister(sync);
+			init.InitProcRegister(new CBrandInfoManager(Reopened().SysConfigRole));
 			Timer timer = Part017Tests.Drive<frmProgress>(form =>
 			{
 				Button next = (Button)Part017Tests.Find(form, "m_btnClose");
@@ -505,25 +532,81 @@ namespace Program.Tests
 			});
 			init.BeginInit();
 			timer.Dispose();
+		}
+
+		[Fact]
+		public void StartSync_DownloadsTheLicensedBrandsPublishedPrices_AndKeepsTheirVersion()
+		{
+			// the factory F13 saves a working sort of its brand L13 through the price services and publishes it
+			Factory("F13", "L13", brand =>
+			{
+				CWorkingSortManager workings = (CWorkingSortManager)brand.WorkingSortManager;
+				CWorkingSort drilling = (CWorkingSort)workings.Create();
+				drilling.Code = "W6";
+				drilling.Name = "Drilling";
+				Assert.True(workings.Add(drilling));
+			});
+			// a start of the tool for an account licensed for L13
+			StartSync("A013", "L13", "B13");
 			Assert.Equal(new[] { "Drilling" }, Part013World.Rows(Part013World.LocalDB, "select m_name from T_WorkingSort where m_brand_id = 'L13'", "m_name"));
-			Assert.Equal(new[] { "2" }, Part013World.Rows(Part013World.LocalDB, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version"));
+			string version = Part013World.Rows(Path.Combine(Part013World.Dir, "Server.db"), "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version").Single();
+			Assert.Equal(new[] { version }, Part013World.Rows(Part013World.LocalDB, "select m_price_publish_version from T_Brand_Milestone where m_brand_id = 'L13'", "m_price_publish_version"));
 
 			// the next start finds the brand at the published version: a row changed since is not fetched before the next publish
-			Part013World.Execute("update T_WorkingSort set m_name = 'Boring' where m_brand_id = 'L13'");
-			init.InitProcRegister(new CBrandInfoManager(brand.SysConfigRole));
-			timer = Part017Tests.Drive<frmProgress>(form =>
+			Factory("F13", "L13", brand =>
 			{
-				Button next = (Button)Part017Tests.Find(form, "m_btnClose");
-				if (!next.Enabled || next.Text == CCommonOperation.LanguageConvert("取消"))
-				{
-					return false;
-				}
-				next.PerformClick();
-				return true;
-			});
-			init.BeginInit();
-			timer.Dispose();
+				CWorkingSortManager workings = (CWorkingSortManager)brand.WorkingSortManager;
+				CWorkingSort drilling = (CWorkingSort)workings.QuerySortByCode("W6");
+				drilling.Name = "Boring";
+				Assert.True(workings.Save(drilling));
+			}, false);
+			StartSync("A013", "L13", "B13");
 			Assert.Equal(new[] { "Drilling" }, Part013World.Rows(Part013World.LocalDB, "select m_name from T_WorkingSort where m_brand_id = 'L13'", "m_name"));
+		}
+
+		[Fact]
+		public void LicensedBrandsPrices_EditedLocally_AreRevertedToThePublishedPrices()
+		{
+			// the factory G13 saves a component price of its brand N13 through the price services and publishes it
+			long id = 0;
+			Factory("G13", "N13", brand =>
+			{
+				CComponentSortManager sorts = (CComponentSortManager)brand.ComponentSortManager;
+				CComponentSort doors = (CComponentSort)sorts.Create();
+				doors.Code = "94";
+				doors.Caption = "Doors";
+				Assert.True(sorts.Add(null, doors));
+				CComponentPrice panel = (CComponentPrice)doors.CreateComponent();
+				panel.ComponentCode = "P94";
+				panel.Name = "Panel";
+				panel.PriceGrade_1 = 30;
+				Assert.True(((CComponentPriceManager)brand.ComponentPriceManager).Add(panel));
+				id = panel.ID;
+			});
+			// a dealer D13 (who owns no brand: the local price services) licensed for N13 starts the
+			// tool, changes the panel's price in its local prices, and reverts them
+			AsAccount("D13", () =>
+			{
+				StartSync("D13", "N13");
+				CBrandPriceManager prices = new CBrandPriceManager("N13", Part013World.Member);
+				prices.OpenBrand("N13");
+				CComponentPriceManager components = (CComponentPriceManager)prices.ComponentPriceManager;
+				components.Load();
+				CComponentPrice panel = components.FindPriceObject(id);
+				Assert.Equal(30, panel.PriceGrade_1);
+				panel.PriceGrade_1 = 7;
+				Assert.True(components.Save(panel));
+				Assert.Equal(new[] { "7" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_brand_id = 'N13'", "m_pricegrade_1"));
+
+				List<string> shown = new List<string>();
+				Timer timer = Answer(DialogResult.Yes, shown);
+				prices.RevertAllPrice();
+				// the published price in the local database and on the open brand's component
+				WaitFor(() => panel.PriceGrade_1 == 30);
+				timer.Dispose();
+				Assert.Single(shown);
+				Assert.Equal(new[] { "30" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_brand_id = 'N13'", "m_pricegrade_1"));
+			});
 		}
 
 		[Fact]
