@@ -767,7 +767,7 @@ namespace Albelia.BizPlatform.Client
                 bool IsSameOrder = false;
                 for (int i = 0; i < The_DataRow.Length; i++)
                 {
-                    if ((i > 0) && (Convert.ToInt32(The_DataRow[i]["m_part_path"]) < Convert.ToInt32(The_DataRow[i - 1]["m_part_path"])))
+                    if ((i > 0) && (ExConvert.ToInt32(The_DataRow[i]["m_part_path"]) < ExConvert.ToInt32(The_DataRow[i - 1]["m_part_path"])))
                     {
                         IsSameOrder = true;
                         break;
