@@ -21,6 +21,10 @@ namespace Client
 		[STAThread]
 		public static int Main(string[] AArgs)
 		{
+			// It runs in its own folder, where the build puts the outside programs' stand-ins (026's
+			// YRSDBManager.exe): the code starts them by their bare names from the Bin path, and Mono, as
+			// an empty Bin path does, looks for them in the current folder.
+			Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
 			return Run(typeof(CBaseApplication).Assembly, AArgs.Length > 0 ? AArgs[0] : string.Empty,
 				AArgs.Length > 3 && AArgs[1] == "report" ? AArgs.Skip(2).ToArray() : null);
 		}

@@ -148,6 +148,23 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void PlatformStart_OnANewMachine_GetsItsDatabaseFromTheDatabaseManager()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				// a new machine: neither the database nor a backup. The code starts the database manager from
+				// the current folder, where the build put it; it reads the platform's folder from Mono's
+				// registry, which Mono writes out only a while after it is set
+				File.Delete(client.DB);
+				Registry.LocalMachine.OpenSubKey(@"SoftWare\PridaLin\BizPlatform").Flush();
+				CBizPlatform platform = client.Start();
+				Assert.True(File.Exists(client.DB));
+				Assert.Equal(0, Rows(platform.DataSvc, "select * from T_PartDocument").Rows.Count);
+			});
+		}
+
 		private static DataTable Rows(IDataAccess AServer, string ASql)
 		{
 			DataTable table = null;
