@@ -93,7 +93,11 @@ namespace Albelia.BizPlatform.Client
             byte[] Result = null;
             if (this.m_PartServ != null)
             {
-                Result = this.m_PartServ.PartPartition(AOrganCode, ADocID, AData);
+                // one partition at a time, like the workers' other calls here: they share the order service's system data
+                lock (m_Obj)
+                {
+                    Result = this.m_PartServ.PartPartition(AOrganCode, ADocID, AData);
+                }
             }
 
             return Result;

@@ -479,20 +479,20 @@ namespace Program.Tests
 				other.Price = 150;
 				other.Money = 150;
 				Assert.True(area.AddBizPart(other));
-				// the first cabinet's leaves partitioned at the server, under the progress dialog
-				IBizPartList partitioned = new CBizPartList();
-				partitioned.Add(cabinet);
+				// both cabinets' leaves partitioned at the server (a worker each, at once), under the progress dialog
 				using (new Part028Dialogs())
 				{
-					Assert.True(area.PartPartition(partitioned));
+					Assert.True(area.PartPartition(area.GetProductGroupList()));
 				}
-				// its 300 shared by amount (two sides 200, the door 100) and summed up again
+				// the first's 300 shared by amount (two sides 200, the door 100), the other's 150 likewise,
+				// and summed up again
 				IBizPart side = cabinet.Elements(0), door = cabinet.Elements(1);
 				Assert.Equal(new[] { 100.0, 200.0, 100.0, 100.0, 300.0 }, new[] { side.Price, side.Money, door.Price, door.Money, cabinet.Money });
+				Assert.Equal(new[] { 100.0, 50.0, 150.0 }, new[] { other.Elements(0).Money, other.Elements(1).Money, other.Money });
 				Assert.Equal(450.0, Convert.ToDouble(Rows(server, "select m_sum_money from T_PartDocument").Rows[0][0]));
 
-				// another login reads both cabinets back (top-level groups are kept with no path), the
-				// partitioned one with its shares
+				// another login reads both cabinets back (top-level groups are kept with no path), with
+				// their shares
 				IProjectManager again = new Part026Client(port).Start().ProjectManager;
 				Assert.True(again.Load());
 				IDocumentArea read = again.QueryProjectByID(bill.ProjectID).QuerySpecifityDocument(bill.ID)[0];
@@ -500,6 +500,8 @@ namespace Program.Tests
 				Assert.Equal(2, read.Count);
 				IBizPart readCabinet = Enumerable.Range(0, read.Count).Select(i => read[i]).Single(c => c.ID == cabinet.ID);
 				Assert.Equal(new[] { 100.0, 200.0 }, Enumerable.Range(0, readCabinet.ElementCount).Select(i => readCabinet.Elements(i).Money).OrderBy(m => m).ToArray());
+				IBizPart readOther = Enumerable.Range(0, read.Count).Select(i => read[i]).Single(c => c.ID == other.ID);
+				Assert.Equal(new[] { 50.0, 100.0 }, Enumerable.Range(0, readOther.ElementCount).Select(i => readOther.Elements(i).Money).OrderBy(m => m).ToArray());
 			});
 		}
 
