@@ -685,6 +685,7 @@ namespace Albelia.PartPlatform.Client
                 {
                     m_DataSyncEngine = new CDataSyncEngine(m_SysConfigRole, m_User, m_Param);
                 }
+                m_DataSyncEngine.SetParams(m_Param);
                 // Caps the engine at 10 threads. Completions can therefore arrive concurrently,
                 // which is why counting is locked.
                 m_DataSyncEngine.SetMaxThread(10);

@@ -633,6 +633,30 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BrandTool_PublishesTwoBrandsInTurn_EachWithItsRows()
+		{
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
+			{
+				WithServer((port, server) =>
+				{
+					PublishBrand(server);
+					Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B2', 'Pine', 'Pine')");
+					Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('B2', 'P2', 'SHELF', 'Shelf')");
+					// the one provider the BrandTool keeps (CBrandConfigToolApplication.Login)
+					IBrandAppProvider brands = new CBrandAppProvider(new Part028Client(port, subscriber.Port).Role.AppRole);
+					foreach (string brand in new[] { "B1", "B2" })
+					{
+						// its versions read first, as in the tool's list
+						brands.FindBrandVersion(brand);
+						Assert.True(brands.EditBrand(brand));
+						Assert.True(brands.BrandPublish(brand));
+					}
+					Assert.Equal(new[] { "B1,Door", "B2,Shelf" }, subscriber.Rows("select m_brand_id, m_name from T_Model_PartDefine order by m_brand_id"));
+				}, subscriber.Port);
+			}
+		}
+
+		[Fact]
 		public void Menus_AndTheCatalogList_ComeFromTheServersCatalogInfo()
 		{
 			WithServer((port, server) =>
