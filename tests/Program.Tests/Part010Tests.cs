@@ -401,8 +401,9 @@ namespace Program.Tests
 	/// <summary>
 	/// The database manager over the shipped client config, its role made as Init makes it: the
 	/// process keeps one config path manager (CConfigPathFactory), made for the 017 tests' client,
-	/// so the application's own Init would read that client's config. The controllers are made
-	/// over this role as the constructor makes them.
+	/// so the application's own Init would read that client's config; the role's config path (where
+	/// the online views save their servers) is the shipped config, as the start's role finds it.
+	/// The controllers are made over this role as the constructor makes them.
 	/// </summary>
 	public class Part010App : CDBManagerApplication
 	{
@@ -410,8 +411,9 @@ namespace Program.Tests
 		{
 			Assert.NotNull(Part017Tests.App);
 			IAppRole app = new CClientAppRole("AlbeliaDBManager", EAppType.Client, new CHelperContainer());
-			m_SysConfigRole = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application,
-				Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"));
+			string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf");
+			typeof(CClientAppRole).GetField("m_AppConfingPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(app, config);
+			m_SysConfigRole = CPublicConfingManager.RegisterPlatformConfig(app, EPlatformType.Application, config);
 			m_UserInfo = ((IClientUserManager)app.UserManager).RegisterUser(string.Empty, string.Empty, app, ESysUserType.Executive, EPlatformType.Application, string.Empty);
 			Set("m_OnlineSyncManager", new COnlineDataSyncController(m_SysConfigRole));
 			Set("m_OnlinePartitionSyncManager", new CPartitionDataSyncController(m_SysConfigRole));
@@ -483,13 +485,21 @@ namespace Program.Tests
 			return panel;
 		}
 
-		/// <summary>The subscribe server typed into the view's first server row and ticked.</summary>
+		/// <summary>
+		/// The subscribe server typed into a new row of the view's server grid (below the config's
+		/// servers, as the README says) and ticked.
+		/// </summary>
 		private static void Subscribe(Panel APanel, Part010Server ASubscriber)
 		{
 			FlexCell.Grid servers = (FlexCell.Grid)Find(APanel, "m_dgvSubscribeServer");
-			servers.Cell(1, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
-			servers.Cell(1, (int)ESubscribeServerGridCol.Port).Text = ASubscriber.HttpPort.ToString();
-			servers.Cell(1, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
+			int row = 1;
+			while (servers.Cell(row, (int)ESubscribeServerGridCol.HostName).Text != string.Empty)
+			{
+				row++;
+			}
+			servers.Cell(row, (int)ESubscribeServerGridCol.HostName).Text = Part010Server.Address;
+			servers.Cell(row, (int)ESubscribeServerGridCol.Port).Text = ASubscriber.HttpPort.ToString();
+			servers.Cell(row, (int)ESubscribeServerGridCol.IsSubscribe).Text = "true";
 		}
 
 		/// <summary>The brand of that name picked in the view's brand list, which the publish server fills.</summary>
