@@ -41,7 +41,6 @@ namespace Client
 			Node(install.Nodes, DataSubscribeOPName.OS_PriceData, "品牌价格", Install);
 			Node(install.Nodes, DataSubscribeOPName.OS_BizData, "业务数据", Install);
 			Node(install.Nodes, DataSubscribeOPName.OS_SysData, "系统数据", Install);
-			Node(install.Nodes, DataSubscribeOPName.OS_RALLEZOData, "运维门户", Install);
 			TreeNode publish = Node(database.Nodes, CTreeViewMenuKey.PublishOP, "数据发布", null);
 			TreeNode offline = Node(publish.Nodes, CTreeViewMenuKey.DataPublishOPName, "离线发布", null);
 			Node(offline.Nodes, DataPublishOPName.OP_BrandConfig, "品牌配置", Collect);

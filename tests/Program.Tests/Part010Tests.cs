@@ -307,7 +307,7 @@ namespace Program.Tests
 				Assert.Equal(new[]
 				{
 					"dbSchemaCollect frmSchemaData", "dbSchemaInstall frmSchemaData",
-					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall", "RALLEZOBrandDataSubscribe frmDataInstall",
+					"OS_BrandConfig frmDataInstall", "OS_PartitionData frmDataInstall", "OS_PriceData frmDataInstall", "OS_BizData frmDataInstall", "OS_SysData frmDataInstall",
 					"OP_BrandConfig frmDataCollect", "OP_PartitionData frmDataCollect", "OP_PriceData frmDataCollect", "RALLEZOBrandDataPublish frmDataCollectRALLEZO",
 					"SysDataPublish frmDataCollect", "BizDataPublish frmDataCollect",
 					"Online_PublishBrandConfig frmOnLineSubscribeData", "Online_PublishPartitionData frmOnLineSubscribeData", "Online_SubscribePriceData frmOnLineSubscribeData",
