@@ -14,7 +14,7 @@ namespace Albelia.Common.Client
         /// <summary>
         /// Every manager below is read from the constructor's Hashtable by a table-name key. A
         /// missing key leaves the field null, and any member that uses it throws
-        /// NullReferenceException; only m_ChildManager is null-checked, in CancelEdit.
+        /// NullReferenceException; only m_ChildManager and m_AccountBrandManager are null-checked, in CancelEdit.
         /// </summary>
         private CChildAccountManager m_ChildManager;
         private CAccountManagerService m_AccountManagerService;
@@ -1051,12 +1051,13 @@ namespace Albelia.Common.Client
         public new void CancelEdit()
         {
             m_AccountAppManager.CancelEdit();
-            // Only the child manager is null-checked. The app, machine and brand managers must
-            // have been supplied.
+            // The child and brand managers are null-checked: a child account (CChildAccountManager)
+            // has neither. The app and machine managers must have been supplied.
             if (m_ChildManager != null)
                 m_ChildManager.CancelEdit();
             m_AccountMacManager.CancelEdit();
-            m_AccountBrandManager.CancelEdit();
+            if (m_AccountBrandManager != null)
+                m_AccountBrandManager.CancelEdit();
             m_IsLoadedMachine = false;
             m_IsLoadedChild = false;
             m_IsLoadedApp = false;

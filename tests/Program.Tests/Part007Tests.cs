@@ -333,6 +333,26 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ChildAccounts_ARefusedRename_IsUndoneByCancel()
+		{
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				accounts.Create().LoginName = "shop";
+				CAccountDefine corp = accounts.Create();
+				corp.LoginName = "corp";
+				accounts.BatchSave();
+				CAccountDefine child = corp.AddChildAccount();
+				child.LoginName = "shop";
+				corp.SaveChild();
+				// frmChildAccount's 取消 (and 否 at its close prompt)
+				corp.CancelEdit();
+				Assert.Equal(DataRowState.Unchanged, child.Row.RowState);
+				Assert.Equal(child.AccountCode, child.LoginName);
+			});
+		}
+
+		[Fact]
 		public void Machines_BoundToAnAccount_AreFoundByTheirProductAndCode()
 		{
 			WithServer(port =>
