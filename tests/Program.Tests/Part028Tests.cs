@@ -295,6 +295,46 @@ namespace Program.Tests
 			Assert.Equal(1, AData.Execute(ASql, out affected));
 		}
 
+		/// <summary>
+		/// The part platform's folder (HKLM\SoftWare\PridaLin\PartPlatform Path) named as the client start names
+		/// it when no installation has: the shipped Config\PartPlatform (here the client config beside the tests).
+		/// </summary>
+		internal static void ClientStartKey()
+		{
+			string name;
+			Microsoft.Win32.Registry.SetValue(new CRegKeyHelper().GetPartPlatKeyPath(out name), name, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client", "Config", "PartPlatform"));
+		}
+
+		/// <summary>
+		/// The brands ABrandIDs, published at the server at APort, downloaded into the user's brand files by
+		/// APlatform's init as 026 runs it (RegisterInitProc + BeginInit), AUser's login reply activating them.
+		/// </summary>
+		internal static void Download(int APort, IPartPlatform APlatform, IUserInfo AUser, params string[] ABrandIDs)
+		{
+			ExDataSet reply = new ExDataSet();
+			ExDataTable activated = new ExDataTable("T_UserActivateBrands");
+			activated.Columns.Add("m_brand_id", typeof(string));
+			activated.Columns.Add("m_brand_name", typeof(string));
+			foreach (string brand in ABrandIDs)
+			{
+				byte[] sys = null;
+				byte[] version;
+				Assert.True(new ServerStartTests.Client(APort).Lookup<IBrandManagerService>().BrandPublish(brand, out version, ref sys));
+				activated.Rows.Add(brand, brand);
+			}
+			reply.Tables.Add(activated);
+			AUser.UserData = reply.Vdata;
+			IPlatformInitManager init = (IPlatformInitManager)AUser.AppRole;
+			APlatform.RegisterInitProc(init);
+			// a download that stalls has its dialog closed after a minute
+			using (System.Windows.Forms.Timer stall = new System.Windows.Forms.Timer { Interval = 60000 })
+			{
+				stall.Tick += delegate { System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f is IViewNotify).ToList().ForEach(f => f.Close()); };
+				stall.Start();
+				Assert.True(init.BeginInit());
+			}
+		}
+
 		[Fact]
 		public void Brands_AreListedFromTheUsersBrandFiles_AndOpenedWithTheirPartBrand()
 		{
@@ -319,6 +359,7 @@ namespace Program.Tests
 			WithServer((port, server) =>
 			{
 				PublishBrand(server);
+				ClientStartKey();
 				Part028Client client = new Part028Client(port);
 				client.AddBrand("B1", "Oak").Dispose();
 				IBrandManager brands = client.Platform.Brands;
@@ -779,35 +820,15 @@ namespace Program.Tests
 		{
 			WithServer((port, server) =>
 			{
-				// two brands published at the server, under IDs of this test's own (the process keeps one file per brand ID)
+				// two brands at the server, under IDs of this test's own (the process keeps one file per brand ID)
 				PublishBrand(server, "I26A");
 				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('I26B', 'Pine', 'Pine')");
 				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('I26B', 'P2', 'SHELF', 'Shelf')");
-				byte[] sys = null;
-				byte[] version;
-				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("I26A", out version, ref sys));
-				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("I26B", out version, ref sys));
 				Part028Dialogs.Progress.Clear();
+				// on a machine where the client start has run
+				ClientStartKey();
 				Part028Client client = new Part028Client(port);
-				// the login reply's activated brands
-				ExDataSet reply = new ExDataSet();
-				ExDataTable activated = new ExDataTable("T_UserActivateBrands");
-				activated.Columns.Add("m_brand_id", typeof(string));
-				activated.Columns.Add("m_brand_name", typeof(string));
-				activated.Rows.Add("I26A", "Oak");
-				activated.Rows.Add("I26B", "Pine");
-				reply.Tables.Add(activated);
-				client.User.UserData = reply.Vdata;
-
-				// as 026 runs it; a download that stalls has its dialog closed after a minute
-				IPlatformInitManager init = (IPlatformInitManager)client.Role.AppRole;
-				client.Platform.RegisterInitProc(init);
-				using (System.Windows.Forms.Timer stall = new System.Windows.Forms.Timer { Interval = 60000 })
-				{
-					stall.Tick += delegate { System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f is IViewNotify).ToList().ForEach(f => f.Close()); };
-					stall.Start();
-					Assert.True(init.BeginInit());
-				}
+				Download(port, client.Platform, client.User, "I26A", "I26B");
 				Assert.Equal(new[] { CCommonOperation.LanguageConvert("初始化已完成") }, Part028Dialogs.Progress);
 				// each brand's file holds its define, and the Local brand data service reads its published version there
 				foreach (string[] brand in new[] { new[] { "I26A", "Door" }, new[] { "I26B", "Shelf" } })
