@@ -157,7 +157,7 @@ namespace Program.Tests
 				"insert into T_Project (m_project_id, m_name) values ('J1', 'Kitchen')",
 				"insert into T_Customer (m_customer_id, m_name) values ('C1', 'Li')",
 				"insert into T_PartDocument (m_project_id, m_name) values ('J1', 'Bill 1')",
-				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name, m_time) values ('B1', 'P1', 'Door', 7)");
+				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_name) values ('B1', 'P1', 'Door')");
 			CDBInfo target = PublishAndInstall(source, DataPublishOPName.OP_BizDataPublish, DataSubscribeOPName.OS_BizData, CPublishDataNameDefine.BizData);
 			Assert.Equal(new[] { "J1,Kitchen" }, Rows(target, "select m_project_id, m_name from T_Project"));
 			Assert.Equal(new[] { "C1,Li" }, Rows(target, "select m_customer_id, m_name from T_Customer"));

@@ -797,7 +797,7 @@ namespace Program.Tests
 				// two brands published once (version 1), which the user has at that version
 				PublishBrand(server, "B7");
 				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B8', 'Pine', 'Pine')");
-				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name, m_time) values ('B8', 'P2', 'SHELF', 'Shelf', 7)");
+				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('B8', 'P2', 'SHELF', 'Shelf')");
 				byte[] sys = null;
 				byte[] version;
 				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B7", out version, ref sys));
