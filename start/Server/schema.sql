@@ -1,7 +1,7 @@
 -- The server's tables in plain SQLite, columns read from the code's SQL.
 -- Row versions: each column declared timestamp (m_time) is SQL Server's rowversion, raised from one
 -- database-wide counter on each insert and update of its row (the data stand-in's triggers, stubs/OleDb);
--- it reads as 8 bytes, and as a number in "(m_time + 0)". T_BrandList.m_time (datetime) is none.
+-- it reads as 8 bytes, and as a number in "(m_time + 0)".
 -- T_Base_Sequence: CBaseDataSvc.MakeSequence/ResetSequence; the same table AccessDataAccess.CheckDataBase creates.
 CREATE TABLE IF NOT EXISTS T_Base_Sequence (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -153,7 +153,7 @@ CREATE TABLE IF NOT EXISTS T_OrganBrandRelation (
 );
 CREATE TABLE IF NOT EXISTS T_BrandList (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT, m_sn int, m_order int, m_brand_id varchar(50), m_brand_name varchar(100),
-    m_name_en varchar(100), m_brand_product_type int, m_is_display bit, m_is_beforehandload bit, m_rec_state int, m_time datetime,
+    m_name_en varchar(100), m_brand_product_type int, m_is_display bit, m_is_beforehandload bit, m_rec_state int, m_time timestamp,
     m_id int, m_is_test bit
 );
 CREATE TABLE IF NOT EXISTS T_System_Optional (

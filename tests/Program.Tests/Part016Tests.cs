@@ -175,15 +175,20 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// AJob over Belrevia whose user has one brand, B30: its file in the user's folder, as the brand
-		/// download leaves it (gone afterwards). The user works on its brand files alone (a network user's
-		/// brand, as it opens, asks the login server for a passport, which no login here gave).
+		/// AJob over Belrevia whose user has one brand, B30: published at the server and downloaded into the
+		/// user's folder (gone afterwards). The user works on its brand files alone (a network user's brand, as
+		/// it opens, asks the login server for a passport, which no login here gave).
 		/// </summary>
-		private static void WithBrand(int APort, Action<Part022App, IBrand> AJob)
+		private static void WithBrand(int APort, IDataAccess AServer, Action<Part022App, IBrand> AJob)
 		{
 			Part022App app = new Part022App(APort, ELocalUserKind.SingleUser, "B30");
 			string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "{" + CUserLicensesManager.GetUserCatalogID(app.Client.Local.LoginName) + "}");
-			Part028Client.AddBrandIn(dir, "B30", "Oak").Dispose();
+			Part028Tests.PublishBrand(AServer, "B30");
+			using (new Part028Dialogs())
+			{
+				Part028Tests.Download(APort, app.BizPlatform.PartPlatform, app.Client.User, "B30");
+			}
+			Part028Client.BrandFile(dir, "B30").Dispose();
 			try
 			{
 				AJob(app, app.BizPlatform.PartPlatform.Brands.Brands(0));
@@ -202,7 +207,7 @@ namespace Program.Tests
 				// a resource of the brand priced by its sizes
 				Part028Tests.Sql(server, "insert into T_Brand_Res (m_brand_id, m_calculate_mode_id, m_code, m_name) values ('B30', 7, 'K1', 'Sink')");
 				Part028Tests.Sql(server, "insert into T_Brand_CalculateMode (m_brand_id, m_calculate_mode_id, m_calculate_1, m_calculate_2, m_calculate_3) values ('B30', 7, 'x_len', 'y_len', 'z_len')");
-				WithBrand(port, (app, brand) =>
+				WithBrand(port, server, (app, brand) =>
 				{
 					IPartDefineSortNode doors = brand.PartDefineSortTree.Add("01", "Doors", null);
 					CPartDefine door = (CPartDefine)doors.CreatePartDefine();
@@ -248,7 +253,7 @@ namespace Program.Tests
 		{
 			Part028Tests.WithServer((port, server) =>
 			{
-				WithBrand(port, (app, brand) =>
+				WithBrand(port, server, (app, brand) =>
 				{
 					IMaterialSortNode woods = brand.MaterialColorSortTree.Add("01", "Woods", null);
 					foreach (string[] colour in new[] { new[] { "W1", "Oak", "wood", "oak.jpg" }, new[] { "W2", "Ash", "ash", "ash.jpg" } })

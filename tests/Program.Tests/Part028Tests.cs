@@ -27,6 +27,8 @@ namespace Program.Tests
 		public readonly IUserInfo User;
 		public readonly CPartPlatform Platform;
 		public readonly string CatalogID = Guid.NewGuid().ToString().ToUpper();
+		/// <summary>The port of the client's server (its config's server 1).</summary>
+		public readonly int Port;
 
 		/// <summary>The message boxes the client shows (closed as they open).</summary>
 		public readonly Part028Dialogs Dialogs = new Part028Dialogs();
@@ -63,6 +65,7 @@ namespace Program.Tests
 
 		private Part028Client(string AWebResourceAddress, int APort, string AAppName, ELocalUserKind AKind, string[] AActivatedBrands, int ASubscriberPort = 8087)
 		{
+			Port = APort;
 			string config = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N") + ".ycf");
 			string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client/Config/common/CommonConfig.ycf"))
 				.Replace("Port=\"8085\"", "Port=\"" + APort + "\"").Replace("Port=\"8087\"", "Port=\"" + ASubscriberPort + "\"");
@@ -117,28 +120,38 @@ namespace Program.Tests
 		}
 
 		/// <summary>
-		/// A brand file in the user's folder as a download leaves it: the brand tables
-		/// (start/Server/schema.sql), the brand's row and its version, and the rows ASql inserts.
+		/// A brand in the user's folder as the download brings it: the brand at the server (PublishBrand),
+		/// published and downloaded by the platform's init; its file then given the other brand tables and the
+		/// rows ASql inserts (BrandFile).
 		/// </summary>
-		public AccessDataAccess AddBrand(string ABrandID, string AName, params string[] ASql)
+		public AccessDataAccess AddBrand(IDataAccess AServer, string ABrandID, string AName, params string[] ASql)
 		{
-			return AddBrandIn(BrandDir, ABrandID, AName, ASql);
+			Part028Tests.PublishBrand(AServer, ABrandID, AName);
+			Part028Tests.Download(Port, Platform, User, ABrandID);
+			return BrandFile(BrandDir, ABrandID, ASql);
 		}
 
-		/// <summary>The same in the brand folder ADir (of another client's user).</summary>
-		public static AccessDataAccess AddBrandIn(string ADir, string ABrandID, string AName, params string[] ASql)
+		/// <summary>The same from a server start of its own at the client's port.</summary>
+		public AccessDataAccess AddBrand(string ABrandID, string AName, params string[] ASql)
 		{
-			Directory.CreateDirectory(ADir);
+			AccessDataAccess result = null;
+			Part028Tests.WithServer((port, server) => result = AddBrand(server, ABrandID, AName, ASql), APort: Port);
+			return result;
+		}
+
+		/// <summary>
+		/// The brand file ABrandID in the brand folder ADir, given the brand tables that the download's publish
+		/// list leaves out (start/Server/schema.sql; those it made stay) and the rows ASql inserts.
+		/// </summary>
+		public static AccessDataAccess BrandFile(string ADir, string ABrandID, params string[] ASql)
+		{
 			CDBInfo info = new CDBInfo();
 			info.DBMSID = EDatabaseName.MSACCESS;
 			info.FileName = Path.Combine(ADir, ABrandID + ".dat");
 			AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer());
-			Assert.True(data.CreateDataBase(info.FileName));
 			long affected;
 			Assert.Equal(1, data.Execute(File.ReadAllText(Part028Tests.Schema), out affected));
-			foreach (string sql in new[] {
-				string.Format("insert into T_BrandList (m_brand_id, m_name_en, m_brand_name, m_order) values ('{0}', '{1}', '{1}', 1)", ABrandID, AName),
-				string.Format("insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('{0}', 1)", ABrandID) }.Concat(ASql))
+			foreach (string sql in ASql)
 			{
 				Assert.Equal(1, data.Execute(sql, out affected));
 			}
@@ -262,15 +275,18 @@ namespace Program.Tests
 			}
 		}
 
-		/// <summary>A server start of its own; its subscriber server (server 2 of its config) at ASubscriberPort.</summary>
-		internal static void WithServer(Action<int, IDataAccess> AJob, int ASubscriberPort = 8087)
+		/// <summary>
+		/// A server start of its own at APort (a free one when 0); its subscriber server (server 2 of its config)
+		/// at ASubscriberPort.
+		/// </summary>
+		internal static void WithServer(Action<int, IDataAccess> AJob, int ASubscriberPort = 8087, int APort = 0)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "part028_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.WriteAllText(config, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"))
 				.Replace("Port=\"8087\"", "Port=\"" + ASubscriberPort + "\""));
-			int port = ServerStartTests.FreePort();
+			int port = APort > 0 ? APort : ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
 			host.Start(config, port);
 			CDBInfo info = new CDBInfo();
@@ -311,6 +327,9 @@ namespace Program.Tests
 		/// </summary>
 		internal static void Download(int APort, IPartPlatform APlatform, IUserInfo AUser, params string[] ABrandIDs)
 		{
+			// a client here stands for a client process of its own: the process keeps one brand file per brand
+			// ID, its first user's (028 CBasePartServer)
+			typeof(CBasePartServer).GetField("m_BrandDBInfoList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Collections.Hashtable());
 			ExDataSet reply = new ExDataSet();
 			ExDataTable activated = new ExDataTable("T_UserActivateBrands");
 			activated.Columns.Add("m_brand_id", typeof(string));
@@ -336,14 +355,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void Brands_AreListedFromTheUsersBrandFiles_AndOpenedWithTheirPartBrand()
+		public void Brands_Downloaded_AreListedByANewPlatform_AndOpenedWithTheirPartBrand()
 		{
 			WithServer((port, server) =>
 			{
+				PublishBrand(server);
+				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B2', 'Pine', 'Pine')");
 				Part028Client client = new Part028Client(port);
-				client.AddBrand("B1", "Oak").Dispose();
-				client.AddBrand("B2", "Pine").Dispose();
-				IBrandManager brands = client.Platform.Brands;
+				Download(port, client.Platform, client.User, "B1", "B2");
+				// a new platform over the user's brand files: each lists the brand's row the download brought
+				IBrandManager brands = new CPartPlatform(client.User).Brands;
 				Assert.Equal(2, brands.Count);
 				IBrand oak = brands.Open("b1");
 				Assert.Equal("Oak", oak.Name);
@@ -361,7 +382,7 @@ namespace Program.Tests
 				PublishBrand(server);
 				ClientStartKey();
 				Part028Client client = new Part028Client(port);
-				client.AddBrand("B1", "Oak").Dispose();
+				Download(port, client.Platform, client.User, "B1");
 				IBrandManager brands = client.Platform.Brands;
 				// an opened brand, renamed
 				IBrand oak = brands.Open("B1");
@@ -388,7 +409,7 @@ namespace Program.Tests
 				// a parameter of the brand at the server (a number): the edge
 				Sql(server, "insert into T_Brand_Partition_Parameter (m_brand_id, m_name, m_display_name, m_default_value, m_type) values ('B1', 'edge', 'Edge', '2', 0)");
 				Part028Client client = new Part028Client(port);
-				client.AddBrand("B1", "Oak").Dispose();
+				client.AddBrand(server, "B1", "Oak").Dispose();
 				IBrand brand = client.Open("B1");
 				IPartDefineSortNode cabinets = brand.PartDefineSortTree.Add("01", "Cabinets", null);
 				Albelia.PartPlatform.Common.PartModel.CPartDefine cabinet = (Albelia.PartPlatform.Common.PartModel.CPartDefine)cabinets.CreatePartDefine();
@@ -504,7 +525,8 @@ namespace Program.Tests
 					Sql(server, sql);
 				}
 				Part028Client client = new Part028Client(port);
-				client.AddBrand("B1", "Oak", Rules).Dispose();
+				// the define comes with the download, the expert tables into the brand file
+				client.AddBrand(server, "B1", "Oak", Rules.Where(r => r.Contains("T_Expert")).ToArray()).Dispose();
 				CBrand brand = (CBrand)client.Open("B1");
 				ExDataTable bound;
 				Albelia.PartPlatform.Client.ExpertSystem.CRuleTag rule = brand.MatchRule(null, "kind=door;w=600", out bound, false);
@@ -614,11 +636,15 @@ namespace Program.Tests
 			});
 		}
 
-		/// <summary>A server brand B1 with a door define, published once (version 1).</summary>
-		private static void PublishBrand(IDataAccess AServer, string ABrandID = "B1")
+		/// <summary>
+		/// A server brand B1 (Oak) with a door define; the publish list names its row in the brand list and the
+		/// part defines.
+		/// </summary>
+		internal static void PublishBrand(IDataAccess AServer, string ABrandID = "B1", string AName = "Oak")
 		{
 			foreach (string sql in new[] {
-				"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('" + ABrandID + "', 'Oak', 'Oak')",
+				"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('" + ABrandID + "', '" + AName + "', '" + AName + "')",
+				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_BrandList', 1)",
 				"insert into T_Partition_PublishTable (m_tablename, m_is_publish) values ('T_Model_PartDefine', 1)",
 				"insert into T_Price_PublishTable (m_tablename, m_is_publish) values ('T_Price_ComponentPrice', 1)",
 				"insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('" + ABrandID + "', 'P1', 'DOOR', 'Door')" })
@@ -696,7 +722,7 @@ namespace Program.Tests
 			WithServer((port, server) =>
 			{
 				Part028Client client = new Part028Client(port);
-				client.AddBrand("B1", "Oak").Dispose();
+				client.AddBrand(server, "B1", "Oak").Dispose();
 				IProductStyleManager styles = client.Open("B1").ProductStyles;
 				IProductStyle glass = styles.CreateStyle();
 				glass.BrandID = "B1";
@@ -794,17 +820,12 @@ namespace Program.Tests
 		{
 			WithServer((port, server) =>
 			{
-				// two brands published once (version 1), which the user has at that version
+				// two brands published once (version 1), which the user has downloaded at that version
 				PublishBrand(server, "B7");
 				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B8', 'Pine', 'Pine')");
 				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('B8', 'P2', 'SHELF', 'Shelf')");
-				byte[] sys = null;
-				byte[] version;
-				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B7", out version, ref sys));
-				Assert.True(new ServerStartTests.Client(port).Lookup<IBrandManagerService>().BrandPublish("B8", out version, ref sys));
 				Part028Client client = new Part028Client(port);
-				client.AddBrand("B7", "Oak").Dispose();
-				client.AddBrand("B8", "Pine").Dispose();
+				Download(port, client.Platform, client.User, "B7", "B8");
 				System.Collections.Hashtable brands = new System.Collections.Hashtable();
 				brands.Add("B7", new SBrandInfo { BrandID = "B7", BrandName_CN = "Oak" });
 				brands.Add("B8", new SBrandInfo { BrandID = "B8", BrandName_CN = "Pine" });
@@ -820,7 +841,7 @@ namespace Program.Tests
 		{
 			WithServer((port, server) =>
 			{
-				// two brands at the server, under IDs of this test's own (the process keeps one file per brand ID)
+				// two brands at the server
 				PublishBrand(server, "I26A");
 				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('I26B', 'Pine', 'Pine')");
 				Sql(server, "insert into T_Model_PartDefine (m_brand_id, m_partdefine_id, m_code, m_name) values ('I26B', 'P2', 'SHELF', 'Shelf')");
@@ -867,7 +888,7 @@ namespace Program.Tests
 				ExDataSet answer = download.GetUpdateList(ref brands);
 				// the brand's file is made with its milestone table, and the server lists what it publishes
 				Assert.True(File.Exists(Path.Combine(client.BrandDir, "B5.dat")));
-				Assert.Equal(new[] { "T_Model_PartDefine" }, answer.Tables["B5"].Rows.Cast<DataRow>().Select(r => r[TDataRequestTableField.Name].ToString()).ToArray());
+				Assert.Equal(new[] { "T_BrandList", "T_Model_PartDefine" }, answer.Tables["B5"].Rows.Cast<DataRow>().Select(r => r[TDataRequestTableField.Name].ToString()).ToArray());
 
 				// as CBrandManager.DoExecute goes on: the brand's tables made, then its rows paged in
 				download.SyncDBSchema("B5", ((ExDataTable)answer.Tables["T_Brand_Milestone"]).GetDataPropertyValue("SchemaInfo"));
