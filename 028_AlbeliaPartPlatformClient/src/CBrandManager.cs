@@ -648,8 +648,9 @@ namespace Albelia.PartPlatform.Client
                     if (ABrandVersion > 0)
                     {//如果大于0才回写本地
 
-                        m_BrandManagerSvc.BrandID = ABrandID;
-                        result = m_BrandManagerSvc.UpdateLocalBrandVersion(ABrandID, ABrandVersion);
+                        // by a service of the brand: the manager's own stays on none, or its adds and saves
+                        // would bind this brand's file to the brand manager at the server
+                        result = new CBrandManagerService(m_SysConfigRole).UpdateLocalBrandVersion(ABrandID, ABrandVersion);
                     }
                 }
             }
