@@ -309,7 +309,7 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void ChildAccounts_ARenameToALoginNameInUse_IsRefused()
+		public void ChildAccounts_ARenameToALoginNameInUse_IsRefused_AndUndoneByCancel()
 		{
 			WithServer(port =>
 			{
@@ -322,6 +322,10 @@ namespace Program.Tests
 				child.LoginName = "shop";
 				corp.SaveChild();
 				Assert.Equal(DataRowState.Modified, child.Row.RowState);
+				// frmChildAccount's 取消 (and 否 at its close prompt) undoes the refused rename
+				corp.CancelEdit();
+				Assert.Equal(DataRowState.Unchanged, child.Row.RowState);
+				Assert.Equal(child.AccountCode, child.LoginName);
 				// a name no other account has is saved
 				child.LoginName = "branch";
 				corp.SaveChild();
@@ -329,26 +333,6 @@ namespace Program.Tests
 				CAccountManager read = Session(port).AccountManager;
 				read.Load();
 				Assert.Equal("branch", read.GetAccountDefineByCode(corp.AccountCode).GetChildAccount()[0].LoginName);
-			});
-		}
-
-		[Fact]
-		public void ChildAccounts_ARefusedRename_IsUndoneByCancel()
-		{
-			WithServer(port =>
-			{
-				CAccountManager accounts = Session(port).AccountManager;
-				accounts.Create().LoginName = "shop";
-				CAccountDefine corp = accounts.Create();
-				corp.LoginName = "corp";
-				accounts.BatchSave();
-				CAccountDefine child = corp.AddChildAccount();
-				child.LoginName = "shop";
-				corp.SaveChild();
-				// frmChildAccount's 取消 (and 否 at its close prompt)
-				corp.CancelEdit();
-				Assert.Equal(DataRowState.Unchanged, child.Row.RowState);
-				Assert.Equal(child.AccountCode, child.LoginName);
 			});
 		}
 
