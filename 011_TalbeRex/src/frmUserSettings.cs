@@ -481,6 +481,7 @@ namespace TalbeRex
         private void frmUserSettings_Load(object sender, EventArgs e)
         {
             LoadAppList();
+            SetUserLicenses(GetAppDefine());
         }
 
 

@@ -333,6 +333,50 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void UserSettings_OpenOnTheFirstProductsStoredLicence_AndASaveWithoutAnEditKeepsIt()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine tool = Product(platform, "Tool");
+				Product(platform, "Other");
+				platform.LocalUserInfo.LoginName = "admin";
+				// the boxes each opening shows; the first opening stores LAN 3 and web 2 on the first row, the second saves untouched
+				var shown = new System.Collections.Generic.List<object[]>();
+				Timer timer = Part017Tests.Drive<frmUserSettings>(form =>
+				{
+					CheckBox lan = Field<CheckBox>(form, "m_IsLimitLan"), web = Field<CheckBox>(form, "m_IsLimitWeb");
+					NumericUpDown lanUsers = Field<NumericUpDown>(form, "m_LanUserAmount"), webUsers = Field<NumericUpDown>(form, "m_WebUserAmount");
+					shown.Add(new object[] { lan.Checked, lanUsers.Value, web.Checked, webUsers.Value });
+					if (shown.Count == 1)
+					{
+						lan.Checked = web.Checked = true;
+						lanUsers.Value = 3;
+						webUsers.Value = 2;
+					}
+					Field<ToolStripButton>(form, "m_btnSave").PerformClick();
+					form.Close();
+					return shown.Count == 2;
+				});
+				frmUserManagerView users = new frmUserManagerView(platform, platform.AppDefineManager);
+				Open(users, () =>
+				{
+					users.InitView(Organ(platform));
+					ToolStripItem entry = Field<ListView>(users, "UserListView").ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "应用系统用户设置");
+					entry.PerformClick();
+					entry.PerformClick();
+				});
+				timer.Dispose();
+				Assert.Equal(new object[] { true, 3m, true, 2m }, shown[1]);
+
+				COrganMangerPlatform session = Platform(port);
+				session.AppDefineManager.Load();
+				DataRow licence = ExDataSet.SetData(session.AppDefineManager.QueryAppProduct(tool.AppID).AppLicenses).Tables["T_AppUserLicenses"].Rows[0];
+				Assert.Equal(new[] { 1, 3, 1, 2 }, new[] { "m_5", "m_6", "m_7", "m_8" }.Select(c => Convert.ToInt32(licence[c])));
+			});
+		}
+
 		/// <summary>
 		/// The rights a login leaves on the application's role: one right object and the rights the
 		/// role holds in it (the tables CPermissionController reads)
