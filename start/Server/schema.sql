@@ -943,7 +943,7 @@ CREATE TABLE IF NOT EXISTS T_NewQuotePriceBill (
     m_rid INTEGER PRIMARY KEY AUTOINCREMENT,
     m_doc_token varchar(255),
     m_project_id varchar(255),
-    m_organ_code varchar(255),
+    m_organ_code varchar(255) DEFAULT '',
     m_design_bill_id varchar(255),
     m_quotebill_id varchar(255),
     m_sn int,

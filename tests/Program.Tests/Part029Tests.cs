@@ -383,8 +383,10 @@ namespace Program.Tests
 			string bill = Svc<IQuotePriceBillService>().CreateQuotePriceBill(doc, doc, ref m_Sys);
 			Assert.False(string.IsNullOrEmpty(bill), Error());
 			IReportService reports = Svc<IReportService>();
-			byte[] read = reports.Select("select m_name, m_design_bill_id from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
+			byte[] read = reports.Select("select m_name, m_design_bill_id, m_sum_money from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
 			Assert.Equal(new[] { doc }, Column(read, "m_design_bill_id"));
+			// the header holds its lines' total: the one part, priced 10
+			Assert.Equal(new[] { "10" }, Column(read, "m_sum_money"));
 			read = reports.Select("select m_name, m_money from T_QuotePriceDetail where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
 			Assert.Contains("Cabinet", Column(read, "m_name"));
 		}

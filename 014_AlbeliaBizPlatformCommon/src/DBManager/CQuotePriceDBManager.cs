@@ -224,8 +224,8 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (string.IsNullOrEmpty(AOrganCode))
             {
                 // With no organ code, the project ID serves as the ID prefix and the OrganCode
-                // column stays null. The design bill ID is then taken from the part document's own
-                // ID.
+                // column is left to the table's default, empty. The design bill ID is then taken
+                // from the part document's own ID.
                 mOrganCode = ASourceRow[PartDocumentFieldDefine.ProjectID].ToString();
                 mRow[NewQuoteBillFieldDefine.DesignBillID] = ASourceRow[PartDocumentFieldDefine.DocumentID].ToString();//报价单id = 工程设计单id
                 mRow[NewQuoteBillFieldDefine.ProjectID] = ASourceRow[PartDocumentFieldDefine.ProjectID];
