@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 namespace Albelia.GraphicLib
@@ -174,7 +175,7 @@ namespace Albelia.GraphicLib
         public CMatrix3D CreateRotateMatrix(double dx, double dy, double dz, double dDirX, double dDirY, double dDirZ, double angleJ)	//产生转换矩阵
         {
             double a;
-            a = angleJ * 180 / 3.141592654;
+            a = angleJ * 3.141592654 / 180;
             // This instance is reset to identity and stays that way. The composed transform is
             // returned as a new object, except when the axis has zero length.
             IdenticalMatrix();
@@ -294,13 +295,13 @@ namespace Albelia.GraphicLib
         public string GetString()
         {
             // Writes 16 values row by row, each followed by a comma, so the text ends with a
-            // trailing comma. Numbers use the current culture's format.
+            // trailing comma. Numbers use the invariant culture's format.
             string value = "";
             string tmpValue = "";
             for (uint i = 0; i < 4; i++)
                 for (uint j = 0; j < 4; j++)
                 {
-                    tmpValue = m_matrix[i, j].ToString();
+                    tmpValue = m_matrix[i, j].ToString(CultureInfo.InvariantCulture);
                     value = value + tmpValue + ",";
                 }
             return value;
@@ -321,7 +322,7 @@ namespace Albelia.GraphicLib
                 for (uint j = 0; j < 4; j++)
                 {
                     strValue = strGrp[i * 4 + j];
-                    fValue = Convert.ToSingle(strValue);
+                    fValue = Convert.ToSingle(strValue, CultureInfo.InvariantCulture);
                     m_matrix[i, j] = fValue;
                 }
         }
