@@ -102,11 +102,20 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
             }
             string str = "";
             string format = "{0}=\"{1}\" {2}=\"{3}\" {4}=\"{5}\" {6}=\"{7}\" {8}=\"{9}\" {10}=\"{11}\" {12}=\"{13}\"";
-            object[] args = new object[] { CFactsQueryAttributeNameDictionary.QueryName, ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.QueryName], CFactsQueryAttributeNameDictionary.BrandID, ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.BrandID], CFactsQueryAttributeNameDictionary.BindPartdefineId, ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.BindPartdefineId], CFactsQueryAttributeNameDictionary.BindTemplateId, ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.BindTemplateId], CFactsQueryAttributeNameDictionary.Color, ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.Color], CFactsQueryAttributeNameDictionary.IsInsert, ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.IsInsert], CFactsQueryAttributeNameDictionary.Facts, builder.ToString() };
+            object[] args = new object[] { CFactsQueryAttributeNameDictionary.QueryName, EscapeAttr(ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.QueryName]), CFactsQueryAttributeNameDictionary.BrandID, EscapeAttr(ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.BrandID]), CFactsQueryAttributeNameDictionary.BindPartdefineId, EscapeAttr(ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.BindPartdefineId]), CFactsQueryAttributeNameDictionary.BindTemplateId, EscapeAttr(ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.BindTemplateId]), CFactsQueryAttributeNameDictionary.Color, EscapeAttr(ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.Color]), CFactsQueryAttributeNameDictionary.IsInsert, EscapeAttr(ABrandFact.Atributes[CFactsQueryAttributeNameDictionary.IsInsert]), CFactsQueryAttributeNameDictionary.Facts, EscapeAttr(builder.ToString()) };
             str = string.Format(format, args);
             // The begin-tag constant is used as a format string, and its {0} receives the
             // attribute text.
             return string.Format(CFactsNodeNameDictionary.QueryNodeBeginTag, str);
+        }
+
+        private static string EscapeAttr(object AValue)
+        {
+            if (AValue == null)
+            {
+                return null;
+            }
+            return System.Security.SecurityElement.Escape(AValue.ToString());
         }
 
         public bool LoadString(string ABrandFacts)
