@@ -164,7 +164,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             IPartDefineService vServ = this.FindService();
             if (vServ != null)
             {
-                vServ.Remove(ASortID, ref this.m_ErrorObj);
+                vStatus = vServ.Remove(ASortID, ref this.m_ErrorObj);
                 base.CheckError(this.m_ErrorObj);
                 if (vStatus)
                 {
@@ -175,6 +175,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         if (vPartDef.SortID.Equals(ASortID, StringComparison.OrdinalIgnoreCase))
                         {
                             m_List.Remove(vPartDef);
+                            i--;
                         }
                     }
                 }
