@@ -152,7 +152,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
             if (AIndex == APath.Length - 1)
             {
-                return this;
+                return LNode;
             }
             else
             {
