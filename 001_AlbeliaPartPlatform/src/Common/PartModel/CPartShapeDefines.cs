@@ -250,7 +250,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             // Raises the point counter to the largest number in the path's display names. For
             // example, "P7" gives 7, so the next point is P8. Display names must be 'P' followed
             // by an integer, or int.Parse throws.
-            if (flag && (APartShapeDefine == this.m_ShapePath))
+            if (flag && (entityArray != null) && (APartShapeDefine == this.m_ShapePath))
             {
                 foreach (CPluginParamDefineEntity entity2 in entityArray)
                 {
