@@ -467,6 +467,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             for (int i = 0; i < ASM2.Count; i++)
             {
                 Sz = ASM2[i];
+                APT = null;
                 //是否为真实部件 通配符无处理意义
                 if (Sz != null && Sz.IsWildcard == false)
                 {
