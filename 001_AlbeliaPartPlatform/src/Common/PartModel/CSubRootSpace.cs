@@ -72,7 +72,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             if ((X >= Left && X <= InnerLeft) ||
                 (X >= InnerRight && X <= Right && Y >= Top && Y <= Bottom) ||
                 (Y >= Top && Y <= InnerTop) ||
-                (Y <= Bottom && Y >= InnerBottom && X <= Left && X >= Right))
+                (Y <= Bottom && Y >= InnerBottom && X >= Left && X <= Right))
             {
                 flagBorder = true;
             }
@@ -378,7 +378,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-                return Parent.SpaceFront + GetInnerSideThickness(eSpaceSide.rssFront) + GetBlankSideThickness(eSpaceSide.rssFront);
+                return Parent.InnerFront + GetInnerSideThickness(eSpaceSide.rssFront) + GetBlankSideThickness(eSpaceSide.rssFront);
             }
         }
         /// <summary>
