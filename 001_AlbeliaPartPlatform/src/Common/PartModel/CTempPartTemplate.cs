@@ -160,7 +160,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
         /// <summary>
-        /// Appends to m_PropList without clearing it. Reference properties keep only a name here.
+        /// Replaces m_PropList with a new list. Reference properties keep only a name here.
         /// FixedReference runs after every row is added, so a reference may name a later row.
         /// </summary>
         private void LoadProp()
@@ -168,6 +168,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             CPartProperty prop = null;
             string strName;
             PartPropertyType ptPropetyType;
+            m_PropList = new CPartPropertyList();
             foreach (DataRow dr in this.m_PropDataTable.Rows)
             {               
                 strName = dr["m_Name"].ToString();
