@@ -350,7 +350,6 @@ namespace Albelia.PartPlatform.Common.PartModel
 						this.m_PropertyDefines.Delete(APropDefine);
 					}
 				}
-				Result = true;
 			}
 			return Result;
 		}
@@ -363,7 +362,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 		public bool RemoveAt(int AIndex)
 		{
 			bool Result = false;
-			if (AIndex >= 0 && AIndex < this.m_List.Count)
+			if (AIndex >= 0 && AIndex < this.Count)
 			{
 				IPropertyDefine Prop = this.m_PropertyDefines.Items(AIndex);
 				Result = this.Remove(Prop);
@@ -438,11 +437,20 @@ namespace Albelia.PartPlatform.Common.PartModel
 			// On a brand with no parameters this does nothing.
 			if (this.Count > 0)
 			{
-				IPropertyDefine Prop = this.CreatePropDefine();
-				Prop.Name = AName;
-				Prop.DefaultValue = Value;
-				// 添加到列表里
-				this.Add(Prop);
+				IPropertyDefine Prop = null;
+				if (this.m_PropertyDefines.Find(AName, out Prop) && Prop != null)
+				{
+					Prop.DefaultValue = Value;
+					this.Save(Prop);
+				}
+				else
+				{
+					Prop = this.CreatePropDefine();
+					Prop.Name = AName;
+					Prop.DefaultValue = Value;
+					// 添加到列表里
+					this.Add(Prop);
+				}
 			}
 		}
 	}
@@ -778,9 +786,12 @@ namespace Albelia.PartPlatform.Common.PartModel
 		{
 		  if (CCommonOperation.CheckMethodParameters(AItem1, AItem2))
 		  {
-		    IPropertyDefine Temp = AItem1;
-		    AItem1 = AItem2;
-		    AItem2 = Temp;
+		    int Index1 = this.m_List.IndexOf(AItem1);
+		    int Index2 = this.m_List.IndexOf(AItem2);
+		    if (Index1 >= 0 && Index2 >= 0)
+		    {
+		      this.ExchangeAt(Index1, Index2);
+		    }
 		  }
 		}
 
@@ -1017,10 +1028,6 @@ namespace Albelia.PartPlatform.Common.PartModel
 			{
 				CPartStructItem StructItem = (CPartStructItem)this.m_List[AIndex];
 				Result = this.Remove(StructItem);
-				if(Result == true)
-				{
-					this.m_List.RemoveAt(AIndex);
-				}
 			}
 			return Result;
 		}
