@@ -29,6 +29,10 @@ namespace Albelia.PartPlatform.Services
         /// 部件属性表
         /// </summary>
         protected ExDataTable m_PartPropertyTable;
+        /// <summary>
+        /// 当前参考属性查找深度
+        /// </summary>
+        private int m_RefDepth;
 
         #endregion
 
@@ -208,13 +212,21 @@ namespace Albelia.PartPlatform.Services
                 {
                     propValue = rowProen[CSchema.PartPropertyField.StringValue].ToString();
                 }
-                else
+                else if (m_RefDepth < APropTable.Rows.Count)
                 {
                     // A reference property stores the name of another property. Its value comes
                     // from looking that name up again, and the chain is followed until a
-                    // non-reference row or a missing name.
+                    // non-reference row or a missing name. A chain that loops yields an empty string.
                     AKey = rowProen[CSchema.PartPropertyField.StringValue].ToString();
-                    propValue = GetPropValue(AKey, APropTable);
+                    m_RefDepth++;
+                    try
+                    {
+                        propValue = GetPropValue(AKey, APropTable);
+                    }
+                    finally
+                    {
+                        m_RefDepth--;
+                    }
                 }
             }
 
