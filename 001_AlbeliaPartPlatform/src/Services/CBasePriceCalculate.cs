@@ -207,8 +207,8 @@ namespace Albelia.PartPlatform.Services
                     {
                         DataTable tmpAdjustSizeTb = null;
                         this.m_PartitionDataServ.GetAdjustsize(ABrandID, AUserAccounts, APriceParams.AdjustSizeModeID, out tmpAdjustSizeTb, ref AErrorObj);
-                        // If size adjustment is on but the table is empty, GetSingleAmount is not
-                        // called and SingleAmount keeps its earlier value.
+                        // If size adjustment is on but the table is empty, the unadjusted lengths
+                        // are used.
                         if (tmpAdjustSizeTb != null && tmpAdjustSizeTb.Rows.Count > 0)
                         {
                             double tmpAdjustXLen = 0;
@@ -219,6 +219,10 @@ namespace Albelia.PartPlatform.Services
                             tmpAdjustZLen = GetAdjustSize(APriceParams.Calculate3, tmpZLen, tmpAdjustSizeTb);
 
                             this.GetSingleAmount(ABrandID, ref APriceParams, tmpAdjustXLen, tmpAdjustYLen, tmpAdjustZLen);
+                        }
+                        else
+                        {
+                            this.GetSingleAmount(ABrandID, ref APriceParams, tmpXLen, tmpYLen, tmpZLen);
                         }
                     }
                     else
