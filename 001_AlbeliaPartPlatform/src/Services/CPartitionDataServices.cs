@@ -94,7 +94,7 @@ namespace Albelia.PartPlatform.Services
                     DataTable dtbResult;
                     // This filter is evaluated against the cached table by GetTable. It is not
                     // sent to the database.
-                    string sFilter = string.Format("({0} = {1}) and ({2} = {3})",
+                    string sFilter = string.Format("({0} = '{1}') and ({2} = '{3}')",
                         "m_brand_id", ABrandID, "m_code", AColorCode);
                     CCommonOperation.TransactSQLString(ref sFilter);
 
@@ -106,7 +106,7 @@ namespace Albelia.PartPlatform.Services
                             if (ABrandID.Equals(AUserAccounts, StringComparison.OrdinalIgnoreCase))
                             {
                                 //通用品牌中不存在，系统品牌中也不存在，从数据库查询一次
-                                GetMaterialColorID("albelia", AUserAccounts, AColorCode, ref AErrorObj);
+                                sResult = GetMaterialColorID("albelia", AUserAccounts, AColorCode, ref AErrorObj);
                             }
                             else if (ABrandID.Equals("albelia", StringComparison.OrdinalIgnoreCase))
                             {
@@ -116,9 +116,9 @@ namespace Albelia.PartPlatform.Services
                         }
                         else
                         {
-                            // AddMaterialColor yields an ID only for the "albelia" brand, after
-                            // copying the row into the customer brand. For any other brand it
-                            // returns an empty string, even though a row was found.
+                            // AddMaterialColor copies an "albelia" row into the customer brand
+                            // before yielding its ID. For any other brand it returns the ID of
+                            // the row that was found.
                             sResult = AddMaterialColor(ABrandID, AUserAccounts, dtbResult, ref AErrorObj);
                         }
                     }
@@ -190,16 +190,19 @@ namespace Albelia.PartPlatform.Services
                         if (iResult > 0)
                         {
                             // Only the customer brand retries under "albelia". Any other brand with
-                            // no rows goes on to AddMaterialColor, which returns empty unless the
-                            // brand is "albelia".
+                            // no rows gets an empty ID.
                             if (dtbResult.Rows.Count == 0 && ABrandID.Equals(AUserAccounts, StringComparison.OrdinalIgnoreCase))
                             {
-                                QueryMaterialColorFromDB("albelia", AUserAccounts, AColorCode, ref AErrorObj);
+                                sResult = QueryMaterialColorFromDB("albelia", AUserAccounts, AColorCode, ref AErrorObj);
                             }
                             else
                             {
                                 sResult = AddMaterialColor(ABrandID, AUserAccounts, dtbResult, ref AErrorObj);
                             }
+                        }
+                        else if (ABrandID.Equals(AUserAccounts, StringComparison.OrdinalIgnoreCase))
+                        {
+                            sResult = QueryMaterialColorFromDB("albelia", AUserAccounts, AColorCode, ref AErrorObj);
                         }
                         else
                         {
@@ -301,6 +304,10 @@ namespace Albelia.PartPlatform.Services
                         sResult = string.Empty;
                     }
                 }
+            }
+            else
+            {
+                sResult = QueryMaterialColor(AdtbResult);
             }
 
             return sResult;
@@ -1413,8 +1420,8 @@ namespace Albelia.PartPlatform.Services
             out DataTable AdtbResult, ref CErrorMsg AErrorObj)
         {
             // Without the cache, this always goes to the database. With it, a customer-brand miss
-            // retries under "albelia". Rows found under "albelia" are copied into the customer brand
-            // on every such lookup.
+            // retries under "albelia". Rows found under "albelia" are copied into the customer brand,
+            // and with the cache the copies are also added to the cached table.
             string sFilter;
 
             lock (m_obj)
@@ -1441,7 +1448,14 @@ namespace Albelia.PartPlatform.Services
                     }
                     else if (ABrandID.Equals("albelia", StringComparison.OrdinalIgnoreCase))
                     {
-                        InsertAdjustSize(AUserAccounts, AdtbResult, ref AErrorObj);
+                        if (InsertAdjustSize(AUserAccounts, AdtbResult, ref AErrorObj))
+                        {
+                            DataTable lCacheTable = m_dsPartition.Tables["T_AdjustSize_Detail"];
+                            foreach (DataRow lDrItem in AdtbResult.Rows)
+                            {
+                                lCacheTable.ImportRow(lDrItem);
+                            }
+                        }
                     }
                 }
                 else
