@@ -161,8 +161,8 @@ namespace Albelia.PartPlatform.Services
 
         internal double SingleWeight
         {
-            get { return m_Weight; }
-            set { m_Weight = value; }
+            get { return m_SingleWeight; }
+            set { m_SingleWeight = value; }
         }
 
         internal double SingleBulk
@@ -314,6 +314,10 @@ namespace Albelia.PartPlatform.Services
 
                 foreach (DataRow dr in ATable.Rows)
                 {
+                    if (dr.RowState == DataRowState.Deleted)
+                    {
+                        continue;
+                    }
                     if (ExConvert.ToDouble(dr["m_d1"]) == 0)
                     {
                         dr["m_d1"] = 0;
