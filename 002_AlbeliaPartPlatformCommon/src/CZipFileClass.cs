@@ -24,7 +24,7 @@ namespace Albelia.PartPlatform.Common
             {
                 byte[] bBuffer = null;
                 //读入源数据
-                using (FileStream fileStream = new FileStream(AFileToZip, FileMode.OpenOrCreate))
+                using (FileStream fileStream = new FileStream(AFileToZip, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     // Reads the whole file in one call. A short read counts as failure and is not
                     // retried.
@@ -42,7 +42,7 @@ namespace Albelia.PartPlatform.Common
                     // The target folder is created if it is missing, so a nested save path need
                     // not exist beforehand.
                     string sSavePath = Path.GetDirectoryName(ASaveZipFile);
-                    if (!Directory.Exists(sSavePath))
+                    if (!string.IsNullOrEmpty(sSavePath) && !Directory.Exists(sSavePath))
                     {
                         Directory.CreateDirectory(sSavePath);
                     }
@@ -95,7 +95,7 @@ namespace Albelia.PartPlatform.Common
 			if (bOK == true)
 			{
 				string sSavePath = Path.GetDirectoryName(ASaveZipFile);
-				if (!Directory.Exists(sSavePath))	
+				if (!string.IsNullOrEmpty(sSavePath) && !Directory.Exists(sSavePath))	
 				{
 					Directory.CreateDirectory(sSavePath); 
 				}
@@ -131,7 +131,7 @@ namespace Albelia.PartPlatform.Common
             // ABuffer is compressed as given. Only failures inside the try give false.
             bool bOK = true;
             string sSavePath = Path.GetDirectoryName(ASaveZipFile);
-            if (!Directory.Exists(sSavePath))
+            if (!string.IsNullOrEmpty(sSavePath) && !Directory.Exists(sSavePath))
             {
                 Directory.CreateDirectory(sSavePath);
             }
@@ -166,7 +166,7 @@ namespace Albelia.PartPlatform.Common
             bool bOK = true;
             AZipFileData = null;
             string sSavePath = Path.GetDirectoryName(ASaveZipFile);
-            if (!Directory.Exists(sSavePath))
+            if (!string.IsNullOrEmpty(sSavePath) && !Directory.Exists(sSavePath))
             {
                 Directory.CreateDirectory(sSavePath);
             }
