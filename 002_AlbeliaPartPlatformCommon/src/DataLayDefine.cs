@@ -429,7 +429,7 @@ namespace Albelia.PartPlatform.Common
         public const string TableName = "T_Model_Material";
         // 字段
         /// <summary>记录标识字段</summary>
-        public const string RID = "m_rid";
+        public const string RID = "m_id";
         /// <summary>SQL SERVER的顺序号</summary>
         public const string SN = "m_sn";
         /// <summary>品牌标识</summary>
