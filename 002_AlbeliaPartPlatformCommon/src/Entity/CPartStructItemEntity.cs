@@ -248,10 +248,13 @@ namespace Albelia.PartPlatform.Common.Entity
         /// <param name="AElementDefine">子件的定义实体类，如果为null，则要实际赋值ElementPartID</param>
         public CPartStructItemEntity(CPartDefineEntity AParentDefine, CPartDefineEntity AElementDefine)
         {
-            // ParentPartID is not taken from AParentDefine here or in the other constructor; it
-            // stays empty until assigned.
+            // ParentPartID is taken from AParentDefine here and in the other constructor; with a
+            // null AParentDefine it stays empty until assigned.
             m_ParentPart = AParentDefine;
             m_ElementPart = AElementDefine;
+
+            if (AParentDefine != null)
+                m_ParentPartID = AParentDefine.ID;
 
             // With a null AElementDefine, ElementPartID stays empty and the caller must assign it.
             if (AElementDefine != null)
@@ -269,6 +272,8 @@ namespace Albelia.PartPlatform.Common.Entity
         public CPartStructItemEntity(CPartDefineEntity AParentDefine, string AElementPartID)
         {
             m_ParentPart = AParentDefine;
+            if (AParentDefine != null)
+                m_ParentPartID = AParentDefine.ID;
             // Only the child ID is known here, so ElementDefine stays null.
             m_ElementPartID = AElementPartID;
 
