@@ -207,8 +207,8 @@ namespace Albelia.PartPlatform.Common.Entity
                     m_IsTopToGround = ExConvert.ToBoolean (dr["m_is_top_to_ground"]);
                 if(ARow.Table.Columns.Contains("m_has_desktop"))
                     m_HasDesktop = ExConvert.ToBoolean(dr["m_has_desktop"]);
-                if (ARow.Table.Columns.Contains("m_has_desktop"))
-                    m_HasPlinth = ExConvert.ToBoolean(dr["m_has_desktop"]);
+                if (ARow.Table.Columns.Contains("m_has_plinth"))
+                    m_HasPlinth = ExConvert.ToBoolean(dr["m_has_plinth"]);
                 rInvalid = true;
             }
             catch (Exception ex)
