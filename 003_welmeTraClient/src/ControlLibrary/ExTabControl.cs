@@ -137,7 +137,7 @@ namespace welmeTra.Client.ControlLibrary
 			{
 				// 不处理视图，直接关闭，完全由视图自己维护
 				m_TabStripControl.Tabs.RemoveAt(AIndex);
-				// The manager keys are not renumbered here, while RemoveAt shifts every later tab
+				// The manager renumbers its keys the same way RemoveAt shifts every later tab
 				// down by one index.
 				m_ViewManager.RemoveAt(AIndex);
 			}
@@ -195,6 +195,10 @@ namespace welmeTra.Client.ControlLibrary
 			{
 				if ( m_List.Contains(AIndex) )
 					m_List.Remove(AIndex);
+				Hashtable lShifted = new Hashtable();
+				foreach ( int key in m_List.Keys )
+					lShifted.Add( key > AIndex ? key - 1 : key , m_List[key] );
+				m_List = lShifted;
 			}
 
 			public bool Contains(IView AView)
