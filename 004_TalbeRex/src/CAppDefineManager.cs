@@ -75,8 +75,12 @@ namespace TalbeRex
             result_value = m_Svc.Save(ref data);
             // The module manager's save callback runs only after this manager's own rows have been
             // accepted.
-            this.AcceptChanges();
-            m_AppModuleManager.SaveSuccessCallBack();
+            if (result_value)
+            {
+                this.UpdateID(data);
+                this.AcceptChanges();
+                m_AppModuleManager.SaveSuccessCallBack();
+            }
             return result_value;
 
         }
