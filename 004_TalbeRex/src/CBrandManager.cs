@@ -111,7 +111,7 @@ namespace TalbeRex
                         FillData(lMasters, null);
                     }
 
-                    m_IsLoaded = true;
+                    m_IsLoaded = lMasters != null;
                 }
             }
         }
