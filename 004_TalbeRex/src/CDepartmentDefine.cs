@@ -316,6 +316,7 @@ namespace TalbeRex
 			CDeptPostDefine lResult = null;
 			if(m_DeptPostManager != null)
 			{
+				QueryDeptPostList();
 				lResult = m_DeptPostManager.CreateDeptPost();
 				if(lResult != null)
 				{
@@ -337,6 +338,7 @@ namespace TalbeRex
 			CDeptPostDefine lResult = null;
 			if(m_DeptPostManager != null)
 			{
+				QueryDeptPostList();
 				lResult = m_DeptPostManager.CreateDeptPost();
 				if(lResult != null)
 				{
@@ -460,8 +462,8 @@ namespace TalbeRex
 			{
 				if(this.m_DeptPostManager != null)
 				{
-					// Load replaces the list object. Posts created before the first load are no
-					// longer in m_DeptPostList afterwards.
+					// Load replaces the list object, so posts are created only after the first
+					// load.
 					m_DeptPostList = this.m_DeptPostManager.Load(this);
 				}
 
@@ -643,8 +645,7 @@ namespace TalbeRex
 
 		/// <summary>
 		/// The base state is cancelled first, then each child manager, then the cached lists are
-		/// emptied. m_IsLoadedDept is not reset here, so GetChildList returns the cleared list
-		/// until Refresh resets that flag.
+		/// emptied. m_IsLoadedDept is reset here, so GetChildList loads the child list again.
 		/// </summary>
 		public override void CancelEdit ()
 		{
@@ -662,6 +663,7 @@ namespace TalbeRex
 			{
 				m_DepartmentList.Clear();
 			}
+			m_IsLoadedDept = false;
 			if(m_DeptPostList != null)
 			{
 				m_DeptPostList.Clear();
