@@ -312,7 +312,7 @@ namespace TalbeRex
             CPostRole loRet = null;
             if (m_RolePostSvc != null)
             {
-                loRet = m_RolePostSvc.FindPostRole(OrganCode, PostCode, ARoleCode);
+                loRet = m_RolePostSvc.FindPostRole(OrganCode, DepartmentCode, PostCode, ARoleCode);
             }
             return loRet;
         }

@@ -203,12 +203,12 @@ namespace TalbeRex
 		#endregion
 
 		#region 按组织,岗位和角色查询
-		public CPostRole FindPostRole(string AOrganCode ,string APostCode ,long ARoleCode)
+		public CPostRole FindPostRole(string AOrganCode ,string ADepartmentCode ,string APostCode ,long ARoleCode)
 		{
 			CPostRole lvObject = null ;
 			// The role code is unquoted and compared as a number. Only the local table is
 			// searched, and the result is the first match or null.
-			string lvFilter = string.Format("({0} = '{1}') and ({2} = '{3}') and ({4} = {5})" ,CBaseOrganDefine.OrganCode ,AOrganCode ,TRolePostRelationDefine.PostCode ,APostCode ,TRolePostRelationDefine.RoleCode ,ARoleCode) ; 
+			string lvFilter = string.Format("({0} = '{1}') and ({2} = '{3}') and ({4} = '{5}') and ({6} = {7})" ,CBaseOrganDefine.OrganCode ,AOrganCode ,TRolePostRelationDefine.DepartmentCode ,ADepartmentCode ,TRolePostRelationDefine.PostCode ,APostCode ,TRolePostRelationDefine.RoleCode ,ARoleCode) ; 
 			DataRow [] lvRows = m_DataTable.Select(lvFilter ,"" ,DataViewRowState.CurrentRows);
 			if (lvRows.Length > 0)
 			{
