@@ -613,9 +613,9 @@ namespace TalbeRex
             bool vResult = false;
             if (m_EmployeeManager != null)
             {
-                // Searches the cached list directly without loading it, so before
-                // QueryEmployeeList runs only employees created in this session can be found here.
-                CEmployeeDefine vEmployee = m_EmployeeList.FindEmployee(AEmployeeCode);
+                // Searches the cached list first, and loads the list through FindEmployee when the
+                // employee is not already cached.
+                CEmployeeDefine vEmployee = m_EmployeeList.FindEmployee(AEmployeeCode) ?? FindEmployee(AEmployeeCode);
                 if (vEmployee != null)
                 {
                     vResult = m_EmployeeManager.Delete(vEmployee);
@@ -653,7 +653,7 @@ namespace TalbeRex
         public CEmployeeDefine FindEmployee(string AEmployeeCode)
         {
             CEmployeeDefine vResult = null;
-            // Loads the list on first use, unlike DeleteEmployee(string).
+            // Loads the list on first use.
             CEmployeeList vEmployeeList = QueryEmployeeList();
             if (vEmployeeList != null)
             {
