@@ -155,6 +155,7 @@ namespace TalbeRex
         {
             if (!m_IsLoadedRight)
             {
+                m_RightList.Clear();
                 m_RightManager.GetRightList(this.RightObjectCode, ref m_RightList);
                 m_IsLoadedRight = true;
             }
