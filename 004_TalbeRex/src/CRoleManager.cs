@@ -26,8 +26,8 @@ namespace TalbeRex
     public CRoleManager(ISysConfigRole ASysConfigRole ,CUserRoleRelationManager AUserRoleRelationManager ,CGroupRoleRelationManager  AGroupRoleManager,CRoleRightRelationManager ARoleRightObjectManager,COrganRoleRelationManager  AOrganRoleRelationSvc)
       : base(TRoleTable.TableName,ASysConfigRole)
     {
-      // Only this constructor sets m_Svc, and Load reads m_Svc directly rather than through
-      // FindService.
+      // Only this constructor sets m_Svc up front; otherwise FindService creates it on first
+      // use.
       m_Svc = new CRoleClientService(ASysConfigRole);
       m_OrganRoleRelationSvc = AOrganRoleRelationSvc ;
 
@@ -148,7 +148,7 @@ namespace TalbeRex
     {
       if(!m_IsLoaded)
       {
-        ExDataTable lvData = m_Svc.Load() ;
+        ExDataTable lvData = FindService().Load() ;
         if (lvData!=null && lvData.Rows.Count>0)
           FillData(lvData ,null);
         // Set even when the server returns null or no rows, so an empty result is not fetched
