@@ -171,9 +171,8 @@ namespace TalbeRex
 		{
 			bool lResult = false;
 
-			// Searches the in-memory list without loading it first. Only rights already loaded or
-			// added here can be deleted.
-			CRoleRightDefine lRoleRight = m_RoleRightList.FindObject(ARightCode);
+			// Loads the list first if needed, then searches it.
+			CRoleRightDefine lRoleRight = GetRoleRightList().FindObject(ARightCode);
 			if (lRoleRight != null)
 			{
 				lResult = m_RoleRightManager.Delete(lRoleRight);
