@@ -54,6 +54,11 @@ namespace TalbeRex
             return m_Svc;
         }
 
+        private static string EscapeFilterValue(string AValue)
+        {
+            return AValue == null ? null : AValue.Replace("'", "''");
+        }
+
         /// <summary>
         /// The filters in QueryUserAppProduct and FindUserAppProduct use m_organ_code, m_user_id
         /// and m_app_id, so renaming a column here breaks them. m_rid is the primary key.
@@ -123,7 +128,7 @@ namespace TalbeRex
             CUserAppProduct tmpObject = null;
             // Values are placed between single quotes in a DataTable filter, e.g. organ "A01" and
             // user "u1" give "(m_organ_code = 'A01') and (m_user_id = 'u1')".
-            string tmpWhere = string.Format("({0} = '{1}') and ({2} = '{3}')", "m_organ_code", AOrganCode, "m_user_id", AUserID);
+            string tmpWhere = string.Format("({0} = '{1}') and ({2} = '{3}')", "m_organ_code", EscapeFilterValue(AOrganCode), "m_user_id", EscapeFilterValue(AUserID));
             DataRow[] tmpRows = m_DataTable.Select(tmpWhere, "", DataViewRowState.CurrentRows);
             if (tmpRows.Length == 0)
             {
@@ -152,7 +157,7 @@ namespace TalbeRex
         public CUserAppProduct FindUserAppProduct(string AOrganCode, string AUserID, string AppID)
         {
             CUserAppProduct tmpResult = null;
-            string tmpWhere = string.Format("({0} = '{1}') and ({2} = '{3}') and ({4} = '{5}')", "m_organ_code", AOrganCode, "m_user_id", AUserID, "m_app_id", AppID);
+            string tmpWhere = string.Format("({0} = '{1}') and ({2} = '{3}') and ({4} = '{5}')", "m_organ_code", EscapeFilterValue(AOrganCode), "m_user_id", EscapeFilterValue(AUserID), "m_app_id", EscapeFilterValue(AppID));
             DataRow[] tmpRows = m_DataTable.Select(tmpWhere, "", DataViewRowState.CurrentRows);
             if (tmpRows.Length > 0)
             {
