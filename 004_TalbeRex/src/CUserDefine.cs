@@ -203,7 +203,7 @@ namespace TalbeRex
 
         /// <summary>
         /// AChildTable is keyed by table name. A missing entry leaves that manager null. The
-        /// product methods check for this; the role and group methods and the Refresh methods use
+        /// product methods check for this; the role and group methods and their Refresh methods use
         /// the managers without a check.
         /// </summary>
         public CUserDefine(ISysConfigRole ASysConfigRole, System.Collections.Hashtable AChildTable,
@@ -419,7 +419,7 @@ namespace TalbeRex
         public override void Refresh()
         {
             // Each Refresh* call clears its loaded flag so the next Get* or Query* call reloads.
-            // All three managers are called here without a null check.
+            // The group and role managers are called here without a null check.
             base.Refresh();
             RefreshUserGroup();
             RefreshAppProduct();
@@ -447,7 +447,10 @@ namespace TalbeRex
         public void RefreshAppProduct()
         {
             m_IsLoadedProduct = false;
-            m_UserAppProductManager.Refresh();
+            if (m_UserAppProductManager != null)
+            {
+                m_UserAppProductManager.Refresh();
+            }
         }
         /// <summary>
         /// 取消修改
