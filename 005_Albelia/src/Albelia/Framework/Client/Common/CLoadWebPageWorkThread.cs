@@ -94,7 +94,7 @@ namespace Albelia.Framework.Client.Common
                     return;
                 }
                 WebPageEvent e = new WebPageEvent(this.On_LoadWebPage);
-                this.m_WebBrowser.Navigate(this.m_URL);
+                this.m_WebBrowser.Invoke(e);
 
             }
             catch (ThreadAbortException exp)
