@@ -56,6 +56,7 @@ namespace Albelia.Framework.Client.Common
             // 
             // m_cboAccount
             // 
+            this.m_cboAccount.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.m_cboAccount.FormattingEnabled = true;
             this.m_cboAccount.Location = new System.Drawing.Point(59, 24);
             this.m_cboAccount.Name = "m_cboAccount";
