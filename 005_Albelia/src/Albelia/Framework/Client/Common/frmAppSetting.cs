@@ -364,13 +364,13 @@ namespace Albelia.Framework.Client.Common
                         //数据库信息项
                         CDBInfo vDBInfo = null;
                         TreeNode vParentNode;
-                        if (ANode.Parent == null)
+                        if (this.m_trvList.SelectedNode.Parent == null)
                         {
-                            vParentNode = ANode;
+                            vParentNode = this.m_trvList.SelectedNode;
                         }
                         else
                         {
-                            vParentNode = ANode.Parent;
+                            vParentNode = this.m_trvList.SelectedNode.Parent;
                             // The entry comes from SelectedNode, not ANode. During BeforeSelect,
                             // SelectedNode is still the node being left, which is the entry the
                             // editor is showing.
