@@ -457,8 +457,8 @@ namespace Albelia.Framework.Client.Common
             return result;
         }
         /// <summary>
-        /// Combo indexes are later used as indexes into m_UserList, which is kept as passed in. The
-        /// two line up only while no entry is skipped for an empty LoginName.
+        /// The combo lists the entries of m_UserList that have a LoginName, in list order; entries
+        /// with an empty LoginName are skipped.
         /// </summary>
         public void SetUserInfo(List<CLoginInfo> AList, bool AIsLocalLogin)
         {
@@ -489,7 +489,7 @@ namespace Albelia.Framework.Client.Common
                             if (aUser.IsDefault)
                             {
                                 this.m_LoginInfo = aUser;
-                                m_cboAccounts.SelectedIndex = i;
+                                m_cboAccounts.SelectedIndex = m_cboAccounts.Items.IndexOf(aUser.LoginName);
                             }
                         }
                         if (m_cboAccounts.SelectedIndex < 0)
@@ -567,9 +567,9 @@ namespace Albelia.Framework.Client.Common
                 }
                 catch
                 {
-                    // An exception thrown from the modal loop is treated as OK, so the fields
-                    // below are still copied to the caller.
-                    dialogResult = DialogResult.OK;
+                    // An exception thrown from the modal loop is passed to the outer handler,
+                    // so the fields below are not copied to the caller.
+                    throw;
                 }
                 if (dialogResult == DialogResult.OK)
                 {
@@ -881,7 +881,7 @@ namespace Albelia.Framework.Client.Common
                 if (this.m_UserList != null && this.m_cboAccounts.SelectedIndex >= 0
                     && this.m_cboAccounts.SelectedIndex < this.m_UserList.Count)
                 {
-                    this.m_LoginInfo = this.m_UserList[this.m_cboAccounts.SelectedIndex];
+                    this.m_LoginInfo = this.m_UserList.FindAll(delegate(CLoginInfo AInfo) { return !String.IsNullOrEmpty(AInfo.LoginName); })[this.m_cboAccounts.SelectedIndex];
                     this.m_txtActivateCode.Text = this.m_LoginInfo.VerifyCode;
                     this.m_tipUser.Active = false;
                 }
