@@ -475,7 +475,7 @@ namespace Albelia.Framework.Client.Common
                 m_chkHasLog.Checked = ADBInfo.IsHasLog;
                 m_chkReadOnly.Checked = ADBInfo.ReadOnly;
             }
-            m_IsLoaded = true;
+            m_IsLoaded = (m_DBInfo != null);
         }
 
         #region 事件处理
@@ -486,11 +486,13 @@ namespace Albelia.Framework.Client.Common
         }
 
         /// <summary>
-        /// This handler has no m_IsLoaded check, so m_DBInfo must be set before the selection can
-        /// change.
+        /// This handler has no m_IsLoaded check; with no record loaded it does nothing.
         /// </summary>
         private void m_cboDB_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (m_DBInfo == null)
+                return;
+
             m_DBInfo.DBMSName = ((ComboBox)sender).Text;
 
             if (m_cboDB.SelectedIndex == 0)
@@ -607,6 +609,9 @@ namespace Albelia.Framework.Client.Common
             // before this runs. For example, FileName app.mdb gives
             // "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=app.mdb;Persist Security Info=True".
             // Values are inserted exactly as entered.
+            if (m_DBInfo == null)
+                return;
+
             if (m_DBInfo.DBMSID == EDatabaseName.MSACCESS)
             {
                 m_DBInfo.ConnectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Persist Security Info=True",
