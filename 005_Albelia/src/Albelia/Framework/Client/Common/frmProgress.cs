@@ -468,6 +468,8 @@ namespace Albelia.Framework.Client.Common
             }
             else if (m_CurrStatus == Status.CD_PAUSE)
             {
+                DialogResult = DialogResult.None;
+                m_IsShowed = true;
                 m_AsyncExecute.DoExecute(this);
             }
             else
