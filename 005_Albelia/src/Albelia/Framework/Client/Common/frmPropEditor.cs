@@ -556,10 +556,10 @@ namespace Albelia.Framework.Client.Common
                     }
 
                     m_CurrSetting.DBInfo = ADBInfo;
-                    m_CurrSetting.DBType = ADBInfo.DBMSID;
 
                     if (ADBInfo != null)
                     {
+                        m_CurrSetting.DBType = ADBInfo.DBMSID;
                         m_PropList.Cell(ARowIndex, 3).Text = CCommonOperation.LanguageConvert(ADBInfo.DBMSName);
                     }
                     else
@@ -580,7 +580,10 @@ namespace Albelia.Framework.Client.Common
 
                 if (!isLoginLocalServer)
                 {
-                    m_PropList.Cell(ARowIndex, 3).Text = CCommonOperation.LanguageConvert(ADBInfo.HostName);
+                    if (ADBInfo != null)
+                    {
+                        m_PropList.Cell(ARowIndex, 3).Text = CCommonOperation.LanguageConvert(ADBInfo.HostName);
+                    }
                 }
                 else
                 {
@@ -1144,9 +1147,12 @@ namespace Albelia.Framework.Client.Common
             // copied onto it so it matches what was just saved.
             IAppConfigManager ConfigManager = ((IClientConfigManager)m_SysConfigRole.PlatformConfigManager).GetPlatformConfig(m_SysConfigRole);
             CRemoteServerInfo ARemoteAccountsServer = ConfigManager.GetRemoteAccountsServer();
-            ARemoteAccountsServer.IP = ASelectServer.IP;
-            ARemoteAccountsServer.Protocol = ASelectServer.Protocol;
-            ARemoteAccountsServer.Port = ASelectServer.Port;
+            if (ASelectServer != null)
+            {
+                ARemoteAccountsServer.IP = ASelectServer.IP;
+                ARemoteAccountsServer.Protocol = ASelectServer.Protocol;
+                ARemoteAccountsServer.Port = ASelectServer.Port;
+            }
 
             // 厂牌库
             if (UserPartConfig.RemoteAccountsServer != null)
@@ -1464,7 +1470,10 @@ namespace Albelia.Framework.Client.Common
             // or SetRemoteProp, so setting its IP changes that config before it is saved.
             if (m_CurrSetting.IsLoginLocalService)
             {
-                m_CurrSetting.RemoteServerInfo.IP = m_CurrSetting.LocalHostName;
+                if (m_CurrSetting.RemoteServerInfo != null)
+                {
+                    m_CurrSetting.RemoteServerInfo.IP = m_CurrSetting.LocalHostName;
+                }
 
                 // 修改的第二种方式
                 List<CRemoteServerInfo> ALoginSite = ((IServerList)m_SysConfigRole.AppRole).FindLocalLoginServer();
@@ -1482,7 +1491,10 @@ namespace Albelia.Framework.Client.Common
                 }
 
                 // 修改的第一种方式(作为对桌面用户登录采取这种方式)
-                m_AppSettingManager.SaveServerSetting(PlatformConfigFilePath, m_CurrSetting.RemoteServerInfo);
+                if (m_CurrSetting.RemoteServerInfo != null)
+                {
+                    m_AppSettingManager.SaveServerSetting(PlatformConfigFilePath, m_CurrSetting.RemoteServerInfo);
+                }
 
                 // Keeps the in-memory local account server of the local user's platform config on
                 // the new host, so it matches the file saved above.
@@ -1498,7 +1510,7 @@ namespace Albelia.Framework.Client.Common
                             if (DefaultAppConfigManager != null)
                             {
                                 CRemoteServerInfo aRemoteAccountsServer = DefaultAppConfigManager.GetLocalAccountsServer();
-                                if (aRemoteAccountsServer != null)
+                                if (aRemoteAccountsServer != null && m_CurrSetting.RemoteServerInfo != null)
                                 {
                                     aRemoteAccountsServer.IP = m_CurrSetting.RemoteServerInfo.IP;
                                 }
@@ -1632,6 +1644,7 @@ namespace Albelia.Framework.Client.Common
                 CClientAppConfig PartConfig = GetPartConfig();
                 CClientAppConfig BizConfig = GetBizConfig();
                 CClientAppConfig AppConfig = GetAppConfig();
+                AItem.Items.Clear();
 
                 if (m_TitleList.ContainsKey(e.Row))
                 {
