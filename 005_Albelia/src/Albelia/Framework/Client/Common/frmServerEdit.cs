@@ -96,10 +96,7 @@ namespace Albelia.Framework.Client.Common
                 {
                     AppConfig = m_AppSettingManager.GetPartConfig();
                 }
-                if (AServerInfo.ID == AppConfig.ServiceID)
-                {
-                    this.m_chkDefault.Checked = true;
-                }
+                this.m_chkDefault.Checked = (AServerInfo.ID == AppConfig.ServiceID);
             }
             m_IsLoaded = true;
         }
@@ -123,6 +120,10 @@ namespace Albelia.Framework.Client.Common
         /// </summary>
         private void m_chkDefault_Click(object sender, EventArgs e)
         {
+            if (m_ServerInfo == null)
+            {
+                return;
+            }
             if (m_PlatformType == EPlatformType.Application)
             {
                 if (m_chkDefault.Checked)
@@ -156,7 +157,7 @@ namespace Albelia.Framework.Client.Common
         /// </summary>
         private void m_txtHostName_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_ServerInfo != null)
             {
                 m_ServerInfo.IP = ((TextBox)sender).Text;
             }
@@ -164,7 +165,7 @@ namespace Albelia.Framework.Client.Common
 
         private void m_cboProtocol_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_ServerInfo != null)
             {
                 m_ServerInfo.Protocol = ((ComboBox)sender).Text;
             }
@@ -172,7 +173,7 @@ namespace Albelia.Framework.Client.Common
 
         private void m_txtPort_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_ServerInfo != null)
             {
                 m_ServerInfo.Port = ((TextBox)sender).Text;
             }
@@ -180,7 +181,7 @@ namespace Albelia.Framework.Client.Common
 
         private void m_txtWebService_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_ServerInfo != null)
             {
                 m_ServerInfo.URL = ((TextBox)sender).Text;
             }
@@ -188,7 +189,7 @@ namespace Albelia.Framework.Client.Common
 
         private void m_txtDescription_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_ServerInfo != null)
             {
                 m_ServerInfo.Description = ((TextBox)sender).Text;
             }
