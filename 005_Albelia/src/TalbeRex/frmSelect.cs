@@ -60,9 +60,9 @@ namespace TalbeRex
                 for (int I = 0; I < m_ListView.CheckedItems.Count; I++)
                 {
                     String vItem = (String)m_ListView.CheckedItems[I];
-                    // IndexOf finds the first match, so with duplicate display names the first
-                    // source item is written for each checked duplicate.
-                    int vIndex = m_ListView.Items.IndexOf(vItem);
+                    // The checked index is used directly, so duplicate display names still map
+                    // to the selected source item.
+                    int vIndex = m_ListView.CheckedIndices[I];
                     if (vIndex >= 0)
                     {
                         ADataAccessSvc.WriteDataItem(m_SourceList[vIndex]);
