@@ -564,8 +564,8 @@ namespace Albelia.Common.Client
         /// <returns></returns>
         public int IndexOf(string AMachineID)
         {
-            // No match yields 0, the same as a match at the first position.
-            int result = 0;
+            // No match yields -1.
+            int result = -1;
             for (int i = 0; i < m_AppMacList.Count; i++)
             {
                 CAppMac lAppMac = m_AppMacList[i];
