@@ -132,9 +132,9 @@ namespace Albelia.Common.Client
                         Product.SN = GetNewID(CEntityLoader.NameSpace.m_sn);
                         this.AddItem(Product);
                         AList.Add(Product);
+                        // Each loaded row is accepted on its own, leaving other pending rows as they are.
+                        this.AcceptChanges(Product);
                     }
-                    // The loaded rows are accepted together after the loop, not one by one.
-                    AcceptChanges();
                 }
             }
         }
