@@ -37,7 +37,7 @@ namespace Albelia.Common.Client
             m_DataTable.Columns.Add(CEntityLoader.NameSpace.m_sn, typeof(long));
             m_DataTable.Columns.Add(CEntityLoader.NameSpace.m_user_app_id, typeof(string));
             m_DataTable.Columns.Add(CEntityLoader.NameSpace.m_machine_id, typeof(string));
-            m_DataTable.Columns.Add(CEntityLoader.NameSpace.m_state, typeof(bool));
+            m_DataTable.Columns.Add(CEntityLoader.NameSpace.m_state, typeof(int));
             m_DataTable.Columns.Add(CEntityLoader.NameSpace.m_isactivate, typeof(bool));
 
             // rid is the only key. QueryAppMac's Rows.Find depends on it, and the DataTable
