@@ -211,6 +211,11 @@ namespace Albelia.Common.Client
 				// Children are deleted before the link itself.
 				AAreaServer.DeleteAllChild();
 				Append = m_AreaServerSvc.Delete(AAreaServer);
+
+				if (Append == true)
+				{
+					m_ServerList.Remove(AAreaServer);
+				}
 			}
 
 			return Append;
