@@ -128,6 +128,7 @@ namespace Albelia.Common.Client
                 if (CheckMethodParameters(data))
                 {
                     UpdateID(data);
+                    rs = true;
                 }
             }
             return rs;
