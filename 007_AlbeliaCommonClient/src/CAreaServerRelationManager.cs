@@ -61,6 +61,10 @@ namespace Albelia.Common.Client
 		public void SetServerService(IQueryServerDefine AServerDefineQuerySvc)
 		{
 			m_ServerDefineQuerySvc = AServerDefineQuerySvc;
+			if (m_ServerStructManager != null)
+			{
+				m_ServerStructManager.SetServerService(AServerDefineQuerySvc);
+			}
 		}
 		#endregion
 
