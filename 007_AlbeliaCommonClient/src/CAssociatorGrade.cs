@@ -173,7 +173,7 @@ namespace Albelia.Common.Client
             result = m_GradeModuleManager.Delete(AGradeModule);            
             // The module leaves the local list whatever the manager's Delete returns; the return
             // value is the manager's result.
-            if (m_ModuleList.Contains(AGradeModule))
+            if (m_ModuleList != null && m_ModuleList.Contains(AGradeModule))
             {
                 m_ModuleList.Remove(AGradeModule);
             }
@@ -187,7 +187,7 @@ namespace Albelia.Common.Client
         /// <returns></returns>
         public int IndexOf(CGradeModule AGradeModule)
         {
-            return m_ModuleList.IndexOf(AGradeModule);
+            return m_ModuleList != null ? m_ModuleList.IndexOf(AGradeModule) : -1;
         }
 
         /// <summary>
