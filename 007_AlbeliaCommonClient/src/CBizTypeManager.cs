@@ -108,6 +108,7 @@ namespace Albelia.Common.Client
                 if (CheckMethodParameters(lChangeData))
                 {
                     UpdateID(lChangeData);
+                    dResult = true;
                 }
             }
             return dResult;
