@@ -134,8 +134,8 @@ namespace Albelia.Common.Client
             byte[] bSysData = GetSysData(this.QueryObjType);
             try
             {
-                // Relies on m_QuerySvc having been set by an earlier FindQueryService call.
-                byte[] bResult = m_QuerySvc.QueryActivateBrand(AccountCode, ref bSysData);
+                // Looks up the query service through FindQueryService on first use.
+                byte[] bResult = FindQueryService().QueryActivateBrand(AccountCode, ref bSysData);
                 if (bResult != null)
                 {
                     result = ExDataTable.SetData(bResult); ;
