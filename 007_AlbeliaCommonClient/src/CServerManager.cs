@@ -150,6 +150,7 @@ namespace Albelia.Common.Client
                 if (CheckMethodParameters(ChangedPackage))
                 {
                     UpdateID(ChangedPackage);
+                    Append = true;
                 }
             }
 
