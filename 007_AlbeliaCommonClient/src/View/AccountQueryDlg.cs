@@ -60,7 +60,7 @@ namespace Albelia.Common.Client.View
             AQueryInfo.AccountCode = this.m_txtAccountCode.Text;
             AQueryInfo.CustomerName = this.m_txtCustomerName.Text;
             // GradeID keeps its incoming value when no grades are loaded or nothing is selected.
-            if (m_CAssociatorGradeManager.Count > 0 && this.m_cboGrade.SelectedIndex >= 0)
+            if (m_CAssociatorGradeManager != null && m_CAssociatorGradeManager.Count > 0 && this.m_cboGrade.SelectedIndex >= 0)
             {
                 // Relies on SetGradeCombox having filled the combo in manager order.
                 AQueryInfo.GradeID = this.m_CAssociatorGradeManager[this.m_cboGrade.SelectedIndex].GradeID;
