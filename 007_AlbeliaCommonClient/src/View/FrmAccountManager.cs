@@ -1061,7 +1061,7 @@ namespace Albelia.Common.Client.View
                         // the wrong brand.
                         for (int RowIndex = 0; RowIndex < m_TempBrandTable.Rows.Count; RowIndex++)
                         {
-                            this.SetTempBrandTable(RowIndex + 1, m_TempBrandTable.Rows[RowIndex]);
+                            this.SetTempBrandTable(RowIndex + 1, m_TempBrandTable.Rows[RowIndex], aAccountDefine);
                         }
 
                         #endregion
@@ -1108,9 +1108,8 @@ namespace Albelia.Common.Client.View
         /// This copies the account's activation flags onto the brand row, marks the row as
         /// unchanged, and shows it at the given grid row.
         /// </summary>
-        private void SetTempBrandTable(int GridRowIndex, DataRow ARow)
+        private void SetTempBrandTable(int GridRowIndex, DataRow ARow, CAccountDefine curAccountDefine)
         {
-            CAccountDefine curAccountDefine = this.GetAccountDefine();
             if (curAccountDefine != null)
             {
                 string BrandID = ARow["m_brand_id"].ToString();
@@ -1149,8 +1148,8 @@ namespace Albelia.Common.Client.View
             ABrandGrid.Cell(AGridRowIndex, 5).Text = ExConvert.ToBoolean(ARow["m_display_detail"]).ToString();
         }
         /// <summary>
-        /// Writes the row number and the activate, local-calculation and detail flags. Brand ID and
-        /// name are not rewritten.
+        /// Writes the row number and the activate, local-calculation, detail and debug flags. Brand
+        /// ID and name are not rewritten.
         /// </summary>
         private void SetBrandGridRowInfoEx(FlexCell.Grid ABrandGrid, int AGridRowIndex, DataRow ARow)
         {
@@ -1158,6 +1157,7 @@ namespace Albelia.Common.Client.View
             ABrandGrid.Cell(AGridRowIndex, 3).Text = ExConvert.ToBoolean(ARow["m_is_activate"]).ToString();
             ABrandGrid.Cell(AGridRowIndex, 4).Text = ExConvert.ToBoolean(ARow["m_is_calculatebylocal"]).ToString();
             ABrandGrid.Cell(AGridRowIndex, 5).Text = ExConvert.ToBoolean(ARow["m_display_detail"]).ToString();
+            ABrandGrid.Cell(AGridRowIndex, 6).Text = ExConvert.ToBoolean(ARow["m_is_debug"]).ToString();
         }
         /// <summary>
         /// 更新软件中的机器绑定
@@ -2078,11 +2078,14 @@ namespace Albelia.Common.Client.View
             if (CCommonOperation.StringEquals(curRowValueString, string.Empty))
             {
                 CAccountDefine AccountDefine = this.GetAccountDefine();
-                CAccountMac AccountMac = AccountDefine.CreateMachine();
-                AccountMac.AccountCode = AccountDefine.AccountCode;
-                GridAccountMac.Cell(curRowIndex, 2).Text = AccountMac.RID.ToString();
-                GridAccountMac.Cell(curRowIndex, 1).Text = AccountMac.SN.ToString();
-                GridAccountMac.Cell(curRowIndex, 4).Text = AccountMac.AccountCode;
+                if (AccountDefine != null)
+                {
+                    CAccountMac AccountMac = AccountDefine.CreateMachine();
+                    AccountMac.AccountCode = AccountDefine.AccountCode;
+                    GridAccountMac.Cell(curRowIndex, 2).Text = AccountMac.RID.ToString();
+                    GridAccountMac.Cell(curRowIndex, 1).Text = AccountMac.SN.ToString();
+                    GridAccountMac.Cell(curRowIndex, 4).Text = AccountMac.AccountCode;
+                }
             }
         }
         private void GridAccountApp_LeaveCell(object Sender, FlexCell.Grid.LeaveCellEventArgs e)
@@ -2376,10 +2379,10 @@ namespace Albelia.Common.Client.View
             GridAccountApp.AutoRedraw = false;
             try
             {
-                for (int rowIndex = GridAccountApp.Selection.FirstRow; rowIndex <= GridAccountApp.Selection.LastRow; rowIndex++)
+                for (int rowIndex = GridAccountApp.Selection.LastRow; rowIndex >= GridAccountApp.Selection.FirstRow; rowIndex--)
                 {
                     CAccountDefine accountDefine = this.GetAccountDefine();
-                    CAccountApp productMac = this.GetCurAccountApp();
+                    CAccountApp productMac = accountDefine != null ? accountDefine.GetProduct(rowIndex - 1) : null;
                     object[] parameters = new object[2];
                     parameters[0] = accountDefine;
                     parameters[1] = productMac;
@@ -2389,9 +2392,9 @@ namespace Albelia.Common.Client.View
                         // the app are found. The grid row is deleted either way.
                         accountDefine.DeleteApp(productMac);
                     }
-                    GridAccountApp.Selection.DeleteByRow();
-                    this.UpdateAccountAppMacGrid();
                 }
+                GridAccountApp.Selection.DeleteByRow();
+                this.UpdateAccountAppMacGrid();
             }
             finally
             {
@@ -2405,11 +2408,11 @@ namespace Albelia.Common.Client.View
             gridAccountAppMac.AutoRedraw = false;
             try
             {
-                for (int rowIndex = gridAccountAppMac.Selection.FirstRow; rowIndex <= gridAccountAppMac.Selection.LastRow; rowIndex++)
+                for (int rowIndex = gridAccountAppMac.Selection.LastRow; rowIndex >= gridAccountAppMac.Selection.FirstRow; rowIndex--)
                 {
                     CAccountDefine accountDefine = this.GetAccountDefine();
                     CAccountApp productMac = this.GetCurAccountApp();
-                    CUserDeviceInfo productMac2 = this.GetCurAccountAppMac();
+                    CUserDeviceInfo productMac2 = productMac != null ? productMac[rowIndex - 1] : null;
                     object[] parameters = new object[3];
                     parameters[0] = accountDefine;
                     parameters[1] = productMac;
@@ -2420,8 +2423,8 @@ namespace Albelia.Common.Client.View
                         // device are all found.
                         productMac.DeleteMac(productMac2);
                     }
-                    gridAccountAppMac.Selection.DeleteByRow();
                 }
+                gridAccountAppMac.Selection.DeleteByRow();
             }
             finally
             {
@@ -2434,16 +2437,16 @@ namespace Albelia.Common.Client.View
             GridAccountMac.AutoRedraw = false;
             try
             {
-                for (int rowIndex = GridAccountMac.Selection.FirstRow; rowIndex <= GridAccountMac.Selection.LastRow; rowIndex++)
+                for (int rowIndex = GridAccountMac.Selection.LastRow; rowIndex >= GridAccountMac.Selection.FirstRow; rowIndex--)
                 {
                     CAccountDefine accountDefine = this.GetAccountDefine();
-                    CAccountMac accountMac = this.GetCurAccountMac();
+                    CAccountMac accountMac = accountDefine != null ? accountDefine.GetMachine(rowIndex - 1) : null;
                     object[] parameters = new object[2];
                     parameters[0] = accountDefine;
                     parameters[1] = accountMac;
                     if (CCommonOperation.CheckMethodParameters(parameters))
                     {
-                        // Each pass removes the machine at the active row from the account. The
+                        // Each pass removes the machine at that selected row from the account. The
                         // selected grid rows are deleted once, after the loop.
                         accountDefine.DeleteMachine(accountMac);
                     }
