@@ -601,8 +601,13 @@ namespace Albelia.Common.Client.View
                     m_dgvArea.AutoRedraw = false;
                     for (int index = m_dgvArea.Selection.FirstRow; index <= m_dgvArea.Selection.LastRow; index++)
                     {
-                        Area = GetAreaDefine();
-                        AreaManager.Delete(Area);
+                        long AreaRID = 0;
+                        long.TryParse(m_dgvArea.Cell(index, 2).Text, out AreaRID);
+                        Area = AreaManager.GetAreaByID(AreaRID);
+                        if (Area != null)
+                        {
+                            AreaManager.Delete(Area);
+                        }
                     }
                     // Objects are deleted before the rows are removed, because GetAreaDefine looks
                     // them up through the RID still shown in the grid. Afterwards the active row
@@ -646,10 +651,13 @@ namespace Albelia.Common.Client.View
                 if (AreaDefine != null)
                 {
                     CCityDefine City = null;
-                    for (int index = m_dgvCity.Selection.FirstRow; index <= m_dgvCity.Selection.LastRow; index++)
+                    for (int index = m_dgvCity.Selection.LastRow; index >= m_dgvCity.Selection.FirstRow; index--)
                     {
-                        City = GetCityDefine();
-                        AreaDefine.DeleteCity(City);
+                        City = AreaDefine[index - 1];
+                        if (City != null)
+                        {
+                            AreaDefine.DeleteCity(City);
+                        }
                     }
                     // City objects are deleted before the rows, since GetCityDefine maps the grid
                     // row to a list index.
