@@ -586,7 +586,7 @@ namespace Albelia.Common.Client.View
         }
 
         /// <summary>
-        /// A row with an empty ModuleID cell (column 4) counts as new and gets a fresh module from
+        /// A row with an empty RID cell (column 2) counts as new and gets a fresh module from
         /// the active grade. While m_IsModuleLoaded is false this does nothing, so EditRow raised
         /// during a reload never creates modules.
         /// </summary>
@@ -596,14 +596,17 @@ namespace Albelia.Common.Client.View
             {
                 int RowIndex = m_dgvGradeModule.ActiveCell.Row;
 
-                if (m_dgvGradeModule.Cell(RowIndex, 4).Text.Equals(string.Empty))
+                if (m_dgvGradeModule.Cell(RowIndex, 2).Text.Equals(string.Empty))
                 {
                     CAppDefine AppDefine = GetAppDefine();
                     CAssociatorGrade AssGrade = GetAssGrade();
-                    CGradeModule GradeModule = AssGrade.CreateGradeModule();
-                    m_dgvGradeModule.Cell(RowIndex, 2).Text = GradeModule.RID.ToString();
-                    m_dgvGradeModule.Cell(RowIndex, 1).Text = GradeModule.SN.ToString();
-                    m_dgvGradeModule.Cell(RowIndex, 5).Text = GradeModule.GradeID.ToString();
+                    if (AssGrade != null)
+                    {
+                        CGradeModule GradeModule = AssGrade.CreateGradeModule();
+                        m_dgvGradeModule.Cell(RowIndex, 2).Text = GradeModule.RID.ToString();
+                        m_dgvGradeModule.Cell(RowIndex, 1).Text = GradeModule.SN.ToString();
+                        m_dgvGradeModule.Cell(RowIndex, 5).Text = GradeModule.GradeID.ToString();
+                    }
                 }
             }
         }
@@ -764,10 +767,14 @@ namespace Albelia.Common.Client.View
             try
             {
                 CAssociatorGrade AssGrade = null;
-                for (int I = m_dgvAssGrade.Selection.FirstRow; I <= m_dgvAssGrade.Selection.LastRow; I++)
+                for (int I = m_dgvAssGrade.Selection.LastRow; I >= m_dgvAssGrade.Selection.FirstRow; I--)
                 {
-                    AssGrade = GetAssGrade();
-                    m_ManagerPlatform.AssociatorGradeManager.Delete(AssGrade);
+                    int Index = I - 1;
+                    if ((Index >= 0) && (Index < m_ManagerPlatform.AssociatorGradeManager.Count))
+                    {
+                        AssGrade = m_ManagerPlatform.AssociatorGradeManager[Index];
+                        m_ManagerPlatform.AssociatorGradeManager.Delete(AssGrade);
+                    }
                 }
 
                 m_dgvAssGrade.Selection.DeleteByRow();
@@ -800,9 +807,10 @@ namespace Albelia.Common.Client.View
                 if (AssGrade != null)
                 {
                     CGradeModule GradeModule = null;
-                    for (int I = m_dgvGradeModule.Selection.FirstRow; I <= m_dgvGradeModule.Selection.LastRow; I++)
+                    for (int I = m_dgvGradeModule.Selection.LastRow; I >= m_dgvGradeModule.Selection.FirstRow; I--)
                     {
-                        GradeModule = GetGradeModule();
+                        int Index = I - 1;
+                        GradeModule = ((Index >= 0) && (Index < AssGrade.Count)) ? AssGrade[Index] : null;
                         if (GradeModule != null)
                         {
                             AssGrade.DeleteModule(GradeModule);
