@@ -697,6 +697,7 @@ namespace Albelia.Common.Client.View
             //设备ID
             m_dgvAccountApp.Cell(AGridRowIndex, 20).CellType = FlexCell.CellTypeEnum.ComboBox;
             m_dgvAccountApp.Cell(AGridRowIndex, 20).Text = ARow["m_machine_code"].ToString();
+            m_dgvAccountApp.Cell(AGridRowIndex, 19).Text = ARow["m_machine_id"].ToString();
         }
 
         /// <summary>
@@ -799,12 +800,12 @@ namespace Albelia.Common.Client.View
                         CAccountApp AccountProduct = ChildAccount.GetProductByAppID(AppID);
 
                         bool IsActivate = quaveTia.Common.ExConvert.ToBoolean(ARow["m_isactivate"]);
-                        if (IsActivate)
+                        if (!IsActivate)
                         {
                             bool IsBindMac = quaveTia.Common.ExConvert.ToBoolean(ARow["m_isbindmac"]);
                             string VerifyCode = ARow["m_verifycode"].ToString();
-                            // An activated product with neither a device binding nor an
-                            // authorization code is removed from the account instead of being
+                            // A product that is not activated and has neither a device binding nor
+                            // an authorization code is removed from the account instead of being
                             // stored. Otherwise the row is copied onto the account's product.
                             if (!IsBindMac && VerifyCode==string.Empty)
                             {
@@ -820,8 +821,8 @@ namespace Albelia.Common.Client.View
                         }
                         else
                         {
-                            // A product that is not activated is still written, creating it on the
-                            // account if absent, so the inactive state is recorded.
+                            // An activated product is written, creating it on the account if
+                            // absent, so the active state is recorded.
                             RowToObject(ChildAccount, AccountProduct, ARow);
                         }
                     }
