@@ -675,7 +675,7 @@ namespace Albelia.Common.Client.View
             this.m_dgvBusinessType.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.m_dgvBusinessType.Location = new System.Drawing.Point(3, 31);
             this.m_dgvBusinessType.Name = "m_dgvBusinessType";
-            this.m_dgvBusinessType.Size = new System.Drawing.Size(3043, 2412);
+            this.m_dgvBusinessType.Size = new System.Drawing.Size(278, 207);
             this.m_dgvBusinessType.TabIndex = 1;
             this.m_dgvBusinessType.UncheckedImage = ((System.Drawing.Bitmap)(resources.GetObject("m_dgvBusinessType.UncheckedImage")));
             this.m_dgvBusinessType.ComboClick += new FlexCell.Grid.ComboClickEventHandler(this.m_dgvBusinessType_ComboClick);
