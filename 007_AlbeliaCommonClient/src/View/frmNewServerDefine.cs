@@ -520,7 +520,9 @@ namespace Albelia.Common.Client.View {
             // ARowIndex must therefore come from that server's list as loaded into
             // m_dgvActivateBizType.
             CServerDefine define = this.GetServerDefine();
-            result = define.FindBizType(rid);
+            if (define != null) {
+                result = define.FindBizType(rid);
+            }
             return result;
         }
 
@@ -1169,7 +1171,9 @@ namespace Albelia.Common.Client.View {
 
                     for (Int32 i = m_dgvBusinessType.Selection.FirstRow;
                         i <= m_dgvBusinessType.Selection.LastRow; i++) {
-                        define = this.GetBizTypeDefine();
+                        Int64 rid = 0;
+                        Int64.TryParse(m_dgvBusinessType.Cell(i, 2).Text, out rid);
+                        define = this.BizTypeManager.Find(rid);
                         this.BizTypeManager.Delete(define);
                     }
                     // Grid rows are removed only after the loop, because the model lookups read
@@ -1267,7 +1271,9 @@ namespace Albelia.Common.Client.View {
 
                     for (Int32 i = m_dgvServerDefine.Selection.FirstRow;
                         i <= m_dgvServerDefine.Selection.LastRow; i++) {
-                        define = this.GetServerDefine();
+                        Int64 rid = 0;
+                        Int64.TryParse(m_dgvServerDefine.Cell(i, 2).Text, out rid);
+                        define = this.ServerManager.Find(rid);
                         this.ServerManager.Delete(define);
                     }
                     // The model deletes come first and the grid rows go last, for the same reason
@@ -1594,7 +1600,9 @@ namespace Albelia.Common.Client.View {
                         CAreaServerRelationDefine areaServer = null;
                         for (Int32 i = m_dgvMainServer.Selection.FirstRow;
                             i <= m_dgvMainServer.Selection.LastRow; i++) {
-                            areaServer = this.GetAreaServer();
+                            Int64 rid = 0;
+                            Int64.TryParse(m_dgvMainServer.Cell(i, 2).Text, out rid);
+                            areaServer = area.FindAreaServer(rid);
                             area.DeleteServer(areaServer);
                         }
                         // The relations are deleted from the area before the grid rows are
