@@ -920,7 +920,9 @@ namespace Albelia.Common.Client.View
 
                     for (int vRow = m_dgvRemoteService.Selection.FirstRow; vRow <= m_dgvRemoteService.Selection.LastRow; vRow++)
                     {
-                        CRemoteServiceDefine vRemoteServiceDefine = this.GetRemoteServiceDefine();
+                        long vRID = 0;
+                        Int64.TryParse(m_dgvRemoteService.Cell(vRow, (int)ERemoteServiceCol.rscID).Text, out vRID);
+                        CRemoteServiceDefine vRemoteServiceDefine = this.RemoteServiceManager.Find(vRID);
                         this.RemoteServiceManager.Delete(vRemoteServiceDefine);
                     }
                     // Grid rows are removed after the manager deletes and inside the update, so
