@@ -437,9 +437,10 @@ namespace Albelia.Common.Client.View
         {
             if (e.Button == MouseButtons.Right)
             {
-                TreeNode tn = this.m_trvRule.SelectedNode;
+                TreeNode tn = e.Node;
                 if (null != tn)
                 {
+                    this.m_trvRule.SelectedNode = tn;
                     SetPopMenu(tn);
                 }
             }
@@ -449,7 +450,7 @@ namespace Albelia.Common.Client.View
         {
             frmSystemOptionalEdit apEditDlg = GetOptionalEditDialog();
             TreeNode treeNode = this.m_trvRule.SelectedNode;
-            if (null != treeNode)
+            if (null != treeNode && CCommonOperation.StringEquals(treeNode.Name, CSystemOptionalType.Optional))
             {
                 CSystemOptionalDefine apOptionalDefine = (CSystemOptionalDefine)(treeNode.Tag);
                 // Only Cancel aborts. Any other dialog result goes on to save.
@@ -574,7 +575,7 @@ namespace Albelia.Common.Client.View
             CSystemOptionalDefine optionalDefine = null;
 
             // Label edits are applied only when no load is in progress.
-            if (m_IsLoaded)
+            if (m_IsLoaded && null != e.Label)
             {
                 e.Node.EndEdit(true);
                 switch (e.Node.Name)
