@@ -60,6 +60,7 @@ namespace TalbeRex
                     // each step starts from what the previous subscriber's calls left in it.
                     foreach (CRemoteServerInfo subscribe_server_info in AList)
                     {
+                        vData = null;
                         /// 在此节点缓存服务器的最新发布日期。
                         this.GetPricePublishTableLastTime(subscribe_server_info, ref vRequestData, ref vSysData);
 
@@ -151,6 +152,7 @@ namespace TalbeRex
                 {
                     foreach (CRemoteServerInfo vSubscribeServer in AList)
                     {
+                        vData = null;
                         /// 在此节点缓存服务器的最新发布日期
                         this.GetConfigPublishTableLastTime(vSubscribeServer, ref vRequestData, ref vSysData);
 
@@ -420,6 +422,7 @@ namespace TalbeRex
                 {
                     foreach (CRemoteServerInfo subscribe_server_info in AList)
                     {
+                        vData = null;
                         /// 在此节点缓存服务器的最新发布日期.
                         this.GetPricePublishTableLastTime(ABrandID, subscribe_server_info, ref vRequestData, ref vSysData);
 
@@ -484,6 +487,7 @@ namespace TalbeRex
                 {
                     foreach (CRemoteServerInfo vSubscribeServer in AList)
                     {
+                        vData = null;
                         /// 在此节点缓存服务器的最新发布日期
                         this.GetConfigPublishTableLastTime(ABrandID, vSubscribeServer, ref vRequestData, ref vSysData);
 
@@ -568,6 +572,7 @@ namespace TalbeRex
                 {
                     foreach (CRemoteServerInfo vSubscribeServer in AList)
                     {
+                        vData = null;
                         /// 在此节点缓存服务器的最新发布日期
                         this.GetPartitionPublishTableLastTime(ABrandID, vSubscribeServer, ref vRequestData, ref vSysData);
 
