@@ -186,6 +186,16 @@ namespace TalbeRex
                         }
                     }
                 }
+                else
+                {
+                    AViewNotify.WorkMsg(Status.Done, CCommonOperation.LanguageConvert("错误"), "");
+                    this.EndTask(false);
+                }
+            }
+            else
+            {
+                AViewNotify.WorkMsg(Status.Done, CCommonOperation.LanguageConvert("错误"), "");
+                this.EndTask(false);
             }
         }
 
