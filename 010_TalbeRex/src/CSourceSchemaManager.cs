@@ -143,6 +143,10 @@ namespace TalbeRex
 
             ExDataSet SchemaData = null;
             SchemaData = this.GetSchemaInfo();
+            if (SchemaData == null)
+            {
+                return IsOk;
+            }
 
             ExDataTable UserTableList = null;
             IDataAccess dataSvc = this.GetDataSvc();
