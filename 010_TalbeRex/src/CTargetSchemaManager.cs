@@ -93,8 +93,8 @@ namespace TalbeRex
         #region
         private IDataAccess GetSvc(CDBInfo ADBInfo)
         {
-            // Built once for the first DBInfo passed in; later calls reuse it even if ADBInfo
-            // differs. A DBMSID other than these two leaves it null.
+            // Built once and reused; SyncSchemaInfo drops it when it is given another DBInfo. A
+            // DBMSID other than these two leaves it null.
             if (m_Svc == null)
             {
                 switch (ADBInfo.DBMSID)
@@ -131,6 +131,10 @@ namespace TalbeRex
             {
                 Byte[] data = quaveTia.Common.ExConvert.ToBytes(row[TPublishTable.Data]);
                 AData.Vdata = data;
+                if (m_DBInfo != Syncdbinfo)
+                {
+                    m_Svc = null;
+                }
                 m_DBInfo = Syncdbinfo;
                 // The first table of the snapshot holds column definitions for every table; the
                 // user table list names the tables to check.
@@ -153,12 +157,12 @@ namespace TalbeRex
                         Byte[] temp = tablelist.GetDataPropertyValue("DataSource");
 
                         table.AddProperty("DataSource", temp);
-                        // The return value is the result of the last table checked. Each failure
+                        // The return value is false if any table fails its check. Each failure
                         // is logged and its errors cleared, so the next table starts with an empty
                         // error object.
-                        result = m_Svc.CheckTableSchema(table, ref m_ErrorObj);
-                        if (!result)
+                        if (!m_Svc.CheckTableSchema(table, ref m_ErrorObj))
                         {
+                            result = false;
                             WriteErrorLog("表" + table_name + ":" + m_ErrorManager.GetErrorInfo(m_ErrorObj));
                             m_ErrorManager.ClearAllError(ref m_ErrorObj);
                         }
