@@ -95,10 +95,13 @@ namespace TalbeRex.Manager
                 }
                 else
                 {
-                    // No file yet: start an empty table and write it out at once, so the next run
-                    // loads a file.
+                    // No file yet: start an empty table and, unless a publish file is already
+                    // stored, write it out at once, so the next run loads a file.
                     CreatePublishTable();
-                    WritePublishData(m_PublishTable.Vdata);
+                    if (!System.IO.File.Exists(CInnerCommonUnit.GetPublishSchemaDataFilePath()))
+                    {
+                        WritePublishData(m_PublishTable.Vdata);
+                    }
                 }
                 m_IsLoaded = true;
             }
