@@ -20,6 +20,7 @@ namespace TalbeRex.View
     {
         private System.ComponentModel.IContainer components;
         private IOfflineDataPublish m_Manager;
+        private string m_ManagerOPName;
         protected CDBManagerApplication m_DBApp = null;
         protected DataTable m_BrandList = null;
         protected CInnerCommonUnit m_AppHelper = null;
@@ -168,14 +169,15 @@ namespace TalbeRex.View
         }
 
         /// <summary>
-        /// The service is created once and cached. Later calls return it whatever AOPName they
-        /// pass.
+        /// The service is cached. It is created again when a later call passes a different
+        /// AOPName.
         /// </summary>
         private IOfflineDataPublish GetManager(string AOPName)
         {
-            if (m_Manager == null)
+            if (m_Manager == null || m_ManagerOPName != AOPName)
             {
                 m_Manager = m_DBApp.OfflineDataPublishTaskController.GetDataPublishService(AOPName);
+                m_ManagerOPName = AOPName;
             }
             return m_Manager;
         }
