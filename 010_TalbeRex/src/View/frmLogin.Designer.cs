@@ -67,7 +67,7 @@ namespace TalbeRex.View
             // 
             // m_txtLoginName
             // 
-            this.m_txtLoginName.Enabled = false;
+            this.m_txtLoginName.Enabled = true;
             this.m_txtLoginName.Location = new System.Drawing.Point(53, 12);
             this.m_txtLoginName.Name = "m_txtLoginName";
             this.m_txtLoginName.Size = new System.Drawing.Size(256, 21);
@@ -76,13 +76,13 @@ namespace TalbeRex.View
             // 
             // textBox2
             // 
-            this.textBox2.Enabled = false;
+            this.textBox2.Enabled = true;
             this.textBox2.Location = new System.Drawing.Point(53, 39);
             this.textBox2.Name = "textBox2";
             this.textBox2.PasswordChar = '*';
             this.textBox2.Size = new System.Drawing.Size(256, 21);
             this.textBox2.TabIndex = 5;
-            this.textBox2.Text = "123456";
+            this.textBox2.Text = "";
             // 
             // m_txtPsw
             // 

@@ -41,8 +41,7 @@ namespace TalbeRex.View
 
         private void m_btnOk_Click(object sender, EventArgs e)
         {
-            // Both text boxes are disabled in the designer, so these are their preset texts,
-            // trimmed.
+            // The login name and password as typed, trimmed.
             m_LoginInfo.LoginName = m_txtLoginName.Text.Trim();
             m_LoginInfo.Password = textBox2.Text.Trim();
             this.DialogResult = DialogResult.OK;
