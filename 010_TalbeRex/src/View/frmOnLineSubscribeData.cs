@@ -138,9 +138,13 @@ namespace TalbeRex.View
 
                 // With no selection this becomes "all", which means every brand for price and
                 // config data.
-                if (m_cboBrandList.SelectedIndex >= 0)
+                if (m_cboBrandList.SelectedIndex >= 0 && m_cboBrandList.SelectedIndex < m_BrandList.Count)
                 {
                     ABrandID = m_BrandList[m_cboBrandList.SelectedIndex].BrandID;
+                }
+                else if (m_cboBrandList.SelectedIndex >= 0)
+                {
+                    ABrandID = m_cboBrandList.SelectedItem.ToString();
                 }
                 else
                 {
@@ -178,7 +182,7 @@ namespace TalbeRex.View
                         MessageBox.Show(CCommonOperation.LanguageConvert("必须选择一个厂牌"));
                         return;
                     }
-                    if (m_cboBrandList.SelectedIndex >= 0)
+                    if (m_cboBrandList.SelectedIndex >= 0 && m_cboBrandList.SelectedIndex < m_BrandList.Count)
                     {
                         SBrandInfo AbrandInfo = m_BrandList[m_cboBrandList.SelectedIndex];
                         // The whole SBrandInfo is passed here, not only its BrandID.
