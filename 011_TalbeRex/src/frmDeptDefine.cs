@@ -901,10 +901,13 @@ namespace TalbeRex
                     }
                     else
                     {
-                        // The root node carries no department in its Tag. Here a department is
+                        // The root node carries no department in its Tag. In new mode a department is
                         // created with an empty parent code, which makes it top level like those
                         // LoadDept places directly under the root.
-                        LDepartmentDefine = OrganDefine.CreateDepartment(string.Empty);
+                        if (m_MaintenanceFlag == MaintenanceFlag.mfNew)
+                        {
+                            LDepartmentDefine = OrganDefine.CreateDepartment(string.Empty);
+                        }
                     }
                 }
                 if (LDepartmentDefine != null)
@@ -1027,10 +1030,15 @@ namespace TalbeRex
                         CDepartmentDefine LDepartmentDefine = GetDept();
                         if (base.CheckMethodParameters(LPostDefine, LDepartmentDefine))
                         {
+                            CDeptPostDefine LOldDeptPost = GetDeptPost();
                             CDeptPostDefine LDeptPostDefine = 
                                 LDepartmentDefine.CreateDeptPost(LPostDefine);
                             if (LDeptPostDefine != null)
                             {
+                                if (LOldDeptPost != null)
+                                {
+                                    LDepartmentDefine.DeleteDeptPost(LOldDeptPost);
+                                }
                                 // Fills the hidden key columns of the row being edited. Column 4
                                 // (department code) is written only here; SetPostDefineGridValue
                                 // leaves it blank for rows loaded from the model.
@@ -1056,12 +1064,14 @@ namespace TalbeRex
                     m_PostControl.BeginUpdate();
                     m_dgvPostDefine.AutoRedraw = false;
                     CDeptPostDefine LDeptPostDefine = null;
-                    // GetDeptPost reads the RID from the grid, so the model entries must be
+                    // The RID is read from the grid, so the model entries must be
                     // removed before Selection.DeleteByRow takes the rows away.
                     for (int i = m_dgvPostDefine.Selection.FirstRow; i <= m_dgvPostDefine.Selection.LastRow; ++i)
                     {
-                        LDeptPostDefine = GetDeptPost();
+                        long LPostID = 0;
+                        long.TryParse(m_dgvPostDefine.Cell(i, 2).Text, out LPostID);
                         CDepartmentDefine LDepartmentDefine = GetDept();
+                        LDeptPostDefine = (LDepartmentDefine != null) ? LDepartmentDefine.FindDeptPost(LPostID) : null;
                         if (LDepartmentDefine != null && LDeptPostDefine != null)
                         {
                             LDepartmentDefine.DeleteDeptPost(LDeptPostDefine);
@@ -1419,8 +1429,15 @@ namespace TalbeRex
             {
                 // Sends the post property tabs back to the employee page when the user moves
                 // within the grid. The per-post lists are loaded in
-                // ultraTabControl1_SelectedTabChanged.
-                tbPostProp.SelectedTab = tbPostProp.Tabs[0];
+                // ultraTabControl1_SelectedTabChanged, or here when the employee page is already shown.
+                if (tbPostProp.SelectedTab == tbPostProp.Tabs[0])
+                {
+                    LoadPostEmployee();
+                }
+                else
+                {
+                    tbPostProp.SelectedTab = tbPostProp.Tabs[0];
+                }
             }
         }
 
