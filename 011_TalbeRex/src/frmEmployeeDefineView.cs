@@ -221,7 +221,7 @@ namespace TalbeRex
         /// <param name="Col"></param>
         private void SetEmployeeDefineEditValue(int Row, int Col)
         {
-            CEmployeeDefine lEmployeeDefine = GetEmployeeDefine();
+            CEmployeeDefine lEmployeeDefine = GetEmployeeDefine(Row);
             if (lEmployeeDefine != null)
             {
                 string v = string.Empty;
