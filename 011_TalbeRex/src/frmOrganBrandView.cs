@@ -81,7 +81,7 @@ namespace TalbeRex
 
             CBrandDefineList _BrandDefineList = null;
             // A null selection is treated like a cancel, so nothing is added or saved.
-            if (BrandSelectDlg.ShowDialog(m_OrganDefine, out _BrandDefineList) && _BrandDefineList != null)
+            if (m_OrganDefine != null && BrandSelectDlg.ShowDialog(m_OrganDefine, out _BrandDefineList) && _BrandDefineList != null)
             {
                 foreach (CBrandDefine _BrandDefine in _BrandDefineList)
                 {
