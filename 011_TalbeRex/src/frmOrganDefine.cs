@@ -441,6 +441,10 @@ namespace TalbeRex
             {
                 this.tbOrganDefine.SelectedTab = this.tbOrganDefine.Tabs[CViewKey.OrganGeneralInfoView];
             }
+            if (this.tbOrganDefine.SelectedTab.Tag == null)
+            {
+                OpenView(this.tbOrganDefine.SelectedTab);
+            }
             frmOrganGeneralInfo AOrganInfoView = (frmOrganGeneralInfo)this.tbOrganDefine.SelectedTab.Tag;
             AOrganInfoView.InitView(AOrganDefine, MaintenanceFlag.Append);
         }
@@ -737,10 +741,6 @@ namespace TalbeRex
                     // nodes go with it.
                     ANode.Remove();
                 }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
-                }
             }
         }
         /// <summary>
@@ -764,6 +764,7 @@ namespace TalbeRex
                     if (!AResult)
                     {
                         ShowSystemMessage("删除失败！");
+                        OrganManagerPlatform.OrganManager.CancelEdit();
                     }
                 }
             }
