@@ -73,11 +73,18 @@ namespace TalbeRex
             m_OrganDefine = AOrgan;
             m_MaintenanceFlag = AMaintenanceFlag;
             SetControlStatus(AMaintenanceFlag);
-            // In add mode nothing is filled in, so the kind combo gets no data source and stays
-            // empty. The kind list is only loaded in SetControlValue.
+            // In add mode nothing is filled in except the kind combo, which gets the kind list so
+            // that a kind can be chosen; the kind it shows is written into the new record.
             if (AMaintenanceFlag != MaintenanceFlag.miAdd)
             {
                 SetControlValue(OrganDefine);
+            }
+            else
+            {
+                OrganManagerPlatform.OrganKindManager.QueryOrganKind(ref m_OrganKindList);
+                this.m_cboOrganKind.DataSource = m_OrganKindList;
+                this.m_cboOrganKind.DisplayMember = "Name";
+                m_cboOrganKind_SelectedIndexChanged(m_cboOrganKind, EventArgs.Empty);
             }
         }
 
@@ -121,6 +128,16 @@ namespace TalbeRex
                     {
                         this.m_cboOrganKind.DataSource = m_OrganKindList;
                         this.m_cboOrganKind.DisplayMember = "Name";
+                        int AKindIndex = -1;
+                        for (int i = 0; i < m_cboOrganKind.Items.Count; i++)
+                        {
+                            if (CCommonOperation.SameText(m_OrganKindList[i].KindCode, AOrgan.KindCode))
+                            {
+                                AKindIndex = i;
+                                break;
+                            }
+                        }
+                        m_cboOrganKind.SelectedIndex = AKindIndex;
                     }
                 }
             }
