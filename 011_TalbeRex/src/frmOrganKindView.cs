@@ -346,7 +346,7 @@ namespace TalbeRex
 
         private void SetOrganKindDefineEditValue( int Row, int Col )
         {
-            COrganKindDefine AOrganKindDefine = GetOrgangKindDefine();
+            COrganKindDefine AOrganKindDefine = GetOrgangKindDefine( Row );
 
             if ( AOrganKindDefine != null )
             {
