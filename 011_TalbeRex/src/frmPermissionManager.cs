@@ -593,11 +593,32 @@ namespace TalbeRex
 			// emptied, and only then is the selected node reloaded. ClickNode does nothing when no
 			// node is selected.
 			m_IsLoadedRightObject = false;
+			string SelectedPath = this.m_trvSort.SelectedNode != null ? this.m_trvSort.SelectedNode.FullPath : null;
 			RightObjectManager.Refresh();
 			InitTree();
 			ClearRightObjectGrid();
 			ClearRightDetailGrid();
+			if (SelectedPath != null)
+			{
+				this.m_trvSort.SelectedNode = FindNodeByPath(this.m_trvSort.Nodes, SelectedPath);
+			}
 			ClickNode();
+		}
+		private TreeNode FindNodeByPath(TreeNodeCollection Nodes, string APath)
+		{
+			foreach (TreeNode Node in Nodes)
+			{
+				if (Node.FullPath == APath)
+				{
+					return Node;
+				}
+				TreeNode result = FindNodeByPath(Node.Nodes, APath);
+				if (result != null)
+				{
+					return result;
+				}
+			}
+			return null;
 		}
 		private void SaveRightObjectDefine()
 		{
@@ -851,6 +872,7 @@ namespace TalbeRex
 			if (ARightObjectDefine != null)
 			{
 				ARightObjectDefine.CancelRightEdit();
+				LoadRightDetail(ARightObjectDefine);
 			}
 		}
 
