@@ -186,7 +186,7 @@ namespace TalbeRex
 		
 		private void SetPostDefineEditValue(int Row,int Col)
 		{
-			CPostDefine APostDefine = GetPostDefine();	
+			CPostDefine APostDefine = GetPostDefine(Row);	
 			if (APostDefine != null)
 			{
 				string CellValue = string.Empty;
