@@ -101,6 +101,11 @@ namespace TalbeRex
             // Controls are filled and locked before the modal loop starts.
             InitData(ARoleDefine, AMaintenanceFlag);
 
+            if (this.tabControl1.SelectedTab != null && CCommonOperation.SameText(this.tabControl1.SelectedTab.Name, STabKey.tpRights))
+            {
+                LoadRightObjectList();
+            }
+
             // True only when OK set DialogResult; Cancel or closing the window gives false.
             bResult = (this.ShowDialog() == DialogResult.OK);
             
@@ -132,7 +137,7 @@ namespace TalbeRex
 
                 this.m_btnApp.Enabled = false;
                 this.m_btnCancel.Enabled = false;
-                this.m_RightDetailListView.Enabled = true;
+                this.m_RightDetailListView.Enabled = false;
             }
             else
             {
@@ -600,6 +605,7 @@ namespace TalbeRex
             if (lRoleRightRelationDefinet != null)
             { 
                 RoleDefine.DeleteRightObject(lRoleRightRelationDefinet.RightobjCode); 
+                m_RightObjectListView.SelectedItems[0].Remove();
             }
         }
 
