@@ -237,6 +237,11 @@ namespace TalbeRex
                 }
                 if (!OrganDefine.SaveUser())
                     ShowSystemMessage("保存失败");
+                else if (UserListView.SelectedItems.Count > 0)
+                {
+                    UserListView.SelectedItems[0].Text = AUserDefine.UserFullname;
+                    UserListView.SelectedItems[0].Tag = AUserDefine;
+                }
             }
         }
 
@@ -294,10 +299,6 @@ namespace TalbeRex
                     // The list item is removed only when DeleteUserDefine reports a confirmed,
                     // saved deletion.
                     UserListView.Items.Remove(tempItem);
-                }
-                else
-                {
-                    MessageBox.Show(GetLocalString("保存失败"));
                 }
             }
         }
