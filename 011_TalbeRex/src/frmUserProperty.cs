@@ -1010,6 +1010,7 @@ namespace TalbeRex
 			{
 				m_BrandList = new CBrandDefineList();
 			}
+			m_BrandList.Clear();
 		    COrganBrandList OrganBrandList = OrganDefine.QueryBrandList();
 			if (OrganBrandList != null && OrganBrandList.Count > 0)
 			{
@@ -1179,6 +1180,7 @@ namespace TalbeRex
         {
             // Apply saves through the organisation. If saving fails, the pending user edit is
             // cancelled before the message is shown.
+            SetObjectValue(m_UserDefine);
             if (!OrganDefine.SaveUser())
             {
                 OrganDefine.CancelUserEdit();
@@ -1254,6 +1256,11 @@ namespace TalbeRex
 								AppDefine = m_AppDefineList[objCombo.SelectedIndex];
 								if (AppDefine != null && m_UserDefine != null)
 								{
+									CUserAppProduct OldProduct = GetUserAppProduct(Row);
+									if (OldProduct != null)
+									{
+										m_UserDefine.DeleteProduct(OldProduct);
+									}
 								    // The RID written here is what GetUserAppProduct(Row) later
 								    // reads to find this product again.
 								    UserAppProductDefine = m_UserDefine.AddProduct(AppDefine);
