@@ -180,7 +180,7 @@ namespace Albelia.PartPlatform.Client
                     IDataAccess m_DataAccess = GetDataSvc(BrandID, m_SysConfigRole, re_RemoteObj, ref m_ErrorObj);
                     // When no data service is found for the brand, the service is returned with
                     // its earlier binding.
-                    if (m_DataAccess != null)
+                    if (m_DataAccess != null && m_BrandManagerSvc != null)
                     {
                         m_BrandManagerSvc.InitService(m_SysConfigRole, m_DataAccess);//用返回的对象调用厂牌操作函数，绑定厂牌维护的主控管理服务
                     }
@@ -287,6 +287,11 @@ namespace Albelia.PartPlatform.Client
                     if (eTable != null)
                     {
                         SetPrimaryKey(eTable, "m_brand_id");
+                        if (m_BrandVersion == null)
+                        {
+                            m_BrandVersion = eTable.Clone();
+                            SetPrimaryKey(m_BrandVersion, "m_brand_id");
+                        }
                         foreach (DataRow srow in eTable.Rows)
                         {
                             string eBrandID = srow["m_brand_id"].ToString();
