@@ -25,6 +25,10 @@ namespace Albelia.PartPlatform.Client.Application
         private IPriceBrandInfoService GetBrandService(CRemoteServerInfo AServerInfo)
         {
             IPriceBrandInfoService Service = null;
+            if (AServerInfo == null)
+            {
+                return Service;
+            }
             string uri = string.Format("{0}://{1}:{2}",
                 AServerInfo.Protocol, AServerInfo.IP, AServerInfo.Port);
 
