@@ -18,6 +18,10 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         private CAdjustSizeService m_Svc;
         /// <summary>
+        /// Adjust modes whose items have been fetched from the service.
+        /// </summary>
+        private HashSet<long> m_LoadedModes = new HashSet<long>();
+        /// <summary>
         /// 构造函数
         /// </summary>
         public CAdjustSizeItemManager() { }
@@ -119,12 +123,12 @@ namespace Albelia.PartPlatform.Client
         {
             // The first call fetches the mode's items from the service and marks them unchanged,
             // so they do not count as edits. The recursive call then filters in memory. It runs
-            // only once, because m_IsLoaded is already true. Matches are ordered ascending by
+            // only once, because the mode is then marked as loaded. Matches are ordered ascending by
             // m_size_sn.
             CAdjustSizeItemList ATalbe = new CAdjustSizeItemList();
-            if (m_IsLoaded)
+            if (m_LoadedModes.Contains(AAdjustSizeInfo.AdjustModeID))
             {
-                string AFilterCondition = string.Format("{0} = '{1}'", "m_size_spec", ASizeSpec);
+                string AFilterCondition = string.Format("{0} = '{1}' and {2} = {3}", "m_size_spec", ASizeSpec, "m_adjustmode_id", AAdjustSizeInfo.AdjustModeID);
                 List<CAdjustSizeItem> AList = Find(AFilterCondition, string.Format("{0} asc", "m_size_sn"));
                 if (AList != null && AList.Count > 0)
                 {
@@ -149,6 +153,7 @@ namespace Albelia.PartPlatform.Client
                     }
                 }
                 m_IsLoaded = true;
+                m_LoadedModes.Add(AAdjustSizeInfo.AdjustModeID);
                 ATalbe = (CAdjustSizeItemList)QueryItemBySpec(AAdjustSizeInfo, ASizeSpec);
             }
             return ATalbe;
@@ -182,13 +187,14 @@ namespace Albelia.PartPlatform.Client
         /// <returns></returns>
         internal void QueryItemByID(long AdjustmodeID, ref CAdjustSizeItemList AList)
         {
-            // The service is queried only when memory holds no live item for the mode. Rows
+            // The service is queried only once per mode. Rows
             // already held are skipped, so local edits are not overwritten.
             AList.Clear();
             GetItemListFromMem(AdjustmodeID, ref AList);
-            if (AList.Count == 0)
+            if (!m_LoadedModes.Contains(AdjustmodeID))
             {
                 m_IsLoaded = true;
+                m_LoadedModes.Add(AdjustmodeID);
                 ExDataTable ADataTable = m_Svc.QuerySizeItemByMode(AdjustmodeID);
                 if (ADataTable != null && ADataTable.Rows.Count > 0)
                 {
