@@ -179,7 +179,12 @@ namespace Albelia.PartPlatform.Client
                 }
             }
 
-            // The accept and reset below run whatever the service returned.
+            // The accept and reset below run only when the service saved and returned an ID map.
+            if (!result || vContent == null)
+            {
+                return false;
+            }
+
             AcceptChanges();
             m_SizeItemManager.AcceptChanges();
 
