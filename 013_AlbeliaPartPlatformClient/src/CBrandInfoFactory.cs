@@ -28,13 +28,13 @@ namespace Albelia.PartPlatform.Client
         {
             lock (m_Obj)
             {
-                CBrandInfoManager result = null;
+                IBrandInfoManager result = null;
 
                 if (m_BrandInfoSvcList.ContainsKey(ASysConfigRole.PlatformType))
                 {
-                    // Anything stored under a platform key is cast to CBrandInfoManager here, so a
-                    // service passed to RegisterSvc must be one.
-                    result = (CBrandInfoManager)m_BrandInfoSvcList[ASysConfigRole.PlatformType];
+                    // Anything stored under a platform key is cast to IBrandInfoManager here, so any
+                    // implementation passed to RegisterSvc is returned as is.
+                    result = (IBrandInfoManager)m_BrandInfoSvcList[ASysConfigRole.PlatformType];
                 }
                 else
                 {
