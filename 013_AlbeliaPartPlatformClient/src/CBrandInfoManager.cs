@@ -139,6 +139,7 @@ namespace Albelia.PartPlatform.Client
                 m_UserActivateBrandTable.Columns.Add("m_is_owner", typeof(bool));				// 是否拥有者厂牌
                 m_UserActivateBrandTable.Columns.Add("m_is_custom", typeof(bool));				// 是否为自定厂牌
                 m_UserActivateBrandTable.Columns.Add("m_is_calculatebylocal", typeof(bool));     // 是否本地计算价格
+                m_UserActivateBrandTable.Columns.Add("m_display_detail", typeof(string));
 
                 // The primary key is needed by Rows.Find, Rows.Contains and key matching in Merge.
                 SetPrimaryKey(m_UserActivateBrandTable, new string[] { "m_brand_id" });
@@ -205,6 +206,7 @@ namespace Albelia.PartPlatform.Client
                 if (m_UserActivateBrandTable == null ||
                     m_UserActivateBrandTable.Rows.Count == 0)
                 {
+                    CreateUserBrandTableSchema();
                     CreateCustomBrand();
                 }
                 else
@@ -402,7 +404,7 @@ namespace Albelia.PartPlatform.Client
             // 将有效数据厂牌过滤掉
             if (m_UserActivateBrandTable != null)
             {
-                foreach (DataRow row in m_UserActivateBrandTable.Rows)
+                foreach (DataRow row in m_UserActivateBrandTable.Select())
                 {
                     v_BrandID = row["m_brand_id"].ToString();
                     // IsPrivateBrand and IsOwnerBrand look up the private and owner brands on
@@ -729,6 +731,10 @@ namespace Albelia.PartPlatform.Client
             Hashtable v_TmpBrandIDList = new Hashtable();
 
             m_DownloadedBrand.Clear();
+            lock (m_CancelObj)
+            {
+                m_IsCancel = false;
+            }
             m_BrandIDList.Clear();
             m_TotalBrandTableCount = 0;
             //加载该客户端的厂牌数据
@@ -1037,9 +1043,8 @@ namespace Albelia.PartPlatform.Client
             // starting another brand.
             lock (m_CancelObj)
             {
-                // Only this method writes the flag, so once set it stays set for the life of the
-                // instance. Any later download through this instance ends at the check in
-                // DownloadBrand.
+                // Once set, the flag stays set until DoExecute starts a new run. Any later
+                // download in this run ends at the check in DownloadBrand.
                 this.m_IsCancel = true;
             }
 
