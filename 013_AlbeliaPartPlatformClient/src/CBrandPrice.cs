@@ -244,11 +244,11 @@ namespace Albelia.PartPlatform.Client
         }
 
         /// <summary>
-        /// This does not trigger InitManager, so a manager property must have been read first or
-        /// m_ComponentPriceManager is still null.
+        /// This triggers InitManager first, so it works even if no manager property has been read.
         /// </summary>
         public void ResetComponentPrice(byte[] AData)
         {
+            InitManager(m_SysConfigRole, m_BrandInfoManager, m_BrandID);
             m_ComponentPriceManager.ResetComponentPirce(AData);
         }
 
