@@ -35,7 +35,8 @@ namespace Albelia.PartPlatform.Client
         {
             CCommonOperation.mthCustomConvert("登录", m_SysConfigRole.LanguageType);
             // Login passes m_BrandID to the manager it creates.
-            this.m_BrandID = "56d53f7c-5b39-4ebf-b30f-3185c1d3c9b4";
+            if (string.IsNullOrEmpty(this.m_BrandID))
+                this.m_BrandID = "56d53f7c-5b39-4ebf-b30f-3185c1d3c9b4";
         }
 
         private string m_BrandID = string.Empty;
