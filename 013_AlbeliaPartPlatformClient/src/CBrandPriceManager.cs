@@ -382,6 +382,7 @@ namespace Albelia.PartPlatform.Client
         {
             // Checks m_BrandID, which InitManager and OpenDefaultBrand keep in step, rather than
             // the current brand.
+            InitManager(m_SysConfigRole);
             return m_BrandInfoManager.IsOwnerBrand(m_BrandID);
         }
         /// <summary>
@@ -485,6 +486,10 @@ namespace Albelia.PartPlatform.Client
                 if (vRemote != null)
                 {
                     CBrandPrice vBrandPrice;
+                    if (m_RemoteBrandManager == null)
+                    {
+                        m_RemoteBrandManager = new CRemoteBrandInfoManager(m_SysConfigRole);
+                    }
                     //调用远程webservice查询厂牌信息
                     ExDataTable vDataTable = m_RemoteBrandManager.QueryRemoteBrandList(vRemote);
                     if (vDataTable != null && vDataTable.Rows.Count > 0)
