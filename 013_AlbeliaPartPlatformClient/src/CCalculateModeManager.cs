@@ -247,9 +247,10 @@ namespace Albelia.PartPlatform.Client
                     this.UpdateID(data);
             }
 
-            // This runs whether or not the batch save succeeded, so local pending changes are
-            // cleared in both cases.
-            this.AcceptChanges();
+            // This runs only when the batch save succeeded, so local pending changes are
+            // kept otherwise.
+            if (Result)
+                this.AcceptChanges();
 
             return Result;
         }
