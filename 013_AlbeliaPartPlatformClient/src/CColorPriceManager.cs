@@ -102,9 +102,12 @@ namespace Albelia.PartPlatform.Client
                 Rt = m_Svc.BatchSave(Data);
             }
 
-            // Changes are accepted even when the server save returns false, so a failed batch is
-            // not sent again by the next call.
-            AcceptChanges();
+            // Changes are accepted only when the server save succeeds, so a failed batch is
+            // sent again by the next call.
+            if (Rt)
+            {
+                AcceptChanges();
+            }
             return Rt;
         }
 
@@ -122,6 +125,7 @@ namespace Albelia.PartPlatform.Client
                 table.Vdata = data;
 
                 long id;
+                List<long> addedIds = new List<long>();
                 foreach (DataRow dr in table.Rows)
                 {
                     id = ExConvert.ToInt64(dr["m_id"]);
@@ -134,6 +138,7 @@ namespace Albelia.PartPlatform.Client
                         this.NewItem(obj);
                         obj.RowToObject(dr);
                         this.AddItem(obj);
+                        addedIds.Add(id);
                     }
 
                     list.Add(obj);
@@ -141,7 +146,14 @@ namespace Albelia.PartPlatform.Client
 
                 // The newly added rows are accepted here, so the next BatchSave does not count
                 // them as changes to save.
-                this.AcceptChanges();
+                foreach (long addedId in addedIds)
+                {
+                    DataRow addedRow = m_DataTable.Rows.Find(addedId);
+                    if (addedRow != null)
+                    {
+                        addedRow.AcceptChanges();
+                    }
+                }
             }
 
             return list;
