@@ -249,13 +249,14 @@ namespace Albelia.PartPlatform.Client
         private byte[] GetColorSortListFromDB(string AParentSortID)
         {
             var vBrandDBInfo = GetBrandDBInfo();
-            // This always opens Access, whatever DBMSID the brand config holds.
-            IDataAccess DataSvc = new AccessDataAccess(vBrandDBInfo, m_HelperContainer);
+            // OtherDB opens Access; any other DBMSID uses the SQL data access.
+            IDataAccess DataSvc = vBrandDBInfo.DBMSID == EDatabaseName.OtherDB ? (IDataAccess)new AccessDataAccess(vBrandDBInfo, m_HelperContainer) : new SQLDataAccess(vBrandDBInfo, m_HelperContainer);
 
             byte[] vBuff = null;
 
             // Siblings come back in m_minorIndex order.
-            string vSqlText = "select *,(select count(1)  from T_Model_MaterialColorSort as t1 INNER JOIN  T_Model_MaterialColorSort as t2 on t1.m_sort_id = t2.m_parentsort_id) as m_children_count from T_Model_MaterialColorSort where (m_brand_id = ?)  and (m_parentsort_id = ?) order by m_minorIndex asc";
+            string vSqlText = "select *,(select count(1)  from T_Model_MaterialColorSort as t2 where t2.m_parentsort_id = t1.m_sort_id) as m_children_count from T_Model_MaterialColorSort as t1 where (t1.m_brand_id = ?)  and (t1.m_parentsort_id = ?) order by t1.m_minorIndex asc";
+            CCommonOperation.TransactSQLString(ref vSqlText);
             IDataParameter[] paras = null;
             // Parameters bind by position to the two ? marks: brand ID first, then parent sort ID.
             DataSvc.CreateDBParameters(2, out paras);
@@ -544,7 +545,7 @@ namespace Albelia.PartPlatform.Client
         private byte[] GetListFromDB(string ASortID)
         {
             var vBrandDBInfo = GetBrandDBInfo();
-            IDataAccess DataSvc = new AccessDataAccess(vBrandDBInfo, m_HelperContainer);
+            IDataAccess DataSvc = vBrandDBInfo.DBMSID == EDatabaseName.OtherDB ? (IDataAccess)new AccessDataAccess(vBrandDBInfo, m_HelperContainer) : new SQLDataAccess(vBrandDBInfo, m_HelperContainer);
 
             byte[] vBuff = null;
 
@@ -577,7 +578,7 @@ namespace Albelia.PartPlatform.Client
         private byte[] LoadColorFromDB(string ABrandID)
         {
             var vBrandDBInfo = GetBrandDBInfo();
-            IDataAccess DataSvc = new AccessDataAccess(vBrandDBInfo, m_HelperContainer);
+            IDataAccess DataSvc = vBrandDBInfo.DBMSID == EDatabaseName.OtherDB ? (IDataAccess)new AccessDataAccess(vBrandDBInfo, m_HelperContainer) : new SQLDataAccess(vBrandDBInfo, m_HelperContainer);
 
             byte[] vBuff = null;
 
