@@ -187,9 +187,12 @@ namespace Albelia.PartPlatform.Client
         public bool ReplaceStatItem(IStatItem AOldStatItem, IStatItem ANewStatItem)
         {
             CStatItem wOldStatItem = (CStatItem)AOldStatItem;
-            bool rs = m_Manager.RemoveStatItem(this.ComponentCode, AOldStatItem.ID);
-            if (rs &&
-                 m_Manager.AddStatItem(this.ComponentCode, ANewStatItem.Sort.ID, ANewStatItem.ID))
+            bool wRemoved = m_Manager.RemoveStatItem(this.ComponentCode, AOldStatItem.ID);
+            bool rs = wRemoved &&
+                 m_Manager.AddStatItem(this.ComponentCode, ANewStatItem.Sort.ID, ANewStatItem.ID);
+            if (wRemoved && !rs)
+                this.QueryStatItemList();
+            if (rs)
             {
                 int wIndex = m_ItemList.IndexOf(wOldStatItem);
                 if (wIndex >= 0)
@@ -827,7 +830,7 @@ namespace Albelia.PartPlatform.Client
                 for (int wIndex = 0; wIndex < ATable.Rows.Count; wIndex++)
                 {
                     wRow = ATable.Rows[wIndex];
-                    if ((ExConvert.ToDouble(wRow["m_d1"]) == 0) && (ExConvert.ToDouble(wRow["m_d1"]) == 0) &&
+                    if ((ExConvert.ToDouble(wRow["m_d1"]) == 0) && (ExConvert.ToDouble(wRow["m_d3"]) == 0) &&
                         (ExConvert.ToDouble(wRow["m_d2"]) == 0))
                     {
                         wDelete.Add(wRow);
