@@ -355,7 +355,10 @@ namespace Albelia.PartPlatform.Client
                 }
             }
 
-            AcceptChanges();
+            if (rtn_V)
+            {
+                AcceptChanges();
+            }
             return rtn_V;
         }
 
@@ -870,7 +873,7 @@ namespace Albelia.PartPlatform.Client
 
                         // Adds a prefix match on the field chosen by the search key, within the
                         // page's RID range.
-                        m_DataTable.DefaultView.RowFilter = string.Format("({0} >= {1}) and ({2} <= {3}) and ({4} like '{5}%')", "m_rid", S.FirstRID, "m_rid", S.LastRID, iFieldName, m_SearchCondition.Value);
+                        m_DataTable.DefaultView.RowFilter = string.Format("({0} >= {1}) and ({2} <= {3}) and ({4} like '{5}%')", "m_rid", S.FirstRID, "m_rid", S.LastRID, iFieldName, (m_SearchCondition.Value ?? string.Empty).Replace("'", "''"));
                     }
 
                     CComponentPrice Obj;
