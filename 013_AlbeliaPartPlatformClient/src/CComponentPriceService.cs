@@ -349,7 +349,7 @@ namespace Albelia.PartPlatform.Client
                 }
                 finally
                 {
-                    TransactSysData(QueryObjectType, LSysData);
+                    TransactSysData(ManagerObjectType, LSysData);
                 }
             }
             return Result;
