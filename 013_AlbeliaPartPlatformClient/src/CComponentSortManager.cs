@@ -201,9 +201,9 @@ namespace Albelia.PartPlatform.Client
         {
             if (!m_IsLoaded)
             {
-                // Only the base items are cleared here; Refresh clears m_RootList before calling
-                // Load.
+                // The base items and m_RootList are both cleared here before reloading.
                 base.Clear();
+                m_RootList.Clear();
                 ExDataTable lDataTable = m_Svc.Load();
                 if (lDataTable != null)
                 {
