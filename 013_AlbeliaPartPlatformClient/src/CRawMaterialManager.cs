@@ -196,7 +196,10 @@ namespace Albelia.PartPlatform.Client
                     UpdateID(lData);
                 }
             }
-            AcceptChanges();
+            if (Result)
+            {
+                AcceptChanges();
+            }
             return Result;
         }
 
