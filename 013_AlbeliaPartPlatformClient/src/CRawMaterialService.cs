@@ -174,7 +174,7 @@ namespace Albelia.PartPlatform.Client
                 byte[] LSysData = this.GetSysData(QueryObjectType);
                 try
                 {
-                    LData = LSvr.Load(m_BrandID, ref LSysData);
+                    LData = LSvr.Load(ABrnadID, ref LSysData);
                 }
                 finally
                 {
