@@ -143,8 +143,9 @@ namespace Albelia.PartPlatform.Client
                     this.UpdateID(data);
             }
 
-            // Changes are accepted even when the batch save fails.
-            AcceptChanges();
+            // Changes are accepted only when the batch save succeeds.
+            if (Result)
+                AcceptChanges();
 
             return Result;
         }
