@@ -165,6 +165,8 @@ namespace Albelia.PartPlatform.Client
             bool lResult = m_StatItemManager.Add(AItem);
             if (lResult)
             {
+                // An item from Create is already in the local list; it is taken out first so it is held once.
+                m_ItemList.Remove((CStatItem)AItem);
                 m_ItemList.Add((CStatItem)AItem);
             }
             return lResult;
