@@ -335,8 +335,11 @@ namespace Albelia.PartPlatform.Client
                     }
                 }
             }
-            AcceptChanges();
-            m_ItemManager.SaveSuccessCallBack();
+            if (lResult)
+            {
+                AcceptChanges();
+                m_ItemManager.SaveSuccessCallBack();
+            }
             // Each sort is reset so its item list is fetched again from the item manager on next
             // access.
             foreach (CStatSort item in this)
