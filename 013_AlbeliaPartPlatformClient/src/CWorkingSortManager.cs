@@ -150,7 +150,10 @@ namespace Albelia.PartPlatform.Client
                     UpdateID(ldata);
                 }
             }
-            this.AcceptChanges();
+            if (lResult)
+            {
+                this.AcceptChanges();
+            }
             return lResult;
         }
 
