@@ -283,7 +283,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP
             {
                 IDataParameterList mTempParams = null;
                 IExDataParameter mOrganParameter=AParams.Find(CReportParamName.OrganCode);
-                string mOrganCode = ExConvert.ToString(mOrganParameter.Value);
+                string mOrganCode = mOrganParameter != null ? ExConvert.ToString(mOrganParameter.Value) : string.Empty;
 
                 mSqlList = mConfigHelper.GetMasterSQL(AReportID, ARightObjectKey, out mTempParams);
                 if (mSqlList != null && mSqlList.Count > 0)
