@@ -246,8 +246,12 @@ namespace Albelia.PartPlatform.Common
         /// <returns>品牌列表</returns>
         public List<string> GetBrandList()
         { 
-            DataTable dtbBrand = m_ProductCatalogDataSet.Tables["T_ProductCatalog"];
             List<string> lstResult = new List<string>();
+            if (m_ProductCatalogDataSet == null)
+            {
+                return lstResult;
+            }
+            DataTable dtbBrand = m_ProductCatalogDataSet.Tables["T_ProductCatalog"];
             
             dtbBrand.DefaultView.Sort = "m_brand_id asc";
             // Rows are walked in table order, so the list keeps first-appearance order. The

@@ -62,7 +62,7 @@ namespace Albelia.PartPlatform.Common
 
         public static List<string> GetBrandList()
         {
-            return s_instance.GetBrandList();
+            return GetInstance().GetBrandList();
         }
     }
 }
