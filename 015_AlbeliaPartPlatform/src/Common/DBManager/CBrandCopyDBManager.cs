@@ -102,7 +102,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                         m_ErrorManager.ClearAllError(ref m_ErrorObj);
                         StringBuilder sbSqlText = new StringBuilder();
                         DataSvc.BeginTrans(ref m_ErrorObj);
-                        if (m_ErrorObj.IsOK)
+                        result = m_ErrorObj.IsOK;
+                        if (result)
                         {
                             foreach (DataRow row in filterSchemaTable.Rows)
                             {
@@ -196,6 +197,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                     }
                     catch (Exception ex)
                     {
+                        result = false;
+                        RollBack(null, ref m_ErrorObj);
                         ErrorTransact(ex, ref m_ErrorObj);
                     }
                 }
