@@ -332,8 +332,9 @@ namespace Albelia.PartPlatform.Common.DBManager
                                        " T_Model_MaterialColorSort as t2 " +
                                        "on t1.m_sort_id = t2.m_parentsort_id " +
                                        " where ((t1.m_rec_state is null) or (t1.m_rec_state <> 1)) and ((t2.m_rec_state is null) or (t2.m_rec_state <> 1))" +
+                                       " and (t1.m_sort_id = t0.m_sort_id) and (t1.m_brand_id = t0.m_brand_id) and (t2.m_brand_id = t0.m_brand_id)" +
                                        ") as m_children_count " +
-                 "from T_Model_MaterialColorSort " +
+                 "from T_Model_MaterialColorSort as t0 " +
                  "where (m_brand_id = ?) " +
                  " and (m_parentsort_id = ?) ";
 
@@ -507,6 +508,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 // Each row is checked, written and committed in its own transaction. An exception
                 // on a later row therefore leaves the earlier rows committed, and the catch below
                 // cancels only the open one.
+                bool AllRowsStored = true;
                 foreach (DataRow ADataRow in AMateiralColorSortDataTable.Rows)
                 {
                     IDataParameter[] AColorSortparams = null;
@@ -534,11 +536,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (m_ErrorObj.IsOK == false)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
@@ -558,21 +562,24 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (m_ErrorObj.IsOK == false)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
                     }
+                    else
+                        AllRowsStored = false;
                 }
 
-                // This is reached whenever no exception escaped the loop. Rows skipped because
-                // BeginTrans failed, or whose insert or update was cancelled, still leave the
-                // result true, and only the last state is kept in m_ErrorObj.
-                Result = true;
+                // This is reached whenever no exception escaped the loop. The result is true only
+                // if every row was stored, and only the last state is kept in m_ErrorObj.
+                Result = AllRowsStored;
             }
             catch (Exception ex)
             {
