@@ -167,7 +167,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         v_ConditionValue[1].Value = ASortItem.ID;
 
                         //如果删除失败
-                        if (m_PartDefineServ.TradDeleteAllData(ASortItem.BrandID, ASortItem.ID, ref AErrorObj) == false)
+                        if (m_PartDefineServ.TradDeleteAllData(m_BrandID, ASortItem.ID, ref AErrorObj) == false)
                         {
                             RollBack(null, ref AErrorObj);
                         }
@@ -380,6 +380,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                            " T_Model_PartDefineSort as t2 on (t1.m_sort_id = t2.m_parentsort_id)" + 
                                                                   " and ((t1.m_rec_state is null) or (t1.m_rec_state <> 1)) " + 
                                                                   " and ((t2.m_rec_state is null) or (t2.m_rec_state <> 1))" +
+                                           " where (t1.m_sort_id = T_Model_PartDefineSort.m_sort_id) and (t1.m_brand_id = T_Model_PartDefineSort.m_brand_id) and (t2.m_brand_id = t1.m_brand_id)" +
                                            ") as m_children_count " +
                                            " from T_Model_PartDefineSort " +
                                            " where (m_brand_id = ?) " +
@@ -397,6 +398,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                            " T_Model_PartDefineSort as t2 on (t1.m_sort_id = t2.m_parentsort_id)" + 
                                                                   " and ((t1.m_rec_state is null) or (t1.m_rec_state <> 1)) " + 
                                                                   " and ((t2.m_rec_state is null) or (t2.m_rec_state <> 1))" +
+                                           " where (t1.m_sort_id = T_Model_PartDefineSort.m_sort_id) and (t1.m_brand_id = T_Model_PartDefineSort.m_brand_id) and (t2.m_brand_id = t1.m_brand_id)" +
                                            ") as m_children_count " +
                                            " from T_Model_PartDefineSort "+
                                            " where (m_brand_id = ?) " +
