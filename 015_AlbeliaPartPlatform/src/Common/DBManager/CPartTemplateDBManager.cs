@@ -66,7 +66,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 // of its own input.
                 AData = null;
 
-                ExDataTable lOutTable;
+                ExDataTable lOutTable = null;
 
                 using (DataSvc)
                 {
@@ -123,7 +123,10 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                                     // Built only after a successful commit, so the ID table never
                                     // names a row that was rolled back.
-                                    lOutTable = GetNewIDSchema("NewIDFieldDefine");
+                                    if (lOutTable == null)
+                                    {
+                                        lOutTable = GetNewIDSchema("NewIDFieldDefine");
+                                    }
                                     DataRow lNewIDRow = lOutTable.NewRow();
                                     // The client's own m_rid lets the caller match each returned
                                     // ID to the row it sent.
