@@ -482,7 +482,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 //SQL
                 string oWhereSQL = string.Format("{0} = '{1}' ",
                 Albelia.PartPlatform.Common.Entity.CProductCatalogEntity.Fields.m_brand_id,
-                EscapeFilterValue(m_BrandID));
+                EscapeFilterValue(ABrandID));
 
                 System.Data.DataTable oTable = null;
 
