@@ -123,6 +123,8 @@ namespace Albelia.PartPlatform.Services
                                 string aBrandID;
                                 ExDataTable aEnableTable;
 
+                                m_SchemaDataSet.Tables.Clear();
+
                                 //检查到品牌有更新。
                                 foreach (DataRow aRow in aClientBrandVersion.Rows)
                                 {
@@ -166,7 +168,17 @@ namespace Albelia.PartPlatform.Services
 
                                     WriteErrorLog("GetUpdateAmount:price 3");
 
-                                    TransactClientRequestTable(aBrandID, ref m_SchemaDataSet, ref aRequestTable, ref aEnableTable);
+                                    ExDataSet aBrandSchemaDataSet = null;
+                                    TransactClientRequestTable(aBrandID, ref aBrandSchemaDataSet, ref aRequestTable, ref aEnableTable);
+                                    while ((aBrandSchemaDataSet != null) && (aBrandSchemaDataSet.Tables.Count > 0))
+                                    {
+                                        DataTable aBrandSchemaTable = aBrandSchemaDataSet.Tables[0];
+                                        aBrandSchemaDataSet.Tables.RemoveAt(0);
+                                        if (m_SchemaDataSet.Tables.Contains(aBrandSchemaTable.TableName) == false)
+                                        {
+                                            m_SchemaDataSet.Tables.Add(aBrandSchemaTable);
+                                        }
+                                    }
 
                                     #endregion
                                 }
@@ -379,9 +391,9 @@ namespace Albelia.PartPlatform.Services
             {
                 ASchemaDataSet = new ExDataSet();
             }
-            // The schema set is emptied on every call. In GetUpdateAmount's brand loop,
-            // m_SchemaDataSet therefore ends up holding only the last brand's schemas when it is
-            // attached as "SchemaInfo".
+            // The schema set is emptied on every call. GetUpdateAmount's brand loop therefore
+            // passes a separate set per brand and gathers its tables into m_SchemaDataSet before
+            // it is attached as "SchemaInfo".
             ASchemaDataSet.Tables.Clear();
 
             #region   分析表架构
@@ -478,10 +490,14 @@ namespace Albelia.PartPlatform.Services
                     aTotalAmount = ExConvert.ToInt64(aRow[TDataRequestTableField.TotalAmount]);
                     if (aTotalAmount > 0)
                     {
-                        // Each table with rows replaces aResultTable, so the returned bytes hold
-                        // only the last such table's batch. The request rows of all tables still
-                        // carry their updated counts.
+                        // The returned bytes hold one table's batch, so the loop stops at the
+                        // first table that delivers rows and later tables are left for the next
+                        // request.
                         aResultTable = GetSpecifityTableData(ABrandID, aRow);
+                        if (aResultTable != null)
+                        {
+                            break;
+                        }
                     }
                 }
 
