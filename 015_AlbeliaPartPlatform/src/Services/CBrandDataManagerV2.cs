@@ -721,7 +721,7 @@ namespace Albelia.PartPlatform.Services
 
         /// <summary>
         /// Sets TotalAmount to the number of rows whose version lies in (LastRowVersion,
-        /// ProviderMaxRowVersion]. When LastRowVersion is 0, the upper bound is computed first and
+        /// ProviderMaxRowVersion]. When LastRowVersion or ProviderMaxRowVersion is 0, the upper bound is computed first and
         /// stored in the row, so later batches use the same bound even as new rows arrive. Example:
         /// last 0 and a computed max of 900 means every row with a version from 1 to 900 is
         /// counted. If the schema is missing or the name fails IsValidTableName, TotalAmount is
@@ -733,9 +733,9 @@ namespace Albelia.PartPlatform.Services
             long lastVersion = ExConvert.ToInt64(ARow[TDataRequestTableField.LastRowVersion]);
             long maxVersion = ExConvert.ToInt64(ARow[TDataRequestTableField.ProviderMaxRowVersion]);
 
-            if (lastVersion == 0)
+            if (lastVersion == 0 || maxVersion == 0)
             {
-                // A fresh bound is computed for a first sync.
+                // A fresh bound is computed for a first sync or when no bound was supplied.
                 maxVersion = GetMaxRowversion(ABrandID, tableName);
 
                 // Stored so later batches reuse the same bound.
@@ -1655,7 +1655,7 @@ namespace Albelia.PartPlatform.Services
                 {   //表名是否有效
                     // m_component_code is returned as m_code, and an m_row_version column is
                     // derived from m_time, so the rows carry the T_Brand_Res column names.
-                    string Sql = string.Format("select top {0} m_rid, m_brand_id,m_calculate_mode_id,m_component_code as m_code,m_name,m_time,(m_time + 0) as m_row_version,m_rec_state from {1}  where (m_time > ?) and (m_brand_id = ?) and (m_iskey = 1)",
+                    string Sql = string.Format("select top {0} m_rid, m_brand_id,m_calculate_mode_id,m_component_code as m_code,m_name,m_time,(m_time + 0) as m_row_version,m_rec_state from {1}  where (m_time > ?) and (m_brand_id = ?) and (m_iskey = 1) order by m_time asc",
                     amount.ToString(),
                     "T_Price_ComponentPrice");
 
