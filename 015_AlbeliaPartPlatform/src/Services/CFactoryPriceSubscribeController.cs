@@ -175,8 +175,6 @@ namespace Albelia.PartPlatform.Services
             IDataParameterList identifyList = CDataParameterList.SetData(AParamData);
             if (identifyList != null)
             {
-                IExDataParameter paramlItem = identifyList.Find("BrandID");
-                string sBrandID = ExConvert.ToString(paramlItem.Value);
                 ExecCommit(AData, ref ARequestTableData, ref ASysData);
             }
         }
