@@ -368,14 +368,18 @@ namespace Albelia.PartPlatform.Services
             string sqlText = string.Empty;
             ExDataTable schemaTable = null;
             DataSvc.GetSpecifyTableSchemaInfo("T_Base_Sequence", out schemaTable);
+            bool hasRowVersion = IsExistsRowversion(schemaTable);
             // m_sync_id and m_row_version are taken out of the column list before the select is
-            // built.
+            // built; m_row_version is selected again below so the last version can be read.
             FilterSyncField(schemaTable);
-            IsExistsRowversion(schemaTable);
 
             if ((schemaTable != null) && (schemaTable.Rows.Count > 0))
             {
                 string fields = GetFieldNameList(schemaTable);
+                if (hasRowVersion)
+                {
+                    fields = string.Format("{0}, {1}", fields, "m_row_version");
+                }
                 //m_entityID,80为字典的起始条码，85为报价单的结束条码， 86为汽车名录的结束条码
                 sqlText = string.Format("select {0} from {1} where ({2} > 79) and ({3} < 86) ", fields, "T_Base_Sequence", "m_entityID", "m_entityID");
 
@@ -391,7 +395,14 @@ namespace Albelia.PartPlatform.Services
                         int recordAmount = result.Rows.Count;
 
                         ARow[TDataRequestTableField.Amount] = recordAmount;
-                        ARow[TDataRequestTableField.LastRowVersion] = result.Rows[recordAmount - 1]["m_row_version"];
+                        if (result.Columns.Contains("m_row_version"))
+                        {
+                            ARow[TDataRequestTableField.LastRowVersion] = result.Rows[recordAmount - 1]["m_row_version"];
+                        }
+                        if (hasRowVersion)
+                        {
+                            result.Columns.Remove("m_row_version");
+                        }
                     }
                     ARow.AcceptChanges();
                 }
@@ -422,9 +433,6 @@ namespace Albelia.PartPlatform.Services
             string sqlText = string.Empty;
             ExDataTable schemaTable = null;
             DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable);
-            // Sync columns are removed only from the select list; the version column still drives
-            // the where and order clauses.
-            FilterSyncField(schemaTable);
             string rowverColumnName = string.Empty;
 
                 if (IsExistsRowversion(schemaTable))
@@ -436,9 +444,17 @@ namespace Albelia.PartPlatform.Services
                     rowverColumnName = "m_time";
                 }
 
+            // Sync columns are removed only from the select list; the version column still drives
+            // the where and order clauses.
+            FilterSyncField(schemaTable);
+
             if ((schemaTable != null) && (schemaTable.Rows.Count > 0))
             {
                 string fields = GetFieldNameList(schemaTable);
+                if (rowverColumnName == "m_row_version")
+                {
+                    fields = string.Format("{0}, {1}", fields, rowverColumnName);
+                }
                 string sqlExpress = string.Empty;
                 List<IDataParameter> paramList = null;
 
@@ -488,6 +504,10 @@ namespace Albelia.PartPlatform.Services
                         // that version becomes the next LastRowVersion. Amount shrinks to the
                         // number of rows actually returned.
                         ARow[TDataRequestTableField.LastRowVersion] = result.Rows[recordAmount - 1]["m_row_version"];
+                        if (rowverColumnName == "m_row_version")
+                        {
+                            result.Columns.Remove(rowverColumnName);
+                        }
                     }
                     ARow.AcceptChanges();
                 }
