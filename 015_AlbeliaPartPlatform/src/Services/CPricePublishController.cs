@@ -386,6 +386,7 @@ namespace Albelia.PartPlatform.Services
                         // Disposes the manager when this block ends.
                         using (l_BPMgr)
                         {
+                            m_PricePublishManager = null;
                             IDataParameterList l_ParamList = CDataParameterList.SetData(AParamData);
                             IExDataParameter l_Param = l_ParamList.Find("BrandID");
                             // Without a BrandID parameter, nothing is fetched: the result stays
@@ -431,6 +432,7 @@ namespace Albelia.PartPlatform.Services
                     {
                         using (l_BPMgr)
                         {
+                            m_PricePublishManager = null;
                             IDataParameterList l_ParamList = CDataParameterList.SetData(AParamData);
                             IExDataParameter l_Param = l_ParamList.Find("BrandID");
                             if (l_Param != null)
