@@ -1,4 +1,5 @@
 using System.Data;
+using System.Collections.Generic;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using quaveTia.Common.Services;
@@ -138,6 +139,7 @@ namespace Albelia.PartPlatform.Services
             ExDataTable vTable = null;
             string vOldID = null;
             string vNewID = null;
+            List<DataRow> vRemapped = new List<DataRow>();
 
             foreach (DataRow vRow in ABrandTable.Rows)
             {
@@ -155,8 +157,12 @@ namespace Albelia.PartPlatform.Services
                 else
                 {
                     vResult = InsertTableData(ABrandTable, vRow);
-                    vSql = "Select Max(m_ID) AS m_ID from T_Manufacturer";
-                    if (DataSvc.GetDataTable(vSql, ref vTable, null) > 0)
+                    if (!vResult) return false;
+                    vSql = "Select Top 1 m_ID from T_Manufacturer where m_Name = ? Order By m_ID Desc";
+                    vParams = null;
+                    DataSvc.CreateDBParameters(1, out vParams);
+                    vParams[0].Value = vRow["m_Name"].ToString();
+                    if (DataSvc.GetDataTable(vSql, ref vTable, vParams) > 0)
                     {
                         vNewID = vTable.Rows[0]["m_ID"].ToString();
                     }
@@ -168,7 +174,9 @@ namespace Albelia.PartPlatform.Services
                     DataRow[] vRows = AGoodsTable.Select(vFilter);
                     foreach (DataRow vRow1 in vRows)
                     {
+                        if (vRemapped.Contains(vRow1)) continue;
                         vRow1["m_ManufacturerID"] = vNewID;
+                        vRemapped.Add(vRow1);
                     }
                 }
             }
@@ -181,6 +189,7 @@ namespace Albelia.PartPlatform.Services
             ExDataTable vTable = null;
             string vOldID = null;
             string vNewID = null;
+            List<DataRow> vRemapped = new List<DataRow>();
 
             foreach (DataRow vRow in AGoodsSortTable.Rows)
             {
@@ -198,8 +207,12 @@ namespace Albelia.PartPlatform.Services
                 else
                 {
                     vResult = InsertTableData(AGoodsSortTable, vRow);
-                    vSql = "Select Max(m_ID) AS m_ID from T_GoodsSort";
-                    if (DataSvc.GetDataTable(vSql, ref vTable, null) > 0)
+                    if (!vResult) return false;
+                    vSql = "Select Top 1 m_ID from T_GoodsSort where m_Name = ? Order By m_ID Desc";
+                    vParams = null;
+                    DataSvc.CreateDBParameters(1, out vParams);
+                    vParams[0].Value = vRow["m_Name"];
+                    if (DataSvc.GetDataTable(vSql, ref vTable, vParams) > 0)
                     {
                         vNewID = vTable.Rows[0]["m_ID"].ToString();
                     }
@@ -211,7 +224,9 @@ namespace Albelia.PartPlatform.Services
                     DataRow[] vRows = AGoodsTable.Select(vFilter);
                     foreach (DataRow vRow1 in vRows)
                     {
+                        if (vRemapped.Contains(vRow1)) continue;
                         vRow1["m_SortID"] = vNewID;
+                        vRemapped.Add(vRow1);
                     }
                 }
             }
