@@ -294,7 +294,7 @@ namespace quaveTia.Client.Common {
         protected string EncryStringByMD5(string ASource, EncodeMode AEncodeMode)
         {
             string result = "";
-            result = m_SecuritySvc.EncryStringByMD5(ASource, EncodeMode.EM_UTF8);
+            result = m_SecuritySvc.EncryStringByMD5(ASource, AEncodeMode);
             return result;
         }
 
@@ -362,7 +362,7 @@ namespace quaveTia.Client.Common {
         protected bool AddAppSetNode(string AKey, string AValue, string AFileName)
         {
             bool result = false;
-            ConfigurationManagerHelper.AddAppSetNode(AKey, AValue, AFileName);            
+            result = ConfigurationManagerHelper.AddAppSetNode(AKey, AValue, AFileName);            
             return result;
         }
 
@@ -624,10 +624,10 @@ namespace quaveTia.Client.Common {
 
                                     BaseTreeNode tempNode = (BaseTreeNode)CreateNode(this.m_ManagerContainer, tempNodeItem);
 
-                                    // The node is registered as a root before its subtree is
-                                    // built. All subtrees are complete before AddRange puts the
-                                    // batch into the control.
-                                    this.m_VirtualRoot.Add(tempNode);
+                                    // Without a parent, the node is registered as a root before
+                                    // its subtree is built. All subtrees are complete before
+                                    // AddRange puts the batch into the control.
+                                    if (AParentNode == null) this.m_VirtualRoot.Add(tempNode);
                                     BuildChildNode(tempNode);
 
                                     tempNodes[i] = tempNode;
@@ -643,11 +643,12 @@ namespace quaveTia.Client.Common {
                                     BaseTreeNode tempNode = (BaseTreeNode)CreateNode(this.m_ManagerContainer, NodeItem);
 
                                     tempNodes[i] = tempNode;
-                                    this.m_VirtualRoot.Add(tempNode);
+                                    if (AParentNode == null) this.m_VirtualRoot.Add(tempNode);
 
                                 }
                             }
-                            this.Nodes.AddRange(tempNodes);
+                            if (AParentNode != null) AParentNode.Nodes.AddRange(tempNodes);
+                            else this.Nodes.AddRange(tempNodes);
                             // The result is true once any manager has produced roots; managers
                             // with no roots do not reset it.
                             result = true;
