@@ -252,7 +252,7 @@ namespace quaveTia.Client.Common
         /// <returns>EncryStringByMD5</returns>
         protected string EncryStringByMD5(string ASource, EncodeMode AEncodeMode)
         {
-            string returnValue = m_SecuritySvc.EncryStringByMD5(ASource, EncodeMode.MD5);
+            string returnValue = m_SecuritySvc.EncryStringByMD5(ASource, AEncodeMode);
             return returnValue;
         }
         #endregion
@@ -318,7 +318,7 @@ namespace quaveTia.Client.Common
         protected bool AddAppSetNode(string AKey, string AValue, string AFileName)
         {
             bool returnValue = false;
-            ConfigurationManagerHelper.AddAppSetNode(AKey, AValue, AFileName);
+            returnValue = ConfigurationManagerHelper.AddAppSetNode(AKey, AValue, AFileName);
             return returnValue;
         }
 
