@@ -395,12 +395,15 @@ namespace quaveTia.Client.Common
             {
                 RetValue = null;
                 // The row must match the platform and business type and have a UseCount equal to
-                // Min(UseCount). Only the first such row is used.
-                string vFindIDExpre = string.Format("({0} = Min({1})) and ({2} = {3}) and ({4} = {5})",
-                  SServerTableField.UseCount,
-                    SServerTableField.UseCount,
+                // the lowest UseCount among those rows. Only the first such row is used.
+                string vTypeFilter = string.Format("({0} = {1}) and ({2} = {3})",
                     SServerTableField.PlatformType, (int)APlatformType,
                     SServerTableField.ServerBizType, (int)AServerBiztype);
+                object vMinCount = m_ServerTable.Compute(string.Format("Min({0})", SServerTableField.UseCount), vTypeFilter);
+                string vFindIDExpre = string.Format("({0} = {1}) and {2}",
+                  SServerTableField.UseCount,
+                    (vMinCount == null || vMinCount is DBNull) ? -1 : Convert.ToInt32(vMinCount),
+                    vTypeFilter);
                 DataRow[] vFindRow = m_ServerTable.Select(vFindIDExpre);
                 if (vFindRow.Length > 0)
                 {
