@@ -19,7 +19,13 @@ namespace quaveTia.Client.Common
 		/// </summary>
 		public CClientPassportManager()
 		{
-			CreateSchema();
+			lock(m_Object)
+			{
+				if(m_PassportTable==null)
+				{
+					CreateSchema();
+				}
+			}
 		}
 		/// <summary>
 		/// 建立用户表的结构
