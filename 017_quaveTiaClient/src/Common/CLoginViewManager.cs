@@ -203,6 +203,10 @@ namespace quaveTia.Client.Common
                     if (AUserType == ESysUserType.LocalUser)
                     {
                         AUserInfo = m_SysConfigRole.UserAccountsManager.FindLocalUserInfo(ASysConfigRole.AppName);
+                        if (AUserInfo == null)
+                        {
+                            return false;
+                        }
                         AUserInfo.LoginName = LoginInfo.LoginName;
                         AUserInfo.Password = LoginInfo.Password;
                         AUserInfo.Verify_Code = LoginInfo.VerifyCode;
