@@ -454,10 +454,12 @@ namespace quaveTia.Client.Common
             lock (m_CancelObj)
             {
                 m_IsCancel = true;
-                if (m_CurrInitProc != null)
-                {
-                    NextInit();//下一步初始化
-                }
+            }
+            // 终止当前初始化过程；已注册的过程保留，再次 BeginInit 时从它重新开始
+            IInitProc lCurrInitProc = m_CurrInitProc;
+            if (lCurrInitProc != null)
+            {
+                lCurrInitProc.Cancel();
             }
         }
         private static readonly object m_CancelObj = new object();
