@@ -65,7 +65,7 @@ namespace quaveTia.Client.Common
             }
             else
             {
-                ConfigFilePath = GetConfigFilePath(AUserInfo.AppRole, AUserInfo.PlatformType);
+                ConfigFilePath = GetConfigFilePath(AUserInfo.AppRole, APlatformType);
             }
             // A missing file still returns a role, but no manager is registered or merged for it.
             if (File.Exists(ConfigFilePath))
@@ -73,9 +73,9 @@ namespace quaveTia.Client.Common
                 iAppConfigManager = new CClientAppConfigManager(AUserInfo.AppRole, ConfigFilePath, "AlbeliaAppSettings", "AlbeliaAppSettings\\RemoteObjectSettings\\Object", m_HelperContainer);
                 if (iAppConfigManager != null)
                 {
-                    iAppConfigManager.PlatformType = AUserInfo.PlatformType;
+                    iAppConfigManager.PlatformType = APlatformType;
                     iAppConfigManager.SysConfigRole = iSysConfigRole;
-                    AddConfigManager(AUserInfo.AppRole, iAppConfigManager, AUserInfo.PlatformType);
+                    AddConfigManager(AUserInfo.AppRole, iAppConfigManager, APlatformType);
                     CPublicConfingManager.MergeConfig(AUserInfo, iAppConfigManager);
                 }
             }                       
@@ -367,8 +367,8 @@ namespace quaveTia.Client.Common
                 if (AUserInfo.AppType == EAppType.Client)
                 {
                     // WinForm apps take the bin folder under the domain base directory. Other app
-                    // types take the bin path from the path manager with a separator added.
-                    BinPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin");
+                    // types take the bin path from the path manager. Both get a separator added.
+                    BinPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin") + "\\";
                 }
                 else
                 {
