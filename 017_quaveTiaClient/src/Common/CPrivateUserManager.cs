@@ -426,9 +426,9 @@ namespace quaveTia.Client.Common{
                                 AddRow(oCtrl);
                             }
                             ((CBaseUserInfo)oUserInfo).OrganCode = AOrganCode;
-                            oUserInfo.AccountCode = oUserInfo.AccountCode;
-                            oUserInfo.UserID = oUserInfo.UserID;
-                            oUserInfo.AppID = oUserInfo.AppID;
+                            oUserInfo.AccountCode = AAccountCode;
+                            oUserInfo.UserID = AUserID;
+                            oUserInfo.AppID = AAppID;
                             oUserInfo.PlatformType = EPlatformType.PlatformService;
                             oUserInfo.IsLogined = true;
                             oUserInfo.UserData = AUserData;
@@ -1202,9 +1202,9 @@ namespace quaveTia.Client.Common{
                     if (ALicensesInfo != null) {
                         oSet = ExDataSet.SetData(ALicensesInfo);
                         DataTable oTable = oSet.Tables["T_UserInfo"];
-                        if (oTable != null && oTable.Rows.Count > 0) {
-                            // Writes into the cached login-info row, so GetLoginInfo must have run
-                            // at least once before this point. After this, later GetLoginInfo
+                        if (oTable != null && oTable.Rows.Count > 0 && m_LoginInfoTable != null) {
+                            // Writes into the cached login-info row when GetLoginInfo has already
+                            // built it. After this, later GetLoginInfo
                             // calls send the account code, user id and app id the server returned.
                             DataRow oLoginRow = m_LoginInfoTable.Rows[0];
                             DataRow oUserInfo = oTable.Rows[0];
@@ -1231,7 +1231,7 @@ namespace quaveTia.Client.Common{
                     ExDataTable oPropertiesTable = null;
                     // The user config is attached as a property of the remote-service definition
                     // table when the licence has one. Otherwise it goes into a new, empty table.
-                    if (oSet.Tables.Contains(TRemoteServiceDefineV1.TableName)) {
+                    if (oSet != null && oSet.Tables.Contains(TRemoteServiceDefineV1.TableName)) {
                         oPropertiesTable = (ExDataTable)oSet.Tables[TRemoteServiceDefineV1.TableName];
                     } else {
                         oPropertiesTable = new ExDataTable();
