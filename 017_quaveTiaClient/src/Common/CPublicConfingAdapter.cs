@@ -104,8 +104,8 @@ namespace quaveTia.Client.Common
             {
                 if (remoteobj.ObjectType == ServiceComponentType.TcpChannel || remoteobj.ServiceType == EServiceType.Biz)
                 {
-                    if (!CCommonOperation.StringEquals(AType.Name, "ILocalUserLoginService") ||
-                        !CCommonOperation.StringEquals(AType.Name, "IRemoteManagerLoginService") ||
+                    if (!CCommonOperation.StringEquals(AType.Name, "ILocalUserLoginService") &&
+                        !CCommonOperation.StringEquals(AType.Name, "IRemoteManagerLoginService") &&
                         !CCommonOperation.StringEquals(AType.Name, "IAssociatorLoginService"))
                     {
                         if (remoteobj.ObjectType == ServiceComponentType.TcpChannel && remoteobj.ServiceType == EServiceType.Biz)
@@ -210,7 +210,10 @@ namespace quaveTia.Client.Common
                     if (!m_IsCancelLogin &&
                         LoginServer(ASysConfigRole, ESysUserType.LocalManager, ALoginEvent, out AUserInfo, out AUserData,false, out m_IsCancelLogin))
                     {
-                        tempRemoteObj = GetRemoteObjectConfig(ASysConfigRole, AType, ALoginEvent, out AUserInfo);
+                        if (GetRemoteObjectConfig(ASysConfigRole, AType) != null || CheckAssociatorIsLogin(ASysConfigRole, out AUserInfo))
+                        {
+                            tempRemoteObj = GetRemoteObjectConfig(ASysConfigRole, AType, ALoginEvent, out AUserInfo);
+                        }
                     }
                 }
             };
