@@ -154,7 +154,15 @@ namespace quaveTia.Client.Common
 
             // EndInvoke closes the BeginInvoke pair, and any exception the handler threw is
             // rethrown here on the pool thread.
-            d.EndInvoke(ar);
+            try
+            {
+                d.EndInvoke(ar);
+            }
+            catch (Exception E)
+            {
+                m_IsOutputLog = true;
+                ShowErrorMessage(E.Message);
+            }
         }
     }
 }
