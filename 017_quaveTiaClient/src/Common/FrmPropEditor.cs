@@ -532,10 +532,10 @@ namespace quaveTia.Client.Common
 						oDBInfo = oBizConfig.DBInfo;
 					}
 					m_CurrSetting.DBInfo = oDBInfo;
-					m_CurrSetting.DBType = oDBInfo.DBMSID;
 
 					if(oDBInfo != null)
 					{
+						m_CurrSetting.DBType = oDBInfo.DBMSID;
 						m_PropList.Cell(ARowIndex, 3).Text = CCommonOperation.LanguageConvert(oDBInfo.DBMSName);
 					}
 					else
@@ -555,7 +555,10 @@ namespace quaveTia.Client.Common
 				
 				if(!bIsLocalServer)
 				{
-					m_PropList.Cell(ARowIndex, 3).Text = CCommonOperation.LanguageConvert(oDBInfo.HostName);
+					if(oDBInfo != null)
+					{
+						m_PropList.Cell(ARowIndex, 3).Text = CCommonOperation.LanguageConvert(oDBInfo.HostName);
+					}
 				}
 				else
 				{
@@ -616,7 +619,11 @@ namespace quaveTia.Client.Common
 			{
 				oServerInfo = oAppConfig.RemoteAccountsServer;
 			}
-			m_CurrSetting.RemoteServerInfo = oServerInfo;
+			// The business rows keep the local accounts server here when they are built.
+			if(!m_TitleList.ContainsValue("LocalBizHostName"))
+			{
+				m_CurrSetting.RemoteServerInfo = oServerInfo;
+			}
 			if(oServerInfo != null)
 			{
 				m_PropList.Cell(ARowIndex, 3).Text = string.Format("{0}",oServerInfo.IP);					
@@ -1117,14 +1124,17 @@ namespace quaveTia.Client.Common
 				m_AppSettingManager.SaveDefaultRemoteAccountServer(oServerInfo,sUserConfigPath);				
 			}
 			// The running platform config gets the same IP, protocol and port, so the current
-			// session uses the new server. This needs a remote accounts server in one of the two
-			// app files.
-			IAppConfigManager iAppConfigManager = ((IClientConfigManager)m_SysConfigRole.PlatformConfigManager).GetPlatformConfig(m_SysConfigRole);
-			//로컬 계정.
-			CRemoteServerInfo  oLocalAccountServerInfo = iAppConfigManager.GetRemoteAccountsServer();
-			oLocalAccountServerInfo.IP      = oServerInfo.IP;
-			oLocalAccountServerInfo.Protocol = oServerInfo.Protocol;
-			oLocalAccountServerInfo.Port     = oServerInfo.Port;
+			// session uses the new server. This is done only when a remote accounts server exists
+			// in one of the two app files.
+			if(oServerInfo != null)
+			{
+				IAppConfigManager iAppConfigManager = ((IClientConfigManager)m_SysConfigRole.PlatformConfigManager).GetPlatformConfig(m_SysConfigRole);
+				//로컬 계정.
+				CRemoteServerInfo  oLocalAccountServerInfo = iAppConfigManager.GetRemoteAccountsServer();
+				oLocalAccountServerInfo.IP      = oServerInfo.IP;
+				oLocalAccountServerInfo.Protocol = oServerInfo.Protocol;
+				oLocalAccountServerInfo.Port     = oServerInfo.Port;
+			}
 			// The same host is also saved as the part config's remote accounts server in the
 			// per-user part file.
 			if(oUserPartConfig.RemoteAccountsServer != null)
@@ -1455,9 +1465,12 @@ namespace quaveTia.Client.Common
 			m_AppSettingManager.SaveBizType(oUserAppConfig,sUserBizPath);		
 			if(m_CurrSetting.IsLoginLocalService)
 			{
-				// In service login mode RemoteServerInfo must already be loaded, which happens
-				// while the grid is built.
-				m_CurrSetting.RemoteServerInfo.IP = m_CurrSetting.LocalHostName;
+				// In service login mode RemoteServerInfo is loaded while the grid is built; it is
+				// null when no local accounts server is configured.
+				if(m_CurrSetting.RemoteServerInfo != null)
+				{
+					m_CurrSetting.RemoteServerInfo.IP = m_CurrSetting.LocalHostName;
+				}
 
                 List<CRemoteServerInfo> oList = ((IServerList)m_SysConfigRole.AppRole).FindLocalLoginServer();
 
@@ -1471,7 +1484,10 @@ namespace quaveTia.Client.Common
 					m_SysConfigRole.AppRole.LocalServer = string.Format("{0}://{1}:{2}",oService.Protocol,oService.IP,oService.Port);
 				}
 
-				m_AppSettingManager.SaveServerSetting(sUserAppPath,m_CurrSetting.RemoteServerInfo);
+				if(m_CurrSetting.RemoteServerInfo != null)
+				{
+					m_AppSettingManager.SaveServerSetting(sUserAppPath,m_CurrSetting.RemoteServerInfo);
+				}
 				if(m_SysConfigRole != null)
 				{
 					ISysConfigRole  localconfigrole = CPublicConfingManager.QueryConfigRole(m_SysConfigRole.AppRole,EPlatformType.Application);
@@ -1489,7 +1505,7 @@ namespace quaveTia.Client.Common
 								CRemoteServerInfo  oLocalAccountServerInfo = iAppConfigManager.GetLocalAccountsServer();
 								if(oLocalAccountServerInfo != null)
 								{
-									oLocalAccountServerInfo.IP =m_CurrSetting.RemoteServerInfo.IP;
+									oLocalAccountServerInfo.IP =m_CurrSetting.LocalHostName;
 								}
 							}
 						}
@@ -1507,6 +1523,7 @@ namespace quaveTia.Client.Common
 					// The connection string is rebuilt after the host changes, since GetUserDBInfo
 					// cleared it.
 					oDBInfo.ConnectionString = oDBInfo.CreateConnectionString();	    	   
+					m_CurrSetting.DBInfo = oDBInfo;
 					SaveDBSetting();
 					m_AppSettingManager.SaveBizType(oUserAppConfig,sUserBizPath);
 					string sDir = m_HelperContainer.SoftPathManger.GetPartPlatformPath();
@@ -1620,6 +1637,7 @@ namespace quaveTia.Client.Common
 				return;
 			}
 			FlexCell.ComboBox comboBox = m_PropList.ComboBox(0);
+			comboBox.Items.Clear();
 
 			CClientAppConfig oBrandConfig      = GetPartConfig();
 			CClientAppConfig oBizConfig        = GetBizConfig();
