@@ -38,6 +38,10 @@ namespace quaveTia.Client.Common
         {
             // The combo box index is used to index m_UserRows. This relies on SetAccountCombox
             // adding exactly one item per row, in row order.
+            if (this.m_cboAccount.SelectedIndex < 0)
+            {
+                return;
+            }
             DataRow lUserRow = this.m_UserRows[this.m_cboAccount.SelectedIndex];
             // The fields are written into the CLoginInfo object passed to ShowDialog, so the
             // caller's object is updated.
