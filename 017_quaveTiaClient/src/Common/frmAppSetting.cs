@@ -382,6 +382,7 @@ namespace quaveTia.Client.Common
             TreeNode oDBNode = CreateNode(oDBInfo); ;
 
             oNode.Nodes.Add(oDBNode);
+            m_trvList.SelectedNode = oDBNode;
 
             m_DBEditView.ResetUI(oDBInfo, oPlatType);
         }
@@ -431,6 +432,7 @@ namespace quaveTia.Client.Common
             TreeNode oServerNode = CreateNode(oServerInfo); ;
 
             oNode.Nodes.Add(oServerNode);
+            m_trvList.SelectedNode = oServerNode;
 
             m_ServerEditView.ResetUI(oServerInfo, oPlatType);
         }
@@ -457,6 +459,7 @@ namespace quaveTia.Client.Common
                 EPlatformType oPlatType = (EPlatformType)oNode.Tag;
 
                 m_DBEditView.ResetUI(oDBInfo, oPlatType);
+                m_DBInfo = oDBInfo;
             }
             else
             {
@@ -476,6 +479,7 @@ namespace quaveTia.Client.Common
                 EPlatformType oPlatType = (EPlatformType)oNode.Tag;
 
                 m_ServerEditView.ResetUI(oServerInfo, oPlatType);
+                m_ServerInfo = oServerInfo;
             }
         }
 
