@@ -331,7 +331,7 @@ namespace quaveTia.Client.Common
                 }
                 catch
                 {
-                    dlgRet = DialogResult.OK;
+                    dlgRet = DialogResult.Cancel;
                 }
                 #endregion
                 if (dlgRet == DialogResult.OK)
