@@ -535,6 +535,10 @@ namespace quaveTia.Client.Common
         {
             // This handler has no m_IsLoaded check, so selections made in code also update
             // m_DBInfo. The provider strings match those built in m_btnCreate_Click.
+            if (m_DBInfo == null)
+            {
+                return;
+            }
             m_DBInfo.DBMSName = (sender as ComboBox).Text;
 
             if (m_cboDB.SelectedIndex == 0)
@@ -556,7 +560,7 @@ namespace quaveTia.Client.Common
         {
             // Text reaches m_DBInfo only when focus leaves the box, not on each keystroke. While
             // the box has focus, m_DBInfo lags behind it.
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.DBName = (sender as TextBox).Text;
             }
@@ -567,7 +571,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_txtFileName_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.FileName = (sender as TextBox).Text;
             }
@@ -578,7 +582,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_txtUserName_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.UserName = (sender as TextBox).Text;
             }
@@ -589,7 +593,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_txtPassword_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.PassWord = (sender as TextBox).Text;
             }
@@ -600,7 +604,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_txtConnectionStr_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.ConnectionString = (sender as TextBox).Text;
             }
@@ -611,7 +615,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_txtDescription_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.Description = (sender as TextBox).Text;
             }
@@ -625,7 +629,7 @@ namespace quaveTia.Client.Common
             // Click is used instead of CheckedChanged so that setting Checked in ResetUI never
             // writes back. Check boxes are not wired to SetModified, so the modified flag is set
             // here.
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.ReadOnly = m_chkReadOnly.Checked;
                 m_IsModified = true;
@@ -637,7 +641,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_chkHasLog_Click(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.IsHasLog = m_chkHasLog.Checked;
                 m_IsModified = true;
@@ -651,7 +655,7 @@ namespace quaveTia.Client.Common
         {
             // The default is saved at once rather than through IsModified, and only on BizPlatform
             // when the box becomes checked. Unchecking changes neither the config nor the file.
-            if (m_IsLoaded && m_PlatformType == EPlatformType.BizPlatform
+            if (m_IsLoaded && m_DBInfo != null && m_PlatformType == EPlatformType.BizPlatform
                 && m_chkDefault.Checked)
             {
                 CClientAppConfig AAppConfig = m_AppSettingManager.GetBizConfig();
@@ -673,6 +677,10 @@ namespace quaveTia.Client.Common
             // text boxes. For example, FileName "C:\d\biz.mdb" gives
             // "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=C:\d\biz.mdb;Persist Security
             // Info=True".
+            if (m_DBInfo == null)
+            {
+                return;
+            }
             if (m_DBInfo.DBMSID == EDatabaseName.MSACCESS)
             {
                 m_DBInfo.ConnectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Persist Security Info=True", m_DBInfo.FileName);
@@ -691,7 +699,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_txtHostName_Leave(object sender, EventArgs e)
         {
-            if (m_IsLoaded)
+            if (m_IsLoaded && m_DBInfo != null)
             {
                 m_DBInfo.HostName = (sender as TextBox).Text;
             }
@@ -702,6 +710,10 @@ namespace quaveTia.Client.Common
         /// </summary>
         private void m_btnTest_Click(object sender, EventArgs e)
         {
+            if (m_DBInfo == null)
+            {
+                return;
+            }
             if (m_AppSettingManager.TestDB(m_DBInfo))
             {
                 System.Windows.Forms.MessageBox.Show(CCommonOperation.LanguageConvert("测试数据库成功！"));
