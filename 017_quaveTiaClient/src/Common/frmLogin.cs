@@ -109,6 +109,8 @@ namespace quaveTia.Client.Common
             AUserInfo = null;
             m_SysConfigRole = ASysConfigRole;
             m_UserType = AUserType;
+            if (m_LoginInfo == null)
+                m_LoginInfo = new CLoginInfo();
             this.TopLevel = true;
 
             DialogResult dlgResult = this.ShowDialog();
