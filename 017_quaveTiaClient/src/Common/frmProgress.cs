@@ -335,8 +335,8 @@ namespace quaveTia.Client.Common
         /// <summary>
         /// Enter and Esc also reach this handler, because m_btnClose is both AcceptButton and
         /// CancelButton. A real click presets DialogResult to Cancel, because that is the button's
-        /// DialogResult, so the dialog closes unless a branch sets OK. FailWork calls this directly
-        /// with null arguments, and no preset applies there.
+        /// DialogResult, so the dialog closes unless a branch sets OK or None. FailWork calls this
+        /// directly with null arguments, and no preset applies there.
         /// </summary>
         private void m_btnClose_Click(object sender, EventArgs e)
         {
@@ -357,13 +357,18 @@ namespace quaveTia.Client.Common
 
             if (m_CurrStatus == Status.Working || m_CurrStatus == Status.BeignWork)
             {
-                m_PlatformInitManager.Cancel();
+                if (m_PlatformInitManager != null)
+                {
+                    m_PlatformInitManager.Cancel();
+                }
                 this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             }
             else if (m_CurrStatus == Status.Pause)
             {
                 //暂停状态
+                m_IsShowed = true;
                 m_AsyncExecute.DoExecute(this);
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
                 
             }
             else
@@ -379,7 +384,10 @@ namespace quaveTia.Client.Common
                 if (!m_WorkFinished)
                 {
                     this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-                    this.m_PlatformInitManager.Cancel();
+                    if (this.m_PlatformInitManager != null)
+                    {
+                        this.m_PlatformInitManager.Cancel();
+                    }
                     if (this.m_AsyncExecute != null)
                     {
                         this.m_AsyncExecute.Cancel();
