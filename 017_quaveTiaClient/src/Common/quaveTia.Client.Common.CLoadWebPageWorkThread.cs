@@ -83,7 +83,7 @@ namespace quaveTia.Client.Common
                 if (!string.IsNullOrEmpty( m_URL))
                 {
                     WebPageEvent lme = new WebPageEvent(On_LoadWebPage);
-                    m_WebBrowser.Navigate(m_URL);
+                    m_WebBrowser.Invoke(lme);
                 }
             }
             catch (ThreadAbortException lme)
