@@ -92,16 +92,18 @@ namespace Albelia.Common.Services
         {
             Byte[] vResult = null;
             // This joins the relation table (t1) to the employee table (t2) on department code and
-            // post code. It filters on t1's organ and department. The ? placeholders are
+            // post code and employee code. It filters on t1's organ and department. The ? placeholders are
             // positional, so vPars must stay in the same order as the WHERE terms.
             string vSQLText = @"select t2.* from {0} as t1 inner join {1} as t2
                                                   on t1.{2} = t2.{3}
                                                   and t1.{4} = t2.{5}
+                                                  and t1.{8} = t2.{9}
                                                   where (t1.{6} = ?) and (t1.{7} = ?) ";
             vSQLText = string.Format(vSQLText, TDepartmentEmployeeRelationDefine.TableName, TEmployeeDefine.TableName, 
                 TDepartmentEmployeeRelationDefine.DepartmentCode, TEmployeeDefine.DepartmentCode,
                 TDepartmentEmployeeRelationDefine.PostCode, TEmployeeDefine.PostCode,
-                TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode);
+                TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode,
+                TDepartmentEmployeeRelationDefine.EmployeeCode, TEmployeeDefine.EmployeeCode);
             IDataParameter[] vPars = null;
             DataSvc.CreateDBParameters(2, out vPars);
             vPars[0].Value = AOrganCode;
@@ -125,11 +127,13 @@ namespace Albelia.Common.Services
             string vSQLText = @"select t2.* from {0} as t1 inner join {1} as t2
                                                   on t1.{2} = t2.{3}
                                                   and t1.{4} = t2.{5}
+                                                  and t1.{9} = t2.{10}
                                                   where (t1.{6} = ?) and (t1.{7} = ?) and (t1.{8} = ?)";
             vSQLText = string.Format(vSQLText, TDepartmentEmployeeRelationDefine.TableName, TEmployeeDefine.TableName,
                 TDepartmentEmployeeRelationDefine.DepartmentCode, TEmployeeDefine.DepartmentCode,
                 TDepartmentEmployeeRelationDefine.PostCode, TEmployeeDefine.PostCode,
-                TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode, TDepartmentEmployeeRelationDefine.PostCode);
+                TDepartmentEmployeeRelationDefine.OrganCode, TDepartmentEmployeeRelationDefine.DepartmentCode, TDepartmentEmployeeRelationDefine.PostCode,
+                TDepartmentEmployeeRelationDefine.EmployeeCode, TEmployeeDefine.EmployeeCode);
             IDataParameter[] vPars = null;
             DataSvc.CreateDBParameters(3, out vPars);
             vPars[0].Value = AOrganCode;
