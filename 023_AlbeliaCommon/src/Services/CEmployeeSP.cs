@@ -112,7 +112,7 @@ namespace Albelia.Common.Services
                         dr[TEmployeeDefine.EmployeeCode] = code;
                         //--------传入ExDataTable的表名
                         AParameters = DataSvc.GetInsertFields(TEmployeeDefine.TableName, dr);
-                        if (AParameters.Length <= 0) break;
+                        if (AParameters.Length <= 0) continue;
                         result = DataSvc.Insert(TEmployeeDefine.TableName, AParameters) > 0;
                         if (!result) break;
                         //得到新添加人员的ID
