@@ -264,7 +264,7 @@ namespace Albelia.Common.Services
                 using (DataSvc)
                 {
 
-                    ExDataTable v_Table = LoadFormDB(TOrganDefine.TableName);
+                    ExDataTable v_Table = LoadFormDB(TPostDefine.TableName);
                     if (v_Table != null)
                         v_Result = v_Table.Vdata;
                 }
@@ -418,9 +418,10 @@ namespace Albelia.Common.Services
             bool v_Result = false;
             if (ATable != null && ATable.Rows.Count > 0)
             {
-                string v_OrganCode = ATable.Rows[0][CBaseOrganDefine.OrganCode].ToString();
-                // The default post check uses the organ code as it was received, before the
-                // remapping below replaces it with the parent's new id.
+                string v_OrganCode = Convert.ToString(m_BatchCommitManager.GetParentID(
+                    AParentIDTable, ATable.Rows[0][CBaseOrganDefine.OrganCode]));
+                // The default post check uses the organ code mapped to the parent's new id, as
+                // the remapping below does for each row.
                 CreateDefaultPost(v_OrganCode);
                 IDataParameter[] v_Params = null;
                 foreach (DataRow v_Row in ATable.Rows)
