@@ -311,7 +311,7 @@ namespace quaveTia.Common
         ///  <returns>加密后的字符串</returns>
         protected string EncryStringByMD5(string p_Source, EncodeMode p_EncodeMode)
         {
-            string vResult = this.m_HelperContainer.SecurityManager.EncryStringByMD5(p_Source, EncodeMode.UTF8Code);
+            string vResult = this.m_HelperContainer.SecurityManager.EncryStringByMD5(p_Source, p_EncodeMode);
             return vResult;
         }
 
@@ -418,7 +418,7 @@ namespace quaveTia.Common
 
         public IService GetServiceObject(System.Type AType, ISysConfigRole ARole, DoExecLogin ALoginEvent, out IUserInfo AUserInfo)
         {
-            return DomainSvc.GetServiceObject(AType, m_SysConfigRole, ALoginEvent, out AUserInfo);
+            return DomainSvc.GetServiceObject(AType, ARole, ALoginEvent, out AUserInfo);
         }
 
         /// <summary>
