@@ -219,9 +219,9 @@ namespace quaveTia.Common
             {
                 // Rows are marked Deleted rather than cleared, so GetChanges can still report
                 // them; RemoveAll leaves no such trace.
-                foreach (DataRow row in Rows)
+                for (int i = Rows.Count - 1; i >= 0; i--)
                 {
-                    row.Delete();
+                    Rows[i].Delete();
                 }
                 vResult = true;
             }
@@ -526,6 +526,11 @@ namespace quaveTia.Common
             for (int i = 0; i < this.Rows.Count; i++)
             {
                 DataRow drCurr = this.Rows[i];
+                // Rows marked Deleted are skipped.
+                if (drCurr.RowState == DataRowState.Deleted)
+                {
+                    continue;
+                }
                 // The cast throws for a row whose controller cell holds DBNull.
                 TCtrlItem obj = (TCtrlItem)drCurr[m_CtrlItemName];
                 yield return obj;
@@ -752,12 +757,11 @@ namespace quaveTia.Common
         public virtual TCtrlItem GetObject(DataRow AdrCurr)
         {
             TCtrlItem v_Result = default(TCtrlItem);
-            if (!(AdrCurr[m_CtrlItemName] is DBNull))
+            if (!(AdrCurr[m_CtrlItemName, AdrCurr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default] is DBNull))
             {
-                // A row that has an original version is read from that version, so a row already
-                // marked Deleted still yields its controller instead of throwing on the current
-                // version.
-                if (AdrCurr.HasVersion(DataRowVersion.Original))
+                // A row already marked Deleted is read from its original version, so it still
+                // yields its controller instead of throwing on the current version.
+                if (AdrCurr.RowState == DataRowState.Deleted)
                 {
                     v_Result = (TCtrlItem)AdrCurr[m_CtrlItemName, DataRowVersion.Original];
                 }
@@ -877,7 +881,7 @@ namespace quaveTia.Common
                     for (int i = 0; i < dtbPartOfItems.Rows.Count; i++)
                     {
                         vDataRow = dtbPartOfItems.Rows[i];
-                        obj = (TCtrlItem)vDataRow[m_CtrlItemName];
+                        obj = (TCtrlItem)vDataRow[m_CtrlItemName, vDataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default];
                         ResultList.Add(obj);
                     }
                 }
