@@ -274,7 +274,7 @@ namespace quaveTia.Common
 
         protected string EncryStringByMD5(string p_Source,EncodeMode p_EncodeMode)
         {
-            string tmpResult = this.m_SecuritySvc.EncryStringByMD5(p_Source, EncodeMode.UTF8Code);
+            string tmpResult = this.m_SecuritySvc.EncryStringByMD5(p_Source, p_EncodeMode);
             return tmpResult;
         }
 
@@ -340,7 +340,7 @@ namespace quaveTia.Common
         {
 
             bool bl = false;
-            ConfigurationManagerHelper.AddAppSetNode(strKey, strValue, strFileName);
+            bl = ConfigurationManagerHelper.AddAppSetNode(strKey, strValue, strFileName);
             return bl;
 
         }
@@ -371,6 +371,7 @@ namespace quaveTia.Common
                 // ArgumentNullException. That exception, or one for a table already owned by
                 // another DataSet, is passed on to RaiseException.
                 base.Tables.Add(tmpDataTable);
+                tmpResult = true;
             }
             catch (Exception objEx)//不是正确的表对象
             {
