@@ -271,7 +271,7 @@ namespace quaveTia.Common
 
         protected string EncryStringByMD5(string p_Source,EncodeMode p_EncodeMode)
         {
-            string strResult =m_SecuritySvc.EncryStringByMD5(p_Source, EncodeMode.UTF8Code);
+            string strResult =m_SecuritySvc.EncryStringByMD5(p_Source, p_EncodeMode);
 
             return strResult;
         }
@@ -319,7 +319,7 @@ namespace quaveTia.Common
         protected bool AddAppSetNode(string strKey, string strValue, string strFileName)
         {
             bool bln_Success = false;
-            ConfigurationManagerHelper.AddAppSetNode(strKey, strValue, strFileName);
+            bln_Success = ConfigurationManagerHelper.AddAppSetNode(strKey, strValue, strFileName);
 
             return bln_Success;
         }
