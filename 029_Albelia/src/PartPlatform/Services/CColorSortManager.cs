@@ -27,9 +27,10 @@ namespace Albelia.PartPlatform.Services
             try
             {
                 string vCmd = "select *,(select count(1)  " +
-                    "from T_Model_MaterialColorSort as t1 INNER JOIN  T_Model_MaterialColorSort as t2 on t1.m_sort_id = t2.m_parentsort_id) " +
+                    "from T_Model_MaterialColorSort as t1 INNER JOIN  T_Model_MaterialColorSort as t2 on t1.m_sort_id = t2.m_parentsort_id " +
+                    "where (t1.m_sort_id = t0.m_sort_id) and (t1.m_brand_id = t0.m_brand_id) and (t2.m_brand_id = t0.m_brand_id)) " +
                     "as m_children_count " +
-                    "from T_Model_MaterialColorSort where (m_brand_id = ?) " +
+                    "from T_Model_MaterialColorSort as t0 where (m_brand_id = ?) " +
                     " and (m_parentsort_id = ?) " +
                     "order by m_minorIndex asc";
                 IDataParameter[] vParams = null;
