@@ -544,14 +544,15 @@ namespace Albelia.PartPlatform.Common.DBManager
 
         /// <summary>
         /// Upserts each incoming row by brand and ID. Each row runs in its own transaction. A
-        /// failed row is rolled back and the loop continues, so the result stays true. Only an
-        /// exception returns false; it stops at that row, and earlier rows remain committed.
+        /// failed row is rolled back and the loop continues, and the result is then false. An
+        /// exception returns false too; it stops at that row, and earlier rows remain committed.
         /// </summary>
         public bool UpdateMaterialColorByDataTable(ExDataTable AMateiralColorDataTable)
         {
             bool blnIsOK = false;
             try
             {
+                bool AllRowsStored = true;
                 foreach (DataRow dataRow in AMateiralColorDataTable.Rows)
                 {
                     IDataParameter[] updateFieldvalues = null;
@@ -603,11 +604,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (!m_ErrorObj.IsOK)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
@@ -634,18 +637,22 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (!m_ErrorObj.IsOK)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
                     }
+                    else
+                        AllRowsStored = false;
 
                 }
-                blnIsOK = true;
+                blnIsOK = AllRowsStored;
             }
             catch (Exception ex)
             {
