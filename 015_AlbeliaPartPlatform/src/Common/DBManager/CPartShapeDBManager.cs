@@ -825,6 +825,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 // Each incoming row gets its own transaction. A row that fails to insert, update
                 // or commit is cancelled and the loop moves on to the next row. If a later row
                 // throws, rows committed before it stay committed.
+                bool AllRowsStored = true;
                 foreach (DataRow _TempDataRow in AShapeDefineDataTable.Rows)
                 {
                     IDataParameter[] _DataParams = null;
@@ -872,11 +873,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 {
                                     // A failed commit is followed by a cancel that reuses
                                     // m_ErrorObj, after which the loop continues.
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
@@ -898,19 +901,23 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (!m_ErrorObj.IsOK)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
                     }
+                    else
+                        AllRowsStored = false;
                 }
-                // True here only means that no exception left the loop. Rows whose insert, update
-                // or commit failed do not change the result; they show only through m_ErrorObj.
-                _Result = true;
+                // True here means that every row was stored. A row whose insert, update or commit
+                // failed makes the result false.
+                _Result = AllRowsStored;
             }
             catch (Exception e)
             {
@@ -969,6 +976,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             Boolean _Result = false;
             try
             {
+                bool AllRowsStored = true;
                 foreach (DataRow _TempDataRow in AShapeDefineParamTable.Rows)
                 {
                     IDataParameter[] _DataParams = null;
@@ -1005,11 +1013,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (!m_ErrorObj.IsOK)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
@@ -1031,19 +1041,22 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 m_DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                 if (!m_ErrorObj.IsOK)
                                 {
+                                    AllRowsStored = false;
                                     m_DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                             else
                             {
+                                AllRowsStored = false;
                                 m_DataSvc.CancelTrans(ref m_ErrorObj);
                             }
                         }
                     }
+                    else
+                        AllRowsStored = false;
                 }
-                // As with shapes, true only means that no exception escaped. Failed rows are
-                // visible only through m_ErrorObj.
-                _Result = true;
+                // As with shapes, true means that every row was stored.
+                _Result = AllRowsStored;
             }
             catch (Exception e)
             {
