@@ -1321,6 +1321,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             {
                 IDataParameter[] p_Params = null;
                 IDataParameter p_Param = null;
+                bool AllRowsStored = true;
                 using (DataSvc)
                 {
                     foreach (DataRow voTempRow in APartDefineDataTable.Rows)
@@ -1360,11 +1361,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                     DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                     if (!m_ErrorObj.IsOK)
                                     {
+                                        AllRowsStored = false;
                                         DataSvc.CancelTrans(ref m_ErrorObj);
                                     }
                                 }
                                 else
                                 {
+                                    AllRowsStored = false;
                                     DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
@@ -1386,18 +1389,22 @@ namespace Albelia.PartPlatform.Common.DBManager
                                     DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                     if (!m_ErrorObj.IsOK)
                                     {
+                                        AllRowsStored = false;
                                         DataSvc.CancelTrans(ref m_ErrorObj);
                                     }
                                 }
                                 else
                                 {
+                                    AllRowsStored = false;
                                     DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                         }
+                        else
+                            AllRowsStored = false;
                     }
                 }
-                p_Return = true;
+                p_Return = AllRowsStored;
             }
             catch (Exception e)
             {
@@ -1463,6 +1470,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             {
                 IDataParameter[] p_Params = null;
                 IDataParameter p_Param = null;
+                bool AllRowsStored = true;
                 using (DataSvc)
                 {
                     foreach (DataRow voTempRow in APartStuctTable.Rows)
@@ -1501,11 +1509,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                                     DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                     if (!m_ErrorObj.IsOK)
                                     {
+                                        AllRowsStored = false;
                                         DataSvc.CancelTrans(ref m_ErrorObj);
                                     }
                                 }
                                 else
                                 {
+                                    AllRowsStored = false;
                                     DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
@@ -1527,18 +1537,22 @@ namespace Albelia.PartPlatform.Common.DBManager
                                     DataSvc.CommitAndReserveService(ref m_ErrorObj);
                                     if (!m_ErrorObj.IsOK)
                                     {
+                                        AllRowsStored = false;
                                         DataSvc.CancelTrans(ref m_ErrorObj);
                                     }
                                 }
                                 else
                                 {
+                                    AllRowsStored = false;
                                     DataSvc.CancelTrans(ref m_ErrorObj);
                                 }
                             }
                         }
+                        else
+                            AllRowsStored = false;
                     }
                 }
-                p_Return = true;
+                p_Return = AllRowsStored;
             }
             catch (Exception e)
             {
