@@ -240,6 +240,39 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Templates_AddedTogether_EachComeBackWithTheirNewID()
+		{
+			// As 001 CPartTemplateManager.Add: one row per new template; every row's m_rid is mapped back.
+			CPartTemplateDBManager templates = Service<CPartTemplateDBManager>();
+			byte[] passport = null;
+			byte[] errorData;
+			byte[] data = Table("T_Model_PartTemplete", "m_rid,m_code,m_name,m_partdefine_id,m_preview_path,m_prop_data",
+				Row(-1L, "T1", "Tall door", "P1", "", new byte[] { 1 }), Row(-2L, "T2", "Low door", "P1", "", new byte[] { 2 })).Vdata;
+			Assert.True(templates.Add(ref passport, "B1", ref data, out errorData));
+			Assert.Equal(new[] { "-1", "-2" }, Column(data, "m_OldRID"));
+			Assert.Equal(new[] { "000001", "000002" }, Column(data, "m_ID"));
+		}
+
+		[Fact]
+		public void SortLists_MarkOnlyTheSortsWithChildren()
+		{
+			IErrorMsg error = new CErrorMsg();
+			CPartDefineSortDBManager sorts = Service<CPartDefineSortDBManager>("B1");
+			CPartDefineSortEntity doors = new CPartDefineSortEntity { ParentID = "", Code = "01", Caption = "Doors" };
+			Assert.True(sorts.Add(doors, ref error));
+			Assert.True(sorts.Add(new CPartDefineSortEntity { ParentID = "", Code = "02", Caption = "Knobs" }, ref error));
+			Assert.True(sorts.Add(new CPartDefineSortEntity { ParentID = doors.ID, Code = "0101", Caption = "Oak doors" }, ref error));
+			Assert.Equal(new[] { "Doors" }, sorts.GetList("", ref error).Where(s => s.HasChildren).Select(s => s.Caption).ToArray());
+
+			CMaterialColorSortDBManager colourSorts = Service<CMaterialColorSortDBManager>("B1");
+			CMaterialColorSortEntity woods = new CMaterialColorSortEntity { ParentSortID = "", Code = "01", Caption = "Woods" };
+			Assert.True(colourSorts.Add(woods, ref error));
+			Assert.True(colourSorts.Add(new CMaterialColorSortEntity { ParentSortID = "", Code = "02", Caption = "Metals" }, ref error));
+			Assert.True(colourSorts.Add(new CMaterialColorSortEntity { ParentSortID = woods.ID, Code = "0101", Caption = "Oaks" }, ref error));
+			Assert.Equal(new[] { "Woods" }, colourSorts.GetList("", ref error).Where(s => s.HasChildren).Select(s => s.Caption).ToArray());
+		}
+
+		[Fact]
 		public void Sorts_Shapes_AndPropertyEditors_AreQueried()
 		{
 			IErrorMsg error = new CErrorMsg();
@@ -429,6 +462,31 @@ namespace Program.Tests
 			DataTable goods = null;
 			client.GetDataTable("select g.m_Name || '/' || m.m_Name || '/' || s.m_Name as m_item from T_Goods g join T_Manufacturer m on m.m_ID = g.m_ManufacturerID join T_GoodsSort s on s.m_ID = g.m_SortID", ref goods);
 			Assert.Equal(new[] { "Door/Oak Works/Doors" }, Column(goods, "m_item"));
+		}
+
+		[Fact]
+		public void YcmGoodsSorts_GivenNewKeysOnInstall_KeepTheirGoods()
+		{
+			// The client already holds a sort, so each installed sort gets the next key: Windows 1 -> 2, Doors 2 -> 3.
+			Sql("insert into T_Manufacturer (m_ID, m_Name) values (5, 'Oak Works')");
+			Sql("insert into T_GoodsSort (m_ID, m_Name) values (1, 'Windows')");
+			Sql("insert into T_GoodsSort (m_ID, m_Name) values (2, 'Doors')");
+			Sql("insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Window', 5, 1)");
+			Sql("insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Door', 5, 2)");
+			CYCMBrandDataPublishManager publisher = new CYCMBrandDataPublishManager();
+			((CBaseDomainController)publisher).InitService(m_Role, m_Data);
+			byte[] request = Table(TDataRequestTableField.TableName, "m_name,FieldName", Row("T_Manufacturer", "m_ID"), Row("T_GoodsSort", ""), Row("T_Goods", "m_ManufacturerID")).Vdata;
+			byte[] data = publisher.CollectData("5", ref request);
+			AccessDataAccess client = Other(true);
+			long affected;
+			Assert.Equal(1, client.Execute("insert into T_GoodsSort (m_ID, m_Name) values (1, 'Tables')", out affected));
+			CYCMBrandDataSubscribeManager subscriber = new CYCMBrandDataSubscribeManager();
+			((CBaseDomainController)subscriber).InitService(m_Role, client);
+			byte[] sys = null;
+			Assert.True(subscriber.ExecCommit("5", data, ref request, ref sys));
+			DataTable goods = null;
+			client.GetDataTable("select g.m_Name || '/' || s.m_Name as m_item from T_Goods g join T_GoodsSort s on s.m_ID = g.m_SortID", ref goods);
+			Assert.Equal(new[] { "Door/Doors", "Window/Windows" }, Column(goods, "m_item"));
 		}
 
 		[Fact]
