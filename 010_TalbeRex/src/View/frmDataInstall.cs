@@ -12,10 +12,11 @@ namespace TalbeRex.View
         #region 初始化
 
         /// <summary>
-        /// Created on the first GetManager call and reused afterwards, so the operation name given
-        /// on later calls has no effect on it.
+        /// Created on the first GetManager call and reused while later calls give the same
+        /// operation name; another name creates it again.
         /// </summary>
         private IOfflineDataInstall m_Manager;
+        private string m_ManagerOPName;
         private CHelperContainer m_HelperContainer = new CHelperContainer();
         private CDBManagerApplication m_DBApp;
         private string m_OPName = string.Empty;
@@ -56,8 +57,8 @@ namespace TalbeRex.View
             // rather than in this form.
             m_WorkArea.Parent = APanel;
             m_WorkArea.Dock = DockStyle.Fill;
-            // Replaces the name passed to the constructor, but a manager already cached by
-            // GetManager keeps the one it was built with.
+            // Replaces the name passed to the constructor; GetManager then builds the manager
+            // for it.
             m_OPName = AOPName;
             RefreshBrandList();
         }
@@ -120,9 +121,10 @@ namespace TalbeRex.View
         }
         private IOfflineDataInstall GetManager(string AOPName)
         {
-            if (m_Manager == null)
+            if (m_Manager == null || m_ManagerOPName != AOPName)
             {
                 m_Manager = m_DBApp.OfflineDataSubscribeTaskCtrl.GetDataInstallService(AOPName);
+                m_ManagerOPName = AOPName;
             }
             return m_Manager;
         }
