@@ -492,10 +492,14 @@ namespace TalbeRex
 		}
 		private CRightObjectDefine GetRightObjectDefine()
 		{
+			return GetRightObjectDefine(this.m_dgvRightObject.ActiveCell.Row);
+		}
+		private CRightObjectDefine GetRightObjectDefine(int Row)
+		{
 			CRightObjectDefine result = null;
 			// The header row or a row without a RID does not parse, so RID stays 0 and the result
 			// is whatever Find returns for 0.
-			string strRID = this.m_dgvRightObject.Cell(this.m_dgvRightObject.ActiveCell.Row, c_RightObjectColNames.clRID).Text;
+			string strRID = this.m_dgvRightObject.Cell(Row, c_RightObjectColNames.clRID).Text;
 			long RID = 0;
 			long.TryParse(strRID, out RID);
 			result = RightObjectManager.Find(RID);
@@ -504,13 +508,17 @@ namespace TalbeRex
 		}
 		private CRightDefine GetRightDefine()
 		{
+			return GetRightDefine(this.m_dgvRightDetail.ActiveCell.Row);
+		}
+		private CRightDefine GetRightDefine(int Row)
+		{
 			CRightDefine result = null;
 			CRightObjectDefine ARightObjectDefine = GetRightObjectDefine();
 			if (ARightObjectDefine != null)
 			{
 				// The right is searched only inside the object on the object grid's active row, so
 				// both grids must point at related rows.
-				string strRID = this.m_dgvRightDetail.Cell(this.m_dgvRightDetail.ActiveCell.Row, c_RightNames.clRID).Text;
+				string strRID = this.m_dgvRightDetail.Cell(Row, c_RightNames.clRID).Text;
 				long RID = 0;
 				long.TryParse(strRID, out RID);
 				result = ARightObjectDefine.FindRight(RID);
@@ -626,9 +634,7 @@ namespace TalbeRex
 		}
 		private void SetRightObjectEditValue(int Row, int Col)
 		{
-			// The object is looked up from the active row, while the text is read from Row; both
-			// are expected to be the same row.
-			CRightObjectDefine ARightObjectDefine = GetRightObjectDefine();
+			CRightObjectDefine ARightObjectDefine = GetRightObjectDefine(Row);
 			if (ARightObjectDefine != null)
 			{
 				string strValue = string.Empty;
@@ -681,7 +687,7 @@ namespace TalbeRex
 		}
 		private void SetRightDetailEditValue(int Row, int Col)
 		{
-			CRightDefine ARight = GetRightDefine();
+			CRightDefine ARight = GetRightDefine(Row);
 			if (ARight != null)
 			{
 				string strValue = string.Empty;
