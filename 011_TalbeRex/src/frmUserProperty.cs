@@ -1122,9 +1122,7 @@ namespace TalbeRex
         /// <param name="Col">列</param>
         private void SetUserAppProductEditValue(int Row, int Col)
         {
-            // The product comes from the active row, not from the Row argument. Only the column
-            // value is read from Row.
-            CUserAppProduct UserAppProduct = GetUserAppProduct();
+            CUserAppProduct UserAppProduct = GetUserAppProduct(Row);
             if (UserAppProduct != null)
             {
                 string Text = string.Empty;
