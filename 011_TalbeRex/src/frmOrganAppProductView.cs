@@ -201,10 +201,6 @@ namespace TalbeRex
                 {
                     AppListView.Items.Remove(tempItem);
                 }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
-                }
             }
         }
     }
