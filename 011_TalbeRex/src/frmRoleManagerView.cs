@@ -443,10 +443,6 @@ namespace TalbeRex
 				{
 					this.RoleListView.Items.Remove(listViewItem);
 				}
-				else
-				{
-					this.ShowSystemMessage("删除失败！");
-				}
 			}
 		}
 
