@@ -563,7 +563,7 @@ namespace TalbeRex
         {
             bool LResult = false;
             // Prompts only when a role is given. The result is true only after a Yes answer and a
-            // successful delete in the model; otherwise the caller reports a failure.
+            // successful delete in the model; a failed delete is reported here.
             if((ADeptRole != null) && 
                 (MessageBox.Show(GetLocalString("是否删除角色?"), GetLocalString("系统提示"),                                 
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes))
@@ -572,6 +572,10 @@ namespace TalbeRex
                 if (LDepartmentDefine != null)
                 {
                     LResult = LDepartmentDefine.DeleteRole(ADeptRole);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -595,6 +599,10 @@ namespace TalbeRex
                 if (LDeptPostDefine != null)
                 {
                     LResult = LDeptPostDefine.DeleteRole(APostRole);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -617,6 +625,10 @@ namespace TalbeRex
                 if (LDeptPostDefine != null)
                 {
                     LResult = LDeptPostDefine.DeleteEmployee(ADeptEmployee);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -637,6 +649,10 @@ namespace TalbeRex
                 if (LDepartmentDefine != null)
                 {
                     LResult = LDepartmentDefine.DeleteEmployee(ADeptEmployee);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -711,10 +727,6 @@ namespace TalbeRex
                     // never drops an entry the model still holds.
                     m_PostRoleListView.Items.Remove(LPostRoleItem);
                 }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
-                }
             }
       }
 
@@ -734,10 +746,6 @@ namespace TalbeRex
                 if (DeletePostEmployee(LDeptEmployee))
                 {
                     m_PostEmployeeListView.Items.Remove(LPostEmployeeItem);
-                }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
                 }
             }
         } 
@@ -1482,10 +1490,6 @@ namespace TalbeRex
                 {
                     m_DeptEmployeeListView.Items.Remove(LDeptEmpItem);
                 }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
-                }
             }
         }
 
@@ -1498,10 +1502,6 @@ namespace TalbeRex
                 if (DeleteDeptRole(LDeptRole))
                 {
                     m_DeptRoleListView.Items.Remove(LDeptRoleItem);
-                }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
                 }
             }
         }
