@@ -523,5 +523,153 @@ namespace Program.Tests
 				Open(new frmChangePsw(user));
 			});
 		}
+
+		[Fact]
+		public void OrganGeneralInfo_ShowsTheOrgansKind_AndGivesANewOrganTheKindItShows()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				foreach (string name in new[] { "Factory", "Shop" })
+				{
+					platform.OrganKindManager.CreateOrganKind().Name = name;
+				}
+				Assert.True(platform.OrganKindManager.BatchSave());
+				COrganKindList kinds = null;
+				platform.OrganKindManager.QueryOrganKind(ref kinds);
+				COrganDefine organ = Organ(platform);
+				organ.KindCode = kinds.Cast<COrganKindDefine>().Single(k => k.Name == "Shop").KindCode;
+				Assert.True(platform.OrganManager.BatchSave());
+				frmOrganGeneralInfo general = new frmOrganGeneralInfo(platform);
+				Open(general, () =>
+				{
+					ComboBox kind = Field<ComboBox>(general, "m_cboOrganKind");
+					general.InitView(organ, MaintenanceFlag.Browser);
+					Assert.Equal("Shop", kind.Text);
+					// Add (frmOrganDefine.AddOrgan) in the view that showed the organ
+					COrganDefine added = platform.OrganManager.CreateOrgan(string.Empty);
+					general.InitView(added, MaintenanceFlag.Append);
+					Assert.Equal(kind.Text, kinds.Cast<COrganKindDefine>().Single(k => k.KindCode == added.KindCode).Name);
+				});
+			});
+		}
+
+		[Fact]
+		public void DeptDefine_EditAndSaveOnTheRoot_AddsNoDepartment()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				organ.CreateDepartment(string.Empty).Name = "Sales";
+				Assert.True(organ.SaveDepartment());
+				frmDeptDefine depts = new frmDeptDefine(platform);
+				Open(depts, () =>
+				{
+					// the tree opens on its root
+					depts.InitView(organ);
+					Field<ToolStripButton>(depts, "m_btnEditByDept").PerformClick();
+					Field<ToolStripButton>(depts, "m_btnSaveByDeptDefine").PerformClick();
+				});
+				Assert.Equal(new[] { "Sales" }, Platform(port).OrganManager.FindObject(organ.OrganCode).QueryDepartmentList().Cast<CDepartmentDefine>().Select(d => d.Name));
+			});
+		}
+
+		/// <summary>
+		/// Writes AText into ACol of row 2 while row 1 is the active row (the change the grid raises
+		/// for a row the user has left), and gives the column's texts sorted
+		/// </summary>
+		private static string[] EditTheRowLeft(FlexCell.Grid AGrid, int ACol, string AText)
+		{
+			AGrid.Cell(1, ACol).SetFocus();
+			AGrid.Cell(2, ACol).Text = AText;
+			return Enumerable.Range(1, AGrid.Rows - 1).Select(r => AGrid.Cell(r, ACol).Text).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+		}
+
+		[Fact]
+		public void Views_WriteAChangedCell_IntoTheRecordOfItsRow()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				foreach (string name in new[] { "Ann", "Cy" })
+				{
+					organ.CreateEmployee().Name = name;
+					organ.CreatePostDefine().Name = name;
+					platform.OrganKindManager.CreateOrganKind().Name = name;
+				}
+				Assert.True(organ.SaveEmployeeDefine());
+				Assert.True(organ.SavePostDefine());
+				Assert.True(platform.OrganKindManager.BatchSave());
+				frmEmployeeDefineView employees = new frmEmployeeDefineView(platform);
+				Open(employees, () =>
+				{
+					employees.InitView(organ);
+					Assert.Equal(EditTheRowLeft(Field<FlexCell.Grid>(employees, "m_dgvEmployeeDefine"), 5, "Bea"),
+						organ.QueryEmployeeList().Cast<CEmployeeDefine>().Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+				});
+				frmPostDefineView posts = new frmPostDefineView(platform);
+				Open(posts, () =>
+				{
+					posts.InitView(organ);
+					Assert.Equal(EditTheRowLeft(Field<FlexCell.Grid>(posts, "m_dgvPostDefine"), 5, "Bea"),
+						organ.QueryPostDefineList().Cast<CPostDefine>().Select(p => p.Name).OrderBy(n => n, StringComparer.Ordinal));
+				});
+				frmOrganKindView kinds = new frmOrganKindView(platform);
+				Open(kinds, () =>
+				{
+					kinds.InitView();
+					string[] shown = EditTheRowLeft(Field<FlexCell.Grid>(kinds, "m_dgvOrganKindDefine"), 4, "Bea");
+					COrganKindList list = null;
+					platform.OrganKindManager.QueryOrganKind(ref list);
+					Assert.Equal(shown, list.Cast<COrganKindDefine>().Select(k => k.Name).OrderBy(n => n, StringComparer.Ordinal));
+				});
+			});
+		}
+
+		[Fact]
+		public void UserView_AFullNameEdited_IsSavedByApply_AndShownInTheListAfterOK()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				CUserDefine user = organ.CreateUserDefine();
+				user.LoginName = "ann";
+				user.UserFullname = "Ann";
+				Assert.True(organ.SaveUser());
+				int opened = 0;
+				Timer timer = Part017Tests.Drive<frmUserProperty>(form =>
+				{
+					// the first edit is applied and the dialog cancelled; the second is closed with OK
+					opened++;
+					Field<TextBox>(form, "txtUserFullName").Text = opened == 1 ? "Ann Li" : "Ann Wu";
+					Field<Button>(form, opened == 1 ? "m_btnApp" : "m_btnOk").PerformClick();
+					if (opened == 1)
+					{
+						Field<Button>(form, "m_btnCancel").PerformClick();
+					}
+					return opened == 2;
+				});
+				frmUserManagerView users = new frmUserManagerView(platform, platform.AppDefineManager);
+				ListView list = Field<ListView>(users, "UserListView");
+				Open(users, () =>
+				{
+					users.InitView(organ);
+					// the user picked in the shown list
+					list.FindForm().Show();
+					list.Items[0].Selected = true;
+					// the list's menu for a user
+					ContextMenuStrip menu = (ContextMenuStrip)typeof(frmUserManagerView).GetMethod("EditUserContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(users, null);
+					ToolStripItem modify = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "修改用户");
+					modify.PerformClick();
+					Assert.Equal("Ann Li", Platform(port).OrganManager.FindObject(organ.OrganCode).QueryUserDefineList().Cast<CUserDefine>().Single().UserFullname);
+					modify.PerformClick();
+					Assert.Equal("Ann Wu", list.Items[0].Text);
+				});
+				timer.Dispose();
+			});
+		}
 	}
 }
