@@ -265,6 +265,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Schema_SyncedByOneController_CompletesEachTargetItIsGiven()
+		{
+			CDBInfo source = Sql("Schema010");
+			Exec(source, "create table T_Customer (m_rid int IDENTITY(1,1) PRIMARY KEY, m_code varchar(20), m_name nvarchar(50))");
+			Assert.True(new CDBController(source).SaveSourceSchema());
+			CDBController controller = new CDBController();
+			foreach (string target in new[] { "First010", "Second010" })
+			{
+				Assert.True(controller.SyncTargetSchema(Sql(target), "Schema010"));
+				Assert.Equal(new[] { "T_Customer" }, Rows(Sql(target), "select name from sysobjects where xtype = 'U'"));
+			}
+		}
+
+		[Fact]
 		public void Install_WithoutThePublishedFile_InstallsNothing()
 		{
 			CDBManagerApplication app = App;
@@ -618,6 +632,31 @@ namespace Program.Tests
 			Assert.Equal(0, Client.CClientStart.Run(typeof(CDBManagerApplication).Assembly, "AlbeliaDBManager"));
 			timer.Dispose();
 			Assert.Equal(new[] { CTreeViewMenuKey.DatabaseManager }, window.Tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
+		}
+
+		[Fact]
+		public void PartitionSync_WithTheEntryTheBrandListHoldsBeforeItIsOpened_IsRefused()
+		{
+			using (Part010Server server = new Part010Server(false))
+			{
+				Part010App app = new Part010App();
+				Panel panel = OnlineView(app, OnlinePublishOPName.OP_PartitionData, server, server);
+				// "all", picked by keyboard before the list is opened
+				((ComboBox)Find(panel, "m_cboBrandList")).SelectedIndex = 0;
+				System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+				Timer timer = Part017Tests.Drive<Form>(f =>
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f).ToString());
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					}
+					return false;
+				});
+				KeepingConfig(app, () => ((ToolStrip)Find(panel, "toolStrip1")).Items["m_tbInstall"].PerformClick());
+				timer.Dispose();
+				Assert.Equal(new[] { CCommonOperation.LanguageConvert("必须选择一个厂牌") }, messages);
+			}
 		}
 
 		[Fact]
