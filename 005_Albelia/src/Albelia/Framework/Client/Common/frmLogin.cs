@@ -142,6 +142,10 @@ namespace Albelia.Framework.Client.Common
             AUserInfo = null;
             m_SysConfigRole = ASysConfigRole;
             m_UserType = AUserType;
+            if (m_LoginInfo == null)
+            {
+                m_LoginInfo = new CLoginInfo();
+            }
             TopLevel = true;
             DialogResult dr = ShowDialog();
             if (dr == DialogResult.OK)
