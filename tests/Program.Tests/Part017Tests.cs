@@ -65,6 +65,39 @@ namespace Program.Tests
 	}
 
 	/// <summary>
+	/// An init step that keeps working on its first run, until it is cancelled, and is done on its second
+	/// </summary>
+	public class Part017CancelStep : IInitProc
+	{
+		private readonly IAppRole m_Role;
+		public int Runs;
+		public int Cancels;
+
+		public Part017CancelStep(IAppRole ARole)
+		{
+			m_Role = ARole;
+		}
+
+		public void DoExecute(byte[] EAS)
+		{
+			Runs++;
+			((IPlatformInitManager)m_Role).WorkMsg(this, Runs == 1 ? Status.Working : Status.Worked, "cancel017", "cancel017");
+		}
+
+		public EDialogOPKey GetOPKey() { return EDialogOPKey.Default; }
+
+		public string GetCaption() { return "cancel017"; }
+
+		public string GetBrandID() { return string.Empty; }
+
+		public byte[] AESEByte() { return null; }
+
+		public IAppRole AppRole { get { return m_Role; } }
+
+		public void Cancel() { Cancels++; }
+	}
+
+	/// <summary>
 	/// A view as the 003 tab control shows it: a handle and a work area
 	/// </summary>
 	public class Part017View : Form, IView
@@ -209,6 +242,66 @@ namespace Program.Tests
 			Assert.True(init.BeginInit());
 			timer.Dispose();
 			Assert.Equal(new[] { "first", "second" }, log);
+		}
+
+		[Fact]
+		public void InitSteps_CancelledInTheProgressDialog_StopTheRunningStep_WhichRunsAgainOnTheNextBegin()
+		{
+			IAppRole role = App.AppRole;
+			IPlatformInitManager init = (IPlatformInitManager)role;
+			Part017CancelStep step = new Part017CancelStep(role);
+			init.InitProcRegister(step);
+			Timer timer = Drive<frmProgress>(form =>
+			{
+				Button close = (Button)Find(form, "m_btnClose");
+				if (Find(form, "m_lblWorkMsg").Text != "cancel017" || !close.Enabled || close.Text != CCommonOperation.LanguageConvert("取消"))
+				{
+					return false;
+				}
+				close.PerformClick();
+				return true;
+			});
+			init.BeginInit();
+			timer.Dispose();
+			Assert.Equal(1, step.Runs);
+			Assert.NotEqual(0, step.Cancels);
+
+			timer = Drive<frmProgress>(form =>
+			{
+				Button next = (Button)Find(form, "m_btnClose");
+				if (step.Runs < 2 || !next.Enabled || next.Text != CCommonOperation.LanguageConvert("下一步"))
+				{
+					return false;
+				}
+				next.PerformClick();
+				return true;
+			});
+			init.BeginInit();
+			timer.Dispose();
+			Assert.Equal(2, step.Runs);
+		}
+
+		[Fact]
+		public void Servers_TheLeastUsedOfTheKindAskedFor_IsHandedOut_WhateverTheOtherKindsCount()
+		{
+			IServerList servers = (IServerList)App.AppRole;
+			CRemoteServerInfo pack = new CRemoteServerInfo();
+			pack.Protocol = "tcp";
+			pack.IP = "127.0.0.1";
+			pack.Port = "17101";
+			pack.PlatformType = EPlatformType.PartPlatform;
+			pack.ServerBizType = EServerBizType.PackDataDownLoad;
+			CRemoteServerInfo std = new CRemoteServerInfo();
+			std.Protocol = "tcp";
+			std.IP = "127.0.0.1";
+			std.Port = "17102";
+			std.PlatformType = EPlatformType.PartPlatform;
+			std.ServerBizType = EServerBizType.StdDataDownLoad;
+			servers.AddRemoteServer(pack);
+			servers.AddRemoteServer(std);
+			// the only pack server, handed out once, is still the least used of its kind
+			Assert.Same(pack, servers.FindUsableRemoteServer(EPlatformType.PartPlatform, EServerBizType.PackDataDownLoad));
+			Assert.Same(pack, servers.FindUsableRemoteServer(EPlatformType.PartPlatform, EServerBizType.PackDataDownLoad));
 		}
 
 		[Fact]
@@ -583,6 +676,29 @@ namespace Program.Tests
 			finally
 			{
 				key.DeleteValue("Path");
+			}
+		}
+
+		[Fact]
+		public void Settings_WithNoDatabaseEntryInfrmDBEdit_EditsAndButtonsChangeNothing()
+		{
+			using (Form host = new Form())
+			using (frmDBEdit edit = new frmDBEdit(new CClientAppSettingManager(App.AppRole)))
+			{
+				Panel area = new Panel();
+				host.Controls.Add(area);
+				edit.ShowView(area);
+				host.Show();
+				// as frmAppSetting shows a platform's root node
+				edit.ResetUI(null, EPlatformType.BizPlatform);
+				TextBox catalog = (TextBox)Find(area, "m_txtCatalog");
+				catalog.Focus();
+				catalog.Text = "Biz017c";
+				Find(area, "m_txtHostName").Focus();
+				((ComboBox)Find(area, "m_cboDB")).SelectedIndex = 1;
+				ClickLabel(host, "m_chkDefault");
+				((Button)Find(area, "m_btnCreate")).PerformClick();
+				Assert.Equal(string.Empty, Find(area, "m_txtConnectionStr").Text);
 			}
 		}
 
