@@ -122,6 +122,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             CPartProperty prop = null;
             string lvName;
             PartPropertyType lvType;
+            m_PropList = new CPartPropertyList();
 
             foreach (DataRow row in m_PropDataTable.Rows)
             {
@@ -150,7 +151,6 @@ namespace Albelia.PartPlatform.Common.PartModel
                     ((CReferenceProperty)prop).ReferenceName = row["m_string_value"].ToString();
                 }
 
-                // Properties are appended, and the existing list is not cleared first.
                 this.Properties.Add(prop);
             }
 
