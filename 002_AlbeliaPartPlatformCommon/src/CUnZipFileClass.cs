@@ -41,7 +41,7 @@ namespace Albelia.PartPlatform.Common
             // FileMode.Open and read from its start.
             if (File.Exists(AFileToUnZip))
             {
-                using (FileStream fileStream = new FileStream(AFileToUnZip, FileMode.Open) )
+                using (FileStream fileStream = new FileStream(AFileToUnZip, FileMode.Open, FileAccess.Read, FileShare.Read) )
                 {
                     bOK = UnZipFile(fileStream, out AUpZipBuffer);
                     fileStream.Close();
