@@ -191,6 +191,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void StructureGivesNamedChildrenTheirStoredValues()
+        {
+            CPartDefineManager manager = new CPartDefineManager(null, null, null, "B1", null);
+            CPartDefine cabinet = NewDefine(manager, "cabinet");
+            CPartDefine side = NewDefine(manager, "side");
+            side.PartStructModel = new CPartStructModel();
+            CPartStructItem sideItem = new CPartStructItem(null, cabinet, side);
+            sideItem.Name = "left";
+            CPartStructModel model = new CPartStructModel();
+            model.Add(sideItem);
+            cabinet.PartStructModel = model;
+            CPartStructManager structs = new CPartStructManager(null, null, manager, null, "B1", null);
+            IUserInfo user = (IUserInfo)new ClientUser(EAppType.Client).GetTransparentProxy();
+            CPartStructBuilder builder = new CPartStructBuilder(null, user, structs, "B1", null, new DefineQuery());
+
+            // A stored part holds its child's value under the child's name, as its stream is read.
+            IPart part = cabinet.CreatePart();
+            ((IPartPersistent)part).ReadProperty("left.x_len", "500", null);
+            builder.BuildPartStruct(part, "");
+            Assert.Equal(500.0, part.Elements(0).Properties["x_len"]);
+        }
+
+        [Fact]
         public void SpaceSplitByScalesAndByCount()
         {
             RootSpace root = new RootSpace();
