@@ -317,6 +317,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void FactQueryNamedWithAnAmpersandToXmlAndBack()
+        {
+            CBrandFactHelper facts = new CBrandFactHelper();
+            facts.Add("Doors & drawers", "B1", "w=600");
+            CBrandFactHelper copy = new CBrandFactHelper();
+            Assert.True(copy.LoadString(facts.ToString()));
+            Assert.Equal("w=600", copy.Find("Doors & drawers").Facts());
+        }
+
+        [Fact]
         public void NavigatorMatchesRulesHoldingEveryFact()
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
