@@ -327,6 +327,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ZipIntoTheCurrentFolder()
+        {
+            string file = Guid.NewGuid().ToString("N") + ".zip";
+            byte[] zipped;
+            Assert.True(CZipFileClass.ZipFile(new byte[] { 1, 2, 3 }, file, out zipped));
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
         public void NavigatorMatchesRulesHoldingEveryFact()
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
