@@ -608,6 +608,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void BrandPriceManager_SizeAdjustmentWithoutSizes_PricesTheGivenSize()
+        {
+            long rows;
+            // Size adjustment is on, but its mode 9 lists no sizes: 0.72 m at 30 a metre.
+            m_Data.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_code, m_calculate_mode_id, m_ischecksize, m_pricegrade_1) values ('B1', 'RAIL', 8, 1, 30)", out rows);
+            m_Data.Execute("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_adjustmode_id, m_minamount, m_computunit, m_calculate_1, m_expressions, m_pricecarry) values ('B1', 8, 9, 0, 'm', 'D2', '0.001', 0)", out rows);
+            CBrandPriceManager manager = new CBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+            IPart rail = NewPart("B1", "RAIL", 720, 0);
+            manager.CalculatePartPrice("A1", ref rail, ref error);
+            Assert.Equal(21.6, (double)rail.Properties["_Price"], 6);
+        }
+
+        [Fact]
         public void LocalBrandPriceManager_StandardSizeListFirst_ThenTheRule()
         {
             long rows;
