@@ -622,6 +622,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void BrandPriceManager_SizeListWithAnUnsizedRow_PricesByTheRule()
+        {
+            // The door's size list as saved with a row whose sizes are all 0.
+            ExDataTable sizes = new ExDataTable();
+            sizes.Columns.Add("m_code", typeof(string));
+            sizes.Columns.Add("m_color_code", typeof(string));
+            foreach (string name in new[] { "m_d1", "m_d2", "m_d3", "m_price" })
+            {
+                sizes.Columns.Add(name, typeof(double));
+            }
+            sizes.Rows.Add("DOOR", "W1", 0, 0, 0, 5);
+            sizes.Rows.Add("DOOR", "W1", 18, 720, 2000, 399);
+            sizes.AcceptChanges();
+            System.Data.IDataParameter[] blob;
+            m_Data.CreateDBParameters(1, out blob);
+            blob[0].Value = sizes.Vdata;
+            long rows;
+            m_Data.Execute("update T_Price_ComponentPrice set m_size_price = ? where m_component_code = 'DOOR'", out rows, blob);
+            CBrandPriceManager manager = new CBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+            IPart door = NewPart("albelia", "DOOR", 720, 2000);
+            door.Properties.Add("color", "W1");
+            manager.CalculatePartPrice("A1", ref door, ref error);
+            Assert.True(error.IsOK);
+            Assert.Equal(240.0, (double)door.Properties["_Price"], 6);
+        }
+
+        [Fact]
         public void LocalBrandPriceManager_StandardSizeListFirst_ThenTheRule()
         {
             long rows;
