@@ -312,6 +312,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Catalogs_KeepTheirPlinthFlag()
+		{
+			IErrorMsg error = new CErrorMsg();
+			CProductCatalogDBManager catalogs = Service<CProductCatalogDBManager>("B1");
+			CProductCatalogEntity kitchen = new CProductCatalogEntity { Code = "K1", Name = "Kitchen", Key = "kitchen", CatalogPath = "K1", HasPlinth = true };
+			Assert.True(catalogs.Add(ref kitchen, ref error));
+			CProductCatalogEntity loaded = catalogs.Load(ref error).Single();
+			Assert.True(loaded.HasPlinth);
+			Assert.False(loaded.HasDesktop);
+		}
+
+		[Fact]
 		public void Catalogs_SearchEngines_Designers_AndStyles_AreQueried()
 		{
 			IErrorMsg error = new CErrorMsg();
