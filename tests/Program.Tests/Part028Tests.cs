@@ -438,6 +438,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BrandParameters_TakeANewValue()
+		{
+			WithServer((port, server) =>
+			{
+				Sql(server, "insert into T_Brand_Partition_Parameter (m_brand_id, m_name, m_display_name, m_default_value, m_type) values ('B1', 'edge', 'Edge', '2', 0)");
+				Part028Client client = new Part028Client(port);
+				client.AddBrand(server, "B1", "Oak").Dispose();
+				Albelia.PartPlatform.Common.PartModel.CBrandPartitionParamManager parameters = (Albelia.PartPlatform.Common.PartModel.CBrandPartitionParamManager)client.Open("B1").BrandParamManager;
+				parameters.SetPropValue("edge", 3.0);
+				DataTable rows = null;
+				server.GetDataTable("select m_default_value from T_Brand_Partition_Parameter where m_name = 'edge'", ref rows);
+				Assert.Equal("3", rows.Rows.Cast<DataRow>().Single()[0].ToString());
+			});
+		}
+
+		[Fact]
 		public void PartDefines_AddedUnderASort_AreLoadedFromTheBrandByCodeAndID()
 		{
 			Part028Client client = new Part028Client(ServerStartTests.FreePort());
