@@ -93,8 +93,8 @@ namespace Albelia.Common.Client
                         obj.SN = this.GetNewID("m_sn");
 						AddItem(obj);
 						AList.Add(obj);
+						this.AcceptChanges(obj);
 					}
-					this.AcceptChanges();
 				}
 				this.m_IsLoaded = true;
 			}
