@@ -240,6 +240,10 @@ namespace Albelia.Common.Client
             if ( this.m_ServerBizTypeSvc != null )
             {
                 result = this.m_ServerBizTypeSvc.Delete( ABizType );
+                if ( result )
+                {
+                    this.m_ServerBizTypeList.Remove( ABizType );
+                }
             }
             return result;
         }
