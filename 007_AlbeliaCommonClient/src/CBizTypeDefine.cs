@@ -122,6 +122,10 @@ namespace Albelia.Common.Client
             if (m_ServerBizTypeSvc != null)
             {
                 Result = m_ServerBizTypeSvc.Delete(AServer);
+                if (Result)
+                {
+                    m_ServerList.Remove(AServer);
+                }
             }
             return Result;
         }
