@@ -219,11 +219,11 @@ namespace Albelia.Common.Client
         }
 
         /// <summary>
-        /// Returns 0 when no server has the given ID.
+        /// Returns -1 when no server has the given ID.
         /// </summary>
         public int IndexOf(int AServerID)
         {
-            int Append = 0;
+            int Append = -1;
             foreach (CServerDefine Server in this)
             {
                 if (AServerID == Server.ServeID)
