@@ -1115,7 +1115,7 @@ namespace Albelia.Common.Client.View
                 {
                     for (int row = this.m_dgvModuleDefine.Selection.FirstRow; row <= this.m_dgvModuleDefine.Selection.LastRow; row++)
                     {
-                        CAppModule module = GetAppModule();
+                        CAppModule module = appDefine[row - 1];
                         if (module != null)
                         {
                             appDefine.DeleteModule(module);
