@@ -365,6 +365,34 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Machines_ADeleteOfOneAccount_IsSavedAfterAnotherAccountsMachinesAreLoaded()
+		{
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				CAccountDefine shop = accounts.Create();
+				shop.LoginName = "shop";
+				shop.CreateMachine().MachineCode = "PC-1";
+				CAccountDefine other = accounts.Create();
+				other.LoginName = "other";
+				other.CreateMachine().MachineCode = "PC-2";
+				accounts.BatchSave();
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				CAccountDefine readShop = read.GetAccountDefineByCode(shop.AccountCode);
+				Assert.True(readShop.DeleteMachine(readShop.GetMacList()[0]));
+				// the other account's machines come from the server while the delete is pending
+				Assert.Equal("PC-2", read.GetAccountDefineByCode(other.AccountCode).GetMacList()[0].MachineCode);
+				read.BatchSave();
+
+				CAccountManager again = Session(port).AccountManager;
+				again.Load();
+				Assert.Empty(again.GetAccountDefineByCode(shop.AccountCode).GetMacList());
+			});
+		}
+
+		[Fact]
 		public void AreasAndCities_AreSavedTogether_AndCitiesAreReadUnderTheirArea()
 		{
 			WithServer(port =>
