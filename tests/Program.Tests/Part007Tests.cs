@@ -126,6 +126,32 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Products_AModuleEditOfOneProduct_IsSavedAfterAnotherProductsModulesAreLoaded()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				foreach (string name in new[] { "One", "Two" })
+				{
+					CAppDefine app = apps.Create();
+					app.NameEN = name;
+					app.CreateModule().NameEN = "Print" + name;
+				}
+				Assert.True(apps.BatchSave());
+
+				CAppDefineManager read = new Part007App(port).ManagerPlatform.AppDefineManager;
+				CAppDefineList list = read.Load();
+				list.Cast<CAppDefine>().Single(a => a.NameEN == "One").GetList()[0].NameEN = "Preview";
+				// the other product's modules come from the server while the edit is pending
+				Assert.Equal("PrintTwo", list.Cast<CAppDefine>().Single(a => a.NameEN == "Two").GetList()[0].NameEN);
+				Assert.True(read.BatchSave());
+
+				CAppDefineList again = new Part007App(port).ManagerPlatform.AppDefineManager.Load();
+				Assert.Equal("Preview", again.Cast<CAppDefine>().Single(a => a.NameEN == "One").GetList()[0].NameEN);
+			});
+		}
+
+		[Fact]
 		public void Certificates_EachProductsPolicy_IsShownAndSavedOnItsOwnRow()
 		{
 			WithServer(port =>
