@@ -476,6 +476,36 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Servers_TheirSavesReportSuccess_AndADeletedLinkLeavesTheLoadedLinks()
+		{
+			WithServer(port =>
+			{
+				CAccountManagerPlatform platform = Session(port);
+				CAreaDefine north = platform.AreaManager.Create();
+				north.Name = "North";
+				Assert.True(platform.AreaManager.BatchSave());
+				CBizTypeDefine biz = platform.BizTypeManager.Create();
+				biz.Key = "LOGIN";
+				Assert.True(platform.BizTypeManager.BatchSave());
+				CServerDefine login = platform.ServerManager.Create();
+				login.ServerKey = "S1";
+				login.CreateServerType(biz);
+				north.AddAreaServer(login);
+				Assert.True(platform.ServerManager.BatchSave());
+
+				CAccountManagerPlatform read = Session(port);
+				read.AreaManager.Load();
+				CAreaDefine readNorth = read.AreaManager.GetAreaByAreaID(north.AreaID);
+				Assert.True(readNorth.DeleteServer(readNorth.GetServerList()[0]));
+				Assert.Empty(readNorth.GetServerList());
+				read.ServerManager.Load();
+				CServerDefine readLogin = read.ServerManager.QueryServerDefine(login.ServeID);
+				Assert.True(readLogin.DeleteBizType(readLogin.QueryBizTypeList()[0]));
+				Assert.Empty(readLogin.QueryBizTypeList());
+			});
+		}
+
+		[Fact]
 		public void RemoteServices_AreListedByUserTypePlatformAndProduct()
 		{
 			WithServer(port =>
