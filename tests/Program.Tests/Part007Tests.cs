@@ -363,6 +363,52 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ChildAccountsView_AProductTickedAsActivatedForAChild_IsAddedToItAndSaved()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				apps.Create().NameEN = "Tool007";
+				Assert.True(apps.BatchSave());
+				CAccountManagerPlatform platform = Session(port);
+				CAppDefine tool = platform.AppDefineManager.Load()[0];
+				CAccountDefine corp = platform.AccountManager.Create();
+				corp.LoginName = "corp";
+				corp.AddUserApp().AppID = tool.AppID;
+				platform.AccountManager.BatchSave();
+				corp.AddChildAccount();
+
+				// the child's row of the product ticked and saved; the prompt at close is answered No
+				Timer driver = Part017Tests.Drive<Form>(form =>
+				{
+					if (form is frmChildAccount && form.Tag == null)
+					{
+						form.Tag = true;
+						FlexCell.Grid products = Part004Tests.Field<FlexCell.Grid>(form, "m_dgvAccountApp");
+						products.Cell(1, 8).SetFocus();
+						products.Cell(1, 8).Text = "True";
+						Part004Tests.Field<ToolStripButton>(form, "m_tbAppSave").PerformClick();
+						form.BeginInvoke(new MethodInvoker(form.Close));
+					}
+					else if (form.GetType().Name == "MessageBoxForm" && form.Tag == null)
+					{
+						form.Tag = true;
+						form.BeginInvoke(new MethodInvoker(() => form.DialogResult = DialogResult.No));
+					}
+					return false;
+				});
+				new frmChildAccount(new CAppHelper(), platform, new CHelperContainer()).ShowView(corp);
+				driver.Dispose();
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				CAccountApp product = read.GetAccountDefineByCode(corp.AccountCode).GetChildAccount()[0].GetAppList().Cast<CAccountApp>().Single();
+				Assert.Equal(tool.AppID, product.AppID);
+				Assert.True(product.IsActivate);
+			});
+		}
+
+		[Fact]
 		public void Machines_BoundToAnAccount_AreFoundByTheirProductAndCode()
 		{
 			WithServer(port =>
