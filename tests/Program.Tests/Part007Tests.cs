@@ -714,6 +714,31 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AccountsView_ANewAccountAddedWhileAnAccountWithABrandIsSelected_ShowsNoBrand()
+		{
+			WithServer((port, dir) =>
+			{
+				Seed(dir, "insert into T_BrandList (m_brand_id, m_brand_name) values ('B007', 'Brand007')");
+				CAccountManagerPlatform platform = Session(port);
+				CAccountDefine shop = platform.AccountManager.Create();
+				shop.LoginName = "shop";
+				shop.AddUserBrand(shop.AccountCode, "B007").IsLocalCalculate = true;
+				platform.AccountManager.BatchSave();
+
+				frmAccountManager view = new frmAccountManager(new Part007App(port));
+				FlexCell.Grid brands = Part004Tests.Field<FlexCell.Grid>(view, "GridAccountDefBrands");
+				Part004Tests.Open(view, () =>
+				{
+					view.UpdateView();
+					Assert.Equal("True", brands.Cell(1, 3).Text);
+					Part004Tests.Field<ToolStripMenuItem>(view, "m_btnAddAccount").PerformClick();
+					Assert.Equal("False", brands.Cell(1, 3).Text);
+					Assert.Equal("False", brands.Cell(1, 4).Text);
+				});
+			});
+		}
+
+		[Fact]
 		public void AccountsView_ABrandNoAccountActivated_IsTickedAndSaved_AndShownAfterTheBrandDialogCloses()
 		{
 			WithServer((port, dir) =>
