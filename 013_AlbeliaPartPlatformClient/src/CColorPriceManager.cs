@@ -199,12 +199,11 @@ namespace Albelia.PartPlatform.Client
                             this.NewItem(temp);
                             temp.RowToObject(dr);
                             this.AddItem(temp);
+                            temp.Row.AcceptChanges();
                         }
 
                         list.Add(temp);
                     }
-
-                    AcceptChanges();
                 }
 
                 // The loaded flag is also set when the service returned null, so an empty response
