@@ -731,5 +731,15 @@ namespace Program.Tests
 			Assert.Single(shown);
 			Assert.Equal(new[] { "3" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_component_id = '33'", "m_pricegrade_1"));
 		}
+
+		[Fact]
+		public void BrandPrices_MadeFromTheToolsRole_LoadTheirBrandsOnFirstUse_EvenByTheCommitCheck()
+		{
+			Part013World.Start();
+			// as the business platform makes them (the role only, the brands loaded on first use)
+			CBrandPriceManager prices = new CBrandPriceManager(Part013World.Role, null);
+			Assert.False(prices.IsEnableCommitPriceData());
+			Assert.Equal(4, prices.Count);
+		}
 	}
 }
