@@ -741,5 +741,20 @@ namespace Program.Tests
 			Assert.False(prices.IsEnableCommitPriceData());
 			Assert.Equal(4, prices.Count);
 		}
+
+		[Fact]
+		public void AdjustSizeMode_ListsItsStoredItems_WhenAnItemIsCreatedBeforeTheListIsRead()
+		{
+			CAdjustSizeManager sizes = (CAdjustSizeManager)Reopened().AdjustSizeManager;
+			CAdjustSizeInfo narrow = (CAdjustSizeInfo)sizes.Create();
+			narrow.Code = "M3";
+			narrow.Name = "Narrow";
+			((CAdjustSizeItem)narrow.CreateItem("300")).SizeValue = 0.6;
+			Assert.True(sizes.BatchSave());
+			// a new session adds a size to the stored mode, then reads the mode's sizes
+			CAdjustSizeInfo read = (CAdjustSizeInfo)((CAdjustSizeManager)Reopened().AdjustSizeManager).FindAdjustSizeInfo(narrow.ID);
+			read.CreateItem("400");
+			Assert.Equal(new[] { 0.6 }, ((CAdjustSizeItemList)read.QueryItemBySpec("300")).Cast<CAdjustSizeItem>().Select(i => i.SizeValue));
+		}
 	}
 }
