@@ -756,5 +756,20 @@ namespace Program.Tests
 			read.CreateItem("400");
 			Assert.Equal(new[] { 0.6 }, ((CAdjustSizeItemList)read.QueryItemBySpec("300")).Cast<CAdjustSizeItem>().Select(i => i.SizeValue));
 		}
+
+		[Fact]
+		public void StatItem_AddedToAListedStatSort_IsListedOnce()
+		{
+			CStatSortManager stats = (CStatSortManager)Reopened().StatSortManager;
+			CStatSort glass = (CStatSort)stats.Create();
+			glass.Code = "S3";
+			glass.Name = "Glass";
+			Assert.True(stats.Add(glass));
+			Assert.Equal(0, glass.Count);
+			CStatItem pane = (CStatItem)glass.Create();
+			pane.Name = "Pane";
+			Assert.True(glass.Add(pane));
+			Assert.Equal(1, glass.Count);
+		}
 	}
 }
