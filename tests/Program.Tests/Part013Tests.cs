@@ -771,5 +771,16 @@ namespace Program.Tests
 			Assert.True(glass.Add(pane));
 			Assert.Equal(1, glass.Count);
 		}
+
+		[Fact]
+		public void ComponentSorts_FilteredByCalculatedPriceBeforeTheirFirstLoad_ListEachRootOnce()
+		{
+			Part013World.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('B13', 'S95', '', '95', 'Drawers')");
+			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_sort_id, m_name, m_is_calculate_price) values ('B13', '45', 'P45', 'S95', 'Drawer', 1)");
+			int roots = ((CComponentSortManager)Reopened().ComponentSortManager).RootCount;
+			CComponentSortManager sorts = (CComponentSortManager)Reopened().ComponentSortManager;
+			sorts.FilterByCalculatePrice();
+			Assert.Equal(roots, sorts.RootCount);
+		}
 	}
 }
