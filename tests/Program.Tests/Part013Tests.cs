@@ -782,5 +782,33 @@ namespace Program.Tests
 			sorts.FilterByCalculatePrice();
 			Assert.Equal(roots, sorts.RootCount);
 		}
+
+		[Fact]
+		public void ColourGrades_EditedInOneSort_AreSaved_AfterAnotherSortsColoursAreRead()
+		{
+			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('T13', '', 'T02', '02', 2, 'Metals')");
+			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('T13', '', 'T03', '03', 3, 'Stones')");
+			Part013World.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_code, m_name, m_pricegrade) values ('T13', 'T02', 'C2', 'C2', 'Steel', 1)");
+			Part013World.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_code, m_name, m_pricegrade) values ('T13', 'T03', 'C3', 'C3', 'Slate', 2)");
+			ELocalUserKind kind = Part013World.LocalUser.LocalUserKind;
+			Part013World.LocalUser.LocalUserKind = ELocalUserKind.Shared;
+			try
+			{
+				CColorSortManager colourSorts = (CColorSortManager)((CBrandPrice)Part013World.Manager("B13").OpenBrand("T13")).ColorSortManager;
+				List<CColorSort> listed = ((CColorSortList)colourSorts.GetList(null)).Cast<CColorSort>().ToList();
+				CColorSort metals = listed.Single(s => s.Caption == "Metals");
+				((CColorPrice)((CColorPriceList)metals.GetList())[0]).PriceGrade = 5;
+				// the other sort's colours are read before the save
+				Assert.Equal("Slate", ((CColorPrice)((CColorPriceList)listed.Single(s => s.Caption == "Stones").GetList())[0]).Name);
+				Assert.True(metals.BatchSave());
+				CColorSortManager read = (CColorSortManager)((CBrandPrice)Part013World.Manager("B13").OpenBrand("T13")).ColorSortManager;
+				CColorSort readMetals = ((CColorSortList)read.GetList(null)).Cast<CColorSort>().Single(s => s.Caption == "Metals");
+				Assert.Equal(5, ((CColorPrice)((CColorPriceList)readMetals.GetList())[0]).PriceGrade);
+			}
+			finally
+			{
+				Part013World.LocalUser.LocalUserKind = kind;
+			}
+		}
 	}
 }
