@@ -740,6 +740,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BrandTool_PublishesABrand_WhoseVersionsItHadNotRead()
+		{
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
+			{
+				WithServer((port, server) =>
+				{
+					PublishBrand(server);
+					// a new provider: the brand is edited and published before any version is read
+					IBrandAppProvider brands = new CBrandAppProvider(new Part028Client(port, subscriber.Port).Role.AppRole);
+					Assert.True(brands.EditBrand("B1"));
+					Assert.True(brands.BrandPublish("B1"));
+					Assert.Equal(new[] { "B1,Door" }, subscriber.Rows("select m_brand_id, m_name from T_Model_PartDefine"));
+				}, subscriber.Port);
+			}
+		}
+
+		[Fact]
 		public void Menus_AndTheCatalogList_ComeFromTheServersCatalogInfo()
 		{
 			WithServer((port, server) =>
