@@ -273,7 +273,7 @@ namespace Albelia.Common.Services
 		}
 
 		/// <summary>
-		/// 加载机构表定义
+		/// 加载部门表定义
 		/// </summary>
 		public byte[] Load(ref byte[] ASysData)
 		{
@@ -284,8 +284,7 @@ namespace Albelia.Common.Services
 			{
 				using (this.DataSvc)
 				{
-					// This loads the organisation table, not the department table.
-					ExDataTable deptTable = LoadFormDB(TOrganDefine.TableName);
+					ExDataTable deptTable = LoadFormDB(TDepartmentDefine.TableName);
 					if (deptTable != null)
 					{
 						ret = deptTable.Vdata;
