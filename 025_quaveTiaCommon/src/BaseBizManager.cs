@@ -369,7 +369,7 @@ namespace quaveTia.Common
         protected bool AddAppSetNode(string strKey, string strValue, string strFileName)
         {
             bool vResult = false;
-            ConfigurationManagerHelper.AddAppSetNode(strKey, strValue, strFileName);
+            vResult = ConfigurationManagerHelper.AddAppSetNode(strKey, strValue, strFileName);
             return vResult;
         }
         #endregion
