@@ -879,7 +879,7 @@ namespace quaveTia.Common
         public virtual TCtrlItem GetObject(DataRow AdrCurr)
         {
             TCtrlItem result = default(TCtrlItem);
-            if ((AdrCurr != null) && !(AdrCurr[m_CtrlItemName] is DBNull))
+            if ((AdrCurr != null) && !(AdrCurr[m_CtrlItemName, AdrCurr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default] is DBNull))
             {
                 // Added rows have no Original version, so their current object is used; other rows
                 // return the object as last accepted.
@@ -1010,7 +1010,7 @@ namespace quaveTia.Common
                     for (int nIndex = 0; nIndex < dtChanges.Rows.Count; nIndex++)
                     {
                         dr = dtChanges.Rows[nIndex];
-                        CtrlItem = (TCtrlItem)dr[m_CtrlItemName];
+                        CtrlItem = (TCtrlItem)dr[m_CtrlItemName, dr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default];
                         result.Add(CtrlItem);
                     }
                 }
