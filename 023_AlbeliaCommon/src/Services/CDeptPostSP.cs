@@ -168,7 +168,7 @@ namespace Albelia.Common.Services
                         vDataField = DataSvc.GetInsertFields(TDepartmentPostDefine.TableName, vRow);
                         if (vDataField.Length <= 0)
                         {
-                            break;
+                            continue;
                         }
 
                         vResult = DataSvc.Insert(TDepartmentPostDefine.TableName, vDataField) > 0;
