@@ -171,6 +171,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void EmployeesOfAPost_AreThoseLinkedToIt_EachOnce()
+		{
+			byte[] sys = null;
+			byte[] data = Table("T_Employee", "m_rid,m_organ_code,m_department_code,m_post_code,m_employee_code,m_name",
+				Row(-1L, "001", "001", "1", null, "Ann"), Row(-2L, "001", "001", "1", null, "Bob"), Row(-3L, "001", "001", "1", null, "Cy")).Vdata;
+			Assert.True(Service<CEmployeeSP>().Add(ref data, ref sys));
+			Assert.Equal(new[] { "0001", "0002", "0003" }, Column(data, "m_ID"));
+			CDeptPostSP deptPosts = Service<CDeptPostSP>();
+			// Ann and Bob are linked to the post; Cy holds it in his own row only
+			byte[] links = Table("T_DepartmentEmployeeRelation", "m_organ_code,m_department_code,m_post_code,m_employee_code", Row("001", "001", "1", "0001"), Row("001", "001", "1", "0002")).Vdata;
+			Assert.True(deptPosts.AddEmployee(links, ref sys));
+			Assert.Equal(new[] { "Ann", "Bob" }, Column(deptPosts.QueryEmployeeByPost("001", "001", "1", ref sys), "m_name"));
+			Assert.Equal(new[] { "Ann", "Bob" }, Column(deptPosts.QueryEmployeeByDept("001", "001", ref sys), "m_name"));
+		}
+
+		[Fact]
 		public void Roles_Groups_AndRightObjects_AreSavedInBatches_AndFoundThroughTheirRelations()
 		{
 			byte[] sys = null;
