@@ -187,6 +187,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PostsAndDepartments_LoadTheirOwnTables_AndANewOrgansPostsGetItsDefaultPost()
+		{
+			byte[] sys = null;
+			// the posts of an organ added in the same batch name it by its row's RID
+			ExDataTable noDepts = Changes(Table(TDepartmentDefine.TableName, "m_rid"),
+				Changes(Table(TDepartmentPostDefine.TableName, "m_rid"), None(TDepartmentEmployeeRelationDefine.TableName), None(TRolePostRelationDefine.TableName)),
+				None(TRoleDeptRelationDefine.TableName));
+			byte[] data = Changes(Table(TOrganDefine.TableName, "m_rid,m_organ_code,m_parent_code,m_name", Row(-1L, null, "", "Head")), noDepts,
+				Changes(Table(TPostDefine.TableName, "m_rid,m_organ_code,m_post_code,m_name", Row(-1L, "-1", null, "Clerk"))),
+				None(TOrganRoleRelation.TableName), None(TOrganAppProductRelation.TableName), None(TOrganBrandRelation.TableName)).Vdata;
+			Assert.True(Service<COrganSP>().BatchSave(ref data, ref sys));
+			CPostDefineSP posts = Service<CPostDefineSP>();
+			Assert.Equal(new[] { "Clerk", "default" }, Column(posts.Select("001", ref sys), "m_name"));
+			Assert.Equal(new[] { "Clerk", "default" }, Column(posts.Load(ref sys), "m_name"));
+
+			CDeptDefineSP depts = Service<CDeptDefineSP>();
+			data = Table("T_Department", "m_rid,m_organ_code,m_parent_code,m_department_code,m_name", Row(-1L, "001", "", null, "Sales")).Vdata;
+			Assert.True(depts.Add(ref data, ref sys));
+			Assert.Equal(new[] { "Sales" }, Column(depts.Load(ref sys), "m_name"));
+		}
+
+		[Fact]
 		public void Roles_Groups_AndRightObjects_AreSavedInBatches_AndFoundThroughTheirRelations()
 		{
 			byte[] sys = null;
