@@ -196,6 +196,27 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Projects_MarkedDeleted_AreLeftOutOfTheSearch_AndKeptAmongTheChanges()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				CProjectManager projects = (CProjectManager)new Part026Client(port).Start().ProjectManager;
+				CProject kitchen = (CProject)projects.CreateProject("Kitchen");
+				Assert.True(projects.Add(kitchen));
+				string id = kitchen.ID;
+				CProject hall = (CProject)projects.CreateProject("Hall");
+				Assert.True(projects.Delete(kitchen));
+				Assert.Null(projects.FindByID(id));
+				Assert.Same(kitchen, projects.GetObject(kitchen.Row));
+				Assert.Same(kitchen, projects.GetChangeItems(DataRowState.Deleted).Single());
+				// the new project, never sent, goes at once; the saved one stays marked deleted
+				Assert.True(projects.DeleteAll());
+				Assert.Equal(DataRowState.Detached, hall.Row.RowState);
+				Assert.Same(kitchen, projects.GetChangeItems(DataRowState.Deleted).Single());
+			});
+		}
+
+		[Fact]
 		public void QuoteDocuments_AddedToAProject_AreFoundByTheColligateQuery()
 		{
 			Part028Tests.WithServer((port, server) =>
