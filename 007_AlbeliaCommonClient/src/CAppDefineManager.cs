@@ -111,9 +111,9 @@ namespace Albelia.Common.Client
             {
                 // the saved products take the server's AppID (UpdateID)
                 UpdateID(AData);
+                AcceptChanges();
+                m_AppModuleManager.SaveSuccessCallBack();
             }
-            AcceptChanges();
-            m_AppModuleManager.SaveSuccessCallBack();               
             return Result;
         }
 
