@@ -259,7 +259,7 @@ namespace quaveTia.Client.Common
                             if (info.IsDefault)
                             {
                                 m_LoginInfo = info;
-                                m_cboAccounts.SelectedIndex = k;
+                                m_cboAccounts.SelectedIndex = m_cboAccounts.Items.IndexOf(info.LoginName);
                             }
                         }
                         #endregion
@@ -683,7 +683,7 @@ namespace quaveTia.Client.Common
                 && m_cboAccounts.SelectedIndex >= 0
                 && m_cboAccounts.SelectedIndex < m_UserList.Count)
             {
-                m_LoginInfo = m_UserList[m_cboAccounts.SelectedIndex];
+                m_LoginInfo = m_UserList.FindAll(delegate(CLoginInfo AInfo) { return !string.IsNullOrEmpty(AInfo.LoginName); })[m_cboAccounts.SelectedIndex];
                 m_txtActivateCode.Text = m_LoginInfo.VerifyCode;
                 this.m_tipUser.Active = false;
             }
