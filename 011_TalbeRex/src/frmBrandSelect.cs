@@ -69,9 +69,9 @@ namespace TalbeRex
 				for(int i = 0; i < m_BrandListView.CheckedItems.Count; i ++)
 				{
 					string ABrandName = (string) m_BrandListView.CheckedItems[i];
-					// The checked name is mapped back by position. If two brands share a name,
-					// IndexOf returns the first, so the first brand is the one selected.
-					int j = m_BrandListView.Items.IndexOf(ABrandName);
+					// The checked item is mapped back by its position, so of two brands that share a
+					// name the checked one is selected.
+					int j = m_BrandListView.CheckedIndices[i];
 					if (j >= 0)
 					{
 						ABrandDefine = m_BrandDefineList[j];
