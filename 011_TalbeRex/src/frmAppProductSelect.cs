@@ -71,9 +71,9 @@ namespace TalbeRex
 				for(int i = 0; i < m_AppProductListView.CheckedItems.Count; i ++)
 				{
 					string AProductName = (string) m_AppProductListView.CheckedItems[i];
-					// The checked name is mapped back by position. If two products share a name,
-					// IndexOf returns the first, so the first product is the one selected.
-					int j = m_AppProductListView.Items.IndexOf(AProductName);
+					// The checked item is mapped back by its position, so of two products that
+					// share a name the checked one is selected.
+					int j = m_AppProductListView.CheckedIndices[i];
 					if (j >= 0)
 					{
 						AProduct = m_AppDefineList[j];
