@@ -26,16 +26,24 @@ namespace Program.Tests
 		/// </summary>
 		private static void WithServer(Action<int> AJob)
 		{
+			int port = ServerStartTests.FreePort();
+			WithServer(port, dir => AJob(port));
+		}
+
+		/// <summary>
+		/// Runs AJob against the server start at APort (AJob gets its folder)
+		/// </summary>
+		private static void WithServer(int APort, Action<string> AJob)
+		{
 			string dir = Path.Combine(Path.GetTempPath(), "part004_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
-			host.Start(config, port);
+			host.Start(config, APort);
 			try
 			{
-				AJob(port);
+				AJob(dir);
 			}
 			finally
 			{
@@ -282,6 +290,146 @@ namespace Program.Tests
 				Assert.Equal(orders.RightObjectCode, held.RightobjCode);
 				Assert.Equal("Orders", held.RightObjectName);
 				Assert.Equal(new[] { query.RightCode }, held.GetRoleRightList().Cast<CRoleRightDefine>().Select(r => r.RightCode));
+			});
+		}
+
+		[Fact]
+		public void RightObject_TheRightsAddedBeforeItsFirstListing_AreListedOnce()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				Assert.Equal(2, Orders(platform, Product(platform, "Tool")).GetRightList().Count);
+			});
+		}
+
+		[Fact]
+		public void StoredEmployeeAndRoleRight_DeletedByCodeInANewSession_AreDeleted()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine app = Product(platform, "Tool");
+				CRightObjectDefine orders = Orders(platform, app);
+				CRoleDefine clerk = Role(platform, app, "Clerk");
+				long query = orders.GetRightList().Cast<CRightDefine>().First(r => r.Key == "p_query").RightCode;
+				clerk.AddRightObject(orders).AddRight(query);
+				Assert.True(platform.RoleManager.BatchSave());
+				COrganDefine organ = Organ(platform);
+				CEmployeeDefine ann = organ.CreateEmployee();
+				ann.Name = "Ann";
+				Assert.True(organ.SaveEmployeeDefine());
+
+				// a new session deletes them by code before anything has listed them
+				COrganMangerPlatform session = Platform(port);
+				COrganDefine head = session.OrganManager.FindObject(organ.OrganCode);
+				Assert.True(head.DeleteEmployee(ann.EmployeeCode));
+				Assert.True(head.SaveEmployeeDefine());
+				session.RoleManager.Load();
+				Assert.True(session.RoleManager.FindRole(clerk.Code).GetRightObjectList().Cast<CRoleRightRelationDefine>().Single().DeleteRight(query));
+				Assert.True(session.RoleManager.BatchSave());
+
+				COrganMangerPlatform read = Platform(port);
+				Assert.Empty(read.OrganManager.FindObject(organ.OrganCode).QueryEmployeeList().Cast<CEmployeeDefine>());
+				read.RoleManager.Load();
+				Assert.Empty(read.RoleManager.FindRole(clerk.Code).GetRightObjectList().Cast<CRoleRightRelationDefine>().Single().GetRoleRightList().Cast<CRoleRightDefine>());
+			});
+		}
+
+		[Fact]
+		public void Department_APostAddedBeforeItsPostsAreListed_IsListedWithTheStoredOnes_AndACancelKeepsItsChildren()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				CDepartmentDefine sales = organ.CreateDepartment(string.Empty);
+				sales.Name = "Sales";
+				Assert.True(organ.SaveDepartment());
+				organ.CreateDepartment(sales.DepartmentCode).Name = "Export";
+				Assert.True(organ.SaveDepartment());
+				CPostDefine clerk = organ.CreatePostDefine();
+				clerk.Name = "Clerk";
+				CPostDefine head = organ.CreatePostDefine();
+				head.Name = "Head";
+				Assert.True(organ.SavePostDefine());
+				sales.CreateDeptPost(clerk);
+				Assert.True(sales.SavePost());
+
+				CDepartmentDefine read = Platform(port).OrganManager.FindObject(organ.OrganCode).FindDept(sales.DepartmentCode);
+				read.CreateDeptPost(head);
+				Assert.Equal(new[] { clerk.PostCode, head.PostCode }.OrderBy(c => c), read.QueryDeptPostList().Cast<CDeptPostDefine>().Select(p => p.PostCode).OrderBy(c => c));
+				Assert.True(read.SavePost());
+				Assert.Equal(new[] { "Export" }, read.GetChildList().Cast<CDepartmentDefine>().Select(d => d.Name));
+				read.CancelEdit();
+				Assert.Equal(new[] { "Export" }, read.GetChildList().Cast<CDepartmentDefine>().Select(d => d.Name));
+			});
+		}
+
+		[Fact]
+		public void DeptPost_ARoleDeletedByCode_IsThisDepartmentsLinkOnly_WhenAnotherDepartmentHasThePost()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CRoleDefine clerk = Role(platform, Product(platform, "Tool"), "Clerk");
+				COrganDefine organ = Organ(platform);
+				CDepartmentDefine sales = organ.CreateDepartment(string.Empty);
+				CDepartmentDefine stock = organ.CreateDepartment(string.Empty);
+				Assert.True(organ.SaveDepartment());
+				CPostDefine post = organ.CreatePostDefine();
+				post.Name = "Clerk";
+				Assert.True(organ.SavePostDefine());
+				CDeptPostDefine inSales = sales.CreateDeptPost(post);
+				CDeptPostDefine inStock = stock.CreateDeptPost(post);
+				inSales.AddRole(clerk);
+				inStock.AddRole(clerk);
+				Assert.True(inStock.DeleteRole(clerk.Code));
+				Assert.Null(inStock.FindPostRole(clerk.Code));
+				Assert.NotNull(inSales.FindPostRole(clerk.Code));
+			});
+		}
+
+		[Fact]
+		public void EmployeeSelect_OfTwoEmployeesOfOneName_TheCheckedOneBecomesTheUsers()
+		{
+			WithServer(port =>
+			{
+				COrganDefine organ = Organ(Platform(port));
+				organ.CreateEmployee().Name = "Ann";
+				CEmployeeDefine second = organ.CreateEmployee();
+				second.Name = "Ann";
+				Assert.True(organ.SaveEmployeeDefine());
+				CUserDefine user = organ.CreateUserDefine();
+				Timer timer = Part017Tests.Drive<frmSelect>(form =>
+				{
+					Field<CheckedListBox>(form, "m_ListView").SetItemChecked(1, true);
+					Field<Button>(form, "m_btnOk").PerformClick();
+					return true;
+				});
+				Assert.True(new CEmployeeSelectController(organ).SelectEmployee(ref user));
+				timer.Dispose();
+				Assert.Equal(second.EmployeeCode, user.EmployeeCode);
+			});
+		}
+
+		[Fact]
+		public void Brands_AFirstQueryWhileTheServerIsDown_IsAnsweredOnceItIsUp()
+		{
+			int port = ServerStartTests.FreePort();
+			CBrandManager brands = Platform(port).BrandManager;
+			Assert.Null(brands.QueryBrand("B1"));
+			WithServer(port, dir =>
+			{
+				CDBInfo info = new CDBInfo();
+				info.DBMSID = EDatabaseName.MSACCESS;
+				info.FileName = Path.Combine(dir, "Server.db");
+				using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+				{
+					long affected;
+					data.Execute("insert into T_BrandList (m_brand_id, m_brand_name) values ('B1', 'Oak')", out affected);
+				}
+				Assert.Equal("Oak", brands.QueryBrand("B1").Name_CN);
 			});
 		}
 
