@@ -74,16 +74,24 @@ namespace Program.Tests
 		/// </summary>
 		private static void WithServer(Action<int, string> AJob)
 		{
+			int port = ServerStartTests.FreePort();
+			WithServer(port, dir => AJob(port, dir));
+		}
+
+		/// <summary>
+		/// Runs AJob against the server start at APort (AJob gets its folder)
+		/// </summary>
+		private static void WithServer(int APort, Action<string> AJob)
+		{
 			string dir = Path.Combine(Path.GetTempPath(), "part007_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
-			host.Start(config, port);
+			host.Start(config, APort);
 			try
 			{
-				AJob(port, dir);
+				AJob(dir);
 			}
 			finally
 			{
@@ -148,6 +156,21 @@ namespace Program.Tests
 
 				CAppDefineList again = new Part007App(port).ManagerPlatform.AppDefineManager.Load();
 				Assert.Equal("Preview", again.Cast<CAppDefine>().Single(a => a.NameEN == "One").GetList()[0].NameEN);
+			});
+		}
+
+		[Fact]
+		public void Products_AFailedSave_KeepsThemPendingForTheNextSave()
+		{
+			int port = ServerStartTests.FreePort();
+			CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+			apps.Create().NameEN = "Tool007";
+			// the server is not up yet
+			Assert.False(apps.BatchSave());
+			WithServer(port, dir =>
+			{
+				Assert.True(apps.BatchSave());
+				Assert.Equal("Tool007", new Part007App(port).ManagerPlatform.AppDefineManager.Load().Cast<CAppDefine>().Single().NameEN);
 			});
 		}
 
