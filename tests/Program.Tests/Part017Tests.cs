@@ -563,6 +563,28 @@ namespace Program.Tests
 			Assert.True(cancel);
 		}
 
+		[Fact]
+		public void Login_StoredAccountsWithAnEmptyNameFirst_SelectTheDefaultAndThePickedAccount()
+		{
+			List<CLoginInfo> accounts = new List<CLoginInfo>();
+			foreach (string name in new[] { "", "ann", "bob" })
+			{
+				CLoginInfo info = new CLoginInfo();
+				info.LoginName = name;
+				info.VerifyCode = name + "-code";
+				accounts.Add(info);
+			}
+			accounts[2].IsDefault = true;
+			using (frmBelreviaLogin form = new frmBelreviaLogin(App.SysRole, ESysUserType.Associator))
+			{
+				form.SetUserInfo(accounts, true);
+				ComboBox names = (ComboBox)Find(form, "m_cboAccounts");
+				Assert.Equal("bob", names.SelectedItem);
+				names.SelectedIndex = 0;
+				Assert.Equal("ann-code", ((TextBox)Find(form, "m_txtActivateCode")).Text);
+			}
+		}
+
 		/// <summary>
 		/// Adds an account to the user table of the server start at APort, through its user service
 		/// </summary>
