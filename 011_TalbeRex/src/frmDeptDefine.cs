@@ -563,7 +563,7 @@ namespace TalbeRex
         {
             bool LResult = false;
             // Prompts only when a role is given. The result is true only after a Yes answer and a
-            // successful delete in the model; otherwise the caller reports a failure.
+            // successful delete in the model; a failed delete is reported here.
             if((ADeptRole != null) && 
                 (MessageBox.Show(GetLocalString("是否删除角色?"), GetLocalString("系统提示"),                                 
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes))
@@ -572,6 +572,10 @@ namespace TalbeRex
                 if (LDepartmentDefine != null)
                 {
                     LResult = LDepartmentDefine.DeleteRole(ADeptRole);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -595,6 +599,10 @@ namespace TalbeRex
                 if (LDeptPostDefine != null)
                 {
                     LResult = LDeptPostDefine.DeleteRole(APostRole);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -617,6 +625,10 @@ namespace TalbeRex
                 if (LDeptPostDefine != null)
                 {
                     LResult = LDeptPostDefine.DeleteEmployee(ADeptEmployee);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -637,6 +649,10 @@ namespace TalbeRex
                 if (LDepartmentDefine != null)
                 {
                     LResult = LDepartmentDefine.DeleteEmployee(ADeptEmployee);
+                    if (!LResult)
+                    {
+                        ShowSystemMessage("删除失败！");
+                    }
                 }
             }
             return LResult;
@@ -711,10 +727,6 @@ namespace TalbeRex
                     // never drops an entry the model still holds.
                     m_PostRoleListView.Items.Remove(LPostRoleItem);
                 }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
-                }
             }
       }
 
@@ -734,10 +746,6 @@ namespace TalbeRex
                 if (DeletePostEmployee(LDeptEmployee))
                 {
                     m_PostEmployeeListView.Items.Remove(LPostEmployeeItem);
-                }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
                 }
             }
         } 
@@ -901,10 +909,13 @@ namespace TalbeRex
                     }
                     else
                     {
-                        // The root node carries no department in its Tag. Here a department is
+                        // The root node carries no department in its Tag. In new mode a department is
                         // created with an empty parent code, which makes it top level like those
                         // LoadDept places directly under the root.
-                        LDepartmentDefine = OrganDefine.CreateDepartment(string.Empty);
+                        if (m_MaintenanceFlag == MaintenanceFlag.mfNew)
+                        {
+                            LDepartmentDefine = OrganDefine.CreateDepartment(string.Empty);
+                        }
                     }
                 }
                 if (LDepartmentDefine != null)
@@ -1027,10 +1038,15 @@ namespace TalbeRex
                         CDepartmentDefine LDepartmentDefine = GetDept();
                         if (base.CheckMethodParameters(LPostDefine, LDepartmentDefine))
                         {
+                            CDeptPostDefine LOldDeptPost = GetDeptPost();
                             CDeptPostDefine LDeptPostDefine = 
                                 LDepartmentDefine.CreateDeptPost(LPostDefine);
                             if (LDeptPostDefine != null)
                             {
+                                if (LOldDeptPost != null)
+                                {
+                                    LDepartmentDefine.DeleteDeptPost(LOldDeptPost);
+                                }
                                 // Fills the hidden key columns of the row being edited. Column 4
                                 // (department code) is written only here; SetPostDefineGridValue
                                 // leaves it blank for rows loaded from the model.
@@ -1056,12 +1072,14 @@ namespace TalbeRex
                     m_PostControl.BeginUpdate();
                     m_dgvPostDefine.AutoRedraw = false;
                     CDeptPostDefine LDeptPostDefine = null;
-                    // GetDeptPost reads the RID from the grid, so the model entries must be
+                    // The RID is read from the grid, so the model entries must be
                     // removed before Selection.DeleteByRow takes the rows away.
                     for (int i = m_dgvPostDefine.Selection.FirstRow; i <= m_dgvPostDefine.Selection.LastRow; ++i)
                     {
-                        LDeptPostDefine = GetDeptPost();
+                        long LPostID = 0;
+                        long.TryParse(m_dgvPostDefine.Cell(i, 2).Text, out LPostID);
                         CDepartmentDefine LDepartmentDefine = GetDept();
+                        LDeptPostDefine = (LDepartmentDefine != null) ? LDepartmentDefine.FindDeptPost(LPostID) : null;
                         if (LDepartmentDefine != null && LDeptPostDefine != null)
                         {
                             LDepartmentDefine.DeleteDeptPost(LDeptPostDefine);
@@ -1419,8 +1437,15 @@ namespace TalbeRex
             {
                 // Sends the post property tabs back to the employee page when the user moves
                 // within the grid. The per-post lists are loaded in
-                // ultraTabControl1_SelectedTabChanged.
-                tbPostProp.SelectedTab = tbPostProp.Tabs[0];
+                // ultraTabControl1_SelectedTabChanged, or here when the employee page is already shown.
+                if (tbPostProp.SelectedTab == tbPostProp.Tabs[0])
+                {
+                    LoadPostEmployee();
+                }
+                else
+                {
+                    tbPostProp.SelectedTab = tbPostProp.Tabs[0];
+                }
             }
         }
 
@@ -1465,10 +1490,6 @@ namespace TalbeRex
                 {
                     m_DeptEmployeeListView.Items.Remove(LDeptEmpItem);
                 }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
-                }
             }
         }
 
@@ -1481,10 +1502,6 @@ namespace TalbeRex
                 if (DeleteDeptRole(LDeptRole))
                 {
                     m_DeptRoleListView.Items.Remove(LDeptRoleItem);
-                }
-                else
-                {
-                    ShowSystemMessage("删除失败！");
                 }
             }
         }

@@ -1010,6 +1010,7 @@ namespace TalbeRex
 			{
 				m_BrandList = new CBrandDefineList();
 			}
+			m_BrandList.Clear();
 		    COrganBrandList OrganBrandList = OrganDefine.QueryBrandList();
 			if (OrganBrandList != null && OrganBrandList.Count > 0)
 			{
@@ -1121,9 +1122,7 @@ namespace TalbeRex
         /// <param name="Col">列</param>
         private void SetUserAppProductEditValue(int Row, int Col)
         {
-            // The product comes from the active row, not from the Row argument. Only the column
-            // value is read from Row.
-            CUserAppProduct UserAppProduct = GetUserAppProduct();
+            CUserAppProduct UserAppProduct = GetUserAppProduct(Row);
             if (UserAppProduct != null)
             {
                 string Text = string.Empty;
@@ -1179,6 +1178,7 @@ namespace TalbeRex
         {
             // Apply saves through the organisation. If saving fails, the pending user edit is
             // cancelled before the message is shown.
+            SetObjectValue(m_UserDefine);
             if (!OrganDefine.SaveUser())
             {
                 OrganDefine.CancelUserEdit();
@@ -1254,6 +1254,11 @@ namespace TalbeRex
 								AppDefine = m_AppDefineList[objCombo.SelectedIndex];
 								if (AppDefine != null && m_UserDefine != null)
 								{
+									CUserAppProduct OldProduct = GetUserAppProduct(Row);
+									if (OldProduct != null)
+									{
+										m_UserDefine.DeleteProduct(OldProduct);
+									}
 								    // The RID written here is what GetUserAppProduct(Row) later
 								    // reads to find this product again.
 								    UserAppProductDefine = m_UserDefine.AddProduct(AppDefine);

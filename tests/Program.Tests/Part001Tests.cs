@@ -191,6 +191,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void StructureGivesNamedChildrenTheirStoredValues()
+        {
+            CPartDefineManager manager = new CPartDefineManager(null, null, null, "B1", null);
+            CPartDefine cabinet = NewDefine(manager, "cabinet");
+            CPartDefine side = NewDefine(manager, "side");
+            side.PartStructModel = new CPartStructModel();
+            CPartStructItem sideItem = new CPartStructItem(null, cabinet, side);
+            sideItem.Name = "left";
+            CPartStructModel model = new CPartStructModel();
+            model.Add(sideItem);
+            cabinet.PartStructModel = model;
+            CPartStructManager structs = new CPartStructManager(null, null, manager, null, "B1", null);
+            IUserInfo user = (IUserInfo)new ClientUser(EAppType.Client).GetTransparentProxy();
+            CPartStructBuilder builder = new CPartStructBuilder(null, user, structs, "B1", null, new DefineQuery());
+
+            // A stored part holds its child's value under the child's name, as its stream is read.
+            IPart part = cabinet.CreatePart();
+            ((IPartPersistent)part).ReadProperty("left.x_len", "500", null);
+            builder.BuildPartStruct(part, "");
+            Assert.Equal(500.0, part.Elements(0).Properties["x_len"]);
+        }
+
+        [Fact]
         public void SpaceSplitByScalesAndByCount()
         {
             RootSpace root = new RootSpace();
@@ -291,6 +314,25 @@ namespace Program.Tests
             Assert.Equal(data, fromBytes);
             Assert.Equal(data, fromFile);
             System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(file), true);
+        }
+
+        [Fact]
+        public void FactQueryNamedWithAnAmpersandToXmlAndBack()
+        {
+            CBrandFactHelper facts = new CBrandFactHelper();
+            facts.Add("Doors & drawers", "B1", "w=600");
+            CBrandFactHelper copy = new CBrandFactHelper();
+            Assert.True(copy.LoadString(facts.ToString()));
+            Assert.Equal("w=600", copy.Find("Doors & drawers").Facts());
+        }
+
+        [Fact]
+        public void ZipIntoTheCurrentFolder()
+        {
+            string file = Guid.NewGuid().ToString("N") + ".zip";
+            byte[] zipped;
+            Assert.True(CZipFileClass.ZipFile(new byte[] { 1, 2, 3 }, file, out zipped));
+            System.IO.File.Delete(file);
         }
 
         [Fact]
@@ -563,6 +605,48 @@ namespace Program.Tests
             IPart shelf = NewPart("B1", "SHELF", 720, 0);
             manager.CalculatePartPrice("A1", ref shelf, ref error);
             Assert.Equal(30.0, (double)shelf.Properties["_Price"], 6);
+        }
+
+        [Fact]
+        public void BrandPriceManager_SizeAdjustmentWithoutSizes_PricesTheGivenSize()
+        {
+            long rows;
+            // Size adjustment is on, but its mode 9 lists no sizes: 0.72 m at 30 a metre.
+            m_Data.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_code, m_calculate_mode_id, m_ischecksize, m_pricegrade_1) values ('B1', 'RAIL', 8, 1, 30)", out rows);
+            m_Data.Execute("insert into T_Price_CalculateMode (m_brand_id, m_calculate_mode_id, m_adjustmode_id, m_minamount, m_computunit, m_calculate_1, m_expressions, m_pricecarry) values ('B1', 8, 9, 0, 'm', 'D2', '0.001', 0)", out rows);
+            CBrandPriceManager manager = new CBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+            IPart rail = NewPart("B1", "RAIL", 720, 0);
+            manager.CalculatePartPrice("A1", ref rail, ref error);
+            Assert.Equal(21.6, (double)rail.Properties["_Price"], 6);
+        }
+
+        [Fact]
+        public void BrandPriceManager_SizeListWithAnUnsizedRow_PricesByTheRule()
+        {
+            // The door's size list as saved with a row whose sizes are all 0.
+            ExDataTable sizes = new ExDataTable();
+            sizes.Columns.Add("m_code", typeof(string));
+            sizes.Columns.Add("m_color_code", typeof(string));
+            foreach (string name in new[] { "m_d1", "m_d2", "m_d3", "m_price" })
+            {
+                sizes.Columns.Add(name, typeof(double));
+            }
+            sizes.Rows.Add("DOOR", "W1", 0, 0, 0, 5);
+            sizes.Rows.Add("DOOR", "W1", 18, 720, 2000, 399);
+            sizes.AcceptChanges();
+            System.Data.IDataParameter[] blob;
+            m_Data.CreateDBParameters(1, out blob);
+            blob[0].Value = sizes.Vdata;
+            long rows;
+            m_Data.Execute("update T_Price_ComponentPrice set m_size_price = ? where m_component_code = 'DOOR'", out rows, blob);
+            CBrandPriceManager manager = new CBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+            IPart door = NewPart("albelia", "DOOR", 720, 2000);
+            door.Properties.Add("color", "W1");
+            manager.CalculatePartPrice("A1", ref door, ref error);
+            Assert.True(error.IsOK);
+            Assert.Equal(240.0, (double)door.Properties["_Price"], 6);
         }
 
         [Fact]

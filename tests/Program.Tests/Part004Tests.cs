@@ -26,16 +26,24 @@ namespace Program.Tests
 		/// </summary>
 		private static void WithServer(Action<int> AJob)
 		{
+			int port = ServerStartTests.FreePort();
+			WithServer(port, dir => AJob(port));
+		}
+
+		/// <summary>
+		/// Runs AJob against the server start at APort (AJob gets its folder)
+		/// </summary>
+		private static void WithServer(int APort, Action<string> AJob)
+		{
 			string dir = Path.Combine(Path.GetTempPath(), "part004_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
-			host.Start(config, port);
+			host.Start(config, APort);
 			try
 			{
-				AJob(port);
+				AJob(dir);
 			}
 			finally
 			{
@@ -285,6 +293,146 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void RightObject_TheRightsAddedBeforeItsFirstListing_AreListedOnce()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				Assert.Equal(2, Orders(platform, Product(platform, "Tool")).GetRightList().Count);
+			});
+		}
+
+		[Fact]
+		public void StoredEmployeeAndRoleRight_DeletedByCodeInANewSession_AreDeleted()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CAppDefine app = Product(platform, "Tool");
+				CRightObjectDefine orders = Orders(platform, app);
+				CRoleDefine clerk = Role(platform, app, "Clerk");
+				long query = orders.GetRightList().Cast<CRightDefine>().First(r => r.Key == "p_query").RightCode;
+				clerk.AddRightObject(orders).AddRight(query);
+				Assert.True(platform.RoleManager.BatchSave());
+				COrganDefine organ = Organ(platform);
+				CEmployeeDefine ann = organ.CreateEmployee();
+				ann.Name = "Ann";
+				Assert.True(organ.SaveEmployeeDefine());
+
+				// a new session deletes them by code before anything has listed them
+				COrganMangerPlatform session = Platform(port);
+				COrganDefine head = session.OrganManager.FindObject(organ.OrganCode);
+				Assert.True(head.DeleteEmployee(ann.EmployeeCode));
+				Assert.True(head.SaveEmployeeDefine());
+				session.RoleManager.Load();
+				Assert.True(session.RoleManager.FindRole(clerk.Code).GetRightObjectList().Cast<CRoleRightRelationDefine>().Single().DeleteRight(query));
+				Assert.True(session.RoleManager.BatchSave());
+
+				COrganMangerPlatform read = Platform(port);
+				Assert.Empty(read.OrganManager.FindObject(organ.OrganCode).QueryEmployeeList().Cast<CEmployeeDefine>());
+				read.RoleManager.Load();
+				Assert.Empty(read.RoleManager.FindRole(clerk.Code).GetRightObjectList().Cast<CRoleRightRelationDefine>().Single().GetRoleRightList().Cast<CRoleRightDefine>());
+			});
+		}
+
+		[Fact]
+		public void Department_APostAddedBeforeItsPostsAreListed_IsListedWithTheStoredOnes_AndACancelKeepsItsChildren()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				CDepartmentDefine sales = organ.CreateDepartment(string.Empty);
+				sales.Name = "Sales";
+				Assert.True(organ.SaveDepartment());
+				organ.CreateDepartment(sales.DepartmentCode).Name = "Export";
+				Assert.True(organ.SaveDepartment());
+				CPostDefine clerk = organ.CreatePostDefine();
+				clerk.Name = "Clerk";
+				CPostDefine head = organ.CreatePostDefine();
+				head.Name = "Head";
+				Assert.True(organ.SavePostDefine());
+				sales.CreateDeptPost(clerk);
+				Assert.True(sales.SavePost());
+
+				CDepartmentDefine read = Platform(port).OrganManager.FindObject(organ.OrganCode).FindDept(sales.DepartmentCode);
+				read.CreateDeptPost(head);
+				Assert.Equal(new[] { clerk.PostCode, head.PostCode }.OrderBy(c => c), read.QueryDeptPostList().Cast<CDeptPostDefine>().Select(p => p.PostCode).OrderBy(c => c));
+				Assert.True(read.SavePost());
+				Assert.Equal(new[] { "Export" }, read.GetChildList().Cast<CDepartmentDefine>().Select(d => d.Name));
+				read.CancelEdit();
+				Assert.Equal(new[] { "Export" }, read.GetChildList().Cast<CDepartmentDefine>().Select(d => d.Name));
+			});
+		}
+
+		[Fact]
+		public void DeptPost_ARoleDeletedByCode_IsThisDepartmentsLinkOnly_WhenAnotherDepartmentHasThePost()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				CRoleDefine clerk = Role(platform, Product(platform, "Tool"), "Clerk");
+				COrganDefine organ = Organ(platform);
+				CDepartmentDefine sales = organ.CreateDepartment(string.Empty);
+				CDepartmentDefine stock = organ.CreateDepartment(string.Empty);
+				Assert.True(organ.SaveDepartment());
+				CPostDefine post = organ.CreatePostDefine();
+				post.Name = "Clerk";
+				Assert.True(organ.SavePostDefine());
+				CDeptPostDefine inSales = sales.CreateDeptPost(post);
+				CDeptPostDefine inStock = stock.CreateDeptPost(post);
+				inSales.AddRole(clerk);
+				inStock.AddRole(clerk);
+				Assert.True(inStock.DeleteRole(clerk.Code));
+				Assert.Null(inStock.FindPostRole(clerk.Code));
+				Assert.NotNull(inSales.FindPostRole(clerk.Code));
+			});
+		}
+
+		[Fact]
+		public void EmployeeSelect_OfTwoEmployeesOfOneName_TheCheckedOneBecomesTheUsers()
+		{
+			WithServer(port =>
+			{
+				COrganDefine organ = Organ(Platform(port));
+				organ.CreateEmployee().Name = "Ann";
+				CEmployeeDefine second = organ.CreateEmployee();
+				second.Name = "Ann";
+				Assert.True(organ.SaveEmployeeDefine());
+				CUserDefine user = organ.CreateUserDefine();
+				Timer timer = Part017Tests.Drive<frmSelect>(form =>
+				{
+					Field<CheckedListBox>(form, "m_ListView").SetItemChecked(1, true);
+					Field<Button>(form, "m_btnOk").PerformClick();
+					return true;
+				});
+				Assert.True(new CEmployeeSelectController(organ).SelectEmployee(ref user));
+				timer.Dispose();
+				Assert.Equal(second.EmployeeCode, user.EmployeeCode);
+			});
+		}
+
+		[Fact]
+		public void Brands_AFirstQueryWhileTheServerIsDown_IsAnsweredOnceItIsUp()
+		{
+			int port = ServerStartTests.FreePort();
+			CBrandManager brands = Platform(port).BrandManager;
+			Assert.Null(brands.QueryBrand("B1"));
+			WithServer(port, dir =>
+			{
+				CDBInfo info = new CDBInfo();
+				info.DBMSID = EDatabaseName.MSACCESS;
+				info.FileName = Path.Combine(dir, "Server.db");
+				using (AccessDataAccess data = new AccessDataAccess(info, new CHelperContainer()))
+				{
+					long affected;
+					data.Execute("insert into T_BrandList (m_brand_id, m_brand_name) values ('B1', 'Oak')", out affected);
+				}
+				Assert.Equal("Oak", brands.QueryBrand("B1").Name_CN);
+			});
+		}
+
 		internal static T Field<T>(object AForm, string AName)
 		{
 			return (T)AForm.GetType().GetField(AName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AForm);
@@ -521,6 +669,154 @@ namespace Program.Tests
 				Open(new frmBrandSelect(platform));
 				Open(new frmRoleSelectList(platform));
 				Open(new frmChangePsw(user));
+			});
+		}
+
+		[Fact]
+		public void OrganGeneralInfo_ShowsTheOrgansKind_AndGivesANewOrganTheKindItShows()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				foreach (string name in new[] { "Factory", "Shop" })
+				{
+					platform.OrganKindManager.CreateOrganKind().Name = name;
+				}
+				Assert.True(platform.OrganKindManager.BatchSave());
+				COrganKindList kinds = null;
+				platform.OrganKindManager.QueryOrganKind(ref kinds);
+				COrganDefine organ = Organ(platform);
+				organ.KindCode = kinds.Cast<COrganKindDefine>().Single(k => k.Name == "Shop").KindCode;
+				Assert.True(platform.OrganManager.BatchSave());
+				frmOrganGeneralInfo general = new frmOrganGeneralInfo(platform);
+				Open(general, () =>
+				{
+					ComboBox kind = Field<ComboBox>(general, "m_cboOrganKind");
+					general.InitView(organ, MaintenanceFlag.Browser);
+					Assert.Equal("Shop", kind.Text);
+					// Add (frmOrganDefine.AddOrgan) in the view that showed the organ
+					COrganDefine added = platform.OrganManager.CreateOrgan(string.Empty);
+					general.InitView(added, MaintenanceFlag.Append);
+					Assert.Equal(kind.Text, kinds.Cast<COrganKindDefine>().Single(k => k.KindCode == added.KindCode).Name);
+				});
+			});
+		}
+
+		[Fact]
+		public void DeptDefine_EditAndSaveOnTheRoot_AddsNoDepartment()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				organ.CreateDepartment(string.Empty).Name = "Sales";
+				Assert.True(organ.SaveDepartment());
+				frmDeptDefine depts = new frmDeptDefine(platform);
+				Open(depts, () =>
+				{
+					// the tree opens on its root
+					depts.InitView(organ);
+					Field<ToolStripButton>(depts, "m_btnEditByDept").PerformClick();
+					Field<ToolStripButton>(depts, "m_btnSaveByDeptDefine").PerformClick();
+				});
+				Assert.Equal(new[] { "Sales" }, Platform(port).OrganManager.FindObject(organ.OrganCode).QueryDepartmentList().Cast<CDepartmentDefine>().Select(d => d.Name));
+			});
+		}
+
+		/// <summary>
+		/// Writes AText into ACol of row 2 while row 1 is the active row (the change the grid raises
+		/// for a row the user has left), and gives the column's texts sorted
+		/// </summary>
+		private static string[] EditTheRowLeft(FlexCell.Grid AGrid, int ACol, string AText)
+		{
+			AGrid.Cell(1, ACol).SetFocus();
+			AGrid.Cell(2, ACol).Text = AText;
+			return Enumerable.Range(1, AGrid.Rows - 1).Select(r => AGrid.Cell(r, ACol).Text).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+		}
+
+		[Fact]
+		public void Views_WriteAChangedCell_IntoTheRecordOfItsRow()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				foreach (string name in new[] { "Ann", "Cy" })
+				{
+					organ.CreateEmployee().Name = name;
+					organ.CreatePostDefine().Name = name;
+					platform.OrganKindManager.CreateOrganKind().Name = name;
+				}
+				Assert.True(organ.SaveEmployeeDefine());
+				Assert.True(organ.SavePostDefine());
+				Assert.True(platform.OrganKindManager.BatchSave());
+				frmEmployeeDefineView employees = new frmEmployeeDefineView(platform);
+				Open(employees, () =>
+				{
+					employees.InitView(organ);
+					Assert.Equal(EditTheRowLeft(Field<FlexCell.Grid>(employees, "m_dgvEmployeeDefine"), 5, "Bea"),
+						organ.QueryEmployeeList().Cast<CEmployeeDefine>().Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+				});
+				frmPostDefineView posts = new frmPostDefineView(platform);
+				Open(posts, () =>
+				{
+					posts.InitView(organ);
+					Assert.Equal(EditTheRowLeft(Field<FlexCell.Grid>(posts, "m_dgvPostDefine"), 5, "Bea"),
+						organ.QueryPostDefineList().Cast<CPostDefine>().Select(p => p.Name).OrderBy(n => n, StringComparer.Ordinal));
+				});
+				frmOrganKindView kinds = new frmOrganKindView(platform);
+				Open(kinds, () =>
+				{
+					kinds.InitView();
+					string[] shown = EditTheRowLeft(Field<FlexCell.Grid>(kinds, "m_dgvOrganKindDefine"), 4, "Bea");
+					COrganKindList list = null;
+					platform.OrganKindManager.QueryOrganKind(ref list);
+					Assert.Equal(shown, list.Cast<COrganKindDefine>().Select(k => k.Name).OrderBy(n => n, StringComparer.Ordinal));
+				});
+			});
+		}
+
+		[Fact]
+		public void UserView_AFullNameEdited_IsSavedByApply_AndShownInTheListAfterOK()
+		{
+			WithServer(port =>
+			{
+				COrganMangerPlatform platform = Platform(port);
+				COrganDefine organ = Organ(platform);
+				CUserDefine user = organ.CreateUserDefine();
+				user.LoginName = "ann";
+				user.UserFullname = "Ann";
+				Assert.True(organ.SaveUser());
+				int opened = 0;
+				Timer timer = Part017Tests.Drive<frmUserProperty>(form =>
+				{
+					// the first edit is applied and the dialog cancelled; the second is closed with OK
+					opened++;
+					Field<TextBox>(form, "txtUserFullName").Text = opened == 1 ? "Ann Li" : "Ann Wu";
+					Field<Button>(form, opened == 1 ? "m_btnApp" : "m_btnOk").PerformClick();
+					if (opened == 1)
+					{
+						Field<Button>(form, "m_btnCancel").PerformClick();
+					}
+					return opened == 2;
+				});
+				frmUserManagerView users = new frmUserManagerView(platform, platform.AppDefineManager);
+				ListView list = Field<ListView>(users, "UserListView");
+				Open(users, () =>
+				{
+					users.InitView(organ);
+					// the user picked in the shown list
+					list.FindForm().Show();
+					list.Items[0].Selected = true;
+					// the list's menu for a user
+					ContextMenuStrip menu = (ContextMenuStrip)typeof(frmUserManagerView).GetMethod("EditUserContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(users, null);
+					ToolStripItem modify = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "修改用户");
+					modify.PerformClick();
+					Assert.Equal("Ann Li", Platform(port).OrganManager.FindObject(organ.OrganCode).QueryUserDefineList().Cast<CUserDefine>().Single().UserFullname);
+					modify.PerformClick();
+					Assert.Equal("Ann Wu", list.Items[0].Text);
+				});
+				timer.Dispose();
 			});
 		}
 	}

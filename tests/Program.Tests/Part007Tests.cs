@@ -74,16 +74,24 @@ namespace Program.Tests
 		/// </summary>
 		private static void WithServer(Action<int, string> AJob)
 		{
+			int port = ServerStartTests.FreePort();
+			WithServer(port, dir => AJob(port, dir));
+		}
+
+		/// <summary>
+		/// Runs AJob against the server start at APort (AJob gets its folder)
+		/// </summary>
+		private static void WithServer(int APort, Action<string> AJob)
+		{
 			string dir = Path.Combine(Path.GetTempPath(), "part007_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string config = Path.Combine(dir, "Server.config");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.config"), config);
-			int port = ServerStartTests.FreePort();
 			CServerHost host = new CServerHost();
-			host.Start(config, port);
+			host.Start(config, APort);
 			try
 			{
-				AJob(port, dir);
+				AJob(dir);
 			}
 			finally
 			{
@@ -122,6 +130,47 @@ namespace Program.Tests
 				list[0].CertificatePolicy = new byte[] { 7, 0, 7 };
 				Assert.True(read.BatchSave());
 				Assert.Equal(new byte[] { 7, 0, 7 }, new Part007App(port).ManagerPlatform.AppDefineManager.Load()[0].CertificatePolicy);
+			});
+		}
+
+		[Fact]
+		public void Products_AModuleEditOfOneProduct_IsSavedAfterAnotherProductsModulesAreLoaded()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				foreach (string name in new[] { "One", "Two" })
+				{
+					CAppDefine app = apps.Create();
+					app.NameEN = name;
+					app.CreateModule().NameEN = "Print" + name;
+				}
+				Assert.True(apps.BatchSave());
+
+				CAppDefineManager read = new Part007App(port).ManagerPlatform.AppDefineManager;
+				CAppDefineList list = read.Load();
+				list.Cast<CAppDefine>().Single(a => a.NameEN == "One").GetList()[0].NameEN = "Preview";
+				// the other product's modules come from the server while the edit is pending
+				Assert.Equal("PrintTwo", list.Cast<CAppDefine>().Single(a => a.NameEN == "Two").GetList()[0].NameEN);
+				Assert.True(read.BatchSave());
+
+				CAppDefineList again = new Part007App(port).ManagerPlatform.AppDefineManager.Load();
+				Assert.Equal("Preview", again.Cast<CAppDefine>().Single(a => a.NameEN == "One").GetList()[0].NameEN);
+			});
+		}
+
+		[Fact]
+		public void Products_AFailedSave_KeepsThemPendingForTheNextSave()
+		{
+			int port = ServerStartTests.FreePort();
+			CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+			apps.Create().NameEN = "Tool007";
+			// the server is not up yet
+			Assert.False(apps.BatchSave());
+			WithServer(port, dir =>
+			{
+				Assert.True(apps.BatchSave());
+				Assert.Equal("Tool007", new Part007App(port).ManagerPlatform.AppDefineManager.Load().Cast<CAppDefine>().Single().NameEN);
 			});
 		}
 
@@ -337,6 +386,52 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ChildAccountsView_AProductTickedAsActivatedForAChild_IsAddedToItAndSaved()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				apps.Create().NameEN = "Tool007";
+				Assert.True(apps.BatchSave());
+				CAccountManagerPlatform platform = Session(port);
+				CAppDefine tool = platform.AppDefineManager.Load()[0];
+				CAccountDefine corp = platform.AccountManager.Create();
+				corp.LoginName = "corp";
+				corp.AddUserApp().AppID = tool.AppID;
+				platform.AccountManager.BatchSave();
+				corp.AddChildAccount();
+
+				// the child's row of the product ticked and saved; the prompt at close is answered No
+				Timer driver = Part017Tests.Drive<Form>(form =>
+				{
+					if (form is frmChildAccount && form.Tag == null)
+					{
+						form.Tag = true;
+						FlexCell.Grid products = Part004Tests.Field<FlexCell.Grid>(form, "m_dgvAccountApp");
+						products.Cell(1, 8).SetFocus();
+						products.Cell(1, 8).Text = "True";
+						Part004Tests.Field<ToolStripButton>(form, "m_tbAppSave").PerformClick();
+						form.BeginInvoke(new MethodInvoker(form.Close));
+					}
+					else if (form.GetType().Name == "MessageBoxForm" && form.Tag == null)
+					{
+						form.Tag = true;
+						form.BeginInvoke(new MethodInvoker(() => form.DialogResult = DialogResult.No));
+					}
+					return false;
+				});
+				new frmChildAccount(new CAppHelper(), platform, new CHelperContainer()).ShowView(corp);
+				driver.Dispose();
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				CAccountApp product = read.GetAccountDefineByCode(corp.AccountCode).GetChildAccount()[0].GetAppList().Cast<CAccountApp>().Single();
+				Assert.Equal(tool.AppID, product.AppID);
+				Assert.True(product.IsActivate);
+			});
+		}
+
+		[Fact]
 		public void Machines_BoundToAnAccount_AreFoundByTheirProductAndCode()
 		{
 			WithServer(port =>
@@ -361,6 +456,34 @@ namespace Program.Tests
 				CAccountDefine readShop = read.GetAccountDefineByCode(shop.AccountCode);
 				Assert.Equal("PC-007", readShop.GetMacList()[0].MachineCode);
 				Assert.Equal("PC-007", readShop.GetAppList()[0].MachineCode);
+			});
+		}
+
+		[Fact]
+		public void Machines_ADeleteOfOneAccount_IsSavedAfterAnotherAccountsMachinesAreLoaded()
+		{
+			WithServer(port =>
+			{
+				CAccountManager accounts = Session(port).AccountManager;
+				CAccountDefine shop = accounts.Create();
+				shop.LoginName = "shop";
+				shop.CreateMachine().MachineCode = "PC-1";
+				CAccountDefine other = accounts.Create();
+				other.LoginName = "other";
+				other.CreateMachine().MachineCode = "PC-2";
+				accounts.BatchSave();
+
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				CAccountDefine readShop = read.GetAccountDefineByCode(shop.AccountCode);
+				Assert.True(readShop.DeleteMachine(readShop.GetMacList()[0]));
+				// the other account's machines come from the server while the delete is pending
+				Assert.Equal("PC-2", read.GetAccountDefineByCode(other.AccountCode).GetMacList()[0].MachineCode);
+				read.BatchSave();
+
+				CAccountManager again = Session(port).AccountManager;
+				again.Load();
+				Assert.Empty(again.GetAccountDefineByCode(shop.AccountCode).GetMacList());
 			});
 		}
 
@@ -418,6 +541,36 @@ namespace Program.Tests
 				Assert.Equal("LOGIN", relation.Key);
 				read.AreaManager.Load();
 				Assert.Equal(new[] { "S1" }, read.AreaManager.GetAreaByAreaID(north.AreaID).GetServerList().Cast<CAreaServerRelationDefine>().Select(s => s.ServerKey));
+			});
+		}
+
+		[Fact]
+		public void Servers_TheirSavesReportSuccess_AndADeletedLinkLeavesTheLoadedLinks()
+		{
+			WithServer(port =>
+			{
+				CAccountManagerPlatform platform = Session(port);
+				CAreaDefine north = platform.AreaManager.Create();
+				north.Name = "North";
+				Assert.True(platform.AreaManager.BatchSave());
+				CBizTypeDefine biz = platform.BizTypeManager.Create();
+				biz.Key = "LOGIN";
+				Assert.True(platform.BizTypeManager.BatchSave());
+				CServerDefine login = platform.ServerManager.Create();
+				login.ServerKey = "S1";
+				login.CreateServerType(biz);
+				north.AddAreaServer(login);
+				Assert.True(platform.ServerManager.BatchSave());
+
+				CAccountManagerPlatform read = Session(port);
+				read.AreaManager.Load();
+				CAreaDefine readNorth = read.AreaManager.GetAreaByAreaID(north.AreaID);
+				Assert.True(readNorth.DeleteServer(readNorth.GetServerList()[0]));
+				Assert.Empty(readNorth.GetServerList());
+				read.ServerManager.Load();
+				CServerDefine readLogin = read.ServerManager.QueryServerDefine(login.ServeID);
+				Assert.True(readLogin.DeleteBizType(readLogin.QueryBizTypeList()[0]));
+				Assert.Empty(readLogin.QueryBizTypeList());
 			});
 		}
 
@@ -579,6 +732,31 @@ namespace Program.Tests
 						Assert.Equal(isShop.ToString(), brands.Cell(1, 3).Text);
 						Assert.Equal(isShop.ToString(), brands.Cell(1, 4).Text);
 					}
+				});
+			});
+		}
+
+		[Fact]
+		public void AccountsView_ANewAccountAddedWhileAnAccountWithABrandIsSelected_ShowsNoBrand()
+		{
+			WithServer((port, dir) =>
+			{
+				Seed(dir, "insert into T_BrandList (m_brand_id, m_brand_name) values ('B007', 'Brand007')");
+				CAccountManagerPlatform platform = Session(port);
+				CAccountDefine shop = platform.AccountManager.Create();
+				shop.LoginName = "shop";
+				shop.AddUserBrand(shop.AccountCode, "B007").IsLocalCalculate = true;
+				platform.AccountManager.BatchSave();
+
+				frmAccountManager view = new frmAccountManager(new Part007App(port));
+				FlexCell.Grid brands = Part004Tests.Field<FlexCell.Grid>(view, "GridAccountDefBrands");
+				Part004Tests.Open(view, () =>
+				{
+					view.UpdateView();
+					Assert.Equal("True", brands.Cell(1, 3).Text);
+					Part004Tests.Field<ToolStripMenuItem>(view, "m_btnAddAccount").PerformClick();
+					Assert.Equal("False", brands.Cell(1, 3).Text);
+					Assert.Equal("False", brands.Cell(1, 4).Text);
 				});
 			});
 		}

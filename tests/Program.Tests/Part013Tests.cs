@@ -731,5 +731,84 @@ namespace Program.Tests
 			Assert.Single(shown);
 			Assert.Equal(new[] { "3" }, Part013World.Rows(Part013World.LocalDB, "select m_pricegrade_1 from T_Price_ComponentPrice where m_component_id = '33'", "m_pricegrade_1"));
 		}
+
+		[Fact]
+		public void BrandPrices_MadeFromTheToolsRole_LoadTheirBrandsOnFirstUse_EvenByTheCommitCheck()
+		{
+			Part013World.Start();
+			// as the business platform makes them (the role only, the brands loaded on first use)
+			CBrandPriceManager prices = new CBrandPriceManager(Part013World.Role, null);
+			Assert.False(prices.IsEnableCommitPriceData());
+			Assert.Equal(4, prices.Count);
+		}
+
+		[Fact]
+		public void AdjustSizeMode_ListsItsStoredItems_WhenAnItemIsCreatedBeforeTheListIsRead()
+		{
+			CAdjustSizeManager sizes = (CAdjustSizeManager)Reopened().AdjustSizeManager;
+			CAdjustSizeInfo narrow = (CAdjustSizeInfo)sizes.Create();
+			narrow.Code = "M3";
+			narrow.Name = "Narrow";
+			((CAdjustSizeItem)narrow.CreateItem("300")).SizeValue = 0.6;
+			Assert.True(sizes.BatchSave());
+			// a new session adds a size to the stored mode, then reads the mode's sizes
+			CAdjustSizeInfo read = (CAdjustSizeInfo)((CAdjustSizeManager)Reopened().AdjustSizeManager).FindAdjustSizeInfo(narrow.ID);
+			read.CreateItem("400");
+			Assert.Equal(new[] { 0.6 }, ((CAdjustSizeItemList)read.QueryItemBySpec("300")).Cast<CAdjustSizeItem>().Select(i => i.SizeValue));
+		}
+
+		[Fact]
+		public void StatItem_AddedToAListedStatSort_IsListedOnce()
+		{
+			CStatSortManager stats = (CStatSortManager)Reopened().StatSortManager;
+			CStatSort glass = (CStatSort)stats.Create();
+			glass.Code = "S3";
+			glass.Name = "Glass";
+			Assert.True(stats.Add(glass));
+			Assert.Equal(0, glass.Count);
+			CStatItem pane = (CStatItem)glass.Create();
+			pane.Name = "Pane";
+			Assert.True(glass.Add(pane));
+			Assert.Equal(1, glass.Count);
+		}
+
+		[Fact]
+		public void ComponentSorts_FilteredByCalculatedPriceBeforeTheirFirstLoad_ListEachRootOnce()
+		{
+			Part013World.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('B13', 'S95', '', '95', 'Drawers')");
+			Part013World.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_component_id, m_component_code, m_sort_id, m_name, m_is_calculate_price) values ('B13', '45', 'P45', 'S95', 'Drawer', 1)");
+			int roots = ((CComponentSortManager)Reopened().ComponentSortManager).RootCount;
+			CComponentSortManager sorts = (CComponentSortManager)Reopened().ComponentSortManager;
+			sorts.FilterByCalculatePrice();
+			Assert.Equal(roots, sorts.RootCount);
+		}
+
+		[Fact]
+		public void ColourGrades_EditedInOneSort_AreSaved_AfterAnotherSortsColoursAreRead()
+		{
+			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('T13', '', 'T02', '02', 2, 'Metals')");
+			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('T13', '', 'T03', '03', 3, 'Stones')");
+			Part013World.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_code, m_name, m_pricegrade) values ('T13', 'T02', 'C2', 'C2', 'Steel', 1)");
+			Part013World.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_code, m_name, m_pricegrade) values ('T13', 'T03', 'C3', 'C3', 'Slate', 2)");
+			ELocalUserKind kind = Part013World.LocalUser.LocalUserKind;
+			Part013World.LocalUser.LocalUserKind = ELocalUserKind.Shared;
+			try
+			{
+				CColorSortManager colourSorts = (CColorSortManager)((CBrandPrice)Part013World.Manager("B13").OpenBrand("T13")).ColorSortManager;
+				List<CColorSort> listed = ((CColorSortList)colourSorts.GetList(null)).Cast<CColorSort>().ToList();
+				CColorSort metals = listed.Single(s => s.Caption == "Metals");
+				((CColorPrice)((CColorPriceList)metals.GetList())[0]).PriceGrade = 5;
+				// the other sort's colours are read before the save
+				Assert.Equal("Slate", ((CColorPrice)((CColorPriceList)listed.Single(s => s.Caption == "Stones").GetList())[0]).Name);
+				Assert.True(metals.BatchSave());
+				CColorSortManager read = (CColorSortManager)((CBrandPrice)Part013World.Manager("B13").OpenBrand("T13")).ColorSortManager;
+				CColorSort readMetals = ((CColorSortList)read.GetList(null)).Cast<CColorSort>().Single(s => s.Caption == "Metals");
+				Assert.Equal(5, ((CColorPrice)((CColorPriceList)readMetals.GetList())[0]).PriceGrade);
+			}
+			finally
+			{
+				Part013World.LocalUser.LocalUserKind = kind;
+			}
+		}
 	}
 }

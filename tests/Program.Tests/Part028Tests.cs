@@ -438,6 +438,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BrandParameters_TakeANewValue()
+		{
+			WithServer((port, server) =>
+			{
+				Sql(server, "insert into T_Brand_Partition_Parameter (m_brand_id, m_name, m_display_name, m_default_value, m_type) values ('B1', 'edge', 'Edge', '2', 0)");
+				Part028Client client = new Part028Client(port);
+				client.AddBrand(server, "B1", "Oak").Dispose();
+				Albelia.PartPlatform.Common.PartModel.CBrandPartitionParamManager parameters = (Albelia.PartPlatform.Common.PartModel.CBrandPartitionParamManager)client.Open("B1").BrandParamManager;
+				parameters.SetPropValue("edge", 3.0);
+				DataTable rows = null;
+				server.GetDataTable("select m_default_value from T_Brand_Partition_Parameter where m_name = 'edge'", ref rows);
+				Assert.Equal("3", rows.Rows.Cast<DataRow>().Single()[0].ToString());
+			});
+		}
+
+		[Fact]
 		public void PartDefines_AddedUnderASort_AreLoadedFromTheBrandByCodeAndID()
 		{
 			Part028Client client = new Part028Client(ServerStartTests.FreePort());
@@ -719,6 +735,23 @@ namespace Program.Tests
 						Assert.True(brands.BrandPublish(brand));
 					}
 					Assert.Equal(new[] { "B1,Door", "B2,Shelf" }, subscriber.Rows("select m_brand_id, m_name from T_Model_PartDefine order by m_brand_id"));
+				}, subscriber.Port);
+			}
+		}
+
+		[Fact]
+		public void BrandTool_PublishesABrand_WhoseVersionsItHadNotRead()
+		{
+			using (Part010Server subscriber = new Part010Server(true, "Subscriber.config"))
+			{
+				WithServer((port, server) =>
+				{
+					PublishBrand(server);
+					// a new provider: the brand is edited and published before any version is read
+					IBrandAppProvider brands = new CBrandAppProvider(new Part028Client(port, subscriber.Port).Role.AppRole);
+					Assert.True(brands.EditBrand("B1"));
+					Assert.True(brands.BrandPublish("B1"));
+					Assert.Equal(new[] { "B1,Door" }, subscriber.Rows("select m_brand_id, m_name from T_Model_PartDefine"));
 				}, subscriber.Port);
 			}
 		}
