@@ -725,10 +725,11 @@ namespace quaveTia.Common
                 for (int i = 0; i < LParentNode.ChildNodes.Count; i++)
                 {
                     LNode = LParentNode.ChildNodes[i];
-                    // Deletion matches on ID without checking the element name, so every child of
-                    // DBSettings needs an "ID" attribute. Only the first match is removed, and the
+                    // Deletion matches "DBInfo" elements on ID, so other children of DBSettings
+                    // such as Optional are skipped. Only the first match is removed, and the
                     // file is saved even when nothing matched.
-                    if (ExConvert.ToInt32(LNode.Attributes["ID"].Value) == ADBInfo.ID)
+                    if (CCommonOperation.StringEquals(LNode.Name, "DBInfo") &&
+                        ExConvert.ToInt32(LNode.Attributes["ID"].Value) == ADBInfo.ID)
                     {
                         LParentNode.RemoveChild(LNode);
 
@@ -1035,6 +1036,7 @@ namespace quaveTia.Common
                 {
                     LNode = LDoc.CreateElement(CAppConfigKeyDefine.Optional_AppType);
                     AddDBOptionalInfo(LNode, ADBInfo);
+                    LParentNode.AppendChild(LNode);
                 }
 
                 // The database entry is upserted after the option points at it, so the referenced
@@ -1119,6 +1121,9 @@ namespace quaveTia.Common
         /// <param name="AHostName">主机名</param>
         public void SaveDefaultBizDB(EDatabaseName ADatabaseName, string AHostName)
         {
+            m_BizClientAppConfig = GetBizConfig();
+            if (m_BizClientAppConfig == null)
+                return;
             for (int i = 0; i < this.m_BizClientAppConfig.DBCount; i++)
             {
                 CDBInfo LDBInfo = m_BizClientAppConfig.GetDBInfoItem(i);
@@ -1241,6 +1246,9 @@ namespace quaveTia.Common
         /// <param name="AHostName">主机名</param>
         public void SaveDefaultBrandDB(EDatabaseName ADatabaseName,string AHostName)
         {
+            m_PartClientAppConfig = GetPartConfig();
+            if (m_PartClientAppConfig == null)
+                return;
             for (int i = 0; i < this.m_PartClientAppConfig.DBCount; i++)
             {
                 CDBInfo LDBInfo = m_PartClientAppConfig.GetDBInfoItem(i);
