@@ -268,6 +268,7 @@ namespace quaveTia.Common
             {
                 buffStream.Close();
                 lxmlReader.Close();
+                FS.Close();
             }
             return lbLoaded;
         }
@@ -311,7 +312,6 @@ namespace quaveTia.Common
                     if (AXmlReader.NodeType == System.Xml.XmlNodeType.EndElement &&
                         AXmlReader.Name.Equals("ServerSettings", StringComparison.OrdinalIgnoreCase))
                     {
-                        lbLoaded = false;
                         break;
                     }
                     if (AXmlReader.NodeType == System.Xml.XmlNodeType.Element &&
