@@ -825,6 +825,7 @@ namespace quaveTia.Common
                 // every later web request in the process, not only this one.
                 System.Net.IWebProxy objProxy = (this.SysConfigRole.PlatformConfigManager.GetPlatformConfig(this.SysConfigRole, this.UserInfo)).DefaultProxy.GetDefaultProxy();
                 GlobalProxySelection.Select = objProxy;
+                objRequest.Proxy = objProxy;
             }
             HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
             Stream objStreamOld = objResponse.GetResponseStream();
