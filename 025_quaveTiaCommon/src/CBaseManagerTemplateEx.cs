@@ -504,6 +504,7 @@ namespace quaveTia.Common
                 {
                     if (CtrlItem.Delete())
                     {
+                        m_DataTable.Rows.Remove(CtrlItem.Row);
                         result = true;
                     }
                     else
@@ -628,6 +629,10 @@ namespace quaveTia.Common
             // stays set from these writes.
             foreach(DataRow drEach in m_DataTable.Rows)
             {
+                if (drEach.RowState == DataRowState.Deleted)
+                {
+                    continue;
+                }
                 temp=(drEach[m_CtrlItemName] is DBNull) ? null : (TCtrlItem)drEach[m_CtrlItemName];
                 if (temp==null)
                 {
