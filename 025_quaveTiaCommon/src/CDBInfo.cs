@@ -258,13 +258,13 @@ namespace quaveTia.Common
         ///MaxPoolSize 连接池最大值
         ///</summary>
         ///<value></value>
-        private int m_MaxPoolSize = 5;
+        private int m_MaxPoolSize = 30;
 
         ///<summary>
         ///MinPoolSize 连接池最小值
         ///</summary>
         ///<value></value>
-        private int m_MinPoolSize = 30;
+        private int m_MinPoolSize = 5;
 
         /// <summary>
         /// 文件名
@@ -581,10 +581,10 @@ namespace quaveTia.Common
                     //检查是否获取数据库用户密码
                     else if (condition.Contains(DBConnectionStringKey.PswKey))
                     {
-                        string[] keys = CCommonOperation.CustomSplit(condition, "=");
-                        if (keys.Length > 0)
+                        int lEqualIndex = condition.IndexOf('=');
+                        if (lEqualIndex >= 0)
                         {
-                            lRetValue.PassWord = keys[1];
+                            lRetValue.PassWord = condition.Substring(lEqualIndex + 1);
                         }
                     }
                     //检查是否是获取数据库IP
