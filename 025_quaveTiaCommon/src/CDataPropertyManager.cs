@@ -15,8 +15,8 @@ namespace quaveTia.Common
 
         public byte[] PropertyData
         {
-            get { return m_PropertyTable.Vdata; }
-            set { m_PropertyTable.Vdata = value; }
+            get { CheckPropertyTable(); return m_PropertyTable.Vdata; }
+            set { CheckPropertyTable(); m_PropertyTable.Vdata = value; }
         }
 
         private void CheckPropertyTable()
