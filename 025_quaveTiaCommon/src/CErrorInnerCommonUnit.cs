@@ -197,6 +197,7 @@ namespace quaveTia.Common
             {
                 lock ( m_ErrMsg_obj )
                 {
+                    InitFileName();
                     m_dsErrorMsg = new DataSet();
                     this.LoadErrorMsgData( ref m_dsErrorMsg );
                 }
@@ -266,6 +267,7 @@ namespace quaveTia.Common
             {
                 lock ( m_Message_obj )
                 {
+                    InitFileName();
                     m_dsMessage = new DataSet();
                     this.LoadMsgData( ref m_dsMessage );
                 }
