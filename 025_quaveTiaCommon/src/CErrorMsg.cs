@@ -121,9 +121,10 @@ namespace quaveTia.Common
             bool result = false;
             try
             {
-                if (this.m_Current + 1 < m_ErrorList.Count - 1)
+                if (this.m_Current + 1 < m_ErrorList.Count)
                 {
                     m_Current += 1;
+                    result = true;
                 }
 
             }
