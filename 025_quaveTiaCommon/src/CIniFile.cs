@@ -91,11 +91,11 @@ namespace quaveTia.Common
 
             byte[] vReturnStr = new byte[65535];//缓冲区已提到足够大,不用担心装不下(一般配置文件没有这么大. 
             // The size passed is GetUpperBound(0), 65534, one less than the buffer. The return
-            // count excludes the terminating null, so Substring drops the terminator and the
-            // trailing zero bytes.
+            // count is in bytes, so Substring cuts at the first null, dropping the terminator and
+            // the trailing zero bytes.
             int vk = GetPrivateProfileString(section, key, strDefault, vReturnStr, vReturnStr.GetUpperBound(0), FFileName);
             string vStr = System.Text.Encoding.GetEncoding(0).GetString(vReturnStr);
-            vStr = vStr.Substring(0, vk);//把string截断;
+            vStr = vStr.Substring(0, vStr.IndexOf('\0'));//把string截断;
             // Trim removes surrounding spaces, so "  abc " reads back as "abc"; a missing key
             // yields the trimmed default.
             return vStr.Trim();
@@ -172,7 +172,7 @@ namespace quaveTia.Common
             byte[] vReturnStr = new byte[65535];//缓冲区已提到足够大,不用担心装不下(一般配置文件没有这么大. 
             int vk = GetPrivateProfileString(ASection, AIdent, ADefaultValue, vReturnStr, vReturnStr.GetUpperBound(0), AIniFile);
             string vStr = System.Text.Encoding.GetEncoding(0).GetString(vReturnStr);
-            vStr = vStr.Substring(0, vk);//把string截断;
+            vStr = vStr.Substring(0, vStr.IndexOf('\0'));//把string截断;
             return vStr.Trim();
         }
 
