@@ -281,7 +281,8 @@ namespace quaveTia.Common
 
                     if (IsMethodExist)
                     {
-                        string[] ARoles = ((CustomSecurityAttribute)AMethodInfo.GetCustomAttributes(true)[0]).Roles;
+                        object[] ASecurityAttrs = AMethodInfo.GetCustomAttributes(typeof(CustomSecurityAttribute), true);
+                        string[] ARoles = ASecurityAttrs.Length > 0 ? ((CustomSecurityAttribute)ASecurityAttrs[0]).Roles : new string[0];
                         if (ARoles.Length == 0)
                         {
                             p_Result = false;
