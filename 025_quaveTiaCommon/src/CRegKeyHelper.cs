@@ -441,7 +441,7 @@ namespace quaveTia.Common
                 AKeyPath = GetConfigKeyPath(@"Server\" + AVersion, out  AKeyName);
                 if (string.IsNullOrEmpty(AKeyPath))
                 {
-                    AKeyPath = GetDefaultServerKeyPath(out AKeyName);
+                    AKeyPath = GetDefaultServerKeyPathByVersion(AVersion, out AKeyName);
                 }
             }
 
