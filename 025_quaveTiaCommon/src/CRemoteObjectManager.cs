@@ -313,7 +313,7 @@ namespace quaveTia.Common
                     PropertyValue = AXmlReader.GetAttribute(PropertyName);
                     if (!string.IsNullOrEmpty(PropertyValue))
                     {
-                        if (AppRole.AppType == EAppType.Server)//如果是Win服务端(WinServer、ConsoleServer)为了支持分区扩展,其路径为当前服务器版本对应的路径
+                        if (AppRole.AppType == EAppType.Server || AppRole.AppType == EAppType.WebClient)//如果是Win服务端(WinServer、ConsoleServer)为了支持分区扩展,其路径为当前服务器版本对应的路径；Web客户端则为站点bin目录
                         {
                             PropertyValue = this.GetServerBinPath() + PropertyValue.Replace('\\', '@');
                         }
