@@ -193,7 +193,7 @@ namespace quaveTia.Common
                     stack.Push(reVal);
                 }
             }
-            return reVal;
+            return stack.Count > 0 ? Convert.ToDecimal(stack.Peek()) : reVal;
         }
         #endregion
 
@@ -240,7 +240,7 @@ namespace quaveTia.Common
                     stack.Push(reVal);
                 }
             }
-            return reVal;
+            return stack.Count > 0 ? Convert.ToDouble(stack.Peek()) : reVal;
         }
 
         /// <summary>
