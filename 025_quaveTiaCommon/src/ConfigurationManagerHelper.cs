@@ -135,7 +135,7 @@ namespace quaveTia.Common
 			for(int i=0;i<nodes.Count;i++)
 			{
 				XmlAttribute attr=nodes[i].Attributes["key"];
-				if(attr.Value == strKey)
+				if(attr != null && attr.Value == strKey)
 				{
 					attr=nodes[i].Attributes["value"];
 					attr.Value=strValue;
@@ -167,7 +167,12 @@ namespace quaveTia.Common
 				doc.Load(strFileName);
 				XmlNodeList parentNode =doc.DocumentElement.ChildNodes;
 				XmlElement element=doc.CreateElement("add");
-				XmlElement root=(XmlElement) parentNode[0];
+				XmlElement root=(XmlElement) doc.DocumentElement.SelectSingleNode("appSettings");
+				if(root == null)
+				{
+					root = doc.CreateElement("appSettings");
+					doc.DocumentElement.AppendChild(root);
+				}
 				root.AppendChild (element);
 				XmlAttribute key =doc.CreateAttribute("key");
 				key.Value =strKey;
@@ -275,8 +280,7 @@ namespace quaveTia.Common
 		{
 			if(!File.Exists(AConfigFileName))
 			{
-				FileStream fs = File.Create(AConfigFileName);
-				fs.Close();
+				return new XmlDocument();
 			}
 			XmlDocument doc = new XmlDocument();
 			doc.Load(AConfigFileName);
