@@ -59,8 +59,8 @@ namespace quaveTia.Common
 		/// <returns></returns>
 		public string EncryptString(string strContent)
 		{
-			byte[] rgbIV = EncodingMode.GetBytes(iv);
-			byte[] rgbKey = EncodingMode.GetBytes(key);
+			byte[] rgbIV = Encoding.ASCII.GetBytes(iv);
+			byte[] rgbKey = Encoding.ASCII.GetBytes(key);
 			byte[] byContent = EncodingMode.GetBytes(strContent);
 			DESCryptoServiceProvider descsp = new DESCryptoServiceProvider(); 
 			ICryptoTransform ict =  descsp.CreateEncryptor(rgbKey,rgbIV);
@@ -127,8 +127,8 @@ namespace quaveTia.Common
 		/// <returns></returns>
 		public string DecryptString(string str)
 		{
-			byte[] rgbIV = EncodingMode.GetBytes(iv);
-			byte[] rgbKey = EncodingMode.GetBytes(key);
+			byte[] rgbIV = Encoding.ASCII.GetBytes(iv);
+			byte[] rgbKey = Encoding.ASCII.GetBytes(key);
 			string[] bs = CCommonOperation.CustomSplit(str,"-");
 			byte[] encbys = new byte[bs.Length];
 			
@@ -162,8 +162,8 @@ namespace quaveTia.Common
 		}
 		public string DecryptString(byte[] AValue)
 		{
-			byte[] rgbIV = EncodingMode.GetBytes(iv);
-			byte[] rgbKey = EncodingMode.GetBytes(key);
+			byte[] rgbIV = Encoding.ASCII.GetBytes(iv);
+			byte[] rgbKey = Encoding.ASCII.GetBytes(key);
 			byte[] encbys = AValue;
 			char[] chs = new char[encbys.Length];
 			DESCryptoServiceProvider desc = new DESCryptoServiceProvider();
@@ -173,8 +173,7 @@ namespace quaveTia.Common
 			try
 			{
 				StreamReader sr = new StreamReader(cs);
-				sr.Read(chs,0,chs.Length);
-				string MyStr = new string(chs);
+				string MyStr = sr.ReadToEnd();
 				return MyStr;
 			}
 			catch(Exception ex)
