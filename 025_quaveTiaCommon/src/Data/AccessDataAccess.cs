@@ -395,6 +395,7 @@ namespace quaveTia.Common.Data
 
                     RefreshService(ref m_ErrorObj);
                     ErrorTransact(m_ErrorObj);
+                    m_IsLoadSchemaInfo = false;
 
                     ExDataSet DBSchemaDataSet;
                     if (GetDbInfo(out DBSchemaDataSet))
@@ -1636,14 +1637,14 @@ namespace quaveTia.Common.Data
                         dtb.Vdata = bSchemaTable;
 
 
+                        // 处理记录自动增量列问题
+                        string fieldPk = GetPKFieldName(dtb);
+
                         // 判断当前数据库是否 已经拥有 dtbtableschema对应的物理表
                         if (CheckTableSchemaBySync(dtb))
                         {                            
-                            // 处理记录自动增量列问题
-                            string fieldPk = GetPKFieldName(dtb);
-
-                            // GetPKFieldName reads dtb after CheckTableSchemaBySync has run, so it
-                            // sees any rows renamed there.
+                            // GetPKFieldName reads dtb before CheckTableSchemaBySync runs, so it
+                            // sees the source names, not rows renamed there.
                             lngRet = UpdateData(dtb.TableName, (System.Data.DataTable) ASourceData, fieldPk);
 
                         }
@@ -1678,7 +1679,7 @@ namespace quaveTia.Common.Data
         {
             bool lngRet = false;
 
-            string SQL = string.Format("select count(1) as m_count from {0} where {1} = ?", ATableName, ASyncID);
+            string SQL = string.Format("select count(1) as m_count from {0} where {1} = ?", ATableName, "m_sync_id");
             IDataParameter[] tmpDBParams = null;
             CreateDBParameters(1, out tmpDBParams);
             tmpDBParams[0].Value = ASyncID;
@@ -1686,7 +1687,7 @@ namespace quaveTia.Common.Data
             System.Data.DataTable dtbResult = null;
             long lngCount = GetDataTable(SQL, ref dtbResult, tmpDBParams);
 
-            if (lngCount > 0 && dtbResult.Rows.Count > 0)
+            if (lngCount > 0 && dtbResult.Rows.Count > 0 && ExConvert.ToInt64(dtbResult.Rows[0]["m_count"]) > 0)
             {
                 lngRet = true;
             }
@@ -1727,7 +1728,7 @@ namespace quaveTia.Common.Data
             IDataParameter[] DBParams = null;
 
             int iCnt = ATable.Columns.Count;
-            CreateDBParameters(iCnt, out DBParams);
+            CreateDBParameters(iCnt + 1, out DBParams);
 
             string SQL = string.Empty;
             for (int i = 0; i < ATable.Rows.Count; i++)
@@ -1737,7 +1738,7 @@ namespace quaveTia.Common.Data
                 headerSB.Remove(0, headerSB.Length);
                 realSB.Remove(0, realSB.Length);
                 long lngSyncID = ExConvert.ToInt64(Row[ASyncFieldName]);
-                bool blnCheckData = CheckData(ATargetTableName, lngSyncID);
+                bool blnCheckData = !CheckData(ATargetTableName, lngSyncID);
 
                 for (int j = 0; j < ATable.Columns.Count; j++)
                 {
@@ -1788,7 +1789,8 @@ namespace quaveTia.Common.Data
                         }
                         else
                         {
-                            SQL = String.Format("update {0} set {1} ", ATable.TableName, headerSB.ToString());
+                            SQL = String.Format("update {0} set {1} where m_sync_id = ?", ATable.TableName, headerSB.ToString());
+                            DBParams[iCnt].Value = lngSyncID;
                         }
                     }
                 }
@@ -1796,7 +1798,12 @@ namespace quaveTia.Common.Data
                 // The loop stops at the first row whose Execute returns 0 or less. The result is
                 // that of the last row run, and an empty table gives false with no SQL.
                 long lngCount = 0;
-                lngRet = Execute(SQL, out lngCount, DBParams) > 0;
+                IDataParameter[] lExecParams = DBParams;
+                if (blnCheckData)
+                {
+                    Array.Resize(ref lExecParams, iCnt);
+                }
+                lngRet = Execute(SQL, out lngCount, lExecParams) > 0;
 
                 // 遍历所有行，执行更新操作
                 if (!lngRet)
