@@ -78,6 +78,7 @@ namespace quaveTia.Common.Data
                 buffer2 = new byte[this.DataStruct.FieldsCount + 2][];
                 this.DataStruct.FieldsType = new byte[this.DataStruct.FieldsCount];
                 this.DataStruct.FieldsName = null;
+                int typeIndex = 0;
                 // Type codes 0 to 0x11 must stay in step with the decoding table in lngDataUnPack.
                 // The field names are appended in the same order as the type bytes.
                 for (int i = 0; i < p_ExDataTable.Columns.Count; i++)
@@ -86,79 +87,80 @@ namespace quaveTia.Common.Data
                     {
                         if (p_ExDataTable.Columns[i].DataType == typeof(bool))
                         {
-                            this.DataStruct.FieldsType[i] = 0;
+                            this.DataStruct.FieldsType[typeIndex] = 0;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(byte))
                         {
-                            this.DataStruct.FieldsType[i] = 1;
+                            this.DataStruct.FieldsType[typeIndex] = 1;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(char))
                         {
-                            this.DataStruct.FieldsType[i] = 2;
+                            this.DataStruct.FieldsType[typeIndex] = 2;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(DateTime))
                         {
-                            this.DataStruct.FieldsType[i] = 3;
+                            this.DataStruct.FieldsType[typeIndex] = 3;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(decimal))
                         {
-                            this.DataStruct.FieldsType[i] = 4;
+                            this.DataStruct.FieldsType[typeIndex] = 4;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(double))
                         {
-                            this.DataStruct.FieldsType[i] = 5;
+                            this.DataStruct.FieldsType[typeIndex] = 5;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(short))
                         {
-                            this.DataStruct.FieldsType[i] = 6;
+                            this.DataStruct.FieldsType[typeIndex] = 6;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(int))
                         {
-                            this.DataStruct.FieldsType[i] = 7;
+                            this.DataStruct.FieldsType[typeIndex] = 7;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(long))
                         {
-                            this.DataStruct.FieldsType[i] = 8;
+                            this.DataStruct.FieldsType[typeIndex] = 8;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(sbyte))
                         {
-                            this.DataStruct.FieldsType[i] = 9;
+                            this.DataStruct.FieldsType[typeIndex] = 9;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(float))
                         {
-                            this.DataStruct.FieldsType[i] = 10;
+                            this.DataStruct.FieldsType[typeIndex] = 10;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(string))
                         {
-                            this.DataStruct.FieldsType[i] = 11;
+                            this.DataStruct.FieldsType[typeIndex] = 11;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(TimeSpan))
                         {
-                            this.DataStruct.FieldsType[i] = 12;
+                            this.DataStruct.FieldsType[typeIndex] = 12;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(ushort))
                         {
-                            this.DataStruct.FieldsType[i] = 13;
+                            this.DataStruct.FieldsType[typeIndex] = 13;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(uint))
                         {
-                            this.DataStruct.FieldsType[i] = 14;
+                            this.DataStruct.FieldsType[typeIndex] = 14;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(ulong))
                         {
-                            this.DataStruct.FieldsType[i] = 15;
+                            this.DataStruct.FieldsType[typeIndex] = 15;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(byte[]))
                         {
-                            this.DataStruct.FieldsType[i] = 0x10;
+                            this.DataStruct.FieldsType[typeIndex] = 0x10;
                         }
                         else if (p_ExDataTable.Columns[i].DataType == typeof(object))
                         {
-                            this.DataStruct.FieldsType[i] = 0x11;
+                            this.DataStruct.FieldsType[typeIndex] = 0x11;
                         }
                         // Names are joined with ';', so a column name must not contain ';'.
                         builder.Append(p_ExDataTable.Columns[i].ColumnName);
                         builder.Append(";");
+                        typeIndex++;
                     }
                 }
                 string s = builder.ToString();
@@ -233,6 +235,7 @@ namespace quaveTia.Common.Data
                 for (int k = 0; k < table.Rows.Count; k++)
                 {
                     num = 0L;
+                    int slot = 2;
                     row = table.Rows[k];
                     for (int m = 0; m < table.Columns.Count; m++)
                     {
@@ -428,7 +431,7 @@ namespace quaveTia.Common.Data
                                 }
                                 else
                                 {
-                                    buffer5 = BitConverter.GetBytes((short)Convert.ToSByte(this.GetFieldValue(row, m)));
+                                    buffer5 = new byte[] { (byte)Convert.ToSByte(this.GetFieldValue(row, m)) };
                                     buffer4 = new byte[buffer5.Length + 1];
                                     buffer4[0] = 0;
                                     Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
@@ -552,9 +555,9 @@ namespace quaveTia.Common.Data
                                     buffer5.CopyTo(buffer4, 5);
                                 }
                             }
-                            // Slots 0 and 1 hold the state byte and the row length, so field m
-                            // goes to slot m + 2.
-                            buffer2[m + 2] = buffer4;
+                            // Slots 0 and 1 hold the state byte and the row length, so the packed
+                            // fields fill the slots from 2 on.
+                            buffer2[slot++] = buffer4;
                             num += buffer4.Length;
                         }
                     }
@@ -1007,7 +1010,7 @@ namespace quaveTia.Common.Data
                                 {
                                     byte[] buffer11 = new byte[1];
                                     Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer11, 0L, 1L);
-                                    row[k] = buffer11[0];
+                                    row[k] = (sbyte)buffer11[0];
                                     index = (index + 1) + 1;
                                 }
                                 else
@@ -1587,7 +1590,7 @@ namespace quaveTia.Common.Data
                         num += buffer4.Length;
                     }
                     num2 = (num2 + num) + 8L;
-                    buffer2[0] = BitConverter.GetBytes(num);
+                    buffer2[0] = BitConverter.GetBytes((long)num);
                     bufferArray[j] = CCommonOperation.CustomToArray(buffer2, num + 8);
                 }
                 buffer3 = new byte[num2];
