@@ -137,6 +137,7 @@ namespace quaveTia.Common.Data
                     {
                         // Tables that are not ExDataTable are copied into a work table before
                         // serialising.
+                        tmpExDataTable = new ExDataTable((IDataPackerFormatter)null);
                         tmpExDataTable.CustomCopy(p_ExDataSet.Tables[i]);
                         tmpExDataTable.TableName = p_ExDataSet.Tables[i].TableName;                        
                     }
