@@ -165,6 +165,10 @@ namespace quaveTia.Common.Data
                 {
                     for (int j = 0; j < exDataTable.Rows.Count; j++)
                     {
+                        if (exDataTable.Rows[j].RowState == DataRowState.Deleted)
+                        {
+                            continue;
+                        }
                         tmpXmlWriter.WriteStartElement("DataRow");
                         DataRow dataRow = exDataTable.Rows[j];
 
@@ -246,7 +250,8 @@ namespace quaveTia.Common.Data
 
                             // Relies on DataRow elements being empty, as ExDataConvertToXml writes
                             // them, so the first EndElement seen is the closing Table.
-                            while (tmpXmlReader.Read())
+                            bool isEmptyTable = tmpXmlReader.IsEmptyElement;
+                            while (!isEmptyTable && tmpXmlReader.Read())
                             {
                                 //读表中行数据.
                                 if (tmpXmlReader.NodeType == XmlNodeType.Element
