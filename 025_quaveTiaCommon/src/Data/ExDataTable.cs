@@ -308,6 +308,7 @@ namespace quaveTia.Common.Data {
                             }
                             else {
                                 _CopyUnChangedRow(curDtr, tmpDtr);
+                                tmpDtr.AcceptChanges();
                             }
                         }
 
@@ -436,7 +437,8 @@ namespace quaveTia.Common.Data {
 
         /// <summary>
         /// The key is taken from this table's first primary key column, looked up by name on ARow.
-        /// Without a primary key it falls back to an "m_rid" column, then an "m_id" column, and
+        /// Without a primary key it falls back to the first primary key column of ARow's own table,
+        /// then an "m_rid" column, then an "m_id" column, and
         /// throws when none exists. Only columns whose Original and Current values differ by
         /// object.Equals are recorded.
         /// </summary>
@@ -447,6 +449,8 @@ namespace quaveTia.Common.Data {
                     DataRow r = AModifiedFieldTable.NewRow();
                     if (this.PrimaryKey != null && this.PrimaryKey.Length > 0) {
                         r["m_fk"] = ARow[this.PrimaryKey[0].ColumnName];
+                    } else if (tmpDataTable.PrimaryKey != null && tmpDataTable.PrimaryKey.Length > 0) {
+                        r["m_fk"] = ARow[tmpDataTable.PrimaryKey[0].ColumnName];
                     } else if (tmpDataTable.Columns.Contains("m_rid")) {
                         r["m_fk"] = ARow["m_rid"];
                     } else if (tmpDataTable.Columns.Contains("m_id")) {
@@ -643,7 +647,7 @@ namespace quaveTia.Common.Data {
                             for (int j = 0; j < this.Columns.Count; j++) {
                                 if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Current])) {
                                     sbResult.Append(this.Columns[j].ColumnName + "=");
-                                    sbResult.Append("'" + drTemp[j, DataRowVersion.Current].ToString() + "' ");
+                                    sbResult.Append("'" + System.Security.SecurityElement.Escape(drTemp[j, DataRowVersion.Current].ToString()) + "' ");
                                 }
 
                             }
@@ -670,15 +674,15 @@ namespace quaveTia.Common.Data {
                             sbResult.Append("<datarow ");
                             for (int j = 0; j < this.Columns.Count; j++) {
                                 if (p_hasFields.Count > 0) {
-                                    if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Current]) && p_hasFields.ContainsKey(this.Columns[j].ColumnName)) {
+                                    if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Original]) && p_hasFields.ContainsKey(this.Columns[j].ColumnName)) {
                                         sbResult.Append(this.Columns[j].ColumnName + "=");
-                                        sbResult.Append("'" + drTemp[j, DataRowVersion.Current].ToString() + "' ");
+                                        sbResult.Append("'" + System.Security.SecurityElement.Escape(drTemp[j, DataRowVersion.Original].ToString()) + "' ");
                                     }
                                 }
                                 else {
-                                    if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Current])) {
+                                    if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Original])) {
                                         sbResult.Append(this.Columns[j].ColumnName + "=");
-                                        sbResult.Append("'" + drTemp[j, DataRowVersion.Current].ToString() + "' ");
+                                        sbResult.Append("'" + System.Security.SecurityElement.Escape(drTemp[j, DataRowVersion.Original].ToString()) + "' ");
                                     }
                                 }
                             }
@@ -706,7 +710,7 @@ namespace quaveTia.Common.Data {
                             for (int j = 0; j < this.Columns.Count; j++) {
                                 if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Current])) {
                                     sbResult.Append(this.Columns[j].ColumnName + "=");
-                                    sbResult.Append("'" + drTemp[j, DataRowVersion.Current].ToString() + "' ");
+                                    sbResult.Append("'" + System.Security.SecurityElement.Escape(drTemp[j, DataRowVersion.Current].ToString()) + "' ");
                                 }
                             }
                             sbResult.Append(" />");
@@ -732,7 +736,7 @@ namespace quaveTia.Common.Data {
                             for (int j = 0; j < this.Columns.Count; j++) {
                                 if (!Convert.IsDBNull(drTemp[j, DataRowVersion.Current])) {
                                     sbResult.Append(this.Columns[j].ColumnName + "=");
-                                    sbResult.Append("'" + drTemp[j, DataRowVersion.Current].ToString() + "' ");
+                                    sbResult.Append("'" + System.Security.SecurityElement.Escape(drTemp[j, DataRowVersion.Current].ToString()) + "' ");
                                 }
                             }
                             sbResult.Append(" />");
