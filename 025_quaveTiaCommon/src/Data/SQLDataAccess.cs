@@ -802,7 +802,7 @@ namespace quaveTia.Common.Data
         private bool CheckData(string ATableName, long ASyncID)
         {
             bool flag = false;
-            string strSQLCommand = string.Format("select count(1) as m_count from {0} where {1} = ?", this.QuoteIdentifier(ATableName), ASyncID);
+            string strSQLCommand = string.Format("select count(1) as m_count from {0} where {1} = ?", this.QuoteIdentifier(ATableName), "m_sync_id");
             IDataParameter[] p_Params = null;
             this.CreateDBParameters(1, out p_Params);
             p_Params[0].Value = ASyncID;
@@ -1147,7 +1147,7 @@ namespace quaveTia.Common.Data
             // One parameter per source column is created once and its values are overwritten for
             // each row. OLE DB binds ? placeholders by position, so p_Params[j] must stay in step
             // with column j in the statement text.
-            this.CreateDBParameters(count, out p_Params);
+            this.CreateDBParameters(count + 1, out p_Params);
             string strSQLCommand = string.Empty;
             for (int i = 0; i < ATable.Rows.Count; i++)
             {
@@ -1155,7 +1155,7 @@ namespace quaveTia.Common.Data
                 builder.Remove(0, builder.Length);
                 builder2.Remove(0, builder2.Length);
                 long ASyncID = ExConvert.ToInt64(row[ASyncFieldName]);
-                bool flag2 = this.CheckData(ATargetTableName, ASyncID);
+                bool flag2 = !this.CheckData(ATargetTableName, ASyncID);
                 for (int j = 0; j < ATable.Columns.Count; j++)
                 {
                     string columnName = ATable.Columns[j].ColumnName;
@@ -1196,11 +1196,17 @@ namespace quaveTia.Common.Data
                     }
                     else
                     {
-                        strSQLCommand = string.Format("update {0} set {1} ", this.QuoteIdentifier(ATable.TableName), builder.ToString());
+                        strSQLCommand = string.Format("update {0} set {1} where m_sync_id = ?", this.QuoteIdentifier(ATable.TableName), builder.ToString());
+                        p_Params[count].Value = ASyncID;
                     }
                 }
                 long lngRecordsAffected = 0L;
-                flag = this.Execute(strSQLCommand, out lngRecordsAffected, ref m_ErrorObj, p_Params) > 0L;
+                IDataParameter[] lExecParams = p_Params;
+                if (flag2)
+                {
+                    Array.Resize(ref lExecParams, count);
+                }
+                flag = this.Execute(strSQLCommand, out lngRecordsAffected, ref m_ErrorObj, lExecParams) > 0L;
                 if (!flag)
                 {
                     break;
@@ -1360,12 +1366,15 @@ namespace quaveTia.Common.Data
                         if (row2 == null)
                         {
                             // The source row is renamed in place because AddColumn reads FieldName
-                            // from the row, so the caller's schema table is changed. IsIdentity is
+                            // from the row, and its name is restored afterwards. IsIdentity is
                             // cleared so that AddColumn emits a plain typed column instead of int
-                            // IDENTITY(1,1) PRIMARY KEY.
+                            // IDENTITY(1,1) PRIMARY KEY, and restored afterwards.
+                            object identityValue = row[SchemaTableFieldDefine.IsIdentity];
                             row[SchemaTableFieldDefine.FieldName] = "m_sync_id";
                             row[SchemaTableFieldDefine.IsIdentity] = false;
                             flag = this.AddColumn(row, name);
+                            row[SchemaTableFieldDefine.FieldName] = str;
+                            row[SchemaTableFieldDefine.IsIdentity] = identityValue;
                         }
                     }
                 }
@@ -1411,7 +1420,7 @@ namespace quaveTia.Common.Data
                             int num3 = ExConvert.ToInt32(row[SchemaTableFieldDefine.Length]);
                             int num4 = ExConvert.ToInt32(row4[SchemaTableFieldDefine.TypeSize]);
                             int num5 = ExConvert.ToInt32(row4[SchemaTableFieldDefine.Length]);
-                            if ((num2 != num4) && (num3 != num5))
+                            if ((num2 != num4) || (num3 != num5))
                             {
                                 flag = this.UpdateFieldSchema(row, name);
                             }
@@ -1487,7 +1496,7 @@ namespace quaveTia.Common.Data
                         int num3 = ExConvert.ToInt32(row[SchemaTableFieldDefine.Length]);
                         int num4 = ExConvert.ToInt32(row2[SchemaTableFieldDefine.TypeSize]);
                         int num5 = ExConvert.ToInt32(row2[SchemaTableFieldDefine.Length]);
-                        if ((num2 != num4) && (num3 != num5))
+                        if ((num2 != num4) || (num3 != num5))
                         {
                             flag = this.UpdateFieldSchema(row, name);
                         }
