@@ -64,7 +64,7 @@ namespace quaveTia.Common.Data
                 if (!(System.IO.File.Exists(strFilePath)))
                 {
                     // lngCloseConnection sets m_Catalog to null, so it is rebuilt here.
-                    // lngActiveConnection does not rebuild it, and after a close it returns -1.
+                    // lngActiveConnection rebuilds it the same way.
                     if (m_Catalog == null)
                     {
                         m_Catalog = new ADOX.CatalogClass();
@@ -108,6 +108,11 @@ namespace quaveTia.Common.Data
                 // previous connection.
                 if (System.IO.File.Exists(strFilePath))
                 {
+                    if (m_Catalog == null)
+                    {
+                        m_Catalog = new ADOX.CatalogClass();
+                    }
+
                     //保存数据库的路径
                     m_Catalog.let_ActiveConnection(strFilePahtAndConnectionString);
                     lngResult = 1;
@@ -336,7 +341,7 @@ namespace quaveTia.Common.Data
                 blnRelatedColumn = this.blnHaveColumn(p_strRelatedTableName, p_strRelatedColumnName);
 
 
-                if (!blnColumn && !blnRelatedColumn)
+                if (blnColumn && blnRelatedColumn)
                 {
                     tcTable = new TableClass();
 
@@ -557,8 +562,8 @@ namespace quaveTia.Common.Data
             }
             finally
             {
-                // m_Catalog is dropped even when closing failed. Afterwards only lngNewAccessDb
-                // creates a new catalog.
+                // m_Catalog is dropped even when closing failed. Afterwards lngNewAccessDb or
+                // lngActiveConnection creates a new catalog.
                 m_Catalog = null;
             }
             return lngResult;
@@ -628,7 +633,7 @@ namespace quaveTia.Common.Data
                 if (blnReturn)
                 {
                     blnReturn = false;
-                    tcTable = new TableClass();
+                    tcTable = (ADOX.TableClass)m_Catalog.Tables[p_strTableName];
 
                     //判断字段是否存在
                     for (int i = 0; i < tcTable.Columns.Count; i++)
