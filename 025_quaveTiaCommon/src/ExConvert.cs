@@ -90,9 +90,9 @@ namespace quaveTia.Common
             }
             else
             {
-                // DBNull gives 0; any other value is parsed from its ToString text using the
+                // Null and DBNull give 0; any other value is parsed from its ToString text using the
                 // current culture.
-                if (!Convert.IsDBNull(AValue))
+                if (AValue != null && !Convert.IsDBNull(AValue))
                 {
                     string ANewValue = AValue.ToString();
                     Double.TryParse(ANewValue, out AReValue);
