@@ -35,7 +35,7 @@ namespace quaveTia.Common
 				byte[] Buf = Encoding.Unicode.GetBytes(fileContent);
 				byte[] NewBuf = md5.ComputeHash(Buf,0,Buf.Length);
 				fs.Close();
-				return Encoding.ASCII.GetString(NewBuf);
+				return BitConverter.ToString(NewBuf).Replace("-", "");
 			}
 			else
 			{
