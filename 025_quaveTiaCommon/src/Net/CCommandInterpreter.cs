@@ -92,7 +92,7 @@ namespace quaveTia.Common.Net
                 if (methodName.Equals("ReceiveMessage", StringComparison.OrdinalIgnoreCase))
                 {
                     ANetMessage.Message = StringHelper.ToString(ANetMessage.Data);
-                    result = AExecuteBackCall(ANetMessage);
+                    if (AExecuteBackCall != null) result = AExecuteBackCall(ANetMessage);
                 }
                 else
                 {
