@@ -116,14 +116,14 @@ namespace quaveTia.Common.Net
             ProtocolType AProtocolType, int ALocalPort)
         {
 
-            // A server name takes precedence over an IP. The first resolved address is used, and
-            // an empty AddressList makes the index throw.
+            // A server name takes precedence over an IP. The first resolved IPv4 address is used,
+            // else the first resolved address, and an empty AddressList makes the index throw.
             if (!string.IsNullOrEmpty(AServerName))
             {
                 m_ipServerInfo = Dns.GetHostEntry(AServerName);
                 m_ipServerList = m_ipServerInfo.AddressList;
 
-                m_ServerIPAddress = m_ipServerList[0];
+                m_ServerIPAddress = Array.Find(m_ipServerList, a => a.AddressFamily == AddressFamily.InterNetwork) ?? m_ipServerList[0];
             }
             else if (!string.IsNullOrEmpty(AServerIP))
             {
@@ -131,7 +131,8 @@ namespace quaveTia.Common.Net
                 m_ipServerList = m_ipServerInfo.AddressList;
 
                 // Picks only the resolved address whose text equals AServerIP exactly. With no
-                // match, m_ServerIPAddress keeps its previous value.
+                // match, the address parsed from AServerIP is used.
+                m_ServerIPAddress = IPAddress.Parse(AServerIP);
                 for (int i = 0; i < m_ipServerList.Length; i++)
                 {
                     if (m_ipServerList[i].ToString().Equals(AServerIP))
@@ -244,8 +245,8 @@ namespace quaveTia.Common.Net
         protected override bool ReceiveDataBackCall(CNetMessage ANetMessage)
         {
             // The handler runs on a thread-pool thread, so it must not touch UI controls directly.
-            // The result is true even when nobody subscribed. Delegate BeginInvoke needs a single
-            // subscriber; with several it throws, and this returns false.
+            // The result is true even when nobody subscribed. Each subscriber is started with its
+            // own BeginInvoke, since delegate BeginInvoke needs a single subscriber.
             bool result = false;
             try
             {
@@ -254,7 +255,8 @@ namespace quaveTia.Common.Net
                 
                 if (OnReceiveMessage != null)
                 {
-                    OnReceiveMessage.BeginInvoke(ANetMessage, callBack, passObj);
+                    foreach (ClientReceiveMessage handler in OnReceiveMessage.GetInvocationList())
+                        handler.BeginInvoke(ANetMessage, callBack, passObj);
                 }
                 result = true;
             }
@@ -320,6 +322,7 @@ namespace quaveTia.Common.Net
             }
             catch (System.Exception ex)
             {
+                asyncSock.Close();
             }
         }
         #endregion
