@@ -181,7 +181,15 @@ namespace quaveTia.Common.Net
             //Start an async receive on the connection socket
             CNetServer FNetServer = (CNetServer)ar.AsyncState;
             // After Dispose, the pending accept still completes here and must end the loop.
-            Socket FSocket = FNetServer.m_listener.EndAccept(ar);//return the connection socket
+            Socket FSocket;
+            try
+            {
+                FSocket = FNetServer.m_listener.EndAccept(ar);//return the connection socket
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
 
             // Once disposed, the new connection is closed and no further accept is started.
             if (m_IsLogout)
@@ -200,7 +208,16 @@ namespace quaveTia.Common.Net
             FRemoteSocket.m_ipRemoteEP = (IPEndPoint)FSocket.RemoteEndPoint;
             FRemoteSocket.m_RemoteIP = FRemoteSocket.m_ipRemoteEP.Address;
             // Blocking reverse DNS lookup to obtain the peer's host name.
-            FRemoteSocket.m_ipRemoteInfo = Dns.GetHostEntry(FRemoteSocket.m_RemoteIP);
+            try
+            {
+                FRemoteSocket.m_ipRemoteInfo = Dns.GetHostEntry(FRemoteSocket.m_RemoteIP);
+            }
+            catch (SocketException)
+            {
+                FRemoteSocket.m_ipRemoteInfo = new IPHostEntry();
+                FRemoteSocket.m_ipRemoteInfo.HostName = FRemoteSocket.m_RemoteIP.ToString();
+                FRemoteSocket.m_ipRemoteInfo.AddressList = new IPAddress[] { FRemoteSocket.m_RemoteIP };
+            }
             FRemoteSocket.m_ipRemoteList = FRemoteSocket.m_ipRemoteInfo.AddressList;
             FRemoteSocket.m_RemotePort = FRemoteSocket.m_ipRemoteEP.Port;
 
@@ -211,12 +228,8 @@ namespace quaveTia.Common.Net
 
             FRemoteSocket.SetupRecieveCallback();
 
-            // A second connection from the same IP is not stored. The first entry stays, but the
-            // new peer still gets callbacks and the welcome.
-            if (!FNetServer.m_Clients.Contains(FRemoteSocket.RemoteIPString))
-            {
-                FNetServer.m_Clients.Add(FRemoteSocket.RemoteIPString, FRemoteSocket);
-            }
+            // A later connection from the same IP replaces the stored entry for that IP.
+            FNetServer.m_Clients[FRemoteSocket.RemoteIPString] = FRemoteSocket;
 
             // Called before NetMessage's remote fields are filled in below, so the handler must
             // not rely on them.
@@ -306,8 +319,8 @@ namespace quaveTia.Common.Net
         }
 
         /// <summary>
-        /// Disposes every accepted peer, then sets m_IsLogout so the pending accept closes its
-        /// socket and stops the loop. The flag is set even when there are no peers.
+        /// Disposes every accepted peer, then sets m_IsLogout and closes the listener so the pending
+        /// accept ends and the loop stops. The flag is set even when there are no peers.
         /// </summary>
         protected void Dispose(bool disposing)
         {
@@ -331,6 +344,8 @@ namespace quaveTia.Common.Net
                 }
 
                 m_IsLogout = true;
+                if (m_listener != null)
+                    m_listener.Close();
             }
         }
 
