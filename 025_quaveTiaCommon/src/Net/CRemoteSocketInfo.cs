@@ -63,6 +63,7 @@ namespace quaveTia.Common.Net
             }
             catch (Exception)
             {
+                sock.Close();
             }
         }
 
