@@ -18,6 +18,7 @@ namespace quaveTia.Common.Net
     {
         internal Hashtable m_ClientSockets = new Hashtable();
         internal Hashtable m_ServerSockets = new Hashtable();
+        private Hashtable m_ClientCallbacks = Hashtable.Synchronized(new Hashtable());
         private ICommandInterpreter m_CmdInterpreter;
         private CHelperContainer m_HelperContainer;
 
@@ -99,9 +100,9 @@ namespace quaveTia.Common.Net
                 , m_HelperContainer);
 
             FNetClient.OnReceiveMessage += Async_ClientReceiveMessage;
-            // The handler joins a manager-wide event. Every later successful client connect calls
-            // all handlers registered so far, not only this client's.
-            OnClientRegisterCompleted += Async_ClientRegisterCompleted;
+            // The handler is kept for this client only and is called once its connect completes.
+            if (Async_ClientRegisterCompleted != null)
+                m_ClientCallbacks[FNetClient] = Async_ClientRegisterCompleted;
 
             this.CreateConnect(FNetClient);
 
@@ -145,6 +146,7 @@ namespace quaveTia.Common.Net
             }
             catch (Exception)
             {
+                m_ClientCallbacks.Remove(ANetClient);
             }
         }
 
@@ -158,6 +160,8 @@ namespace quaveTia.Common.Net
             CNetClient FNetClient = (CNetClient)ar.AsyncState;
             try
             {
+                ClientRegisterCompleted FCallback = (ClientRegisterCompleted)m_ClientCallbacks[FNetClient];
+                m_ClientCallbacks.Remove(FNetClient);
                 if (FNetClient.IsConnected)
                 {
                     FNetClient.SetupRecieveCallback();
@@ -166,6 +170,8 @@ namespace quaveTia.Common.Net
 
                     if (OnClientRegisterCompleted != null)
                         OnClientRegisterCompleted(FNetClient);
+                    if (FCallback != null)
+                        FCallback(FNetClient);
                 }
             }
             catch (Exception)
@@ -181,6 +187,14 @@ namespace quaveTia.Common.Net
             bool Result = false;
             try
             {
+                foreach (DictionaryEntry FEntry in m_ClientSockets)
+                {
+                    if (FEntry.Value == (object)ANetClient)
+                    {
+                        m_ClientSockets.Remove(FEntry.Key);
+                        break;
+                    }
+                }
                 ANetClient.Dispose();
                 Result = true;
             }
@@ -230,8 +244,9 @@ namespace quaveTia.Common.Net
             FNetServer.IpServerList = FNetServer.IpServerInfo.AddressList;
             if (FNetServer.IpServerList == null || FNetServer.IpServerList.Length < 1)
                 return null;
-            // The first address resolved for the local host name is the one used for binding.
-            FNetServer.ServerIP = FNetServer.IpServerList[0];
+            // The first IPv4 address resolved for the local host name is the one used for binding,
+            // or the first address when none is IPv4.
+            FNetServer.ServerIP = Array.Find(FNetServer.IpServerList, FAddr => FAddr.AddressFamily == AddressFamily.InterNetwork) ?? FNetServer.IpServerList[0];
             FNetServer.LocalIPString = FNetServer.ServerIP.ToString();//引入本机IP地址为本地host
             for (Int32 FI = 0; FI < FNetServer.IpServerList.Length; FI++)
             {
