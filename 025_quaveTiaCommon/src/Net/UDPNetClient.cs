@@ -37,6 +37,7 @@ namespace quaveTia.Common.Net
 
             // Receiving runs on a separate background thread owned by the worker.
             CUDPWorkThread ACUDPWorkThread = new CUDPWorkThread();
+            ACUDPWorkThread.m_Listener = m_Client;
             ACUDPWorkThread.ReceiveData(APort, new DgramReceiveCallBack(OnUDPReceive));
         }
 
@@ -94,6 +95,7 @@ namespace quaveTia.Common.Net
         //1.开始监听
         private Thread m_CommThread;
         private int m_Port;
+        internal UdpClient m_Listener;      //已绑定端口的客户端，可为空
         //构造函数
         internal CUDPWorkThread()
         {
@@ -139,7 +141,7 @@ namespace quaveTia.Common.Net
         {
             int AIP = 127001;
 
-            UdpClient ALinstener = new UdpClient(m_Port);
+            UdpClient ALinstener = m_Listener ?? new UdpClient(m_Port);
             IPEndPoint ALocalIP = new IPEndPoint(new IPAddress(AIP), m_Port);
 
             //循环监听每个客户端发过来的数据
