@@ -14,6 +14,7 @@ namespace quaveTia.Common
             reg_1.SetValue(p_KeyName, p_KeyValue, RegistryValueKind.String);
             reg_1.Close();
             reg1.Close();
+            ret = true;
             return ret;
         }
 
@@ -21,7 +22,7 @@ namespace quaveTia.Common
         {
             string ret = string.Empty;
             RegistryKey reg = Registry.LocalMachine;
-            RegistryKey reg1 = reg.OpenSubKey(p_KeyPath, true);
+            RegistryKey reg1 = reg.OpenSubKey(p_KeyPath, false);
             ret = reg1.GetValue(p_KeyName).ToString();
             return ret;
         }
