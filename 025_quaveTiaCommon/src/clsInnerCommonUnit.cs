@@ -208,6 +208,7 @@ namespace quaveTia.Common
 			{
 				lock( m_ErrMsg_obj )
 				{
+					this.InitFileName();
 					m_dsErrorMsg = new System.Data.DataSet();
 					this.LoadErrorMsgData( ref m_dsErrorMsg );
 				}
@@ -273,6 +274,7 @@ namespace quaveTia.Common
 			{
 				lock( m_Message_obj )
 				{
+					this.InitFileName();
 					m_dsMessage = new System.Data.DataSet();
 					this.LoadMsgData( ref m_dsMessage );
 				}
