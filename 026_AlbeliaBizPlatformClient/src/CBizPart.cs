@@ -595,9 +595,11 @@ namespace Albelia.BizPlatform.Client {
                 if (File.Exists(tmpFileName)) {
                     File.Delete(tmpFileName);
                 }
+                this.ms.SetLength(0);
                 this.ms.Write(this.PartBitmap, 0, this.PartBitmap.Length);
                 ms.Position = 0;
                 var bmp = new Bitmap(ms);
+                bmp.Dispose();
                 var tmpStream = new FileStream(tmpFileName, FileMode.Create);
                 tmpStream.Write(this.PartBitmap, 0, this.PartBitmap.Length);
                 tmpStream.Flush();
