@@ -21,7 +21,7 @@ namespace Albelia.BizPlatform.Client
         {
             get
             {
-                return m_List.Count;
+                return m_List == null ? 0 : m_List.Count;
             }
         }
 
