@@ -241,7 +241,6 @@ namespace Albelia.BizPlatform.Client
                 if (item.PartID.Equals(APartID, StringComparison.OrdinalIgnoreCase))
                 {
                     result.Add(item);
-                    break;
                 }
             }
 
