@@ -130,9 +130,10 @@ namespace Albelia.BizPlatform.Client
             //新增加的，需要产生新的SN.
             if (AdrCurr.RowState == DataRowState.Added || AdrCurr.RowState == DataRowState.Detached)
                 this.SN = BizPartPropManager.GetNewID("m_sn");
+            else
+                this.SN = Int64.Parse(AdrCurr["m_sn"].ToString());
 
             this.RID = Int64.Parse(AdrCurr["m_rid"].ToString());
-            this.SN = Int64.Parse(AdrCurr["m_sn"].ToString());
             this.BrandID = AdrCurr["m_brand_id"].ToString();
             this.PartID = AdrCurr["m_part_id"].ToString();
             this.PartPropID = AdrCurr["m_partprop_id"].ToString();
