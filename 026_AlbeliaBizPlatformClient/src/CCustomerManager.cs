@@ -298,12 +298,14 @@ namespace Albelia.BizPlatform.Client
         }
 
         /// <summary>
-        /// Unlike the lookup by id, this does not call Load first. Before loading, it asks the
-        /// server and caches the first row returned.
+        /// Like the lookup by id, this calls Load first, so the search runs against the local
+        /// table.
         /// </summary>
         public ICustomer QueryCustomerByCode(string ACustomerCode, ICustomer AExceptCustomer)
         {
             CCustomer ls_Result = null;
+
+            Load();
 
             if (m_IsLoaded)
             {
@@ -358,6 +360,8 @@ namespace Albelia.BizPlatform.Client
         public ICustomer QueryCustomerByName(string ACustomerName, ICustomer AExceptCustomer)
         {
             CCustomer ls_Result = null;
+
+            Load();
 
             if (m_IsLoaded)
             {
@@ -451,7 +455,7 @@ namespace Albelia.BizPlatform.Client
             if (m_Svc.Remove(ACustomer.CustomerID))
             { 
                 //从本地中删除
-                lret = Remove((CCustomer)ACustomer);
+                lret = base.Remove((CCustomer)ACustomer);
             }
 
             return lret;
@@ -497,6 +501,8 @@ namespace Albelia.BizPlatform.Client
         /// </summary>
         public ICustomerList BlurQuery(eCustomerFiled ACustomerFiled, string ABlurValue)
         {
+            Load();
+
             if (string.IsNullOrEmpty(ABlurValue))
             {
                 return Customers();
