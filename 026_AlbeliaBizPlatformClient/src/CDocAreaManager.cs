@@ -196,12 +196,15 @@ namespace Albelia.BizPlatform.Client
 
             CDocumentArea AArea = (CDocumentArea)ADocumentArea;
             // The change set of the whole table is sent, so pending edits to other areas go to the
-            // server in the same call, while only this area is accepted afterwards.
+            // server in the same call, and every area is accepted afterwards.
             byte[] ABuff = this.Delta;
             Result = this.Svc.Save(ABuff, ref L_ErrorObj);
             if (Result == true)
             {
-                AcceptChanges(AArea);
+                foreach (CDocumentArea area in this)
+                {
+                    AcceptChanges(area);
+                }
             }
             else
             {
@@ -355,7 +358,10 @@ namespace Albelia.BizPlatform.Client
                     if (AObject == null)
                     {
                         AObject = m_PartManager.CreateBizPart(drChild, AArea);    //渲染子物料树。
-                        AArea.AddBizPartToList(AObject);
+                        if (AArea != null)
+                        {
+                            AArea.AddBizPartToList(AObject);
+                        }
                     }
 
                 }
