@@ -59,7 +59,7 @@ namespace Albelia.BizPlatform.Client
         public IClientDataTable QueryComponent(IDataParameterList AParams)
         {
             IClientDataTable x = null;
-            ExDataTable y = m_Svc.QueryComponent(AParams);
+            ExDataTable y = FindOrderService().QueryComponent(AParams);
             // Returns null, not an empty table, when the service returns no table.
             if (y != null)
             {
