@@ -662,7 +662,11 @@ namespace Albelia.BizPlatform.Client
             string PartID = ASourcePart["m_part_id"].ToString();
             string PartDefineID = ASourcePart["m_partdefine_id"].ToString();
             ExDataTable PartDefineTable = new ExDataTable();
-            PartDefineTable.Vdata = (byte[])ASourcePart["m_properties"];
+            byte[] propBytes = ExConvert.ToBytes(ASourcePart["m_properties"]);
+            if (propBytes != null)
+            {
+                PartDefineTable.Vdata = propBytes;
+            }
             ABizPart.Amount = ExConvert.ToDouble(ASourcePart["m_amount"]);
             bool HasOwnPrice = ExConvert.ToBoolean(ASourcePart["m_hasownprice"]);
             ABizPart.Price = ExConvert.ToDouble(ASourcePart["m_price"]);
@@ -738,8 +742,9 @@ namespace Albelia.BizPlatform.Client
         }
 
         /// <summary>
-        /// Rolls the components of a product up into the product row. When children exist, the
-        /// product's price and money restart from zero and each direct child is priced by
+        /// Rolls the components of a product up into the product row. When children exist, a
+        /// product without its own price restarts its price and money from zero, and each direct
+        /// child is priced by
         /// FindChildComponent before it is added in. Returns true only when the product has direct
         /// children in the given table.
         /// </summary>
@@ -751,8 +756,12 @@ namespace Albelia.BizPlatform.Client
             DataRow[] rows = ASourePartTable.Select(strQuar);
             if (rows.Length > 0)
             {
-                AParentPartRow["m_price"] = 0;
-                AParentPartRow["m_money"] = 0;
+                bool hasOwnPrice = ExConvert.ToBoolean(AParentPartRow["m_hasownprice"]);
+                if (!hasOwnPrice)
+                {
+                    AParentPartRow["m_price"] = 0;
+                    AParentPartRow["m_money"] = 0;
+                }
                 int iRow = 0;
                 // Each child's subtree is finished by the recursive call below before its price
                 // and money are read, so the sums always use final child values.
@@ -974,11 +983,6 @@ namespace Albelia.BizPlatform.Client
             double dblAmount = 0;
             if (rows.Length > 0)
             {
-                // A row with children is rebuilt from zero, so its incoming price and money are
-                // discarded.
-                ARow["m_price"] = 0;
-                ARow["m_money"] = 0;
-
                 bool isOutPrice = ExConvert.ToBoolean(ARow["m_hasownprice"]);
                 if (isOutPrice)
                 {
@@ -987,6 +991,13 @@ namespace Albelia.BizPlatform.Client
                     double pMoney = Math.Round(dblAmount * priceBefore, 2);
                     ARow["m_money"] = pMoney;
                 }
+                else
+                {
+                    // A row with children and no own price is rebuilt from zero, so its incoming
+                    // price and money are discarded.
+                    ARow["m_price"] = 0;
+                    ARow["m_money"] = 0;
+                }
 
                 int iRow = 0;
                 foreach (DataRow ASourceRow in rows)
@@ -994,12 +1005,12 @@ namespace Albelia.BizPlatform.Client
                     iRow++;
                     string FirstParentID = AParentID;
                     // The stat code comes from the top product row's code, and MakeStatCode looks
-                    // for siblings in that row's table, not in AdtbSourePart.
+                    // for siblings in AdtbSourePart, where the new codes are written.
                     string strStatCode = AParentPartRow["m_stat_code"].ToString();
                     string strPartPath = this.GetParentPathByParentID(AParentID);
                     if (!string.IsNullOrEmpty(strStatCode))
                     {
-                        ASourceRow["m_stat_code"] = this.MakeStatCode(AParentPartRow.Table, strStatCode);
+                        ASourceRow["m_stat_code"] = this.MakeStatCode(AdtbSourePart, strStatCode);
                     }
 
                     FirstParentID = AParentID;
