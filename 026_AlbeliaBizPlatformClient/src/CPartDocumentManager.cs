@@ -117,7 +117,7 @@ namespace Albelia.BizPlatform.Client
             // Only client users get their own organ code here. Other kinds leave it for the caller
             // or Save to fill.
             IUserInfo LocalUserInfo = m_SysConfigRole.UserAccountsManager.FindLocalUserInfo(m_SysConfigRole.AppName);
-            if (LocalUserInfo.LocalUserKind == ELocalUserKind.Kind_Client)
+            if ((LocalUserInfo != null) && (LocalUserInfo.LocalUserKind == ELocalUserKind.Kind_Client))
             {
                 Result.OrganCode = LocalUserInfo.OrganCode;
             }
@@ -226,7 +226,7 @@ namespace Albelia.BizPlatform.Client
             IErrorMsg ErrorObj = GetErrorObj(ref m_ErrorObj);
             CPartDocument LocPartDoc =(CPartDocument)APartDocument;
             IUserInfo LocalUserInfo = m_SysConfigRole.UserAccountsManager.FindLocalUserInfo(m_SysConfigRole.AppName);
-            if ((LocalUserInfo.LocalUserKind == ELocalUserKind.Kind_Client)
+            if ((LocalUserInfo != null) && (LocalUserInfo.LocalUserKind == ELocalUserKind.Kind_Client)
                 && (string.IsNullOrEmpty(LocPartDoc.OrganCode)))
             {
                 LocPartDoc.OrganCode =LocalUserInfo.OrganCode;
