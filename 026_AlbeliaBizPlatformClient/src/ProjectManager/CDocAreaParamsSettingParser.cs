@@ -42,13 +42,19 @@ namespace Albelia.BizPlatform.Client.ProjectManager
             if (!string.IsNullOrEmpty(AallParamsettingInfos)) {
                 AallParamsettingInfos = AallParamsettingInfos.Trim();
                 m_XmlDoc.LoadXml(AallParamsettingInfos);
-                m_RootNode = m_XmlDoc.FirstChild;
+                m_RootNode = m_XmlDoc.DocumentElement;
             }
         }
 
         public string ToString() {
             System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
-            m_XmlDoc.Save(memoryStream);
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.Encoding = new UTF8Encoding(false);
+            settings.Indent = true;
+            settings.OmitXmlDeclaration = !(m_XmlDoc.FirstChild is XmlDeclaration);
+            using (XmlWriter writer = XmlWriter.Create(memoryStream, settings)) {
+                m_XmlDoc.Save(writer);
+            }
             // Only Length bytes are decoded, because GetBuffer returns the whole internal buffer,
             // which can be longer than what was written.
             string vXml = System.Text.Encoding.UTF8.GetString(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
