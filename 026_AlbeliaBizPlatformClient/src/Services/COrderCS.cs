@@ -399,7 +399,7 @@ namespace Albelia.BizPlatform.Client.Services
             if (Service != null)
             {
                 IErrorMsg ErrorMsg = GetErrorObj(ref m_ErrorObj);
-                byte[] SysData = GetSysData(QueryServiceType);
+                byte[] SysData = GetSysData(OrganQueryServiceType);
                 try
                 {
                     byte[] DataPacker = null;
@@ -424,7 +424,7 @@ namespace Albelia.BizPlatform.Client.Services
                 {
                     // This call, FindOrganByCode and ColligateQuery hand back SysData but do not
                     // call TransactServerMessage.
-                    TransactSysData(QueryServiceType, SysData);
+                    TransactSysData(OrganQueryServiceType, SysData);
                 }
             }
             return Result;
@@ -442,7 +442,7 @@ namespace Albelia.BizPlatform.Client.Services
             if (Service != null)
             {
                 IErrorMsg ErrorMsg = GetErrorObj(ref m_ErrorObj);
-                byte[] SysData = GetSysData(QueryServiceType);
+                byte[] SysData = GetSysData(OrganQueryServiceType);
                 try
                 {
                     byte[] DataPacker = null;
@@ -458,7 +458,7 @@ namespace Albelia.BizPlatform.Client.Services
                 }
                 finally
                 {
-                    TransactSysData(QueryServiceType, SysData);
+                    TransactSysData(OrganQueryServiceType, SysData);
                 }
             }
             return Result;
