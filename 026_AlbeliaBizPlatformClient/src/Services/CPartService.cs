@@ -839,11 +839,11 @@ namespace Albelia.BizPlatform.Client.Services
                         {
                             if(objConfig.ObjectType == ServiceComponentType.Local)
                             {
-                                SaveComponentData(ADetailTable.Vdata);
+                                result = SaveComponentData(ADetailTable.Vdata);
                             }
                             else
                             {
-                                SaveComponentData(ADetailTable.Vdata);
+                                result = SaveComponentData(ADetailTable.Vdata);
                             }
                         }
                         
@@ -854,7 +854,7 @@ namespace Albelia.BizPlatform.Client.Services
                     ErrorTransact(E, ref ErrorObj);
                     // Thread ID -1 makes SaveCompleted skip the thread-state lookup and go
                     // straight to the callback.
-                    SaveCompleted(true, -1);//错误保存完成
+                    SaveCompleted(false, -1);//错误保存完成
                 }
                 finally
                 {
