@@ -364,7 +364,7 @@ namespace quaveTia.Common
                         lvPararmeter.ParameterName = lvTemp.ParameterName;
                         lvPararmeter.Value = lvTemp.Value;
                         lvRetParams.Add(lvPararmeter);
-                        ASQL = ASQL.Replace(lvKey, " ? ");
+                        ASQL = new Regex(Regex.Escape(lvKey.TrimEnd()) + @"(?!\w)\s*").Replace(ASQL, " ? ", 1);
                     }
                     else
                         ErrorManager.RaiseException(GetLocalString("SQL语句语法错误"));
