@@ -184,6 +184,10 @@ namespace quaveTia.Common
                                     DRChildReturn.AcceptChanges() ;
                                 }
                             }
+                            else
+                            {
+                                break;
+                            }
                         }
 
                     }
@@ -206,6 +210,7 @@ namespace quaveTia.Common
             }
             catch(Exception Ex)
             {
+                Result = false;
                 ErrorTransact(Ex,ref ErrObj);
             }
             finally
@@ -244,6 +249,10 @@ namespace quaveTia.Common
                     {
                         Result = true;
                     }
+                }
+                else
+                {
+                    Result = true;
                 }
 
                 if(Result == true)
