@@ -431,6 +431,10 @@ namespace quaveTia.Common
                             }
 
                         }
+                        else
+                        {
+                            RollBack(null, ref AErrorManagerObj);
+                        }
                     }
                     else
                     {
