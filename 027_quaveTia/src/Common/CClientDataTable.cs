@@ -87,7 +87,7 @@ namespace quaveTia.Common
                         {
                             // Assigning into a double column converts the decimal value, so any
                             // digits beyond double precision are lost.
-                            row[dc.ColumnName] = dr[dc.ColumnName];
+                            row[dc.ColumnName] = dr.RowState == DataRowState.Deleted ? dr[dc.ColumnName, DataRowVersion.Original] : dr[dc.ColumnName];
                         }
                     }
                     tmpDataTable.Rows.Add(row);
@@ -557,7 +557,7 @@ namespace quaveTia.Common
         /// <returns>the index position value of the row in the RowCollection</returns>
         public int Index(object AKey)
         {
-            int nResult = 0;
+            int nResult = -1;
             CClientDataRow row = (CClientDataRow)Find(AKey);
             if (row != null)
             {
