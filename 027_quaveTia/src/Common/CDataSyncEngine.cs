@@ -465,6 +465,10 @@ namespace quaveTia.Common
                             }
                             RequestDataStream = EnableTable.Vdata;
                             IPagingQueryController PagingController = FindPagingController(EnableTable);
+                            if (PagingController == null)
+                            {
+                                break;
+                            }
                             TotalPage = PagingController.GetPageAmount(TDataRequestTableField.LastRowVersion);
                             try
                             {
@@ -527,7 +531,10 @@ namespace quaveTia.Common
                 {
                     while (true)
                     {
-                        _ExecCommit();
+                        lock (m_PublishObj)
+                        {
+                            _ExecCommit();
+                        }
                         MutexObj.WaitOne();
                         // A Set that arrives between WaitOne and Reset is lost, but its entry was
                         // queued before the Set and is taken by the drain that follows.
