@@ -97,12 +97,12 @@ namespace quaveTia.Common
             int _Count = 0;
             foreach (SThreadState _SThreadState in m_ThreadPool)
             {
-                if (_SThreadState.ThreadObject.ThreadState == System.Threading.ThreadState.Stopped)
+                if (_SThreadState.ThreadObject.ThreadState != System.Threading.ThreadState.Stopped)
                     _Count++;
             }
 
-            // Subtracts only Stopped entries. With a limit of 4 and one stopped entry, this gives
-            // 3, however many others are running.
+            // Subtracts every entry that is not Stopped. With a limit of 4 and one running entry,
+            // this gives 3.
             workerThreads = CExThreadPool.m_MaxWorkThreads - _Count;
             completionPortThreads = 0;
         }
