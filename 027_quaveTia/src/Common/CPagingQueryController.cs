@@ -369,11 +369,11 @@ namespace quaveTia.Common
                     ExDataTable AKeyTable = GetPrimaryKeyList(ABeginKey, AAmount);
                     if (AKeyTable != null && AKeyTable.Rows.Count > 0)
                     {
-                        SetPageInfo(AKeyTable, ACurrPage);
                         // Loading goes ahead only when exactly the requested number of keys came
                         // back.
                         if (AKeyTable.Rows.Count == AAmount)
                         {
+                            SetPageInfo(AKeyTable, ACurrPage);
                             IsOK = true;
                         }
                     }
