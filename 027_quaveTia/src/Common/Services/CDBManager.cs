@@ -86,7 +86,7 @@ namespace quaveTia.Common.Services
                 {
                     if (string.IsNullOrEmpty(ABackupFileName))
                     {
-                        ABackupFileName = ADBName + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.data");
+                        ABackupFileName = ADBName + System.DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss") + ".data";
                     }
 
                     string m_SPName = "proc_DBMaintenance";
@@ -367,8 +367,8 @@ namespace quaveTia.Common.Services
             {
                 string userName = base.DataWrapSvc.ToString("UserName");
                  string pwd = base.DataWrapSvc.ToString("Password");
-                // Connects to ADBName itself rather than to master.
-                InitDataSvc(AHostName, ADBName, userName, pwd, ref tmpErrObj);
+                // Connects to master so that this session is not listed under ADBName.
+                InitDataSvc(AHostName, "master", userName, pwd, ref tmpErrObj);
 
                 using (IDataAccess accessObj = DataSvc)
                 {
