@@ -151,11 +151,14 @@ namespace quaveTia.Common.Services
             {
                 this.m_FilterTable = new ExDataTable();
             }
-            this.m_FilterTable.Columns.Add("m_tablename", typeof(string));
+            if (!this.m_FilterTable.Columns.Contains("m_tablename"))
+            {
+                this.m_FilterTable.Columns.Add("m_tablename", typeof(string));
+            }
             string SQL = string.Format("select m_tablename from {0}", QuoteName(AFilterTableName));
             IDataParameter[] parameters = null;
             long ARecords = this.DataSvc.GetDataTable(SQL, ref m_FilterTable, ref m_ErrorObj, parameters);
-            if (ARecords > 0)
+            if (this.m_FilterTable.Columns.Count > 0)
             {
                 m_FilterTable.PrimaryKey = new DataColumn[] { this.m_FilterTable.Columns[0] };
             }
