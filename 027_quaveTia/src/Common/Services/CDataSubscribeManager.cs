@@ -176,7 +176,7 @@ namespace quaveTia.Common.Services
         /// <param name="ARequestTableData"></param>
         public virtual bool UpdateSpecifityTable(ExDataTable ATable, ref byte[] ARequestTableData)
         {
-            Boolean Result = false;
+            Boolean Result = true;
             Int64 ID = 0;
             IErrorMsg AErrorObj = base.GetErrorObj(ref m_ErrorObj);
             StringBuilder StrFields = new StringBuilder();
@@ -313,7 +313,7 @@ namespace quaveTia.Common.Services
                 if (!Result)
                     break;
             }
-            // An empty table leaves Result false, which makes UpdateLocalData stop at this table.
+            // An empty table leaves Result true, so UpdateLocalData continues with the next table.
             return Result;
         }
 
