@@ -96,6 +96,7 @@ namespace quaveTia.Common.Services
             m_ThreadTable.Columns.Add("m_threadid", typeof(int));
             //票证
             m_ThreadTable.Columns.Add("m_ticket", typeof(String));
+            m_ThreadTable.Columns.Add("m_user_id", typeof(String));
             // The key on m_ticket is what lets CheckPassport use Rows.Find. Two thread rows can
             // never share a ticket, because adding or assigning a duplicate throws
             // ConstraintException.
@@ -161,9 +162,9 @@ namespace quaveTia.Common.Services
                 // m_parent_id is a string column, so the numeric machine id is compared as quoted
                 // text.
                 DataRow[] trows = m_ThreadTable.Select(String.Format("({0}='{1}') and ({2}='{3}')", "m_parent_id", nID, "m_threadid", EscapeFilterValue(AUserPassport.ThreadID)));
-                // The machine row is deleted when no more than one thread row matches this parent
-                // and thread id. Only the first matching thread row is deleted.
-                if (trows.Length <= 1)
+                // The machine row is deleted when no other thread row of this parent remains.
+                // Only the first matching thread row is deleted.
+                if (m_ThreadTable.Select(String.Format("({0}='{1}')", "m_parent_id", nID)).Length <= Math.Min(trows.Length, 1))
                 {
                     row.Delete();
                 }
@@ -237,8 +238,8 @@ namespace quaveTia.Common.Services
                         ErrorTransact(AErrorObj);
                         return Result;
                     }
-                    // The lookup uses the ticket alone. The other fields of the client row are not
-                    // compared.
+                    // The lookup uses the ticket. The identity fields of the client row are then
+                    // compared with the server rows.
                     DataRow drow = CheckPassport(AUserPassport, ticket, ref AErrorObj);
                     if (drow != null)
                     {
@@ -270,6 +271,10 @@ namespace quaveTia.Common.Services
             {
                 // Find returns null when no thread row holds this ticket.
                 Result = m_ThreadTable.Rows.Find(ATicket);
+                if (Result != null && !MatchesPassport(APassport.Rows[0], Result))
+                {
+                    Result = null;
+                }
             }
             catch (Exception ex)
             {
@@ -277,6 +282,25 @@ namespace quaveTia.Common.Services
                 ErrorTransact(ex.Message);
             }
             return Result;
+        }
+        /// <summary>
+        /// 比较客户端passport与服务器端记录
+        /// </summary>
+        private bool MatchesPassport(DataRow AClientRow, DataRow AThreadRow)
+        {
+            DataRow[] rows = m_UserMachineTable.Select(String.Format("{0} = {1}", "m_id", AThreadRow["m_parent_id"]));
+            if (rows.Length == 0)
+            {
+                return false;
+            }
+            DataRow mrow = rows[0];
+            return mrow["m_accounts"].ToString() == AClientRow["m_accounts"].ToString()
+                && mrow["m_app_id"].ToString() == AClientRow["m_app_id"].ToString()
+                && mrow["m_process_id"].ToString() == AClientRow["m_process_id"].ToString()
+                && mrow["m_machineid"].ToString() == AClientRow["m_machineid"].ToString()
+                && ExConvert.ToInt32(mrow["m_domainid"]) == ExConvert.ToInt32(AClientRow["m_domainid"])
+                && ExConvert.ToInt32(AThreadRow["m_threadid"]) == ExConvert.ToInt32(AClientRow["m_threadid"])
+                && AThreadRow["m_user_id"].ToString() == AClientRow["m_user_id"].ToString();
         }
         /// <summary>
         /// 生产PassPort
@@ -306,6 +330,8 @@ namespace quaveTia.Common.Services
                     // The server ticket is created first so that the same string is written into
                     // the client passport.
                     String Ticket = CreateServerTicket(AAccountCode, UserServerIP, AppID, ProcessID, MachineID, DomainID, ThreadID);
+                    m_ThreadTable.Rows.Find(Ticket)["m_user_id"] = AUserID;
+                    m_ThreadTable.AcceptChanges();
                     Result = CreateUserPassport(AAccountCode, UserServerIP, AUserID, AppID, ProcessID, MachineID, DomainID, ThreadID, Ticket);
                 }
             }
