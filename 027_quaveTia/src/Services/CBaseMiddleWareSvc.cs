@@ -79,6 +79,7 @@ namespace quaveTia.Services
         #region ServicedComponent 成员
         public void Dispose()
         {
+            base.Dispose();
         }
 
         #endregion
