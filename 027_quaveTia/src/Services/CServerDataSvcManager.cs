@@ -85,6 +85,7 @@ namespace quaveTia.Services
 
         public void Add(quaveTia.Common.IDataAccess ADataSvc, ref quaveTia.Common.IErrorMsg AErrorObj)
         {
+            lock (m_Object)
             try
             {
                 DataRow v_Row = m_DataSvcTable.NewRow();
@@ -109,6 +110,7 @@ namespace quaveTia.Services
 
         public void Remove(quaveTia.Common.IDataAccess ADataSvc, ref quaveTia.Common.IErrorMsg AErrorObj)
         {
+            lock (m_Object)
             try
             {
                 //设置主键值进行查找
@@ -135,6 +137,7 @@ namespace quaveTia.Services
         public quaveTia.Common.IDataAccess GetDataSvc(string AAppName, string ACatalog, ref quaveTia.Common.IErrorMsg AErrorObj)
         {
             quaveTia.Common.IDataAccess v_DataAccess = null;
+            lock (m_Object)
             try
             {
                 // Uses the same key as Add. A service registered by another thread or domain is
