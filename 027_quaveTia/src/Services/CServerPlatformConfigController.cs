@@ -148,17 +148,17 @@ namespace quaveTia.Services
             if (APlatformType == quaveTia.Common.EPlatformType.Application)
             {
                 this.CheckList(ref m_AppConfig);
-                m_AppConfig.Add(AUserInfo, AppConfigManager);
+                m_AppConfig[AUserInfo] = AppConfigManager;
             }
             else if (APlatformType == quaveTia.Common.EPlatformType.BizPlatform)
             {
                 this.CheckList(ref m_BizPlatformConfig);
-                m_BizPlatformConfig.Add(AUserInfo, AppConfigManager);
+                m_BizPlatformConfig[AUserInfo] = AppConfigManager;
             }
             else 
             {
                 this.CheckList(ref m_PartPlatformConfig);
-                m_PartPlatformConfig.Add(AUserInfo, AppConfigManager);
+                m_PartPlatformConfig[AUserInfo] = AppConfigManager;
             }
         }
 
@@ -277,7 +277,7 @@ namespace quaveTia.Services
                 else
                 {
                     aClientInfo = (quaveTia.Common.CClientInfo)AUserInfo.ClientInfo;
-                    if (aClientInfo.IP.Equals("127.0.0.1"))
+                    if (m_IsDebug && aClientInfo.IP.Equals("127.0.0.1"))
                     {
                         quaveTia.Common.IUserInfo aUserInfo = m_AppConfig.Keys[0];
                         aAppConfig = m_AppConfig[aUserInfo];
@@ -313,7 +313,7 @@ namespace quaveTia.Services
                 else
                 {
                     aClientInfo = (quaveTia.Common.CClientInfo)AUserInfo.ClientInfo;
-                    if (aClientInfo.IP.Equals("127.0.0.1"))
+                    if (m_IsDebug && aClientInfo.IP.Equals("127.0.0.1"))
                     {
                         quaveTia.Common.IUserInfo aUserInfo = m_BizPlatformConfig.Keys[0];
                         aAppConfig = m_BizPlatformConfig[aUserInfo];
@@ -359,7 +359,7 @@ namespace quaveTia.Services
                 else
                 {
                     aClientInfo = (quaveTia.Common.CClientInfo)AUserInfo.ClientInfo;
-                    if (aClientInfo.IP.Equals("127.0.0.1"))
+                    if (m_IsDebug && aClientInfo.IP.Equals("127.0.0.1"))
                     {
                         quaveTia.Common.IUserInfo aUserInfo = m_PartPlatformConfig.Keys[0];
                         aAppConfig = m_PartPlatformConfig[aUserInfo];
