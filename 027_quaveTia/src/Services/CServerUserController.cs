@@ -117,7 +117,7 @@ namespace quaveTia.Services
             {
                 if (this.m_UserList.Contains(AUserInfo))
                 {
-                    this.m_UserList.Remove(AUserInfo);
+                    _Result = this.m_UserList.Remove(AUserInfo);
                 }
             }
             return _Result;
