@@ -267,7 +267,7 @@ namespace Albelia.PartPlatform.Client
 			{
                 //确保结点不是根结点
 				int i = MinorIndex + 1;
-				for (int no = MinorIndex + 1; no <= FParent.ChildCount; no++)
+				while (i < FParent.ChildCount)
 				{
 					BaseTreeNode node = (BaseTreeNode)FParent.SafeChildList[i];
 					SafeChildList.Add(node);
