@@ -732,7 +732,7 @@ namespace Albelia.PartPlatform.Client
 
                         m_BrandSchemaDataSet.Tables.Remove("T_Brand_Milestone");
                         m_BrandSchemaDataSet.Tables.Add(ANewDataTable);
-                        WriteBrandSchema(m_DownBrandDataSet);
+                        WriteBrandSchema(m_BrandSchemaDataSet);
                     }
                     CheckCompleted();
                 }
@@ -772,6 +772,7 @@ namespace Albelia.PartPlatform.Client
         public virtual void DoExecute(byte[] AES)
         {
             Hashtable ASwitchList = new Hashtable();
+            EncrptAES = AES;
             m_BrandIDList.Clear();
             if (m_UserActivateBrandTable == null || m_UserActivateBrandTable.Rows.Count == 0)
             {
@@ -876,7 +877,7 @@ namespace Albelia.PartPlatform.Client
                             // remain.
                             ADataTable.AcceptChanges();
                             m_BrandIDList = ASwitchList;
-                            if (ADataTable.Rows.Count > 0)
+                            if (ADataTable.Rows.Count > 0 && m_BrandIDList.Count > 0)
                             {
                                 foreach (SBrandInfo Item in m_BrandIDList.Values)
                                 {
