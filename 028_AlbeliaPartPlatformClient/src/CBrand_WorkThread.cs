@@ -82,6 +82,11 @@ namespace Albelia.PartPlatform.Client
             m_ViewNotify.WorkMsg(Status.Waitting, GetLocalString("正在退出，请稍候..."), GetLocalString(strExit));
             // The progress range is the brand count, and it advances by one per completion.
             Dlg.WorkProcess(0, m_TotalCount);
+            if (m_TotalCount == 0)
+            {
+                Dlg.EndTask(true);
+                return;
+            }
 
             //開啟工作線程，開始保存
             if (m_WorkThread == null)
@@ -284,10 +289,22 @@ namespace Albelia.PartPlatform.Client
 
                     // Assumes every brand's PartDefineManager is a CClientPartDefineManager; any
                     // other type throws InvalidCastException.
-                    CClientPartDefineManager manager = (CClientPartDefineManager)ABrand.PartDefineManager;
-                    manager.PostUseFrequency();
+                    bool IsOk = true;
+                    try
+                    {
+                        CClientPartDefineManager manager = (CClientPartDefineManager)ABrand.PartDefineManager;
+                        manager.PostUseFrequency();
+                    }
+                    catch (ThreadAbortException)
+                    {
+                        throw;
+                    }
+                    catch (Exception)
+                    {
+                        IsOk = false;
+                    }
                     //通知用户数据界面
-                    OnSaveCompleted(true, 1);
+                    OnSaveCompleted(IsOk, 1);
 
                     #endregion
                 }
