@@ -224,8 +224,8 @@ namespace Albelia.PartPlatform.Client
             designerDefine.ProgramDescription = AMetaInfo.ProgramInfo.Description;
 
             // The designer entity is stored first because its ID keys every sector and parameter
-            // entity. The first failed sector or parameter add stops that loop, but the designer
-            // stays stored and is cached with the parts added so far.
+            // entity. The first failed sector or parameter add stops adding further parts; the designer
+            // stays stored and is cached with the parts added so far before the error is raised.
             if (m_DesignerDefineServ.Add(designerDef, ref m_ErrorObj))
             {
 
@@ -245,7 +245,7 @@ namespace Albelia.PartPlatform.Client
                         break;
                 }
                 int n = designerDefine.ParamCount;
-                for (int i = 0; i < AMetaInfo.ParamCount; i++ )
+                for (int i = 0; m_ErrorObj.IsOK && i < AMetaInfo.ParamCount; i++ )
                 {
                     IDesignerParamMetaInfo paramInfo = AMetaInfo.GetParamInfo(i);
                     CDesignerParamDefineEntity paramEntity = new CDesignerParamDefineEntity(this.BrandID, designerDefine.ID, paramInfo.Name);
@@ -263,6 +263,8 @@ namespace Albelia.PartPlatform.Client
                 }
 
                 m_List.Add(designerDefine);
+                if (!m_ErrorObj.IsOK)
+                    m_ErrorManager.RaiseException(m_ErrorManager.GetErrorInfo(m_ErrorObj));
             }
             else
             {
