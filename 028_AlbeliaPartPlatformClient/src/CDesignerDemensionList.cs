@@ -88,7 +88,7 @@ namespace Albelia.PartPlatform.Client
         {
             get
             {
-                return m_SectorMetaInfos.Count;
+                return m_SectorMetaInfos == null ? 0 : m_SectorMetaInfos.Count;
             }
         }
 
@@ -100,7 +100,7 @@ namespace Albelia.PartPlatform.Client
             // The parameter list exists only after the first AddParam call.
             get
             {
-                return m_ParamMetaInfos.Count;
+                return m_ParamMetaInfos == null ? 0 : m_ParamMetaInfos.Count;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         public IDesignerParamMetaInfo GetParamInfo(int AIndex)
         {
-            if (AIndex >= 0 && AIndex < m_ParamMetaInfos.Count)
+            if (m_ParamMetaInfos != null && AIndex >= 0 && AIndex < m_ParamMetaInfos.Count)
             {
                 return m_ParamMetaInfos[AIndex];
             }
@@ -121,7 +121,7 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         public IDesignerSectorMetaInfo GetSectorInfo(int AIndex)
         {
-            if (AIndex >= 0 && AIndex < m_SectorMetaInfos.Count)
+            if (m_SectorMetaInfos != null && AIndex >= 0 && AIndex < m_SectorMetaInfos.Count)
             {
                 return m_SectorMetaInfos[AIndex];
             }
