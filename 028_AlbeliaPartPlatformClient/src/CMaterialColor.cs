@@ -291,6 +291,7 @@ namespace Albelia.PartPlatform.Client
                 (CMaterial[])m_MaterialManager.GetMaterialList(this, ref m_ErrorObj);
             if (m_ErrorObj.IsOK&&materialList!=null)
             {
+                result = true;
                 foreach (CMaterial material in materialList)
                 {
                     material.Color = this;
@@ -320,7 +321,8 @@ namespace Albelia.PartPlatform.Client
             if (result == null)
             {
                 result = (CMaterial)m_MaterialManager.GetMaterial(this,AID,ref m_ErrorObj);
-                m_List.Add(result);
+                if (result != null)
+                    m_List.Add(result);
             }
             return result;
         }
