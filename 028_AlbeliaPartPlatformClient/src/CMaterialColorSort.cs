@@ -193,6 +193,7 @@ namespace Albelia.PartPlatform.Client
             if (m_MaterialColorSortManager.Remove((CMaterialSortNode)ANode,ref m_ErrorObj))
             { 
                 base.Remove((CMaterialSortNode)ANode);
+                lResult = true;
             }
             return lResult;
         }
