@@ -18,6 +18,8 @@ namespace Albelia.PartPlatform.Client
 
         private CMaterialColorService m_MaterialColorService;
 
+        private List<string> m_LoadedParentSortIDs = new List<string>();
+
         private CMaterialColorService Svc
         {
             get { return m_MaterialColorService; }
@@ -120,9 +122,9 @@ namespace Albelia.PartPlatform.Client
                 }
             }
 
-            // Any cached item with this parent satisfies the query. The service is asked only when
-            // none is cached.
-            if (queryList.Count > 0)
+            // Cached items satisfy the query once this parent's full list has been loaded from the
+            // service. Otherwise the service is asked.
+            if (queryList.Count > 0 && m_LoadedParentSortIDs.Contains(AParentSortID.ToLower()))
             {
                 result = queryList.ToArray();
             }
@@ -137,9 +139,21 @@ namespace Albelia.PartPlatform.Client
                     for (int i = 0; i < entityList.Length; i++)
                     {
                         tempItem = new CMaterialColorSortItem(entityList[i]);
-                        // Every item fetched is added to the cache as well as to the result.
-                        m_List.Add(tempItem);
+                        // An item already cached is reused; any other fetched item is added to the cache.
+                        CMaterialColorSortItem cachedItem = queryList.Find(x => x.ID.ToLower().Equals(tempItem.ID.ToLower()));
+                        if (cachedItem != null)
+                        {
+                            tempItem = cachedItem;
+                        }
+                        else
+                        {
+                            m_List.Add(tempItem);
+                        }
                         result[i] = tempItem;
+                    }
+                    if (!m_LoadedParentSortIDs.Contains(AParentSortID.ToLower()))
+                    {
+                        m_LoadedParentSortIDs.Add(AParentSortID.ToLower());
                     }
                 }
             }
