@@ -131,6 +131,7 @@ namespace Albelia.PartPlatform.Client
     public class CMaterialManager : CBaseClientBrand, IMaterialManager
     {
         private PartService.CMaterialColorService m_MaterialColorService;
+        private Dictionary<string, bool> m_LoadedColorIDs = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
 
         private PartService.CMaterialColorService Svc
         {
@@ -154,6 +155,7 @@ namespace Albelia.PartPlatform.Client
             {
                 m_List.Clear();
             }
+            m_LoadedColorIDs.Clear();
         }
 
         private CMaterial CreateMaterial(CMaterialColor AColor, ref quaveTia.Common.IErrorMsg AErrorObj)
@@ -318,26 +320,30 @@ namespace Albelia.PartPlatform.Client
             List<CMaterial> cacheList = new List<CMaterial>();
             foreach (CMaterial item in m_List)
             {
-                // Materials are matched by colour ID, ignoring case. Any cached material of this
-                // colour counts as a hit, so a partly filled cache returns a partial list without
-                // asking the service.
+                // Materials are matched by colour ID, ignoring case. The cache is used only once
+                // the colour's full list has been loaded from the service.
                 if (item.Color.ID.Equals((((CMaterialColor)AColor).ID.ToLower()), StringComparison.OrdinalIgnoreCase))
                 {
                     cacheList.Add(item);
                 }
             }
-            if (cacheList.Count > 0)
+            if (cacheList.Count > 0 && m_LoadedColorIDs.ContainsKey(((CMaterialColor)AColor).ID))
             {
                 Result = cacheList.ToArray();
             }
             else
             {
                 CMaterialColorEntity xColor = ((CMaterialColor)AColor).GetEntityItem();
+                foreach (CMaterial cached in cacheList)
+                {
+                    this.m_List.Remove(cached);
+                }
                 CMaterialEntity[] xList = Svc.GetMaterialList(xColor, ref m_ErrorObj);
                 // A null list gives null. An empty list caches nothing, so the service is asked
                 // again next time.
                 if (xList != null)
                 {
+                    m_LoadedColorIDs[((CMaterialColor)AColor).ID] = true;
                     Result = new CMaterial[xList.Length];
                     CMaterial UNewMaterial = null;
                     for (int Inx = 0; Inx < xList.Length; Inx++)
