@@ -38,9 +38,8 @@ namespace Albelia.PartPlatform.Client
             }
             else
             {
-                // Only the first call fills the list, and it then holds at most the brand asked
-                // for at that time. Opening a different brand later finds no match and returns
-                // null.
+                // The list is loaded again when it does not yet hold the brand asked for, and it
+                // then holds at most that brand.
                 InitBrandList(ABrandID, m_SysConfigRole);    //初始化系统(如果没有被初始化的话)。
 
                 foreach (CBrand oTemp in m_BrandList)
@@ -66,7 +65,7 @@ namespace Albelia.PartPlatform.Client
         {
             bool bReturn = false;
 
-            if (!m_IsInitBrandList)
+            if (!m_IsInitBrandList || !ContainsBrand(ABrandID))
             {
                 m_BrandList.Clear(); //防止重复执行。
                 try
@@ -95,9 +94,8 @@ namespace Albelia.PartPlatform.Client
                     bReturn = false;
                     ErrorTransact(E, ref m_ErrorObj);
                 }
-                // The flag is set even when loading failed or the row was missing, so the list is
-                // never reloaded.
-                m_IsInitBrandList = true;
+                // The flag is set only when the brand was loaded, so a failed load is retried.
+                m_IsInitBrandList = bReturn;
                 CheckError(m_ErrorObj);  //检测是否报错信息，如果有抛出异常信息并返回bool值。
                 m_ErrorManager.ClearAllError(ref m_ErrorObj);  //清除错误对象。
             }
@@ -106,6 +104,18 @@ namespace Albelia.PartPlatform.Client
                 bReturn = true;
             }
             return bReturn;
+        }
+
+        private bool ContainsBrand(string ABrandID)
+        {
+            foreach (CBrand oTemp in m_BrandList)
+            {
+                if (oTemp.BrandID.Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }
