@@ -34,7 +34,7 @@ namespace Albelia.PartPlatform.Client
         {
             get
             {
-                return m_PartDefines.Rows[0];
+                return m_PartDefines.Rows[AIndex];
             }
         }
         #endregion
