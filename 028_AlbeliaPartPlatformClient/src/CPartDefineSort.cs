@@ -185,6 +185,7 @@ namespace Albelia.PartPlatform.Client
             {
                 FList.Remove(ANode);
                 base.Remove((CPartDefineSortNode)ANode);
+                lResult = true;
             }
             return lResult;
         }
