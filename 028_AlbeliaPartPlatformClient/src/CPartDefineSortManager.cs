@@ -15,6 +15,8 @@ namespace Albelia.PartPlatform.Client
         private PartService.CPartDefineSortService m_PartDefineSortServ;
         //部件接口服务
         private CPartDefineManager m_PartDefineManager;
+        //已从服务加载全部子项的父分类编号(小写)
+        private List<string> m_LoadedParentSortIDs = new List<string>();
 
         /// <summary>
         /// 部件分类服务
@@ -172,10 +174,10 @@ namespace Albelia.PartPlatform.Client
                     cacheList.Add(item);
                 }
             }
-            // Any cached child counts as a hit. If only some children of this parent were cached,
-            // for example one loaded by GetPartDefineSortItem, only those are returned and the
-            // service is not asked.
-            if (cacheList.Count > 0)
+            // Cached children count as a hit only after the whole child list of this parent was
+            // loaded from the service. Children cached one at a time, for example by
+            // GetPartDefineSortItem, do not make the service skip.
+            if (cacheList.Count > 0 && m_LoadedParentSortIDs.Contains(AParentSortID.ToLower()))
             {
                 Result = cacheList.ToArray();
             }
@@ -194,10 +196,21 @@ namespace Albelia.PartPlatform.Client
                     for (int Inx = 0; Inx < UPartDefineSortEntitys.Length; Inx++)
                     {
                         USortItem = new CPartDefineSortItem(UPartDefineSortEntitys[Inx]);
-                        // No duplicate check is needed here because this branch runs only when no
-                        // child of this parent was cached.
-                        m_List.Add(USortItem);
+                        // A child that is already cached is reused so m_List holds it only once.
+                        CPartDefineSortItem UCached = cacheList.Find(delegate(CPartDefineSortItem c) { return c.ID.ToLower().Equals(USortItem.ID.ToLower()); });
+                        if (UCached != null)
+                        {
+                            USortItem = UCached;
+                        }
+                        else
+                        {
+                            m_List.Add(USortItem);
+                        }
                         Result[Inx] = USortItem;
+                    }
+                    if (!m_LoadedParentSortIDs.Contains(AParentSortID.ToLower()))
+                    {
+                        m_LoadedParentSortIDs.Add(AParentSortID.ToLower());
                     }
                 }
             }
