@@ -263,6 +263,7 @@ namespace Albelia.PartPlatform.Client
                 lItem.MinorIndex = lNode.MinorIndex;
                 lNode.Code = ACode;
                 lNode.Caption = ACaption;
+                m_PartDefineSortManager.Save(lItem, ref m_ErrorObj);
             }
             ErrorTransact(m_ErrorObj);
             return lNode;
