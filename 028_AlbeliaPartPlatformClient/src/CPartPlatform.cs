@@ -571,8 +571,17 @@ namespace Albelia.PartPlatform.Client
                 FACDS.Vdata = AVdata;
                 // The incoming data is written, with its schema, to a fixed file in the
                 // application folder on every call, replacing the previous one. If the write
-                // fails, the service is never called, but the finally block still runs.
-                FACDS.WriteXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PartPartitionData.xml"), System.Data.XmlWriteMode.WriteSchema);
+                // fails, the service is still called.
+                try
+                {
+                    FACDS.WriteXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PartPartitionData.xml"), System.Data.XmlWriteMode.WriteSchema);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
 
 
                 lBytes = m_PartPartitionServ.PartPartitionV2(AVdata, ref AByData, out AByErrorObj);
@@ -627,7 +636,7 @@ namespace Albelia.PartPlatform.Client
                         IUserBrand lBrand = Brands.OpenUserBrand();
                         if (lBrand != null)
                         {
-                            ((CProductStyleManager)lBrand.ProductStyles).Save(AStyle);
+                            lbSaveOK = ((CProductStyleManager)lBrand.ProductStyles).Save(AStyle);
                         }
                     }
                     else
@@ -635,11 +644,9 @@ namespace Albelia.PartPlatform.Client
                         IBrand lBrand = Brands.Open(ABrandID);
                         if (lBrand != null)
                         {
-                            ((CProductStyleManager)lBrand.ProductStyles).Save(AStyle);
+                            lbSaveOK = ((CProductStyleManager)lBrand.ProductStyles).Save(AStyle);
                         }
                     }
-
-                    lbSaveOK = true;
                 }
             }
             catch (Exception e)
