@@ -381,6 +381,10 @@ namespace Albelia.PartPlatform.Client
                 m_Name = ARow["m_name"].ToString();
                 m_PreviewFilePath = ARow["m_previewfile"].ToString();
                 m_StyleID = ARow["m_style_id"].ToString();
+                if (ARow.Table.Columns.Contains("m_rule_id"))
+                {
+                    long.TryParse(ARow["m_rule_id"].ToString(), out m_RuleID);
+                }
                 m_ProductStyle = StringHelper.ToString(ExConvert.ToBytes(ARow["m_product_style"]));
                 byte[] vPreviewBmp = ExConvert.ToBytes(ARow["m_preview_bmp"]);
                 m_PreviewPicture = CCommonOperation.GetImage(vPreviewBmp);
@@ -467,6 +471,7 @@ namespace Albelia.PartPlatform.Client
             byte[] result = null;
             if (APart != null)
             {
+                bool vIsRoot = m_PartTable.Rows.Count == 0;
                 SavePartToDataRow(APart, AParentID);
                 if (APart.PartDefine == null)
                 {
@@ -480,8 +485,11 @@ namespace Albelia.PartPlatform.Client
                     }
                 }
 
-                result = m_PartTable.Vdata;
-                m_PartTable.Clear();
+                if (vIsRoot)
+                {
+                    result = m_PartTable.Vdata;
+                    m_PartTable.Clear();
+                }
             }
             return result;
         }
@@ -495,7 +503,7 @@ namespace Albelia.PartPlatform.Client
             System.Data.DataRow r = m_PartTable.NewRow();
             m_PartTable.Rows.Add(r);
             r["m_brand_id"] = APart.BrandID;
-            r["m_partdefine_id"] = APart.PartDefine.ID;
+            r["m_partdefine_id"] = APart.PartDefine != null ? APart.PartDefine.ID : string.Empty;
             r["m_parent_part_id"] = AParentID;
             r["m_part_id"] = APart.ID;
             r["m_designer_id"] = APart.DesignerID;
@@ -636,7 +644,7 @@ namespace Albelia.PartPlatform.Client
             APart.DesignerID = ARow["m_designer_id"].ToString();
             APart.DesignData = StringHelper.ToString(ExConvert.ToBytes(ARow["m_design_data"]));
             // Lookup errors are written into m_ErrorObj instead of being thrown.
-            APart.PartDefine = m_PartDefineManager.GetDefine(APart.PartDefineID, ref m_ErrorObj);
+            APart.PartDefine = m_PartDefineManager.GetDefine(ARow["m_partdefine_id"].ToString(), ref m_ErrorObj);
             APart.IsCreatedByEditor = ExConvert.ToBoolean(ARow["m_IsCreatedByEditor"]);
             APart.IsShow = ExConvert.ToBoolean(ARow["m_IsShow"]);
             APart.IsVirtual = ExConvert.ToBoolean(ARow["m_IsVirtual"]);
@@ -679,12 +687,12 @@ namespace Albelia.PartPlatform.Client
                 else if (vValueType == Albelia.PartPlatform.Common.PartPropertyType.Boolean)
                 {
                     vPartProperty = new CBooleanProperty(vName);
-                    vPartProperty.Value = ExConvert.ToBoolean(r["m_string_value"]);
+                    vPartProperty.Value = ExConvert.ToBoolean(r["m_bool_value"]);
                 }
                 else if (vValueType == Albelia.PartPlatform.Common.PartPropertyType.Number)
                 {
                     vPartProperty = new CNumberProperty(vName);
-                    vPartProperty.Value = r["m_string_value"];
+                    vPartProperty.Value = r["m_number_value"];
                 }
                 else if (vValueType == Albelia.PartPlatform.Common.PartPropertyType.Reference)
                 {
