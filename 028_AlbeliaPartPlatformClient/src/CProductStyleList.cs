@@ -36,8 +36,7 @@ namespace Albelia.PartPlatform.Client
         }
 
         /// <summary>
-        /// Count is 0 before the first Add, but the indexer, enumeration, EOF and GetStyleAndMove
-        /// all need the list that Add creates.
+        /// Count is 0 before the first Add, but the indexer needs the list that Add creates.
         /// </summary>
         public IProductStyle this[int AIndex]
         {
@@ -62,7 +61,7 @@ namespace Albelia.PartPlatform.Client
 
         public IEnumerator GetEnumerator()
         {
-            foreach (CProductStyle style in m_List)
+            foreach (CProductStyle style in m_List ?? new List<CProductStyle>())
             {
                 yield return style;
             }
@@ -84,7 +83,7 @@ namespace Albelia.PartPlatform.Client
         public void EOF(out bool AEof)
         {
             AEof = false;
-            if (m_RecNo == m_List.Count)
+            if (m_RecNo == Count)
             {
                 AEof = true;
                 return;
@@ -100,7 +99,7 @@ namespace Albelia.PartPlatform.Client
         public void GetStyleAndMove(out IProductStyle AStyleDefine)
         {
             AStyleDefine = null;
-            if (m_RecNo < m_List.Count)
+            if (m_RecNo >= 0 && m_RecNo < Count)
             {
                 AStyleDefine = m_List[m_RecNo];
                 m_RecNo++;
