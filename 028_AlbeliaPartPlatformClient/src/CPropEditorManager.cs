@@ -130,6 +130,7 @@ namespace Albelia.PartPlatform.Client
         #region Add
         public IPropEditor Add(string APropEditorCode)
         {
+            CheckIsLoad();
             CPropEditor returnValue = null;
             // An existing code, ignoring case, creates nothing and returns null.
             if (IsNewCodeExist(APropEditorCode) == false)
@@ -165,6 +166,7 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         public bool Remove(string APropEditorCode)
         {
+            CheckIsLoad();
             bool returnValue = false;
             CPropEditor PropEditor = FindPropEditor(APropEditorCode);
             if (PropEditor != null)
@@ -280,6 +282,7 @@ namespace Albelia.PartPlatform.Client
         #region GetCodeByID
         public string GetCodeByID(string AEditorID)
         {
+            CheckIsLoad();
             // Returns an empty string when no cached editor has the ID.
             string returnValue = string.Empty;
             foreach (CPropEditor PropEditor in m_List)
@@ -297,6 +300,7 @@ namespace Albelia.PartPlatform.Client
         #region GetIDByCode
         public string GetIDByCode(string AEditorCode)
         {
+            CheckIsLoad();
             string returnValue = string.Empty;
             // "NONE" maps to an empty ID without searching.
             if (m_DefaultNonePropStr.Equals(AEditorCode, StringComparison.OrdinalIgnoreCase) == false)
