@@ -533,7 +533,7 @@ namespace Albelia.PartPlatform.Client
                         DirExt = Path.GetExtension(ResID.Substring(0,ResID.Length - 4));
                         if (Path.GetDirectoryName(ResID).Equals(string.Empty))
                         {
-                            Ext = Path.Combine(m_ResourcePath, DirExt.Substring(1,DirExt.Length - 1) + @"\" + ResID.Substring(0,ResID.Length - 4));
+                            Ext = Path.Combine(m_ResourcePath, (DirExt.Length == 0 ? Ext : DirExt.Substring(1,DirExt.Length - 1)) + @"\" + ResID.Substring(0,ResID.Length - 4));
                         }
                         else
                         {
