@@ -192,7 +192,7 @@ namespace Albelia.PartPlatform.Client
                 for (int i = 0; i < this.DesignerCount; i++)
                 {
                     IDesignerDefine lTemp = this.GetDesigner(i);
-                    if (object.ReferenceEquals(lTemp, ADesignerDefine) || ADesignerDefine.ID == lTemp.ID)
+                    if (lTemp != null && (object.ReferenceEquals(lTemp, ADesignerDefine) || ADesignerDefine.ID == lTemp.ID))
                     {
                         return i;
                     }
