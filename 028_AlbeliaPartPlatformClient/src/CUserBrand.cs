@@ -104,6 +104,8 @@ namespace Albelia.PartPlatform.Client
 
         public IProductStyleList GetStyleList(string ABrandID)
         {
+            if (m_StyleManager == null)
+                return null;
             return m_StyleManager.QuerySpecifityBrandStyle(ABrandID);
         }       
 
