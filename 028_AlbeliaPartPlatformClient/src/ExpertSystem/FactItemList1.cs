@@ -27,7 +27,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             FactItem item = FindFactItemByValue(AFactName, AFactArg);
             if (item == null)
             {
-                result = Add(item);
+                result = Add(new FactItem(0, AFactName, AFactArg));
             }
             return result;
         }
@@ -35,7 +35,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
         public int Add ( FactItem AFactItem )
         {
             int result = m_FactItemList.IndexOf(AFactItem);
-            if (result != -1)
+            if (result == -1)
             {
                 result = m_FactItemList.Add(AFactItem);
             }
