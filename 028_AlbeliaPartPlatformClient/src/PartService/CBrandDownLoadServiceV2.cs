@@ -214,9 +214,9 @@ namespace Albelia.PartPlatform.Client.PartService
             // finished table raises On_PublishDataCompleted.
             m_DataSyncEngine.RegisterDataSyncService(this);
             m_DataSyncEngine.RegisterSyncCompletedEvent(new TableSyncCompletedEvent(On_PublishDataCompleted));
-            // The engine starts with the table as passed in, while the expected count came from
-            // the table after GetLocalTableLastTime.
-            m_DataSyncEngine.Start(m_RequestDataTable, true);
+            // The engine starts with the table after GetLocalTableLastTime, the same table the
+            // expected count came from.
+            m_DataSyncEngine.Start(TempTable, true);
         }
 
         /// <summary>
