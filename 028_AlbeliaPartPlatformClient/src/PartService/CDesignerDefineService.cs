@@ -48,7 +48,8 @@ namespace Albelia.PartPlatform.Client.PartService
                     GetServiceObject(typeof(IProductDesignerService));
 
                 //为远程服务器初始化一些参数
-                m_ProductDesignerService.InitService(null, m_BrandID, m_DataSvc);
+                if (m_ProductDesignerService != null)
+                    m_ProductDesignerService.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_ProductDesignerService;
         }
@@ -61,7 +62,8 @@ namespace Albelia.PartPlatform.Client.PartService
                     GetServiceObject(typeof(IDesignerSectorService));
 
                 //为远程服务器初始化一些参数
-                m_DesignerSectorService.InitService(null, m_BrandID, m_DataSvc);
+                if (m_DesignerSectorService != null)
+                    m_DesignerSectorService.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_DesignerSectorService;
         }
@@ -74,7 +76,8 @@ namespace Albelia.PartPlatform.Client.PartService
                     GetServiceObject(typeof(IDesignerParamsService));
 
                 //为远程服务器初始化一些参数
-                m_DesignerParamsService.InitService(null, m_BrandID, m_DataSvc);
+                if (m_DesignerParamsService != null)
+                    m_DesignerParamsService.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_DesignerParamsService;
         }
