@@ -19,7 +19,9 @@ namespace Albelia.PartPlatform.Client.PartService {
         private IPartShapeDefineService FindService() {
             if (m_Svc == null) {
                 m_Svc = (IPartShapeDefineService)GetServiceObject(typeof(IPartShapeDefineService));
-                m_Svc.InitService(null, m_BrandID, m_DataSvc);
+                if (m_Svc != null) {
+                    m_Svc.InitService(null, m_BrandID, m_DataSvc);
+                }
             }
             return m_Svc;
         }
