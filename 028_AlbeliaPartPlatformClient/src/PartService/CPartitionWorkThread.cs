@@ -127,7 +127,7 @@ namespace Albelia.PartPlatform.Client.PartService
             IPartitionServices partServ =  FindService();
             if (partServ != null)
             {
-                IErrorMsg ErrorObj = new CErrorMsg();
+                IErrorMsg ErrorObj = this.GetErrorObj(ref m_ErrorObj);
                 Type serverType = typeof(IPartitionServices);
                 byte[] sysData = null;
                 try
@@ -143,6 +143,7 @@ namespace Albelia.PartPlatform.Client.PartService
                 }
                 catch (Exception e)
                 {
+                    APartData = null;
                     // Error handling shares the static lock with the worker threads of other
                     // instances.
                     lock (m_obj)
