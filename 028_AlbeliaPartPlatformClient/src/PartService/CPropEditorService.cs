@@ -42,7 +42,8 @@ namespace Albelia.PartPlatform.Client.PartService
             {
                 m_Svc = (IPropEditorService)GetServiceObject(
                  typeof(IPropEditorService));
-                m_Svc.InitService((IUserInfo)null, m_BrandID, m_DataSvc);
+                if (m_Svc != null)
+                    m_Svc.InitService((IUserInfo)null, m_BrandID, m_DataSvc);
             }
             return m_Svc;
         }
