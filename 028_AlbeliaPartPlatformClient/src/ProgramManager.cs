@@ -282,8 +282,8 @@ namespace Albelia.PartPlatform.Client
                     for (Int32 i = 0; i < a_Types.Length; i++)
                     {
                         Type m_Type = a_Types[i];
-                        // Filters on ISearchEnginePlugin whatever T is.
-                        if (m_Type.GetInterface(typeof(ISearchEnginePlugin).Name, true) != null)
+                        // Filters on the manager's plug-in type T.
+                        if (m_Type.GetInterface(typeof(T).Name, true) != null)
                         {
                             CProgramMetaInfo m_ProgramEntity = new CProgramMetaInfo();
                             Object[] attributes = m_Type.GetCustomAttributes(false);
@@ -439,6 +439,7 @@ namespace Albelia.PartPlatform.Client
         {
             // Uses the shared m_ErrorObj. A failure is handed to RaiseException rather than
             // returned to the caller.
+            m_ErrorObj = new CErrorMsg();
             IDesignerMetaInfoList m_MetaInfoList= GetPluginInfo(AasmFileName, ref m_ErrorObj);
             if (!m_ErrorObj.IsOK)
             {
