@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 namespace Albelia.PartPlatform.Client.Stream
@@ -358,7 +359,7 @@ namespace Albelia.PartPlatform.Client.Stream
                 dValue = dDefaultValue;
                 return true;
             }
-            dValue = double.Parse(strValue);
+            dValue = double.Parse(strValue, CultureInfo.InvariantCulture);
             return true;
         }
 
@@ -450,7 +451,7 @@ namespace Albelia.PartPlatform.Client.Stream
         private bool WrietData(string strName, double dValue)
         {
             HaveAttritube(strName);
-            GetCurrentElement().SetAttribute(strName, dValue.ToString());
+            GetCurrentElement().SetAttribute(strName, dValue.ToString("R", CultureInfo.InvariantCulture));
             return true;
         }
 
