@@ -254,9 +254,9 @@ namespace Albelia.PartPlatform.Client.Stream
             // The non-generic overload fills obj in place, so the cast back yields the same
             // instance.
             IPersistenceEx obj = objValue as IPersistenceEx;
-            ReadValue(strName, ref obj);
+            bool bRead = ReadValue(strName, ref obj);
             objValue = (T)obj;
-            if (objValue != null)
+            if (bRead && objValue != null)
             {
                 return true;
             }
