@@ -68,6 +68,7 @@ namespace Albelia.PartPlatform.Client.Stream
             catch (Exception err)
             {
                 MessageBox.Show("保存失败" + err.Message);
+                return -1;
             }
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(strObjectInfo);
