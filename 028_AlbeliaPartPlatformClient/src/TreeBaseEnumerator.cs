@@ -43,9 +43,13 @@ namespace Albelia.PartPlatform.Client
                 //向上
 				else
 				{
-					BaseTreeNode lParentNode = m_CurrentNode.NextSibling;
-					if (lParentNode == null && m_CurrentNode.Parent != null)
-						lParentNode = m_CurrentNode.SafeParent.NextSibling;
+					BaseTreeNode lNode = m_CurrentNode;
+					BaseTreeNode lParentNode = lNode.NextSibling;
+					while (lParentNode == null && lNode.SafeParent != m_Tree.VirtualRoot)
+					{
+						lNode = lNode.SafeParent;
+						lParentNode = lNode.NextSibling;
+					}
 					m_CurrentNode = lParentNode;
 				}
 			} 
