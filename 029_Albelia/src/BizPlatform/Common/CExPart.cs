@@ -294,7 +294,7 @@ namespace Albelia.BizPlatform.Common
 
         public bool IsShow
         {
-            get { return true; }
+            get { return ExConvert.ToBoolean(m_Row["m_isshow"]); }
             set { m_Row["m_isshow"] = value; }
         }
 
