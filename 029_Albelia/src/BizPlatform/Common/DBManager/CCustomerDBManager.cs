@@ -89,6 +89,10 @@ namespace Albelia.BizPlatform.Common.DBManager
 									vResult = false;
 								}
 							}//if vResult
+							else
+							{
+								DataSvc.CancelTrans(ref m_ErrorObj);
+							}
 						}//using
 
 					}//if m_ErrorObj.IsOK
