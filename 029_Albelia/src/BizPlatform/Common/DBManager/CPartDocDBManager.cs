@@ -548,9 +548,15 @@ namespace Albelia.BizPlatform.Common.DBManager
                                     aResult = false;
                                 }
                             }
+                            else
+                            {
+                                DataSvc.CancelTrans(ref tmpError);
+                                aResult = false;
+                            }
                         }
                         else
                         {
+                            DataSvc.CancelTrans(ref tmpError);
                             aResult = false;
                         }
                     }
