@@ -295,6 +295,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 						}
 						else
 						{
+							this.DataSvc.CancelTrans(ref ErrorObj);
 							Result    =   false;
 						}
 					}
