@@ -57,8 +57,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                     {
                         // Descendants are added only after the root insert succeeded, since they
                         // need the root's generated code.
-                        AddChildPartRow(lObjRoot, AdtbPart, ref ldtbResult, ref lObjErrorMsg);
-                        lbSuccess = true;
+                        lbSuccess = AddChildPartRow(lObjRoot, AdtbPart, ref ldtbResult, ref lObjErrorMsg);
                     }
                 }
                 else
@@ -89,7 +88,7 @@ namespace Albelia.BizPlatform.Common.DBManager
         /// <param name="ATable">构件报表</param>
         /// <param name="AdtbNewID">新ID列表</param>
         /// <param name="AErrorObj">错误类</param>
-        private void AddChildPartRow(DataRow ARow, DataTable ATable, ref ExDataTable AdtbNewID, ref IErrorMsg AErrorObj)
+        private bool AddChildPartRow(DataRow ARow, DataTable ATable, ref ExDataTable AdtbNewID, ref IErrorMsg AErrorObj)
         {
             // A row with an empty m_part_id cannot be anyone's parent, so no children are searched
             // for it.
@@ -102,12 +101,16 @@ namespace Albelia.BizPlatform.Common.DBManager
                 // Children are the rows whose m_parent_part_id equals this row's m_part_id. The
                 // whole sibling set is inserted before recursing, so every sibling already has its
                 // generated m_stat_code when its own children are looked up.
-                if (larRows.Length > 0 && AddPartRow(ref larRows, lsStatCode, ref AdtbNewID, ref AErrorObj))
+                if (larRows.Length > 0)
                 {
+                    if (!AddPartRow(ref larRows, lsStatCode, ref AdtbNewID, ref AErrorObj))
+                        return false;
                     foreach (DataRow lRow in larRows)
-                        AddChildPartRow(lRow, ATable, ref AdtbNewID, ref AErrorObj);
+                        if (!AddChildPartRow(lRow, ATable, ref AdtbNewID, ref AErrorObj))
+                            return false;
                 }
             }
+            return true;
         }
 
 
@@ -585,19 +588,27 @@ namespace Albelia.BizPlatform.Common.DBManager
                 this.DataSvc.CreateDBParameters(1, out lFilterParams);
                 //开始事务
                 this.DataSvc.BeginTrans();
-                foreach(DataRow lRow in AdtbPart.Rows)
+                try
                 {
-                    lParam = lParams[0];
-                    SetValue("m_stat_code", DbType.String, lRow, ref lParam);
-                    lParam = lParams[1];
-                    SetValue("m_part_path", DbType.String, lRow, ref lParam);
-                    lParam = lParams[2];
-                    SetValue("m_parent_part_id", DbType.String, lRow, ref lParam);
-                    lFilterParams[0].Value = lRow["m_part_id"];
-                    // The loop stops at the first row that matches nothing or fails.
-                    lbSuccess = this.DataSvc.Update("T_Part", lsFilter, lParams, lFilterParams) > 0;
-                    if (!lbSuccess)
-                        break;
+                    foreach(DataRow lRow in AdtbPart.Rows)
+                    {
+                        lParam = lParams[0];
+                        SetValue("m_stat_code", DbType.String, lRow, ref lParam);
+                        lParam = lParams[1];
+                        SetValue("m_part_path", DbType.String, lRow, ref lParam);
+                        lParam = lParams[2];
+                        SetValue("m_parent_part_id", DbType.String, lRow, ref lParam);
+                        lFilterParams[0].Value = lRow["m_part_id"];
+                        // The loop stops at the first row that matches nothing or fails.
+                        lbSuccess = this.DataSvc.Update("T_Part", lsFilter, lParams, lFilterParams) > 0;
+                        if (!lbSuccess)
+                            break;
+                    }
+                }
+                catch
+                {
+                    this.RollBack(null);
+                    throw;
                 }
                 if (lbSuccess)
                 {
@@ -608,6 +619,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                         lbSuccess = false;
                         this.RollBack(null);
                     }
+                }
+                else
+                {
+                    this.RollBack(null);
                 }
             }
             else
@@ -658,18 +673,21 @@ namespace Albelia.BizPlatform.Common.DBManager
                             }
                             else
                             {
+                                llResult = false;
                                 this.RollBack(null);
                                 break;
                             }
                         }
                         else
                         {
+                            llResult = false;
                             this.RollBack(null);
                             break;
                         }
                     }
                     else
                     {
+                        llResult = false;
                         break;
                     }
 
@@ -991,7 +1009,11 @@ namespace Albelia.BizPlatform.Common.DBManager
                             //建立当前构件行
                             if (AddPartDetailRow(ref larChildRows, lsParentStateCode, ref ldtbResult, ref lObjErrorMsg))
                             {
-                                AddChildDetailRow(lRow, AdtbPart, ref ldtbResult, ref lObjErrorMsg);
+                                if (!AddChildDetailRow(lRow, AdtbPart, ref ldtbResult, ref lObjErrorMsg))
+                                {
+                                    lbSuccess = false;
+                                    break;
+                                }
                                 lbSuccess = true;
                             }
                         }
@@ -1023,7 +1045,7 @@ namespace Albelia.BizPlatform.Common.DBManager
         /// <param name="ATable">构件报表</param>
         /// <param name="AdtbNewID">新ID列表</param>
         /// <param name="AErrorObj">错误类</param>
-        private void AddChildDetailRow(DataRow ARow, DataTable ATable, 
+        private bool AddChildDetailRow(DataRow ARow, DataTable ATable, 
             ref ExDataTable AdtbNewID, ref IErrorMsg AErrorObj)
         {
             string lsParentRID = ARow["m_part_id"].ToString();
@@ -1032,11 +1054,15 @@ namespace Albelia.BizPlatform.Common.DBManager
             string lsStatCode = ARow["m_stat_code"].ToString();
             string lsFilter = string.Format("{0} = '{1}'", "m_parent_part_id", lsParentRID);
             DataRow[] larRows = ATable.Select(lsFilter);
-            if (larRows.Length > 0 && AddPartDetailRow(ref larRows, lsStatCode, ref AdtbNewID, ref AErrorObj))
+            if (larRows.Length > 0)
             {
+                if (!AddPartDetailRow(ref larRows, lsStatCode, ref AdtbNewID, ref AErrorObj))
+                    return false;
                 foreach (DataRow lRow in larRows)
-                    AddChildDetailRow(lRow, ATable, ref AdtbNewID, ref AErrorObj);
+                    if (!AddChildDetailRow(lRow, ATable, ref AdtbNewID, ref AErrorObj))
+                        return false;
             }
+            return true;
         }
 
 
@@ -1053,9 +1079,9 @@ namespace Albelia.BizPlatform.Common.DBManager
             // code is generated here. The mapping's m_ID is the m_bizpart_id, where AddPartRow
             // stores the part ID.
             bool lbSuccess = false;
-            AdtbNewID = null;
+            ExDataTable ldtbShared = AdtbNewID;
             IErrorMsg lObjErrorMsg = AErrorObj;
-            ExDataTable ldtbResult = GetNewIDSchema("T_Part");
+            ExDataTable ldtbResult = ldtbShared ?? GetNewIDSchema("T_Part");
             try
             {
                 if (ARows.Length > 0)
@@ -1228,7 +1254,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (lbSuccess)
                 AdtbNewID = ldtbResult;
             else
-                AdtbNewID = null;
+                AdtbNewID = ldtbShared;
             return lbSuccess;
         }
 
