@@ -1355,10 +1355,10 @@ namespace Albelia.BizPlatform.Services
 				}
 			}
 
-			for (int i = 0; i < ATable.Rows.Count; i++)
+			for (int i = 0; i < ATable.DefaultView.Count; i++)
 			{
 				lvList.Clear();
-				DataRow lvRow = ATable.Rows[i];
+				DataRow lvRow = ATable.DefaultView[i].Row;
 				lvSyncId = ExConvert.ToInt64(lvRow[syncIDFieldName]);//获取主键值
 				SQLSring.Remove(0, SQLSring.Length);//在生成SQL语句前先把Sql字符串给清除
 				ValueString.Remove(0, ValueString.Length);
@@ -1467,6 +1467,7 @@ namespace Albelia.BizPlatform.Services
 				}
 				else
 				{
+					if ((SQLSring.Length > 0) && (SQLSring[SQLSring.Length - 1] == ',')) SQLSring.Length--;
 					lvAction = string.Format("update {0} set {1} where m_sync_id = ? ",
 					   ATable.TableName, SQLSring.ToString());
 					// The key value for the where clause goes last, matching the final "?" marker.
@@ -1794,6 +1795,7 @@ namespace Albelia.BizPlatform.Services
 						}
 					}
 
+					if ((SQLSring.Length > 0) && (SQLSring[SQLSring.Length - 1] == ',')) SQLSring.Length--;
 					lvAction = string.Format("update {0} set {1} where m_sync_id = ? ",
 					   ATable.TableName, SQLSring.ToString());
 					lvParam = new OleDbParameter();
