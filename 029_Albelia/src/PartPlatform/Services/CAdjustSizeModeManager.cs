@@ -665,21 +665,25 @@ namespace Albelia.PartPlatform.Services
             {
                 using (DataSvc)
                 {
-                    // Soft-deletes the scheme's items and then the scheme. The scheme row is
-                    // marked only if at least one item row matched.
-                    lResult = RemoveFromDB(ABrandID,AModeID, ref lErrorObj);
-                    if (lResult)
+                    // Soft-deletes the scheme's items and then the scheme, inside one
+                    // transaction.
+                    DataSvc.BeginTrans(ref lErrorObj);
+                    if (lErrorObj.IsOK)
                     {
-                        DataSvc.CommitAndReserveService(ref lErrorObj);
-                        if (!lErrorObj.IsOK)
+                        lResult = RemoveFromDB(ABrandID,AModeID, ref lErrorObj);
+                        if (lResult)
+                        {
+                            DataSvc.CommitAndReserveService(ref lErrorObj);
+                            if (!lErrorObj.IsOK)
+                            {
+                                DataSvc.CancelTrans(ref lErrorObj);
+                                lResult = false;
+                            }
+                        }
+                        else
                         {
                             DataSvc.CancelTrans(ref lErrorObj);
-                            lResult = false;
                         }
-                    }
-                    else
-                    {
-                        DataSvc.CancelTrans(ref lErrorObj);
                     }
                 }
             }
