@@ -36,6 +36,10 @@ namespace Albelia.PartPlatform.Services
         /// </summary>
         private int m_CurrCount;
         /// <summary>
+        /// Set when any copy in the current run completes with a failure flag.
+        /// </summary>
+        private bool m_RunFailed;
+        /// <summary>
         /// 下载的版本号
         /// </summary>
         private ExDataTable m_BrandVersion;
@@ -80,7 +84,7 @@ namespace Albelia.PartPlatform.Services
                     {
                         dataSet = ExDataSet.SetData(requestData);
                         // Kept until every row has finished, then published as the brand's new
-                        // version.
+                        // version if every row succeeded.
                         this.m_BrandVersion = (ExDataTable)dataSet.Tables["T_Brand_Milestone"];
 
                         if (this.m_BrandVersion != null && this.m_BrandVersion.Rows.Count > 0)
@@ -104,6 +108,7 @@ namespace Albelia.PartPlatform.Services
                                 // compare against them as soon as the engine runs.
                                 this.m_TotalCount = table.Rows.Count;
                                 this.m_CurrCount = 0;
+                                this.m_RunFailed = false;
 
                                 IDataParameterList ADataParameterList = new CDataParameterList();
 
@@ -174,6 +179,10 @@ namespace Albelia.PartPlatform.Services
             lock (m_obj)
             {
                 this.m_CurrCount++;
+                if (!IsOk)
+                {
+                    this.m_RunFailed = true;
+                }
                 // Clamping keeps the count at the total, so any later call also passes the
                 // equality check. Example: with 4 rows, the 4th call publishes the version, and a
                 // 5th would publish it and fire the handler again.
@@ -185,7 +194,7 @@ namespace Albelia.PartPlatform.Services
                 if (this.m_TotalCount == this.m_CurrCount)
                 {
                     IPartitionSubscribeServiceV2 svc = this.m_DataSyncService.SubscribeSvc;
-                    if(svc != null && this.m_BrandVersion != null)
+                    if(svc != null && this.m_BrandVersion != null && !this.m_RunFailed)
                     {
                         byte[] sysData = null;
                         byte[] dBuffer = this.m_BrandVersion.Vdata;
