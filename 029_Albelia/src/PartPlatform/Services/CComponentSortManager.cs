@@ -240,7 +240,8 @@ namespace Albelia.PartPlatform.Services
                         value = row["m_sort_id"].ToString();
                         // Depth first: each child's own subtree is removed before the child, and
                         // the first failure stops the walk.
-                        if (!RemoveChildSort(ABrandID, value, ref AErrorObj))
+                        result = RemoveChildSort(ABrandID, value, ref AErrorObj);
+                        if (!result)
                         {
                             break;
                         }
@@ -576,9 +577,9 @@ namespace Albelia.PartPlatform.Services
         private ExDataTable QuerySortByCalculatePrice(string ABrandID)
         {
             ExDataTable dataTable = null;
-            // The join matches on sort ID only. It keeps one row per price row with
-            // m_is_calculate_price = 1, filtered by the sort's brand.
-            string strSql = String.Format("select t1.* from {0} as t1 inner join {1} as t2 on (t1.{2} = t2.{3}) and (t2.{4} = 1) where (t1.{5} = ?) ", 
+            // Keeps each sort of the brand once if a price row of the same brand and sort ID has
+            // m_is_calculate_price = 1.
+            string strSql = String.Format("select t1.* from {0} as t1 where (t1.{5} = ?) and exists (select 1 from {1} as t2 where (t2.{3} = t1.{2}) and (t2.{5} = t1.{5}) and (t2.{4} = 1)) ", 
                 "T_ComponentSort", "T_Price_ComponentPrice", "m_sort_id", "m_sort_id", "m_is_calculate_price", "m_brand_id");
             CCommonOperation.TransactSQLString(ref strSql);
 
