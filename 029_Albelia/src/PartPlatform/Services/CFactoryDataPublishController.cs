@@ -95,6 +95,7 @@ namespace Albelia.PartPlatform.Services
 					brandDataSync.RegisterDataSyncService(item);
 					if (!brandDataSync.PublishFactoryBrandData(ABrandID, onNextPublishEvent, out AMessage))
 					{
+						flag = false;
 						break;
 					}
 					ManualResetEvent mutexEvent = this.GetMutexEvent();
