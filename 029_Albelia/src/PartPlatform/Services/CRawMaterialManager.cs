@@ -135,13 +135,15 @@ namespace Albelia.PartPlatform.Services
                             string str = string.Format("Brand({0})'s rawmaterial code({1}) is not unique.",
                                 brandID, code);
                             m_ErrorManager.SetDynamicErrorMsgEntity("Error_BatchAddToDB", str, null, ref AErrorObj);
+                            ret = false;
+                            break;
                         }
                     }
                     if (ret)
                     {
                         IErrorMsg error = new CErrorMsg();
                         DataSvc.CommitAndReserveService(ref error);
-                        if (!AErrorObj.IsOK)
+                        if (!error.IsOK)
                         {
                             DataSvc.CancelTrans(ref error);
                             ret = false;
@@ -339,11 +341,13 @@ namespace Albelia.PartPlatform.Services
                         // The order is inserts, then updates, then deletes. GetChanges returns
                         // null when no row has that state, so each step is skipped if it has
                         // nothing to do.
+                        bool stepsOK = true;
                         DataTable insertTable = table.GetChanges(DataRowState.Added);
                         if (insertTable != null)
                         {
                             ExDataTable newIDTable;
                             ret = BatchAddToDB(insertTable, out newIDTable, ref AErrorObj);
+                            stepsOK = ret;
                             if (ret && (newIDTable != null))
                             {
                                 AData = newIDTable.Vdata;
@@ -358,15 +362,15 @@ namespace Albelia.PartPlatform.Services
                         DataTable modifiedTable = table.GetChanges(DataRowState.Modified);
                         if (modifiedTable != null)
                         {
-                            BatchSaveToDB(modifiedTable, ref AErrorObj);
+                            stepsOK = BatchSaveToDB(modifiedTable, ref AErrorObj) && stepsOK;
                         }
                         DataTable deleteTable = table.GetChanges(DataRowState.Deleted);
                         if (deleteTable != null)
                         {
-                            BatchRemoveFromDB(deleteTable, ref AErrorObj);
+                            stepsOK = BatchRemoveFromDB(deleteTable, ref AErrorObj) && stepsOK;
                         }
 
-                        ret = true;
+                        ret = stepsOK;
                     }
                 }
             }
