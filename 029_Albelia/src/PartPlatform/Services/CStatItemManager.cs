@@ -215,8 +215,7 @@ namespace Albelia.PartPlatform.Services
                     {
                         ExDataTable vTempTable2 = new ExDataTable();
                         vTempTable2.Vdata = ExConvert.ToBytes(vTempTable.Rows[0]["m_1"]);
-                        BatchSaveItem(vTempTable2, out AData, ref AErrorObj);
-                        vResult = true;
+                        vResult = BatchSaveItem(vTempTable2, out AData, ref AErrorObj);
                     }
                     else
                     {
@@ -264,9 +263,7 @@ namespace Albelia.PartPlatform.Services
                             }
                         }
 
-                        BatchSaveItem(vTempTable2, out AData, ref AErrorObj);
-
-                        vResult = true;
+                        vResult = BatchSaveItem(vTempTable2, out AData, ref AErrorObj);
                     }
                     else
                     {
@@ -283,7 +280,7 @@ namespace Albelia.PartPlatform.Services
 
         private bool BatchSaveItem(ExDataTable ATable, out byte[] AData, ref IErrorMsg AErrorObj)
         {
-            bool vResult = false;
+            bool vResult = true;
             AData = null;
 
             //添加统计项
@@ -310,13 +307,13 @@ namespace Albelia.PartPlatform.Services
             }
 
             //更新统计项
-            BatchSaveToDB(ATable, ref AErrorObj);
+            vResult &= BatchSaveToDB(ATable, ref AErrorObj);
 
             //删除统计项
             DataTable vTemp2 = ATable.GetChanges(DataRowState.Deleted);
             if (vTemp2 != null)
             {
-                BatchRemoveFormDB(vTemp2, ref AErrorObj);
+                vResult &= BatchRemoveFormDB(vTemp2, ref AErrorObj);
             }
             return vResult;
         }
