@@ -86,19 +86,17 @@ namespace Albelia.PartPlatform.Services
                 // DataSvc is disposed when this block ends, after all three steps have run on it.
                 using (this.DataSvc)
                 {
-                    this.BatchAddSort(Ads, ref AResultTable, ref AErrorObj);
+                    vResult = this.BatchAddSort(Ads, ref AResultTable, ref AErrorObj);
 
                     // GetChanges returns null when no row is in the requested state, so each step
                     // runs only when there is something to do.
                     DataTable vChanges = vTable.GetChanges(DataRowState.Modified);
-                    if (vChanges != null)
+                    if (vResult && vChanges != null)
                         vResult = this.BatchUpdateSortToDB(vChanges, ref AErrorObj);
 
                     vChanges = vTable.GetChanges(DataRowState.Deleted);
-                    if (vChanges != null)
+                    if (vResult && vChanges != null)
                         vResult = this.BatchDeleteSort(vChanges, ref AErrorObj);
-
-                    vResult = true;
                 }
             }
             catch (Exception E)
@@ -180,8 +178,13 @@ namespace Albelia.PartPlatform.Services
                 // incoming category delta. Clearing it keeps that delta out of the reply.
                 DataRow vRow = ANewIDTable.Rows[0];
                 vRow["m_1"] = null;
+                vResult = true;
             }
 
+            if (!vResult)
+            {
+                return vResult;
+            }
             if (vParentIDTable != null)
             {
                 vResult = this.m_ItemManager.BatchSaveEntry(vParentIDTable, ref vItemData, ref AErrorObj);
@@ -916,7 +919,7 @@ namespace Albelia.PartPlatform.Services
                 // The "is null" test is needed because in SQL a NULL m_rec_state makes "<> 1"
                 // unknown rather than true, which would leave out rows that never had a state.
                 // Only rows with state 1 are hidden.
-                String vSQL = @" m_rec_state is null or m_rec_state <> 1";
+                String vSQL = @" m_brand_id = ? and (m_rec_state is null or m_rec_state <> 1)";
                 IDataParameter[] vPara = null;
                 this.DataSvc.CreateDBParameters(1, out vPara);
                 vPara[0].Value = ABrandID;
