@@ -385,6 +385,7 @@ namespace Albelia.PartPlatform.Services
                         // Added, modified and deleted rows are handled in that order, and each
                         // batch opens its own transaction. A failure in one pass does not undo a
                         // pass that already committed.
+                        ReturnValue = true;
                         DataTable XDataAdded = exdata.GetChanges(DataRowState.Added);
                         if (XDataAdded != null)
                         {
@@ -399,15 +400,11 @@ namespace Albelia.PartPlatform.Services
 
                         DataTable XDataModified = exdata.GetChanges(DataRowState.Modified);
                         if (XDataModified != null)
-                            BatchSaveToDB(XDataModified, ref AErrorObj);
+                            ReturnValue = BatchSaveToDB(XDataModified, ref AErrorObj) && ReturnValue;
 
                         DataTable XDataDeleted = exdata.GetChanges(DataRowState.Deleted);
                         if (XDataDeleted != null)
-                            BatchRemoveFormDB(XDataDeleted, ref AErrorObj);
-
-                        // The modified and deleted passes report only through AErrorObj. Their
-                        // return values do not feed this result.
-                        ReturnValue = true;
+                            ReturnValue = BatchRemoveFormDB(XDataDeleted, ref AErrorObj) && ReturnValue;
                     }
                 }
                 else
