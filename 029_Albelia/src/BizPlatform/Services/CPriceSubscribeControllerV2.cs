@@ -1071,10 +1071,10 @@ namespace Albelia.BizPlatform.Services
                 byte[] d_sync_id = ATable.GetDataPropertyValue("PK");
                 lSource = StringHelper.ToString(d_sync_id);
             }
-            for (int i = 0; i < ATable.Rows.Count; i++)
+            for (int i = 0; i < ATable.DefaultView.Count; i++)
             {
                 lUpdateParms.Clear();
-                DataRow lRow = ATable.Rows[i];
+                DataRow lRow = ATable.DefaultView[i].Row;
 
                 lSyncID = ExConvert.ToInt64(lRow[lSource]);
 
