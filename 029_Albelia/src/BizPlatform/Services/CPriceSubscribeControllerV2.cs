@@ -1201,6 +1201,7 @@ namespace Albelia.BizPlatform.Services
                 }
                 else
                 {
+                    if ((lKeys.Length > 0) && (lKeys[lKeys.Length - 1] == ',')) lKeys.Length--;
                     lSql = string.Format("update {0} set {1} where {2} = ? ", ATable.TableName, lKeys.ToString(), "m_sync_id");
                     // The where-clause parameter goes last because its marker comes after every
                     // marker in the set list.
