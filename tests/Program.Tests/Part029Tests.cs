@@ -543,5 +543,27 @@ namespace Program.Tests
 			Assert.Equal("", Svc<IQuotePriceBillService>().CreateQuotePriceBill("none", "none", ref m_Sys));
 			Assert.Empty(Column(Svc<IDesignBillColligateQueryService>().Query(Params("design_bill", "none").GetDataPacker(), ref m_Sys), "m_name"));
 		}
+
+		[Fact]
+		public void SubscribedPrices_UpdateARowWhoseLastColumnIsAPriceGrade_AndARestoreWritesTheGrades()
+		{
+			AccessDataAccess client;
+			CPriceSubscribeControllerV3 subscriber = Local<CPriceSubscribeControllerV3>("pricesync", out client);
+			long affected;
+			// the local table as the schema sync leaves it: its sync key and row version added
+			client.Execute("alter table T_Price_ComponentPrice add column m_sync_id bigint", out affected);
+			client.Execute("alter table T_Price_ComponentPrice add column m_row_version bigint", out affected);
+			client.Execute("insert into T_Price_ComponentPrice (m_sync_id, m_brand_id, m_name, m_row_version, m_pricegrade_1) values (7, 'PS', 'Door', 1, 5)", out affected);
+			byte[] page = Table("T_Price_ComponentPrice", "m_sync_id,m_brand_id,m_name,m_row_version,m_pricegrade_1", Row(7L, "PS", "Drawer", 2L, 9.0)).Vdata;
+			byte[] request = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_Price_ComponentPrice")).Vdata;
+			byte[] sys = null;
+			subscriber.ExecCommit(Params("BrandID", "PS").GetDataPacker(), page, ref request, ref sys);
+			Assert.Equal(new[] { "Drawer" }, Rows(client, "select m_name from T_Price_ComponentPrice where m_sync_id = 7", "m_name"));
+			// a price restore: a grade followed by another column
+			byte[] prices = Table("T_Price_ComponentPrice", "m_sync_id,m_pricegrade_1,m_name", Row(7L, 9.0, "Drawer")).Vdata;
+			Assert.True(subscriber.RevertBrandPrice(prices, ref sys));
+			Assert.Equal(new[] { "9" }, Rows(client, "select m_pricegrade_1 from T_Price_ComponentPrice where m_sync_id = 7", "m_pricegrade_1"));
+			client.Dispose();
+		}
 	}
 }
