@@ -277,6 +277,7 @@ namespace quaveTia.Common
             }
             catch(Exception Ex)
             {
+                Result = false;
                 ErrorTransact(Ex,ref AErrorObj);
             }
 
@@ -337,6 +338,7 @@ namespace quaveTia.Common
             }
             catch(Exception Ex)
             {
+                Result = false;
                 ErrorTransact(Ex,ref AErrorObj);
             }
 
