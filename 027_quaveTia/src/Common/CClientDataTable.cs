@@ -573,7 +573,7 @@ namespace quaveTia.Common
         /// <returns>the index position value of the row in the RowCollection</returns>
         public int Index(object[] AKeys)
         {
-            int nResult = 0;
+            int nResult = -1;
             CClientDataRow row = (CClientDataRow)Find(AKeys);
             if (row != null)
             {
