@@ -235,7 +235,6 @@ namespace quaveTia.Common.Net
             CNetServer FNetServer = new CNetServer(m_CmdInterpreter, m_HelperContainer);
             FNetServer.OnClientConnected += Async_ClientConnected;
             FNetServer.OnServerReceiveMessage += AReceiveMessage;
-            OnServerRegisterCompleted += Async_ServerRegisterCompleted;
 
 
             FNetServer.LocalHostName = Dns.GetHostName();
@@ -279,10 +278,12 @@ namespace quaveTia.Common.Net
             // itself.
             FNetServer.Listener.BeginAccept(FServerConnect_Asyncallback, FNetServer);
 
-            // Fires synchronously before this method returns, and calls handlers added by every
-            // earlier server registration too.
+            // Fires synchronously before this method returns; the given handler is called for
+            // this server only.
             if (OnServerRegisterCompleted != null)
                 OnServerRegisterCompleted(FNetServer);
+            if (Async_ServerRegisterCompleted != null)
+                Async_ServerRegisterCompleted(FNetServer);
 
             return FNetServer;
         }
