@@ -88,11 +88,14 @@ namespace quaveTia.Common.Net
             bool retn = false;
             try
             {
-                IAsyncResult result = OnReceiveMessage.BeginInvoke(this, ANetMessage, null, null);
-                result.AsyncWaitHandle.WaitOne(1000, false);
-                if (result.IsCompleted)
+                foreach (ServerReceiveMessageCallBack handler in OnReceiveMessage.GetInvocationList())
                 {
-                    OnReceiveMessage.EndInvoke(result);
+                    IAsyncResult result = handler.BeginInvoke(this, ANetMessage, null, null);
+                    result.AsyncWaitHandle.WaitOne(1000, false);
+                    if (result.IsCompleted)
+                    {
+                        handler.EndInvoke(result);
+                    }
                 }
                 retn = true;
             }
