@@ -627,5 +627,28 @@ namespace Program.Tests
 				Assert.IsType<COnlineUserDBManager>(service.GetServiceObject(typeof(IOnlineUserService)));
 			});
 		}
+
+		[Fact]
+		public void Select_WithAParameterWhoseNameBeginsAnother_BindsBoth()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				long affected;
+				data.Execute("create table T_Prefix027 (m_rid integer, m_name varchar(20)); insert into T_Prefix027 values (1, 'one'); insert into T_Prefix027 values (2, 'two'); insert into T_Prefix027 values (3, 'three')", out affected);
+				COnlineUserDBManager service = new COnlineUserDBManager();
+				service.InitService(user, sysRole, data);
+				IDataParameterList keys = new CDataParameterList();
+				keys.Add(new CExDataParameter { DbTypeName = typeof(long).Name, ParameterName = "rid", Value = 1L });
+				keys.Add(new CExDataParameter { DbTypeName = typeof(long).Name, ParameterName = "rid2", Value = 2L });
+				byte[] sysData = null;
+				ExDataTable read = ExDataTable.SetData(service.Select("select m_name from T_Prefix027 where (m_rid = :rid) or m_rid = :rid2 order by m_rid", keys, ref sysData));
+				Assert.Equal(new[] { "one", "two" }, read.Rows.Cast<DataRow>().Select(r => (string)r["m_name"]).ToArray());
+			}
+			File.Delete(file);
+		}
 	}
 }
