@@ -650,5 +650,12 @@ namespace Program.Tests
 			}
 			File.Delete(file);
 		}
+
+		[Fact]
+		public void BatchCommitChild_SaveWithoutCommitData_Succeeds()
+		{
+			IErrorMsg error = new CErrorMsg();
+			Assert.True(new Part027BatchChild().BatchSave(ref error));
+		}
 	}
 }
