@@ -657,5 +657,18 @@ namespace Program.Tests
 			IErrorMsg error = new CErrorMsg();
 			Assert.True(new Part027BatchChild().BatchSave(ref error));
 		}
+
+		[Fact]
+		public void ClientDataTable_DeletedRow_IsReturnedByGetChanges()
+		{
+			DataTable source = new DataTable("T_Item");
+			source.Columns.Add("m_id", typeof(int));
+			source.Rows.Add(1);
+			source.Rows.Add(2);
+			CClientDataTable table = new CClientDataTable(source);
+			table.SetPrimaryKey("m_id");
+			table.Find(2).Delete();
+			Assert.Equal(2, table.GetChanges((int)DataRowState.Deleted).GetRow(0).GetValue("m_id"));
+		}
 	}
 }
