@@ -670,5 +670,19 @@ namespace Program.Tests
 			table.Find(2).Delete();
 			Assert.Equal(2, table.GetChanges((int)DataRowState.Deleted).GetRow(0).GetValue("m_id"));
 		}
+
+		[Fact]
+		public void ThreadPool_OfOneThread_RunsAnotherWorkItemAfterTheFirstEnds()
+		{
+			CExThreadPool.SetMaxThreads(1, 0);
+			ManualResetEvent firstRan = new ManualResetEvent(false);
+			Thread first = null;
+			Assert.True(CExThreadPool.QueueUserWorkItem(AState => { first = Thread.CurrentThread; firstRan.Set(); }));
+			Assert.True(firstRan.WaitOne(5000));
+			first.Join();
+			ManualResetEvent secondRan = new ManualResetEvent(false);
+			Assert.True(CExThreadPool.QueueUserWorkItem(AState => secondRan.Set()));
+			Assert.True(secondRan.WaitOne(5000));
+		}
 	}
 }
