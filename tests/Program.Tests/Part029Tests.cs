@@ -233,6 +233,15 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void CalculatedPriceSorts_WithTwoCalculatedPrices_AreListedOnce_ForTheirBrandOnly()
+		{
+			m_Server.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('CC', 'C1', '', '01', 'Doors')");
+			m_Server.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('CX', 'C1', '', '01', 'Shelves')");
+			m_Server.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_sort_id, m_component_code, m_is_calculate_price) values ('CC', 'C1', 'P1', 1), ('CC', 'C1', 'P2', 1), ('CX', 'C1', 'P1', 1)");
+			Assert.Equal(new[] { "Doors" }, Column(Svc<IComponentSortQueryService>().LoadByCalculatePrice("CC", ref m_Sys), "m_caption"));
+		}
+
+		[Fact]
 		public void BrandInfos_AreSavedForTheirAccount_AndTheLocalTwinAnswersTheBrandInfoServices()
 		{
 			byte[] data = Table("T_BrandInfo", "m_rid,m_account_code,m_brand_id,m_brand_name,m_display_detail,m_is_owner,m_is_custom,m_is_calculatebylocal",
