@@ -242,6 +242,13 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void StatSorts_AreLoadedForTheirBrandOnly()
+		{
+			m_Server.Execute("insert into T_StatSort (m_brand_id, m_statsort_id, m_code, m_name) values ('SB1', '91', 'S1', 'Boards'), ('SB2', '92', 'S1', 'Hinges')");
+			Assert.Equal(new[] { "Boards" }, Column(Svc<IStatSortQueryService>().Load("SB1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void BrandInfos_AreSavedForTheirAccount_AndTheLocalTwinAnswersTheBrandInfoServices()
 		{
 			byte[] data = Table("T_BrandInfo", "m_rid,m_account_code,m_brand_id,m_brand_name,m_display_detail,m_is_owner,m_is_custom,m_is_calculatebylocal",
