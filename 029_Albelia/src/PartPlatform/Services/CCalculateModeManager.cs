@@ -502,16 +502,17 @@ namespace Albelia.PartPlatform.Services
 						// skipped when empty. Adds, edits and deletes run in that order, and each
 						// one commits or cancels in its own transaction, so a later group failing
 						// does not undo an earlier one.
+						Success = true;
 						DataTable tmpAddData = strClientDataTable.GetChanges(DataRowState.Added);
 						if (tmpAddData != null)
 						{
-							AddToDB(tmpAddData, out ANewIDTable, ref AErrorObj);
+							Success = AddToDB(tmpAddData, out ANewIDTable, ref AErrorObj);
 						}
 
 						tmpModifiedData = strClientDataTable.GetChanges(DataRowState.Modified);
 						if (tmpModifiedData != null)
 						{
-							SaveToDB(tmpModifiedData, ref AErrorObj);
+							Success = SaveToDB(tmpModifiedData, ref AErrorObj) && Success;
 						}
 
 						//删除数据
@@ -519,9 +520,8 @@ namespace Albelia.PartPlatform.Services
 
 						if (tmpDeleteData != null)
 						{
-							BatchRemoveFromDB(tmpDeleteData, ref AErrorObj);
+							Success = BatchRemoveFromDB(tmpDeleteData, ref AErrorObj) && Success;
 						}
-						Success = true;
 					}
 				}
 				else
@@ -537,7 +537,7 @@ namespace Albelia.PartPlatform.Services
 			// The caller gets the old-to-new id mapping only when the add step produced it.
 			// Otherwise AData comes back null, including when the table held only edits or
 			// deletes.
-			if (Success && ANewIDTable != null)
+			if (ANewIDTable != null)
 			{
 				AData = ANewIDTable.Vdata;
 			}
