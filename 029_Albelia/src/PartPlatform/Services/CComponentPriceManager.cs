@@ -42,8 +42,7 @@ namespace Albelia.PartPlatform.Services
             // Runs three steps in a fixed order: add new rows, update modified rows, then
             // soft-delete deleted rows. Each step opens and commits its own transaction, so a
             // failure in a later step does not undo an earlier step that has already committed.
-            // The method returns true whenever the parameter check passes. The outcome of each
-            // step is reported only through AErrorObj.
+            // The method returns true only when every step that ran succeeded.
             bool result = false;
 
             ExDataTable lNewIDTable = null;
@@ -63,7 +62,7 @@ namespace Albelia.PartPlatform.Services
                     DataTable lAddTable = lTable.GetChanges(DataRowState.Added);
                     if (lAddTable != null)
                     {
-                        this.BatchAddToDB(lAddTable, out lNewIDTable, ref AErrorObj);
+                        result = this.BatchAddToDB(lAddTable, out lNewIDTable, ref AErrorObj);
                         if (lNewIDTable != null)
                         {
                             // On return, AData no longer holds the input table. It holds the map
@@ -79,18 +78,20 @@ namespace Albelia.PartPlatform.Services
                     else
                     {
                         AData = null;
+                        result = true;
                     }
 
-                    this.BatchSaveToDB(lTable, ref AErrorObj);
+                    if (lTable.GetChanges(DataRowState.Modified) != null)
+                    {
+                        result = this.BatchSaveToDB(lTable, ref AErrorObj) && result;
+                    }
 
                     DataTable lDeleteTable = lTable.GetChanges(DataRowState.Deleted);
 
                     if (lDeleteTable != null)
                     {
-                        this.BatchDeleteFromDB(lDeleteTable, ref AErrorObj);
+                        result = this.BatchDeleteFromDB(lDeleteTable, ref AErrorObj) && result;
                     }
-
-                    result = true;
                 }
             }
 
