@@ -522,10 +522,10 @@ namespace quaveTia.Common
                     //检查是否获取数据库用户密码
                     else if (condition.Contains(DBConnectionStringKey.PswKey))
                     {
-                        string[] keys = CCommonOperation.CustomSplit(condition, "=");
-                        if (keys.Length > 0)
+                        int lEqualIndex = condition.IndexOf('=');
+                        if (lEqualIndex >= 0)
                         {
-                            lRetValue.PassWord = keys[1];
+                            lRetValue.PassWord = condition.Substring(lEqualIndex + 1);
                         }
                     }
                     //检查是否是获取数据库文件路径
