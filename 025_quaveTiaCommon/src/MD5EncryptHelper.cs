@@ -22,7 +22,7 @@ namespace quaveTia.Common
 			
 			byte[] buffer = System.Text.Encoding.Unicode.GetBytes(str);
 			byte[] newBuffer = md5.ComputeHash(buffer,0,buffer.Length);
-			return Encoding.ASCII.GetString(newBuffer);
+			return BitConverter.ToString(newBuffer).Replace("-", "");
 		}
 		public string GetMD5FromFile(string filePath)
 		{
