@@ -112,7 +112,7 @@ namespace quaveTia.Common
         public static Decimal ToDecimal(object AValue)
         {
             Decimal AReValue = 0;
-            if (!Convert.IsDBNull(AValue))
+            if (AValue != null && !Convert.IsDBNull(AValue))
             {
                 string ANewValue = AValue.ToString();
                 // Text that does not parse, such as "abc" or "", gives 0.
@@ -132,7 +132,7 @@ namespace quaveTia.Common
         public static Int16 ToInt16(object AValue)
         {
             Int16 AReValue = 0;
-            if (!Convert.IsDBNull(AValue))
+            if (AValue != null && !Convert.IsDBNull(AValue))
             {
                 // Out-of-range or fractional text such as "40000" or "1.5" fails to parse and
                 // gives 0 without throwing.
@@ -151,7 +151,7 @@ namespace quaveTia.Common
         public static Int32 ToInt32(object AValue)
         {
             Int32 AReValue = 0;
-            if (!Convert.IsDBNull(AValue))
+            if (AValue != null && !Convert.IsDBNull(AValue))
             {
                 Int32.TryParse(AValue.ToString(), out AReValue);
             }
@@ -169,7 +169,7 @@ namespace quaveTia.Common
         public static Int64 ToInt64(this object AValue)
         {
             Int64 AReValue = 0;
-            if (!Convert.IsDBNull(AValue))
+            if (AValue != null && !Convert.IsDBNull(AValue))
             {
                 Int64.TryParse(AValue.ToString(), out AReValue);
             }
@@ -187,7 +187,7 @@ namespace quaveTia.Common
         public static bool ToBoolean(object AValue)
         {
             bool AReValue = false;
-            if (!Convert.IsDBNull(AValue))
+            if (AValue != null && !Convert.IsDBNull(AValue))
             {
                 // Only "true" or "false" text, in any case, parses; "1" or "yes" gives false.
                 bool.TryParse(AValue.ToString(), out AReValue);
@@ -223,7 +223,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         public static Byte ToByte(object AValue)
         {
-            if (Convert.IsDBNull(AValue))
+            if (AValue == null || Convert.IsDBNull(AValue))
             {
                 return 0;
             }
