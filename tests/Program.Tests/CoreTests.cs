@@ -100,6 +100,12 @@ namespace Program.Tests
             Assert.False(CRpnExpression.IsRight("2+*3"));
         }
         [Fact]
+        public void PriceUnitExpressionOfOneNumber()
+        {
+            Assert.Equal(5.0, CRpnExpression.GetValue("5"));
+            Assert.Equal(12.5m, CRpnExpression.GetValueByMoney("12.5"));
+        }
+        [Fact]
         public void ConfigWrittenAndReadBack()
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
