@@ -147,5 +147,13 @@ namespace Program.Tests
             sql.MaxPoolSize = 5;
             Assert.Contains("MaxPoolSize=5", sql.CreateConnectionString());
         }
+
+        [Fact]
+        public void DBInfoKeepsPasswordWithEqualsSign()
+        {
+            CDBInfo info = CDBInfo.CreateInstance("Provider=SQLOLEDB.1;Data Source=srv;Initial Catalog=Sales;User ID=u;Password=a=b");
+            Assert.Equal("a=b", info.PassWord);
+            Assert.Contains("Password=a=b", info.ConnectionString);
+        }
     }
 }
