@@ -766,6 +766,9 @@ namespace quaveTia.Common.Data {
             if (this.Rows.Count > 0) {
                 xmlWr.WriteStartElement("Root");
                 for (int i = 0; i < this.Rows.Count; i++) {
+                    if (this.Rows[i].RowState == DataRowState.Deleted) {
+                        continue;
+                    }
                     xmlWr.WriteStartElement("DataRow");
                     DataRow drTemp = this.Rows[i];
                     for (int j = 0; j < this.Columns.Count; j++) {
