@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Xunit;
@@ -292,6 +293,22 @@ namespace Program.Tests
                 Assert.Equal(9L, Convert.ToInt64(rows.Rows[0]["m_qty"]));
                 Assert.Equal("door", rows.Rows[1]["m_name"]);
             }
+        }
+
+        [Fact]
+        public void PackedTable_WithColumnsAfterItsObjectColumn_ComesBackWhole()
+        {
+            // A client table gets m_object at its first new row; columns may be added after it.
+            ExDataTable table = new ExDataTable("T_Item");
+            table.Columns.Add("m_rid", typeof(int));
+            table.Columns.Add("m_object", typeof(object));
+            table.Columns.Add("m_name", typeof(string));
+            table.Rows.Add(1, new object(), "board");
+
+            ExDataTable read = ExDataTable.SetData(table.Vdata);
+            Assert.Equal(2, read.Columns.Count);
+            Assert.Equal(1, read.Rows[0]["m_rid"]);
+            Assert.Equal("board", read.Rows[0]["m_name"]);
         }
     }
 }
