@@ -310,5 +310,24 @@ namespace Program.Tests
             Assert.Equal(1, read.Rows[0]["m_rid"]);
             Assert.Equal("board", read.Rows[0]["m_name"]);
         }
+
+        [Fact]
+        public void PackedDataSet_WithAPlainTableAfterAnExDataTable_KeepsBoth()
+        {
+            ExDataSet set = new ExDataSet();
+            ExDataTable items = new ExDataTable("T_Item");
+            items.Columns.Add("m_name", typeof(string));
+            items.Rows.Add("board");
+            DataTable notes = new DataTable("T_Note");
+            notes.Columns.Add("m_text", typeof(string));
+            notes.Rows.Add("thin");
+            set.Tables.Add(items);
+            set.Tables.Add(notes);
+
+            ExDataSet read = ExDataSet.SetData(set.Vdata);
+            Assert.Equal("board", read.Tables["T_Item"].Rows[0]["m_name"]);
+            Assert.Equal("thin", read.Tables["T_Note"].Rows[0]["m_text"]);
+            Assert.Equal("board", items.Rows[0]["m_name"]);
+        }
     }
 }
