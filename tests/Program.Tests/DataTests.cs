@@ -329,5 +329,21 @@ namespace Program.Tests
             Assert.Equal("thin", read.Tables["T_Note"].Rows[0]["m_text"]);
             Assert.Equal("board", items.Rows[0]["m_name"]);
         }
+
+        [Fact]
+        public void SelectedRows_EditedOnce_AreTheOnlyChange()
+        {
+            using (SQLDataAccess svc = OpenSql())
+            {
+                svc.Insert("T_Item", Fields(svc, "m_name", "board", "m_qty", 3));
+                svc.Insert("T_Item", Fields(svc, "m_name", "door", "m_qty", 5));
+                ExDataTable selected;
+                svc.Select("T_Item", "*", "", out selected, null);
+                selected.Rows[0]["m_qty"] = 9;
+
+                ExDataTable changes = selected.GetChanges(EditState.ds_AllChanged);
+                Assert.Equal(DataRowState.Modified, Assert.Single(changes.Rows.Cast<DataRow>()).RowState);
+            }
+        }
     }
 }
