@@ -345,5 +345,31 @@ namespace Program.Tests
                 Assert.Equal(DataRowState.Modified, Assert.Single(changes.Rows.Cast<DataRow>()).RowState);
             }
         }
+
+        [Fact]
+        public void DataSetXml_WithAnEmptyTableAndADeletedRow_IsReadBackIntoItsTables()
+        {
+            Func<ExDataSet> newSet = () =>
+            {
+                ExDataSet made = new ExDataSet();
+                foreach (string name in new[] { "T_Empty", "T_Item" })
+                {
+                    ExDataTable table = new ExDataTable(name);
+                    table.Columns.Add("m_name", typeof(string));
+                    made.Tables.Add(table);
+                }
+                return made;
+            };
+            ExDataSet set = newSet();
+            set.Tables["T_Item"].Rows.Add("board");
+            set.Tables["T_Item"].Rows.Add("door");
+            set.AcceptChanges();
+            set.Tables["T_Item"].Rows[1].Delete();
+
+            ExDataSet read = newSet();
+            Assert.True(read.LoadXmlData(set.ExDataConvertToXml()));
+            Assert.Empty(read.Tables["T_Empty"].Rows);
+            Assert.Equal("board", Assert.Single(read.Tables["T_Item"].Rows.Cast<DataRow>())["m_name"]);
+        }
     }
 }
