@@ -371,5 +371,33 @@ namespace Program.Tests
             Assert.Empty(read.Tables["T_Empty"].Rows);
             Assert.Equal("board", Assert.Single(read.Tables["T_Item"].Rows.Cast<DataRow>())["m_name"]);
         }
+
+        [Fact]
+        public void SyncData_InsertsNewRows_AndUpdatesOnlyTheSyncedRow()
+        {
+            using (SQLDataAccess source = OpenSql())
+            using (SQLDataAccess target = OpenSql("Synced"))
+            {
+                source.Insert("T_Item", Fields(source, "m_name", "board", "m_qty", 3));
+                source.Insert("T_Item", Fields(source, "m_name", "door", "m_qty", 5));
+                Func<ExDataTable> sent = () =>
+                {
+                    ExDataTable schema, rows;
+                    source.GetSpecifyTableSchemaInfo("T_Item", out schema);
+                    source.Select("T_Item", "*", "", out rows, null);
+                    rows.AddProperty("SchemaInfo", schema.Vdata);
+                    return rows;
+                };
+                Assert.True(target.SyncData(sent()));
+                source.Update("T_Item", "m_name = ?", Fields(source, "m_qty", 7), Fields(source, "p", "door"));
+                Assert.True(target.SyncData(sent()));
+
+                DataTable synced;
+                target.Select("T_Item", "m_sync_id, m_name, m_qty", "", out synced, null);
+                Assert.Equal(2, synced.Rows.Count);
+                Assert.Equal(3L, Convert.ToInt64(synced.Select("m_sync_id = 1")[0]["m_qty"]));
+                Assert.Equal(7L, Convert.ToInt64(synced.Select("m_sync_id = 2")[0]["m_qty"]));
+            }
+        }
     }
 }
