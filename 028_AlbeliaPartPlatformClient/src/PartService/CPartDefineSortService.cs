@@ -50,9 +50,10 @@ namespace Albelia.PartPlatform.Client.PartService
             if (m_Svc == null)
             {
                 // m_BrandID and m_DataSvc are read once, here; later changes to them do not reach
-                // the cached service. A null from GetServiceObject throws on InitService.
+                // the cached service. A null from GetServiceObject is returned to the caller.
                 m_Svc = (IPartDefineSortService)GetServiceObject(typeof(IPartDefineSortService));
-                m_Svc.InitService(null, m_BrandID, m_DataSvc);
+                if (m_Svc != null)
+                    m_Svc.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_Svc;
         }
