@@ -45,9 +45,10 @@ namespace Albelia.PartPlatform.Client.PartService
             if (m_MaterialColorSortService == null)
             {
                 // The brand and data service current at first use are fixed into the service. A
-                // null from GetServiceObject throws on InitService.
+                // null from GetServiceObject is returned to the caller.
                 m_MaterialColorSortService = (IMaterialColorSortService)GetServiceObject(typeof(IMaterialColorSortService));           
-                m_MaterialColorSortService.InitService(null, m_BrandID, m_DataSvc);
+                if (m_MaterialColorSortService != null)
+                    m_MaterialColorSortService.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_MaterialColorSortService;
         }
@@ -216,7 +217,8 @@ namespace Albelia.PartPlatform.Client.PartService
             if (m_MaterialColorService == null)
             {
                 m_MaterialColorService = (IMaterialColorService)GetServiceObject(typeof(IMaterialColorService));               
-                m_MaterialColorService.InitService(null, m_BrandID, m_DataSvc);
+                if (m_MaterialColorService != null)
+                    m_MaterialColorService.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_MaterialColorService;
         }
@@ -316,7 +318,8 @@ namespace Albelia.PartPlatform.Client.PartService
             if (m_MaterialService == null)
             {
                 m_MaterialService = (IMaterialService)GetServiceObject(typeof(IMaterialService));
-                m_MaterialService.InitService(null, m_BrandID, m_DataSvc);
+                if (m_MaterialService != null)
+                    m_MaterialService.InitService(null, m_BrandID, m_DataSvc);
             }
             return m_MaterialService;
         }
