@@ -35,9 +35,9 @@ namespace Albelia.PartPlatform.Client.PartService
                 else
                 {
                     m_ProductCatalogService = (IProductCatalogServiceV2)this.GetServiceObject(typeof(IProductCatalogServiceV2));
-                    // If GetServiceObject returns null, this call throws. On this path the caller
-                    // gets an exception, not false or null.
-                    m_ProductCatalogService.InitService(null, m_BrandID, m_DataSvc);
+                    // If GetServiceObject returns null, the caller gets null.
+                    if (m_ProductCatalogService != null)
+                        m_ProductCatalogService.InitService(null, m_BrandID, m_DataSvc);
                 }
             }
             return m_ProductCatalogService;
@@ -64,7 +64,8 @@ namespace Albelia.PartPlatform.Client.PartService
                 }
                 // Every branch ends here, so each search service receives null, m_BrandID and
                 // m_DataSvc.
-                m_SearchEngineService.InitService(null,m_BrandID, m_DataSvc);
+                if (m_SearchEngineService != null)
+                    m_SearchEngineService.InitService(null,m_BrandID, m_DataSvc);
             }
             return m_SearchEngineService;
         }
