@@ -64,7 +64,7 @@ namespace Albelia.PartPlatform.Client.PartService
                     m_BrandManagerSvc = (IBrandManagerService) GetServiceObject(typeof (IBrandManagerService));
                 }
 
-                if (AppRole.AppType != EAppType.WebClient) {
+                if (m_BrandManagerSvc != null && AppRole.AppType != EAppType.WebClient) {
                     var remoteObj = GetRemoteObjectConfig(typeof (IBrandDataService));
                     var dataObjSvc = GetDataSvc(BrandID, m_SysConfigRole, remoteObj, ref m_ErrorObj);
                     // When GetDataSvc returns null the service keeps whatever data service it was
