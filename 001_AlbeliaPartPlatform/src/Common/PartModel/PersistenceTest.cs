@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 namespace Albelia.PartPlatform.Common.PartModel
@@ -389,9 +390,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 dValue = dDefaultValue;
                 return true;
             }
-            // double.Parse uses the current culture, so the value reads back only under the
-            // culture it was written in.
-            dValue = double.Parse(strValue);
+            dValue = double.Parse(strValue, CultureInfo.InvariantCulture);
             return true;
         }
         private bool ReadData(string strName, ref string strValue, string strDefaultValue)
@@ -446,7 +445,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         private bool WrietData(string strName, double dValue)
         {
             HaveAttritube(strName);
-            GetCurrentElement().SetAttribute(strName, dValue.ToString());
+            GetCurrentElement().SetAttribute(strName, dValue.ToString("R", CultureInfo.InvariantCulture));
             return true;
         }
         private bool WrietData(string strName, string strValue)
