@@ -2,6 +2,7 @@ namespace Albelia.PartPlatform.Client.Stream
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Xml;
     using Albelia.PartPlatform.Common.PartModel;
 
@@ -186,7 +187,7 @@ namespace Albelia.PartPlatform.Client.Stream
             }
             else
             {
-                dValue = double.Parse(strValue);
+                dValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                 return true;
             }
         }
@@ -321,7 +322,7 @@ namespace Albelia.PartPlatform.Client.Stream
         {
             strName = GetName(strName);
             HaveAttritube(strName);
-            GetCurrentElement().SetAttribute(strName, dValue.ToString());
+            GetCurrentElement().SetAttribute(strName, dValue.ToString("R", CultureInfo.InvariantCulture));
             return true;
         }
 
