@@ -1280,5 +1280,26 @@ public class Rectangle : IPartShapePlugin
 			Assert.Null(show.Platform.Brands.Open("B9"));
 			Assert.Empty(show.Dialogs.Shown);
 		}
+
+		#region issue 44, h-028b
+
+		[Fact]
+		public void PartDefineSorts_AddedUnderAParent_AreReadBackInTheirPlaces()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPartDefineSortNode doors = client.Open("B1").PartDefineSortTree.Add("01", "Doors", null);
+			IPartDefineSortNode a = doors.AddChild("0101", "A", -1);
+			doors.AddChild("0102", "B", -1);
+			doors.AddChild("0103", "C", -1);
+			Assert.True(a.MoveDown());
+
+			IPartDefineSort read = new CPartPlatform(client.User).Brands.Open("B1").PartDefineSortTree;
+			Assert.True(read.Load(null));
+			Assert.True(read.RootItems(0).LoadChildren());
+			Assert.Equal(new[] { "B", "A", "C" }, Enumerable.Range(0, read.RootItems(0).ChildCount).Select(i => read.RootItems(0).Children(i).Caption).ToArray());
+		}
+
+		#endregion
 	}
 }
