@@ -1300,6 +1300,24 @@ public class Rectangle : IPartShapePlugin
 			Assert.Equal(new[] { "B", "A", "C" }, Enumerable.Range(0, read.RootItems(0).ChildCount).Select(i => read.RootItems(0).Children(i).Caption).ToArray());
 		}
 
+		[Fact]
+		public void PartDefineSortTree_IsWalkedThroughEveryNode()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPartDefineSort sorts = client.Open("B1").PartDefineSortTree;
+			IPartDefineSortNode doors = sorts.Add("01", "Doors", null);
+			sorts.Add("02", "Shelves", null);
+			doors.AddChild("0101", "Glass", -1).AddChild("010101", "Clear", -1);
+
+			List<string> walked = new List<string>();
+			foreach (IPartDefineSortNode node in (System.Collections.IEnumerable)sorts)
+			{
+				walked.Add(node.Caption);
+			}
+			Assert.Equal(new[] { "Doors", "Glass", "Clear", "Shelves" }, walked.ToArray());
+		}
+
 		#endregion
 	}
 }
