@@ -1318,6 +1318,16 @@ public class Rectangle : IPartShapePlugin
 			Assert.Equal(new[] { "Doors", "Glass", "Clear", "Shelves" }, walked.ToArray());
 		}
 
+		[Fact]
+		public void PropEditors_AddedBeforeTheListIsRead_AreListedOnce()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPropEditorManager editors = new CPartPlatform(client.User).Brands.Open("B1").PropEditors;
+			Assert.NotNull(editors.Add("FINISH"));
+			Assert.Equal(1, editors.Count);
+		}
+
 		#endregion
 	}
 }
