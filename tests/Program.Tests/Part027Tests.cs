@@ -281,6 +281,27 @@ namespace Program.Tests
 			Assert.True(new CUnVerifyPassprotService().VerifyPassport(ref none, out errorData));
 		}
 
+		[Fact]
+		public void Passport_FreedOnOneThread_LeavesTheOtherThreadsOfTheMachineValid()
+		{
+			ExDataTable login = new ExDataTable("T_Login");
+			foreach (string name in new string[] { "m_app_id", "m_server_ip", "m_process_id", "m_machineid" })
+			{
+				login.Columns.Add(name, typeof(string));
+			}
+			login.Columns.Add("m_domainid", typeof(int));
+			login.Columns.Add("m_threadid", typeof(int));
+			login.Rows.Add("app027f", "127.0.0.1", "p2", "m2", 1, 7);
+			login.Rows.Add("app027f", "127.0.0.1", "p2", "m2", 1, 8);
+			IErrorMsg error = new CErrorMsg();
+			byte[] first = CServerPassPortManager.GenericPassport("A027F", "U027", login, ref error);
+			login.Rows.RemoveAt(0);
+			byte[] second = CServerPassPortManager.GenericPassport("A027F", "U027", login, ref error);
+			CServerPassPortManager.FreePassport(CUserPassport.GetPassport(first));
+			byte[] errorData;
+			Assert.True(CServerPassPortManager.VerifyPassport(ref second, out errorData));
+		}
+
 		private static IAppRole RegisterServer(Type AType, out IUserInfo AUser, out ISysConfigRole ASysRole)
 		{
 			IAppRole role = CServerCommonUnit.GetAppRole(AType);
