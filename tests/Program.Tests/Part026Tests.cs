@@ -379,6 +379,22 @@ namespace Program.Tests
 			});
 		}
 
+		[Fact]
+		public void Customers_Removed_AreGoneAtTheServerAndFromTheList()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				ICustomerManager customers = new Part026Client(port, ELocalUserKind.Organ).Start().CustomerManager;
+				ICustomer smith = customers.Create();
+				smith.Code = "C01";
+				smith.Name = "Smith";
+				Assert.True(customers.Add(smith));
+				Assert.True(customers.Remove(smith));
+				Assert.Equal(0, Rows(server, "select * from T_Customer").Rows.Count);
+				Assert.Equal(0, customers.Customers().Count);
+			});
+		}
+
 		private static IDataParameterList Keys(string AName, object AValue)
 		{
 			IDataParameterList keys = new CDataParameterList();
