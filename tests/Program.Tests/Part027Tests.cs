@@ -302,6 +302,25 @@ namespace Program.Tests
 			Assert.True(CServerPassPortManager.VerifyPassport(ref second, out errorData));
 		}
 
+		[Fact]
+		public void PublishTableList_IsGivenAgainByTheSamePublisher()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				CDataPublishManager publisher = new CDataPublishManager();
+				publisher.InitService(sysRole, data);
+				byte[] first = publisher.GetTableList("T_Price_PublishTable");
+				byte[] second = publisher.GetTableList("T_Price_PublishTable");
+				Assert.NotNull(second);
+				Assert.Equal(ExDataTable.SetData(first).Rows.Count, ExDataTable.SetData(second).Rows.Count);
+			}
+			File.Delete(file);
+		}
+
 		private static IAppRole RegisterServer(Type AType, out IUserInfo AUser, out ISysConfigRole ASysRole)
 		{
 			IAppRole role = CServerCommonUnit.GetAppRole(AType);
