@@ -264,7 +264,7 @@ namespace Albelia.BizPlatform.Client.Services
                   // For an enterprise user, an organ_code parameter is appended to the caller's
                   // AParams itself. Reusing the same list for a second query adds it again.
                   IUserInfo user = FindLocalUserInfo() ;
-                  if( user.LocalUserKind == ELocalUserKind.ELUK_ENTERPRISE )
+                  if( user != null && user.LocalUserKind == ELocalUserKind.ELUK_ENTERPRISE )
                   {
                       IExDataParameter para = new CExDataParameter() ;
                       para.DbTypeName = typeof( string ).Name ;
