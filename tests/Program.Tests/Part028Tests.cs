@@ -1281,8 +1281,6 @@ public class Rectangle : IPartShapePlugin
 			Assert.Empty(show.Dialogs.Shown);
 		}
 
-		#region issue 44, h-028b
-
 		[Fact]
 		public void PartDefineSorts_AddedUnderAParent_AreReadBackInTheirPlaces()
 		{
@@ -1328,6 +1326,20 @@ public class Rectangle : IPartShapePlugin
 			Assert.Equal(1, editors.Count);
 		}
 
-		#endregion
+		[Fact]
+		public void TreeNode_MovedUpALevel_TakesAllItsFollowingSiblings_AndTheLastChildMovesUpToo()
+		{
+			BaseTree tree = new BaseTree();
+			Albelia.PartPlatform.Client.BaseTreeNode top = tree.Add(null, 0);
+			Albelia.PartPlatform.Client.BaseTreeNode first = top.AddChild();
+			top.AddChild();
+			top.AddChild();
+			Albelia.PartPlatform.Client.BaseTreeNode last = top.AddChild();
+			Assert.True(last.UpLevel());
+			Assert.Equal(2, tree.VirtualRoot.ChildCount);
+			Assert.True(first.UpLevel());
+			Assert.Equal(2, first.ChildCount);
+			Assert.Equal(0, top.ChildCount);
+		}
 	}
 }
