@@ -1341,5 +1341,24 @@ public class Rectangle : IPartShapePlugin
 			Assert.Equal(2, first.ChildCount);
 			Assert.Equal(0, top.ChildCount);
 		}
+
+		[Fact]
+		public void ProductShow_OpensASecondBrand_AfterTheFirst()
+		{
+			Part028Client client = null;
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B2', 'Pine', 'Pine')");
+				client = new Part028Client(port);
+				Download(port, client.Platform, client.User, "B1", "B2");
+			});
+			Part028Client show = new Part028Client(ServerStartTests.FreePort(), "ProductShow");
+			Directory.CreateDirectory(show.BrandDir);
+			File.Copy(Path.Combine(client.BrandDir, "B1.dat"), Path.Combine(show.BrandDir, "B1.dat"));
+			File.Copy(Path.Combine(client.BrandDir, "B2.dat"), Path.Combine(show.BrandDir, "B2.dat"));
+			Assert.Equal("Oak", show.Platform.Brands.Open("B1").Name);
+			Assert.Equal("Pine", show.Platform.Brands.Open("B2").Name);
+		}
 	}
 }
