@@ -1360,5 +1360,27 @@ public class Rectangle : IPartShapePlugin
 			Assert.Equal("Oak", show.Platform.Brands.Open("B1").Name);
 			Assert.Equal("Pine", show.Platform.Brands.Open("B2").Name);
 		}
+
+		[Fact]
+		public void ColourMaterials_AreAllLoaded_WhenOneOfThemWasReadBefore_AndASortIsRemoved()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IBrand brand = client.Open("B1");
+			IMaterialSortNode woods = brand.MaterialColorSortTree.Add("01", "Woods", null);
+			CMaterialColor oak = woods.CreateMaterialColor();
+			oak.Code = "W1";
+			oak.Name = "Oak";
+			Assert.True(woods.AddColor(oak));
+			Assert.NotNull(oak.AddMaterial("M1", 18));
+			Assert.NotNull(oak.AddMaterial("M2", 25));
+			Assert.True(brand.MaterialColorSortTree.Remove(brand.MaterialColorSortTree.Add("02", "Metals", null)));
+
+			IBrand again = new CPartPlatform(client.User).Brands.Open("B1");
+			Assert.NotNull(again.GetMaterialByCode("M1"));
+			IMaterialColor read = again.GetMaterialColorByCode("W1");
+			Assert.True(read.LoadMaterialList());
+			Assert.Equal(2, read.MaterialCount);
+		}
 	}
 }
