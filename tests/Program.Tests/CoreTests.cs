@@ -100,6 +100,12 @@ namespace Program.Tests
             Assert.False(CRpnExpression.IsRight("2+*3"));
         }
         [Fact]
+        public void PriceUnitExpressionOfOneNumber()
+        {
+            Assert.Equal(5.0, CRpnExpression.GetValue("5"));
+            Assert.Equal(12.5m, CRpnExpression.GetValueByMoney("12.5"));
+        }
+        [Fact]
         public void ConfigWrittenAndReadBack()
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
@@ -140,6 +146,14 @@ namespace Program.Tests
             Assert.DoesNotContain("MaxPoolSize", sql.CreateConnectionString());
             sql.MaxPoolSize = 5;
             Assert.Contains("MaxPoolSize=5", sql.CreateConnectionString());
+        }
+
+        [Fact]
+        public void DBInfoKeepsPasswordWithEqualsSign()
+        {
+            CDBInfo info = CDBInfo.CreateInstance("Provider=SQLOLEDB.1;Data Source=srv;Initial Catalog=Sales;User ID=u;Password=a=b");
+            Assert.Equal("a=b", info.PassWord);
+            Assert.Contains("Password=a=b", info.ConnectionString);
         }
     }
 }

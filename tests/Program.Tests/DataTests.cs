@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using quaveTia.Common;
 using quaveTia.Common.Data;
 using Xunit;
@@ -291,6 +292,111 @@ namespace Program.Tests
                 Assert.Equal(2, rows.Rows.Count);
                 Assert.Equal(9L, Convert.ToInt64(rows.Rows[0]["m_qty"]));
                 Assert.Equal("door", rows.Rows[1]["m_name"]);
+            }
+        }
+
+        [Fact]
+        public void PackedTable_WithColumnsAfterItsObjectColumn_ComesBackWhole()
+        {
+            // A client table gets m_object at its first new row; columns may be added after it.
+            ExDataTable table = new ExDataTable("T_Item");
+            table.Columns.Add("m_rid", typeof(int));
+            table.Columns.Add("m_object", typeof(object));
+            table.Columns.Add("m_name", typeof(string));
+            table.Rows.Add(1, new object(), "board");
+
+            ExDataTable read = ExDataTable.SetData(table.Vdata);
+            Assert.Equal(2, read.Columns.Count);
+            Assert.Equal(1, read.Rows[0]["m_rid"]);
+            Assert.Equal("board", read.Rows[0]["m_name"]);
+        }
+
+        [Fact]
+        public void PackedDataSet_WithAPlainTableAfterAnExDataTable_KeepsBoth()
+        {
+            ExDataSet set = new ExDataSet();
+            ExDataTable items = new ExDataTable("T_Item");
+            items.Columns.Add("m_name", typeof(string));
+            items.Rows.Add("board");
+            DataTable notes = new DataTable("T_Note");
+            notes.Columns.Add("m_text", typeof(string));
+            notes.Rows.Add("thin");
+            set.Tables.Add(items);
+            set.Tables.Add(notes);
+
+            ExDataSet read = ExDataSet.SetData(set.Vdata);
+            Assert.Equal("board", read.Tables["T_Item"].Rows[0]["m_name"]);
+            Assert.Equal("thin", read.Tables["T_Note"].Rows[0]["m_text"]);
+            Assert.Equal("board", items.Rows[0]["m_name"]);
+        }
+
+        [Fact]
+        public void SelectedRows_EditedOnce_AreTheOnlyChange()
+        {
+            using (SQLDataAccess svc = OpenSql())
+            {
+                svc.Insert("T_Item", Fields(svc, "m_name", "board", "m_qty", 3));
+                svc.Insert("T_Item", Fields(svc, "m_name", "door", "m_qty", 5));
+                ExDataTable selected;
+                svc.Select("T_Item", "*", "", out selected, null);
+                selected.Rows[0]["m_qty"] = 9;
+
+                ExDataTable changes = selected.GetChanges(EditState.ds_AllChanged);
+                Assert.Equal(DataRowState.Modified, Assert.Single(changes.Rows.Cast<DataRow>()).RowState);
+            }
+        }
+
+        [Fact]
+        public void DataSetXml_WithAnEmptyTableAndADeletedRow_IsReadBackIntoItsTables()
+        {
+            Func<ExDataSet> newSet = () =>
+            {
+                ExDataSet made = new ExDataSet();
+                foreach (string name in new[] { "T_Empty", "T_Item" })
+                {
+                    ExDataTable table = new ExDataTable(name);
+                    table.Columns.Add("m_name", typeof(string));
+                    made.Tables.Add(table);
+                }
+                return made;
+            };
+            ExDataSet set = newSet();
+            set.Tables["T_Item"].Rows.Add("board");
+            set.Tables["T_Item"].Rows.Add("door");
+            set.AcceptChanges();
+            set.Tables["T_Item"].Rows[1].Delete();
+
+            ExDataSet read = newSet();
+            Assert.True(read.LoadXmlData(set.ExDataConvertToXml()));
+            Assert.Empty(read.Tables["T_Empty"].Rows);
+            Assert.Equal("board", Assert.Single(read.Tables["T_Item"].Rows.Cast<DataRow>())["m_name"]);
+        }
+
+        [Fact]
+        public void SyncData_InsertsNewRows_AndUpdatesOnlyTheSyncedRow()
+        {
+            using (SQLDataAccess source = OpenSql())
+            using (SQLDataAccess target = OpenSql("Synced"))
+            {
+                source.Insert("T_Item", Fields(source, "m_name", "board", "m_qty", 3));
+                source.Insert("T_Item", Fields(source, "m_name", "door", "m_qty", 5));
+                Func<ExDataTable> sent = () =>
+                {
+                    ExDataTable schema, rows;
+                    source.GetSpecifyTableSchemaInfo("T_Item", out schema);
+                    source.Select("T_Item", "*", "", out rows, null);
+                    rows.AddProperty("SchemaInfo", schema.Vdata);
+                    return rows;
+                };
+                Assert.True(target.SyncData(sent()));
+                source.Update("T_Item", "m_name = ?", Fields(source, "m_qty", 7), Fields(source, "p", "door"));
+                Assert.True(target.SyncData(sent()));
+
+                DataTable synced;
+                target.Select("T_Item", "m_sync_id, m_name, m_qty", "", out synced, null);
+                Assert.Equal(2, synced.Rows.Count);
+                Assert.Equal(3L, Convert.ToInt64(synced.Select("m_sync_id = 1")[0]["m_qty"]));
+                Assert.Equal(7L, Convert.ToInt64(synced.Select("m_sync_id = 2")[0]["m_qty"]));
             }
         }
     }

@@ -281,6 +281,46 @@ namespace Program.Tests
 			Assert.True(new CUnVerifyPassprotService().VerifyPassport(ref none, out errorData));
 		}
 
+		[Fact]
+		public void Passport_FreedOnOneThread_LeavesTheOtherThreadsOfTheMachineValid()
+		{
+			ExDataTable login = new ExDataTable("T_Login");
+			foreach (string name in new string[] { "m_app_id", "m_server_ip", "m_process_id", "m_machineid" })
+			{
+				login.Columns.Add(name, typeof(string));
+			}
+			login.Columns.Add("m_domainid", typeof(int));
+			login.Columns.Add("m_threadid", typeof(int));
+			login.Rows.Add("app027f", "127.0.0.1", "p2", "m2", 1, 7);
+			login.Rows.Add("app027f", "127.0.0.1", "p2", "m2", 1, 8);
+			IErrorMsg error = new CErrorMsg();
+			byte[] first = CServerPassPortManager.GenericPassport("A027F", "U027", login, ref error);
+			login.Rows.RemoveAt(0);
+			byte[] second = CServerPassPortManager.GenericPassport("A027F", "U027", login, ref error);
+			CServerPassPortManager.FreePassport(CUserPassport.GetPassport(first));
+			byte[] errorData;
+			Assert.True(CServerPassPortManager.VerifyPassport(ref second, out errorData));
+		}
+
+		[Fact]
+		public void PublishTableList_IsGivenAgainByTheSamePublisher()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				CDataPublishManager publisher = new CDataPublishManager();
+				publisher.InitService(sysRole, data);
+				byte[] first = publisher.GetTableList("T_Price_PublishTable");
+				byte[] second = publisher.GetTableList("T_Price_PublishTable");
+				Assert.NotNull(second);
+				Assert.Equal(ExDataTable.SetData(first).Rows.Count, ExDataTable.SetData(second).Rows.Count);
+			}
+			File.Delete(file);
+		}
+
 		private static IAppRole RegisterServer(Type AType, out IUserInfo AUser, out ISysConfigRole ASysRole)
 		{
 			IAppRole role = CServerCommonUnit.GetAppRole(AType);
@@ -626,6 +666,63 @@ namespace Program.Tests
 				service.Open(WriteServerConfig("false"));
 				Assert.IsType<COnlineUserDBManager>(service.GetServiceObject(typeof(IOnlineUserService)));
 			});
+		}
+
+		[Fact]
+		public void Select_WithAParameterWhoseNameBeginsAnother_BindsBoth()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				long affected;
+				data.Execute("create table T_Prefix027 (m_rid integer, m_name varchar(20)); insert into T_Prefix027 values (1, 'one'); insert into T_Prefix027 values (2, 'two'); insert into T_Prefix027 values (3, 'three')", out affected);
+				COnlineUserDBManager service = new COnlineUserDBManager();
+				service.InitService(user, sysRole, data);
+				IDataParameterList keys = new CDataParameterList();
+				keys.Add(new CExDataParameter { DbTypeName = typeof(long).Name, ParameterName = "rid", Value = 1L });
+				keys.Add(new CExDataParameter { DbTypeName = typeof(long).Name, ParameterName = "rid2", Value = 2L });
+				byte[] sysData = null;
+				ExDataTable read = ExDataTable.SetData(service.Select("select m_name from T_Prefix027 where (m_rid = :rid) or m_rid = :rid2 order by m_rid", keys, ref sysData));
+				Assert.Equal(new[] { "one", "two" }, read.Rows.Cast<DataRow>().Select(r => (string)r["m_name"]).ToArray());
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void BatchCommitChild_SaveWithoutCommitData_Succeeds()
+		{
+			IErrorMsg error = new CErrorMsg();
+			Assert.True(new Part027BatchChild().BatchSave(ref error));
+		}
+
+		[Fact]
+		public void ClientDataTable_DeletedRow_IsReturnedByGetChanges()
+		{
+			DataTable source = new DataTable("T_Item");
+			source.Columns.Add("m_id", typeof(int));
+			source.Rows.Add(1);
+			source.Rows.Add(2);
+			CClientDataTable table = new CClientDataTable(source);
+			table.SetPrimaryKey("m_id");
+			table.Find(2).Delete();
+			Assert.Equal(2, table.GetChanges((int)DataRowState.Deleted).GetRow(0).GetValue("m_id"));
+		}
+
+		[Fact]
+		public void ThreadPool_OfOneThread_RunsAnotherWorkItemAfterTheFirstEnds()
+		{
+			CExThreadPool.SetMaxThreads(1, 0);
+			ManualResetEvent firstRan = new ManualResetEvent(false);
+			Thread first = null;
+			Assert.True(CExThreadPool.QueueUserWorkItem(AState => { first = Thread.CurrentThread; firstRan.Set(); }));
+			Assert.True(firstRan.WaitOne(5000));
+			first.Join();
+			ManualResetEvent secondRan = new ManualResetEvent(false);
+			Assert.True(CExThreadPool.QueueUserWorkItem(AState => secondRan.Set()));
+			Assert.True(secondRan.WaitOne(5000));
 		}
 	}
 }

@@ -1280,5 +1280,107 @@ public class Rectangle : IPartShapePlugin
 			Assert.Null(show.Platform.Brands.Open("B9"));
 			Assert.Empty(show.Dialogs.Shown);
 		}
+
+		[Fact]
+		public void PartDefineSorts_AddedUnderAParent_AreReadBackInTheirPlaces()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPartDefineSortNode doors = client.Open("B1").PartDefineSortTree.Add("01", "Doors", null);
+			IPartDefineSortNode a = doors.AddChild("0101", "A", -1);
+			doors.AddChild("0102", "B", -1);
+			doors.AddChild("0103", "C", -1);
+			Assert.True(a.MoveDown());
+
+			IPartDefineSort read = new CPartPlatform(client.User).Brands.Open("B1").PartDefineSortTree;
+			Assert.True(read.Load(null));
+			Assert.True(read.RootItems(0).LoadChildren());
+			Assert.Equal(new[] { "B", "A", "C" }, Enumerable.Range(0, read.RootItems(0).ChildCount).Select(i => read.RootItems(0).Children(i).Caption).ToArray());
+		}
+
+		[Fact]
+		public void PartDefineSortTree_IsWalkedThroughEveryNode()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPartDefineSort sorts = client.Open("B1").PartDefineSortTree;
+			IPartDefineSortNode doors = sorts.Add("01", "Doors", null);
+			sorts.Add("02", "Shelves", null);
+			doors.AddChild("0101", "Glass", -1).AddChild("010101", "Clear", -1);
+
+			List<string> walked = new List<string>();
+			foreach (IPartDefineSortNode node in (System.Collections.IEnumerable)sorts)
+			{
+				walked.Add(node.Caption);
+			}
+			Assert.Equal(new[] { "Doors", "Glass", "Clear", "Shelves" }, walked.ToArray());
+		}
+
+		[Fact]
+		public void PropEditors_AddedBeforeTheListIsRead_AreListedOnce()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IPropEditorManager editors = new CPartPlatform(client.User).Brands.Open("B1").PropEditors;
+			Assert.NotNull(editors.Add("FINISH"));
+			Assert.Equal(1, editors.Count);
+		}
+
+		[Fact]
+		public void TreeNode_MovedUpALevel_TakesAllItsFollowingSiblings_AndTheLastChildMovesUpToo()
+		{
+			BaseTree tree = new BaseTree();
+			Albelia.PartPlatform.Client.BaseTreeNode top = tree.Add(null, 0);
+			Albelia.PartPlatform.Client.BaseTreeNode first = top.AddChild();
+			top.AddChild();
+			top.AddChild();
+			Albelia.PartPlatform.Client.BaseTreeNode last = top.AddChild();
+			Assert.True(last.UpLevel());
+			Assert.Equal(2, tree.VirtualRoot.ChildCount);
+			Assert.True(first.UpLevel());
+			Assert.Equal(2, first.ChildCount);
+			Assert.Equal(0, top.ChildCount);
+		}
+
+		[Fact]
+		public void ProductShow_OpensASecondBrand_AfterTheFirst()
+		{
+			Part028Client client = null;
+			WithServer((port, server) =>
+			{
+				PublishBrand(server);
+				Sql(server, "insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('B2', 'Pine', 'Pine')");
+				client = new Part028Client(port);
+				Download(port, client.Platform, client.User, "B1", "B2");
+			});
+			Part028Client show = new Part028Client(ServerStartTests.FreePort(), "ProductShow");
+			Directory.CreateDirectory(show.BrandDir);
+			File.Copy(Path.Combine(client.BrandDir, "B1.dat"), Path.Combine(show.BrandDir, "B1.dat"));
+			File.Copy(Path.Combine(client.BrandDir, "B2.dat"), Path.Combine(show.BrandDir, "B2.dat"));
+			Assert.Equal("Oak", show.Platform.Brands.Open("B1").Name);
+			Assert.Equal("Pine", show.Platform.Brands.Open("B2").Name);
+		}
+
+		[Fact]
+		public void ColourMaterials_AreAllLoaded_WhenOneOfThemWasReadBefore_AndASortIsRemoved()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			client.AddBrand("B1", "Oak").Dispose();
+			IBrand brand = client.Open("B1");
+			IMaterialSortNode woods = brand.MaterialColorSortTree.Add("01", "Woods", null);
+			CMaterialColor oak = woods.CreateMaterialColor();
+			oak.Code = "W1";
+			oak.Name = "Oak";
+			Assert.True(woods.AddColor(oak));
+			Assert.NotNull(oak.AddMaterial("M1", 18));
+			Assert.NotNull(oak.AddMaterial("M2", 25));
+			Assert.True(brand.MaterialColorSortTree.Remove(brand.MaterialColorSortTree.Add("02", "Metals", null)));
+
+			IBrand again = new CPartPlatform(client.User).Brands.Open("B1");
+			Assert.NotNull(again.GetMaterialByCode("M1"));
+			IMaterialColor read = again.GetMaterialColorByCode("W1");
+			Assert.True(read.LoadMaterialList());
+			Assert.Equal(2, read.MaterialCount);
+		}
 	}
 }

@@ -233,6 +233,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void CalculatedPriceSorts_WithTwoCalculatedPrices_AreListedOnce_ForTheirBrandOnly()
+		{
+			m_Server.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('CC', 'C1', '', '01', 'Doors')");
+			m_Server.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('CX', 'C1', '', '01', 'Shelves')");
+			m_Server.Execute("insert into T_Price_ComponentPrice (m_brand_id, m_sort_id, m_component_code, m_is_calculate_price) values ('CC', 'C1', 'P1', 1), ('CC', 'C1', 'P2', 1), ('CX', 'C1', 'P1', 1)");
+			Assert.Equal(new[] { "Doors" }, Column(Svc<IComponentSortQueryService>().LoadByCalculatePrice("CC", ref m_Sys), "m_caption"));
+		}
+
+		[Fact]
+		public void StatSorts_AreLoadedForTheirBrandOnly()
+		{
+			m_Server.Execute("insert into T_StatSort (m_brand_id, m_statsort_id, m_code, m_name) values ('SB1', '91', 'S1', 'Boards'), ('SB2', '92', 'S1', 'Hinges')");
+			Assert.Equal(new[] { "Boards" }, Column(Svc<IStatSortQueryService>().Load("SB1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void BrandInfos_AreSavedForTheirAccount_AndTheLocalTwinAnswersTheBrandInfoServices()
 		{
 			byte[] data = Table("T_BrandInfo", "m_rid,m_account_code,m_brand_id,m_brand_name,m_display_detail,m_is_owner,m_is_custom,m_is_calculatebylocal",
@@ -542,6 +558,28 @@ namespace Program.Tests
 			Assert.Null(Svc<IReportService>().AskTable("", 1, "r_quotebill", Params("organ_code", "").GetDataPacker(), ref m_Sys));
 			Assert.Equal("", Svc<IQuotePriceBillService>().CreateQuotePriceBill("none", "none", ref m_Sys));
 			Assert.Empty(Column(Svc<IDesignBillColligateQueryService>().Query(Params("design_bill", "none").GetDataPacker(), ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void SubscribedPrices_UpdateARowWhoseLastColumnIsAPriceGrade_AndARestoreWritesTheGrades()
+		{
+			AccessDataAccess client;
+			CPriceSubscribeControllerV3 subscriber = Local<CPriceSubscribeControllerV3>("pricesync", out client);
+			long affected;
+			// the local table as the schema sync leaves it: its sync key and row version added
+			client.Execute("alter table T_Price_ComponentPrice add column m_sync_id bigint", out affected);
+			client.Execute("alter table T_Price_ComponentPrice add column m_row_version bigint", out affected);
+			client.Execute("insert into T_Price_ComponentPrice (m_sync_id, m_brand_id, m_name, m_row_version, m_pricegrade_1) values (7, 'PS', 'Door', 1, 5)", out affected);
+			byte[] page = Table("T_Price_ComponentPrice", "m_sync_id,m_brand_id,m_name,m_row_version,m_pricegrade_1", Row(7L, "PS", "Drawer", 2L, 9.0)).Vdata;
+			byte[] request = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_Price_ComponentPrice")).Vdata;
+			byte[] sys = null;
+			subscriber.ExecCommit(Params("BrandID", "PS").GetDataPacker(), page, ref request, ref sys);
+			Assert.Equal(new[] { "Drawer" }, Rows(client, "select m_name from T_Price_ComponentPrice where m_sync_id = 7", "m_name"));
+			// a price restore: a grade followed by another column
+			byte[] prices = Table("T_Price_ComponentPrice", "m_sync_id,m_pricegrade_1,m_name", Row(7L, 9.0, "Drawer")).Vdata;
+			Assert.True(subscriber.RevertBrandPrice(prices, ref sys));
+			Assert.Equal(new[] { "9" }, Rows(client, "select m_pricegrade_1 from T_Price_ComponentPrice where m_sync_id = 7", "m_pricegrade_1"));
+			client.Dispose();
 		}
 	}
 }

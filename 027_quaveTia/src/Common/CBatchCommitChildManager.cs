@@ -184,6 +184,10 @@ namespace quaveTia.Common
                                     DRChildReturn.AcceptChanges() ;
                                 }
                             }
+                            else
+                            {
+                                break;
+                            }
                         }
 
                     }
@@ -206,6 +210,7 @@ namespace quaveTia.Common
             }
             catch(Exception Ex)
             {
+                Result = false;
                 ErrorTransact(Ex,ref ErrObj);
             }
             finally
@@ -245,6 +250,10 @@ namespace quaveTia.Common
                         Result = true;
                     }
                 }
+                else
+                {
+                    Result = true;
+                }
 
                 if(Result == true)
                 {
@@ -268,6 +277,7 @@ namespace quaveTia.Common
             }
             catch(Exception Ex)
             {
+                Result = false;
                 ErrorTransact(Ex,ref AErrorObj);
             }
 
@@ -328,6 +338,7 @@ namespace quaveTia.Common
             }
             catch(Exception Ex)
             {
+                Result = false;
                 ErrorTransact(Ex,ref AErrorObj);
             }
 

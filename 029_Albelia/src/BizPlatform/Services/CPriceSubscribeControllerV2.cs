@@ -1071,10 +1071,10 @@ namespace Albelia.BizPlatform.Services
                 byte[] d_sync_id = ATable.GetDataPropertyValue("PK");
                 lSource = StringHelper.ToString(d_sync_id);
             }
-            for (int i = 0; i < ATable.Rows.Count; i++)
+            for (int i = 0; i < ATable.DefaultView.Count; i++)
             {
                 lUpdateParms.Clear();
-                DataRow lRow = ATable.Rows[i];
+                DataRow lRow = ATable.DefaultView[i].Row;
 
                 lSyncID = ExConvert.ToInt64(lRow[lSource]);
 
@@ -1201,6 +1201,7 @@ namespace Albelia.BizPlatform.Services
                 }
                 else
                 {
+                    if ((lKeys.Length > 0) && (lKeys[lKeys.Length - 1] == ',')) lKeys.Length--;
                     lSql = string.Format("update {0} set {1} where {2} = ? ", ATable.TableName, lKeys.ToString(), "m_sync_id");
                     // The where-clause parameter goes last because its marker comes after every
                     // marker in the set list.
