@@ -14,7 +14,7 @@ namespace Client
 	/// the Program assembly whose CApplication attribute carries that name (its constructor sets up
 	/// role, config and remoting), logs in through the class's own Login as its host would, and runs
 	/// the main window the start knows for it: a Form of the start, or of the application's own
-	/// assembly, whose constructor takes the application class (a later issue adds it there).
+	/// assembly, whose constructor takes the application class.
 	/// </summary>
 	public static class CClientStart
 	{

@@ -1003,7 +1003,7 @@ CREATE TABLE IF NOT EXISTS T_AreaQuotePrice (
 
 -- 029 price publish (CFactoryPriceDataPublishManager): the tables a brand's price publish copies
 -- (BrandPricePublishTableFieldDefine) and the brands' publish versions (T_Brand_Milestone).
--- account services (issue 14): 023 CAccountDBManager and its fellows, the server side of 007's admin
+-- account services: 023 CAccountDBManager and its fellows, the server side of 007's admin
 -- contracts (009 UserAccountFieldDefine, UserAppMachFieldDefine, TDeviceInfo, TUserDeviceInfo,
 -- TUserDeviceStructInfo, TUserActivateBrands, TAreaDefine, TCityDefine, TAreaAndServerRelation,
 -- TServerStructDefine, TServerAndBizTypeRelationDefine, TBizTypeDefine, TRemoteServiceDefine,
