@@ -29,7 +29,7 @@ namespace Albelia.PartPlatform.Common
                     // Reads the whole file in one call. A short read counts as failure and is not
                     // retried.
                     bBuffer = new byte[fileStream.Length];
-                    int totalBytes = fileStream.Read(bBuffer, 0, (int)bBuffer.Length);
+                    int totalBytes = fileStream.Read(bBuffer, 0, bBuffer.Length);
                     if (totalBytes != bBuffer.Length)
                     {
                         fileStream.Close();
@@ -87,7 +87,7 @@ namespace Albelia.PartPlatform.Common
 			// Length and Position need a seekable stream, and their exceptions are not caught
 			// here.
 			AStreamToZip.Position = 0;
-			int totalBytes = AStreamToZip.Read(bBuffer, 0, (int)bBuffer.Length);
+			int totalBytes = AStreamToZip.Read(bBuffer, 0, bBuffer.Length);
 			if (totalBytes != bBuffer.Length)
 			{
 				bOK = false;
