@@ -177,7 +177,7 @@ namespace Albelia.PartPlatform.Common.Entity
                 // A null value type falls back to Integer, not the String default of the field.
                 // Text such as "3" is parsed and cast to (ParamValueType)3 without a range check.
                 // Non-numeric text throws and is caught.
-                m_ValueType = (Convert.IsDBNull(dr["m_value_type"]) ? (ParamValueType)ParamValueType.Integer : (ParamValueType)int.Parse(dr["m_value_type"].ToString()));
+                m_ValueType = (Convert.IsDBNull(dr["m_value_type"]) ? ParamValueType.Integer : (ParamValueType)int.Parse(dr["m_value_type"].ToString()));
                 // A null default becomes a boxed int 0. Otherwise the raw column object is stored
                 // as is, so its runtime type follows the database column.
                 m_DefaultValue = Convert.IsDBNull(dr["m_defvalue"]) ? (object)0 : dr["m_defvalue"];
