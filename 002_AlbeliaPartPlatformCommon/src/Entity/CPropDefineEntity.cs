@@ -35,8 +35,7 @@ namespace Albelia.PartPlatform.Common.Entity
         {
             get
             {
-                string value = m_strPropertyName;
-                return value;
+                return m_strPropertyName;
             }
             set
             {
@@ -50,8 +49,7 @@ namespace Albelia.PartPlatform.Common.Entity
         {
             get
             {
-                string value = m_strPropertyDisplayName;
-                return value;
+                return m_strPropertyDisplayName;
             }
             set
             {
