@@ -162,7 +162,7 @@ namespace Albelia.PartPlatform.Common.Entity
         {
             // True only when every column was read. Fields assigned before a failing column keep
             // their new values, so a false result can leave the object partly overwritten.
-            bool rInvalid = false;
+            bool rResult = false;
             try
             {
                 DataRow dr = p_drCurr;
@@ -183,14 +183,14 @@ namespace Albelia.PartPlatform.Common.Entity
                 m_DefaultValue = Convert.IsDBNull(dr["m_defvalue"]) ? (object)0 : dr["m_defvalue"];
                 m_DisplayName = dr["m_display_name"].ToString();
                 m_IsShow = ExConvert.ToBoolean(dr["m_is_show"]);
-                rInvalid = true;
+                rResult = true;
             }
             catch (Exception ex)
             {
-                rInvalid = false;
+                rResult = false;
                 m_ErrorManager.RaiseException(ex.Message);
             }
-            return rInvalid;
+            return rResult;
         }
 	}
 }

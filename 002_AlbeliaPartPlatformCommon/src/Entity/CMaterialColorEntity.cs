@@ -232,7 +232,7 @@ namespace Albelia.PartPlatform.Common.Entity
         {
             // True only when every column was read. Fields assigned before a failing column keep
             // their new values, and a missing column ends the load with false.
-            bool rInvalid = false;
+            bool rResult = false;
             try
             {
                 // Columns are read without null checks. A DBNull value becomes an empty string
@@ -252,14 +252,14 @@ namespace Albelia.PartPlatform.Common.Entity
                 m_MatParams1 = ARow["m_matparams1"].ToString();
                 m_MatParams2 = ARow["m_matparams2"].ToString();
                 m_MatParams3 = ARow["m_matparams3"].ToString();
-                rInvalid = true;
+                rResult = true;
             }
             catch (Exception ex)
             {
-                rInvalid = false;
+                rResult = false;
                 m_ErrorManager.RaiseException(ex.Message);
             }
-            return rInvalid;
+            return rResult;
         }
         #endregion
     }

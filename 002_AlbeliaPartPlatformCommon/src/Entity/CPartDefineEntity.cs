@@ -246,7 +246,7 @@ namespace Albelia.PartPlatform.Common.Entity
         {
             // True only when every required column was read. Fields assigned before a failing
             // column keep their new values.
-            bool rInvalid = false;
+            bool rResult = false;
             try
             {
                 DataRow dr = AdrCurr;
@@ -285,14 +285,14 @@ namespace Albelia.PartPlatform.Common.Entity
                 {
                     this.m_PartStruct = ExDataTable.SetData(buffer);
                 }
-                rInvalid = true;
+                rResult = true;
             }
             catch (Exception ex)
             {
-                rInvalid = false;
+                rResult = false;
                 m_ErrorManager.RaiseException(ex.Message);
             }
-            return rInvalid;
+            return rResult;
         }
         /// <summary>
         /// Declared after the method but initialised with the instance, so it exists before

@@ -178,7 +178,7 @@ namespace Albelia.PartPlatform.Common.Entity
         {
             // True only when every required column was read. Fields assigned before a failing
             // column keep their new values.
-            bool rInvalid = false;
+            bool rResult = false;
             try
             {
                 DataRow dr = ARow;
@@ -209,14 +209,14 @@ namespace Albelia.PartPlatform.Common.Entity
                     m_HasDesktop = ExConvert.ToBoolean(dr["m_has_desktop"]);
                 if (ARow.Table.Columns.Contains("m_has_plinth"))
                     m_HasPlinth = ExConvert.ToBoolean(dr["m_has_plinth"]);
-                rInvalid = true;
+                rResult = true;
             }
             catch (Exception ex)
             {
-                rInvalid = false;
+                rResult = false;
                 m_ErrorManager.RaiseException(ex.Message);
             }
-            return rInvalid;
+            return rResult;
         }
     }
 }
