@@ -136,8 +136,8 @@ namespace Albelia.PartPlatform.Common.Entity
                 m_MinorIndex = Convert.IsDBNull(dr["m_minorIndex"]) ? 0 : int.Parse(dr["m_minorIndex"].ToString());
                 // The count itself is not kept, only whether it is above zero: 3 gives true, while
                 // 0, a negative value or DBNull gives false.
-                int m_ChildrenCount = Convert.IsDBNull(dr["m_children_count"]) ? 0 : int.Parse(dr["m_children_count"].ToString());
-                if (m_ChildrenCount > 0)
+                int childrenCount = Convert.IsDBNull(dr["m_children_count"]) ? 0 : int.Parse(dr["m_children_count"].ToString());
+                if (childrenCount > 0)
                 {
                     m_HasChildren = true;
                 }
