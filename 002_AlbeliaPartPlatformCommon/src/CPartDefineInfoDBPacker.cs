@@ -27,7 +27,7 @@ namespace Albelia.PartPlatform.Common
             // Old is returned when the client sent no package or none of its rows match. NotFound
             // means the part has no live row. QueryError is returned when the select fails or
             // anything throws, including a client package that has no T_Model_PartDefine table.
-            CheckBrandPackageInfoResult notFound = CheckBrandPackageInfoResult.Old;
+            CheckBrandPackageInfoResult checkResult = CheckBrandPackageInfoResult.Old;
             try
             {
                 using (IDataAccess access = this.m_DataAccess)
@@ -79,16 +79,16 @@ namespace Albelia.PartPlatform.Common
                     else
                     {
                         new CHelperContainer().LogManager.WriteErrorLog("QueryErrorPartDefineID: " + APartDefineID + "  BrandID: " + ABrandID, true);
-                        notFound = CheckBrandPackageInfoResult.QueryError;
+                        checkResult = CheckBrandPackageInfoResult.QueryError;
                     }
                 }
             }
             catch
             {
                 new CHelperContainer().LogManager.WriteErrorLog("QueryErrorPartDefineID: " + APartDefineID + "  BrandID: " + ABrandID, true);
-                notFound = CheckBrandPackageInfoResult.QueryError;
+                checkResult = CheckBrandPackageInfoResult.QueryError;
             }
-            return notFound;
+            return checkResult;
         }
 
         protected override void InitDBData()
