@@ -54,7 +54,7 @@ namespace Albelia.PartPlatform.Common
                         DataRow row = AV_Table.Rows[0];
                         // The client copy's m_time goes through the same conversion below, so both
                         // values compare like for like.
-                        long num2 = this.ChangeTimeStampToLong((byte[]) row["m_time"]);
+                        long dbTimeStamp = this.ChangeTimeStampToLong((byte[]) row["m_time"]);
                         if (APartDefinePackageData != null)
                         {
                             using (ExDataSet set = new ExDataSet())
@@ -68,7 +68,7 @@ namespace Albelia.PartPlatform.Common
                                     // searched. Only a row with this part's ID and brand (compared
                                     // ignoring case) and the database's current m_time counts. The
                                     // times of sub-parts are not compared.
-                                    if (((this.ChangeTimeStampToLong((byte[]) row2["m_time"]) == num2) && row2["m_partdefine_id"].ToString().Equals(APartDefineID, StringComparison.OrdinalIgnoreCase)) && row2["m_brand_id"].ToString().Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
+                                    if (((this.ChangeTimeStampToLong((byte[]) row2["m_time"]) == dbTimeStamp) && row2["m_partdefine_id"].ToString().Equals(APartDefineID, StringComparison.OrdinalIgnoreCase)) && row2["m_brand_id"].ToString().Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
                                     {
                                         return CheckBrandPackageInfoResult.Newest;
                                     }
