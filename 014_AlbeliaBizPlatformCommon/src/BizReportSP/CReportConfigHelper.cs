@@ -98,7 +98,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
             XmlNode result = null;
             XmlDocument xmlConfig = this._GetReportConfig();
             string reportIDValue = string.Empty;
-            string visibility = string.Empty;
+            string rightObjectID = string.Empty;
             XmlNode node;
             // The result is used without a null check, so the report_configs element must exist.
             XmlNode reportListNode = this.GetAppNode(xmlConfig, "report_configs");
@@ -111,11 +111,11 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
                         // because the indexer yields null for a missing attribute and .Value is
                         // read directly.
                         reportIDValue = node.Attributes["report_id"].Value;
-                        visibility = node.Attributes["right_object_id"].Value;
+                        rightObjectID = node.Attributes["right_object_id"].Value;
                         if ((string.IsNullOrEmpty(reportIDValue) == false) 
-                                    && (string.IsNullOrEmpty(visibility) == false) 
+                                    && (string.IsNullOrEmpty(rightObjectID) == false) 
                                     && (CCommonOperation.SameText(reportIDValue, AReportID.ToString()) == true) 
-                                    && (CCommonOperation.SameText(visibility, ARightObjectKey) == true)) {
+                                    && (CCommonOperation.SameText(rightObjectID, ARightObjectKey) == true)) {
                             result = node;
                             break;
                         }
