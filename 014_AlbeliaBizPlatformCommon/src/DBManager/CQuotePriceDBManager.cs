@@ -16,9 +16,9 @@ namespace Albelia.BizPlatform.Common.DBManager
     {
         #region 声明变量
         /// <summary>
-        /// Holds a part document manager, created on first use by GetQuotePriceBillSvc.
+        /// Holds a part document manager, created on first use by GetPartDocSvc.
         /// </summary>
-        private CPartDocDBManager m_QuotePriceBillSvc = null;//工程报价单服务
+        private CPartDocDBManager m_PartDocSvc = null;//工程报价单服务
         /// <summary>
         /// Shared by every detail-writing method. Each schema request clears its rows.
         /// </summary>
@@ -166,16 +166,16 @@ namespace Albelia.BizPlatform.Common.DBManager
         /// 获取工程设计单领域控制器
         /// </summary>
         /// <returns>工程设计单领域控制器</returns>
-        private CPartDocDBManager GetQuotePriceBillSvc()
+        private CPartDocDBManager GetPartDocSvc()
         {
-            if (m_QuotePriceBillSvc == null)
+            if (m_PartDocSvc == null)
             {
-                m_QuotePriceBillSvc = new CPartDocDBManager();
+                m_PartDocSvc = new CPartDocDBManager();
                 // Created on first use. It shares this manager's configuration role and data
                 // service.
-                m_QuotePriceBillSvc.InitService(this.m_SysConfigRole, this.DataSvc);
+                m_PartDocSvc.InitService(this.m_SysConfigRole, this.DataSvc);
             }
-            return m_QuotePriceBillSvc;
+            return m_PartDocSvc;
         }
         #endregion
 
@@ -966,7 +966,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 bool mResultValue = false;
 
                 //取得源数据
-                ExDataTable mMasterTable = GetQuotePriceBillSvc().QuerySpecifityDocumentFromDB(AOrganCode, AQuoteBillID, ref mErrorObj);
+                ExDataTable mMasterTable = GetPartDocSvc().QuerySpecifityDocumentFromDB(AOrganCode, AQuoteBillID, ref mErrorObj);
 
                 if (CheckMethodParameters(mMasterTable))
                 {
@@ -1352,7 +1352,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             byte[] mErrorData = null;
             // This path reads the document through its serialized byte form. _CreateQuotePriceBill
             // reads it straight from the database instead.
-            byte[] mDocFormWCFData = GetQuotePriceBillSvc().QuerySpecifityDocument(AOrganCode, ADocID, ref mErrorData);
+            byte[] mDocFormWCFData = GetPartDocSvc().QuerySpecifityDocument(AOrganCode, ADocID, ref mErrorData);
 
             if (CheckMethodParameters(mDocFormWCFData))
             {
