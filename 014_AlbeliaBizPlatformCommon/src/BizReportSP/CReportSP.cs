@@ -559,7 +559,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP
             finally
             {
                 // The message is always empty here.
-                DataWrapSvc.AddSysDataProperty("Message", (Object)mMessage);
+                DataWrapSvc.AddSysDataProperty("Message", mMessage);
                 // Runs in finally, so ASysData is always replaced with the status, even after an
                 // error.
                 ASysData = EndTransactSystemData( mError);
@@ -597,7 +597,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP
             }
             finally
             {
-                DataWrapSvc.AddSysDataProperty("Message", (Object)mMessage);
+                DataWrapSvc.AddSysDataProperty("Message", mMessage);
                 ASysData = EndTransactSystemData(mError);
             }
             return mResult;
