@@ -26,8 +26,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
         protected override string _GetReportDirectory() {
             // Report.Config, templates and the list all sit under a Report folder of the server
             // path.
-            string result = System.IO.Path.Combine(this.m_HelperContainer.SoftPathManger.GetServerPath(), "Report");
-            return result;
+            return System.IO.Path.Combine(this.m_HelperContainer.SoftPathManger.GetServerPath(), "Report");
         }
         
         /// <summary>

@@ -82,8 +82,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
             // Every lookup calls Load again. The directory comes from the subclass, so the factory
             // and standard helpers read different Report.Config files.
             string xmlFileName = System.IO.Path.Combine(this._GetReportDirectory(), "Report.Config");
-            XmlDocument result = this.m_HelperContainer.ConfigurationManager.Load(xmlFileName);
-            return result;
+            return this.m_HelperContainer.ConfigurationManager.Load(xmlFileName);
         }
         
         /// <summary>
@@ -226,8 +225,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
         /// <param name="AParamList">参数列表</param>
         /// <returns>报表主SQL串</returns>
         public List<string> GetMasterSQL(int AReportID, string ARightObjectKey, out IDataParameterList AParamList) {
-            List<string> result = this._GetSQLString(AReportID, ARightObjectKey, out AParamList, true);
-            return result;
+            return this._GetSQLString(AReportID, ARightObjectKey, out AParamList, true);
         }
         
         /// <summary>
@@ -238,8 +236,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
         /// <param name="AParamList">参数列表</param>
         /// <returns>报表从SQL串</returns>
         public List<string> GetChildSQL(int AReportID, string ARightObjectKey, out IDataParameterList AParamList) {
-            List<string> result = this._GetSQLString(AReportID, ARightObjectKey, out AParamList, false);
-            return result;
+            return this._GetSQLString(AReportID, ARightObjectKey, out AParamList, false);
         }
         
         /// <summary>

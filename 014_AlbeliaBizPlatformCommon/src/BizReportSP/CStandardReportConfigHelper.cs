@@ -26,8 +26,7 @@ namespace Albelia.BizPlatform.Common.BizReportSP {
         protected override string _GetReportDirectory() {
             // Reports are found under a Report folder of the current application's path, so each
             // application keeps its own Report.Config and report list.
-            string result = System.IO.Path.Combine(this.m_HelperContainer.SoftPathManger.GetAppPath(this.AppRole.AppName), "Report");
-            return result;
+            return System.IO.Path.Combine(this.m_HelperContainer.SoftPathManger.GetAppPath(this.AppRole.AppName), "Report");
         }
         
         /// <summary>
