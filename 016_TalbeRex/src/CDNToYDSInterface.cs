@@ -70,7 +70,7 @@ namespace TalbeRex
         {
             get
             {
-                return ((CBaseApplication) this.m_Application).BizServerInfo;
+                return this.m_Application.BizServerInfo;
             }
         }
 
@@ -78,7 +78,7 @@ namespace TalbeRex
         {
             get
             {
-                return ((CBaseApplication) this.m_Application).PartServerInfo;
+                return this.m_Application.PartServerInfo;
             }
         }
 
