@@ -88,13 +88,13 @@ namespace TalbeRex
         /// </summary>
         private void AddKeyTable(string AKey, string ATypeID)
         {
-            DataRow local = this.m_KeyConvertTable.Rows.Find(AKey);
-            if (local == null)
+            DataRow row = this.m_KeyConvertTable.Rows.Find(AKey);
+            if (row == null)
             {
-                DataRow local2 = this.m_KeyConvertTable.NewRow();
-                local2["m_name"] = AKey;
-                local2["m_type_id"] = ATypeID;
-                this.m_KeyConvertTable.Rows.Add(local2);
+                DataRow newRow = this.m_KeyConvertTable.NewRow();
+                newRow["m_name"] = AKey;
+                newRow["m_type_id"] = ATypeID;
+                this.m_KeyConvertTable.Rows.Add(newRow);
                 this.m_KeyConvertTable.AcceptChanges();
             }
         }
