@@ -329,24 +329,24 @@ namespace TalbeRex
         {
             if (iProductCatalog != null)
             {
-                string str = CCommonOperation.LanguageConvert(iProductCatalog["m_catalog_path"].ToString());
-                bool flag = ExConvert.ToBoolean(iProductCatalog["m_visible"]);
-                bool flag2 = ExConvert.ToBoolean(iProductCatalog["m_isshortcut"]);
-                string str2 = CCommonOperation.LanguageConvert(iProductCatalog["m_name"].ToString());
-                string str3 = CCommonOperation.LanguageConvert(iProductCatalog["m_key"].ToString());
-                if (flag)
+                string catalogPath = CCommonOperation.LanguageConvert(iProductCatalog["m_catalog_path"].ToString());
+                bool visible = ExConvert.ToBoolean(iProductCatalog["m_visible"]);
+                bool isShortcut = ExConvert.ToBoolean(iProductCatalog["m_isshortcut"]);
+                string name = CCommonOperation.LanguageConvert(iProductCatalog["m_name"].ToString());
+                string key = CCommonOperation.LanguageConvert(iProductCatalog["m_key"].ToString());
+                if (visible)
                 {
                     AMenuInfo.Append("<Menu>");
                     AMenuInfo.Append("<Caption>");
-                    if (!string.IsNullOrEmpty(str))
+                    if (!string.IsNullOrEmpty(catalogPath))
                     {
                         // A catalog path "A" and name "B" give the caption A\B.
-                        AMenuInfo.Append(str + @"\");
+                        AMenuInfo.Append(catalogPath + @"\");
                     }
-                    AMenuInfo.Append(str2 + "</Caption>");
+                    AMenuInfo.Append(name + "</Caption>");
                     // For a key "K1(;)T9", <Key>K1</Key> is emitted and K1 maps to T9. Without a
                     // second part, K1 maps to empty.
-                    string[] strArray = CCommonOperation.CustomSplit(str3, "(;)");
+                    string[] strArray = CCommonOperation.CustomSplit(key, "(;)");
                     if (strArray.Length > 0)
                     {
                         AMenuInfo.Append("<Key>" + strArray[0] + "</Key>");
@@ -364,7 +364,7 @@ namespace TalbeRex
                         AMenuInfo.Append("<Key></Key>");
                     }
                     // m_isshortcut sets the 1/0 flag that places the entry in the bar.
-                    if (flag2)
+                    if (isShortcut)
                     {
                         AMenuInfo.Append("<ShowInBar>1</ShowInBar>");
                     }
