@@ -279,7 +279,7 @@ namespace TalbeRex
             {
                 return null;
             }
-            IYDSIO iyio = new CYDSIO {
+            return new CYDSIO {
                 ID = iPart.ID,
                 Name = ((IPartPersistent) iPart).Name,
                 Width = this.GetPropValue(iPart, "x_len"),
@@ -287,7 +287,6 @@ namespace TalbeRex
                 Depth = this.GetPropValue(iPart, "y_len"),
                 Path = Path.Combine(this.ResourcePath(), this.GetPropValue(iPart, "bok", false))
             };
-            return iyio;
         }
 
         /// <summary>
