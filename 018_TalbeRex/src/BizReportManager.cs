@@ -103,8 +103,7 @@ namespace TalbeRex
                                         ATable.AcceptChanges();
                                     }
                                 }
-                                CClientDataTable CTable = new CClientDataTable(ATable);
-                                Results.Add(CTable);
+                                Results.Add(new CClientDataTable(ATable));
                             }
                         }
                     }
