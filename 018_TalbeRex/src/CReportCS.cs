@@ -61,8 +61,7 @@ namespace TalbeRex
                     // hands back whatever it holds, even after an exception, and null if the
                     // failure came earlier.
                     BufferSysData = this.GetSysData(this.QueryObjectType);
-                    byte[] _CustParams = AParams.GetDataPacker();
-                    Result = ReportService.AskTable(AOrganCode,AReportID,ARightObjectKey, _CustParams, ref BufferSysData);
+                    Result = ReportService.AskTable(AOrganCode,AReportID,ARightObjectKey, AParams.GetDataPacker(), ref BufferSysData);
                 }
             }
             catch (Exception ErrorW)
