@@ -144,7 +144,7 @@ namespace TalbeRex
                 CPostDefine tmpObject = null;
                 foreach (DataRow tmpRow in tmpRows)
                 {
-                    tmpObject = (CPostDefine)base.GetObject(tmpRow);
+                    tmpObject = base.GetObject(tmpRow);
                     if (tmpObject != null)
                     {
                         AList.Add(tmpObject);
