@@ -143,7 +143,7 @@ namespace TalbeRex
             {
                 foreach (DataRow tmpRow in tmpRows)
                 {
-                    tmpObject = (CUserAppProduct)base.GetObject(tmpRow);
+                    tmpObject = base.GetObject(tmpRow);
                     AList.Add(tmpObject);
                 }
             }
@@ -161,7 +161,7 @@ namespace TalbeRex
             DataRow[] tmpRows = m_DataTable.Select(tmpWhere, "", DataViewRowState.CurrentRows);
             if (tmpRows.Length > 0)
             {
-                tmpResult = (CUserAppProduct)base.GetObject(tmpRows[0]);
+                tmpResult = base.GetObject(tmpRows[0]);
             }
             else
             {
