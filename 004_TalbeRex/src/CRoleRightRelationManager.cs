@@ -170,7 +170,7 @@ namespace TalbeRex
         foreach (DataRow lvRow in lvRes.Rows)
         {
           lvRid = ExConvert.ToInt64(lvRow[TRoleRightsRelationTable.RID]) ;
-          lvObject = (CRoleRightRelationDefine) Find(lvRid);
+          lvObject = Find(lvRid);
           if (lvObject ==null)
           {
             lvObject = new CRoleRightRelationDefine(m_SysConfigRole ,m_RoleRightManager,m_QueryRoleSvc ,m_QueryRightObjectSvc);
