@@ -92,7 +92,7 @@ namespace TalbeRex
 		}
 		public CPostRole CreateItem()
 		{
-			return (CPostRole)CreateCtrlItem() ;
+			return CreateCtrlItem() ;
 		}
 		#endregion
 		#region 更新成功后设置RID
