@@ -340,7 +340,7 @@ namespace TalbeRex
             m_IsLoadedPost = false;
             if (m_EmployeeService != null)
             {
-                ((CBaseManagerEx)m_EmployeeService).Refresh();
+                m_EmployeeService.Refresh();
             }
         }
 
