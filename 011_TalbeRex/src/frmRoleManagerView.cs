@@ -356,7 +356,7 @@ namespace TalbeRex
 				CAppDefine appDefine = this.GetAppDefine();
 				if (appDefine != null)
 				{
-					CRoleDefine cRoleDefine = (CRoleDefine)this.RoleManager.CreateRole();
+					CRoleDefine cRoleDefine = this.RoleManager.CreateRole();
 					// The new role is bound to the selected product before the dialog opens.
 					cRoleDefine.AppID = appDefine.AppID;
 					frmRoleProperty rolePropertyDlg = this.GetRolePropertyDlg();
