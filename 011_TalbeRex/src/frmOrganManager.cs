@@ -192,7 +192,7 @@ namespace TalbeRex
         {
             if (this.m_BrandManagerDlg == null)
             {
-                m_BrandManagerDlg = new frmRemoteBrandManager((CAccountBrandManager)this.m_LocalBrandManager);
+                m_BrandManagerDlg = new frmRemoteBrandManager(this.m_LocalBrandManager);
             }
 
             return this.m_BrandManagerDlg;
