@@ -193,8 +193,7 @@ namespace TalbeRex
         public COrganAppProduct AddProduct(CAppDefine AppDefine)
         {
             // AppDefine must not be null, because it is dereferenced here.
-            COrganAppProduct vResult = AddProduct(AppDefine.AppID);
-            return vResult;
+            return AddProduct(AppDefine.AppID);
         }
 
         /// <summary>
@@ -974,8 +973,7 @@ namespace TalbeRex
         {
             // Needs m_PostManager set, because it is dereferenced directly; the lookup goes by RID
             // through the manager.
-            CPostDefine vResult = m_PostManager.Find(ARID);
-            return vResult;
+            return m_PostManager.Find(ARID);
         }
 
         /// <summary>
