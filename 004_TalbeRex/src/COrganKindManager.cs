@@ -75,8 +75,7 @@ namespace TalbeRex
 
 		public COrganKindDefine CreateOrganKind()
 		{
-			COrganKindDefine result = CreateCtrlItem();
-			return result;
+			return CreateCtrlItem();
 		}
 
 		/// <summary>
