@@ -68,8 +68,7 @@ namespace TalbeRex
 
 		public CUserRoleRelationDefine CreateUserRoleDefine()
 		{
-			CUserRoleRelationDefine result = CreateCtrlItem();
-			return result;
+			return CreateCtrlItem();
 		}
 
 		/// <summary>
