@@ -92,10 +92,10 @@ namespace TalbeRex
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
                 // Passed by ref, so the service can replace it, and the replacement is what gets
                 // written back.
-                byte[] vVdata = base.GetSysData(this.QueryServiceType);
+                byte[] vSysData = base.GetSysData(this.QueryServiceType);
                 try
                 {
-                    byte[] vByteArray = vService.Load(ref vVdata);
+                    byte[] vByteArray = vService.Load(ref vSysData);
                     if (vByteArray != null)
                     {
                         vResult = new ExDataTable();
@@ -114,7 +114,7 @@ namespace TalbeRex
                     // This runs in finally so the sys data is written back even when the call
                     // throws. In that case it holds whatever value it had at the time of the
                     // throw.
-                    this.TransactSysData(this.QueryServiceType, vVdata);
+                    this.TransactSysData(this.QueryServiceType, vSysData);
                 }
             }
 
@@ -132,10 +132,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.QueryServiceType);
+                byte[] vSysData = base.GetSysData(this.QueryServiceType);
                 try
                 {
-                    byte[] vByteArray = vService.Select(AOrganCode, ref vVdata);
+                    byte[] vByteArray = vService.Select(AOrganCode, ref vSysData);
                     if(vByteArray!=null)
                     {
                         vResult = ExDataTable.SetData(vByteArray);
@@ -147,7 +147,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.QueryServiceType, vVdata);
+                    this.TransactSysData(this.QueryServiceType, vSysData);
                 }
             }
 
@@ -241,10 +241,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.ChangePassword(AData, ref vVdata);
+                    vResult = vService.ChangePassword(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -252,7 +252,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -270,10 +270,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.BatchSave(ref AData, ref vVdata);
+                    vResult = vService.BatchSave(ref AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -281,7 +281,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -304,10 +304,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.Add(ref AData, ref vVdata);
+                    vResult = vService.Add(ref AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -315,7 +315,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -334,10 +334,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.Remove(AData, ref vVdata);
+                    vResult = vService.Remove(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -345,7 +345,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -363,10 +363,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.Save(AData, ref vVdata);
+                    vResult = vService.Save(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -374,7 +374,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -397,10 +397,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.AddGroup(AData, ref vVdata);
+                    vResult = vService.AddGroup(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -408,7 +408,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -427,10 +427,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.RemoveGroup(AData, ref vVdata);
+                    vResult = vService.RemoveGroup(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -438,7 +438,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -457,10 +457,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.AddRole(AData, ref vVdata);
+                    vResult = vService.AddRole(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -468,7 +468,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 
@@ -487,10 +487,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.MangerServiceType);
+                byte[] vSysData = base.GetSysData(this.MangerServiceType);
                 try
                 {
-                    vResult = vService.RemoveRole(AData, ref vVdata);
+                    vResult = vService.RemoveRole(AData, ref vSysData);
                 }
                 catch (Exception E)
                 {
@@ -498,7 +498,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.MangerServiceType, vVdata);
+                    this.TransactSysData(this.MangerServiceType, vSysData);
                 }
             }
 

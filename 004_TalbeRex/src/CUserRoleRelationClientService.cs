@@ -55,10 +55,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.QueryServiceType);
+                byte[] vSysData = base.GetSysData(this.QueryServiceType);
                 try
                 {
-                    byte[] vByteArray = vService.QueryUserByRole(AOrangCode, ARoleCode, ref vVdata);
+                    byte[] vByteArray = vService.QueryUserByRole(AOrangCode, ARoleCode, ref vSysData);
                     if (vByteArray != null)
                     {
                         vResult = new ExDataTable();
@@ -73,7 +73,7 @@ namespace TalbeRex
                 {
                     // Written back in finally, so the sys data is returned even when the call
                     // fails.
-                    this.TransactSysData(this.QueryServiceType, vVdata);
+                    this.TransactSysData(this.QueryServiceType, vSysData);
                 }
             }
 
@@ -91,10 +91,10 @@ namespace TalbeRex
             if (vService != null)
             {
                 IErrorMsg vIErrorObj = GetErrorObj(ref m_ErrorObj);
-                byte[] vVdata = base.GetSysData(this.QueryServiceType);
+                byte[] vSysData = base.GetSysData(this.QueryServiceType);
                 try
                 {
-                    byte[] vByteArray = vService.QueryRoleByUser(AOrangCode, AUserCode, ref vVdata);
+                    byte[] vByteArray = vService.QueryRoleByUser(AOrangCode, AUserCode, ref vSysData);
                     if (vByteArray != null)
                     {
                         vResult = new ExDataTable();
@@ -107,7 +107,7 @@ namespace TalbeRex
                 }
                 finally
                 {
-                    this.TransactSysData(this.QueryServiceType, vVdata);
+                    this.TransactSysData(this.QueryServiceType, vSysData);
                 }
             }
 
