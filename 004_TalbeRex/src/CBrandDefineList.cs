@@ -13,19 +13,19 @@ namespace TalbeRex
         /// </summary>
         public CBrandDefine FindObject(String ABrandID)
         {
-            CBrandDefine lMasterBranch = null;
+            CBrandDefine lResult = null;
             if (Count > 0)
             {
                 foreach (CBrandDefine lItem in this)
                 {
                     if (CCommonOperation.SameText(lItem.BrandID, ABrandID))
                     {
-                        lMasterBranch = lItem;
+                        lResult = lItem;
                         break;
                     }
                 }
             }
-            return lMasterBranch;
+            return lResult;
         }
     }
 }
