@@ -30,7 +30,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// One script control serves the whole recursive build. Every level resets it, so bindings
         /// made before a recursive call are gone after it.
         /// </summary>
-        private ScriptControl fso;
+        private ScriptControl m_Script;
         /// <summary>
         /// When set, positions are computed, graphics parts are skipped and the descent stops at
         /// IsBizDetail defines.
@@ -63,7 +63,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             this.m_UserInfo = AUserInfo;
             this.m_pdq = APartDefineQuery;
-            this.fso = new ScriptControl();
+            this.m_Script = new ScriptControl();
             this.m_StructServ = APartStructManager;
             // Release applications turn on mispm and m_vb; otherwise m_vb keeps its default until
             // BuildPartStruct sets it.
@@ -137,9 +137,9 @@ namespace Albelia.PartPlatform.Common.PartModel
             // Walks the define and its whole prototype chain. Formulas starting with "@@" are name
             // rules, filled by ReBStr when IngErr is set. Any other formula is a script, evaluated
             // when IsOk is set.
-            fso.Reset();
-            fso.DutOt = apt;
-            fso.TickOutAll();
+            m_Script.Reset();
+            m_Script.DutOt = apt;
+            m_Script.TickOutAll();
 
             //找部件自身属性的定义 属性的名字（属性定义里头获取）
             List<XItemRec> Bxd = null;
@@ -177,7 +177,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 ADTemp.pp = apt.Properties.ItemByName(Aty.Name);
                                 if (ADTemp.pp != null)
                                 {
-                                    ADTemp.calcau = fso.AddCalcItem(ADTemp.pp.Name);
+                                    ADTemp.calcau = m_Script.AddCalcItem(ADTemp.pp.Name);
                                     ADTemp.calcau.InC("1", Aty.Formula);
                                     Bxd.Add(ADTemp);
                                 }
@@ -309,7 +309,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 this.mmItemStr1 = pdpd.BrandID;
                 this.m_OCBC = this.m_pdq.GetBrandConstByID(this.mmItemStr1);
             }
-            this.fso.ConstObject = m_OCBC;
+            this.m_Script.ConstObject = m_OCBC;
 
             // Old children are cleared so a rebuild does not add to them. Script formulas are
             // computed before Matr3 and SooDoit because those read x, y, z, sizes and thicknesses
@@ -391,12 +391,12 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             try
             {
-                if (AChildren != null && AModel != null && this.fso != null)
+                if (AChildren != null && AModel != null && this.m_Script != null)
                 {
-                    this.fso.Reset();
-                    this.fso.SetPamp("Parent", AChildren);
-                    this.fso.SetPamp("P", AChildren);
-                    this.fso.SetPamp("p", AChildren);
+                    this.m_Script.Reset();
+                    this.m_Script.SetPamp("Parent", AChildren);
+                    this.m_Script.SetPamp("P", AChildren);
+                    this.m_Script.SetPamp("p", AChildren);
                     // Model items are created before the skeleton parts are matched to wildcard
                     // items.
                     this.AddToSomeList(AChildren, APartDefine, AModel, APartPropTree, AMatrix);
@@ -446,9 +446,9 @@ namespace Albelia.PartPlatform.Common.PartModel
             }
             if (AStructItem != null)
             {
-                this.fso.SetPamp("p", APart);
-                this.fso.SetPamp("Parent", APart);
-                this.fso.SetPamp("P", APart);
+                this.m_Script.SetPamp("p", APart);
+                this.m_Script.SetPamp("Parent", APart);
+                this.m_Script.SetPamp("P", APart);
                 this.Xdream(AStructItem, APart, ref this.m_ErrorObj);
             }
 
@@ -562,20 +562,20 @@ namespace Albelia.PartPlatform.Common.PartModel
                             }
                              
                             //创建件脚本计算逻辑条件
-                            this.fso.DeleteFiles();
+                            this.m_Script.DeleteFiles();
                             // The script control is shared by the whole recursive build, and the
                             // previous item's recursive CheckErrors2 reset it. So the parent
                             // aliases and all temporary variables are bound again for every item.
                             // An item can only see temporary variables made by items earlier in
                             // the model.
-                            this.fso.SetPamp("p", ART);
-                            this.fso.SetPamp("Parent", ART);
-                            this.fso.SetPamp("P", ART);
+                            this.m_Script.SetPamp("p", ART);
+                            this.m_Script.SetPamp("Parent", ART);
+                            this.m_Script.SetPamp("P", ART);
 
                             //临时变量赋值
                             for (int z = 0; z < Tmpslt.Count; z++)
                             {
-                                this.fso.SetPamp(Tmpslt.Keys[z], Tmpslt.Values[z]);
+                                this.m_Script.SetPamp(Tmpslt.Keys[z], Tmpslt.Values[z]);
                             }
 
                             //条件为真创建件,条件不为真不创建件，
@@ -656,7 +656,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
                                     this.Xdream(Sz, aprt, ref this.m_ErrorObj);
 
-                                    this.fso.DeleteFiles();
+                                    this.m_Script.DeleteFiles();
 
                                     // The child receives the parent's accumulated matrix and the
                                     // property tree entry matching its name, if any.
@@ -719,9 +719,9 @@ namespace Albelia.PartPlatform.Common.PartModel
                         // The previous diy part's recursive build reset the shared script control,
                         // so the parent aliases are bound again before each wildcard item is
                         // applied.
-                        fso.SetPamp("p", APart);
-                        fso.SetPamp("Parent", APart);
-                        fso.SetPamp("P", APart);
+                        m_Script.SetPamp("p", APart);
+                        m_Script.SetPamp("Parent", APart);
+                        m_Script.SetPamp("P", APart);
                         this.Xdream(iij, APTX, ref this.m_ErrorObj);
                         APart.AddElement(APTX);
                         this.CheckErrors2((CPart)APTX, APTX.PartDefine, APT, AMatrix);
@@ -756,7 +756,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 if (Zd.pp == null)
                     return null;
                 Zd.pp.IsReadOnlyForUser = true;     //°此申请值被修改为只读属性
-                Zd.calcau = this.fso.AddCalcItem(Zd.pp.Name);
+                Zd.calcau = this.m_Script.AddCalcItem(Zd.pp.Name);
                 for (int i = 0; i < Ape.Count; i++)
                 {
                     CConditionExpression cex = (CConditionExpression)Ape[i];
@@ -777,7 +777,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPluginParamDefine ppd = sd.ParamDefines(i);
                 // Each formula must evaluate to a boxed double; unboxing another numeric type,
                 // such as int, throws InvalidCastException.
-                shp.AddParam(ppd.Name, (double)fso.Eval(ppd.Formula));
+                shp.AddParam(ppd.Name, (double)m_Script.Eval(ppd.Formula));
             }
             return shp;
         }
@@ -785,9 +785,9 @@ namespace Albelia.PartPlatform.Common.PartModel
         #region BuildPartShapes
         public void BuildPartShapes(IPart e, IPartDefine pd)
         {
-            fso.Reset();
-            fso.SetPamp("this", e);
-            fso.DutOt = e;
+            m_Script.Reset();
+            m_Script.SetPamp("this", e);
+            m_Script.DutOt = e;
 
             // Shapes are rebuilt from scratch in define order; the path shape is computed last,
             // with the same script bindings.
@@ -798,7 +798,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 for (int j = 0; j < pd.ShapeDefines[i].ParamDefineCount; j++)
                 {
                     IPluginParamDefine ppd = pd.ShapeDefines[i].ParamDefines(j);
-                    rs.AddParam(ppd.Name, (double)fso.Eval(ppd.Formula));
+                    rs.AddParam(ppd.Name, (double)m_Script.Eval(ppd.Formula));
                 }
                 e.Shapes.Add(rs);
             }
@@ -816,12 +816,12 @@ namespace Albelia.PartPlatform.Common.PartModel
             // the item remark, the property, and every ancestor's name and define.
             try
             {
-                this.fso.SetPamp("this", ap);
-                this.fso.DutOt = ap;
+                this.m_Script.SetPamp("this", ap);
+                this.m_Script.DutOt = ap;
 
                 if (asi.PropExpressions.Count > 0)
                 {
-                    this.fso.TickOutAll();
+                    this.m_Script.TickOutAll();
                     List<XItemRec> xz_al = new List<XItemRec>();
                     for (int i = 0; i < asi.PropExpressions.Count; i++)
                     {
@@ -890,7 +890,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 // Only Boolean and Int32 results count: a nonzero int is true, and any other type
                 // is false. A null result fails in GetType and is reported with the condition
                 // text, like a script error.
-                r = fso.Eval(param1);
+                r = m_Script.Eval(param1);
                 if (r.GetType() == typeof(Boolean))
                 {
                     result = (Boolean)r;
