@@ -35,7 +35,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// When set, positions are computed, graphics parts are skipped and the descent stops at
         /// IsBizDetail defines.
         /// </summary>
-        private Boolean mispm = false;
+        private Boolean m_IsRelease = false;
         private Boolean m_vb = false;
         private IPartDefineQuery m_pdq;
         /// <summary>
@@ -65,15 +65,15 @@ namespace Albelia.PartPlatform.Common.PartModel
             this.m_pdq = APartDefineQuery;
             this.m_Script = new ScriptControl();
             this.m_StructServ = APartStructManager;
-            // Release applications turn on mispm and m_vb; otherwise m_vb keeps its default until
+            // Release applications turn on m_IsRelease and m_vb; otherwise m_vb keeps its default until
             // BuildPartStruct sets it.
             if (AUserInfo.AppType == EAppType.atRelease)
             {
-                this.mispm = true;
+                this.m_IsRelease = true;
                 this.m_vb = true;
             }
             else
-                this.mispm = false;
+                this.m_IsRelease = false;
         }
         /// <summary>
         /// 施工输出部件构建器
@@ -81,7 +81,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// </summary>
         public void SetServerPartition()
         {
-            this.mispm = true;
+            this.m_IsRelease = true;
             this.m_vb = true;
             this.m_StructServ.SetServerPartition();
         }
@@ -316,16 +316,16 @@ namespace Albelia.PartPlatform.Common.PartModel
             // from properties.
             apa.RemoveAllElement();
             this.LoopandExt(apa, pdpd, true, false);
-            if (this.mispm)
+            if (this.m_IsRelease)
             {
                 // The root gets no matrix, so only descendants store "__pos_matrix". It holds the
                 // parent's accumulated position, not this part's own.
                 if (mrx != null) apa.Properties.Add("__pos_matrix", mrx.GetString());
                 mm = Matr3(apa, mrx);
             }
-            // With mispm set, a define marked IsBizDetail stops the descent: no skeleton and no
+            // With m_IsRelease set, a define marked IsBizDetail stops the descent: no skeleton and no
             // children are built below it.
-            if (!this.mispm || (pdpd.IsBizDetail == false))
+            if (!this.m_IsRelease || (pdpd.IsBizDetail == false))
             {
 
                 SooDoit(apa);      //开子树的骨架生长构建器
@@ -518,10 +518,10 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 // is a configuration error and stops the whole build.
                                 throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", APD.Name, Sz.Remark, zxqq.Name)));
                             }
-                            // With mispm set, graphics defines are always skipped, and virtual
+                            // With m_IsRelease set, graphics defines are always skipped, and virtual
                             // ones are kept only when m_vb is set or the item is a temporary
                             // variable.
-                            if (this.mispm)
+                            if (this.m_IsRelease)
                             {
 
 
@@ -541,7 +541,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                             }
                             else
                             {
-                                // Without mispm, m_vb keeps shown, virtual, virtual pack group and
+                                // Without m_IsRelease, m_vb keeps shown, virtual, virtual pack group and
                                 // temporary variable items; otherwise only shown items are
                                 // created.
                                 if (m_vb)
@@ -699,7 +699,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
 
             // Diy parts come from SooDoit. Each gets its property tree values by name, but becomes
-            // a child only when a wildcard item has its define; without mispm the item must also
+            // a child only when a wildcard item has its define; without m_IsRelease the item must also
             // be shown.
             for (int i = 0; i < APart.DiyElementCount; i++)
             {
@@ -712,7 +712,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 IPartStructItem iij = this.Wildcard(APTX, AModel);
                 if (iij != null)
                 {
-                    if (mispm || iij.IsShow)
+                    if (m_IsRelease || iij.IsShow)
                     {
                         APTX.IsShow = iij.IsShow;
                         APTX.IsDetail = true;
