@@ -36,7 +36,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// IsBizDetail defines.
         /// </summary>
         private Boolean m_IsRelease = false;
-        private Boolean m_vb = false;
+        private Boolean m_ShowVirtual = false;
         private IPartDefineQuery m_pdq;
         /// <summary>
         /// Brand ID whose constants are cached in m_OCBC.
@@ -65,12 +65,12 @@ namespace Albelia.PartPlatform.Common.PartModel
             this.m_pdq = APartDefineQuery;
             this.m_Script = new ScriptControl();
             this.m_StructServ = APartStructManager;
-            // Release applications turn on m_IsRelease and m_vb; otherwise m_vb keeps its default until
+            // Release applications turn on m_IsRelease and m_ShowVirtual; otherwise m_ShowVirtual keeps its default until
             // BuildPartStruct sets it.
             if (AUserInfo.AppType == EAppType.atRelease)
             {
                 this.m_IsRelease = true;
-                this.m_vb = true;
+                this.m_ShowVirtual = true;
             }
             else
                 this.m_IsRelease = false;
@@ -82,7 +82,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         public void SetServerPartition()
         {
             this.m_IsRelease = true;
-            this.m_vb = true;
+            this.m_ShowVirtual = true;
             this.m_StructServ.SetServerPartition();
         }
         /// <summary>
@@ -93,8 +93,8 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="abvert">显示虚拟件</param>
         public void BuildPartStruct(IPart APart, IPartDefine APartDefine, bool abvert)
         {
-            // Overwrites m_vb on every call, including a value set by SetServerPartition.
-            this.m_vb = abvert;
+            // Overwrites m_ShowVirtual on every call, including a value set by SetServerPartition.
+            this.m_ShowVirtual = abvert;
             this.CheckErrors2((CPart)APart, APartDefine, null, null);
         }
         /// <summary>
@@ -519,7 +519,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", APD.Name, Sz.Remark, zxqq.Name)));
                             }
                             // With m_IsRelease set, graphics defines are always skipped, and virtual
-                            // ones are kept only when m_vb is set or the item is a temporary
+                            // ones are kept only when m_ShowVirtual is set or the item is a temporary
                             // variable.
                             if (this.m_IsRelease)
                             {
@@ -529,7 +529,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 { }
                                 else
                                 {
-                                    if (!m_vb)
+                                    if (!m_ShowVirtual)
                                     {
                                         if (zxqq.IsVirtual)
                                             continue;
@@ -541,10 +541,10 @@ namespace Albelia.PartPlatform.Common.PartModel
                             }
                             else
                             {
-                                // Without m_IsRelease, m_vb keeps shown, virtual, virtual pack group and
+                                // Without m_IsRelease, m_ShowVirtual keeps shown, virtual, virtual pack group and
                                 // temporary variable items; otherwise only shown items are
                                 // created.
-                                if (m_vb)
+                                if (m_ShowVirtual)
                                 {
                                     if (Sz.IsShow || zxqq.IsVirtual
                                         || zxqq.ProductKind == EProductKind.pkVirtualPackGroup
