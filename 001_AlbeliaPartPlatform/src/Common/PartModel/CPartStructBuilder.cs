@@ -41,7 +41,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <summary>
         /// Brand ID whose constants are cached in m_OCBC.
         /// </summary>
-        private string mmItemStr1 = string.Empty;
+        private string m_BrandConstBrandID = string.Empty;
         private CPartStructManager m_StructServ;
         private Object m_OCBC;
         #endregion
@@ -304,10 +304,10 @@ namespace Albelia.PartPlatform.Common.PartModel
             CMatrix3D mm = null;
             //基础参数项目都不变的基础上，返回BrandConst
 
-            if (string.Equals(this.mmItemStr1, pdpd.BrandID) == false)
+            if (string.Equals(this.m_BrandConstBrandID, pdpd.BrandID) == false)
             {
-                this.mmItemStr1 = pdpd.BrandID;
-                this.m_OCBC = this.m_pdq.GetBrandConstByID(this.mmItemStr1);
+                this.m_BrandConstBrandID = pdpd.BrandID;
+                this.m_OCBC = this.m_pdq.GetBrandConstByID(this.m_BrandConstBrandID);
             }
             this.m_Script.ConstObject = m_OCBC;
 
