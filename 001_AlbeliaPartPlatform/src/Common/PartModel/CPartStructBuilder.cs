@@ -39,11 +39,11 @@ namespace Albelia.PartPlatform.Common.PartModel
         private Boolean m_ShowVirtual = false;
         private IPartDefineQuery m_pdq;
         /// <summary>
-        /// Brand ID whose constants are cached in m_OCBC.
+        /// Brand ID whose constants are cached in m_BrandConst.
         /// </summary>
         private string m_BrandConstBrandID = string.Empty;
         private CPartStructManager m_StructServ;
-        private Object m_OCBC;
+        private Object m_BrandConst;
         #endregion
         public CPartStructBuilder() { }
         /// <param name="ASysConfigRole"></param>
@@ -307,9 +307,9 @@ namespace Albelia.PartPlatform.Common.PartModel
             if (string.Equals(this.m_BrandConstBrandID, pdpd.BrandID) == false)
             {
                 this.m_BrandConstBrandID = pdpd.BrandID;
-                this.m_OCBC = this.m_pdq.GetBrandConstByID(this.m_BrandConstBrandID);
+                this.m_BrandConst = this.m_pdq.GetBrandConstByID(this.m_BrandConstBrandID);
             }
-            this.m_Script.ConstObject = m_OCBC;
+            this.m_Script.ConstObject = m_BrandConst;
 
             // Old children are cleared so a rebuild does not add to them. Script formulas are
             // computed before Matr3 and SooDoit because those read x, y, z, sizes and thicknesses
