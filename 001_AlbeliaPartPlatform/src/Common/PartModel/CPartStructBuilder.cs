@@ -20,7 +20,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         #region 字段
         /// <summary>
         /// The order must match the numeric values of eSpaceSide from rssLeft to rssFront, because
-        /// SooDoit indexes this array with the cast enum value.
+        /// GrowSkeleton indexes this array with the cast enum value.
         /// </summary>
         private readonly static string[] ConstStrDefines = new string[]
             {   "left_frame_thickness", "top_frame_thickness", "right_frame_thickness", 
@@ -235,12 +235,12 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region SooDoit 生长骨架(本身，旁板，成品)
+        #region GrowSkeleton 生长骨架(本身，旁板，成品)
         /// <summary>
         /// 生长骨架(本身，旁板，成品)
         /// </summary>
         /// <param name="pa"></param>
-        private void SooDoit(CPart pa)
+        private void GrowSkeleton(CPart pa)
         {
             // Diy elements are cleared first so regrowing the skeleton adds no duplicates; a part
             // without RootSpace ends with none.
@@ -312,7 +312,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             this.m_Script.ConstObject = m_BrandConst;
 
             // Old children are cleared so a rebuild does not add to them. Script formulas are
-            // computed before Matr3 and SooDoit because those read x, y, z, sizes and thicknesses
+            // computed before Matr3 and GrowSkeleton because those read x, y, z, sizes and thicknesses
             // from properties.
             apa.RemoveAllElement();
             this.LoopandExt(apa, pdpd, true, false);
@@ -328,7 +328,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             if (!this.m_IsRelease || (pdpd.IsBizDetail == false))
             {
 
-                SooDoit(apa);      //开子树的骨架生长构建器
+                GrowSkeleton(apa);      //开子树的骨架生长构建器
                 this.StartKey(apa, pdpd, appr, mm);
             }
             // "@@" name rules run last, after all children are built, so their placeholders read
@@ -698,7 +698,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         private void GillPart(CPart APart, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
 
-            // Diy parts come from SooDoit. Each gets its property tree values by name, but becomes
+            // Diy parts come from GrowSkeleton. Each gets its property tree values by name, but becomes
             // a child only when a wildcard item has its define; without m_IsRelease the item must also
             // be shown.
             for (int i = 0; i < APart.DiyElementCount; i++)
