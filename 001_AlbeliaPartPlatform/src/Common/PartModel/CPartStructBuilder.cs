@@ -132,7 +132,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="apd"></param>
         /// <param name="IsOk">是否计算属性值</param>
         /// <param name="IngErr">是否解析属性公式</param>
-        private void LoopandExt(IPart apt, IPartDefine apd, bool IsOk, bool IngErr)
+        private void CalcDefineFormulas(IPart apt, IPartDefine apd, bool IsOk, bool IngErr)
         {
             // Walks the define and its whole prototype chain. Formulas starting with "@@" are name
             // rules, filled by ReBStr when IngErr is set. Any other formula is a script, evaluated
@@ -315,7 +315,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             // computed before Matr3 and GrowSkeleton because those read x, y, z, sizes and thicknesses
             // from properties.
             apa.RemoveAllElement();
-            this.LoopandExt(apa, pdpd, true, false);
+            this.CalcDefineFormulas(apa, pdpd, true, false);
             if (this.m_IsRelease)
             {
                 // The root gets no matrix, so only descendants store "__pos_matrix". It holds the
@@ -333,7 +333,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             }
             // "@@" name rules run last, after all children are built, so their placeholders read
             // values computed above.
-            this.LoopandExt(apa, pdpd, false, true);
+            this.CalcDefineFormulas(apa, pdpd, false, true);
         }
         #endregion
 
