@@ -95,7 +95,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             // Overwrites m_ShowVirtual on every call, including a value set by SetServerPartition.
             this.m_ShowVirtual = abvert;
-            this.CheckErrors2((CPart)APart, APartDefine, null, null);
+            this.BuildPartTree((CPart)APart, APartDefine, null, null);
         }
         /// <summary>
         /// 扩展构建部件结构
@@ -119,7 +119,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 }
             }
 
-            this.CheckErrors2(rsd, AParent.PartDefine, rsd.PropertyTree, null);
+            this.BuildPartTree(rsd, AParent.PartDefine, rsd.PropertyTree, null);
             // The tree is dropped from the part once the build has used it.
             rsd.PropertyTree = null;
         }
@@ -297,9 +297,9 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region CheckErrors2 递归告诉其儿子怎么做，位置与版本判断，命名不同特殊处理
+        #region BuildPartTree 递归告诉其儿子怎么做，位置与版本判断，命名不同特殊处理
 
-        private void CheckErrors2(CPart apa, IPartDefine pdpd, CPartPropertyTree appr, CMatrix3D mrx)
+        private void BuildPartTree(CPart apa, IPartDefine pdpd, CPartPropertyTree appr, CMatrix3D mrx)
         {
             CMatrix3D mm = null;
             //基础参数项目都不变的基础上，返回BrandConst
@@ -564,7 +564,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                             //创建件脚本计算逻辑条件
                             this.m_Script.DeleteFiles();
                             // The script control is shared by the whole recursive build, and the
-                            // previous item's recursive CheckErrors2 reset it. So the parent
+                            // previous item's recursive BuildPartTree reset it. So the parent
                             // aliases and all temporary variables are bound again for every item.
                             // An item can only see temporary variables made by items earlier in
                             // the model.
@@ -660,7 +660,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
                                     // The child receives the parent's accumulated matrix and the
                                     // property tree entry matching its name, if any.
-                                    CheckErrors2(aprt, aprt.PartDefine, APT, Amatd);
+                                    BuildPartTree(aprt, aprt.PartDefine, APT, Amatd);
                                 }
                             }
                         }
@@ -724,7 +724,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         m_Script.SetPamp("P", APart);
                         this.Xdream(iij, APTX, ref this.m_ErrorObj);
                         APart.AddElement(APTX);
-                        this.CheckErrors2((CPart)APTX, APTX.PartDefine, APT, AMatrix);
+                        this.BuildPartTree((CPart)APTX, APTX.PartDefine, APT, AMatrix);
                     }
                 }
             }
