@@ -275,9 +275,9 @@ namespace Albelia.PartPlatform.Common.PartModel
             return;
         }
         #endregion
-        #region Matr3
+        #region GetPositionMatrix
 
-        private CMatrix3D Matr3(CPart pr, CMatrix3D mx)
+        private CMatrix3D GetPositionMatrix(CPart pr, CMatrix3D mx)
         {
             double x = 0;
             double z = 0;
@@ -289,7 +289,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             CMatrix3D mm = new CMatrix3D();
             mm.CreateTransfMatrix(x, y, z);
 
-            // Matr3 only builds translations, so the product just adds the offsets. A parent at
+            // GetPositionMatrix only builds translations, so the product just adds the offsets. A parent at
             // x=100 and a child with x=10, y=5 give the child a combined offset of (110, 5, 0).
             if (mx != null) mm = mm.MulMatrix(mx);
 
@@ -312,7 +312,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             this.m_Script.ConstObject = m_BrandConst;
 
             // Old children are cleared so a rebuild does not add to them. Script formulas are
-            // computed before Matr3 and GrowSkeleton because those read x, y, z, sizes and thicknesses
+            // computed before GetPositionMatrix and GrowSkeleton because those read x, y, z, sizes and thicknesses
             // from properties.
             apa.RemoveAllElement();
             this.CalcDefineFormulas(apa, pdpd, true, false);
@@ -321,7 +321,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 // The root gets no matrix, so only descendants store "__pos_matrix". It holds the
                 // parent's accumulated position, not this part's own.
                 if (mrx != null) apa.Properties.Add("__pos_matrix", mrx.GetString());
-                mm = Matr3(apa, mrx);
+                mm = GetPositionMatrix(apa, mrx);
             }
             // With m_IsRelease set, a define marked IsBizDetail stops the descent: no skeleton and no
             // children are built below it.
