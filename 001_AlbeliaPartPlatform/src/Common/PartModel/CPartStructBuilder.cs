@@ -400,7 +400,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                     // Model items are created before the skeleton parts are matched to wildcard
                     // items.
                     this.AddToSomeList(AChildren, APartDefine, AModel, APartPropTree, AMatrix);
-                    this.GillPart(AChildren, AModel, APartPropTree, AMatrix);
+                    this.AddSkeletonParts(AChildren, AModel, APartPropTree, AMatrix);
                 }
             }
             catch (Exception ex)
@@ -687,7 +687,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region GillPart 即将告诉儿子递归类树
+        #region AddSkeletonParts 即将告诉儿子递归类树
         /// <summary>
         /// 应用于骨架建立
         /// </summary>
@@ -695,7 +695,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="AModel"></param>
         /// <param name="APartPropTree"></param>
         /// <param name="AMatrix"></param>
-        private void GillPart(CPart APart, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
+        private void AddSkeletonParts(CPart APart, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
 
             // Diy parts come from GrowSkeleton. Each gets its property tree values by name, but becomes
