@@ -329,7 +329,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             {
 
                 GrowSkeleton(apa);      //开子树的骨架生长构建器
-                this.StartKey(apa, pdpd, appr, mm);
+                this.BuildStructModels(apa, pdpd, appr, mm);
             }
             // "@@" name rules run last, after all children are built, so their placeholders read
             // values computed above.
@@ -337,7 +337,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region StartKey 递归类树
+        #region BuildStructModels 递归类树
 
         /// <summary>
         /// 递归类树
@@ -346,7 +346,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="APartDefine"></param>
         /// <param name="APartPropTree"></param>
         /// <param name="AMatrix"></param>
-        private void StartKey(CPart APart, IPartDefine APartDefine, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
+        private void BuildStructModels(CPart APart, IPartDefine APartDefine, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
             try
             {
@@ -354,7 +354,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 // define are created before those of the derived define.
                 if (APartDefine.Prototype != null)
                 {
-                    this.StartKey(APart, APartDefine.Prototype, APartPropTree, AMatrix);
+                    this.BuildStructModels(APart, APartDefine.Prototype, APartPropTree, AMatrix);
                 }
 
                 IPartStructModel wpm = null;
