@@ -362,7 +362,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
                 if (wpm != null && wpm.Count > 0)
                 {
-                    StepTo(APart, APartDefine, wpm, APartPropTree, AMatrix);
+                    BuildModelChildren(APart, APartDefine, wpm, APartPropTree, AMatrix);
                 }
                 else
                 {
@@ -387,7 +387,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="AModel"></param>
         /// <param name="APartPropTree"></param>
         /// <param name="AMatrix"></param>
-        private void StepTo(CPart AChildren, IPartDefine APartDefine, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
+        private void BuildModelChildren(CPart AChildren, IPartDefine APartDefine, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
             try
             {
