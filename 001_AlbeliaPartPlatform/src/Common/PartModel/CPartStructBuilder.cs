@@ -424,7 +424,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             return false;
         }
         #endregion
-        #region CakcPartA
+        #region ApplyDefineStructItem
         /// <summary>
         /// 此函数目前未用
         /// </summary>
@@ -432,7 +432,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="APartDefine"></param>
         /// <param name="AModel"></param>
         /// <returns></returns>
-        private IPartStructItem CakcPartA(IPart APart, IPartDefine APartDefine, IPartStructModel AModel)
+        private IPartStructItem ApplyDefineStructItem(IPart APart, IPartDefine APartDefine, IPartStructModel AModel)
         {
             IPartStructItem AStructItem = null;
             // Takes the first item whose define ID equals the given define's ID.
