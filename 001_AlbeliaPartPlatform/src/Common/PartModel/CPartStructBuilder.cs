@@ -399,7 +399,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                     this.m_Script.SetPamp("p", AChildren);
                     // Model items are created before the skeleton parts are matched to wildcard
                     // items.
-                    this.AddToSomeList(AChildren, APartDefine, AModel, APartPropTree, AMatrix);
+                    this.CreateModelItems(AChildren, APartDefine, AModel, APartPropTree, AMatrix);
                     this.AddSkeletonParts(AChildren, AModel, APartPropTree, AMatrix);
                 }
             }
@@ -456,8 +456,8 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region   AddToSomeList2
-        private void AddToSomeList(CPart ART, IPartDefine APD, IPartStructModel ASM2, CPartPropertyTree Apptre, CMatrix3D Amatd)
+        #region   CreateModelItems
+        private void CreateModelItems(CPart ART, IPartDefine APD, IPartStructModel ASM2, CPartPropertyTree Apptre, CMatrix3D Amatd)
         {
             CPart aprt;
             IPartStructItem Sz;
