@@ -670,8 +670,8 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region Wildcard
-        private IPartStructItem Wildcard(IPart e, IPartStructModel s1)
+        #region FindWildcardItem
+        private IPartStructItem FindWildcardItem(IPart e, IPartStructModel s1)
         {
             // Returns the first wildcard item whose define ID equals the part's define ID, or
             // null.
@@ -709,7 +709,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 {
                     APT.AssignToPart(APTX);
                 }
-                IPartStructItem iij = this.Wildcard(APTX, AModel);
+                IPartStructItem iij = this.FindWildcardItem(APTX, AModel);
                 if (iij != null)
                 {
                     if (m_IsRelease || iij.IsShow)
