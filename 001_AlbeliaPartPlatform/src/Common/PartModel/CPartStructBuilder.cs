@@ -449,7 +449,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 this.m_Script.SetPamp("p", APart);
                 this.m_Script.SetPamp("Parent", APart);
                 this.m_Script.SetPamp("P", APart);
-                this.Xdream(AStructItem, APart, ref this.m_ErrorObj);
+                this.ApplyPropExpressions(AStructItem, APart, ref this.m_ErrorObj);
             }
 
             return AStructItem;
@@ -586,7 +586,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 // its property expressions are applied to the parent.
                                 if (zxqq.IdEquals(APD.ID))
                                 {
-                                    this.Xdream(Sz, ART, ref this.m_ErrorObj);
+                                    this.ApplyPropExpressions(Sz, ART, ref this.m_ErrorObj);
                                 }
                                 else
                                 {
@@ -654,7 +654,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                         Tmpslt.Add(Sz.TempVariableName, aprt);
                                     }
 
-                                    this.Xdream(Sz, aprt, ref this.m_ErrorObj);
+                                    this.ApplyPropExpressions(Sz, aprt, ref this.m_ErrorObj);
 
                                     this.m_Script.DeleteFiles();
 
@@ -722,7 +722,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         m_Script.SetPamp("p", APart);
                         m_Script.SetPamp("Parent", APart);
                         m_Script.SetPamp("P", APart);
-                        this.Xdream(iij, APTX, ref this.m_ErrorObj);
+                        this.ApplyPropExpressions(iij, APTX, ref this.m_ErrorObj);
                         APart.AddElement(APTX);
                         this.BuildPartTree((CPart)APTX, APTX.PartDefine, APT, AMatrix);
                     }
@@ -808,7 +808,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <summary>
         /// 快速代码。计算条件属性与修改属性可以复用
         /// </summary>
-        private void Xdream(IPartStructItem asi, IPart ap, ref IErrorMsg eobj)
+        private void ApplyPropExpressions(IPartStructItem asi, IPart ap, ref IErrorMsg eobj)
         {
             // Binds "this" to the target part. All expressions are registered before any is
             // evaluated. Each property is made read-only while it is registered, so it stays
