@@ -745,7 +745,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="Ape">带条件的属性件</param>
         /// <param name="ip">IPart部件</param>
         /// <returns>返回拥有判定作用</returns>
-        private XItemRec ItemAndModify(CPropExpression Ape, IPart ip)
+        private XItemRec CreateExpressionItem(CPropExpression Ape, IPart ip)
         {
             // Returns null when the expression has no entries or the part lacks the property;
             // condition and expression pairs are added in their stored order.
@@ -825,7 +825,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                     List<XItemRec> xz_al = new List<XItemRec>();
                     for (int i = 0; i < asi.PropExpressions.Count; i++)
                     {
-                        XItemRec xqq = this.ItemAndModify((CPropExpression)asi.PropExpressions[i], ap);
+                        XItemRec xqq = this.CreateExpressionItem((CPropExpression)asi.PropExpressions[i], ap);
                         if (xqq != null)
                         {
                             xz_al.Add(xqq);
