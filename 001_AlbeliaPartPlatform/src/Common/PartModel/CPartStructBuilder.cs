@@ -767,9 +767,9 @@ namespace Albelia.PartPlatform.Common.PartModel
             return null;
         }
         #endregion
-        #region HasOverShape
+        #region BuildShape
 
-        private IPartShape HasOverShape(IPartShapeDefine sd)
+        private IPartShape BuildShape(IPartShapeDefine sd)
         {
             IPartShape shp = sd.CreateShape();
             for (int i = 0; i < sd.ParamDefineCount; i++)
@@ -802,7 +802,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 }
                 e.Shapes.Add(rs);
             }
-            e.Shapes.Path = HasOverShape(pd.ShapeDefines.ShapePath);
+            e.Shapes.Path = BuildShape(pd.ShapeDefines.ShapePath);
         }
         #endregion
         /// <summary>
