@@ -580,7 +580,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
                             //条件为真创建件,条件不为真不创建件，
                             if (Sz.ExistCondtions == null || Sz.ExistCondtions.Trim().Equals(string.Empty)
-                                || this.ConDeMan(Sz.ExistCondtions, ref this.m_ErrorObj))
+                                || this.EvalCondition(Sz.ExistCondtions, ref this.m_ErrorObj))
                             {
                                 // An item whose define is the parent's own define creates nothing;
                                 // its property expressions are applied to the parent.
@@ -876,8 +876,8 @@ namespace Albelia.PartPlatform.Common.PartModel
                 throw new Exception(Ax.Message);
             }
         }
-        #region ConDeMan
-        private Boolean ConDeMan(string param1, ref IErrorMsg p_ErrorObj)
+        #region EvalCondition
+        private Boolean EvalCondition(string param1, ref IErrorMsg p_ErrorObj)
         {
             object r = null;
             Boolean result = false;
