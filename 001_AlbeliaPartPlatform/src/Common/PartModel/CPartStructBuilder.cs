@@ -135,7 +135,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         private void CalcDefineFormulas(IPart apt, IPartDefine apd, bool IsOk, bool IngErr)
         {
             // Walks the define and its whole prototype chain. Formulas starting with "@@" are name
-            // rules, filled by ReBStr when IngErr is set. Any other formula is a script, evaluated
+            // rules, filled by ApplyNameRule when IngErr is set. Any other formula is a script, evaluated
             // when IsOk is set.
             m_Script.Reset();
             m_Script.DutOt = apt;
@@ -210,7 +210,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 {
                     try
                     {
-                        sq.pp.StringValue = this.ReBStr(apt, sq.stritem);
+                        sq.pp.StringValue = this.ApplyNameRule(apt, sq.stritem);
                         sq.pp.IsReadOnlyForUser = true;
                     }
                     catch (Exception ef)
@@ -912,8 +912,8 @@ namespace Albelia.PartPlatform.Common.PartModel
             return result;
         }
         #endregion
-        #region ReBStr
-        private string ReBStr(IPart APart, string ANameRule)
+        #region ApplyNameRule
+        private string ApplyNameRule(IPart APart, string ANameRule)
         {
             string Mtc = ANameRule;
             // Only rules starting with "@@" are rewritten; others are returned unchanged.
