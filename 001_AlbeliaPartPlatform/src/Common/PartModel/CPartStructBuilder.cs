@@ -142,7 +142,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             m_Script.TickOutAll();
 
             //找部件自身属性的定义 属性的名字（属性定义里头获取）
-            List<XItemRec> Bxd = null;
+            List<PropCalcItem> Bxd = null;
             List<PCRMI> asz = null;
             for (IPartDefine fx = apd; fx != null; fx = fx.Prototype)
             {
@@ -172,8 +172,8 @@ namespace Albelia.PartPlatform.Common.PartModel
                             if (IsOk == true)
                             {
                                 if (Bxd == null)
-                                    Bxd = new List<XItemRec>();
-                                XItemRec ADTemp = new XItemRec();
+                                    Bxd = new List<PropCalcItem>();
+                                PropCalcItem ADTemp = new PropCalcItem();
                                 ADTemp.pp = apt.Properties.ItemByName(Aty.Name);
                                 if (ADTemp.pp != null)
                                 {
@@ -191,7 +191,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             // name.
             if (Bxd != null)
             {
-                foreach (XItemRec sq in Bxd)
+                foreach (PropCalcItem sq in Bxd)
                 {
                     try
                     {
@@ -730,11 +730,11 @@ namespace Albelia.PartPlatform.Common.PartModel
             }
         }
         #endregion
-        #region 2个申请对象的使用   XItemRec  内部方法
+        #region 2个申请对象的使用   PropCalcItem  内部方法
         /// <summary>
         /// Pairs a property with the script item that computes it.
         /// </summary>
-        private class XItemRec
+        private class PropCalcItem
         {
             public IPartProperty pp;
             public ScriptCalcItem calcau;//计算各条件属性
@@ -745,13 +745,13 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="Ape">带条件的属性件</param>
         /// <param name="ip">IPart部件</param>
         /// <returns>返回拥有判定作用</returns>
-        private XItemRec CreateExpressionItem(CPropExpression Ape, IPart ip)
+        private PropCalcItem CreateExpressionItem(CPropExpression Ape, IPart ip)
         {
             // Returns null when the expression has no entries or the part lacks the property;
             // condition and expression pairs are added in their stored order.
             if (Ape.Count > 0)
             {
-                XItemRec Zd = new XItemRec();
+                PropCalcItem Zd = new PropCalcItem();
                 Zd.pp = ip.Properties.ItemByName(Ape.PropName);
                 if (Zd.pp == null)
                     return null;
@@ -822,10 +822,10 @@ namespace Albelia.PartPlatform.Common.PartModel
                 if (asi.PropExpressions.Count > 0)
                 {
                     this.m_Script.TickOutAll();
-                    List<XItemRec> xz_al = new List<XItemRec>();
+                    List<PropCalcItem> xz_al = new List<PropCalcItem>();
                     for (int i = 0; i < asi.PropExpressions.Count; i++)
                     {
-                        XItemRec xqq = this.CreateExpressionItem((CPropExpression)asi.PropExpressions[i], ap);
+                        PropCalcItem xqq = this.CreateExpressionItem((CPropExpression)asi.PropExpressions[i], ap);
                         if (xqq != null)
                         {
                             xz_al.Add(xqq);
