@@ -143,7 +143,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
             //找部件自身属性的定义 属性的名字（属性定义里头获取）
             List<PropCalcItem> Bxd = null;
-            List<PCRMI> asz = null;
+            List<PropNameRule> asz = null;
             for (IPartDefine fx = apd; fx != null; fx = fx.Prototype)
             {
                 for (int i = 0; i < fx.PropertyDefines.Count; i++)
@@ -156,8 +156,8 @@ namespace Albelia.PartPlatform.Common.PartModel
                             if (IngErr == true)
                             {
                                 if (asz == null)
-                                    asz = new List<PCRMI>();
-                                PCRMI zz = new PCRMI();
+                                    asz = new List<PropNameRule>();
+                                PropNameRule zz = new PropNameRule();
                                 zz.pp = apt.Properties.ItemByName(Aty.Name);
                                 // Defined properties that the part does not have are skipped.
                                 if (zz.pp != null)
@@ -206,7 +206,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             }
             if (asz != null)
             {
-                foreach (PCRMI sq in asz)
+                foreach (PropNameRule sq in asz)
                 {
                     try
                     {
@@ -943,11 +943,11 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
         #endregion
 
-        #region PCRMI
+        #region PropNameRule
         /// <summary>
         /// Pairs a property with its raw "@@" rule.
         /// </summary>
-        private class PCRMI
+        private class PropNameRule
         { public IPartProperty pp; public string stritem; }
         #endregion
     }
