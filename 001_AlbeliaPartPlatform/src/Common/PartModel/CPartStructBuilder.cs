@@ -177,8 +177,8 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 ADTemp.pp = apt.Properties.ItemByName(Aty.Name);
                                 if (ADTemp.pp != null)
                                 {
-                                    ADTemp.calcau = m_Script.AddCalcItem(ADTemp.pp.Name);
-                                    ADTemp.calcau.InC("1", Aty.Formula);
+                                    ADTemp.calcItem = m_Script.AddCalcItem(ADTemp.pp.Name);
+                                    ADTemp.calcItem.InC("1", Aty.Formula);
                                     Bxd.Add(ADTemp);
                                 }
                             }
@@ -195,7 +195,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                 {
                     try
                     {
-                        sq.pp.Value = sq.calcau.Eval();
+                        sq.pp.Value = sq.calcItem.Eval();
                         sq.pp.IsReadOnlyForUser = true;
                     }
                     catch (Exception ex)
@@ -737,7 +737,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         private class PropCalcItem
         {
             public IPartProperty pp;
-            public ScriptCalcItem calcau;//计算各条件属性
+            public ScriptCalcItem calcItem;//计算各条件属性
         }
         /// <summary>
         /// 内部函数
@@ -756,11 +756,11 @@ namespace Albelia.PartPlatform.Common.PartModel
                 if (Zd.pp == null)
                     return null;
                 Zd.pp.IsReadOnlyForUser = true;     //°此申请值被修改为只读属性
-                Zd.calcau = this.m_Script.AddCalcItem(Zd.pp.Name);
+                Zd.calcItem = this.m_Script.AddCalcItem(Zd.pp.Name);
                 for (int i = 0; i < Ape.Count; i++)
                 {
                     CConditionExpression cex = (CConditionExpression)Ape[i];
-                    Zd.calcau.InC(cex.Condition, cex.Expression);
+                    Zd.calcItem.InC(cex.Condition, cex.Expression);
                 }
                 return Zd;
             }
@@ -835,7 +835,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                     {
                         try
                         {
-                            xz_al[i].pp.Value = xz_al[i].calcau.Eval();
+                            xz_al[i].pp.Value = xz_al[i].calcItem.Eval();
                         }
                         catch (System.Exception Ax)
                         {
