@@ -90,11 +90,11 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// </summary>
         /// <param name="APart">要构建结构的部件</param>
         /// <param name="APartDefine">部件定义对象</param>
-        /// <param name="abvert">显示虚拟件</param>
-        public void BuildPartStruct(IPart APart, IPartDefine APartDefine, bool abvert)
+        /// <param name="AShowVirtual">显示虚拟件</param>
+        public void BuildPartStruct(IPart APart, IPartDefine APartDefine, bool AShowVirtual)
         {
             // Overwrites m_ShowVirtual on every call, including a value set by SetServerPartition.
-            this.m_ShowVirtual = abvert;
+            this.m_ShowVirtual = AShowVirtual;
             this.BuildPartTree((CPart)APart, APartDefine, null, null);
         }
         /// <summary>
