@@ -101,27 +101,27 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// 扩展构建部件结构
         /// </summary>
         /// <param name="AParent"></param>
-        /// <param name="ainfo"></param>
-        public void BuildPartStruct(IPart AParent, string ainfo)
+        /// <param name="APartData"></param>
+        public void BuildPartStruct(IPart AParent, string APartData)
         {
-            CPart rsd = (CPart)AParent;
-            if (!string.IsNullOrEmpty(ainfo))
+            CPart part = (CPart)AParent;
+            if (!string.IsNullOrEmpty(APartData))
             {
                 // Stored part data is read into the part, and its property tree is applied to the
                 // root. The tree is then handed down so children with matching names get their
                 // stored values.
-                CPartStream vixx = new CPartStream();
-                vixx.Data = ainfo;
-                vixx.ReadPart(rsd, m_pdq, null);
-                if (rsd.PropertyTree != null)
+                CPartStream stream = new CPartStream();
+                stream.Data = APartData;
+                stream.ReadPart(part, m_pdq, null);
+                if (part.PropertyTree != null)
                 {
-                    rsd.PropertyTree.AssignToPart(rsd);
+                    part.PropertyTree.AssignToPart(part);
                 }
             }
 
-            this.BuildPartTree(rsd, AParent.PartDefine, rsd.PropertyTree, null);
+            this.BuildPartTree(part, AParent.PartDefine, part.PropertyTree, null);
             // The tree is dropped from the part once the build has used it.
-            rsd.PropertyTree = null;
+            part.PropertyTree = null;
         }
 
         #region 自定义计算
