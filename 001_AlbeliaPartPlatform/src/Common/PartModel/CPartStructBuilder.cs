@@ -130,56 +130,56 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// </summary>
         /// <param name="apt"></param>
         /// <param name="apd"></param>
-        /// <param name="IsOk">是否计算属性值</param>
-        /// <param name="IngErr">是否解析属性公式</param>
-        private void CalcDefineFormulas(IPart apt, IPartDefine apd, bool IsOk, bool IngErr)
+        /// <param name="ACalcFormulas">是否计算属性值</param>
+        /// <param name="AApplyNameRules">是否解析属性公式</param>
+        private void CalcDefineFormulas(IPart apt, IPartDefine apd, bool ACalcFormulas, bool AApplyNameRules)
         {
             // Walks the define and its whole prototype chain. Formulas starting with "@@" are name
-            // rules, filled by ApplyNameRule when IngErr is set. Any other formula is a script, evaluated
-            // when IsOk is set.
+            // rules, filled by ApplyNameRule when AApplyNameRules is set. Any other formula is a script, evaluated
+            // when ACalcFormulas is set.
             m_Script.Reset();
             m_Script.DutOt = apt;
             m_Script.TickOutAll();
 
             //找部件自身属性的定义 属性的名字（属性定义里头获取）
-            List<PropCalcItem> Bxd = null;
-            List<PropNameRule> asz = null;
+            List<PropCalcItem> calcItems = null;
+            List<PropNameRule> nameRules = null;
             for (IPartDefine fx = apd; fx != null; fx = fx.Prototype)
             {
                 for (int i = 0; i < fx.PropertyDefines.Count; i++)
                 {
-                    IPropertyDefine Aty = fx.PropertyDefines.Items(i);
-                    if (Aty.Formula != null && Aty.Formula != string.Empty)
+                    IPropertyDefine propDefine = fx.PropertyDefines.Items(i);
+                    if (propDefine.Formula != null && propDefine.Formula != string.Empty)
                     {
-                        if (Aty.Formula.StartsWith("@@"))
+                        if (propDefine.Formula.StartsWith("@@"))
                         {
-                            if (IngErr == true)
+                            if (AApplyNameRules == true)
                             {
-                                if (asz == null)
-                                    asz = new List<PropNameRule>();
-                                PropNameRule zz = new PropNameRule();
-                                zz.pp = apt.Properties.ItemByName(Aty.Name);
+                                if (nameRules == null)
+                                    nameRules = new List<PropNameRule>();
+                                PropNameRule rule = new PropNameRule();
+                                rule.pp = apt.Properties.ItemByName(propDefine.Name);
                                 // Defined properties that the part does not have are skipped.
-                                if (zz.pp != null)
+                                if (rule.pp != null)
                                 {
-                                    zz.stritem = Aty.Formula;
-                                    asz.Add(zz);
+                                    rule.stritem = propDefine.Formula;
+                                    nameRules.Add(rule);
                                 }
                             }
                         }
                         else
                         {
-                            if (IsOk == true)
+                            if (ACalcFormulas == true)
                             {
-                                if (Bxd == null)
-                                    Bxd = new List<PropCalcItem>();
-                                PropCalcItem ADTemp = new PropCalcItem();
-                                ADTemp.pp = apt.Properties.ItemByName(Aty.Name);
-                                if (ADTemp.pp != null)
+                                if (calcItems == null)
+                                    calcItems = new List<PropCalcItem>();
+                                PropCalcItem item = new PropCalcItem();
+                                item.pp = apt.Properties.ItemByName(propDefine.Name);
+                                if (item.pp != null)
                                 {
-                                    ADTemp.calcItem = m_Script.AddCalcItem(ADTemp.pp.Name);
-                                    ADTemp.calcItem.InC("1", Aty.Formula);
-                                    Bxd.Add(ADTemp);
+                                    item.calcItem = m_Script.AddCalcItem(item.pp.Name);
+                                    item.calcItem.InC("1", propDefine.Formula);
+                                    calcItems.Add(item);
                                 }
                             }
                         }
@@ -189,33 +189,33 @@ namespace Albelia.PartPlatform.Common.PartModel
             // All script formulas are registered before any is evaluated. Each evaluated property
             // becomes read-only for the user, and a failure is reported with the part and property
             // name.
-            if (Bxd != null)
+            if (calcItems != null)
             {
-                foreach (PropCalcItem sq in Bxd)
+                foreach (PropCalcItem item in calcItems)
                 {
                     try
                     {
-                        sq.pp.Value = sq.calcItem.Eval();
-                        sq.pp.IsReadOnlyForUser = true;
+                        item.pp.Value = item.calcItem.Eval();
+                        item.pp.IsReadOnlyForUser = true;
                     }
                     catch (Exception ex)
                     {
-                        throw new Exception("PartStructManager(). " + apt.Name + "." + sq.pp.Name);
+                        throw new Exception("PartStructManager(). " + apt.Name + "." + item.pp.Name);
                     }
                 }
             }
-            if (asz != null)
+            if (nameRules != null)
             {
-                foreach (PropNameRule sq in asz)
+                foreach (PropNameRule item in nameRules)
                 {
                     try
                     {
-                        sq.pp.StringValue = this.ApplyNameRule(apt, sq.stritem);
-                        sq.pp.IsReadOnlyForUser = true;
+                        item.pp.StringValue = this.ApplyNameRule(apt, item.stritem);
+                        item.pp.IsReadOnlyForUser = true;
                     }
                     catch (Exception ef)
                     {
-                        throw new Exception("PartStructManager(). " + apt.Name + "." + sq.pp.Name + "; stritem=" + sq.stritem);
+                        throw new Exception("PartStructManager(). " + apt.Name + "." + item.pp.Name + "; stritem=" + item.stritem);
                     }
                 }
             }
