@@ -248,26 +248,26 @@ namespace Albelia.PartPlatform.Common.PartModel
 
             if (pa.RootSpace != null)
             {
-                double nsetx = 0;
-                double nsetz = 0;
-                double nsety = 0;
+                double xLen = 0;
+                double zLen = 0;
+                double yLen = 0;
                 // Missing size properties leave a size of 0.
-                pa.Properties.SafeGetValue("x_len", ref nsetx);
-                pa.Properties.SafeGetValue("y_len", ref nsety);
-                pa.Properties.SafeGetValue("z_len", ref nsetz);
+                pa.Properties.SafeGetValue("x_len", ref xLen);
+                pa.Properties.SafeGetValue("y_len", ref yLen);
+                pa.Properties.SafeGetValue("z_len", ref zLen);
 
                 // Thicknesses are set only for the properties the part has; missing ones leave the
                 // space's current value.
-                for (eSpaceSide ind = eSpaceSide.rssLeft; ind <= eSpaceSide.rssFront; ind++)
+                for (eSpaceSide side = eSpaceSide.rssLeft; side <= eSpaceSide.rssFront; side++)
                 {
-                    Double phitX = 0;
-                    if (pa.Properties.SafeGetValue(ConstStrDefines[(int)ind], ref phitX))
+                    Double thickness = 0;
+                    if (pa.Properties.SafeGetValue(ConstStrDefines[(int)side], ref thickness))
                     {
-                        pa.RootSpace.SetSideThickness(ind, phitX);
+                        pa.RootSpace.SetSideThickness(side, thickness);
                     }
                 }
 
-                pa.RootSpace.SetSize(nsetx, nsetz, nsety);
+                pa.RootSpace.SetSize(xLen, zLen, yLen);
                 ((ISubRootSpace)pa.RootSpace).GetSubParts(pa.AddDiyElement);
             }
 
