@@ -299,14 +299,14 @@ namespace Albelia.PartPlatform.Common.PartModel
 
         #region BuildPartTree 递归告诉其儿子怎么做，位置与版本判断，命名不同特殊处理
 
-        private void BuildPartTree(CPart apa, IPartDefine pdpd, CPartPropertyTree appr, CMatrix3D mrx)
+        private void BuildPartTree(CPart APart, IPartDefine APartDefine, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
             CMatrix3D mm = null;
             //基础参数项目都不变的基础上，返回BrandConst
 
-            if (string.Equals(this.m_BrandConstBrandID, pdpd.BrandID) == false)
+            if (string.Equals(this.m_BrandConstBrandID, APartDefine.BrandID) == false)
             {
-                this.m_BrandConstBrandID = pdpd.BrandID;
+                this.m_BrandConstBrandID = APartDefine.BrandID;
                 this.m_BrandConst = this.m_pdq.GetBrandConstByID(this.m_BrandConstBrandID);
             }
             this.m_Script.ConstObject = m_BrandConst;
@@ -314,26 +314,26 @@ namespace Albelia.PartPlatform.Common.PartModel
             // Old children are cleared so a rebuild does not add to them. Script formulas are
             // computed before GetPositionMatrix and GrowSkeleton because those read x, y, z, sizes and thicknesses
             // from properties.
-            apa.RemoveAllElement();
-            this.CalcDefineFormulas(apa, pdpd, true, false);
+            APart.RemoveAllElement();
+            this.CalcDefineFormulas(APart, APartDefine, true, false);
             if (this.m_IsRelease)
             {
                 // The root gets no matrix, so only descendants store "__pos_matrix". It holds the
                 // parent's accumulated position, not this part's own.
-                if (mrx != null) apa.Properties.Add("__pos_matrix", mrx.GetString());
-                mm = GetPositionMatrix(apa, mrx);
+                if (AMatrix != null) APart.Properties.Add("__pos_matrix", AMatrix.GetString());
+                mm = GetPositionMatrix(APart, AMatrix);
             }
             // With m_IsRelease set, a define marked IsBizDetail stops the descent: no skeleton and no
             // children are built below it.
-            if (!this.m_IsRelease || (pdpd.IsBizDetail == false))
+            if (!this.m_IsRelease || (APartDefine.IsBizDetail == false))
             {
 
-                GrowSkeleton(apa);      //开子树的骨架生长构建器
-                this.BuildStructModels(apa, pdpd, appr, mm);
+                GrowSkeleton(APart);      //开子树的骨架生长构建器
+                this.BuildStructModels(APart, APartDefine, APartPropTree, mm);
             }
             // "@@" name rules run last, after all children are built, so their placeholders read
             // values computed above.
-            this.CalcDefineFormulas(apa, pdpd, false, true);
+            this.CalcDefineFormulas(APart, APartDefine, false, true);
         }
         #endregion
 
