@@ -357,12 +357,12 @@ namespace Albelia.PartPlatform.Common.PartModel
                     this.BuildStructModels(APart, APartDefine.Prototype, APartPropTree, AMatrix);
                 }
 
-                IPartStructModel wpm = null;
-                m_StructServ.GetPartStructModel(APartDefine, out wpm);
+                IPartStructModel model = null;
+                m_StructServ.GetPartStructModel(APartDefine, out model);
 
-                if (wpm != null && wpm.Count > 0)
+                if (model != null && model.Count > 0)
                 {
-                    BuildModelChildren(APart, APartDefine, wpm, APartPropTree, AMatrix);
+                    BuildModelChildren(APart, APartDefine, model, APartPropTree, AMatrix);
                 }
                 else
                 {
