@@ -457,16 +457,16 @@ namespace Albelia.PartPlatform.Common.PartModel
         #endregion
 
         #region   CreateModelItems
-        private void CreateModelItems(CPart ART, IPartDefine APD, IPartStructModel ASM2, CPartPropertyTree Apptre, CMatrix3D Amatd)
+        private void CreateModelItems(CPart AParent, IPartDefine AParentDefine, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
             CPart aprt;
             IPartStructItem Sz;
             CPartPropertyTree APT = null;
             SortedList<string, object> Tmpslt = new SortedList<string, object>();
 
-            for (int i = 0; i < ASM2.Count; i++)
+            for (int i = 0; i < AModel.Count; i++)
             {
-                Sz = ASM2[i];
+                Sz = AModel[i];
                 APT = null;
                 //是否为真实部件 通配符无处理意义
                 if (Sz != null && Sz.IsWildcard == false)
@@ -487,7 +487,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                         if (!string.IsNullOrEmpty(Sz.PropName))
                         {
                             string str = string.Empty;
-                            if (ART.Properties.Find(Sz.PropName, out ppt) && ppt != null)
+                            if (AParent.Properties.Find(Sz.PropName, out ppt) && ppt != null)
                             {
                                 if (!string.IsNullOrEmpty(str = ppt.StringValue))
                                 {
@@ -512,11 +512,11 @@ namespace Albelia.PartPlatform.Common.PartModel
                             //在构建树形结构
                             //最后在构建逻辑判断。
 
-                            if (APD.Visible == true && Sz.IsShow == true && zxqq.Visible == false)
+                            if (AParentDefine.Visible == true && Sz.IsShow == true && zxqq.Visible == false)
                             {
                                 // A visible parent with a shown item whose define is not visible
                                 // is a configuration error and stops the whole build.
-                                throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", APD.Name, Sz.Remark, zxqq.Name)));
+                                throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", AParentDefine.Name, Sz.Remark, zxqq.Name)));
                             }
                             // With m_IsRelease set, graphics defines are always skipped, and virtual
                             // ones are kept only when m_ShowVirtual is set or the item is a temporary
@@ -568,9 +568,9 @@ namespace Albelia.PartPlatform.Common.PartModel
                             // aliases and all temporary variables are bound again for every item.
                             // An item can only see temporary variables made by items earlier in
                             // the model.
-                            this.m_Script.SetPamp("p", ART);
-                            this.m_Script.SetPamp("Parent", ART);
-                            this.m_Script.SetPamp("P", ART);
+                            this.m_Script.SetPamp("p", AParent);
+                            this.m_Script.SetPamp("Parent", AParent);
+                            this.m_Script.SetPamp("P", AParent);
 
                             //临时变量赋值
                             for (int z = 0; z < Tmpslt.Count; z++)
@@ -584,9 +584,9 @@ namespace Albelia.PartPlatform.Common.PartModel
                             {
                                 // An item whose define is the parent's own define creates nothing;
                                 // its property expressions are applied to the parent.
-                                if (zxqq.IdEquals(APD.ID))
+                                if (zxqq.IdEquals(AParentDefine.ID))
                                 {
-                                    this.ApplyPropExpressions(Sz, ART, ref this.m_ErrorObj);
+                                    this.ApplyPropExpressions(Sz, AParent, ref this.m_ErrorObj);
                                 }
                                 else
                                 {
@@ -597,14 +597,14 @@ namespace Albelia.PartPlatform.Common.PartModel
                                     // that chose its define was modified; then the old part is
                                     // removed and built again. A reused part keeps its values and
                                     // gets no property tree values.
-                                    if (string.IsNullOrEmpty(Sz.Name) || ART.FindNamedElement(Sz.Name, out aprt) == false ||
+                                    if (string.IsNullOrEmpty(Sz.Name) || AParent.FindNamedElement(Sz.Name, out aprt) == false ||
 
                                         ppt != null && ppt.IsModified == true)
                                     {
                                         if (aprt != null)       //部件被用户修改
                                         {
                                             //通过对part的两处保存还原形成被修改动作
-                                            ART.RemoveNamedElement(aprt);
+                                            AParent.RemoveNamedElement(aprt);
                                             aprt = null;
                                         }
                                         //否则默认构建
@@ -615,9 +615,9 @@ namespace Albelia.PartPlatform.Common.PartModel
                                         aprt.Name = Sz.Name;
                                         if (!string.IsNullOrEmpty(aprt.Name))
                                         {
-                                            ART.AddNamedElement(aprt);
-                                            if (Apptre != null
-                                                && Apptre.FindProperty(aprt.Name, out APT))
+                                            AParent.AddNamedElement(aprt);
+                                            if (APartPropTree != null
+                                                && APartPropTree.FindProperty(aprt.Name, out APT))
                                             {
                                                 APT.AssignToPart(aprt);
                                             }
@@ -630,7 +630,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                     // conditions can reference them by name.
                                     if (Sz.IsTempVariable == false)
                                     {
-                                        ART.AddElement(aprt);
+                                        AParent.AddElement(aprt);
                                         if (zxqq.IsVirtual)
                                         {
                                             // A virtual part makes itself and every hidden
@@ -660,7 +660,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
                                     // The child receives the parent's accumulated matrix and the
                                     // property tree entry matching its name, if any.
-                                    BuildPartTree(aprt, aprt.PartDefine, APT, Amatd);
+                                    BuildPartTree(aprt, aprt.PartDefine, APT, AMatrix);
                                 }
                             }
                         }
