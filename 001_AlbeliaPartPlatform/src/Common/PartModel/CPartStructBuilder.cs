@@ -460,63 +460,63 @@ namespace Albelia.PartPlatform.Common.PartModel
         private void CreateModelItems(CPart AParent, IPartDefine AParentDefine, IPartStructModel AModel, CPartPropertyTree APartPropTree, CMatrix3D AMatrix)
         {
             CPart aprt;
-            IPartStructItem Sz;
-            CPartPropertyTree APT = null;
-            SortedList<string, object> Tmpslt = new SortedList<string, object>();
+            IPartStructItem item;
+            CPartPropertyTree propTree = null;
+            SortedList<string, object> tempVariables = new SortedList<string, object>();
 
             for (int i = 0; i < AModel.Count; i++)
             {
-                Sz = AModel[i];
-                APT = null;
+                item = AModel[i];
+                propTree = null;
                 //是否为真实部件 通配符无处理意义
-                if (Sz != null && Sz.IsWildcard == false)
+                if (item != null && item.IsWildcard == false)
                 {
-                    if (Sz.ElementDefine != null || !string.IsNullOrEmpty(Sz.PropName))
+                    if (item.ElementDefine != null || !string.IsNullOrEmpty(item.PropName))
                     {
 
                         //static为类型标识，按照类型标识提取条件
                         // 动态类型改到此处。
-                        IPartDefine zxqq = Sz.ElementDefine;
+                        IPartDefine define = item.ElementDefine;
 #region 功能开始
-                        IPartTemplate temxx = null;
+                        IPartTemplate template = null;
                         IPartProperty ppt = null;
                         // The property's string value is taken as a part define ID, then as a
                         // template ID. If neither exists, or the property is missing or empty, the
-                        // item's own ElementDefine is used. temxx is set only when a template was
+                        // item's own ElementDefine is used. template is set only when a template was
                         // found, and the part is then created from that template.
-                        if (!string.IsNullOrEmpty(Sz.PropName))
+                        if (!string.IsNullOrEmpty(item.PropName))
                         {
                             string str = string.Empty;
-                            if (AParent.Properties.Find(Sz.PropName, out ppt) && ppt != null)
+                            if (AParent.Properties.Find(item.PropName, out ppt) && ppt != null)
                             {
                                 if (!string.IsNullOrEmpty(str = ppt.StringValue))
                                 {
-                                    IPartDefine fff = this.m_pdq.GetPartDefineByID(str, string.Empty);
-                                    if (fff == null)
+                                    IPartDefine foundDefine = this.m_pdq.GetPartDefineByID(str, string.Empty);
+                                    if (foundDefine == null)
                                     {
-                                        temxx = this.m_pdq.GetPartTemplateByID(str, string.Empty);
-                                        if (temxx != null)
-                                            fff = temxx.PartDefine;
+                                        template = this.m_pdq.GetPartTemplateByID(str, string.Empty);
+                                        if (template != null)
+                                            foundDefine = template.PartDefine;
                                     }
 
-                                    if (fff != null)
-                                        zxqq = fff;
+                                    if (foundDefine != null)
+                                        define = foundDefine;
                                 }
                             }
                         }
 #endregion
                         //目前只支持部件模板没有定制
-                        if (zxqq != null)
+                        if (define != null)
                         {
                             //生成部件是必须要先构建所有环境变量
                             //在构建树形结构
                             //最后在构建逻辑判断。
 
-                            if (AParentDefine.Visible == true && Sz.IsShow == true && zxqq.Visible == false)
+                            if (AParentDefine.Visible == true && item.IsShow == true && define.Visible == false)
                             {
                                 // A visible parent with a shown item whose define is not visible
                                 // is a configuration error and stops the whole build.
-                                throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", AParentDefine.Name, Sz.Remark, zxqq.Name)));
+                                throw new Exception(base.GetLocalString(string.Format("配置人员请注意：部件({0})，({1})设置为显示，({2})没有设置为显示", AParentDefine.Name, item.Remark, define.Name)));
                             }
                             // With m_IsRelease set, graphics defines are always skipped, and virtual
                             // ones are kept only when m_ShowVirtual is set or the item is a temporary
@@ -525,18 +525,18 @@ namespace Albelia.PartPlatform.Common.PartModel
                             {
 
 
-                                if (Sz.IsTempVariable)
+                                if (item.IsTempVariable)
                                 { }
                                 else
                                 {
                                     if (!m_ShowVirtual)
                                     {
-                                        if (zxqq.IsVirtual)
+                                        if (define.IsVirtual)
                                             continue;
                                     }
                                 }
 
-                                if (zxqq.IsGraphics)
+                                if (define.IsGraphics)
                                     continue;
                             }
                             else
@@ -546,9 +546,9 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 // created.
                                 if (m_ShowVirtual)
                                 {
-                                    if (Sz.IsShow || zxqq.IsVirtual
-                                        || zxqq.ProductKind == EProductKind.pkVirtualPackGroup
-                                        || Sz.IsTempVariable)
+                                    if (item.IsShow || define.IsVirtual
+                                        || define.ProductKind == EProductKind.pkVirtualPackGroup
+                                        || item.IsTempVariable)
                                     {
                                     }
                                     else
@@ -556,7 +556,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                 }
                                 else
                                 {
-                                    if (!Sz.IsShow)
+                                    if (!item.IsShow)
                                         continue;
                                 }
                             }
@@ -573,20 +573,20 @@ namespace Albelia.PartPlatform.Common.PartModel
                             this.m_Script.SetPamp("P", AParent);
 
                             //临时变量赋值
-                            for (int z = 0; z < Tmpslt.Count; z++)
+                            for (int z = 0; z < tempVariables.Count; z++)
                             {
-                                this.m_Script.SetPamp(Tmpslt.Keys[z], Tmpslt.Values[z]);
+                                this.m_Script.SetPamp(tempVariables.Keys[z], tempVariables.Values[z]);
                             }
 
                             //条件为真创建件,条件不为真不创建件，
-                            if (Sz.ExistCondtions == null || Sz.ExistCondtions.Trim().Equals(string.Empty)
-                                || this.EvalCondition(Sz.ExistCondtions, ref this.m_ErrorObj))
+                            if (item.ExistCondtions == null || item.ExistCondtions.Trim().Equals(string.Empty)
+                                || this.EvalCondition(item.ExistCondtions, ref this.m_ErrorObj))
                             {
                                 // An item whose define is the parent's own define creates nothing;
                                 // its property expressions are applied to the parent.
-                                if (zxqq.IdEquals(AParentDefine.ID))
+                                if (define.IdEquals(AParentDefine.ID))
                                 {
-                                    this.ApplyPropExpressions(Sz, AParent, ref this.m_ErrorObj);
+                                    this.ApplyPropExpressions(item, AParent, ref this.m_ErrorObj);
                                 }
                                 else
                                 {
@@ -597,7 +597,7 @@ namespace Albelia.PartPlatform.Common.PartModel
                                     // that chose its define was modified; then the old part is
                                     // removed and built again. A reused part keeps its values and
                                     // gets no property tree values.
-                                    if (string.IsNullOrEmpty(Sz.Name) || AParent.FindNamedElement(Sz.Name, out aprt) == false ||
+                                    if (string.IsNullOrEmpty(item.Name) || AParent.FindNamedElement(item.Name, out aprt) == false ||
 
                                         ppt != null && ppt.IsModified == true)
                                     {
@@ -608,59 +608,59 @@ namespace Albelia.PartPlatform.Common.PartModel
                                             aprt = null;
                                         }
                                         //否则默认构建
-                                        if (temxx != null)
-                                            aprt = (CPart)temxx.CreatePart();
+                                        if (template != null)
+                                            aprt = (CPart)template.CreatePart();
                                         else
-                                            aprt = (CPart)zxqq.CreatePart();
-                                        aprt.Name = Sz.Name;
+                                            aprt = (CPart)define.CreatePart();
+                                        aprt.Name = item.Name;
                                         if (!string.IsNullOrEmpty(aprt.Name))
                                         {
                                             AParent.AddNamedElement(aprt);
                                             if (APartPropTree != null
-                                                && APartPropTree.FindProperty(aprt.Name, out APT))
+                                                && APartPropTree.FindProperty(aprt.Name, out propTree))
                                             {
-                                                APT.AssignToPart(aprt);
+                                                propTree.AssignToPart(aprt);
                                             }
                                         }
                                     }
 
-                                    aprt.DisplayName = Sz.DisplayName;
+                                    aprt.DisplayName = item.DisplayName;
                                     // Temporary variable parts are not added as elements. They
                                     // still get their expressions and a full build, and later
                                     // conditions can reference them by name.
-                                    if (Sz.IsTempVariable == false)
+                                    if (item.IsTempVariable == false)
                                     {
                                         AParent.AddElement(aprt);
-                                        if (zxqq.IsVirtual)
+                                        if (define.IsVirtual)
                                         {
                                             // A virtual part makes itself and every hidden
                                             // ancestor, up to the first shown one, visible.
                                             aprt.IsShow = true;
-                                            for (IPart fws = aprt.Parent; fws != null
-                                                && fws.IsShow == false; fws = fws.Parent)
+                                            for (IPart ancestor = aprt.Parent; ancestor != null
+                                                && ancestor.IsShow == false; ancestor = ancestor.Parent)
                                             {
-                                                fws.IsShow = true;
+                                                ancestor.IsShow = true;
                                             }
                                         }
                                         else
-                                            aprt.IsShow = Sz.IsShow;
+                                            aprt.IsShow = item.IsShow;
                                         aprt.IsDetail = true;
                                     }
-                                    if (!string.IsNullOrEmpty(Sz.TempVariableName))
+                                    if (!string.IsNullOrEmpty(item.TempVariableName))
                                     {
                                         // SortedList.Add throws on a duplicate key, so two items
                                         // in one model with the same temporary variable name fail
                                         // the build.
-                                        Tmpslt.Add(Sz.TempVariableName, aprt);
+                                        tempVariables.Add(item.TempVariableName, aprt);
                                     }
 
-                                    this.ApplyPropExpressions(Sz, aprt, ref this.m_ErrorObj);
+                                    this.ApplyPropExpressions(item, aprt, ref this.m_ErrorObj);
 
                                     this.m_Script.DeleteFiles();
 
                                     // The child receives the parent's accumulated matrix and the
                                     // property tree entry matching its name, if any.
-                                    BuildPartTree(aprt, aprt.PartDefine, APT, AMatrix);
+                                    BuildPartTree(aprt, aprt.PartDefine, propTree, AMatrix);
                                 }
                             }
                         }
