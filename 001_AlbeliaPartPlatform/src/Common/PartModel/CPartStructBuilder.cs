@@ -703,28 +703,28 @@ namespace Albelia.PartPlatform.Common.PartModel
             // be shown.
             for (int i = 0; i < APart.DiyElementCount; i++)
             {
-                IPart APTX = APart.GetDiyElement(i);
-                CPartPropertyTree APT = null;
-                if (APartPropTree != null && APartPropTree.FindProperty(APTX.Name, out APT))
+                IPart diyPart = APart.GetDiyElement(i);
+                CPartPropertyTree propTree = null;
+                if (APartPropTree != null && APartPropTree.FindProperty(diyPart.Name, out propTree))
                 {
-                    APT.AssignToPart(APTX);
+                    propTree.AssignToPart(diyPart);
                 }
-                IPartStructItem iij = this.FindWildcardItem(APTX, AModel);
-                if (iij != null)
+                IPartStructItem item = this.FindWildcardItem(diyPart, AModel);
+                if (item != null)
                 {
-                    if (m_IsRelease || iij.IsShow)
+                    if (m_IsRelease || item.IsShow)
                     {
-                        APTX.IsShow = iij.IsShow;
-                        APTX.IsDetail = true;
+                        diyPart.IsShow = item.IsShow;
+                        diyPart.IsDetail = true;
                         // The previous diy part's recursive build reset the shared script control,
                         // so the parent aliases are bound again before each wildcard item is
                         // applied.
                         m_Script.SetPamp("p", APart);
                         m_Script.SetPamp("Parent", APart);
                         m_Script.SetPamp("P", APart);
-                        this.ApplyPropExpressions(iij, APTX, ref this.m_ErrorObj);
-                        APart.AddElement(APTX);
-                        this.BuildPartTree((CPart)APTX, APTX.PartDefine, APT, AMatrix);
+                        this.ApplyPropExpressions(item, diyPart, ref this.m_ErrorObj);
+                        APart.AddElement(diyPart);
+                        this.BuildPartTree((CPart)diyPart, diyPart.PartDefine, propTree, AMatrix);
                     }
                 }
             }
