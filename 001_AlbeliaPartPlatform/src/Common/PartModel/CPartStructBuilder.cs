@@ -745,24 +745,24 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <param name="Ape">带条件的属性件</param>
         /// <param name="ip">IPart部件</param>
         /// <returns>返回拥有判定作用</returns>
-        private PropCalcItem CreateExpressionItem(CPropExpression Ape, IPart ip)
+        private PropCalcItem CreateExpressionItem(CPropExpression AExpression, IPart APart)
         {
             // Returns null when the expression has no entries or the part lacks the property;
             // condition and expression pairs are added in their stored order.
-            if (Ape.Count > 0)
+            if (AExpression.Count > 0)
             {
-                PropCalcItem Zd = new PropCalcItem();
-                Zd.pp = ip.Properties.ItemByName(Ape.PropName);
-                if (Zd.pp == null)
+                PropCalcItem item = new PropCalcItem();
+                item.pp = APart.Properties.ItemByName(AExpression.PropName);
+                if (item.pp == null)
                     return null;
-                Zd.pp.IsReadOnlyForUser = true;     //°此申请值被修改为只读属性
-                Zd.calcItem = this.m_Script.AddCalcItem(Zd.pp.Name);
-                for (int i = 0; i < Ape.Count; i++)
+                item.pp.IsReadOnlyForUser = true;     //°此申请值被修改为只读属性
+                item.calcItem = this.m_Script.AddCalcItem(item.pp.Name);
+                for (int i = 0; i < AExpression.Count; i++)
                 {
-                    CConditionExpression cex = (CConditionExpression)Ape[i];
-                    Zd.calcItem.InC(cex.Condition, cex.Expression);
+                    CConditionExpression cex = (CConditionExpression)AExpression[i];
+                    item.calcItem.InC(cex.Condition, cex.Expression);
                 }
-                return Zd;
+                return item;
             }
             return null;
         }
