@@ -808,7 +808,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// <summary>
         /// 快速代码。计算条件属性与修改属性可以复用
         /// </summary>
-        private void ApplyPropExpressions(IPartStructItem asi, IPart ap, ref IErrorMsg eobj)
+        private void ApplyPropExpressions(IPartStructItem AItem, IPart APart, ref IErrorMsg eobj)
         {
             // Binds "this" to the target part. All expressions are registered before any is
             // evaluated. Each property is made read-only while it is registered, so it stays
@@ -816,57 +816,57 @@ namespace Albelia.PartPlatform.Common.PartModel
             // the item remark, the property, and every ancestor's name and define.
             try
             {
-                this.m_Script.SetPamp("this", ap);
-                this.m_Script.DutOt = ap;
+                this.m_Script.SetPamp("this", APart);
+                this.m_Script.DutOt = APart;
 
-                if (asi.PropExpressions.Count > 0)
+                if (AItem.PropExpressions.Count > 0)
                 {
                     this.m_Script.TickOutAll();
-                    List<PropCalcItem> xz_al = new List<PropCalcItem>();
-                    for (int i = 0; i < asi.PropExpressions.Count; i++)
+                    List<PropCalcItem> items = new List<PropCalcItem>();
+                    for (int i = 0; i < AItem.PropExpressions.Count; i++)
                     {
-                        PropCalcItem xqq = this.CreateExpressionItem((CPropExpression)asi.PropExpressions[i], ap);
-                        if (xqq != null)
+                        PropCalcItem item = this.CreateExpressionItem((CPropExpression)AItem.PropExpressions[i], APart);
+                        if (item != null)
                         {
-                            xz_al.Add(xqq);
+                            items.Add(item);
                         }
                     }
-                    for (int i = 0; i < xz_al.Count; i++)
+                    for (int i = 0; i < items.Count; i++)
                     {
                         try
                         {
-                            xz_al[i].pp.Value = xz_al[i].calcItem.Eval();
+                            items[i].pp.Value = items[i].calcItem.Eval();
                         }
                         catch (System.Exception Ax)
                         {
                             string v_name = string.Empty;
-                            System.Text.StringBuilder Mssx = new System.Text.StringBuilder();
-                            Mssx.Append("PartStructManager.Xdream (). ");
-                            if (ap.Properties.SafeGetValue("name", ref v_name))
+                            System.Text.StringBuilder msg = new System.Text.StringBuilder();
+                            msg.Append("PartStructManager.Xdream (). ");
+                            if (APart.Properties.SafeGetValue("name", ref v_name))
                             {
-                                Mssx.Append("\n part name: " + v_name);
+                                msg.Append("\n part name: " + v_name);
                             }
-                            if (ap.PartDefine != null)
+                            if (APart.PartDefine != null)
                             {
-                                Mssx.Append("\n Part define name: " + ap.PartDefine.Name);
+                                msg.Append("\n Part define name: " + APart.PartDefine.Name);
                             }
-                            Mssx.Append("\n Remark: " + asi.Remark);
-                            Mssx.Append("\n property name: " + xz_al[i].pp.Name);
-                            Mssx.Append("\n" + Ax.Message);
-                            Mssx.Append("\n ============结构层次=============");
-                            for (IPart out_part = ap.Parent; out_part != null; out_part = out_part.Parent)
+                            msg.Append("\n Remark: " + AItem.Remark);
+                            msg.Append("\n property name: " + items[i].pp.Name);
+                            msg.Append("\n" + Ax.Message);
+                            msg.Append("\n ============结构层次=============");
+                            for (IPart out_part = APart.Parent; out_part != null; out_part = out_part.Parent)
                             {
                                 if (out_part.Properties.SafeGetValue("name", ref v_name))
                                 {
-                                    Mssx.Append("\n part name: " + v_name);
+                                    msg.Append("\n part name: " + v_name);
                                 }
                                 if (out_part.PartDefine != null)
                                 {
-                                    Mssx.Append("\n Part define name: " + out_part.PartDefine.Name);
+                                    msg.Append("\n Part define name: " + out_part.PartDefine.Name);
                                 }
-                                Mssx.Append("\n----------");
+                                msg.Append("\n----------");
                             }
-                            throw new System.Exception(Mssx.ToString());
+                            throw new System.Exception(msg.ToString());
                         }
                     }
                 }
