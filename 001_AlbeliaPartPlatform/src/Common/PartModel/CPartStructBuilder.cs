@@ -877,20 +877,20 @@ namespace Albelia.PartPlatform.Common.PartModel
             }
         }
         #region EvalCondition
-        private Boolean EvalCondition(string param1, ref IErrorMsg p_ErrorObj)
+        private Boolean EvalCondition(string ACondition, ref IErrorMsg p_ErrorObj)
         {
             object r = null;
             Boolean result = false;
             try
             {
-                if (param1 == null || param1 == string.Empty)
+                if (ACondition == null || ACondition == string.Empty)
                 {
                     result = false;
                 }
                 // Only Boolean and Int32 results count: a nonzero int is true, and any other type
                 // is false. A null result fails in GetType and is reported with the condition
                 // text, like a script error.
-                r = m_Script.Eval(param1);
+                r = m_Script.Eval(ACondition);
                 if (r.GetType() == typeof(Boolean))
                 {
                     result = (Boolean)r;
@@ -907,7 +907,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             catch (Exception ex)
             {
                 result = false;
-                throw new Exception(string.Format("{0},Error Msg:{1}", param1, ex.Message));
+                throw new Exception(string.Format("{0},Error Msg:{1}", ACondition, ex.Message));
             }
             return result;
         }
