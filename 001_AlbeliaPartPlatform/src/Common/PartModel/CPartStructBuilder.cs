@@ -915,31 +915,31 @@ namespace Albelia.PartPlatform.Common.PartModel
         #region ApplyNameRule
         private string ApplyNameRule(IPart APart, string ANameRule)
         {
-            string Mtc = ANameRule;
+            string result = ANameRule;
             // Only rules starting with "@@" are rewritten; others are returned unchanged.
             // Backslashes and every "@@" are removed, then each {name} is replaced by that
             // property's string value, and unknown names stay as written. Example: "@@{w}x{h}"
             // with w "600" and h "400" gives "600x400".
             if (ANameRule.StartsWith("@@"))//代表字符拼凑属性名称
             {
-                Mtc = Mtc.Replace("\\", "");
-                Mtc = Mtc.Replace("@@", "");
+                result = result.Replace("\\", "");
+                result = result.Replace("@@", "");
 
                 // A placeholder name may not contain braces or '^'.
                 string pattern = @"\{[^\{^\}]+\}";
-                MatchCollection resultsx = Regex.Matches(Mtc, pattern);
-                foreach (Match wm in resultsx)
+                MatchCollection matches = Regex.Matches(result, pattern);
+                foreach (Match match in matches)
                 {
-                    string rx = wm.ToString();
-                    string psz = rx.Substring(1, rx.Length - 2);
+                    string placeholder = match.ToString();
+                    string propName = placeholder.Substring(1, placeholder.Length - 2);
                     IPartProperty ppty;
-                    if (APart.Properties.Find(psz, out ppty))
+                    if (APart.Properties.Find(propName, out ppty))
                     {
-                        Mtc = Mtc.Replace(rx, ppty.StringValue);
+                        result = result.Replace(placeholder, ppty.StringValue);
                     }
                 }
             }
-            return Mtc;
+            return result;
         }
         #endregion
 
