@@ -409,7 +409,7 @@ namespace Albelia.PartPlatform.Common.PartModel
             // For orientation value 0, the size is the parent's width and the position is measured
             // from SpaceBottom: Pos 600 with SpaceBottom 18 gives space_pos 582. Otherwise the
             // height is used and the position is measured from SpaceLeft.
-            if ((int)(Orientation) == 0)            //0是X方向,1是Y方向
+            if (Orientation == eDivideOrientation.soHorz)            //0是X方向,1是Y方向
             {
                 part.Properties.SafeSetValue("space_size", Parent.SpaceWidth);
                 part.Properties.SafeSetValue("space_pos", Pos - SpaceBottom);
