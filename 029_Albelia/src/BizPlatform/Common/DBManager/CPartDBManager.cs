@@ -198,7 +198,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                             this.DataSvc.CommitAndReserveService();
                             if ((newIDSchema != null) && (newIDSchema.Rows.Count > 0))
                             {
-                                base.AddSysDataProperty("NewID", (object) newIDSchema.Vdata);
+                                base.AddSysDataProperty("NewID", newIDSchema.Vdata);
                             }
                         }
                         else
