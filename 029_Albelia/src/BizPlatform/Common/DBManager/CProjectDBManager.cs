@@ -63,7 +63,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 							Parameter                 =   Parameters[(int)ProjectIndex.ProjectID];
 							Parameter.ParameterName   =   "m_project_id";
 							Parameter.DbType          =   DbType.String;
-							Parameter.Value           =   (object)NewProjectID;
+							Parameter.Value           =   NewProjectID;
 							
 							//项目代码
 							Parameter                 =   Parameters[(int)ProjectIndex.ProjectCode];
@@ -108,7 +108,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 										// can match each new id to the record it sent.
 										NewDataIDRow["m_OldRID"]   =   DataRow["m_rid"];
 										NewDataIDRow["m_NewRID"]   =   NewRID;										
-										NewDataIDRow["m_ID"]	   =   (object)NewProjectID;										
+										NewDataIDRow["m_ID"]	   =   NewProjectID;										
 										NewDataIDSchema.Rows.Add(NewDataIDRow);										
 										NewDataIDRow.AcceptChanges();										
 									}
@@ -272,7 +272,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 					IDataParameter[] Keys        =   null;
 				
 					this.DataSvc.CreateDBParameters(1,out Keys);
-					Keys[0].Value    =   (object)AProjectID;
+					Keys[0].Value    =   AProjectID;
 				
 					this.DataSvc.BeginTrans(ref ErrorObj);
 				
@@ -383,8 +383,8 @@ namespace Albelia.BizPlatform.Common.DBManager
 				{
 					//据日期获取项目档案的值					
 					this.DataSvc.CreateDBParameters(2,out Parameters);
-					Parameters[0].Value		=	(object)ABeginDate;
-					Parameters[1].Value		=	(object)AEndDate;
+					Parameters[0].Value		=	ABeginDate;
+					Parameters[1].Value		=	AEndDate;
 					
 					long RowCount			=	this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,out Projects,Parameters,ref ErrorObj);
 					
@@ -431,7 +431,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 				{
 					//据ID获取项目档案的值
 					this.DataSvc.CreateDBParameters(1,out Parameters);
-					Parameters[0].Value		=	(object)AProjectID;
+					Parameters[0].Value		=	AProjectID;
 
 					long RowCount			=	this.DataSvc.Select(MILETECTableDefine.T_Project,Fields,FilterCondition,out Projects,Parameters,ref ErrorObj);
 					
@@ -516,7 +516,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
             IDataParameter[] Parameters     =   null;
             this.DataSvc.CreateDBParameters(1,out Parameters);
-            Parameters[0].Value	            =	(object)"D00001";
+            Parameters[0].Value	            =	"D00001";
 
             long RowCount   =   this.DataSvc.Select(MILETECTableDefine.T_Project, Fields, FilterCondition, out Projects, Parameters, ref ErrorObj);
             if ((RowCount > 0) && (Projects.Rows.Count > 0))
@@ -543,19 +543,19 @@ namespace Albelia.BizPlatform.Common.DBManager
             Parameter                           =   Parameters[(int)ProjectIndex.ProjectID];
             Parameter.ParameterName             =   "m_project_id";
             Parameter.DbType                    =   DbType.String;
-            Parameter.Value                     =   (object)NewProjectID;
+            Parameter.Value                     =   NewProjectID;
 							
             //项目代码
             Parameter                           =   Parameters[(int)ProjectIndex.ProjectCode];
             Parameter.ParameterName             =   "m_code";
             Parameter.DbType                    =   DbType.String;
-            Parameter.Value                     =  	(object)"default";
+            Parameter.Value                     =  	"default";
 							
             //项目名称
             Parameter                           =   Parameters[(int)ProjectIndex.ProjectName];
             Parameter.ParameterName             =   "m_name";
             Parameter.DbType                    =   DbType.String;
-            Parameter.Value                     =  	(object)"default";
+            Parameter.Value                     =  	"default";
 
             //创建日期
             Parameter                           =   Parameters[(int)ProjectIndex.CreateDate];
