@@ -32,24 +32,24 @@ namespace Albelia.BizPlatform.Services
 				byte[] dataPropertyValue = ATable.GetDataPropertyValue("PK");
 				pkColumnName = StringHelper.ToString(dataPropertyValue);
 			}
-			for (int i = 0; i < ((DataTable)ATable).Rows.Count; i++)
+			for (int i = 0; i < ATable.Rows.Count; i++)
 			{
 				dataParameters.Clear();
-				DataRow item = ((DataTable)ATable).Rows[i];
+				DataRow item = ATable.Rows[i];
 				syncId = ExConvert.ToInt64(item[pkColumnName]);
 				fieldBuilder.Remove(0, fieldBuilder.Length);
 				valueBuilder.Remove(0, valueBuilder.Length);
 				int recState = 0;
-				if (((DataTable)ATable).Columns.Contains(GlobalNameDef.RecStateColName))
+				if (ATable.Columns.Contains(GlobalNameDef.RecStateColName))
 				{
 					recState = ExConvert.ToInt32(item[GlobalNameDef.RecStateColName]);
 				}
 				if (recState != 1)
 				{
-					bool isNew = this.IsNew(((DataTable)ATable).TableName, syncId);
-					for (int j = 0; j < ((DataTable)ATable).Columns.Count; j++)
+					bool isNew = this.IsNew(ATable.TableName, syncId);
+					for (int j = 0; j < ATable.Columns.Count; j++)
 					{
-						string columnName = ((DataTable)ATable).Columns[j].ColumnName;
+						string columnName = ATable.Columns[j].ColumnName;
 						if (!isNew)
 						{
 							if (CCommonOperation.StringEquals(columnName, pkColumnName))
@@ -58,7 +58,7 @@ namespace Albelia.BizPlatform.Services
 								IDataParameter keyParameter = new OleDbParameter();
 								dataParameters.Add(keyParameter);
 								keyParameter.Value = item[pkColumnName];
-								if (j < ((DataTable)ATable).Columns.Count - 1)
+								if (j < ATable.Columns.Count - 1)
 								{
 									fieldBuilder.Append(",");
 									valueBuilder.Append(",");
@@ -69,9 +69,9 @@ namespace Albelia.BizPlatform.Services
 								fieldBuilder.Append(string.Format("{0} = ?", columnName));
 								IDataParameter valueParameter = new OleDbParameter();
 								dataParameters.Add(valueParameter);
-								valueParameter.DbType = CCommonOperation.GetDBParamType(((DataTable)ATable).Columns[j].DataType);
+								valueParameter.DbType = CCommonOperation.GetDBParamType(ATable.Columns[j].DataType);
 								valueParameter.Value = item[j];
-								if (j < ((DataTable)ATable).Columns.Count - 1)
+								if (j < ATable.Columns.Count - 1)
 								{
 									fieldBuilder.Append(",");
 									valueBuilder.Append(",");
@@ -83,12 +83,12 @@ namespace Albelia.BizPlatform.Services
 							fieldBuilder.Append("m_sync_id");
 							IDataParameter keyParameter = new OleDbParameter()
 							{
-								DbType = CCommonOperation.GetDBParamType(((DataTable)ATable).Columns[j].DataType),
+								DbType = CCommonOperation.GetDBParamType(ATable.Columns[j].DataType),
 								Value = item[pkColumnName]
 							};
 							dataParameters.Add(keyParameter);
 							valueBuilder.Append("?");
-							if (j < ((DataTable)ATable).Columns.Count - 1)
+							if (j < ATable.Columns.Count - 1)
 							{
 								fieldBuilder.Append(",");
 								valueBuilder.Append(",");
@@ -99,10 +99,10 @@ namespace Albelia.BizPlatform.Services
 							fieldBuilder.Append(columnName);
 							IDataParameter valueParameter = new OleDbParameter();
 							dataParameters.Add(valueParameter);
-							valueParameter.DbType = CCommonOperation.GetDBParamType(((DataTable)ATable).Columns[j].DataType);
+							valueParameter.DbType = CCommonOperation.GetDBParamType(ATable.Columns[j].DataType);
 							valueParameter.Value = item[j];
 							valueBuilder.Append("?");
-							if (j < ((DataTable)ATable).Columns.Count - 1)
+							if (j < ATable.Columns.Count - 1)
 							{
 								fieldBuilder.Append(",");
 								valueBuilder.Append(",");
@@ -111,7 +111,7 @@ namespace Albelia.BizPlatform.Services
 					}
 					if (!isNew)
 					{
-						sql = string.Format("update {0} set {1} where m_sync_id = ? ", ((DataTable)ATable).TableName, fieldBuilder.ToString());
+						sql = string.Format("update {0} set {1} where m_sync_id = ? ", ATable.TableName, fieldBuilder.ToString());
 						IDataParameter syncIdParameter = new OleDbParameter()
 						{
 							Value = syncId
@@ -120,7 +120,7 @@ namespace Albelia.BizPlatform.Services
 					}
 					else
 					{
-						sql = string.Format("insert into {0}({1}) values({2}) ", ((DataTable)ATable).TableName, fieldBuilder.ToString(), valueBuilder.ToString());
+						sql = string.Format("insert into {0}({1}) values({2}) ", ATable.TableName, fieldBuilder.ToString(), valueBuilder.ToString());
 					}
 					long affectedRows = 0L;
 					result = this.DataSvc.Execute(sql, out affectedRows, ref this.m_ErrorObj, dataParameters.ToArray()) > 0L;
@@ -131,7 +131,7 @@ namespace Albelia.BizPlatform.Services
 				}
 				else
 				{
-					sql = string.Format("delete from {0}  where {1} = ? ", ((DataTable)ATable).TableName, "m_sync_id");
+					sql = string.Format("delete from {0}  where {1} = ? ", ATable.TableName, "m_sync_id");
 					this.DataSvc.CreateDBParameters(1, out dataParameterArray);
 					dataParameterArray[0].Value = syncId;
 					long affectedRows = 0L;
