@@ -49,7 +49,7 @@ namespace Albelia.BizPlatform.Services
 		/// </summary>
 		private void SetLocalTableLastTime(ref byte[] ARequestTableData)
 		{
-			ExDataTable lvRequestTable = this.GetSyncRequestTable() as ExDataTable;
+			ExDataTable lvRequestTable = this.GetSyncRequestTable();
 			this.CreateRequestTable(ref lvRequestTable);
 			if (lvRequestTable != null)
 			{
@@ -1222,7 +1222,7 @@ namespace Albelia.BizPlatform.Services
 			#region foreach
 			foreach (ExDataTable lvTable in lvDataSet.Tables)
 			{
-				base.SetPrimaryKey((DataTable)lvTable, new string[] { SchemaTableFieldDefine.FieldName });
+				base.SetPrimaryKey(lvTable, new string[] { SchemaTableFieldDefine.FieldName });
 				//特殊处理，删除数据表中的图像等大文件
 				if (CCommonOperation.SameText(lvTable.TableName, "T_Model_MaterialColor"))
 				{
