@@ -279,7 +279,7 @@ namespace Albelia.PartPlatform.Services
                     this.DataSvc.CreateDBParameters(1, out vSortIDPara);
 
                     // The "?" is a positional placeholder filled from vSortIDPara[0].
-                    String vWhereClause = String.Format("{0} = ?", (string)vField);
+                    String vWhereClause = String.Format("{0} = ?", vField);
 
                     this.DataSvc.BeginTrans(ref AErrorObj);
                     if (AErrorObj.IsOK)
@@ -669,7 +669,7 @@ namespace Albelia.PartPlatform.Services
             bool vResult = false;
 
             IDataParameter[] vPara = null;
-            String vWhereClause = string.Format("{0} = ?", (string)"m_statsort_id");
+            String vWhereClause = string.Format("{0} = ?", "m_statsort_id");
 
             this.DataSvc.CreateDBParameters(1, out vPara);
             vPara[0].Value = SortID;
@@ -678,8 +678,8 @@ namespace Albelia.PartPlatform.Services
             if (vResult)
             {
                 vWhereClause = string.Format("({0} = ?) and ({1} = ?)",
-                    (string)"m_brand_id",
-                    (string)"m_statsort_id");
+                    "m_brand_id",
+                    "m_statsort_id");
 
                 this.DataSvc.CreateDBParameters(2, out vPara);
                 vPara[0].Value = ABrandID;
@@ -962,8 +962,8 @@ namespace Albelia.PartPlatform.Services
             try
             {
                 String vSQL = String.Format("({0} = ?) and ({1} = ?)",
-                    (string)"m_brand_id",
-                    (string)"m_code");
+                    "m_brand_id",
+                    "m_code");
                 CCommonOperation.TransactSQLString(ref vSQL);
 
                 IDataParameter[] vPara = null;
@@ -1005,8 +1005,8 @@ namespace Albelia.PartPlatform.Services
             try
             {
                 String vSQL = String.Format("({0} = ?) and ({1} = ?)",
-                    (string)"m_brand_id",
-                    (string)"m_statsort_id");
+                    "m_brand_id",
+                    "m_statsort_id");
                 CCommonOperation.TransactSQLString(ref vSQL);
 
                 IDataParameter[] vPara = null;
