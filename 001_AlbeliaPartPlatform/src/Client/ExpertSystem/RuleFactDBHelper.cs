@@ -93,8 +93,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
         /// <returns></returns>
         public bool DeleNoUseFact()
         { 
-            bool Result = true;
-            return Result;
+            return true;
         }
 
         /// <summary>
