@@ -351,8 +351,7 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
 
         private string GetKey(string ABrandID, string AName)
         {
-            string str = ABrandID + "-" + AName;
-            return str;
+            return ABrandID + "-" + AName;
         }
     }
 }
