@@ -419,8 +419,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
         private byte[] GetBmpStream()
         {
-            byte[] gdi = null;
-            return gdi;
+            return null;
         }
         private void SetBmp(byte[] ABmpStream)
         {
