@@ -443,8 +443,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         /// </summary>
         protected virtual CPartDefine CreatePartDefine(CPartDefineEntity AEntityObj, ref IErrorMsg AErrorObj)
         {
-            CPartDefine vDefine = new CPartDefine(this.m_ShapeServ, AEntityObj);
-            return vDefine;
+            return new CPartDefine(this.m_ShapeServ, AEntityObj);
         }
 
         public byte[] QueryPartDefineInfos(string ABrandID, List<string> APartDefineIDList)
