@@ -96,8 +96,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-                int lvCount = m_Scripts.Count;
-                return lvCount;
+                return m_Scripts.Count;
             }
         }
 
@@ -110,8 +109,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-                CConditionExpression lvConditionExpression = m_Scripts[AIndex];
-                return lvConditionExpression;
+                return m_Scripts[AIndex];
             }
         }
 
@@ -123,9 +121,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         public IConditionExpression Add(string AExpression)
         {
             // Same as the two-argument overload, with an empty condition.
-            CConditionExpression lvScript = (CConditionExpression)Add(string.Empty, AExpression);
-            
-            return lvScript;
+            return (CConditionExpression)Add(string.Empty, AExpression);
         }
 
         /// <summary>
