@@ -66,8 +66,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             // Every stored item must be a CPropertyDefine, even though Add accepts any
             // IPropertyDefine, or this cast throws.
-            CPropertyDefine obj = (CPropertyDefine)m_PropertyDefines[AIndex];
-            return obj;
+            return (CPropertyDefine)m_PropertyDefines[AIndex];
         }
 
         public void Add(IPropertyDefine Item)
