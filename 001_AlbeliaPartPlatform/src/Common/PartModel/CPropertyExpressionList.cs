@@ -42,8 +42,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-                int result = m_List.Count;
-                return result;
+                return m_List.Count;
             }
         }
 
@@ -69,8 +68,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         public bool IsExist(CPropExpression APropExpression)
         {
             // This matches by Equals on the object, not by property name.
-            bool result = m_List.Contains(APropExpression);
-            return result;
+            return m_List.Contains(APropExpression);
         }
         /// <summary>
         /// Returns the existing expression with this name instead of adding a second one, so
