@@ -27,8 +27,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-            	string rResult = m_EntityItem.Name;	
-            	return rResult;
+            	return m_EntityItem.Name;
             }
             set
             {
@@ -43,8 +42,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-            	string rResult = m_EntityItem.DisplayName;	
-            	return rResult;
+            	return m_EntityItem.DisplayName;
             }
             set
             {
@@ -289,9 +287,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             // Compares lower-cased copies using the current culture. A null name on either side
             // throws, unlike CPartProperty.NameEquals.
-            bool rResult = Name.ToLower().Equals(AName.ToLower());
-
-            return rResult;
+            return Name.ToLower().Equals(AName.ToLower());
         }
 
         /// <summary>
