@@ -927,8 +927,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 
 		protected System.Collections.ArrayList CreateList()
 		{
-			System.Collections.ArrayList Result = new ArrayList();
-			return Result;
+			return new ArrayList();
 		}
 
 		///<summary>
