@@ -40,8 +40,7 @@ namespace Albelia.PartPlatform.Common.PartModel
 		{
 			get
 			{
-				int result = m_Items.Count;
-				return result;
+				return m_Items.Count;
 			}
 		}
 
