@@ -1801,8 +1801,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryComponentByArea(string AreaID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryComponentByArea("", AreaID, ref ASysData);
-            return buffer;
+            return this.QueryComponentByArea("", AreaID, ref ASysData);
         }
 
         public byte[] QueryComponentByArea(string AOrganCode, string AreaID, ref byte[] ASysData)
@@ -1830,8 +1829,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryComponentByDoc(string ADocID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryComponentByDoc("", ADocID, ref ASysData);
-            return buffer;
+            return this.QueryComponentByDoc("", ADocID, ref ASysData);
         }
 
         public byte[] QueryComponentByDoc(string AOrganCode, string ADocID, ref byte[] ASysData)
@@ -1859,8 +1857,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryPartByAreaID(string APartDocID, string AreaID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryPartByAreaID("", APartDocID, AreaID, ref ASysData);
-            return buffer;
+            return this.QueryPartByAreaID("", APartDocID, AreaID, ref ASysData);
         }
 
         public byte[] QueryPartByAreaID(string AOrganCode, string APartDocID, string AreaID, ref byte[] ASysData)
@@ -1888,8 +1885,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryPartByDocID(string APartDocID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryPartByDocID("", APartDocID, ref ASysData);
-            return buffer;
+            return this.QueryPartByDocID("", APartDocID, ref ASysData);
         }
 
         public byte[] QueryPartByDocID(string AOrganCode, string APartDocID, ref byte[] ASysData)
@@ -1917,8 +1913,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryPartComponent(string ABizPartID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryPartComponent("", ABizPartID, ref ASysData);
-            return buffer;
+            return this.QueryPartComponent("", ABizPartID, ref ASysData);
         }
 
         public byte[] QueryPartComponent(string AOrganCode, string ABizPartID, ref byte[] ASysData)
@@ -1946,8 +1941,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryPartComponentByLeaf(string ABizPartID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryPartComponentByLeaf("", ABizPartID, ref ASysData);
-            return buffer;
+            return this.QueryPartComponentByLeaf("", ABizPartID, ref ASysData);
         }
 
         public byte[] QueryPartComponentByLeaf(string AOrganCode, string ABizPartID, ref byte[] ASysData)
@@ -1975,8 +1969,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryPartDefines(ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryPartDefines("", ref ASysData);
-            return buffer;
+            return this.QueryPartDefines("", ref ASysData);
         }
 
         public byte[] QueryPartDefines(string AOrganCode, ref byte[] ASysData)
@@ -2004,8 +1997,7 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         public byte[] QueryProduct(string AProductID, ref byte[] ASysData)
         {
-            byte[] buffer = this.QueryProduct("", AProductID, ref ASysData);
-            return buffer;
+            return this.QueryProduct("", AProductID, ref ASysData);
         }
 
         public byte[] QueryProduct(string AOrganCode, string AProductID, ref byte[] ASysData)
