@@ -328,9 +328,7 @@ namespace Albelia.PartPlatform.Services
         {
             lock (m_obj)
             {
-                IDataSubscribeService result = m_DataSyncService.SubscribeSvc; 
-
-                return result;
+                return m_DataSyncService.SubscribeSvc;
             }
         }
 
@@ -341,9 +339,7 @@ namespace Albelia.PartPlatform.Services
         {
             lock (m_obj)
             {
-                IPagingQueryService result = m_DataSyncService.PublishSvc; 
-
-                return result;
+                return m_DataSyncService.PublishSvc;
             }
         }
 
