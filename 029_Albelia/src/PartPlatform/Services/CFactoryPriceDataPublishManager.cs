@@ -235,8 +235,7 @@ namespace Albelia.PartPlatform.Services
 
         internal byte[] RequestPrimaryKeyList(byte[] AParamData, ref byte[] ARequestData)
         {
-            byte[] _Result = null;
-            return _Result;
+            return null;
         }
     }
 }
