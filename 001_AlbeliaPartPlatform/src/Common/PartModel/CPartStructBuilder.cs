@@ -144,11 +144,11 @@ namespace Albelia.PartPlatform.Common.PartModel
             //找部件自身属性的定义 属性的名字（属性定义里头获取）
             List<PropCalcItem> calcItems = null;
             List<PropNameRule> nameRules = null;
-            for (IPartDefine fx = apd; fx != null; fx = fx.Prototype)
+            for (IPartDefine define = apd; define != null; define = define.Prototype)
             {
-                for (int i = 0; i < fx.PropertyDefines.Count; i++)
+                for (int i = 0; i < define.PropertyDefines.Count; i++)
                 {
-                    IPropertyDefine propDefine = fx.PropertyDefines.Items(i);
+                    IPropertyDefine propDefine = define.PropertyDefines.Items(i);
                     if (propDefine.Formula != null && propDefine.Formula != string.Empty)
                     {
                         if (propDefine.Formula.StartsWith("@@"))
