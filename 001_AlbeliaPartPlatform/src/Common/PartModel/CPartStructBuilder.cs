@@ -671,16 +671,16 @@ namespace Albelia.PartPlatform.Common.PartModel
         #endregion
 
         #region FindWildcardItem
-        private IPartStructItem FindWildcardItem(IPart e, IPartStructModel s1)
+        private IPartStructItem FindWildcardItem(IPart APart, IPartStructModel AModel)
         {
             // Returns the first wildcard item whose define ID equals the part's define ID, or
             // null.
-            for (int i = 0; i < s1.Count; i++)
+            for (int i = 0; i < AModel.Count; i++)
             {
-                if (s1[i].IsWildcard && s1[i].ElementDefine != null
-                    && s1[i].ElementDefine.IdEquals(e.PartDefineID))
+                if (AModel[i].IsWildcard && AModel[i].ElementDefine != null
+                    && AModel[i].ElementDefine.IdEquals(APart.PartDefineID))
                 {
-                    return s1[i];
+                    return AModel[i];
                 }
             }
             return null;
