@@ -423,7 +423,7 @@ namespace TalbeRex
                 tmpBrandMilestone.AcceptChanges();
                 // ARequestData is replaced only when some table had newer rows. Otherwise it keeps
                 // its original content and null is returned.
-                if (((DataSet)ds).Tables.Count > 0)
+                if (ds.Tables.Count > 0)
                 {
                     result = ds.Vdata;
                     ARequestData = tmpBrandMilestone.Vdata;
@@ -463,7 +463,7 @@ namespace TalbeRex
 
                     // Amount is overwritten with the count actually exported, not the requested
                     // value. AcceptChanges then returns the row to Unchanged.
-                    ARow[TDataRequestTableField.Amount] = ((DataTable)result).Rows.Count;
+                    ARow[TDataRequestTableField.Amount] = result.Rows.Count;
                     ARow.AcceptChanges();
                 }
             }
