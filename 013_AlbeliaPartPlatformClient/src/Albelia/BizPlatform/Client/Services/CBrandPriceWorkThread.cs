@@ -886,7 +886,7 @@ namespace Albelia.BizPlatform.Client.Services
                 // completion callback recovers it from the state.
                 OnRequestDataCompleted.BeginInvoke(ref AEnableTable,
                     new AsyncCallback(RequestCompletedCallResults),
-                    (Object)AEnableTable);
+                    AEnableTable);
             }
 
         }
