@@ -772,7 +772,7 @@ namespace Albelia.PartPlatform.Client
                         // the downloaded rows match it.
                         if (v_UserActivateBrandTable.FindProperty("SchemaInfo"))
                         {
-                            v_SchemaBytes = (byte[])v_UserActivateBrandTable.GetDataPropertyValue("SchemaInfo");
+                            v_SchemaBytes = v_UserActivateBrandTable.GetDataPropertyValue("SchemaInfo");
                             ExDataSet.SetData(v_SchemaBytes);
                             v_Svc.SyncDBSchema(v_SchemaBytes);
                         }
@@ -987,7 +987,7 @@ namespace Albelia.PartPlatform.Client
                 UpdateLocalBrandVersion(ABrandID);
                 this.m_BrandIDList.Remove(ABrandID);
 
-                IPlatformInitManager v_PlatformInitManager = (IPlatformInitManager)this.AppRole as IPlatformInitManager;
+                IPlatformInitManager v_PlatformInitManager = (IPlatformInitManager)this.AppRole;
                 //判断是否继续进行下载，或退出
                 if (m_BrandIDList.Count > 0)
                 {
