@@ -152,7 +152,7 @@ namespace Albelia.PartPlatform.Client
         {
             if ((AIndex >= 0) && (AIndex < ChildSortCount()))
             {
-                return (IColorSort)m_SortList[AIndex];
+                return m_SortList[AIndex];
             }
             return null;
         }
