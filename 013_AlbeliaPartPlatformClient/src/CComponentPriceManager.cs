@@ -453,7 +453,7 @@ namespace Albelia.PartPlatform.Client
                 long NewRID = ExConvert.ToInt64(iRow["m_NewRID"]);
                 long NewID = ExConvert.ToInt64(iRow["m_ID"]);
 
-                CComponentPrice iObj = Find(OldRID) as CComponentPrice;
+                CComponentPrice iObj = Find(OldRID);
                 if (iObj != null)
                 {
                     iObj.RID = NewRID;
@@ -672,7 +672,7 @@ namespace Albelia.PartPlatform.Client
                     iRID = ExConvert.ToInt64(f.Row["m_rid"]);
 
                     //查找本地
-                    q = Find(iRID) as CComponentPrice;
+                    q = Find(iRID);
 
                     if (q == null)
                     {
@@ -960,7 +960,7 @@ namespace Albelia.PartPlatform.Client
                     iRID = ExConvert.ToInt64(iRow.Row["m_rid"]);
 
                     //查找本地
-                    q = Find(iRID) as CComponentPrice;
+                    q = Find(iRID);
 
                     if (q == null)
                     {
