@@ -249,7 +249,7 @@ namespace Albelia.PartPlatform.Client
             // reload.
             if (!m_IsLoaded)
             {
-                m_ComponentList = (CComponentList)(m_ComponentManager.GetListBySort(this));
+                m_ComponentList = m_ComponentManager.GetListBySort(this);
                 m_IsLoaded = true;
             }
         }
