@@ -259,7 +259,7 @@ namespace Albelia.PartPlatform.Client
 				lID = lDataRowView["m_parentsort_id"].ToString();
 				if (ASort.ID.StringEquals(lID))
 				{
-					lList.Add((CComponentSort)GetObject(lDataRowView.Row));
+					lList.Add(GetObject(lDataRowView.Row));
 				}
 			}
 
