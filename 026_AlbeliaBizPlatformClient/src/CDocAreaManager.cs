@@ -138,7 +138,7 @@ namespace Albelia.BizPlatform.Client
                 AArea.ProjectID = AProjectID;
                 // This rid is local and only has to be unique in this table. Add replaces it with
                 // the server's rid.
-                AArea.RID = (long)GetNewID(CDocAreaTable.FieldName_rid);
+                AArea.RID = GetNewID(CDocAreaTable.FieldName_rid);
             }
             return AArea;
         }
