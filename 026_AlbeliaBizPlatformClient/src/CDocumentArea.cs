@@ -1042,7 +1042,7 @@ namespace Albelia.BizPlatform.Client
                     m_ResManager = new CRemoteKeyMaterialService(m_SysConfigRole, "");
                 }
             }
-            return (CComponentPriceService)m_ResManager;
+            return m_ResManager;
         }
 
         /// <summary>
@@ -1055,7 +1055,7 @@ namespace Albelia.BizPlatform.Client
             byte[] ADate = AManager.QueryMatchMaterials(ABrnadID,ACode);
             if (ADate != null)
             {
-                ExDataTable ATable = ExDataTable.SetData(ADate) as ExDataTable;
+                ExDataTable ATable = ExDataTable.SetData(ADate);
                 if (ATable.Rows.Count > 0)
                 {
                     // Builds "code=name" pairs joined by ";" with no trailing separator. Rows (A,
