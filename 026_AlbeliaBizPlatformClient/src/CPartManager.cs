@@ -841,7 +841,7 @@ namespace Albelia.BizPlatform.Client
                 {
                     long The_RID = ExConvert.ToInt64(The_DR["m_rid"]);
 
-                    The_BizPart = (CBizPart)Find(The_RID);
+                    The_BizPart = Find(The_RID);
                     if (The_BizPart == null)
                     {
                         The_BizPart = CreateBizPart(The_DR, AArea);
@@ -888,7 +888,7 @@ namespace Albelia.BizPlatform.Client
                         DataRow The_DR = The_DataRow[0];
                         long The_RID = ExConvert.ToInt64(The_DR["m_rid"]);
 
-                        Result = (CBizPart)Find(The_RID);
+                        Result = Find(The_RID);
                         if (Result == null)
                         {
                             Result = CreateBizPart(The_DR, AArea);
@@ -1267,7 +1267,7 @@ namespace Albelia.BizPlatform.Client
             ABizPart.Unit = The_DataRow["m_unit"].ToString();
 
             ABizPart.SizeSpec = The_DataRow["m_sizespec"].ToString();
-            ((CBizPart)ABizPart).Name = The_DataRow["m_name"].ToString();
+            ABizPart.Name = The_DataRow["m_name"].ToString();
             ABizPart.Code = The_DataRow["m_code"].ToString();
 
             ABizPart.HasOwnPrice = ExConvert.ToBoolean(The_DataRow["m_hasownprice"]);
