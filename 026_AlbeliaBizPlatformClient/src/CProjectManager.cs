@@ -224,7 +224,7 @@ namespace Albelia.BizPlatform.Client
             {
                 // The sn is allocated locally. The rid and id come only from the server reply in
                 // Add.
-                AProject.SN = (long)GetNewID(CProjectTable.FieldName_sn);
+                AProject.SN = GetNewID(CProjectTable.FieldName_sn);
             }
             AProject.Name = AProjectName;
             // Dates are stored as text in the current culture, which QueryProjectByDate reads back
