@@ -40,7 +40,7 @@ namespace Albelia.BizPlatform.Client
         {
             // The cast makes the call bind to the base Add(object). Without it, the call would
             // resolve to this method and recurse forever.
-            Add((Object)ACustomer as Object);
+            Add((Object)ACustomer);
         }
         #endregion
     } 
