@@ -55,8 +55,7 @@ namespace TalbeRex
         /// <returns>保存是否成功</returns>
         public bool SaveSourceSchema()
         {
-            bool ReturnValue = m_SourceSM.SaveSchemaInfo();
-            return ReturnValue;
+            return m_SourceSM.SaveSchemaInfo();
         }
 
         /// <summary>
@@ -130,8 +129,7 @@ namespace TalbeRex
         /// <returns>目标数据库信息</returns>
         public CDBInfo GetTargetDbInfo()
         {
-            CDBInfo ADBInfo = m_TargetSM.GetDbInfo();
-            return ADBInfo;
+            return m_TargetSM.GetDbInfo();
         }
         
         #endregion
