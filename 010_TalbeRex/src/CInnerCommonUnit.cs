@@ -190,14 +190,12 @@ namespace TalbeRex
         {
             // The path is built from the application's base directory, so it does not depend on
             // the current working directory.
-            string FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PublishData\\AlbeliaDataPublish.dat");
-            return FilePath;                     
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PublishData\\AlbeliaDataPublish.dat");
         }
 
         public static string GetPublishSchemaDataFilePath()
         {
-            string FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PublishData\\DBSchema.sch");
-            return FilePath;
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PublishData\\DBSchema.sch");
         }
 
         /// <summary>
