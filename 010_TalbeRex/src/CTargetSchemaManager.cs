@@ -114,8 +114,7 @@ namespace TalbeRex
         #region 检测结构相关
         private bool CheckDB()
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         public bool SyncSchemaInfo(CDBInfo Syncdbinfo, string ASourceDBName)
