@@ -234,8 +234,7 @@ namespace Albelia.BizPlatform.Client.Services
 
         public ExDataTable GetTableList(String ABrandID)
         {
-            ExDataTable ATable = null;
-            return ATable;
+            return null;
         }
 
 
