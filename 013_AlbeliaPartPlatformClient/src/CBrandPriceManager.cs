@@ -357,8 +357,7 @@ namespace Albelia.PartPlatform.Client
                 m_RegPlatformPath = m_SoftPathManger.GetPartPlatformPath();
             }
 
-            string vConfigFileName = Path.Combine(m_RegPlatformPath, m_ConfigFileName);
-            return vConfigFileName;
+            return Path.Combine(m_RegPlatformPath, m_ConfigFileName);
         }
 
         public void CommitPriceData()
