@@ -338,8 +338,7 @@ namespace Albelia.PartPlatform.Client
 			// Counts rows whose parent column is an empty string, straight from the table. Unlike
 			// RootCount it never triggers Load, and the sort order does not affect the count.
 			string lFilter = string.Format("{0} = ''", "m_parentsort_id");
-			int len = this.m_DataTable.Select(lFilter, string.Format("{0} asc", "m_code")).Length;
-			return len;
+			return this.m_DataTable.Select(lFilter, string.Format("{0} asc", "m_code")).Length;
 		}
 
         /// <summary>
