@@ -174,8 +174,7 @@ namespace Albelia.PartPlatform.Client
 
         public bool Save(IStatItem AItem)
         {
-            bool lResult = m_StatItemManager.Save(AItem);
-            return lResult;
+            return m_StatItemManager.Save(AItem);
 
         }
 
