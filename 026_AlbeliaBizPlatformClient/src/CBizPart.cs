@@ -609,8 +609,7 @@ namespace Albelia.BizPlatform.Client {
             return tmpFileName;
         }
         private byte[] GetBmpStream() {
-            byte[] aBmpStream = null;
-            return aBmpStream;
+            return null;
         }
         private void SetBmp(byte[] ABmpStream) {
         }
