@@ -326,8 +326,7 @@ namespace Albelia.BizPlatform.Client
         internal bool MoveBizPart(IDocumentArea ARemoveToArea, IBizPart ANewParentBizPart, IBizPart ABizPart)
         {
             CDocumentArea OldArea = (CDocumentArea)ABizPart.Area;
-            bool Result = OldArea.MoveBizPart(ARemoveToArea, ANewParentBizPart, ABizPart);
-            return Result;
+            return OldArea.MoveBizPart(ARemoveToArea, ANewParentBizPart, ABizPart);
         }
 
         /// <summary>
