@@ -1009,8 +1009,7 @@ namespace Albelia.BizPlatform.Client
             {
                 ARemoveToArea = this;
             }
-            bool IsSucced = m_PartManager.MoveBizPart(ARemoveToArea,ANewParentBizPart,ABizPart);
-            return IsSucced;
+            return m_PartManager.MoveBizPart(ARemoveToArea,ANewParentBizPart,ABizPart);
         }
 
         /// <summary>
