@@ -382,8 +382,7 @@ namespace Albelia.BizPlatform.Client
         /// <returns></returns>
         public ExDataSet FindExportPart(IPartDocument ADoc)
         {
-            ExDataSet lret = m_DataManager.FindExportPart(ADoc);
-            return lret;
+            return m_DataManager.FindExportPart(ADoc);
         }
 
         #endregion
