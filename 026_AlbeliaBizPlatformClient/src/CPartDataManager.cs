@@ -1206,8 +1206,7 @@ namespace Albelia.BizPlatform.Client
             APartComponents.Tables.Add(ap);
             this.SaveSpecifityPartComponentToDataSet(AComponent, AComponent.PartID, APartComponents);
             byte[] array = ap.Vdata;
-            bool result = this.m_PartServ.SaveComponent(array, ref Errorobj);
-            return result;
+            return this.m_PartServ.SaveComponent(array, ref Errorobj);
         }
 
         public bool SaveComponents(IBizPart AParentBizPart)
@@ -1219,8 +1218,7 @@ namespace Albelia.BizPlatform.Client
             APartComponents.Tables.Add(ap);
             this.SavePartComponentToDataSet(AParentBizPart, AParentBizPart.PartID, APartComponents);
             byte[] array = ap.Vdata;
-            bool result = this.m_PartServ.SaveComponent(array, ref Errorobj);
-            return result;
+            return this.m_PartServ.SaveComponent(array, ref Errorobj);
         }
 
         /// <summary>
