@@ -57,8 +57,7 @@ namespace Albelia.BizPlatform.Client.ProjectManager
             }
             // Only Length bytes are decoded, because GetBuffer returns the whole internal buffer,
             // which can be longer than what was written.
-            string vXml = System.Text.Encoding.UTF8.GetString(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
-            return vXml;
+            return System.Text.Encoding.UTF8.GetString(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
         }
 
         /// <summary>
