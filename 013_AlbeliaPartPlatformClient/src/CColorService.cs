@@ -177,8 +177,8 @@ namespace Albelia.PartPlatform.Client
             }
 
             byte[] vBuff = null;
-            string defer_0 = string.Format("{0} = ?", "m_brand_id");
-            CCommonOperation.TransactSQLString(ref defer_0);
+            string vSqlWhere = string.Format("{0} = ?", "m_brand_id");
+            CCommonOperation.TransactSQLString(ref vSqlWhere);
             IDataParameter[] paras = null;
             DataSvc.CreateDBParameters(1, out paras);
             paras[0].Value = m_BrandID;
@@ -190,7 +190,7 @@ namespace Albelia.PartPlatform.Client
                     "m_id", "m_brand_id", "m_parentsort_id",  "m_sort_id", "m_sort_code",  "m_caption");
                 // With zero matching rows the result stays null, the same value returned when
                 // nothing could be read.
-                if (DataSvc.Select("T_Model_MaterialColorSort", fieldNameList, defer_0, out dt, paras) > 0)
+                if (DataSvc.Select("T_Model_MaterialColorSort", fieldNameList, vSqlWhere, out dt, paras) > 0)
                 {
                     vBuff = dt.Vdata;
                 }
