@@ -898,8 +898,8 @@ namespace Albelia.PartPlatform.Client
                 double wD1, wD2, wD3, wPrice;
                 string wColorCode;
                 DataView wView = wETable.DefaultView;
-                string wHopa = "{0},{1},{2},{3} asc";
-                wView.Sort = string.Format(wHopa, new object[]{"m_d1", 
+                string wSortFormat = "{0},{1},{2},{3} asc";
+                wView.Sort = string.Format(wSortFormat, new object[]{"m_d1", 
                                                                 "m_d2",
                                                                 "m_d3",
                                                                 "m_color_code"});
