@@ -565,9 +565,9 @@ namespace Albelia.BizPlatform.Client.Services
                     // into it. For example, sort IDs giving 2, 0 and 4 rows yield 6 rows. That
                     // holds only if no primary key repeats, since DataTable.Merge updates a row
                     // with a matching key instead of adding a new one.
-                    foreach (DataRow drowseriess in StatidTbl.Rows)
+                    foreach (DataRow drStatSort in StatidTbl.Rows)
                     {
-                        statid = drowseriess["m_statsort_id"].ToString();
+                        statid = drStatSort["m_statsort_id"].ToString();
                         // Every call reuses the same sysdata, each one receiving what the previous
                         // call handed back. It is transacted once, in finally.
                         xmls = StatItem.QueryStatItemList(ABrandID, statid, AComponentCode, ref sysdata);
