@@ -261,25 +261,25 @@ namespace TalbeRex
             AGrid.Cell(0, (int)EPublishGridCol.Size).Text = CCommonOperation.LanguageConvert("长度");
             AGrid.Cell(0, (int)EPublishGridCol.CreateDate).Text = CCommonOperation.LanguageConvert("日期");
 
-            AGrid.Column(1).Visible = true;
+            AGrid.Column((int)EPublishGridCol.SN).Visible = true;
             // The DBName and BrandID columns are hidden but still filled, so their values can
             // still be read from the cells.
-            AGrid.Column(2).Visible = false;
-            AGrid.Column(3).Visible = false;
-            AGrid.Column(4).Visible = true;
-            AGrid.Column(5).Visible = true;
-            AGrid.Column(6).Visible = true;
-            AGrid.Column(7).Visible = true;
-            AGrid.Column(8).Visible = true;
+            AGrid.Column((int)EPublishGridCol.DBName).Visible = false;
+            AGrid.Column((int)EPublishGridCol.BrandID).Visible = false;
+            AGrid.Column((int)EPublishGridCol.DBDisplayName).Visible = true;
+            AGrid.Column((int)EPublishGridCol.BrandName).Visible = true;
+            AGrid.Column((int)EPublishGridCol.Version).Visible = true;
+            AGrid.Column((int)EPublishGridCol.Size).Visible = true;
+            AGrid.Column((int)EPublishGridCol.CreateDate).Visible = true;
             AGrid.Column(0).Width = 15;
-            AGrid.Column(1).Width = 30;
-            AGrid.Column(2).Width = 10;
-            AGrid.Column(3).Width = 10;
-            AGrid.Column(4).Width = 100;
-            AGrid.Column(5).Width = 100;
-            AGrid.Column(6).Width = 40;
-            AGrid.Column(7).Width = 80;
-            AGrid.Column(8).Width = 40;
+            AGrid.Column((int)EPublishGridCol.SN).Width = 30;
+            AGrid.Column((int)EPublishGridCol.DBName).Width = 10;
+            AGrid.Column((int)EPublishGridCol.BrandID).Width = 10;
+            AGrid.Column((int)EPublishGridCol.DBDisplayName).Width = 100;
+            AGrid.Column((int)EPublishGridCol.BrandName).Width = 100;
+            AGrid.Column((int)EPublishGridCol.Version).Width = 40;
+            AGrid.Column((int)EPublishGridCol.Size).Width = 80;
+            AGrid.Column((int)EPublishGridCol.CreateDate).Width = 40;
         }
         
         public void InitSchemaGridView(Grid AGrid)
@@ -305,19 +305,19 @@ namespace TalbeRex
             AGrid.Cell(0, (int)ESchemaGridCol.Size).Text = CCommonOperation.LanguageConvert("长度");
             AGrid.Cell(0, (int)ESchemaGridCol.CreateDate).Text = CCommonOperation.LanguageConvert("日期");
 
-            AGrid.Column(1).Visible = true;
-            AGrid.Column(2).Visible = true;
-            AGrid.Column(3).Visible = true;
-            AGrid.Column(4).Visible = true;
-            AGrid.Column(5).Visible = true;
-            AGrid.Column(6).Visible = true;
+            AGrid.Column((int)ESchemaGridCol.SN).Visible = true;
+            AGrid.Column((int)ESchemaGridCol.DBName).Visible = true;
+            AGrid.Column((int)ESchemaGridCol.DBDisplayName).Visible = true;
+            AGrid.Column((int)ESchemaGridCol.Version).Visible = true;
+            AGrid.Column((int)ESchemaGridCol.Size).Visible = true;
+            AGrid.Column((int)ESchemaGridCol.CreateDate).Visible = true;
             AGrid.Column(0).Width = 15;
-            AGrid.Column(1).Width = 30;
-            AGrid.Column(2).Width = 100;
-            AGrid.Column(3).Width = 100;
-            AGrid.Column(4).Width = 40;
-            AGrid.Column(5).Width = 80;
-            AGrid.Column(6).Width = 40;
+            AGrid.Column((int)ESchemaGridCol.SN).Width = 30;
+            AGrid.Column((int)ESchemaGridCol.DBName).Width = 100;
+            AGrid.Column((int)ESchemaGridCol.DBDisplayName).Width = 100;
+            AGrid.Column((int)ESchemaGridCol.Version).Width = 40;
+            AGrid.Column((int)ESchemaGridCol.Size).Width = 80;
+            AGrid.Column((int)ESchemaGridCol.CreateDate).Width = 40;
         }
 
         public void InitSubscribeServerGridView(Grid AGrid)
@@ -341,10 +341,10 @@ namespace TalbeRex
             AGrid.Cell(0, (int)ESubscribeServerGridCol.Port).Text = CCommonOperation.LanguageConvert("端口");
             AGrid.Cell(0, (int)ESubscribeServerGridCol.IsSubscribe).Text = CCommonOperation.LanguageConvert("订阅");
 
-            // Columns 5 and 3 are ESubscribeServerGridCol.Port and IsSubscribe; column 3 shows a
-            // check box whose text is read back as the subscribe flag.
-            AGrid.Column(5).CellType = CellTypeEnum.TextBox;
-            AGrid.Column(3).CellType = CellTypeEnum.CheckBoxTextDisplay; 
+            // The IsSubscribe column shows a check box whose text is read back as the subscribe
+            // flag.
+            AGrid.Column((int)ESubscribeServerGridCol.Port).CellType = CellTypeEnum.TextBox;
+            AGrid.Column((int)ESubscribeServerGridCol.IsSubscribe).CellType = CellTypeEnum.CheckBoxTextDisplay; 
 
             AGrid.Column((int)ESubscribeServerGridCol.ID).Visible = false;
             AGrid.Column((int)ESubscribeServerGridCol.SN).Visible = true;

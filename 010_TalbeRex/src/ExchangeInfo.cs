@@ -33,10 +33,6 @@ namespace TalbeRex
         CreateDate=6
     }
 
-    /// <summary>
-    /// IsSubscribe = 3 and Port = 5 match the literal column indexes used for the cell types in
-    /// InitSubscribeServerGridView, so renumbering needs both changed.
-    /// </summary>
     public enum ESubscribeServerGridCol
     {
         SN = 1,
