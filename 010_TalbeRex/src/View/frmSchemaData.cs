@@ -173,7 +173,7 @@ namespace TalbeRex.View
             {
                 // With one schema row, the database name box gets that row's DBName. For example,
                 // a validation failure that empties the box has it refilled by the reload.
-                m_cboDBName.Text = m_dgvSchemaInfo.Cell(1, 2).Text;
+                m_cboDBName.Text = m_dgvSchemaInfo.Cell(1, (int)ESchemaGridCol.DBName).Text;
             }
         }
         /// <summary>
@@ -187,12 +187,12 @@ namespace TalbeRex.View
             // Column layout is 1 row number, 2 DBName, 3 display name, 4 version, 5 size, 6 create
             // date. Column 2 is read back by the row-enter handler, by m_tbCollect_Click and by
             // the single-row case below.
-            AGrid.Cell(Row, 1).Text = Row.ToString();
-            AGrid.Cell(Row, 2).Text = ARow[TPublishTable.DBName].ToString();
-            AGrid.Cell(Row, 3).Text = ARow[TPublishTable.DBDisplayName].ToString();
-            AGrid.Cell(Row, 4).Text = ARow[TPublishTable.Version].ToString();
-            AGrid.Cell(Row, 5).Text = ARow[TPublishTable.Size].ToString();
-            AGrid.Cell(Row, 6).Text = ARow[TPublishTable.CreateDate].ToString();
+            AGrid.Cell(Row, (int)ESchemaGridCol.SN).Text = Row.ToString();
+            AGrid.Cell(Row, (int)ESchemaGridCol.DBName).Text = ARow[TPublishTable.DBName].ToString();
+            AGrid.Cell(Row, (int)ESchemaGridCol.DBDisplayName).Text = ARow[TPublishTable.DBDisplayName].ToString();
+            AGrid.Cell(Row, (int)ESchemaGridCol.Version).Text = ARow[TPublishTable.Version].ToString();
+            AGrid.Cell(Row, (int)ESchemaGridCol.Size).Text = ARow[TPublishTable.Size].ToString();
+            AGrid.Cell(Row, (int)ESchemaGridCol.CreateDate).Text = ARow[TPublishTable.CreateDate].ToString();
         }
         /// <summary>
         /// 初始化SQL服务器组
@@ -387,7 +387,7 @@ namespace TalbeRex.View
                 // The active row's DBName column is read for both modes, but only the install
                 // branch passes it on to SyncTargetSchema.
                 string l_FileName = m_dgvSchemaInfo.Cell(m_dgvSchemaInfo.ActiveCell.Row, 
-                                    2).Text;
+                                    (int)ESchemaGridCol.DBName).Text;
 
                 // A new controller is built on every click, so it always uses the connection
                 // fields as they are now.
@@ -621,7 +621,7 @@ namespace TalbeRex.View
             // Picking a grid row copies its DBName column into the name box, so the chosen schema
             // also names the target database.
             m_cboDBName.Text =
-              m_dgvSchemaInfo.Cell(e.Row, 2).Text;
+              m_dgvSchemaInfo.Cell(e.Row, (int)ESchemaGridCol.DBName).Text;
         }
     }
 }
