@@ -269,11 +269,11 @@ namespace TalbeRex.View
             }
             //PublishID
             string
-                lPublishID = m_dgvPublishInfo.Cell(m_dgvPublishInfo.ActiveCell.Row, 3).Text;
+                lPublishID = m_dgvPublishInfo.Cell(m_dgvPublishInfo.ActiveCell.Row, (int)EPublishGridCol.BrandID).Text;
             // Column 2 holds the source database name and column 3 the publish ID. Both are read
             // from the active row.
             string
-                lSourceDBName = this.m_dgvPublishInfo.Cell(this.m_dgvPublishInfo.ActiveCell.Row, 2).Text;
+                lSourceDBName = this.m_dgvPublishInfo.Cell(this.m_dgvPublishInfo.ActiveCell.Row, (int)EPublishGridCol.DBName).Text;
             CDBInfo
                 lDBInfo = GetDBInfo();
             // A missing database needs the user's consent to create it before anything is
