@@ -1135,8 +1135,8 @@ namespace Albelia.BizPlatform.Client
             bool result = false;
             IErrorMsg ErrorObj = this.GetErrorObj(ref m_ErrorObj);
             ExDataTable partDataTable = (ExDataTable)ABizPartDataSet.Tables["T_Part"];
-            ExDataTable table2 = (ExDataTable)ABizPartDataSet.Tables["T_Part_Property"];
-            table2.Clear();
+            ExDataTable partPropTable = (ExDataTable)ABizPartDataSet.Tables["T_Part_Property"];
+            partPropTable.Clear();
             if (partDataTable.Rows.Count == 0)
             {
                 result = true;
