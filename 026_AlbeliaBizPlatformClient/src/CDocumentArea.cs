@@ -487,10 +487,10 @@ namespace Albelia.BizPlatform.Client
                                     // AcceptChanges leaves the row in the Unchanged state before
                                     // the table is passed as the query argument.
                                     Row.AcceptChanges();
-                                    byte[] ADate = m_PartManager.QueryBizPartImage(ASourceTable.Vdata);
-                                    if (ADate != null)
+                                    byte[] AData = m_PartManager.QueryBizPartImage(ASourceTable.Vdata);
+                                    if (AData != null)
                                     {
-                                        SetBizPartImage(ABizPart, ADate);
+                                        SetBizPartImage(ABizPart, AData);
                                     }
                                 }
                             }
@@ -1051,10 +1051,10 @@ namespace Albelia.BizPlatform.Client
         {
             StringBuilder ResultStr = new StringBuilder();
             CComponentPriceService AManager = GetResManager();
-            byte[] ADate = AManager.QueryMatchMaterials(ABrnadID,ACode);
-            if (ADate != null)
+            byte[] AData = AManager.QueryMatchMaterials(ABrnadID,ACode);
+            if (AData != null)
             {
-                ExDataTable ATable = ExDataTable.SetData(ADate);
+                ExDataTable ATable = ExDataTable.SetData(AData);
                 if (ATable.Rows.Count > 0)
                 {
                     // Builds "code=name" pairs joined by ";" with no trailing separator. Rows (A,
@@ -1082,11 +1082,11 @@ namespace Albelia.BizPlatform.Client
         {
             CPart APart = new CPart();
             CComponentPriceService AManager = this.GetResManager();
-            byte[] ADate = AManager.QueryMaterialsByCode(ABrnadID,ACode);
-            if (ADate != null)
+            byte[] AData = AManager.QueryMaterialsByCode(ABrnadID,ACode);
+            if (AData != null)
             {
                 ExDataTable ATable = new ExDataTable();
-                ATable.Vdata = ADate;
+                ATable.Vdata = AData;
                 if(ATable != null && ATable.Rows.Count > 0)
                 {
                     DataRow Row = ATable.Rows[0];
