@@ -230,9 +230,7 @@ namespace TalbeRex
 
         public List<string> SearchSQLServer()
         {
-            List<string> ServerList = new List<string>();
-
-            return ServerList;
+            return new List<string>();
         }
 
         public void InitOffLineGridView(Grid AGrid) 
