@@ -195,9 +195,7 @@ namespace Albelia.PartPlatform.Client.Application
         internal Row GetRow(Grid AGrid)
         {
             int nRow = AGrid.ActiveCell.Row;
-            Row vRow = AGrid.Row(nRow);
-
-            return vRow;
+            return AGrid.Row(nRow);
         }
 
         internal void Clear(Grid AGrid)
