@@ -657,9 +657,8 @@ namespace Albelia.BizPlatform.Client {
             return m_PartComponents;
         }
         public IBizPartList QueryPartComponentList() {
-            CBizPartList aElementList = null;
             //预留方法
-            return aElementList;
+            return null;
         }
         /// <summary>
         /// Leaves are components with no elements, collected depth first in list order. If nothing
