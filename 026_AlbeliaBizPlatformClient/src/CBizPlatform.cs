@@ -557,9 +557,7 @@ namespace Albelia.BizPlatform.Client
 
         public IClientDataTable QueryComponent(IDataParameterList AParams)
         {
-            IClientDataTable  AclientTable = ((COrderManager)this.OrderManager).QueryComponent(AParams);
-
-            return AclientTable;
+            return ((COrderManager)this.OrderManager).QueryComponent(AParams);
         }
 
 
