@@ -139,9 +139,7 @@ namespace Albelia.BizPlatform.Client
         /// <returns></returns>
         private bool InitDBInfo()
         {
-            bool IsOk = false;
-
-            return IsOk;
+            return false;
         }
     }
 }
