@@ -217,9 +217,7 @@ namespace Albelia.BizPlatform.Client
         /// <returns></returns>
         public bool ReBuilderPartTree(CDocumentArea Area)
         {
-            bool Result = m_Controller.ReBuilderPartTree(Area);
-
-            return Result;
+            return m_Controller.ReBuilderPartTree(Area);
         }
 
         /// <summary>
