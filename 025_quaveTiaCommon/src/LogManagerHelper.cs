@@ -87,14 +87,14 @@ namespace quaveTia.Common
         //保存到文件
         public bool Log2File(string strFileName, string strText, string strTime)
         {
-            if (m_intLogFileSetting != 1) return false;
+            if (m_intLogFileSetting != (int)EnumLog.Open) return false;
             return Log2File(strFileName, false, strText, strTime);
         }
 
         //保存到文件并指定当前时间
         public bool Log2File(string strFileName, bool blnAllWaysNew, string strText)
         {
-            if (m_intLogFileSetting != 1) return false;
+            if (m_intLogFileSetting != (int)EnumLog.Open) return false;
             return Log2File(strFileName, blnAllWaysNew, strText, DateTime.Now.ToString());
         }
 
@@ -108,7 +108,7 @@ namespace quaveTia.Common
                 // swallowed and reported as false.
                 lock (m_obj)
                 {
-                    if (m_intLogFileSetting != 1) return false;
+                    if (m_intLogFileSetting != (int)EnumLog.Open) return false;
 
                     result = Log2File(strFileName, false, strText, DateTime.Now.ToString());
                 }
@@ -127,7 +127,7 @@ namespace quaveTia.Common
             //如果是保存到系统事件中
             if (!p_blnEventLogFlag)
             {
-                if (m_intLogFileSetting != 1) return false;
+                if (m_intLogFileSetting != (int)EnumLog.Open) return false;
 
                 result = Log2File(strFileName, false, strText, DateTime.Now.ToString());
             }
@@ -144,7 +144,7 @@ namespace quaveTia.Common
         public bool Log2File(string p_strText)
         {
             string p_strFileName = AppDomain.CurrentDomain.BaseDirectory + "log\\errcode.txt";
-            if (m_intLogFileSetting != 1) return false;
+            if (m_intLogFileSetting != (int)EnumLog.Open) return false;
 
             return Log2File(p_strFileName, false, p_strText, DateTime.Now.ToString());
         }
@@ -155,7 +155,7 @@ namespace quaveTia.Common
             bool result = false;
             // Setting 2 is accepted here as well as 1, because the four-argument Log2File below
             // does not check the setting.
-            if (m_intLogFileSetting == 2 || m_intLogFileSetting == 1)
+            if (m_intLogFileSetting == (int)EnumLog.DetailsError || m_intLogFileSetting == (int)EnumLog.Open)
             {
                 string exMessage = objEx.Message + System.Environment.NewLine + objEx.StackTrace + System.Environment.NewLine + objEx.Source + System.Environment.NewLine; ;
                 for (System.Exception tmp = objEx.InnerException; tmp != null; tmp = tmp.InnerException)
@@ -172,7 +172,7 @@ namespace quaveTia.Common
         {
             bool result = false;
 
-            if (m_intLogFileSetting == 2 || m_intLogFileSetting == 1)
+            if (m_intLogFileSetting == (int)EnumLog.DetailsError || m_intLogFileSetting == (int)EnumLog.Open)
             {
                 string exMessage = objEx.Message + System.Environment.NewLine + objEx.StackTrace + System.Environment.NewLine + objEx.Source + System.Environment.NewLine; ;
                 for (System.Exception tmp = objEx.InnerException; tmp != null; tmp = tmp.InnerException)
@@ -195,7 +195,7 @@ namespace quaveTia.Common
         public bool LogError(string p_strMessage)
         {
             bool result = false;
-            if (m_intLogFileSetting == 2 || m_intLogFileSetting == 1)
+            if (m_intLogFileSetting == (int)EnumLog.DetailsError || m_intLogFileSetting == (int)EnumLog.Open)
             {
                 result = Log2File("logerror.txt", false, DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "|" + p_strMessage, DateTime.Now.ToString());
             }
@@ -342,7 +342,7 @@ namespace quaveTia.Common
             }
         }
         //日志文件设置
-        private static int m_intLogFileSetting = 1;
+        private static int m_intLogFileSetting = (int)EnumLog.Open;
 
         private static readonly object m_obj = new object();
     }
