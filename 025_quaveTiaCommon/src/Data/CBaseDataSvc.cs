@@ -1995,7 +1995,7 @@ namespace quaveTia.Common.Data
                 v_ColName.Remove(0, v_ColName.Length);
                 v_Value.Remove(0, v_Value.Length);
                 int v_RowState = ExConvert.ToInt32(rowItem["m_rec_state"]);
-                if (v_RowState == 1)
+                if (v_RowState == CBaseEntity.RecStatusDelete)
                 {
                     v_CommandText = string.Format("delete from {0}  where m_sync_id = ? ", QuoteIdentifier(ATable.TableName));
                     CreateDBParameters(1, out v_DbParam);
