@@ -89,7 +89,7 @@ namespace quaveTia.Client.Common
 			}
 			set
 			{
-				Row["m_user_id"] = (object) value;
+				Row["m_user_id"] = value;
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace quaveTia.Client.Common
 			}
 			set
 			{
-				Row["m_login_name"] = (object) value;
+				Row["m_login_name"] = value;
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace quaveTia.Client.Common
 			}
 			set
 			{
-				Row["m_app_name"] = (object) value;
+				Row["m_app_name"] = value;
 			}
 		}
 
@@ -154,7 +154,7 @@ namespace quaveTia.Client.Common
             }
             set
             {
-                Row["m_app_id"] = (object) value;
+                Row["m_app_id"] = value;
             }
         }
 
