@@ -84,7 +84,7 @@ namespace quaveTia.Client.Common
 
             // LParam 1 selects local login and any other value selects remote. The current
             // m_UserType is passed, not a type from the message.
-            if (m.Msg == (int)SWndProcessMessageID.AdjustLoginModeMessage)
+            if (m.Msg == SWndProcessMessageID.AdjustLoginModeMessage)
             {
                 int i = m.LParam.ToInt32();
                 bool isLocalLogin = (i == 1);
@@ -255,7 +255,7 @@ namespace quaveTia.Client.Common
                         // last one wins.
                         for (int k = 0; k < AList.Count; k++)
                         {
-                            CLoginInfo info = (CLoginInfo)AList[k];
+                            CLoginInfo info = AList[k];
                             if (info.IsDefault)
                             {
                                 m_LoginInfo = info;
