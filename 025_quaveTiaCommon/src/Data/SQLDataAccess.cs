@@ -481,7 +481,7 @@ namespace quaveTia.Common.Data
                 byte[] buffer2 = System.BitConverter.GetBytes((int)this.CurrDataBase);
                 dtbResult.AddProperty("DataSource", buffer2);
                 ADBSchemaDataSet = new ExDataSet();
-                ADBSchemaDataSet.Tables.Add((DataTable)dtbResult);
+                ADBSchemaDataSet.Tables.Add(dtbResult);
                 flag = true;
             }
             return flag;
