@@ -76,8 +76,7 @@ namespace quaveTia.Common
     public bool Remove(T p_EntityObj)
     {
         // Only the first equal entry is removed; the result is false if none matched.
-        bool result = m_List.Remove(p_EntityObj);
-        return result;
+        return m_List.Remove(p_EntityObj);
     }
     #endregion
 
