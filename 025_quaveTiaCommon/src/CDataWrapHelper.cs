@@ -33,8 +33,7 @@ namespace quaveTia.Common
                 // row when none exists.
                 SetSystemDataProopertyField();
                 ExDataTable SysDataTable = (ExDataTable)m_UserDataSet.Tables["T_SystemData"];
-                byte[] SystemDataBytes = SysDataTable.Vdata;
-                return SystemDataBytes;
+                return SysDataTable.Vdata;
             }
             set
             {
