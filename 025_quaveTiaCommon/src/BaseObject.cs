@@ -210,8 +210,7 @@ namespace quaveTia.Common
         /// <returns>IPrincipal</returns>
         public IPrincipal GenericCustiomBuiltInRoleEnum(string AUserID, string ARole)
         {
-            IPrincipal DefaultPrincipal_ = m_SecuritySvc.GenericCustiomBuiltInRoleEnum(AUserID, ARole);
-            return DefaultPrincipal_;
+            return m_SecuritySvc.GenericCustiomBuiltInRoleEnum(AUserID, ARole);
         }
         /// <summary>
         /// 根据用户名，获取用户为预定义角色的类型（采用系统预定义的角色采用系统默认的方式处理）为IPrincipal
@@ -386,8 +385,7 @@ namespace quaveTia.Common
         {
             XmlDocument lXmlDoc = m_HelperContainer.ConfigurationManager.Load(AConfigFileName);
 
-            XmlNode lAppNode = GetAppNode(lXmlDoc, ANodePath);
-            return lAppNode;
+            return GetAppNode(lXmlDoc, ANodePath);
         }
 
         /// <summary>
