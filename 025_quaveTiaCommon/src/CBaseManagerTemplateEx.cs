@@ -593,8 +593,7 @@ namespace quaveTia.Common
         /// </summary>
         public virtual bool Save(ref CErrorMsg AErrorObj)
         {
-            bool result = false;
-            return result;
+            return false;
         }
 
         #endregion
