@@ -321,8 +321,7 @@ namespace quaveTia.Common.Net
         /// </summary>
         public IPAddress[] GetLocalIP()
         {
-            IPAddress[] addressList = Dns.GetHostByName(Dns.GetHostName()).AddressList;
-            return addressList;
+            return Dns.GetHostByName(Dns.GetHostName()).AddressList;
         }
 
         /// <summary>
