@@ -287,8 +287,7 @@ namespace quaveTia.Common
 
         protected string EncryptString(string p_Content)
         {
-            string vResult = this.m_HelperContainer.SecurityManager.EncryptString(p_Content);
-            return vResult;
+            return this.m_HelperContainer.SecurityManager.EncryptString(p_Content);
         }
 
         /// <summary>
@@ -298,8 +297,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         protected string DecryptString(string p_Content)
         {
-            string vResult = this.m_HelperContainer.SecurityManager.DecryptString(p_Content);
-            return vResult;
+            return this.m_HelperContainer.SecurityManager.DecryptString(p_Content);
         }
 
 
@@ -311,8 +309,7 @@ namespace quaveTia.Common
         ///  <returns>加密后的字符串</returns>
         protected string EncryStringByMD5(string p_Source, EncodeMode p_EncodeMode)
         {
-            string vResult = this.m_HelperContainer.SecurityManager.EncryStringByMD5(p_Source, p_EncodeMode);
-            return vResult;
+            return this.m_HelperContainer.SecurityManager.EncryStringByMD5(p_Source, p_EncodeMode);
         }
 
         #endregion
@@ -390,8 +387,7 @@ namespace quaveTia.Common
         public virtual List<object> GetRootList()
         {
             // Returns null unless a derived class overrides it.
-            List<object> vList = null;
-            return vList;
+            return null;
         }
 
         /// <summary>
@@ -400,8 +396,7 @@ namespace quaveTia.Common
         /// <returns>子级列表集合</returns>
         public virtual List<object> GetChildren(object AObject)
         {
-            List<object> vList = null;
-            return vList;
+            return null;
         }
 
         /// <summary>
