@@ -173,8 +173,7 @@ namespace quaveTia.Common
 			try
 			{
 				StreamReader sr = new StreamReader(cs);
-				string MyStr = sr.ReadToEnd();
-				return MyStr;
+				return sr.ReadToEnd();
 			}
 			catch(Exception ex)
 			{
