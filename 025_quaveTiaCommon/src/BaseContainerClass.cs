@@ -257,8 +257,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         protected string EncryptString(string p_Content)
         {
-            string tmpResult = this.m_SecuritySvc.EncryptString(p_Content);
-            return tmpResult;
+            return this.m_SecuritySvc.EncryptString(p_Content);
         }
 
         /// <summary>
@@ -268,14 +267,12 @@ namespace quaveTia.Common
         /// <returns></returns>
         protected string DecryptString(string p_Content)
         {
-            string tmpResult = this.m_SecuritySvc.DecryptString(p_Content);
-            return tmpResult;
+            return this.m_SecuritySvc.DecryptString(p_Content);
         }
 
         protected string EncryStringByMD5(string p_Source,EncodeMode p_EncodeMode)
         {
-            string tmpResult = this.m_SecuritySvc.EncryStringByMD5(p_Source, p_EncodeMode);
-            return tmpResult;
+            return this.m_SecuritySvc.EncryStringByMD5(p_Source, p_EncodeMode);
         }
 
         #endregion
@@ -351,14 +348,12 @@ namespace quaveTia.Common
         public int IndexOf(BaseBizManagerTemplete<BaseBizController> AObject)
         {
             // Returns -1 when the table is not in this set.
-            int tmpResult = base.Tables.IndexOf(AObject);
-            return tmpResult;
+            return base.Tables.IndexOf(AObject);
         }
 
         public int IndexOf(string AName)
         {
-            int tmpResult = base.Tables.IndexOf(AName);
-            return tmpResult;
+            return base.Tables.IndexOf(AName);
         }
 
         public virtual bool Add(Object p_Object)
@@ -392,8 +387,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         protected IService GetServiceObject(Type AType, DoExecLogin ALoginEvent, out IUserInfo AUserInfo)
         {
-            IService tmpResult = this.DomainSvc.GetServiceObject(AType, ALoginEvent, out AUserInfo);
-            return tmpResult;
+            return this.DomainSvc.GetServiceObject(AType, ALoginEvent, out AUserInfo);
         }
 
         #region NLS多语言支持.
