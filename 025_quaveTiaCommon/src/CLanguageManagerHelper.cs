@@ -33,8 +33,7 @@ namespace quaveTia.Common
         /// <returns>返回信息</returns>
         public string  GetMessage(string p_strMessageName, out CErrorMsg p_objErrorMsg)
         {
-            string strMessage = objCommonUnit.GetMessage(p_strMessageName, out p_objErrorMsg);
-            return strMessage;
+            return objCommonUnit.GetMessage(p_strMessageName, out p_objErrorMsg);
         }
 
         /// <summary>
