@@ -97,8 +97,7 @@ namespace quaveTia.Common
         {
             // Override to give new items initial state; the base only calls the parameterless
             // constructor.
-            TCtrlItem vCtrlItem = new TCtrlItem();
-            return vCtrlItem;
+            return new TCtrlItem();
         }
 
         /// <summary>     
@@ -468,8 +467,7 @@ namespace quaveTia.Common
         /// <returns>保存是否成功True/False</returns>
         public virtual bool Save(ref CErrorMsg AErrorObj)
         {
-            bool vResult = false;
-            return vResult;
+            return false;
         }
 
         /// <summary>
