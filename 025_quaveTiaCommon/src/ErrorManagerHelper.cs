@@ -200,8 +200,7 @@ namespace quaveTia.Common
         /// </summary>
         public string GetErrorInfo( IErrorMsg AErrorObj )
         {
-            string retVal = this.FormatErrorMsg( AErrorObj );
-            return retVal;
+            return this.FormatErrorMsg( AErrorObj );
         }
 
         /// <summary>
@@ -316,8 +315,7 @@ namespace quaveTia.Common
 
         public virtual object GetSerialErrorEntity( IErrorMsg p_objErrorMsg )
         {
-            object objReturn = null;
-            return objReturn;
+            return null;
         }
         #endregion
 
