@@ -221,8 +221,7 @@ namespace quaveTia.Common
         {
             // The manager exists only after InitManger or after it is assigned through
             // RemoteObjectManager; the parameterless constructor leaves it null.
-            CRemoteObjectConfig ACRemoteObjectConfig = m_RemoteObjectManager.GetRemoteObjectConfig(AName);
-            return ACRemoteObjectConfig;
+            return m_RemoteObjectManager.GetRemoteObjectConfig(AName);
         }
         #endregion
 
