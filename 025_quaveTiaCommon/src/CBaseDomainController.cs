@@ -29,8 +29,7 @@ namespace quaveTia.Common
         #region FindRemoteObject获取远程访问的实体
         protected CRemoteObjectConfig FindRemoteObject(Type AType, ISysConfigRole ARole)
         {
-            CRemoteObjectConfig lRemoteObject = ARole.PlatformConfigManager.GetRemoteObjectConfig(ARole, AType);
-            return lRemoteObject;
+            return ARole.PlatformConfigManager.GetRemoteObjectConfig(ARole, AType);
         }
         #endregion
 
