@@ -17,8 +17,7 @@ namespace quaveTia.Common
         {
             string ARegKeyName;
             string KeyPath = m_RegKeyHelper.GetBinKeyPath(out ARegKeyName);
-            string Path = GetValue(KeyPath, ARegKeyName);
-            return Path;
+            return GetValue(KeyPath, ARegKeyName);
         }
 
         public string GetBizPlatFormPath()
