@@ -52,8 +52,7 @@ namespace quaveTia.Common
         /// </summary>
         public virtual bool ObjectToRow(ref DataRow ADataRow)
         {
-            bool retn = false;
-            return retn;
+            return false;
         }
     }
 }
