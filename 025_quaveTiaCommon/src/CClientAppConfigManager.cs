@@ -501,8 +501,7 @@ namespace quaveTia.Common
         }
         public CRemoteObjectConfig GetRemoteObjectConfig(string AName)
         {
-            CRemoteObjectConfig cfg = m_RemoteObjectManager.GetRemoteObjectConfig(AName);
-            return cfg;
+            return m_RemoteObjectManager.GetRemoteObjectConfig(AName);
         }
 
 
