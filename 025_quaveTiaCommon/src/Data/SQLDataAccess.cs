@@ -113,8 +113,7 @@ namespace quaveTia.Common.Data
 
         protected bool CreateTable(string ATableName, DataColumnCollection ATableSchema, ref IErrorMsg AErrorObj)
         {
-            bool flag = false;
-            return flag;
+            return false;
         }
 
         /// <summary>
