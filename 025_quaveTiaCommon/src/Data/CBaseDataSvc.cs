@@ -540,8 +540,7 @@ namespace quaveTia.Common.Data
         /// <returns>返回操作记录数,小于0表示失败，大于等于0表示成功返回</returns>
         protected virtual long InitDataServices(ref IErrorMsg p_ErrorObj)
         {
-            long v_Result = -1;
-            return v_Result;
+            return -1;
         }
         /// <summary>
         /// 初始化数据服务
@@ -549,8 +548,7 @@ namespace quaveTia.Common.Data
         /// <returns>返回操作记录数,小于0表示失败，大于等于0表示成功返回</returns>
         protected virtual long InitDataServices()
         {
-            long v_Result = -1;
-            return v_Result;
+            return -1;
         }
 
         /// <summary>
@@ -620,8 +618,7 @@ namespace quaveTia.Common.Data
         /// <returns>是否成功</returns>
         public virtual bool StartService(ref IErrorMsg p_ErrorObj)
         {
-            bool v_Result = RefreshService(ref p_ErrorObj);
-            return v_Result;
+            return RefreshService(ref p_ErrorObj);
         }
         /// <summary>
         /// 启动服务
@@ -1701,8 +1698,7 @@ namespace quaveTia.Common.Data
         /// <returns>sequence</returns>
         public virtual string MakeSequence(long p_lngm_entityID, string p_strm_parentCode, int p_lngWidth, DBFieldDataType p_DataType)
         {
-            string v_Result = StartMakeSequence(p_lngm_entityID, p_strm_parentCode, p_lngWidth, p_DataType);
-            return v_Result;
+            return StartMakeSequence(p_lngm_entityID, p_strm_parentCode, p_lngWidth, p_DataType);
         }
 
         /// <summary>
@@ -1876,8 +1872,7 @@ namespace quaveTia.Common.Data
         private string FormatCode(string p_sequence, int p_lngWidth)
         {
             string v_Result = p_sequence.ToString();
-            string v_tmp = v_Result.PadLeft(p_lngWidth, '0');
-            return v_tmp;
+            return v_Result.PadLeft(p_lngWidth, '0');
         }
         /// <summary>
         /// 获取非模块级别的rowid
@@ -2148,8 +2143,7 @@ namespace quaveTia.Common.Data
         /// <returns>true false</returns>
         protected virtual bool UpdateTableSchemaWithoutSync(ExDataTable ASourceSchema, ExDataTable ATargetTableSchema)
         {
-            bool v_Result = false;
-            return v_Result;
+            return false;
         }
         /// <summary>
         /// 根据用户数据库和系统数据库数据表属性信息表信息更新用户数据库数据表结构(不包含处理同步服务需要的字段)
@@ -2179,8 +2173,7 @@ namespace quaveTia.Common.Data
         /// <returns>true false</returns>
         protected virtual bool UpdateTableSchemaBySync(ExDataTable ASourceSchema, ExDataTable ATargetTableSchema)
         {
-            bool v_Result = false;
-            return v_Result;
+            return false;
         }
         /// <summary>
         /// 根据用户数据库和系统数据库数据表属性信息表信息更新用户数据库数据表结构(包含处理同步服务需要的字段)
