@@ -945,8 +945,7 @@ namespace quaveTia.Common.Data {
         }
 
         public virtual bool GetList() {
-            bool blnResult = false;
-            return blnResult;
+            return false;
         }
 
         /// <summary>
