@@ -928,8 +928,7 @@ namespace quaveTia.Common
         /// <returns>服务器地址</returns>
         public string GetServerURL(CRemoteServerInfo AServerInfo)
         {
-            string returnURL = string.Format("{0}://{1}:{2}", AServerInfo.Protocol, AServerInfo.IP, AServerInfo.Port);
-            return returnURL;
+            return string.Format("{0}://{1}:{2}", AServerInfo.Protocol, AServerInfo.IP, AServerInfo.Port);
         }
 
         /// <summary>
@@ -940,8 +939,7 @@ namespace quaveTia.Common
         public string GetServerIP(CRemoteServerInfo AServerInfo)
         {
             // Same as GetServerURL without the scheme, for example "srv:8080".
-            string returnURL = string.Format("{0}:{1}", AServerInfo.IP, AServerInfo.Port);
-            return returnURL;
+            return string.Format("{0}:{1}", AServerInfo.IP, AServerInfo.Port);
         }
 
 
