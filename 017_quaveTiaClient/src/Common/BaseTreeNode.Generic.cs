@@ -235,8 +235,7 @@ namespace quaveTia.Client.Common
         /// <returns>返回创建的MO实例</returns>
         protected virtual TNodeItem CreateItem()
         {
-            TNodeItem item = new TNodeItem();
-            return item;
+            return new TNodeItem();
         }
 
         /// <summary>
@@ -246,8 +245,7 @@ namespace quaveTia.Client.Common
         protected virtual TNode[] CreateNodes(int ACount)
         {
             // Only the array is created; each slot stays null until the caller fills it.
-            TNode[] nodes = new TNode[ACount];
-            return nodes;
+            return new TNode[ACount];
         }
 
         /// <summary>
