@@ -229,8 +229,7 @@ namespace quaveTia.Client.Common
         /// <returns>加密字符串</returns>
         protected string EncryptString(string AContent)
         {
-            string returnValue = m_SecuritySvc.EncryptString(AContent);
-            return returnValue;
+            return m_SecuritySvc.EncryptString(AContent);
         }
 
         /// <summary>
@@ -240,8 +239,7 @@ namespace quaveTia.Client.Common
         /// <returns>解密字符串</returns>
         protected string DecryptString(string AContent)
         {
-            string returnValue = m_SecuritySvc.DecryptString(AContent);
-            return returnValue;
+            return m_SecuritySvc.DecryptString(AContent);
         }
 
         /// <summary>
@@ -252,8 +250,7 @@ namespace quaveTia.Client.Common
         /// <returns>EncryStringByMD5</returns>
         protected string EncryStringByMD5(string ASource, EncodeMode AEncodeMode)
         {
-            string returnValue = m_SecuritySvc.EncryStringByMD5(ASource, AEncodeMode);
-            return returnValue;
+            return m_SecuritySvc.EncryStringByMD5(ASource, AEncodeMode);
         }
         #endregion
 
@@ -439,8 +436,7 @@ namespace quaveTia.Client.Common
         /// </summary>
         public virtual bool Save()
         { 
-            bool returnValue = false;
-            return returnValue;
+            return false;
         }
 
         /// <summary>
