@@ -730,8 +730,7 @@ namespace quaveTia.Client.Common {
             // skip loading.
             this.Nodes.Clear();
             m_VirtualRoot.Clear();
-            bool tempResult = Load(null,AIsBuildChildNode);
-            return tempResult;
+            return Load(null,AIsBuildChildNode);
         }
 
         /// <summary>
@@ -739,8 +738,7 @@ namespace quaveTia.Client.Common {
         /// </summary>
         /// <returns></returns>
         protected virtual TNodeItem CreateItem() {
-            TNodeItem result = new TNodeItem();
-            return result;
+            return new TNodeItem();
         }
 
         /// <summary>
@@ -749,8 +747,7 @@ namespace quaveTia.Client.Common {
         /// <param name="ACount"></param>
         /// <returns></returns>
         protected virtual TNode[] CreateNodes(int ACount) {
-            TNode[] result = new TNode[ACount];
-            return result;
+            return new TNode[ACount];
         }
 
         /// <summary>
