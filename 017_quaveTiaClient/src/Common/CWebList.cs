@@ -156,8 +156,7 @@ namespace quaveTia.Client.Common
 
         private string CreateURL(CWebDefine AWeb)
         {
-            string result = string.Empty;
-            return result;
+            return string.Empty;
         }
         #endregion
         public string GetLoginADURL()
