@@ -289,8 +289,7 @@ namespace quaveTia.Client.Common
         /// <returns></returns>
         protected virtual TreeNode[] CreateNodes(int ACount)
         {
-            TreeNode[] oNodes = new TreeNode[ACount];
-            return oNodes;
+            return new TreeNode[ACount];
         }
 
         /// <summary>
