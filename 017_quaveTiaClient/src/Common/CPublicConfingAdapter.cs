@@ -409,8 +409,7 @@ namespace quaveTia.Client.Common
 
         private IDataAccess GetDataSvc(ISysConfigRole ASysConfigRole, string ACatalog, ref IErrorMsg AErrorObj)
         {
-            IDataAccess result = ASysConfigRole.AppRole.DataSvcManager.GetDataSvc(ASysConfigRole.AppName, ACatalog, ref AErrorObj);
-            return result;
+            return ASysConfigRole.AppRole.DataSvcManager.GetDataSvc(ASysConfigRole.AppName, ACatalog, ref AErrorObj);
         }
 
         /// <summary>
