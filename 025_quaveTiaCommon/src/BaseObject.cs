@@ -250,9 +250,7 @@ namespace quaveTia.Common
 
         protected string EncryptString(string p_Content)
         {
-            string strEncryContent = m_SecuritySvc.EncryptString(p_Content);
-
-            return strEncryContent;
+            return m_SecuritySvc.EncryptString(p_Content);
         }
         /// <summary>
         /// 解密字符串
@@ -262,9 +260,7 @@ namespace quaveTia.Common
 
         protected string DecryptString(string p_Content)
         {
-            string strEncryContent = m_SecuritySvc.DecryptString(p_Content);
-
-            return strEncryContent;
+            return m_SecuritySvc.DecryptString(p_Content);
         }
 
 
