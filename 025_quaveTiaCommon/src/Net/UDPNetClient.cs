@@ -50,9 +50,7 @@ namespace quaveTia.Common.Net
         public int SendTo(byte[] AData, string ARemoteIP, int ARemotePort)
         {
             // Returns the number of bytes sent; the whole array goes out as one datagram.
-            int AReValue = m_Client.Send(AData, AData.Length, ARemoteIP, ARemotePort);
-            
-            return AReValue;
+            return m_Client.Send(AData, AData.Length, ARemoteIP, ARemotePort);
         }
 
         /// <summary>
@@ -62,9 +60,7 @@ namespace quaveTia.Common.Net
         /// <param name="ARemoteEP">远程计算机的终结点</param>
         public int SendTo(byte[] AData, IPEndPoint ARemoteEP)
         {
-            int AReValue = m_Client.Send(AData, AData.Length, ARemoteEP);
-
-            return AReValue;
+            return m_Client.Send(AData, AData.Length, ARemoteEP);
         }
 
 
