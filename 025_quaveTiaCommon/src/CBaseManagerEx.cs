@@ -291,9 +291,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         public virtual List<object> GetRootList()
         {
-            List<object> vResult = null;
-
-            return vResult;
+            return null;
         }
         /// <summary>
         /// 加载树型结构数据
@@ -302,9 +300,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         public virtual List<object> GetChildren(object AObject)
         {
-            List<object> vResult = null;
-
-            return vResult;
+            return null;
         }
 
         /*************************************树型结构获取方法 end*******************************************************/
