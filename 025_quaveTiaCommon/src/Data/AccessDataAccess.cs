@@ -242,10 +242,7 @@ namespace quaveTia.Common.Data
         public long BeginTrans(ref IErrorMsg p_ErrorObj)
         {
             // Does nothing and always returns 1; no transaction is started.
-            long lngRet = 1;
-            
-            
-            return lngRet;
+            return 1;
         }
 
 
@@ -255,10 +252,7 @@ namespace quaveTia.Common.Data
         /// <returns>-1 ： DataService 状态无效 ， 0：上个事务尚未完成</returns>
         public long BeginTrans()
         {
-            long lngRet = 1;
-
-
-            return lngRet;
+            return 1;
         }
 
         /// <summary>
@@ -269,9 +263,7 @@ namespace quaveTia.Common.Data
         /// <returns></returns>
         public long CommitAndReserveService(ref IErrorMsg p_ErrorObj)
         {
-            long lngRet = 1;
-
-            return lngRet;
+            return 1;
         }
 
 
@@ -283,9 +275,7 @@ namespace quaveTia.Common.Data
         /// <returns></returns>
         public long CommitAndReserveService()
         {
-            long lngRet = 1;
-
-            return lngRet;
+            return 1;
         }
 
 
@@ -851,10 +841,7 @@ namespace quaveTia.Common.Data
         /// </summary>
         private bool CheckSQLTypeSize(string AType)
         {
-            bool lngRet = false;
-
-
-            return lngRet;
+            return false;
         }
 
 
