@@ -277,9 +277,7 @@ namespace quaveTia.Common
         public virtual bool Save()
         {
             // The base implementation saves nothing and reports false.
-            bool vResult = false;
-
-            return vResult;
+            return false;
         }
         /// <summary>
         /// 删除当前的节点
