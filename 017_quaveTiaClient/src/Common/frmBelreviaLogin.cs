@@ -217,9 +217,7 @@ namespace quaveTia.Client.Common
         /// <returns></returns>
         private bool ContainsLoginName(string ALoginName)
         {
-            bool ret = false;
-
-            return ret;
+            return false;
         }
 
         /// <summary>
