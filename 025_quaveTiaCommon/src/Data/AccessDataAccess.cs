@@ -364,7 +364,7 @@ namespace quaveTia.Common.Data
             // This runs only for an existing file that lngActiveConnection accepts. It points this
             // instance at the file with a Jet connection string and creates T_Base_Sequence when
             // the schema shows no columns for it. The result is StopService's outcome only.
-            bool lngRet = false;
+            bool blnRet = false;
 
             if (File.Exists(ADataCatalog))
             {
@@ -405,15 +405,15 @@ namespace quaveTia.Common.Data
                                 "m_parentCode varchar (50)," +
                                 "m_CodeSequence int)";
 
-                            lngRet = Execute(SQL, out lngCount) > 0;
+                            blnRet = Execute(SQL, out lngCount) > 0;
                         }
                     }
 
-                    lngRet = StopService();
+                    blnRet = StopService();
                 }
             }
 
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -425,14 +425,14 @@ namespace quaveTia.Common.Data
         /// <returns></returns>
         public bool CheckDataBase(string ADataCatalog, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             // Errors gathered in m_ErrorObj are merged into AErrorObj in finally. The member is
             // then cleared so they do not carry over into the next call.
             m_ErrorManager.ClearAllError(ref m_ErrorObj);
 
             try
             {
-                lngRet = CheckDataBase(ADataCatalog);
+                blnRet = CheckDataBase(ADataCatalog);
             }
             catch (Exception ex)
             {
@@ -443,7 +443,7 @@ namespace quaveTia.Common.Data
                 AErrorObj = m_ErrorManager.MergeError(m_ErrorObj, AErrorObj);
                 m_ErrorManager.ClearAllError(ref m_ErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -469,24 +469,24 @@ namespace quaveTia.Common.Data
         /// </summary>
         public bool CheckDataBaseAndCreate(string ADataCatalog)
         {
-            bool lngRet = false;
+            bool blnRet = false;
 
             if (File.Exists(ADataCatalog))
             {
-                lngRet = m_DBSchemaSvc.lngActiveConnection(ADataCatalog) > 0;
+                blnRet = m_DBSchemaSvc.lngActiveConnection(ADataCatalog) > 0;
             }
             else
             {
-                lngRet = m_DBSchemaSvc.lngNewAccessDb(ADataCatalog) > 0;
+                blnRet = m_DBSchemaSvc.lngNewAccessDb(ADataCatalog) > 0;
 
-                if (lngRet)
+                if (blnRet)
                 {
                     RefreshService();
                 }
 
             }
 
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
@@ -497,17 +497,17 @@ namespace quaveTia.Common.Data
         public bool CheckDataBaseAndCreate(string ADataCatalog, ref IErrorMsg AErrorObj)
         {
 
-            bool lngRet = false;
+            bool blnRet = false;
             try
             {
-                lngRet = CheckDataBaseAndCreate(ADataCatalog);
+                blnRet = CheckDataBaseAndCreate(ADataCatalog);
             }
             catch(Exception ex)
             {
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
 
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
@@ -612,7 +612,7 @@ namespace quaveTia.Common.Data
         /// <returns></returns>
         public override bool GetSpecifyTableSchemaInfo(string ATableName, out ExDataTable AdtbResult)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             // A new result table is built on every call, so earlier results are not shared. The
             // result is true only when the table has at least one column in the schema. A failed
             // schema load or an empty type list gives false with an empty table.
@@ -676,15 +676,15 @@ namespace quaveTia.Common.Data
 
                     if (dtbColumn.Length > 0)
                     {
-                        lngRet = true;
+                        blnRet = true;
                     }
                     else
                     {
-                        lngRet = false;
+                        blnRet = false;
                     }
                 }
             }
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
@@ -736,20 +736,20 @@ namespace quaveTia.Common.Data
         /// <returns> </returns>
         public bool GetSpecifyTableSchemaInfo(string ATableName, out ExDataTable AdtbResult, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             AdtbResult = CreateSchemaResult();
             try
             {
-                lngRet = GetSpecifyTableSchemaInfo(ATableName, out AdtbResult);
+                blnRet = GetSpecifyTableSchemaInfo(ATableName, out AdtbResult);
             }
             catch (Exception ex)
             {
-                lngRet = false;
+                blnRet = false;
 
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
                 ErrorTransact(AErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
@@ -780,17 +780,17 @@ namespace quaveTia.Common.Data
 
         public bool CheckTableSchema(ExDataTable ASourceSchema, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             try
             {
-                lngRet = CheckTableSchema(ASourceSchema);
+                blnRet = CheckTableSchema(ASourceSchema);
             }
             catch (Exception ex)
             {
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
 
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -822,17 +822,17 @@ namespace quaveTia.Common.Data
 
         public bool CheckTableSchemaBySync(ExDataTable ASourceSchema, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             try
             {
-                lngRet = CheckTableSchemaBySync(ASourceSchema);
+                blnRet = CheckTableSchemaBySync(ASourceSchema);
             }
             catch (Exception ex)
             {
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
 
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -1191,7 +1191,7 @@ namespace quaveTia.Common.Data
         {
             // An identity column is always added as int IDENTITY(1,1) PRIMARY KEY, whatever its
             // TypeSize. ColName holds the table name.
-            bool lngRet = false;
+            bool blnRet = false;
             long lngCount = 0;
 
             StringBuilder SB = new StringBuilder();
@@ -1213,39 +1213,39 @@ namespace quaveTia.Common.Data
                 SB.Append("alter table " + ColName + " add " + FieldName + " " + ConvertTypeAndLength(FieldType, TypeSize, lvarXsWidth, ASourceDBName));
             }
 
-            lngRet = Execute(SB.ToString(), out lngCount) > 0;
+            blnRet = Execute(SB.ToString(), out lngCount) > 0;
             // This is reset even when Execute returns 0; it is not reset when Execute throws.
             m_IsLoadSchemaInfo = false;
-            return lngRet;
+            return blnRet;
         }
 
 
         private bool AddColumn(DataRow ASourceSchema, EDatabaseName ASourceDBName, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             StringBuilder SB = new StringBuilder();
             try
             {
-                lngRet = AddColumn(ASourceSchema, ASourceDBName);
+                blnRet = AddColumn(ASourceSchema, ASourceDBName);
             }
             catch (Exception ex)
             {
-                lngRet = false;
+                blnRet = false;
 
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
         private bool DeleteField(string ATableName, string AFieldName)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             long lngCount = 0;
             string SQLString = String.Format("ALTER TABLE {0} DROP COLUMN {1}", ATableName, AFieldName);
 
-            lngRet = Execute(SQLString, out lngCount) > 0;
+            blnRet = Execute(SQLString, out lngCount) > 0;
             m_IsLoadSchemaInfo = false;
-            return lngRet;
+            return blnRet;
         }
 
         
@@ -1256,7 +1256,7 @@ namespace quaveTia.Common.Data
         /// </summary>
         private bool UpdateFieldSchema(DataRow ASourceSchema, EDatabaseName ASourceDBName, bool AIsIdentity)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             long lngCount = 0;
 
             StringBuilder SB = new StringBuilder();
@@ -1293,7 +1293,7 @@ namespace quaveTia.Common.Data
 
             try
             {
-                lngRet = Execute(SB.ToString(), out lngCount) > 0;
+                blnRet = Execute(SB.ToString(), out lngCount) > 0;
             }
             catch (Exception ex)
             {
@@ -1301,7 +1301,7 @@ namespace quaveTia.Common.Data
             }
 
             m_IsLoadSchemaInfo = false;
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -1312,19 +1312,19 @@ namespace quaveTia.Common.Data
         private bool UpdateFieldSchema(DataRow ASourceSchema, EDatabaseName ASourceDBName, 
                                        bool AIsIdentity, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             StringBuilder SB = new StringBuilder();
             try
             {
-                lngRet = UpdateFieldSchema(ASourceSchema, ASourceDBName, AIsIdentity);
+                blnRet = UpdateFieldSchema(ASourceSchema, ASourceDBName, AIsIdentity);
             }
             catch (Exception ex)
             {
-                lngRet = false;
+                blnRet = false;
 
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
@@ -1334,7 +1334,7 @@ namespace quaveTia.Common.Data
         /// </summary>
         private bool UpdateFieldSchemaWithoutSchemaInfo(string ATableName, string AColName, string ATypeName, int ALength)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             StringBuilder SB = new StringBuilder();
             long lngCount;
 
@@ -1356,10 +1356,10 @@ namespace quaveTia.Common.Data
 
             if (m_ErrorObj.IsOK)
             {
-                lngRet = true;
+                blnRet = true;
             }
 
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -1370,7 +1370,7 @@ namespace quaveTia.Common.Data
         /// </summary>
         protected bool CreateTableWithoutSync(ExDataTable ASourceTableSchema)
         {
-            bool lngRet = false;
+            bool blnRet = false;
 
             long lngCount = 0;
 
@@ -1441,31 +1441,31 @@ namespace quaveTia.Common.Data
 
 
                 lngCount = 0;
-                lngRet = Execute(SqlUpdateString.ToString(), out lngCount) > 0;
+                blnRet = Execute(SqlUpdateString.ToString(), out lngCount) > 0;
                 m_IsLoadSchemaInfo = false;
 
 
             }
 
 
-            return lngRet;
+            return blnRet;
         }
 
         protected bool CreateTableWithoutSync(ExDataTable ASourceTableSchema, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             
             try
             {
-                lngRet = this.CreateTableWithoutSync(ASourceTableSchema);
+                blnRet = this.CreateTableWithoutSync(ASourceTableSchema);
             }
             catch (Exception ex)
             {
-                lngRet = false;
+                blnRet = false;
 
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
 
@@ -1479,7 +1479,7 @@ namespace quaveTia.Common.Data
         /// </summary>
         protected bool CreateTableBySync(ExDataTable ASourceTableSchema)
         {
-            bool lngRet = false;
+            bool blnRet = false;
 
             long lngCount = 0;
 
@@ -1576,37 +1576,37 @@ namespace quaveTia.Common.Data
 
 
                 lngCount = 0;
-                lngRet = Execute(SqlUpdateString.ToString(), out lngCount) > 0;
+                blnRet = Execute(SqlUpdateString.ToString(), out lngCount) > 0;
                 m_IsLoadSchemaInfo = false;
 
 
             }
 
 
-            return lngRet;
+            return blnRet;
         }
 
         protected bool CreateTableBySync(ExDataTable ASourceTableSchema, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             
             try
             {
-                lngRet = this.CreateTableBySync(ASourceTableSchema);
+                blnRet = this.CreateTableBySync(ASourceTableSchema);
             }
             catch (Exception ex)
             {
-                lngRet = false;
+                blnRet = false;
 
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
 
         public bool SyncData(ExDataTable ASourceData)
         {
-            bool lngRet = false;
+            bool blnRet = false;
 
             // This needs non-null data, a successful RefreshService and an active service. Without
             // a "SchemaInfo" property, or when that property is null, it returns false.
@@ -1632,7 +1632,7 @@ namespace quaveTia.Common.Data
                         {                            
                             // GetPKFieldName reads dtb before CheckTableSchemaBySync runs, so it
                             // sees the source names, not rows renamed there.
-                            lngRet = UpdateData(dtb.TableName, (System.Data.DataTable) ASourceData, fieldPk);
+                            blnRet = UpdateData(dtb.TableName, (System.Data.DataTable) ASourceData, fieldPk);
 
                         }
                     }
@@ -1640,16 +1640,16 @@ namespace quaveTia.Common.Data
                 }
             }
 
-            return lngRet;
+            return blnRet;
         }
 
 
         public bool SyncData(ExDataTable ASourceData, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             try
             {
-                lngRet = this.SyncData(ASourceData);
+                blnRet = this.SyncData(ASourceData);
             }
             catch (Exception ex)
             {
@@ -1658,13 +1658,13 @@ namespace quaveTia.Common.Data
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, null, ref AErrorObj);
                 ErrorTransact(AErrorObj);
             }
-            return lngRet;
+            return blnRet;
         }
 
 
         private bool CheckData(string ATableName, long ASyncID)
         {
-            bool lngRet = false;
+            bool blnRet = false;
 
             string SQL = string.Format("select count(1) as m_count from {0} where {1} = ?", ATableName, "m_sync_id");
             IDataParameter[] tmpDBParams = null;
@@ -1676,19 +1676,19 @@ namespace quaveTia.Common.Data
 
             if (lngCount > 0 && dtbResult.Rows.Count > 0 && ExConvert.ToInt64(dtbResult.Rows[0]["m_count"]) > 0)
             {
-                lngRet = true;
+                blnRet = true;
             }
 
-            return lngRet;
+            return blnRet;
         }
 
 
         private bool CheckData(string ATableName, long ASyncID, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             try
             {
-                lngRet = this.CheckData(ATableName, ASyncID);
+                blnRet = this.CheckData(ATableName, ASyncID);
             }
             catch (Exception ex)
             {
@@ -1696,7 +1696,7 @@ namespace quaveTia.Common.Data
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
 
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
@@ -1708,7 +1708,7 @@ namespace quaveTia.Common.Data
         /// </summary>
         private bool UpdateData(string ATargetTableName, System.Data.DataTable ATable, string ASyncFieldName)
         {
-            bool lngRet = false;
+            bool blnRet = false;
 
             StringBuilder headerSB = new StringBuilder();
             StringBuilder realSB = new StringBuilder();
@@ -1790,24 +1790,24 @@ namespace quaveTia.Common.Data
                 {
                     Array.Resize(ref lExecParams, iCnt);
                 }
-                lngRet = Execute(SQL, out lngCount, lExecParams) > 0;
+                blnRet = Execute(SQL, out lngCount, lExecParams) > 0;
 
                 // 遍历所有行，执行更新操作
-                if (!lngRet)
+                if (!blnRet)
                 {
                     // 事务已经无法执行
                     break;
                 }
             }
-            return lngRet;
+            return blnRet;
         }
 
         private bool UpdateData(string ATargetTableName, System.Data.DataTable ATable, string ASyncFieldName, ref IErrorMsg AErrorObj)
         {
-            bool lngRet = false;
+            bool blnRet = false;
             try
             {
-                lngRet = this.UpdateData(ATargetTableName, ATable, ASyncFieldName);
+                blnRet = this.UpdateData(ATargetTableName, ATable, ASyncFieldName);
             }
             catch (Exception ex)
             {
@@ -1815,7 +1815,7 @@ namespace quaveTia.Common.Data
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", ex.Message, ex, ref AErrorObj);
             }
 
-            return lngRet;
+            return blnRet;
         }
 
         /// <summary>
