@@ -177,8 +177,8 @@ namespace quaveTia.Client.Common
         {
             if (this.Visible)
             {
-                DisplayProcessBarEvent ldle = new DisplayProcessBarEvent(this.OnDisplayProcessBar);
-                this.BeginInvoke(ldle, new object[] { ACount, ALables, IsVisibleCacel });
+                DisplayProcessBarEvent deleg = new DisplayProcessBarEvent(this.OnDisplayProcessBar);
+                this.BeginInvoke(deleg, new object[] { ACount, ALables, IsVisibleCacel });
             }
         }
         public void OnDisplayProcessBar(int ACount, List<string> ALables, bool IsVisibleCacel)
@@ -194,8 +194,8 @@ namespace quaveTia.Client.Common
             if (this.Visible)
             {
 
-                SetProcessBarEvent ldle = new SetProcessBarEvent(this.OnSetProcessBar);
-                this.BeginInvoke(ldle, new object[] { ACount });
+                SetProcessBarEvent deleg = new SetProcessBarEvent(this.OnSetProcessBar);
+                this.BeginInvoke(deleg, new object[] { ACount });
  
             }
         }
@@ -213,8 +213,8 @@ namespace quaveTia.Client.Common
         {
             if (this.Visible)
             {
-                BeginWorkEvent lie = new BeginWorkEvent(this.OnBeginWork);
-                this.BeginInvoke(lie);
+                BeginWorkEvent deleg = new BeginWorkEvent(this.OnBeginWork);
+                this.BeginInvoke(deleg);
             }
         }
 
@@ -236,8 +236,8 @@ namespace quaveTia.Client.Common
         {
             if (this.Visible)
             {
-                CloseViewEvent lie = new CloseViewEvent(this.OnCloseTask);
-                this.BeginInvoke((lie), new object[] { AIsOk });
+                CloseViewEvent deleg = new CloseViewEvent(this.OnCloseTask);
+                this.BeginInvoke((deleg), new object[] { AIsOk });
             }
         }
 
@@ -286,8 +286,8 @@ namespace quaveTia.Client.Common
         {
             if (this.Visible)
             {
-                DisplayWaitEvent ldle = new DisplayWaitEvent(this.OnDisplayWait);
-                this.BeginInvoke(ldle, new object[] { AMessage,IsVisibleCacel });
+                DisplayWaitEvent deleg = new DisplayWaitEvent(this.OnDisplayWait);
+                this.BeginInvoke(deleg, new object[] { AMessage,IsVisibleCacel });
             }
         }
 
@@ -323,8 +323,8 @@ namespace quaveTia.Client.Common
         {
             if (this.Visible)
             {
-                EndWaitEvent ldle = new EndWaitEvent(this.OnEndWait);
-                this.BeginInvoke(ldle);
+                EndWaitEvent deleg = new EndWaitEvent(this.OnEndWait);
+                this.BeginInvoke(deleg);
             }
         }
         public void OnEndWait()
