@@ -114,9 +114,9 @@ namespace quaveTia.Client.Common
                 lresult = ldr == DialogResult.OK;
 
             }
-            catch (Exception lem)
+            catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(lem.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
             return lresult;
         }
@@ -148,9 +148,9 @@ namespace quaveTia.Client.Common
                         this.ShowDialog();
                         lresult = true;
                     }
-                    catch (Exception lom)
+                    catch (Exception ex)
                     {
-                        string msg = lom.Message;
+                        string msg = ex.Message;
                         lresult = true; ;
                     }
 
@@ -161,9 +161,9 @@ namespace quaveTia.Client.Common
                     lresult = true;
                 }
             }
-            catch (Exception lem)
+            catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(lem.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
             return lresult;
         }
@@ -303,7 +303,7 @@ namespace quaveTia.Client.Common
                 m_Wait.Active = true;
                 this.Refresh();
             }
-            catch (Exception lem)
+            catch (Exception ex)
             {
             }
         }
