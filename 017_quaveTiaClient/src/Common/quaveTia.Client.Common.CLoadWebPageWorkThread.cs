@@ -82,13 +82,13 @@ namespace quaveTia.Client.Common
                 // ErrorTransact.
                 if (!string.IsNullOrEmpty( m_URL))
                 {
-                    WebPageEvent lme = new WebPageEvent(On_LoadWebPage);
-                    m_WebBrowser.Invoke(lme);
+                    WebPageEvent deleg = new WebPageEvent(On_LoadWebPage);
+                    m_WebBrowser.Invoke(deleg);
                 }
             }
-            catch (ThreadAbortException lme)
+            catch (ThreadAbortException ex)
             {
-                ErrorTransact(lme);
+                ErrorTransact(ex);
             }
         }
 
