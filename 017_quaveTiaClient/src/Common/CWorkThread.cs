@@ -93,19 +93,19 @@ namespace quaveTia.Client.Common
             bool RetValue =false;
             try
             {
-                IAccountsLoginService SB;
+                IAccountsLoginService loginService;
                 // LocalUser signs in through the local-user service; every other user type goes
                 // through the member service.
                 if (m_UserInfo.UserType == ESysUserType.LocalUser)
                 {
-                    SB = (IAccountsLoginService)GetLoginServiceObject(typeof(ILocalUserLoginService));
+                    loginService = (IAccountsLoginService)GetLoginServiceObject(typeof(ILocalUserLoginService));
                 }
                 else
                 {
-                    SB = (IAccountsLoginService)GetLoginServiceObject(typeof(IAssociatorLoginService));
+                    loginService = (IAccountsLoginService)GetLoginServiceObject(typeof(IAssociatorLoginService));
                 }
 
-                RetValue = SB.Login(m_LoginInfo, out m_DateTableTmp, out loginPassport, out AUserData,out EncrptAES);
+                RetValue = loginService.Login(m_LoginInfo, out m_DateTableTmp, out loginPassport, out AUserData,out EncrptAES);
                
 
             }
