@@ -64,14 +64,12 @@ namespace Albelia.PartPlatform.Client
         #region 私有方法
         IPartitionPublishService FindPartitionPublishService()
         {
-            IPartitionPublishService re_svc = (IPartitionPublishService)GetServiceObject(typeof(IPartitionPublishService));
-            return re_svc;
+            return (IPartitionPublishService)GetServiceObject(typeof(IPartitionPublishService));
         }
 
         IPartitionSubscribeServiceV2 FindPartitionSubscribeService()
         {
-            IPartitionSubscribeServiceV2 re_svc = (IPartitionSubscribeServiceV2)GetServiceObject(typeof(IPartitionSubscribeServiceV2));
-            return re_svc;
+            return (IPartitionSubscribeServiceV2)GetServiceObject(typeof(IPartitionSubscribeServiceV2));
         }
 
         /// <summary>
@@ -399,8 +397,7 @@ namespace Albelia.PartPlatform.Client
         #region 厂牌版本的发布
         private IViewNotify FindView()
         {
-            IViewNotify re_View = CProgressDlgManager.GetProcessDlg(false);
-            return re_View;
+            return CProgressDlgManager.GetProcessDlg(false);
         }
 
         /// <summary>
