@@ -53,7 +53,7 @@ namespace Albelia.PartPlatform.Client
         /// <summary>
         /// A second static lock, used only by the factory methods and separate from m_Obj.
         /// </summary>
-        private static readonly object m_obj = new object();
+        private static readonly object m_FactoryLock = new object();
 
         public CBrandAppProvider(IAppRole AppRole)
         {
@@ -745,7 +745,7 @@ namespace Albelia.PartPlatform.Client
         public IDataSubscribeService CreateDataSubscribeService()
         {
             IDataSubscribeService re_svc;
-            lock (m_obj)
+            lock (m_FactoryLock)
             {
                 re_svc = FindPartitionSubscribeService();
             }
@@ -755,7 +755,7 @@ namespace Albelia.PartPlatform.Client
         public IPagingQueryService CreatePagingQueryService()
         {
             IPagingQueryService re_svc;
-            lock (m_obj)
+            lock (m_FactoryLock)
             {
                 re_svc = FindPartitionPublishService();
             }
