@@ -548,7 +548,7 @@ namespace Albelia.PartPlatform.Client
                 string eTitle = string.Empty;
                 string eMessage = string.Format("{0}/{1}", m_CurrCount, m_TotalCount);
 
-                Status eStatus = 0;
+                Status eStatus = Status.Default;
                 IViewNotify m_View = FindView();
                 if (m_View != null)
                 {
