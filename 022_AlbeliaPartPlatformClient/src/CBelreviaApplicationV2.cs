@@ -195,9 +195,7 @@ namespace Albelia.PartPlatform.Client
         }
         public string GetIOSearchDlgADURl(string AKey)
         {
-            string strIOSearchADURL = this.WebList.GetBokSearchDlgADURl(AKey);
-
-            return strIOSearchADURL;
+            return this.WebList.GetBokSearchDlgADURl(AKey);
 
         }
 
@@ -312,8 +310,7 @@ namespace Albelia.PartPlatform.Client
         /// <returns></returns>
         public string GetBrandInfos()
         {
-            String sXml = String.Empty;
-            return sXml;
+            return String.Empty;
         }
 
         /// <summary>
