@@ -323,9 +323,9 @@ namespace Albelia.PartPlatform.Client
             String rtnXmlString = String.Empty;
 
             // The XML is written to memory and then read back as a UTF-8 string.
-            System.IO.MemoryStream _encoder = new System.IO.MemoryStream();
-            _encoder.Position = 0;
-            XmlWriter xw = XmlWriter.Create(_encoder);
+            System.IO.MemoryStream xmlStream = new System.IO.MemoryStream();
+            xmlStream.Position = 0;
+            XmlWriter xw = XmlWriter.Create(xmlStream);
 
             xw.Flush();
             if (ATable.Rows.Count > 0)
@@ -364,7 +364,7 @@ namespace Albelia.PartPlatform.Client
                 xw.Close();
             }
             //返回数据
-            byte[] bResultStream = _encoder.ToArray();
+            byte[] bResultStream = xmlStream.ToArray();
             rtnXmlString = System.Text.Encoding.UTF8.GetString(bResultStream);
             rtnXmlString = rtnXmlString.Trim();
 
