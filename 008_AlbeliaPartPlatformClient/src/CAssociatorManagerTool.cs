@@ -58,9 +58,7 @@ namespace Albelia.PartPlatform.Client
         {
             // Returns an empty account object for the caller to fill before passing it to
             // AddAccount or SaveAccount.
-            CWebAsscoiatorInfo lResult = new CWebAsscoiatorInfo();
-
-            return lResult;
+            return new CWebAsscoiatorInfo();
         }
 
         public void LoginCallBack(bool AIsOk, DataTable AServerMessage)
