@@ -27,10 +27,10 @@ namespace Albelia.PartPlatform.Client
         public CProductStyleManager()
         {
         }
-        public CProductStyleManager(Albelia.PartPlatform.Common.PartModel.IPartDefineManager APartDefineManager, ISysConfigRole ASysConfigRole, string ABrandID, IDataAccess ADatam_StyleServ)
-            : base(ASysConfigRole,ABrandID, ADatam_StyleServ)
+        public CProductStyleManager(Albelia.PartPlatform.Common.PartModel.IPartDefineManager APartDefineManager, ISysConfigRole ASysConfigRole, string ABrandID, IDataAccess ADataSvc)
+            : base(ASysConfigRole,ABrandID, ADataSvc)
         {
-            m_StyleServ = CStyleDefineService.GetStyleDefineService(ASysConfigRole, ABrandID, ADatam_StyleServ);
+            m_StyleServ = CStyleDefineService.GetStyleDefineService(ASysConfigRole, ABrandID, ADataSvc);
             m_PartDefineManager = APartDefineManager;
         }
 
