@@ -188,15 +188,15 @@ namespace Albelia.PartPlatform.Client
             // no style of this brand yields an empty list.
             if (m_List.Count == 0)
             {
-                DataTable Mlt = m_StyleServ.QuerySpecifityBrandUnitStyle(ABrandID, ref m_ErrorObj);
-                if (Mlt != null)
+                DataTable LStyleTable = m_StyleServ.QuerySpecifityBrandUnitStyle(ABrandID, ref m_ErrorObj);
+                if (LStyleTable != null)
                 {
                     // Sorting through DefaultView orders the rows by m_name ascending without
-                    // reordering Mlt.Rows.
-                    Mlt.DefaultView.Sort = string.Format("{0} asc", "m_name");
+                    // reordering LStyleTable.Rows.
+                    LStyleTable.DefaultView.Sort = string.Format("{0} asc", "m_name");
                     LStyleList = new CProductStyleList();
                     CProductStyle StyleObj = null;
-                    foreach (DataRowView dataRow in Mlt.DefaultView)
+                    foreach (DataRowView dataRow in LStyleTable.DefaultView)
                     {
                         // New objects take this manager's m_BrandID, not ABrandID.
                         StyleObj = new CProductStyle(m_PartDefineManager, m_BrandID, this);
@@ -241,12 +241,12 @@ namespace Albelia.PartPlatform.Client
             // is empty.
             if (LStyleList.Count == 0)
             {
-                DataTable Mlt = m_StyleServ.QueryUnitStyle(ABrandID, ACatalogID, ADesignerID, ref m_ErrorObj);
-                if (Mlt != null)
+                DataTable LStyleTable = m_StyleServ.QueryUnitStyle(ABrandID, ACatalogID, ADesignerID, ref m_ErrorObj);
+                if (LStyleTable != null)
                 {
                     LStyleList = new CProductStyleList();
                     CProductStyle StyleObj = null;
-                    foreach (DataRow dataRow in Mlt.Rows)
+                    foreach (DataRow dataRow in LStyleTable.Rows)
                     {
                         StyleObj = new CProductStyle(m_PartDefineManager, m_BrandID, this);
                         StyleObj.RowToObject(dataRow);
@@ -292,12 +292,12 @@ namespace Albelia.PartPlatform.Client
             }
             // The server is queried every time. A non-null table replaces the cache matches, and
             // its rows are not added to the cache.
-            DataTable Mlt = m_StyleServ.SearchCStyleDefine(ABrandID, ACatalogID, ADesignerID, AWidth, AHeight, ref m_ErrorObj);
-            if (Mlt != null)
+            DataTable LStyleTable = m_StyleServ.SearchCStyleDefine(ABrandID, ACatalogID, ADesignerID, AWidth, AHeight, ref m_ErrorObj);
+            if (LStyleTable != null)
             {
                 LStyleList = new CProductStyleList();
                 CProductStyle StyleObj = null;
-                foreach (DataRow dataRow in Mlt.Rows)
+                foreach (DataRow dataRow in LStyleTable.Rows)
                 {
                     StyleObj = new CProductStyle(m_PartDefineManager, m_BrandID, this);
                     StyleObj.RowToObject(dataRow);
@@ -322,10 +322,10 @@ namespace Albelia.PartPlatform.Client
         {
             quaveTia.Common.IClientDataTable LResult = null;
             // Returns null when no size table comes back.
-            DataTable Mlt = m_StyleServ.QueryStyleSize(AProductStyle.BrandID, AProductStyle.StyleID);
-            if (Mlt != null)
+            DataTable LStyleTable = m_StyleServ.QueryStyleSize(AProductStyle.BrandID, AProductStyle.StyleID);
+            if (LStyleTable != null)
             {
-                LResult = new quaveTia.Common.CClientDataTable(Mlt);
+                LResult = new quaveTia.Common.CClientDataTable(LStyleTable);
             }
             return LResult;
         }
