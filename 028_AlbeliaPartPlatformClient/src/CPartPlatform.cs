@@ -567,14 +567,14 @@ namespace Albelia.PartPlatform.Client
             byte[] lBytes = null;
             try
             {
-                ExDataSet FACDS = new ExDataSet();
-                FACDS.Vdata = AVdata;
+                ExDataSet lDataSet = new ExDataSet();
+                lDataSet.Vdata = AVdata;
                 // The incoming data is written, with its schema, to a fixed file in the
                 // application folder on every call, replacing the previous one. If the write
                 // fails, the service is still called.
                 try
                 {
-                    FACDS.WriteXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PartPartitionData.xml"), System.Data.XmlWriteMode.WriteSchema);
+                    lDataSet.WriteXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PartPartitionData.xml"), System.Data.XmlWriteMode.WriteSchema);
                 }
                 catch (IOException)
                 {
