@@ -727,21 +727,21 @@ namespace Albelia.PartPlatform.Client.PartService
                     {
                         // Fixed page size of 100 rows. It is written into Amount before the first
                         // request and also sets the page count below.
-                        long num3 = 100L;
-                        long num4 = 1L;
+                        long pageSize = 100L;
+                        long pageCount = 1L;
                         // Only the first request row is used for paging.
                         DataRow row = requestTable.Rows[0];
                         row[TDataRequestTableField.Name].ToString();
-                        long num5 = 0L;
-                        long num6 = ExConvert.ToInt64(row[TDataRequestTableField.LastRowVersion]);
-                        long num7 = ExConvert.ToInt64(row[TDataRequestTableField.ProviderMaxRowVersion]);
+                        long totalAmount = 0L;
+                        long localLastRowVersion = ExConvert.ToInt64(row[TDataRequestTableField.LastRowVersion]);
+                        long providerMaxRowVersion = ExConvert.ToInt64(row[TDataRequestTableField.ProviderMaxRowVersion]);
                         // Nothing is requested unless the provider holds a newer row version than
                         // the local one. Otherwise the method returns null, the same result as
                         // when no service is found.
-                        if (num7 > num6)
+                        if (providerMaxRowVersion > localLastRowVersion)
                         {
                             // Tells the server how many rows to return per page.
-                            row[TDataRequestTableField.Amount] = num3;
+                            row[TDataRequestTableField.Amount] = pageSize;
                             // Accepted before serializing, so the row goes out as unchanged.
                             row.AcceptChanges();
                             ARequestData = requestTable.Vdata;
@@ -771,16 +771,16 @@ namespace Albelia.PartPlatform.Client.PartService
                                     // TotalAmount is read from the request data the server handed
                                     // back on the first call, so the page count is only known
                                     // after page one has arrived.
-                                    num5 = ExConvert.ToInt64(row[TDataRequestTableField.TotalAmount]);
+                                    totalAmount = ExConvert.ToInt64(row[TDataRequestTableField.TotalAmount]);
                                     // Ceiling division: 250 rows at 100 per page give 2 remainder
                                     // 50, so 3 pages; 200 rows give exactly 2.
-                                    if (num5 % num3 > 0L)
+                                    if (totalAmount % pageSize > 0L)
                                     {
-                                        num4 = num5 / num3 + 1L;
+                                        pageCount = totalAmount / pageSize + 1L;
                                     }
                                     else
                                     {
-                                        num4 = num5 / num3;
+                                        pageCount = totalAmount / pageSize;
                                     }
                                 }
                                 // The next request resumes after the last row received. This
@@ -791,7 +791,7 @@ namespace Albelia.PartPlatform.Client.PartService
                                 ARequestData = table2.Vdata;
                                 // Starts at 1 because page one was already fetched above; with 3
                                 // pages this loop makes two more requests.
-                                for (int i = 1; i < num4; i++)
+                                for (int i = 1; i < pageCount; i++)
                                 {
                                     buffer = service.RequestData(ABrandID, ref ARequestData, ref sysData);
                                     if (buffer != null)
@@ -815,7 +815,7 @@ namespace Albelia.PartPlatform.Client.PartService
                                         ARequestData = table2.Vdata;
                                         continue;
                                     }
-                                    row[TDataRequestTableField.LastRowVersion] = ExConvert.ToInt32(row["m_row_version"]) + num3;
+                                    row[TDataRequestTableField.LastRowVersion] = ExConvert.ToInt32(row["m_row_version"]) + pageSize;
                                     row.AcceptChanges();
                                     ARequestData = table2.Vdata;
                                 }
