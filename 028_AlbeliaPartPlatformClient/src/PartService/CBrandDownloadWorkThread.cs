@@ -129,12 +129,12 @@ namespace Albelia.PartPlatform.Client.PartService
             if (this.m_DataDownSvc == null)
             {
                 CRemoteServerInfo info = null;
-                IUserInfo info2 = base.FindLocalUserInfo();
+                IUserInfo localUserInfo = base.FindLocalUserInfo();
                 // Without local user info no server is looked up, and the default endpoint below
                 // is used.
-                if (info2 != null)
+                if (localUserInfo != null)
                 {
-                    if (info2.LocalUserKind == ELocalUserKind.cYPQK)
+                    if (localUserInfo.LocalUserKind == ELocalUserKind.cYPQK)
                     {
                         info = ((IServerList)base.AppRole).FindUsableRemoteServer(this.m_SysConfigRole.PlatformType, EServerBizType.cBrandDownloadPQK);
                     }
