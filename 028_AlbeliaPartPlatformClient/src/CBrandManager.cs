@@ -352,8 +352,7 @@ namespace Albelia.PartPlatform.Client
 
         public bool Save(IBrand ABrand)
         {
-            bool result = m_BrandManagerSvc.Save(ABrand);
-            return result;
+            return m_BrandManagerSvc.Save(ABrand);
         }
 
         public IUserBrand OpenUserBrand()
@@ -521,8 +520,7 @@ namespace Albelia.PartPlatform.Client
 
         public bool CopyBrand(string ASourceBrandID, string ATargetBrandID)
         {
-            bool result = m_BrandManagerSvc.CopyBrand(ASourceBrandID, ATargetBrandID);
-            return result;
+            return m_BrandManagerSvc.CopyBrand(ASourceBrandID, ATargetBrandID);
         }
 
         /// <summary>
