@@ -161,9 +161,7 @@ namespace Albelia.PartPlatform.Client
 
         public bool Save()
         {
-            bool result = false;
-           
-            return result;
+            return false;
         }
 
         /// <summary>
