@@ -69,8 +69,7 @@ namespace Albelia.PartPlatform.Client
             get
             {
                 // Requires a color. With a null color this throws.
-                string returnValue = m_Color.Code;
-                return returnValue;
+                return m_Color.Code;
             }
         }
 
@@ -187,8 +186,7 @@ namespace Albelia.PartPlatform.Client
         public bool CodeEquals(string ACode)
         {
             // Case is ignored through ToLower. A null ACode or Code throws.
-            bool returnValue = this.Code.ToLower().Equals(ACode.ToLower());
-            return returnValue;
+            return this.Code.ToLower().Equals(ACode.ToLower());
         }
         #endregion
         //IDEquals
