@@ -195,15 +195,13 @@ namespace Albelia.PartPlatform.Client
         {
             get
             {
-                int result = m_List.Count;
-                return result;
+                return m_List.Count;
             }
         }
 
         public IMaterial Materials(int AIndex)
         {
-            CMaterial result = (CMaterial)m_List[AIndex];
-            return result;
+            return (CMaterial)m_List[AIndex];
         }
 
         /// <summary>
@@ -352,8 +350,7 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         public bool HasCode(string ACode)
         {
-            bool bEquals = ACode.Equals(this.Code);
-            return bEquals;
+            return ACode.Equals(this.Code);
         }
 
         /// <summary>
