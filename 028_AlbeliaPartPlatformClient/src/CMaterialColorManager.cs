@@ -69,8 +69,7 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         public IMaterialColor CreateMaterialColor(ref IErrorMsg AErrorObj)
         {
-            CMaterialColor lCMaterialColor = new CMaterialColor(m_MaterialManager);
-            return lCMaterialColor;
+            return new CMaterialColor(m_MaterialManager);
         }
 
         /// <summary>
