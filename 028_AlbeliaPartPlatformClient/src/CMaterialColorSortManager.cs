@@ -215,9 +215,7 @@ namespace Albelia.PartPlatform.Client
         public bool UpdateCleintMaterialByDataTable(ExDataTable AMateiralDataTable)
         {
             // Material rows pass straight to the service, and no cache is touched.
-            bool bRes = Svc.UpdateCleintMaterialByDataTable(AMateiralDataTable);
-
-            return bRes;
+            return Svc.UpdateCleintMaterialByDataTable(AMateiralDataTable);
         }
 
         public bool UpdateCleintMaterialColorByDataTable(ExDataTable AMateiralColorDataTable)
