@@ -161,8 +161,7 @@ namespace Albelia.PartPlatform.Client
 
         public IMaterialColor Colors(int Index)
         {
-            CMaterialColor result = (CMaterialColor)this.FMaterialColorSortItem[Index];
-            return result;
+            return (CMaterialColor)this.FMaterialColorSortItem[Index];
         }
 		//用该节点来增加一个节点 
 		public IMaterialSortNode AddChild(string ACaption,string ACode)
@@ -273,8 +272,7 @@ namespace Albelia.PartPlatform.Client
         #region 花样分类结点
         public CMaterialColor CreateMaterialColor()
         {
-            CMaterialColor aMaterialColor = (CMaterialColor)m_MaterialColorSortManager.CreateMaterialColor(ref d);
-            return aMaterialColor;
+            return (CMaterialColor)m_MaterialColorSortManager.CreateMaterialColor(ref d);
         }
 
         public bool LoadColorList()
@@ -351,8 +349,7 @@ namespace Albelia.PartPlatform.Client
 
         public bool SaveColor(IMaterialColor AMaterialColor)
         {
-            bool result = m_MaterialColorSortManager.SaveColor((CMaterialColor)AMaterialColor, ref d);
-            return result;
+            return m_MaterialColorSortManager.SaveColor((CMaterialColor)AMaterialColor, ref d);
         }
         #endregion
 
