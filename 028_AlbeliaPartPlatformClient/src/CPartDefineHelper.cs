@@ -49,9 +49,7 @@ namespace Albelia.PartPlatform.Client
 
         public int QueryPartDefineDataList(string[] APartDefineIDList)
         {
-            int lResult = 0;
-
-            return lResult;
+            return 0;
         }
     }
 }
