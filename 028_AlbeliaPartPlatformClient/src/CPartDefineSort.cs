@@ -41,8 +41,7 @@ namespace Albelia.PartPlatform.Client
         {
             get
             {
-                CPartDefineSortNode lResult = (CPartDefineSortNode)FList[AIndex];
-                return lResult;
+                return (CPartDefineSortNode)FList[AIndex];
             }
         }
 
