@@ -863,9 +863,7 @@ namespace Albelia.PartPlatform.Client
             CPartStream lPartStream = new CPartStream();
             lPartStream.Data = AStyleData;
 
-            IPart lPart = lPartStream.ReadPart(AProduct, this, APartCreator, null);
-
-            return lPart;
+            return lPartStream.ReadPart(AProduct, this, APartCreator, null);
         }
 
         //创建一个新的空产品
