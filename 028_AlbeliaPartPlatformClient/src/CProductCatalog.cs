@@ -313,8 +313,7 @@ namespace Albelia.PartPlatform.Client
             EntityItem.PluginID = AMetaInfo.PluginID;
             EntityItem.Name = AMetaInfo.Name;
             EntityItem.ProgramName = AMetaInfo.ProgramName;
-            CSearchEngineDefine SearchEngine = new CSearchEngineDefine(EntityItem);
-            return SearchEngine;
+            return new CSearchEngineDefine(EntityItem);
         }
 
         /// <summary>
