@@ -108,8 +108,7 @@ namespace Albelia.PartPlatform.Client
         {
             CProductCatalogEntity lObject = new CProductCatalogEntity();
             lObject.Name = AName;
-            CProductCatalog lItem = new CProductCatalog(m_SysConfigRole, m_CatalogServ, m_Brand, m_DataSvc, lObject);
-            return lItem;
+            return new CProductCatalog(m_SysConfigRole, m_CatalogServ, m_Brand, m_DataSvc, lObject);
         }
         #endregion
 
