@@ -39,8 +39,7 @@ namespace Albelia.PartPlatform.Client
         public IProductStyle CreateStyle()
         {
 
-            CProductStyle LResult = new CProductStyle(m_PartDefineManager, BrandID, this);
-            return LResult;
+            return new CProductStyle(m_PartDefineManager, BrandID, this);
         }
         /// <summary>
         /// 添加产品板型
