@@ -321,8 +321,7 @@ namespace Albelia.PartPlatform.Client
         #region CheckIsNoneProp
         public bool CheckIsNoneProp(string AEditorCode)
         {
-            bool returnValue = m_DefaultNonePropStr.Equals(AEditorCode, StringComparison.OrdinalIgnoreCase);
-            return returnValue;
+            return m_DefaultNonePropStr.Equals(AEditorCode, StringComparison.OrdinalIgnoreCase);
         }
         #endregion
         //CheckIsCompoundProp
