@@ -238,8 +238,7 @@ namespace Albelia.PartPlatform.Client
 
         internal string QueryResourceID(int p_ThreadID)
         {
-            string Result = m_StateManager.QueryResourceID(p_ThreadID);
-            return Result;
+            return m_StateManager.QueryResourceID(p_ThreadID);
         }
         #endregion
         #region IResourceManager Members
