@@ -73,9 +73,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
 
         public bool SavePartFactItem()
         {
-            bool result = true;
-
-            return result;
+            return true;
         }
 
         /// <summary>
@@ -102,14 +100,12 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
             this.FactDBHelper.LoadAllRuleItemsInBrand(CurBrandID, this);
             // The collection is built over m_RuleList, the same list that RegisteRuleInDB and
             // DeleRuleInDB update.
-            RuleFactItemCollections lCollections = new RuleFactItemCollections(this, m_RuleList);
-		    return lCollections;
+		    return new RuleFactItemCollections(this, m_RuleList);
 	    }
 
         public ArrayList GetRuleFactItemListByRule(Rule ARule)
         {
-            ArrayList result = this.FactDBHelper.GetRuleFactItemsByRuleID(CurBrandID, ARule.RuleID, this);
-            return result;
+            return this.FactDBHelper.GetRuleFactItemsByRuleID(CurBrandID, ARule.RuleID, this);
         }
 
         /// <summary>
@@ -140,8 +136,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
         /// <returns>规则集合</returns>
         public RuleFactItemCollections Select(string APartDefineID)
         {
-            RuleFactItemCollections lRuleFactItemCollections = null;
-            return lRuleFactItemCollections;
+            return null;
         }
 
         /// <summary>
