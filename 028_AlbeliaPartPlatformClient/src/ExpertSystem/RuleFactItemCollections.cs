@@ -117,8 +117,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
 
         public Rule RegisteRule(string ARuleName)
         {
-            Rule lResult = m_Editor.RegisteRuleInDB(m_ExpertFactInfo, ARuleName);
-            return lResult;
+            return m_Editor.RegisteRuleInDB(m_ExpertFactInfo, ARuleName);
         }
 
         public bool SaveRule(Rule ARule)
@@ -129,8 +128,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
 
         public bool DeleRule(Rule ARule)
         {
-            bool lResult = m_Editor.DeleRuleInDB(ARule);
-            return lResult;
+            return m_Editor.DeleRuleInDB(ARule);
 
         }
 
@@ -156,8 +154,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
         {
             // The list is replaced on every call, and the returned iterator wraps the newest list.
             m_RuleItemList = m_Editor.GetRuleFactItemListByRule(ARule);
-            RuleFactItemIterator lResult = new RuleFactItemIterator(m_RuleItemList);
-            return lResult;
+            return new RuleFactItemIterator(m_RuleItemList);
         }
 
     }
