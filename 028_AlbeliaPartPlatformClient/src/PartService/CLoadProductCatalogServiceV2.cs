@@ -210,8 +210,7 @@ namespace Albelia.PartPlatform.Client.PartService
 
         public string GetCaption()
         {
-            string result = GetLocalString("初始化产品目录");
-            return result;
+            return GetLocalString("初始化产品目录");
         }
         public string GetBrandID()
         {
