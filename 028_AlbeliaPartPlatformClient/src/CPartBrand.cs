@@ -299,7 +299,7 @@ namespace Albelia.PartPlatform.Client
         {
             ((CPropEditorManager)m_PropEditorManager).Refresh();
 
-            ((CPartDefineManager)m_PartDefineManager).Refresh();
+            m_PartDefineManager.Refresh();
             ((CPartStructManager)m_PartStructManager).Refresh();
 
             ((CMaterialColorManager)m_MaterialColorManager).Refresh();
