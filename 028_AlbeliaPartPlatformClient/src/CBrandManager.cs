@@ -406,7 +406,7 @@ namespace Albelia.PartPlatform.Client
         public virtual IBrand Open(string ABrandID)
         {
             CBrand result = null;
-            int AC = Count;
+            int iCount = Count;
             if (m_CurrBrand != null && ABrandID.Equals(m_CurrBrand.BrandID, StringComparison.OrdinalIgnoreCase))
             {
                 result = m_CurrBrand;
