@@ -275,18 +275,18 @@ namespace Albelia.PartPlatform.Client
                     m_ResourcePath = Path.Combine(m_RegPlatformPath, "Resource");
 				    //元数据存放户录.
 				    string ConfigDir = string.Empty;
-                    string ConfigFile = string.Empty;
+                    string FileExt = string.Empty;
 
                     // This is the extension without its dot. An ID with no extension makes
                     // Substring(1) throw, and the catch below turns that into false.
-                    ConfigFile = Path.GetExtension(AResID).Substring(1);
+                    FileExt = Path.GetExtension(AResID).Substring(1);
 
                     // A bare name goes into a folder named after its extension: "door.jpg" goes to
                     // Resource\jpg\door.jpg. An ID that has folders keeps them: "a\door.jpg" goes
                     // to Resource\a\door.jpg.
                     if (DirName.Equals(string.Empty))
                     {
-                        ConfigDir = Path.Combine(m_ResourcePath, ConfigFile);
+                        ConfigDir = Path.Combine(m_ResourcePath, FileExt);
                     }
                     else
                     {
@@ -326,12 +326,12 @@ namespace Albelia.PartPlatform.Client
 				    else
                     {
                         //请求下载.
-                        if (ConfigFile.Equals("jpg", StringComparison.OrdinalIgnoreCase) ||
-                            ConfigFile.Equals("bmp", StringComparison.OrdinalIgnoreCase) ||
-                            ConfigFile.Equals("png", StringComparison.OrdinalIgnoreCase) ||
-                            ConfigFile.Equals("gif", StringComparison.OrdinalIgnoreCase) ||
-                            ConfigFile.Equals("jpeg", StringComparison.OrdinalIgnoreCase) ||
-                            ConfigFile.Equals("rar", StringComparison.OrdinalIgnoreCase))
+                        if (FileExt.Equals("jpg", StringComparison.OrdinalIgnoreCase) ||
+                            FileExt.Equals("bmp", StringComparison.OrdinalIgnoreCase) ||
+                            FileExt.Equals("png", StringComparison.OrdinalIgnoreCase) ||
+                            FileExt.Equals("gif", StringComparison.OrdinalIgnoreCase) ||
+                            FileExt.Equals("jpeg", StringComparison.OrdinalIgnoreCase) ||
+                            FileExt.Equals("rar", StringComparison.OrdinalIgnoreCase))
                         {
                         }
                         else
