@@ -231,9 +231,7 @@ namespace Albelia.PartPlatform.Client
         /// </summary>
         internal bool CreateState(string p_ResID, int p_ThreadID, out CResourceState p_ResState)
         {
-            bool Result = false;
-            Result = m_StateManager.CreateState(p_ResID, p_ThreadID, out p_ResState);
-            return Result;
+            return m_StateManager.CreateState(p_ResID, p_ThreadID, out p_ResState);
         }
 
         internal string QueryResourceID(int p_ThreadID)
