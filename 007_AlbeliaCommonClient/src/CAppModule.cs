@@ -14,7 +14,7 @@ namespace Albelia.Common.Client
         {
             // Every property reads and writes the named column of Row, so these column names must
             // match the row's schema.
-            get { return (long)quaveTia.Common.ExConvert.ToInt64(Row["m_rid"]); }
+            get { return quaveTia.Common.ExConvert.ToInt64(Row["m_rid"]); }
             set { Row["m_rid"] = value; }
         }
         /// <summary>
@@ -22,7 +22,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public long SN
         {
-            get { return (long)quaveTia.Common.ExConvert.ToInt64(Row["m_sn"]); }
+            get { return quaveTia.Common.ExConvert.ToInt64(Row["m_sn"]); }
             set { Row["m_sn"] = value; }
         }
         /// <summary>
@@ -32,7 +32,7 @@ namespace Albelia.Common.Client
         {
             // String properties read through ToString, so a DBNull column comes back as an empty
             // string rather than null.
-            get { return (string)Row["m_app_id"].ToString(); }
+            get { return Row["m_app_id"].ToString(); }
             set { Row["m_app_id"] = value; }
         }
         /// <summary>
@@ -40,7 +40,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public string ModuleID
         {
-            get { return (string)Row["m_module_id"].ToString(); }
+            get { return Row["m_module_id"].ToString(); }
             set { Row["m_module_id"] = value; }
         }
         /// <summary>
@@ -48,7 +48,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public string NameCN
         {
-            get { return (string)Row["m_name_cn"].ToString(); }
+            get { return Row["m_name_cn"].ToString(); }
             set { Row["m_name_cn"] = value; }
         }
         /// <summary>
@@ -56,7 +56,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public string NameEN
         {
-            get { return (string)Row["m_name_en"].ToString(); }
+            get { return Row["m_name_en"].ToString(); }
             set { Row["m_name_en"] = value; }
         }
         /// <summary>
@@ -64,7 +64,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public bool Hascheck
         {
-            get { return (bool)quaveTia.Common.ExConvert.ToBoolean(Row["m_hascheck"]); }
+            get { return quaveTia.Common.ExConvert.ToBoolean(Row["m_hascheck"]); }
             set { Row["m_hascheck"] = value; }
         }
         /// <summary>
@@ -72,7 +72,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public string ServiceID
         {
-            get { return (string)Row["m_service_id"].ToString(); }
+            get { return Row["m_service_id"].ToString(); }
             set { Row["m_service_id"] = value; }
         }
         /// <summary>
@@ -80,7 +80,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public bool IsAuthorize
         {
-            get { return (bool)quaveTia.Common.ExConvert.ToBoolean(Row["m_isauthorize"]); }
+            get { return quaveTia.Common.ExConvert.ToBoolean(Row["m_isauthorize"]); }
             set { Row["m_isauthorize"] = value; }
         }
         /// <summary>
@@ -88,7 +88,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public string Summarize
         {
-            get { return (string)Row["m_summarize"].ToString(); }
+            get { return Row["m_summarize"].ToString(); }
             set { Row["m_summarize"] = value; }
         }
         /// <summary>
