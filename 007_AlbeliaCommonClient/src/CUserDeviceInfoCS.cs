@@ -63,7 +63,7 @@ namespace Albelia.Common.Client
                 try
                 {
                     byte[] rsData = svc.CollectDeviceInfo(ref sysData);
-                    rs = (ExDataTable)ExDataTable.SetData(rsData);
+                    rs = ExDataTable.SetData(rsData);
                 }
                 catch (Exception e)
                 {
@@ -92,7 +92,7 @@ namespace Albelia.Common.Client
                 try
                 {
                     byte[] rsData = svc.QueryAccountDeviceInfo(AccountCode, AUserAppID, ref sysData);
-                    rs = (ExDataSet)ExDataSet.SetData(rsData);
+                    rs = ExDataSet.SetData(rsData);
                 }
                 catch (Exception e)
                 {
