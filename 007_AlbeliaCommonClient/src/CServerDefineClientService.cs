@@ -128,7 +128,7 @@ namespace Albelia.Common.Client
                 try
                 {
                     byte[] dsdata = QuerySvc.Load(ref sysdata);
-                    rs = (ExDataTable)ExDataTable.SetData(dsdata);
+                    rs = ExDataTable.SetData(dsdata);
                 }
                 catch (Exception e)
                 {
