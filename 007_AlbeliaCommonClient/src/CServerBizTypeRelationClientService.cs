@@ -69,7 +69,7 @@ namespace Albelia.Common.Client
 
 		public ExDataTable QueryRelationByBizTypeID(int ABizTypeID)
 		{
-			ExDataTable AVC = null;
+			ExDataTable AResult = null;
 
 			// 访问服务
 			IServerBizTypeRelationQueryService AService = FindQuerySvc();
@@ -85,7 +85,7 @@ namespace Albelia.Common.Client
 				{
 					// 进行远程调用
 					byte[] AData = QuerySvc.QueryRelationByBizTypeID(ABizTypeID, ref ASysData);
-					AVC = ExDataTable.SetData(AData);
+					AResult = ExDataTable.SetData(AData);
 				}
 				catch (Exception AException)
 				{
@@ -101,13 +101,13 @@ namespace Albelia.Common.Client
 			{
 				ShowErrorMessage(GetMessage(CErrorMessageDefineKey.Error_NoSupportService));
 			}
-			return AVC;
+			return AResult;
 		}
 
 
 		public ExDataTable QueryRelationByServerID(int AServerID)
 		{
-			ExDataTable AVC = null;
+			ExDataTable AResult = null;
 
 
 			// 访问服务
@@ -122,7 +122,7 @@ namespace Albelia.Common.Client
 				{
 					// 进行远程调用
 					byte[] AData = QuerySvc.QueryRelationByServerID(AServerID, ref ASysData);
-					AVC = ExDataTable.SetData(AData);
+					AResult = ExDataTable.SetData(AData);
 				}
 				catch (Exception AException)
 				{
@@ -137,7 +137,7 @@ namespace Albelia.Common.Client
 			{
 				ShowErrorMessage(GetMessage(CErrorMessageDefineKey.Error_NoSupportService));
 			}
-			return AVC;
+			return AResult;
 		}
 		#endregion
 	}
