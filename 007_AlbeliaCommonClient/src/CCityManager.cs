@@ -159,7 +159,7 @@ namespace Albelia.Common.Client
 			// When the service also returns no rows, rows is empty and AList stays cleared.
 			foreach (DataRow row in rows)
 			{
-				newCity = GetObject(row) as CCityDefine;
+				newCity = GetObject(row);
 				AList.Add(newCity);
 			}
 		}
@@ -179,7 +179,7 @@ namespace Albelia.Common.Client
 			DataRow[] rows = this.m_DataTable.Select(expression);
 			if (rows.Length > 0)
 			{
-				result = GetObject(rows[0]) as CCityDefine;
+				result = GetObject(rows[0]);
 			}
 
 			return result;
