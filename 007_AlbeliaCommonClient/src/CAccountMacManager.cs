@@ -57,9 +57,7 @@ namespace Albelia.Common.Client
 
         public CAccountMac CreateMachine()
         {
-            CAccountMac Account = this.CreateCtrlItem();
-
-            return Account;
+            return this.CreateCtrlItem();
         }
        
 
@@ -68,9 +66,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public bool RemoveMachine(CAccountMac AMachine)
         {
-            bool Result = this.Delete(AMachine);
-           
-            return Result;
+            return this.Delete(AMachine);
         }
 
         /// <summary>
@@ -159,9 +155,7 @@ namespace Albelia.Common.Client
 
         public ExDataTable GetSchema()
         {
-            ExDataTable Table = this.m_DataTable.CustomClone();
-
-            return Table;
+            return this.m_DataTable.CustomClone();
         }
 
         /// <summary>
