@@ -91,9 +91,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public CAppMac AddMac()
         {
-            CAppMac AppMac = this.CreateCtrlItem();
-
-            return AppMac;
+            return this.CreateCtrlItem();
         }
 
         public bool DeleteMac(CAccountDefine AccountDefine, CAppDefine AppDefine, CAccountMac AMachine)
