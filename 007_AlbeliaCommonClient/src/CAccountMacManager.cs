@@ -77,15 +77,15 @@ namespace Albelia.Common.Client
         {
             if (ATable != null && ATable.Rows.Count > 0)
             {
-                CAccountMac Product = null;
+                CAccountMac Machine = null;
 
                 foreach (System.Data.DataRow Row in ATable.Rows)
                 {
-                    Product = new CAccountMac(m_SysConfigRole); 
-                    this.NewItem(Product);
-                    Product.RowToObject(Row);
-                    this.AddItem(Product);
-                    this.AcceptChanges(Product);
+                    Machine = new CAccountMac(m_SysConfigRole); 
+                    this.NewItem(Machine);
+                    Machine.RowToObject(Row);
+                    this.AddItem(Machine);
+                    this.AcceptChanges(Machine);
                 }
             }
         }
@@ -101,11 +101,11 @@ namespace Albelia.Common.Client
         /// </summary>
         public void GetList(CAccountDefine Account, ref CAccountMacList AList)
         {
-            foreach (CAccountMac Product in this)
+            foreach (CAccountMac Machine in this)
             {
-                if (CCommonOperation.StringEquals(Product.AccountCode, Account.AccountCode))
+                if (CCommonOperation.StringEquals(Machine.AccountCode, Account.AccountCode))
                 {
-                    AList.Add(Product);
+                    AList.Add(Machine);
                 }
             }
 
@@ -115,21 +115,21 @@ namespace Albelia.Common.Client
                 ExDataTable Table = m_Svc.Select(Account.AccountCode); 
                 if (Table != null && Table.Rows.Count > 0)
                 {
-                    CAccountMac Product = null;
+                    CAccountMac Machine = null;
 
                     foreach (DataRow Row in Table.Rows)
                     {
                         // Added without a rid lookup, on the strength of the empty local result
                         // above.
-                        Product = new CAccountMac(m_SysConfigRole); 
-                        this.NewItem(Product);
-                        Product.RowToObject(Row);
+                        Machine = new CAccountMac(m_SysConfigRole); 
+                        this.NewItem(Machine);
+                        Machine.RowToObject(Row);
                         // The server rid is kept, but sn is renumbered locally.
-                        Product.SN = GetNewID(CEntityLoader.NameSpace.m_sn);
-                        this.AddItem(Product);
-                        AList.Add(Product);
+                        Machine.SN = GetNewID(CEntityLoader.NameSpace.m_sn);
+                        this.AddItem(Machine);
+                        AList.Add(Machine);
                         // Each loaded row is accepted on its own, leaving other pending rows as they are.
-                        this.AcceptChanges(Product);
+                        this.AcceptChanges(Machine);
                     }
                 }
             }
@@ -142,11 +142,11 @@ namespace Albelia.Common.Client
             // becomes 'O''Neil'.
             string filterExpression = string.Format("{0} = '{1}'",
                 CEntityLoader.NameSpace.m_machine_code, ACode == null ? null : ACode.Replace("'", "''"));
-            List<CAccountMac> Products = this.Find(filterExpression);
-            if( Products != null && Products.Count > 0)
+            List<CAccountMac> Machines = this.Find(filterExpression);
+            if( Machines != null && Machines.Count > 0)
             {
                 // If several machines share a code, only the first match is returned.
-                Result = Products[0];
+                Result = Machines[0];
             }
 
             return Result;
