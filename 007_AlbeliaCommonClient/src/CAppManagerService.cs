@@ -70,10 +70,10 @@ namespace Albelia.Common.Client
             // The error object is set up before the call so that a failure is recorded in
             // m_ErrorObj.
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(QueryObjType);
+            byte[] sysData = GetSysData(QueryObjType);
             try
             {
-                byte[] results = QuerySvc.Load(ref params0);
+                byte[] results = QuerySvc.Load(ref sysData);
                 // A null result leaves the return value null, so callers must check before use.
                 if (results != null)
                 {
@@ -88,7 +88,7 @@ namespace Albelia.Common.Client
             finally
             {
                 // System data goes back in finally, so it is handled even when the call throws.
-                TransactSysData(QueryObjType, params0);
+                TransactSysData(QueryObjType, sysData);
             }
             return outVal;
         }
@@ -97,11 +97,11 @@ namespace Albelia.Common.Client
         {
             bool outVal = false;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(ManagerObjType);
+            byte[] sysData = GetSysData(ManagerObjType);
             try
             {
                 // AData is passed by ref, and the server may replace it with its own result.
-                outVal = ManagerSvc.SaveAppDefine(ref AData, ref params0);
+                outVal = ManagerSvc.SaveAppDefine(ref AData, ref sysData);
             }
             catch (Exception err)
             {
@@ -109,7 +109,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(ManagerObjType, params0);
+                TransactSysData(ManagerObjType, sysData);
             }
             return outVal;
         }
@@ -118,10 +118,10 @@ namespace Albelia.Common.Client
         {
             ExDataTable outVal = null;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(QueryObjType);
+            byte[] sysData = GetSysData(QueryObjType);
             try
             {
-                byte[] results = QuerySvc.QueryModuleList(AAppDefineID, ref params0);
+                byte[] results = QuerySvc.QueryModuleList(AAppDefineID, ref sysData);
                 if (results != null)
                 {
                     outVal = new ExDataTable();
@@ -134,7 +134,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(QueryObjType, params0);
+                TransactSysData(QueryObjType, sysData);
             }
             return outVal;
         }
