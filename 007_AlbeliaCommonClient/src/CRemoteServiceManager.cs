@@ -160,14 +160,14 @@ namespace Albelia.Common.Client
             {
                 // The change set is passed by ref, and the server writes its assigned IDs back
                 // into it.
-                byte[] params1 = GetChanges();
-                outVal = svc.BatchSave(ref params1);
+                byte[] changeData = GetChanges();
+                outVal = svc.BatchSave(ref changeData);
                 // IDs are applied and changes accepted only when the returned data passes the
                 // check. Otherwise the local changes stay pending. The service's result is
                 // returned either way.
-                if (CheckMethodParameters(params1))
+                if (CheckMethodParameters(changeData))
                 {
-                    UpdateID(params1);
+                    UpdateID(changeData);
                     AcceptChanges();
                 }
             }
