@@ -54,10 +54,10 @@ namespace Albelia.Common.Client
         {
             ExDataTable outVal = null;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(QueryObjType );
+            byte[] sysData = GetSysData(QueryObjType );
             try
             {
-                byte[] results = QuerySvc.Load(ref params0);
+                byte[] results = QuerySvc.Load(ref sysData);
                 if (results != null)
                 {
                     outVal = new ExDataTable();
@@ -70,7 +70,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(QueryObjType, params0);
+                TransactSysData(QueryObjType, sysData);
             }
             return outVal;
         }
@@ -79,12 +79,12 @@ namespace Albelia.Common.Client
         {
             ExDataTable outVal = null;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(QueryObjType);
+            byte[] sysData = GetSysData(QueryObjType);
             try
             {
                 // Returns null when the call fails or the server sends no data for the given
                 // parent code.
-                byte[] results = QuerySvc.LoadChildAccount(AParentCode,ref params0);
+                byte[] results = QuerySvc.LoadChildAccount(AParentCode,ref sysData);
                 if (results != null)
                 {
                     outVal = new ExDataTable();
@@ -97,7 +97,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(QueryObjType, params0);
+                TransactSysData(QueryObjType, sysData);
             }
             return outVal;
         }
@@ -106,12 +106,12 @@ namespace Albelia.Common.Client
         {
             byte[] outVal = null;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(QueryObjType);
+            byte[] sysData = GetSysData(QueryObjType);
             try
             {
                 // The raw bytes are returned without conversion. The result is null if the call
                 // fails.
-                outVal = QuerySvc.QueryAttachInfo(AAccountCode, ref params0);
+                outVal = QuerySvc.QueryAttachInfo(AAccountCode, ref sysData);
             }
             catch (Exception err)
             {
@@ -119,7 +119,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(QueryObjType, params0);
+                TransactSysData(QueryObjType, sysData);
             }
             return outVal;
         }
@@ -128,12 +128,12 @@ namespace Albelia.Common.Client
         {
             bool outVal = false;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(ManagerObjType);
+            byte[] sysData = GetSysData(ManagerObjType);
             try
             {
                 // AData is passed by ref so server-side changes, such as assigned IDs, reach the
                 // caller.
-                outVal = ManagerSvc.SaveAccountDefine(ref AData, ref params0);
+                outVal = ManagerSvc.SaveAccountDefine(ref AData, ref sysData);
             }
             catch (Exception err)
             {
@@ -141,7 +141,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(ManagerObjType, params0);
+                TransactSysData(ManagerObjType, sysData);
             }
             return outVal;
         }
@@ -150,12 +150,12 @@ namespace Albelia.Common.Client
         {
             bool outVal = false;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(ManagerObjType);
+            byte[] sysData = GetSysData(ManagerObjType);
             try
             {
                 // Uses the manager interface's system data, not the query one, because the call
                 // changes state.
-                outVal = ManagerSvc.AddAccountMachine(ref AData, ref params0);
+                outVal = ManagerSvc.AddAccountMachine(ref AData, ref sysData);
             }
             catch (Exception err)
             {
@@ -163,7 +163,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(ManagerObjType, params0);
+                TransactSysData(ManagerObjType, sysData);
             }
             return outVal;
         }
@@ -172,12 +172,12 @@ namespace Albelia.Common.Client
         {
             bool outVal = false;
             IErrorMsg errMsg = GetErrorObj(ref m_ErrorObj);
-            byte[] params0 = GetSysData(ManagerObjType);
+            byte[] sysData = GetSysData(ManagerObjType);
             try
             {
                 // Same pattern as AddAccountMachine: the caller's buffer may be replaced by the
                 // server's result.
-                outVal = ManagerSvc.AddChildAccount(ref AData, ref params0);
+                outVal = ManagerSvc.AddChildAccount(ref AData, ref sysData);
             }
             catch (Exception err)
             { 
@@ -185,7 +185,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(ManagerObjType, params0);
+                TransactSysData(ManagerObjType, sysData);
             }
             return outVal;
         }        
@@ -202,10 +202,10 @@ namespace Albelia.Common.Client
             // There is no catch here, so exceptions reach the caller instead of going to
             // ErrorTransact. System data is still returned in finally.
             ExDataTable outVal = null;
-            byte[] params0 = GetSysData(QueryObjType);
+            byte[] sysData = GetSysData(QueryObjType);
             try
             {
-                byte[] results = QuerySvc.ColligateQuery(AData,ref params0);
+                byte[] results = QuerySvc.ColligateQuery(AData,ref sysData);
                 if (results != null)
                 {
                     // SetData builds the table from the bytes in one step. It is only called when
@@ -215,7 +215,7 @@ namespace Albelia.Common.Client
             }
             finally
             {
-                TransactSysData(QueryObjType, params0);
+                TransactSysData(QueryObjType, sysData);
             }
             return outVal;
         }
