@@ -63,10 +63,10 @@ namespace Albelia.Common.Client
             if (lvService != null)
             {
                 IErrorMsg lvError = GetErrorObj(ref m_ErrorObj);
-                byte[] lvHint = GetSysData(ManagerObjType);
+                byte[] lvSysData = GetSysData(ManagerObjType);
                 try
                 {
-                    lvRet = lvService.Add(ref AData, ref lvHint);
+                    lvRet = lvService.Add(ref AData, ref lvSysData);
                 }
                 catch (Exception exp)
                 {
@@ -76,9 +76,9 @@ namespace Albelia.Common.Client
                 }
                 finally
                 {
-                    // This runs whether the call succeeds or throws, so the session data in lvHint
+                    // This runs whether the call succeeds or throws, so the session data in lvSysData
                     // is always handed back, including any the service wrote into it.
-                    TransactSysData(ManagerObjType, lvHint);
+                    TransactSysData(ManagerObjType, lvSysData);
                 }
             }
             return lvRet;
@@ -91,10 +91,10 @@ namespace Albelia.Common.Client
             if (lvService != null)
             {
                 IErrorMsg lvError = GetErrorObj(ref m_ErrorObj);
-                byte[] lvHint = GetSysData(ManagerObjType);
+                byte[] lvSysData = GetSysData(ManagerObjType);
                 try
                 {
-                    lvRet = lvService.Delete(ARID, ref lvHint);
+                    lvRet = lvService.Delete(ARID, ref lvSysData);
                 }
                 catch (Exception exp)
                 {
@@ -102,7 +102,7 @@ namespace Albelia.Common.Client
                 }
                 finally
                 {
-                    TransactSysData(ManagerObjType, lvHint);
+                    TransactSysData(ManagerObjType, lvSysData);
                 }
             }
             return lvRet;
@@ -115,10 +115,10 @@ namespace Albelia.Common.Client
             if (lvService != null)
             {
                 IErrorMsg lvError = GetErrorObj(ref m_ErrorObj);
-                byte[] lvHint = GetSysData(ManagerObjType);
+                byte[] lvSysData = GetSysData(ManagerObjType);
                 try
                 {
-                    lvRet = lvService.Update(AData, ref lvHint);
+                    lvRet = lvService.Update(AData, ref lvSysData);
                 }
                 catch (Exception exp)
                 {
@@ -126,7 +126,7 @@ namespace Albelia.Common.Client
                 }
                 finally
                 {
-                    TransactSysData(ManagerObjType, lvHint);
+                    TransactSysData(ManagerObjType, lvSysData);
                 }
             }
             return lvRet;
@@ -162,10 +162,10 @@ namespace Albelia.Common.Client
             if (lvService != null)
             {
                 IErrorMsg lvError = GetErrorObj(ref m_ErrorObj);
-                byte[] lvHint = GetSysData(QueryObjType);
+                byte[] lvSysData = GetSysData(QueryObjType);
                 try
                 {
-                    lvRet = lvService.QueryByVersion(AVersionCode, ref lvHint);
+                    lvRet = lvService.QueryByVersion(AVersionCode, ref lvSysData);
                 }
                 catch (Exception exp)
                 {
@@ -173,7 +173,7 @@ namespace Albelia.Common.Client
                 }
                 finally
                 {
-                    TransactSysData(QueryObjType, lvHint);
+                    TransactSysData(QueryObjType, lvSysData);
                 }
             }
             return lvRet;
@@ -186,10 +186,10 @@ namespace Albelia.Common.Client
             if (lvService != null)
             {
                 IErrorMsg lvError = GetErrorObj(ref m_ErrorObj);
-                byte[] lvHint = GetSysData(QueryObjType);
+                byte[] lvSysData = GetSysData(QueryObjType);
                 try
                 {
-                    lvRet = lvService.QuerySpecifityGP(AVersionCode, ACode, ref lvHint);
+                    lvRet = lvService.QuerySpecifityGP(AVersionCode, ACode, ref lvSysData);
                 }
                 catch (Exception exp)
                 {
@@ -197,7 +197,7 @@ namespace Albelia.Common.Client
                 }
                 finally
                 {
-                    TransactSysData(QueryObjType, lvHint);
+                    TransactSysData(QueryObjType, lvSysData);
                 }
             }
             return lvRet;
