@@ -120,10 +120,10 @@ namespace Albelia.Common.Client.View
                     String key = ( String ) this.m_lstServer.CheckedItems[ i ];
                     // Maps a checked item back to its position in the control, which matches the
                     // position in m_SourceServerList.
-                    Int32 oc = this.m_lstServer.CheckedIndices[ i ];
-                    if ( oc >= 0 )
+                    Int32 index = this.m_lstServer.CheckedIndices[ i ];
+                    if ( index >= 0 )
                     {
-                        daServerDefine = this.m_SourceServerList[ oc ];
+                        daServerDefine = this.m_SourceServerList[ index ];
                         if ( daServerDefine != null )
                         {
                             this.m_SelectedList.Add( daServerDefine );
