@@ -114,11 +114,9 @@ namespace Albelia.Common.Client
             Albelia.PartPlatform.Common.Interfaces.IBrandDownloadService downLoadSvc = GetBrandService(AServerInfo);
 
             //进行连接状况获取
-            bool b = downLoadSvc.Nothing() > 0;
-
             // True only when Nothing() returns more than zero. Remoting failures surface as
             // exceptions to the caller.
-            return b;
+            return downLoadSvc.Nothing() > 0;
         }
 
 
