@@ -227,13 +227,13 @@ namespace Albelia.Common.Client
         protected virtual bool SaveBrandList(byte[] AData)
         {
             bool result = false;
-            IAccountBrandService okManager = FindManagerService();
-            if (okManager != null)
+            IAccountBrandService managerSvc = FindManagerService();
+            if (managerSvc != null)
             {
                 byte[] bSysData = GetSysData(this.QueryObjType);
                 try
                 {
-                    result = okManager.SaveBrandList(AData, ref bSysData);
+                    result = managerSvc.SaveBrandList(AData, ref bSysData);
                 }
                 finally
                 {

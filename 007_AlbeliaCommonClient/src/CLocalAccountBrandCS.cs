@@ -73,13 +73,13 @@ namespace Albelia.Common.Client
         protected override bool SaveBrandList(byte[] AData)
         {
             bool result = false;
-            ILocalAccountBrandService okManager = FindLocalBrandManagerService();
-            if (okManager != null)
+            ILocalAccountBrandService managerSvc = FindLocalBrandManagerService();
+            if (managerSvc != null)
             {
                 byte[] bSysData = GetSysData(this.QueryObjType);
                 try
                 {
-                    result = okManager.SaveBrandList(AData,ref bSysData);
+                    result = managerSvc.SaveBrandList(AData,ref bSysData);
                 }
                 finally
                 {
