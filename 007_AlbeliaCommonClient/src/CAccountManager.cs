@@ -223,8 +223,7 @@ namespace Albelia.Common.Client
 
         public DataTable FindBindMac(string AppID, string AMachineCode)
         {
-            DataTable userAccount = this.m_AccountAppManager.FindBindMac(AppID, AMachineCode);
-            return userAccount;
+            return this.m_AccountAppManager.FindBindMac(AppID, AMachineCode);
         }
 
         #region 分页方法
