@@ -234,8 +234,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public DataTable FindBindMac(string AppID,string AMachineCode)
         {
-            DataTable Table = m_Svc.FindBindMac(AppID,AMachineCode);
-            return Table;
+            return m_Svc.FindBindMac(AppID,AMachineCode);
         }     
     }
 }
