@@ -574,8 +574,7 @@ namespace Albelia.Common.Client
         {
             // Owner must be a CAccountManager. Any other owner type throws InvalidCastException,
             // and a null Owner throws NullReferenceException.
-            bool Result = ((CAccountManager) Owner).AddAccountMachine(AccountMac);
-            return Result;
+            return ((CAccountManager) Owner).AddAccountMachine(AccountMac);
         }
        
         /// <summary>
@@ -777,8 +776,7 @@ namespace Albelia.Common.Client
         public CAssociatorGrade GetAssGrade()
         {
             //获取会籍服务授权
-            CAssociatorGrade dAssociatorGrade = m_AssGradeManager.QueryAssGrade(GradID);
-            return dAssociatorGrade;
+            return m_AssGradeManager.QueryAssGrade(GradID);
         }
 
         public CAccountBrandDefine GetActivateBrand(int AIndex)
