@@ -177,8 +177,7 @@ namespace Albelia.Common.Client
         }
         public CAreaDefine GetAreaByID(long ARID)
         {
-            CAreaDefine rs = Find(ARID);
-            return rs;
+            return Find(ARID);
         }
         /// <summary>
         /// This does not trigger Load and searches only rows already in memory. It returns the
