@@ -127,14 +127,12 @@ namespace Albelia.Common.Client
 
 		public bool AddGPVersionDefine(CAccountGPVersionDefine AObject)
 		{
-			bool result = m_GPVersionManager.Add(AObject);
-			return result;
+			return m_GPVersionManager.Add(AObject);
 		}
 
 		public bool SaveGpVersionDefine(CAccountGPVersionDefine AObject)
 		{
-			bool result = m_GPVersionManager.Save(AObject);
-			return result;
+			return m_GPVersionManager.Save(AObject);
 		}
 
 		//对于该接口的调用需要注意，删除时，不仅数据不能增加，尽量不要使用Remove
