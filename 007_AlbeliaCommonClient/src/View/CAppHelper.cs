@@ -92,8 +92,7 @@ namespace Albelia.Common.Client.View
         /// </summary>
         private ExDataTable GetTable(string ATableName)
         {
-            ExDataTable dtTable = (ExDataTable)m_IDDataSet.Tables[ATableName];
-            return dtTable;
+            return (ExDataTable)m_IDDataSet.Tables[ATableName];
         }
 
         /// <summary>
@@ -263,8 +262,7 @@ namespace Albelia.Common.Client.View
         {
             ExDataTable dtTable = GetTable(m_StateTableName);
 
-            Int32 AIndex = IndexOfID(dtTable, (Int32)AccountState);
-            return AIndex;
+            return IndexOfID(dtTable, (Int32)AccountState);
         }
         #endregion
 
@@ -826,9 +824,7 @@ namespace Albelia.Common.Client.View
         public static FlexCell.Row GetRow(FlexCell.Grid AGrid)
         {
             // Takes the row of the active cell, whichever column that cell is in.
-            Int32 rIndex = AGrid.ActiveCell.Row;
-            FlexCell.Row row = AGrid.Row(rIndex);
-            return row;
+            return AGrid.Row(AGrid.ActiveCell.Row);
         }
 
         #endregion
