@@ -507,8 +507,7 @@ namespace Albelia.Common.Client.View {
         }
 
         private CServerBiztypeRelationDefine GetServerBizType() {
-            CServerBiztypeRelationDefine result = this.GetServerBizType(m_dgvActivateBizType.ActiveCell.Row);
-            return result;
+            return this.GetServerBizType(m_dgvActivateBizType.ActiveCell.Row);
         }
 
         private CServerBiztypeRelationDefine GetServerBizType(Int32 ARowIndex) {
@@ -527,8 +526,7 @@ namespace Albelia.Common.Client.View {
         }
 
         private CServerStructDefine GetChildServer() {
-            CServerStructDefine result = this.GetChildServer(m_dgvChildServer.ActiveCell.Row);
-            return result;
+            return this.GetChildServer(m_dgvChildServer.ActiveCell.Row);
         }
 
         private CServerStructDefine GetChildServer(Int32 ARowIndex) {
