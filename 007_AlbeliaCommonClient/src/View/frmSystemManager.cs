@@ -484,8 +484,7 @@ namespace Albelia.Common.Client.View
         {
             // Column 3 holds the hidden ModuleID. The Delete key uses it to find the module by ID
             // rather than by position.
-            string s = this.m_dgvModuleDefine.Cell(this.m_dgvModuleDefine.ActiveCell.Row, 3).Text;
-            return s;
+            return this.m_dgvModuleDefine.Cell(this.m_dgvModuleDefine.ActiveCell.Row, 3).Text;
         }
 
         private void SetAppDefineEditValue(int Row, int Col)
