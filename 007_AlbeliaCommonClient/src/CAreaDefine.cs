@@ -155,13 +155,13 @@ namespace Albelia.Common.Client
 		/// </summary>
 		public bool DeleteCity(CCityDefine AObject)
 		{
-			bool Append = m_CityManager.Delete(AObject);
+			bool Result = m_CityManager.Delete(AObject);
 
-			if (Append == true)
+			if (Result == true)
 			{
 				m_CityList.Remove(AObject);
 			}
-			return Append;
+			return Result;
 		}
 
 
@@ -188,37 +188,37 @@ namespace Albelia.Common.Client
 		/// </summary>
 		public CAreaServerRelationDefine AddAreaServer(CServerDefine AServerDefine)
 		{
-			CAreaServerRelationDefine Append = null;
+			CAreaServerRelationDefine Result = null;
 			if (m_AreaServerSvc != null)
 			{
-				Append = m_AreaServerSvc.Create();
-				Append.SetServerDefine(AServerDefine);
-				Append.SetAreaDefine(this);
+				Result = m_AreaServerSvc.Create();
+				Result.SetServerDefine(AServerDefine);
+				Result.SetAreaDefine(this);
 
 				// 设置ID
-				Append.AreaID = AreaID;
-				Append.ServeID = AServerDefine.ServeID;
+				Result.AreaID = AreaID;
+				Result.ServeID = AServerDefine.ServeID;
 			}
 
-			return Append;
+			return Result;
 		}
 
 		public bool DeleteServer(CAreaServerRelationDefine AAreaServer)
 		{
-			bool Append = false;
+			bool Result = false;
 			if (m_AreaServerSvc != null)
 			{
 				// Children are deleted before the link itself.
 				AAreaServer.DeleteAllChild();
-				Append = m_AreaServerSvc.Delete(AAreaServer);
+				Result = m_AreaServerSvc.Delete(AAreaServer);
 
-				if (Append == true)
+				if (Result == true)
 				{
 					m_ServerList.Remove(AAreaServer);
 				}
 			}
 
-			return Append;
+			return Result;
 		}
 
 
@@ -245,12 +245,12 @@ namespace Albelia.Common.Client
 
         public CAreaServerRelationDefine FindAreaServer(Int64 ARID)
         {
-            CAreaServerRelationDefine Append = null;
+            CAreaServerRelationDefine Result = null;
             if (m_AreaServerSvc != null)
             {
-				Append = m_AreaServerSvc.Find(ARID) as CAreaServerRelationDefine;
+				Result = m_AreaServerSvc.Find(ARID) as CAreaServerRelationDefine;
             }
-            return Append;
+            return Result;
         }
 
 		#endregion

@@ -122,14 +122,14 @@ namespace Albelia.Common.Client
 		public bool BatchSave()
 		{
 			Initialize();
-			bool Append = false;
+			bool Result = false;
 			CAreaServerRelationClientService ASvc = FindSvc();
 			if (ASvc != null)
 			{
 				byte[] ChangedPackage = GetChanges();
 			}
 
-			return Append;
+			return Result;
 		}
 
 		protected override void UpdateID(CAreaServerRelationDefine AObject , DataRow ARow)
@@ -196,33 +196,33 @@ namespace Albelia.Common.Client
 		/// </summary>
 		protected override CAreaServerRelationDefine FillObject(DataRow ARow)
 		{
-			CAreaServerRelationDefine Append = null;
+			CAreaServerRelationDefine Result = null;
 
 			Int64 RID = ExConvert.ToInt64(ARow[TCityDefine.RID]);
 
-			Append = Find(RID) as CAreaServerRelationDefine;
+			Result = Find(RID) as CAreaServerRelationDefine;
 
-			if (Append == null)
+			if (Result == null)
 			{
-				Append = new CAreaServerRelationDefine(m_SysConfigRole, m_ChildManager);
-				NewItem(Append);
-				Append.RowToObject(ARow);
-				Append.SN = m_DataTable.GetSn(TAreaAndServerRelation.SN);
+				Result = new CAreaServerRelationDefine(m_SysConfigRole, m_ChildManager);
+				NewItem(Result);
+				Result.RowToObject(ARow);
+				Result.SN = m_DataTable.GetSn(TAreaAndServerRelation.SN);
 
-				AddItem(Append);
+				AddItem(Result);
 
 				// SetAreaService and SetServerService must have been called before any row is
 				// filled.
-				CAreaDefine ADefine = m_AreaQuerySvc.QueryAreaDefine(Append.AreaID);
-				Append.SetAreaDefine(ADefine);
+				CAreaDefine ADefine = m_AreaQuerySvc.QueryAreaDefine(Result.AreaID);
+				Result.SetAreaDefine(ADefine);
 
-				CServerDefine AServerDefine = m_ServerDefineQuerySvc.QueryServerDefine(Append.ServeID);
-				Append.SetServerDefine(AServerDefine);
+				CServerDefine AServerDefine = m_ServerDefineQuerySvc.QueryServerDefine(Result.ServeID);
+				Result.SetServerDefine(AServerDefine);
 
-				AcceptChanges(Append);
+				AcceptChanges(Result);
 			}
 
-			return Append;
+			return Result;
 		}
 		#endregion
 	}

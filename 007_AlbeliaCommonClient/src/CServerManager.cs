@@ -136,7 +136,7 @@ namespace Albelia.Common.Client
 
         public bool BatchSave()
         {
-            bool Append = false;
+            bool Result = false;
             CServerDefineClientService AService = FindSvc();
             if (AService != null)
             {
@@ -150,11 +150,11 @@ namespace Albelia.Common.Client
                 if (CheckMethodParameters(ChangedPackage))
                 {
                     UpdateID(ChangedPackage);
-                    Append = true;
+                    Result = true;
                 }
             }
 
-            return Append;
+            return Result;
         }
 
         /// <summary>
@@ -223,16 +223,16 @@ namespace Albelia.Common.Client
         /// </summary>
         public int IndexOf(int AServerID)
         {
-            int Append = -1;
+            int Result = -1;
             foreach (CServerDefine Server in this)
             {
                 if (AServerID == Server.ServeID)
                 {
-                    Append = IndexOf(Server);
+                    Result = IndexOf(Server);
                     break;
                 }
             }
-            return Append;
+            return Result;
         }
 
         #endregion
@@ -244,7 +244,7 @@ namespace Albelia.Common.Client
         /// </summary>
         public CServerDefine QueryServerDefine(int AServerID)
         {
-            CServerDefine Append = null;
+            CServerDefine Result = null;
             if (Count > 0)
             {
                 string ExpFilter = string.Format("{0} = {1}"
@@ -255,11 +255,11 @@ namespace Albelia.Common.Client
 
                 if (Rows.Length > 0)
                 {
-                    Append = GetObject(Rows[0]);
+                    Result = GetObject(Rows[0]);
                 }
             }
 
-            return Append;
+            return Result;
         }
         #endregion
 

@@ -9,11 +9,11 @@ namespace Albelia.Common.Client
 	{
 		public CUserDeviceInfo FindObject(string ADeptCode)
 		{
-			CUserDeviceInfo Append = null;
+			CUserDeviceInfo Result = null;
 
 			int Count = this.Count;
 
-			return Append;
+			return Result;
 		}
 	}
 }

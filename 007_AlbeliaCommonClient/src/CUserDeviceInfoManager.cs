@@ -89,13 +89,13 @@ namespace Albelia.Common.Client
 
 		public CUserDeviceInfo CreateUserDeviceInfo(string UserAppID)
 		{
-			CUserDeviceInfo Append = CreateCtrlItem();
-			if (Append != null)
+			CUserDeviceInfo Result = CreateCtrlItem();
+			if (Result != null)
 			{
-				Append.UserAppID = UserAppID;
+				Result.UserAppID = UserAppID;
 			}
 
-			return Append;
+			return Result;
 		}
 
 
@@ -167,31 +167,31 @@ namespace Albelia.Common.Client
 		/// </summary>
 		protected override CUserDeviceInfo FillObject(DataRow ARow)
 		{
-			CUserDeviceInfo Append = null;
+			CUserDeviceInfo Result = null;
 
 			Int64 ID = ExConvert.ToInt64(ARow["m_rid"]);
 
-			Append = Find(ID) as CUserDeviceInfo;
+			Result = Find(ID) as CUserDeviceInfo;
 
-			if (Append == null)
+			if (Result == null)
 			{
-				Append = CreateCtrlItem();
-				Append.UserAppID = ARow["m_user_app_id"].ToString();
-				Append.RowToObject(ARow);
+				Result = CreateCtrlItem();
+				Result.UserAppID = ARow["m_user_app_id"].ToString();
+				Result.RowToObject(ARow);
 
 
-				AcceptChanges(Append);
+				AcceptChanges(Result);
 
 				// The device structure table is read from the row's own data set, so ARow must
 				// belong to one.
 				ExDataTable DeviceStructTable = (ExDataTable)ARow.Table.DataSet.Tables["T_User_DeviceStruct"];
 
-				Append.SetDeviceList(DeviceStructTable);
+				Result.SetDeviceList(DeviceStructTable);
 
 
 			}
 
-			return Append;
+			return Result;
 		}
 		#endregion
 	}
