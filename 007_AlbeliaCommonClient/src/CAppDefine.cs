@@ -31,7 +31,7 @@ namespace Albelia.Common.Client
 				// Out-of-range indexes give null instead of throwing.
 				if (AIndex >= 0 && AIndex < Count)
 				{
-					return m_ModuleList[AIndex] as CAppModule;
+					return m_ModuleList[AIndex];
 				}
 
 				return null;
