@@ -65,7 +65,7 @@ namespace Albelia.Common.Client
 				// indexer.
 				if (AIndex >= 0)
 				{
-					return  m_CityList[AIndex] as CCityDefine;
+					return  m_CityList[AIndex];
 				}
 				else
 				{
@@ -142,7 +142,7 @@ namespace Albelia.Common.Client
 		/// </summary>
 		public CCityDefine AddCity()
 		{
-			CCityDefine AObject = m_CityManager.Create(this) as CCityDefine;
+			CCityDefine AObject = m_CityManager.Create(this);
 			m_CityList.Add(AObject);
 
 
@@ -248,7 +248,7 @@ namespace Albelia.Common.Client
             CAreaServerRelationDefine Result = null;
             if (m_AreaServerSvc != null)
             {
-				Result = m_AreaServerSvc.Find(ARID) as CAreaServerRelationDefine;
+				Result = m_AreaServerSvc.Find(ARID);
             }
             return Result;
         }
