@@ -311,7 +311,7 @@ namespace Albelia.Common.Client
 
 		public CServerStructDefine FindChildServer(long ARID)
 		{
-			return this.m_ServerStructManager.Find(ARID) as CServerStructDefine;
+			return this.m_ServerStructManager.Find(ARID);
 		}
 		
 		public override void CancelEdit()
