@@ -200,7 +200,7 @@ namespace Albelia.Common.Client
 
 			Int64 RID = ExConvert.ToInt64(ARow[TCityDefine.RID]);
 
-			Result = Find(RID) as CAreaServerRelationDefine;
+			Result = Find(RID);
 
 			if (Result == null)
 			{
