@@ -189,7 +189,7 @@ namespace Albelia.Common.Client
             // loads never create duplicates.
             CServerStructDefine result = null;
             Int64 rid = ExConvert.ToInt64( ARow[ TServerStructDefine.RID ] );
-            result = Find( rid ) as CServerStructDefine;
+            result = Find( rid );
             if ( result == null )
             {
                 result = new CServerStructDefine( this.m_SysConfigRole, this.m_ServerDefineQuerySvc, this );
