@@ -103,7 +103,7 @@ namespace Albelia.Common.Client
 				foreach (DataRow row in table.Rows)
 				{
 					long rid = ExConvert.ToInt64(row["m_OldRID"]);
-					CSystemOptionalDefine optional = Find(rid) as CSystemOptionalDefine;
+					CSystemOptionalDefine optional = Find(rid);
 					if (optional != null) UpdateID(optional, row);
 				}
 			}
@@ -165,7 +165,7 @@ namespace Albelia.Common.Client
 							long newrid = ExConvert.ToInt64(row[A_SystemOptionalTable.RID]);
 							// An item already cached under the same RID is reused, not
 							// overwritten, so local unsaved edits survive a reload.
-							optional = Find(newrid) as CSystemOptionalDefine;
+							optional = Find(newrid);
 
 							if (optional == null)
 							{
