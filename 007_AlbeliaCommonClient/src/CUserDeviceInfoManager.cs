@@ -171,7 +171,7 @@ namespace Albelia.Common.Client
 
 			Int64 ID = ExConvert.ToInt64(ARow["m_rid"]);
 
-			Result = Find(ID) as CUserDeviceInfo;
+			Result = Find(ID);
 
 			if (Result == null)
 			{
