@@ -116,7 +116,7 @@ namespace Albelia.Common.Client
 
 		public CAreaServerRelationDefine Create()
 		{
-			return (CAreaServerRelationDefine)CreateCtrlItem();
+			return CreateCtrlItem();
 		}
 
 		public bool BatchSave()
