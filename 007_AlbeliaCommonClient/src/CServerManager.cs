@@ -131,7 +131,7 @@ namespace Albelia.Common.Client
 
         public CServerDefine Create()
         {
-            return (CServerDefine)CreateCtrlItem();
+            return CreateCtrlItem();
         }
 
         public bool BatchSave()
