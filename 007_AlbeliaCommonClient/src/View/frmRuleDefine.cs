@@ -318,7 +318,7 @@ namespace Albelia.Common.Client.View
                 {
                     // The new policy is added to the version with a default name. Saving happens
                     // later, on rename or when the tree loses focus.
-                    CAccountGPDefine apDefine = (CAccountGPDefine)apVersionDefine.CreateGPDefine();
+                    CAccountGPDefine apDefine = apVersionDefine.CreateGPDefine();
                     apDefine.Name = CCommonOperation.LanguageConvert("新组策略");
                     apVersionDefine.AddGPDefine(apDefine);
                     TreeNode tnNode = new TreeNode();
