@@ -2382,15 +2382,15 @@ namespace Albelia.Common.Client.View
                 for (int rowIndex = GridAccountApp.Selection.LastRow; rowIndex >= GridAccountApp.Selection.FirstRow; rowIndex--)
                 {
                     CAccountDefine accountDefine = this.GetAccountDefine();
-                    CAccountApp productMac = accountDefine != null ? accountDefine.GetProduct(rowIndex - 1) : null;
+                    CAccountApp accountApp = accountDefine != null ? accountDefine.GetProduct(rowIndex - 1) : null;
                     object[] parameters = new object[2];
                     parameters[0] = accountDefine;
-                    parameters[1] = productMac;
+                    parameters[1] = accountApp;
                     if (CCommonOperation.CheckMethodParameters(parameters))
                     {
                         // The app is removed from the account model only when both the account and
                         // the app are found. The grid row is deleted either way.
-                        accountDefine.DeleteApp(productMac);
+                        accountDefine.DeleteApp(accountApp);
                     }
                 }
                 GridAccountApp.Selection.DeleteByRow();
@@ -2411,17 +2411,17 @@ namespace Albelia.Common.Client.View
                 for (int rowIndex = gridAccountAppMac.Selection.LastRow; rowIndex >= gridAccountAppMac.Selection.FirstRow; rowIndex--)
                 {
                     CAccountDefine accountDefine = this.GetAccountDefine();
-                    CAccountApp productMac = this.GetCurAccountApp();
-                    CUserDeviceInfo productMac2 = productMac != null ? productMac[rowIndex - 1] : null;
+                    CAccountApp accountApp = this.GetCurAccountApp();
+                    CUserDeviceInfo deviceInfo = accountApp != null ? accountApp[rowIndex - 1] : null;
                     object[] parameters = new object[3];
                     parameters[0] = accountDefine;
-                    parameters[1] = productMac;
-                    parameters[2] = productMac2;
+                    parameters[1] = accountApp;
+                    parameters[2] = deviceInfo;
                     if (CCommonOperation.CheckMethodParameters(parameters))
                     {
                         // The device is removed from the selected app only when account, app and
                         // device are all found.
-                        productMac.DeleteMac(productMac2);
+                        accountApp.DeleteMac(deviceInfo);
                     }
                 }
                 gridAccountAppMac.Selection.DeleteByRow();
