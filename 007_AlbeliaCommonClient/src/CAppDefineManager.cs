@@ -80,17 +80,17 @@ namespace Albelia.Common.Client
 
         protected override CAppDefine CreateCtrlItem()
         {
-            CAppDefine CAppDefine = new CAppDefine(m_SysConfigRole, m_AppModuleManager);
-            NewItem(CAppDefine);
+            CAppDefine AppDefine = new CAppDefine(m_SysConfigRole, m_AppModuleManager);
+            NewItem(AppDefine);
             // RID and SN each come from GetNewID on their own column, so they are numbered
             // independently.
-            CAppDefine.RID = GetNewID("m_rid");
-            CAppDefine.SN = GetNewID("m_sn");
+            AppDefine.RID = GetNewID("m_rid");
+            AppDefine.SN = GetNewID("m_sn");
             // Until the save replaces it with the server's m_ID, the AppID is the RID's text: new
             // modules carry it, and the server maps it to the new product's AppID.
-            CAppDefine.AppID = CAppDefine.RID.ToString();
-            this.AddItem(CAppDefine);
-            return CAppDefine;
+            AppDefine.AppID = AppDefine.RID.ToString();
+            this.AddItem(AppDefine);
+            return AppDefine;
         }
 
         public CAppDefine Create()
@@ -136,9 +136,9 @@ namespace Albelia.Common.Client
             // clears this flag.
             if (m_IsLoaded)
             {
-                foreach (CAppDefine CAppDefine in this)
+                foreach (CAppDefine AppDefine in this)
                 {
-                    List.Add(CAppDefine);
+                    List.Add(AppDefine);
                 }
             }
             else
@@ -148,20 +148,20 @@ namespace Albelia.Common.Client
                 // an empty list until Refresh.
                 if (ExDataTable != null && ExDataTable.Rows.Count > 0)
                 {
-                    CAppDefine CAppDefine = null;
+                    CAppDefine AppDefine = null;
                     foreach (DataRowView Row in ExDataTable.DefaultView)
                     {
-                        CAppDefine = new CAppDefine(this.m_SysConfigRole, m_AppModuleManager);
-                        NewItem(CAppDefine);
-                        CAppDefine.RowToObject(Row.Row);
+                        AppDefine = new CAppDefine(this.m_SysConfigRole, m_AppModuleManager);
+                        NewItem(AppDefine);
+                        AppDefine.RowToObject(Row.Row);
                         // SN is set after RowToObject, so it is a local number rather than one
                         // taken from the service row.
-                        CAppDefine.SN = m_DataTable.GetNewID("m_sn");
-                        this.AddItem(CAppDefine);
+                        AppDefine.SN = m_DataTable.GetNewID("m_sn");
+                        this.AddItem(AppDefine);
                         // Each loaded item is accepted at once so freshly loaded rows do not count
                         // as pending changes.
-                        AcceptChanges(CAppDefine);
-                        List.Add(CAppDefine);
+                        AcceptChanges(AppDefine);
+                        List.Add(AppDefine);
                     }
                     AcceptChanges();
                 }
@@ -176,9 +176,9 @@ namespace Albelia.Common.Client
             m_IsLoaded = false;
             m_DataTable.Clear();
             m_AppModuleManager.Refresh();
-            foreach (CAppDefine CAppDefine in this)
+            foreach (CAppDefine AppDefine in this)
             {
-                CAppDefine.Refresh();
+                AppDefine.Refresh();
             }
         }
 
@@ -190,7 +190,7 @@ namespace Albelia.Common.Client
 
         public CAppDefine QueryAppDefineByID(System.String AAppID)
         {
-            CAppDefine CAppDefine = null;
+            CAppDefine AppDefine = null;
             // Single quotes are doubled to fit the Select filter syntax: O'Neil becomes m_app_id =
             // 'O''Neil'.
             string S = String.Format("{0} = '{1}'", "m_app_id", AAppID == null ? null : AAppID.Replace("'", "''"));
@@ -198,16 +198,16 @@ namespace Albelia.Common.Client
             if (Rows.Length > 0)
             {
                 // Only the first matching row is used if several share the AppID.
-                CAppDefine = GetObject(Rows[0]);
+                AppDefine = GetObject(Rows[0]);
             }
-            return CAppDefine;
+            return AppDefine;
         }
         public override void CancelEdit()
         {
             // Items are cancelled first, then this manager's table, then the module manager.
-            foreach (CAppDefine CAppDefine in this)
+            foreach (CAppDefine AppDefine in this)
             {
-                CAppDefine.CancelEdit();
+                AppDefine.CancelEdit();
             }
             base.CancelEdit();
             m_AppModuleManager.CancelEdit();
