@@ -143,13 +143,13 @@ namespace Albelia.Common.Client
             }
             else
             {
-                ExDataTable ExDataTable = m_Svc.Load();
+                ExDataTable Table = m_Svc.Load();
                 // A null or empty result still marks the manager as loaded, so later calls return
                 // an empty list until Refresh.
-                if (ExDataTable != null && ExDataTable.Rows.Count > 0)
+                if (Table != null && Table.Rows.Count > 0)
                 {
                     CAppDefine AppDefine = null;
-                    foreach (DataRowView Row in ExDataTable.DefaultView)
+                    foreach (DataRowView Row in Table.DefaultView)
                     {
                         AppDefine = new CAppDefine(this.m_SysConfigRole, m_AppModuleManager);
                         NewItem(AppDefine);
