@@ -114,18 +114,18 @@ namespace Albelia.Common.Client
         /// </summary>
         protected override CServerDefine CreateCtrlItem()
         {
-            CServerDefine AFunc = new CServerDefine(m_SysConfigRole ,this.m_ServerBizTypeSvc);
-            NewItem(AFunc);
-            AFunc.RID = GetNewID("m_rid");
-            AFunc.SN = GetNewID("m_sn");
+            CServerDefine ServerDefine = new CServerDefine(m_SysConfigRole ,this.m_ServerBizTypeSvc);
+            NewItem(ServerDefine);
+            ServerDefine.RID = GetNewID("m_rid");
+            ServerDefine.SN = GetNewID("m_sn");
             // Until the save replaces it with the server's m_ID, the ServeID is the RID, so each
             // new server keeps its own relations.
-            AFunc.ServeID = (int)AFunc.RID;
+            ServerDefine.ServeID = (int)ServerDefine.RID;
 
-            AFunc.Type = 2;
-            AddItem(AFunc);
+            ServerDefine.Type = 2;
+            AddItem(ServerDefine);
 
-            return AFunc;
+            return ServerDefine;
         }
 
 
