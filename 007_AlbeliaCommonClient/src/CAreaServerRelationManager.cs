@@ -105,13 +105,13 @@ namespace Albelia.Common.Client
 		protected override CAreaServerRelationDefine CreateCtrlItem()
 		{
 			Initialize();
-			CAreaServerRelationDefine AFunc =  new CAreaServerRelationDefine(m_SysConfigRole, m_ChildManager);
-			NewItem(AFunc);
-			AFunc.RID  = GetNewID( TAreaAndServerRelation.RID );
-			AFunc.SN = GetSn( TAreaAndServerRelation.SN );
-			AddItem(AFunc);
+			CAreaServerRelationDefine AreaServer =  new CAreaServerRelationDefine(m_SysConfigRole, m_ChildManager);
+			NewItem(AreaServer);
+			AreaServer.RID  = GetNewID( TAreaAndServerRelation.RID );
+			AreaServer.SN = GetSn( TAreaAndServerRelation.SN );
+			AddItem(AreaServer);
 
-			return AFunc;
+			return AreaServer;
 		}
 
 		public CAreaServerRelationDefine Create()
