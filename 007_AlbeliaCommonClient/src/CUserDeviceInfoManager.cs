@@ -125,13 +125,13 @@ namespace Albelia.Common.Client
 
 			if (Rows.Length > 0)
 			{
-				CUserDeviceInfo AAppDefine = null;
+				CUserDeviceInfo DeviceInfo = null;
 				foreach (DataRow ARow in Rows)
 				{
-					AAppDefine = GetObject(ARow);
-					if (AAppDefine != null)
+					DeviceInfo = GetObject(ARow);
+					if (DeviceInfo != null)
 					{
-						AList.Add(AAppDefine);
+						AList.Add(DeviceInfo);
 					}
 
 				}
