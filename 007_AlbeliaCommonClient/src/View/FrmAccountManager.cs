@@ -88,11 +88,11 @@ namespace Albelia.Common.Client.View
             m_TempBrandTable.Columns.Add("m_is_calculatebylocal", typeof(Boolean));
             m_TempBrandTable.Columns.Add("m_is_debug", typeof(Boolean));
             m_TempBrandTable.Columns.Add("m_display_detail", typeof(Boolean));
-            System.Data.DataColumn[] CData = new System.Data.DataColumn[1];
-            CData[0] = m_TempBrandTable.Columns["m_brand_id"];
+            System.Data.DataColumn[] PrimaryKeys = new System.Data.DataColumn[1];
+            PrimaryKeys[0] = m_TempBrandTable.Columns["m_brand_id"];
             // m_brand_id is the key, so Rows.Find works by brand ID and a second row with the same
             // ID is rejected.
-            m_TempBrandTable.PrimaryKey = CData;
+            m_TempBrandTable.PrimaryKey = PrimaryKeys;
         }
         #region 初始化
         private void Init()
