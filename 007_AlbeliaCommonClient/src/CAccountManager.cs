@@ -166,11 +166,11 @@ namespace Albelia.Common.Client
                 if (dtResult != null && dtResult.Rows.Count > 0)
                 {
                     CAccountDefine accountCtrl = null;
-                    foreach (DataRowView CDataRow in dtResult.DefaultView)
+                    foreach (DataRowView rowView in dtResult.DefaultView)
                     {
                         accountCtrl = new CAccountDefine(this.m_SysConfigRole,m_Svc,m_ManagerTable);
                         this.NewItem(accountCtrl);
-                        accountCtrl.RowToObject(CDataRow.Row);
+                        accountCtrl.RowToObject(rowView.Row);
                         accountCtrl.SN = m_DataTable.GetSn("m_sn");
                         this.AddItem(accountCtrl);
                         this.AcceptChanges(accountCtrl);
@@ -268,11 +268,11 @@ namespace Albelia.Common.Client
                 {
                     CAccountDefine accountCtrl = null;
                     dataTable.DefaultView.Sort = string.Format("{0} asc", "m_account_code");
-                    foreach (DataRowView CDataRow in dataTable.DefaultView)
+                    foreach (DataRowView rowView in dataTable.DefaultView)
                     {
                         accountCtrl = new CAccountDefine(this.m_SysConfigRole, m_Svc,m_ManagerTable);
                         this.NewItem(accountCtrl);
-                        accountCtrl.RowToObject(CDataRow.Row);
+                        accountCtrl.RowToObject(rowView.Row);
                         accountCtrl.SN = m_DataTable.GetSn("m_sn");
                         this.AddItem(accountCtrl);
                         this.AcceptChanges(accountCtrl);

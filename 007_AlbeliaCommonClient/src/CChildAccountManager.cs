@@ -161,15 +161,15 @@ namespace Albelia.Common.Client
                 if (dtResult != null && dtResult.Rows.Count > 0)
                 {
                     CAccountDefine accountCtrl = null;
-                    foreach (DataRowView CDataRow in dtResult.DefaultView)
+                    foreach (DataRowView rowView in dtResult.DefaultView)
                     {
-                        long lRID = ExConvert.ToInt64(CDataRow["m_rid"]);
+                        long lRID = ExConvert.ToInt64(rowView["m_rid"]);
                         accountCtrl = this.Find(lRID);
                         if (accountCtrl == null)
                         {
                             accountCtrl = new CAccountDefine(this.m_SysConfigRole, m_Svc, m_ManagerTable);
                             this.NewItem(accountCtrl);
-                            accountCtrl.RowToObject(CDataRow.Row);
+                            accountCtrl.RowToObject(rowView.Row);
                             accountCtrl.SN = m_DataTable.GetNewID("m_sn");
                             this.AddItem(accountCtrl);
                             this.AcceptChanges(accountCtrl);
