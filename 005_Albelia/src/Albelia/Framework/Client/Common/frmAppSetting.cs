@@ -188,8 +188,7 @@ namespace Albelia.Framework.Client.Common
         {
             // Returns an array of null slots. The callers fill every slot before AddRange. The
             // method is virtual so that subclasses can supply the array.
-            TreeNode[] vNodes = new TreeNode[ACount];
-            return vNodes;
+            return new TreeNode[ACount];
         }
         #endregion
         #endregion
