@@ -207,10 +207,10 @@ namespace Albelia.Common.Client.View
             DataRow r = dtTable.NewRow();
             // Row order here fixes the combo order. These IDs equal their positions 0 to 3, so
             // index and ID coincide for account states.
-            dtTable.Rows.Add(0, EAccountState.Normal.ToString(), CCommonOperation.LanguageConvert("正常"));
-            dtTable.Rows.Add(1, EAccountState.Pause.ToString(), CCommonOperation.LanguageConvert("暂停"));
-            dtTable.Rows.Add(2, EAccountState.Stop.ToString(), CCommonOperation.LanguageConvert("停用"));
-            dtTable.Rows.Add(3, EAccountState.Frozen.ToString(), CCommonOperation.LanguageConvert("冻结"));
+            dtTable.Rows.Add((int)EAccountState.Normal, EAccountState.Normal.ToString(), CCommonOperation.LanguageConvert("正常"));
+            dtTable.Rows.Add((int)EAccountState.Pause, EAccountState.Pause.ToString(), CCommonOperation.LanguageConvert("暂停"));
+            dtTable.Rows.Add((int)EAccountState.Stop, EAccountState.Stop.ToString(), CCommonOperation.LanguageConvert("停用"));
+            dtTable.Rows.Add((int)EAccountState.Frozen, EAccountState.Frozen.ToString(), CCommonOperation.LanguageConvert("冻结"));
             dtTable.AcceptChanges();
         }
 
@@ -276,9 +276,9 @@ namespace Albelia.Common.Client.View
             ExDataTable dtTable = CreateIDTable(m_ObjectTypeTableName);
             DataRow r = dtTable.NewRow();
             // IDs 0 to 2 equal their positions, so index and ID coincide for object types.
-            dtTable.Rows.Add(0, ServiceComponentType.Local.ToString(), CCommonOperation.LanguageConvert("本地对象"));
-            dtTable.Rows.Add(1, ServiceComponentType.Remote.ToString(), CCommonOperation.LanguageConvert("远程对象"));
-            dtTable.Rows.Add(2, ServiceComponentType.UnKnow.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add((int)ServiceComponentType.Local, ServiceComponentType.Local.ToString(), CCommonOperation.LanguageConvert("本地对象"));
+            dtTable.Rows.Add((int)ServiceComponentType.Remote, ServiceComponentType.Remote.ToString(), CCommonOperation.LanguageConvert("远程对象"));
+            dtTable.Rows.Add((int)ServiceComponentType.UnKnow, ServiceComponentType.UnKnow.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -354,9 +354,9 @@ namespace Albelia.Common.Client.View
             ExDataTable dtTable = CreateIDTable(m_ServiceTypeTableName);
             DataRow r = dtTable.NewRow();
             // IDs 0 to 2 equal their positions, so index and ID coincide for service types.
-            dtTable.Rows.Add(0, EServiceType.Local.ToString(), CCommonOperation.LanguageConvert("本地服务"));
-            dtTable.Rows.Add(1, EServiceType.Remote.ToString(), CCommonOperation.LanguageConvert("远程服务"));
-            dtTable.Rows.Add(2, EServiceType.Unknow.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add((int)EServiceType.Local, EServiceType.Local.ToString(), CCommonOperation.LanguageConvert("本地服务"));
+            dtTable.Rows.Add((int)EServiceType.Remote, EServiceType.Remote.ToString(), CCommonOperation.LanguageConvert("远程服务"));
+            dtTable.Rows.Add((int)EServiceType.Unknow, EServiceType.Unknow.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -418,10 +418,10 @@ namespace Albelia.Common.Client.View
             ExDataTable dtTable = CreateIDTable(m_PlatformTypeTableName);
             DataRow r = dtTable.NewRow();
             // IDs 0 to 3 equal their positions, so index and ID coincide for platform types.
-            dtTable.Rows.Add(0, EPlatformType.Application.ToString(), CCommonOperation.LanguageConvert("应用平台"));
-            dtTable.Rows.Add(1, EPlatformType.BizPlatform.ToString(), CCommonOperation.LanguageConvert("业务平台"));
-            dtTable.Rows.Add(2, EPlatformType.PartPlatform.ToString(), CCommonOperation.LanguageConvert("部件平台"));
-            dtTable.Rows.Add(3, EPlatformType.Unkonw.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add((int)EPlatformType.Application, EPlatformType.Application.ToString(), CCommonOperation.LanguageConvert("应用平台"));
+            dtTable.Rows.Add((int)EPlatformType.BizPlatform, EPlatformType.BizPlatform.ToString(), CCommonOperation.LanguageConvert("业务平台"));
+            dtTable.Rows.Add((int)EPlatformType.PartPlatform, EPlatformType.PartPlatform.ToString(), CCommonOperation.LanguageConvert("部件平台"));
+            dtTable.Rows.Add((int)EPlatformType.Unkonw, EPlatformType.Unkonw.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -482,8 +482,8 @@ namespace Albelia.Common.Client.View
             ExDataTable dtTable = CreateIDTable(m_ServerKindTableName);
             DataRow r = dtTable.NewRow();
             // There are only two kinds and no unknown entry. IDs 0 and 1 equal their positions.
-            dtTable.Rows.Add(0, EServerKind.Lan_Server.ToString(), CCommonOperation.LanguageConvert("企业局域网服务器"));
-            dtTable.Rows.Add(1, EServerKind.Web_Server.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
+            dtTable.Rows.Add((int)EServerKind.Lan_Server, EServerKind.Lan_Server.ToString(), CCommonOperation.LanguageConvert("企业局域网服务器"));
+            dtTable.Rows.Add((int)EServerKind.Web_Server, EServerKind.Web_Server.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
             dtTable.AcceptChanges();
         }
 
@@ -547,10 +547,10 @@ namespace Albelia.Common.Client.View
             // Rows are added out of ID order, so list position and ID differ here: position 0 is
             // ID 2 (App), 1 is ID 1 (Web), 2 is ID 3 (Both) and 3 is ID 4 (Unknow). Code that
             // treats a server type index as its ID picks the wrong entry.
-            dtTable.Rows.Add(2, ServerType.MiddleWare.ToString(), CCommonOperation.LanguageConvert("企业应用服务器"));
-            dtTable.Rows.Add(1, ServerType.WebService.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
-            dtTable.Rows.Add(3, ServerType.Both.ToString(), CCommonOperation.LanguageConvert("全部"));
-            dtTable.Rows.Add(4, ServerType.UnKnow.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add((int)ServerType.MiddleWare, ServerType.MiddleWare.ToString(), CCommonOperation.LanguageConvert("企业应用服务器"));
+            dtTable.Rows.Add((int)ServerType.WebService, ServerType.WebService.ToString(), CCommonOperation.LanguageConvert("Web服务器"));
+            dtTable.Rows.Add((int)ServerType.Both, ServerType.Both.ToString(), CCommonOperation.LanguageConvert("全部"));
+            dtTable.Rows.Add((int)ServerType.UnKnow, ServerType.UnKnow.ToString(), CCommonOperation.LanguageConvert("未知"));
             dtTable.AcceptChanges();
         }
 
@@ -616,9 +616,9 @@ namespace Albelia.Common.Client.View
             // Position and ID differ here as well: position 0 is ID 4 (Access), 1 is ID 5
             // (Instrument) and 2 is ID 3 (Unknow). Reordering these lines changes which mode a
             // stored combo index maps to.
-            dtTable.Rows.Add(4, Verify_Mode.Access.ToString(), CCommonOperation.LanguageConvert("用户数"));
-            dtTable.Rows.Add(5, Verify_Mode.Instrument.ToString(), CCommonOperation.LanguageConvert("设备"));
-            dtTable.Rows.Add(3, Verify_Mode.Unknow.ToString(), CCommonOperation.LanguageConvert("未知"));
+            dtTable.Rows.Add((int)Verify_Mode.Access, Verify_Mode.Access.ToString(), CCommonOperation.LanguageConvert("用户数"));
+            dtTable.Rows.Add((int)Verify_Mode.Instrument, Verify_Mode.Instrument.ToString(), CCommonOperation.LanguageConvert("设备"));
+            dtTable.Rows.Add((int)Verify_Mode.Unknow, Verify_Mode.Unknow.ToString(), CCommonOperation.LanguageConvert("未知"));
 
             dtTable.AcceptChanges();
         }
