@@ -122,7 +122,7 @@ namespace Albelia.Common.Client
             // new server keeps its own relations.
             ServerDefine.ServeID = (int)ServerDefine.RID;
 
-            ServerDefine.Type = 2;
+            ServerDefine.Type = (Int32)ServerType.MiddleWare;
             AddItem(ServerDefine);
 
             return ServerDefine;
