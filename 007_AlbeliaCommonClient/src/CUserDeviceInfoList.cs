@@ -9,11 +9,7 @@ namespace Albelia.Common.Client
 	{
 		public CUserDeviceInfo FindObject(string ADeptCode)
 		{
-			CUserDeviceInfo Result = null;
-
-			int Count = this.Count;
-
-			return Result;
+			return null;
 		}
 	}
 }
