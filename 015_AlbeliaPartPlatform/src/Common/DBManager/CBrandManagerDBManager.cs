@@ -807,7 +807,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             string vPKFieldName = string.Empty;
             if (ATable.FindProperty("PK"))
             {
-                byte[] vTempValue = (byte[])ATable.GetDataPropertyValue("PK");
+                byte[] vTempValue = ATable.GetDataPropertyValue("PK");
                 vPKFieldName = StringHelper.ToString(vTempValue);
             }
 
