@@ -154,7 +154,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             }
             finally
             {
-                AErrorData = CCommonOperation.SerializeErrorObj((IErrorMsg)(CErrorMsg)vErrorObj);
+                AErrorData = CCommonOperation.SerializeErrorObj((CErrorMsg)vErrorObj);
                 this.ErrorTransact(m_ErrorObj);
             }
             return vResult;
@@ -175,7 +175,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             }
             finally
             {
-                AErrorData = CCommonOperation.SerializeErrorObj((IErrorMsg)(CErrorMsg)vErrorObj);
+                AErrorData = CCommonOperation.SerializeErrorObj((CErrorMsg)vErrorObj);
                 this.ErrorTransact(m_ErrorObj);
             }
             return vResult;
