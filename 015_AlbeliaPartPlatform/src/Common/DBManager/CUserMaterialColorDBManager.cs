@@ -49,7 +49,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             for (int i = 0; i < lNames.Length; i++)
             {
                 lFields[i].ParameterName = lNames[i];
-                lFields[i].Value = ARow.Table.Columns.Contains(lNames[i]) ? ARow[lNames[i]] : (object)string.Empty;
+                lFields[i].Value = ARow.Table.Columns.Contains(lNames[i]) ? ARow[lNames[i]] : string.Empty;
             }
             if (ARow.Table.Columns.Contains("m_account_code") == false || string.IsNullOrEmpty(ARow["m_account_code"].ToString()))
             {
