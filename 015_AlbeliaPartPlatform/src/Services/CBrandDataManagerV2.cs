@@ -691,7 +691,7 @@ namespace Albelia.PartPlatform.Services
                         {
                             // Zero makes SetSpecifityUpdateAmount compute a fresh upper bound for
                             // this table.
-                            tableRow[TDataRequestTableField.LastRowVersion] = (object)0;
+                            tableRow[TDataRequestTableField.LastRowVersion] = 0;
                             schemaTable = null;
                             DataSvc.GetSpecifyTableSchemaInfo(tableName, out schemaTable);
                             
