@@ -23,7 +23,7 @@ namespace Albelia.PartPlatform.Services
 			if (m_PublishManager == null)
 			{
 				m_PublishManager = new CConfigDataPublishManager();
-				((CBaseDomainController)m_PublishManager).InitService(m_SysConfigRole, m_DataSvc);
+				m_PublishManager.InitService(m_SysConfigRole, m_DataSvc);
 			}
 			return m_PublishManager;
 		}

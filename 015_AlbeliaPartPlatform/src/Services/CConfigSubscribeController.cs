@@ -27,7 +27,7 @@ namespace Albelia.PartPlatform.Services
             if (m_SubscribeManager == null)
             {
                 m_SubscribeManager = new CBrandDataSubscribeManager();
-                ((CBaseDomainController)m_SubscribeManager).InitService(m_SysConfigRole, m_DataSvc);
+                m_SubscribeManager.InitService(m_SysConfigRole, m_DataSvc);
             }
             return m_SubscribeManager;
         }

@@ -28,7 +28,7 @@ namespace Albelia.PartPlatform.Services
 			if (m_PartitionSubscribeManager == null)
 			{
 				m_PartitionSubscribeManager = new CPartitionDataSubscribeManager();
-				((CBaseDomainController)m_PartitionSubscribeManager).InitService(m_SysConfigRole, m_DataSvc);
+				m_PartitionSubscribeManager.InitService(m_SysConfigRole, m_DataSvc);
 			}
 			return m_PartitionSubscribeManager;
 		}
