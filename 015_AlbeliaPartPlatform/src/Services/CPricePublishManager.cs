@@ -89,7 +89,7 @@ namespace Albelia.PartPlatform.Services
             ExDataTable fieldsInfo;
             this.DataSvc.GetSpecifyTableSchemaInfo(tableName, out fieldsInfo);
 
-            IsExistsRowversion((DataTable)fieldsInfo);
+            IsExistsRowversion(fieldsInfo);
             // Both bounds are exclusive, so only entity ids 80 to 85 are counted.
             strWhere = string.Format("select count(1) as m_count from {0} where  ({1} > 79) and ({2} < 86) ",
                 tableName, entityFieldName, entityFieldName);
