@@ -236,7 +236,7 @@ namespace quaveTia.Common
             {
                 if (m_Table != null)
                 {
-                    DataTable DTReturn = ((ExDataTable)m_Table).GetChanges(DataRowState.Modified);
+                    DataTable DTReturn = m_Table.GetChanges(DataRowState.Modified);
 
                     if (DTReturn != null && DTReturn.Rows.Count > 0)
                     {
@@ -257,7 +257,7 @@ namespace quaveTia.Common
 
                 if(Result == true)
                 {
-                    IList<IBatchCommitChild> BatchCommitChildObjs = AMasterObject.GetChildBatchCommit() as  IList<IBatchCommitChild>;
+                    IList<IBatchCommitChild> BatchCommitChildObjs = AMasterObject.GetChildBatchCommit();
                     
                     //存在提交的情况下
                     if(BatchCommitChildObjs != null && BatchCommitChildObjs.Count >0)
@@ -296,7 +296,7 @@ namespace quaveTia.Common
 
             try
             {
-                IList<IBatchCommitChild> BatchCommitChildObjs = AMasterObject.GetChildBatchCommit() as IList<IBatchCommitChild>;
+                IList<IBatchCommitChild> BatchCommitChildObjs = AMasterObject.GetChildBatchCommit();
                 
                 //存在提交的情况下
                 if(BatchCommitChildObjs != null && BatchCommitChildObjs.Count >0)
