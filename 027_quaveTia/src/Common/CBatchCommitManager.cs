@@ -232,7 +232,7 @@ namespace quaveTia.Common
             {
                 AErrorObj = m_ErrorManager.MergeError(AErrorManagerObj, AErrorObj);
             }
-            return AResultTable.Vdata as byte[];
+            return AResultTable.Vdata;
         }
 
 
@@ -275,7 +275,7 @@ namespace quaveTia.Common
                     // One result row per child: m_1 holds the child's Name and m_2 the IDs it
                     // produced.
                     ANewRow["m_1"] = AChild.Name;
-                    ANewRow["m_2"] = AChildAIDTable.Vdata as byte[];
+                    ANewRow["m_2"] = AChildAIDTable.Vdata;
                     AChildResultTable.Rows.Add(ANewRow);
                     IsOK = true;
                 }

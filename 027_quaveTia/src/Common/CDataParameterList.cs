@@ -93,7 +93,7 @@ namespace quaveTia.Common
                 }
                 // Rows are accepted before the table is serialized.
                 ATable.AcceptChanges();
-                AData = ATable.Vdata as byte[];
+                AData = ATable.Vdata;
             }
             return AData;
         }

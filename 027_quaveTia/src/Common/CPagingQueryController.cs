@@ -912,7 +912,7 @@ namespace quaveTia.Common
                 {
                     // Serializes the whole owning table, not only this row. Row.Table must be an
                     // ExDataTable, or the cast throws.
-                    return ((ExDataTable)Row.Table).Vdata as byte[];
+                    return ((ExDataTable)Row.Table).Vdata;
                 }
                 else
                 {
