@@ -256,7 +256,7 @@ namespace quaveTia.Common
                 lock (m_MainObject)
                 {
                     ExDataTable CloneExDataTable = (ExDataTable)AParam;
-                    if ((object)CloneExDataTable != null&&  CloneExDataTable.Rows.Count > 0)
+                    if (CloneExDataTable != null&&  CloneExDataTable.Rows.Count > 0)
                     {
                         int Count = 0;
                         // Example: 3 rows with a pool of 10 gives 3 subscribers, and 25 rows gives
@@ -421,7 +421,7 @@ namespace quaveTia.Common
                 ExDataTable m_EnableTable = null;
                 if (ASourceEnableTable != null && ASourceEnableTable.Rows.Count > 0)
                 {
-                    DataRow ImportRow = (DataRow)ASourceEnableTable.Rows[0];
+                    DataRow ImportRow = ASourceEnableTable.Rows[0];
                     m_EnableTable = new ExDataTable();
                     m_EnableTable.TableName = TDataRequestTableField.TableName;
                     m_EnableTable.CustomImportRow(ASourceEnableTable.Columns, ImportRow);
@@ -625,7 +625,7 @@ namespace quaveTia.Common
             private void CommitPartitionData(byte[] AData,ref Byte[] ARequestData)
             {
                 IDataSubscribeService PublishSvc = FindDataSubscribeSvc();
-                if ((object)PublishSvc != null)
+                if (PublishSvc != null)
                 {
                     Object[] _params = new Object[] { AData };
                     if (CheckMethodParameters(_params))
