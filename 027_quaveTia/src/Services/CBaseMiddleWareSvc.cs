@@ -357,7 +357,7 @@ namespace quaveTia.Services
                 }
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", objEx.Message, objEx, ref  EO);
 
-                AErrorData = CCommonOperation.SerializeErrorObj((IErrorMsg)EO);
+                AErrorData = CCommonOperation.SerializeErrorObj(EO);
 
                 ErrorTransact(EO);
             }
