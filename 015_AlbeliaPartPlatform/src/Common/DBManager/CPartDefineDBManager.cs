@@ -366,8 +366,7 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// <returns></returns>
         public bool Remove(CPartDefineEntity APartDefine, ref IErrorMsg AErrorObj)
         {
-            bool p_Return = RemoveByID(APartDefine.BrandID, APartDefine.ID, ref AErrorObj);
-            return p_Return;
+            return RemoveByID(APartDefine.BrandID, APartDefine.ID, ref AErrorObj);
         }
         #endregion
 
@@ -454,8 +453,7 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// <returns></returns>
         private bool RemovePartStruct(CPartDefineEntity APartDefine, ref IErrorMsg AErrorObj)
         {
-            bool p_Return = RemovePartStructByID(APartDefine.BrandID, APartDefine.ID, ref AErrorObj);
-            return p_Return;
+            return RemovePartStructByID(APartDefine.BrandID, APartDefine.ID, ref AErrorObj);
         }
         /// <summary>
         /// 通过品牌ID，零件编号，删除零件结构中的信息
@@ -509,8 +507,7 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// <returns></returns>
         private bool RemovePartTemplate(CPartDefineEntity APartDefine, ref IErrorMsg AErrorObj)
         {
-            bool p_Return = RemovePartTemplateByID(APartDefine.BrandID, APartDefine.ID, ref AErrorObj);
-            return p_Return;
+            return RemovePartTemplateByID(APartDefine.BrandID, APartDefine.ID, ref AErrorObj);
         }
         /// <summary>
         /// 通过品牌ID，零件编号删除零件模板中的信息
