@@ -113,15 +113,12 @@ namespace Albelia.PartPlatform.Common
 
         private bool UpdateUserBrandDB(ExDataSet AUserDataSet)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
 
         private bool UpdateUserBrandDBSchema(string ADBFilePath, ExDataSet AUserDataSet)
         {
-            bool result = false;
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -131,9 +128,7 @@ namespace Albelia.PartPlatform.Common
         /// <param name="AUserDataSet"></param>
         private bool UpdateUserDataToDB(string ADBFilePath, ExDataSet AUserDataSet)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
 
         /// <summary>
