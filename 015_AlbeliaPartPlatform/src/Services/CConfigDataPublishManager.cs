@@ -504,9 +504,7 @@ namespace Albelia.PartPlatform.Services
         #endregion
         internal byte[] RequestPrimaryKeyList(byte[] AParamData, ref byte[] ARequestData)
         {
-            byte[] result = null;
-
-            return result;
+            return null;
         }
 
 

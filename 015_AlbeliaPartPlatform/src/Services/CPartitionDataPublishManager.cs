@@ -131,9 +131,7 @@ namespace Albelia.PartPlatform.Services
 
         internal byte[] RequestPrimaryKeyList(byte[] AParamData, ref byte[] ARequestData)
         {
-            byte[] result = null;
-
-            return result;
+            return null;
         }
         
     }

@@ -142,8 +142,7 @@ namespace Albelia.PartPlatform.Services
         /// <returns></returns>
         internal byte[] RequestPrimaryKeyList(byte[] AParamData, ref byte[] ARequestData)
         {
-            byte[] lRetValue = null;
-            return lRetValue;
+            return null;
         }
     }
 }
