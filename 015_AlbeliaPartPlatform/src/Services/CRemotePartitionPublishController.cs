@@ -183,9 +183,7 @@ namespace Albelia.PartPlatform.Services
         /// <returns>True:存在需要更新到订阅端的数据，False:不存在需要更新到订阅端的数据</returns>
         public Boolean GetUpdateAmount(String ABrandID, ref Byte[] AData, ref Byte[] ASysData)
         {
-            Boolean RetVal = false;
-
-            return RetVal;
+            return false;
         }
 
         /// <summary>
