@@ -113,8 +113,7 @@ namespace Albelia.PartPlatform.Services
 
         public byte[] CollectData(string ABrandID, ref byte[] ARequestData)
         {
-            byte[] lRetValue = GetSourceData(ABrandID, ref ARequestData);
-            return lRetValue;
+            return GetSourceData(ABrandID, ref ARequestData);
         }
 
         /// <summary>
