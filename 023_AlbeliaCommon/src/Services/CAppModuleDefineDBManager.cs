@@ -290,8 +290,7 @@ namespace Albelia.Common.Services
 
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> v_Result = null;
-            return v_Result;
+            return null;
         }
 
         #region IBatchCommitChild 成员

@@ -331,9 +331,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public System.Collections.Generic.List<IBatchCommitChild> GetChildBatchCommit()
         {
-            System.Collections.Generic.List<IBatchCommitChild> result = new System.Collections.Generic.List<IBatchCommitChild>();
-
-            return result;
+            return new System.Collections.Generic.List<IBatchCommitChild>();
         }
 
         /// <summary>

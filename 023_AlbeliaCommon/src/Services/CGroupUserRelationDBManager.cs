@@ -205,8 +205,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> Result = new List<IBatchCommitChild>();
-            return Result;
+            return new List<IBatchCommitChild>();
         }
         public string Name
         {

@@ -208,8 +208,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> childs = new List<IBatchCommitChild>();
-            return childs;
+            return new List<IBatchCommitChild>();
         }
 
         #region IBatchCommitChild 成员

@@ -553,8 +553,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> v_Result = new List<IBatchCommitChild>();
-            return v_Result;
+            return new List<IBatchCommitChild>();
         }
 
         #region IPostDefineManagerService 成员

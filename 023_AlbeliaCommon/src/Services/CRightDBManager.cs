@@ -246,8 +246,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> vChildList = new List<IBatchCommitChild>();
-            return vChildList;
+            return new List<IBatchCommitChild>();
         }
 
         public string Name

@@ -312,8 +312,7 @@ namespace Albelia.Common.Services {
         /// <returns>子业务对象</returns>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> result = new List<IBatchCommitChild>();
-            return result;
+            return new List<IBatchCommitChild>();
         } 
         #endregion
 		#region 角色-部门-岗位关系服务

@@ -275,8 +275,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> Result = new List<IBatchCommitChild>();
-            return Result;
+            return new List<IBatchCommitChild>();
         }
         #endregion
         #region IDeptRoleRelationQueryService 成员

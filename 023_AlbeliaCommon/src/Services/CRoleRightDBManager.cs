@@ -200,8 +200,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> Result = new List<IBatchCommitChild>();
-            return Result;
+            return new List<IBatchCommitChild>();
         }
         #endregion
         #endregion

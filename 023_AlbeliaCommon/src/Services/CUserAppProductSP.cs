@@ -125,8 +125,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public System.Collections.Generic.List<IBatchCommitChild> GetChildBatchCommit()
         {
-            List<IBatchCommitChild> lvRet = new List<IBatchCommitChild>();
-            return lvRet;
+            return new List<IBatchCommitChild>();
         }
 
         public void SetCommitData(ExDataTable ATable)

@@ -343,9 +343,7 @@ namespace Albelia.Common.Services
         /// </summary>
         public List<IBatchCommitChild> GetChildBatchCommit()
         {
-            var NeedBatchCommitManager = new List<IBatchCommitChild>();
-
-            return NeedBatchCommitManager;
+            return new List<IBatchCommitChild>();
         }
 
         /// <summary>
