@@ -133,14 +133,12 @@ namespace quaveTia.Common
 
         public IClientDataColumn Items(string AColName)
         {
-            IClientDataColumn loCol = this.Find(AColName);
-            return loCol;
+            return this.Find(AColName);
         }
 
         public bool Contains(string AColName)
         {
-            bool lb_ret = m_Columns.ContainsKey(AColName);
-            return lb_ret;
+            return m_Columns.ContainsKey(AColName);
         }
 
          /// <summary>
