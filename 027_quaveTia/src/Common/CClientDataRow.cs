@@ -30,8 +30,7 @@ namespace quaveTia.Common
 
 		public bool IsNull(string AColName)
 		{
-			bool Result = System.Convert.IsDBNull( m_Row[AColName]);
-			return Result;
+			return System.Convert.IsDBNull( m_Row[AColName]);
 		}
 
 		public object this[int AIndex]
