@@ -340,8 +340,7 @@ namespace quaveTia.Common
         {
             // DataRowCollection.Contains throws MissingPrimaryKeyException when no primary key has
             // been set.
-            bool result = m_Table.Rows.Contains(AKey);
-            return result;
+            return m_Table.Rows.Contains(AKey);
         }
 
         /// <summary>
@@ -351,8 +350,7 @@ namespace quaveTia.Common
         /// <returns>true or false</returns>
         public bool Contains(object[] AKeys)
         {
-            bool result = m_Table.Rows.Contains(AKeys);
-            return result;
+            return m_Table.Rows.Contains(AKeys);
         }
 
         /// <summary>
