@@ -80,8 +80,7 @@ namespace quaveTia.Common
         /// <returns>是否包含该数据集</returns>
         public bool Contains(string ATableName)
         {
-            bool bResult = (_GetIndex(ATableName) >= 0);
-            return bResult;
+            return (_GetIndex(ATableName) >= 0);
         }
 
         /// <summary>
