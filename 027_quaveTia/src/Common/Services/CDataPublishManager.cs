@@ -166,8 +166,7 @@ namespace quaveTia.Common.Services
 
         public byte[] CollectData(ref byte[] ARequestData)
         {
-            byte[] SourceData = this.GetSourceData(ref ARequestData);
-            return SourceData;
+            return this.GetSourceData(ref ARequestData);
         }
         /// <summary>
         /// 获取请求数据包
