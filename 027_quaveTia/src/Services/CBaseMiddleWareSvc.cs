@@ -149,9 +149,7 @@ namespace quaveTia.Services
 
         protected virtual string GetConfigFilePath(string AFileName)
         {
-            string Result = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory , string.Format("config\\{0}", AFileName));
-
-            return Result;
+            return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory , string.Format("config\\{0}", AFileName));
         }
 
         /// <summary>
@@ -219,9 +217,7 @@ namespace quaveTia.Services
 
         protected CRemoteObjectConfig FindRemoteObject(Type AType, ISysConfigRole ARole)
         {
-            CRemoteObjectConfig Result = ARole.PlatformConfigManager.GetRemoteObjectConfig(ARole, AType);
-
-            return Result;
+            return ARole.PlatformConfigManager.GetRemoteObjectConfig(ARole, AType);
         }
 
         protected virtual IDataAccess GetDataSvc(ISysConfigRole ASysConfigRole, IUserInfo AUserInfo, ref IErrorMsg AErrorObj)
@@ -625,8 +621,7 @@ namespace quaveTia.Services
         /// <returns>服务连接地址</returns>
         public virtual string GetAssociatorRegistURL()
         {
-            string Result = m_SysConfigRole.PlatformConfigManager.GetPlatformConfig(m_SysConfigRole, m_UserInfo).WebRegisterURL;
-            return Result;
+            return m_SysConfigRole.PlatformConfigManager.GetPlatformConfig(m_SysConfigRole, m_UserInfo).WebRegisterURL;
         }
     }
 }
