@@ -85,8 +85,7 @@ namespace quaveTia.Services
         
         public bool InitRemoteObject(IService ARemoteObject, Type AType, string ADBCatalog, ref IErrorMsg AErrorObj)
         {
-            bool Result = false;
-            return Result;
+            return false;
         }
 
         private IDataAccess GetDataSvc(ISysConfigRole ASysConfigRole, String ACatalog, ref IErrorMsg AErrorObj) 
