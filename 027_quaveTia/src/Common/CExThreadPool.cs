@@ -118,7 +118,7 @@ namespace quaveTia.Common
         {
             bool _Result = false;
             int _MaxWorkThreads = 0;
-            int _AcProts = 0;
+            int _CompletionPortThreads = 0;
             Thread _Thread = null;
             //可用线程耗尽状态下，复将正在运行线程为"Stopped"的归还到线程池中，以便调用服务线程
             SThreadState _SThreadState = GetIdlessThread(callBack);
@@ -136,7 +136,7 @@ namespace quaveTia.Common
             else
             {
                 // With the list full, any stopped entry is replaced, whatever its callback.
-                GetAvailableThreads(out _MaxWorkThreads, out _AcProts);
+                GetAvailableThreads(out _MaxWorkThreads, out _CompletionPortThreads);
                 _Result = _MaxWorkThreads > 0;
                 if (_Result)
                 {
