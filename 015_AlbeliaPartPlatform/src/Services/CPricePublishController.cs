@@ -316,16 +316,16 @@ namespace Albelia.PartPlatform.Services
                     l_Condition.Append(")");
                 }
 
-                string l_SysAckName = "";
+                string l_SyncIDName = "";
                 ExDataTable l_TableSchema = null;
                 DataSvc.GetSpecifyTableSchemaInfo("T_Price_ComponentPrice", out l_TableSchema);
                 // Chooses m_sync_id when the schema lists it, otherwise m_rid, so the select names
                 // a column that exists.
-                l_SysAckName=GetPriceSyncID(l_TableSchema);
+                l_SyncIDName=GetPriceSyncID(l_TableSchema);
 
                 string l_FieldNames;
                 l_FieldNames = string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11}",
-                               "m_component_id", l_SysAckName, "m_pricegrade_1","m_pricegrade_2", "m_pricegrade_3", 
+                               "m_component_id", l_SyncIDName, "m_pricegrade_1","m_pricegrade_2", "m_pricegrade_3", 
                                "m_pricegrade_4", "m_pricegrade_5", "m_pricegrade_6", "m_pricegrade_7", "m_pricegrade_8", 
                                "m_pricegrade_9", "m_pricegrade_10");
 
@@ -338,7 +338,7 @@ namespace Albelia.PartPlatform.Services
                     if (l_Table != null)
                     {
                         // Whichever column was read, the client always sees it as m_sync_id.
-                        l_Table.Columns[l_SysAckName].ColumnName = "m_sync_id";
+                        l_Table.Columns[l_SyncIDName].ColumnName = "m_sync_id";
                         l_Result = l_Table.Vdata;
                     }
                 }
@@ -353,20 +353,20 @@ namespace Albelia.PartPlatform.Services
         /// </summary>
         private string GetPriceSyncID(DataTable ATable)
         {
-            String l_SysAck = String.Empty;
+            String l_SyncIDName = String.Empty;
             // Rows.Find looks up the row keyed by the column name. It needs a primary key on the
             // schema table, otherwise DataRowCollection throws.
             DataRow l_Row = ATable.Rows.Find("m_sync_id");
             if (l_Row != null)
             {
-                l_SysAck = "m_sync_id";
+                l_SyncIDName = "m_sync_id";
             }
             else
             {
-                l_SysAck = "m_rid";
+                l_SyncIDName = "m_rid";
             }
 
-            return l_SysAck;
+            return l_SyncIDName;
         }
 
         /// <summary>
