@@ -180,11 +180,11 @@ namespace quaveTia.Common.Services
             ExDataSet dataSet = new ExDataSet();
             if (CCommonOperation.CheckMethodParameters(ARequestData))
             {
-                ExDataTable AGlideTable = new ExDataTable();
-                AGlideTable.Vdata = ARequestData;
+                ExDataTable ARequestTable = new ExDataTable();
+                ARequestTable.Vdata = ARequestData;
 
                 ExDataTable AResultTable = null;
-                foreach (DataRow row in AGlideTable.Rows)
+                foreach (DataRow row in ARequestTable.Rows)
                 {
                     AResultTable = this.GetSpecifityTableData(row);
                     if (AResultTable == null || AResultTable.Rows.Count == 0)
@@ -196,11 +196,11 @@ namespace quaveTia.Common.Services
                         dataSet.Tables.Add(AResultTable);
                     }
                 }
-                AGlideTable.AcceptChanges();
+                ARequestTable.AcceptChanges();
                 if (dataSet.Tables.Count > 0)
                 {
                     retvalue = dataSet.Vdata;
-                    ARequestData = AGlideTable.Vdata;
+                    ARequestData = ARequestTable.Vdata;
                 }
             }
             return retvalue;
