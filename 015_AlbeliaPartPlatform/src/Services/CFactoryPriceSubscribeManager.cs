@@ -44,14 +44,14 @@ namespace Albelia.PartPlatform.Services
                     //如果在服务器端里程碑表中还没有相应的品牌，则创建一条品牌里程碑记录，原因：客户端有相应品牌的里程碑，而服务器没有
                     if (lBrandTable != null && lBrandTable.Rows.Count == 0)
                     {
-                        DataRow DevRow = lBrandTable.NewRow();
-                        DevRow["m_brand_id"] = ABrandID;
-                        DevRow["m_inner_version"] = 0;
-                        DevRow["m_publish_version"] = 0;
-                        DevRow["m_price_inner_version"] = 0;
-                        DevRow["m_price_publish_version"] = 0;
+                        DataRow lBrandRow = lBrandTable.NewRow();
+                        lBrandRow["m_brand_id"] = ABrandID;
+                        lBrandRow["m_inner_version"] = 0;
+                        lBrandRow["m_publish_version"] = 0;
+                        lBrandRow["m_price_inner_version"] = 0;
+                        lBrandRow["m_price_publish_version"] = 0;
 
-                        lBrandTable.Rows.Add(DevRow);
+                        lBrandTable.Rows.Add(lBrandRow);
                         lBrandTable.AcceptChanges();
                     }
                     lDataSet.Tables.Add(lBrandTable);
