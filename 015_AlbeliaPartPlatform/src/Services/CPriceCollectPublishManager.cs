@@ -86,7 +86,7 @@ namespace Albelia.PartPlatform.Services
                 // holds only this request's schemas.
                 oResponseTable.RemoveProperty("SchemaInfo");
 
-                ExDataSet oAddressSchema = new ExDataSet();
+                ExDataSet oSchemaSet = new ExDataSet();
 
                 ExDataTable oTableSchema = null;
 
@@ -109,7 +109,7 @@ namespace Albelia.PartPlatform.Services
                     // tables whose row is deleted below.
                     if (DataSvc.GetSpecifyTableSchemaInfo(tableName, out oTableSchema, ref m_ErrorObj))
                     {
-                        oAddressSchema.Tables.Add(oTableSchema);
+                        oSchemaSet.Tables.Add(oTableSchema);
                     }
 
                     // An unchanged row is only marked as deleted here, which keeps the foreach
@@ -121,7 +121,7 @@ namespace Albelia.PartPlatform.Services
                     }
                 }
 
-                oResponseTable.AddProperty("SchemaInfo", oAddressSchema.Vdata);
+                oResponseTable.AddProperty("SchemaInfo", oSchemaSet.Vdata);
 
                 // This commits the deletions, so the serialized table no longer carries the
                 // finished tables.
