@@ -240,7 +240,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // The new id is written onto the caller's entity before anything is inserted.
                     // It stays set even when the insert fails or is rolled back, so check the
                     // return value, not CatalogID, to know whether the row exists.
-                    AProductCatalog.CatalogID = DataSvc.MakeSequence(2, "", 6, DBFieldDataType.AnsiString);
+                    AProductCatalog.CatalogID = DataSvc.MakeSequence(BrandConfigSequenceDefine.ProductCatalogID, "", 6, DBFieldDataType.AnsiString);
 
                     IDataParameter[] _parameters = null;
                     IDataParameter _parameter = null;
