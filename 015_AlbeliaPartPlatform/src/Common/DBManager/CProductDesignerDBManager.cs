@@ -286,7 +286,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     this.DataSvc.CreateDBParameters(12, out parameters);
                     // The generated ID is written back to the caller's entity before the insert.
                     // It stays there even if the insert later fails.
-                    ADesignerEntity.DesignerID = this.DataSvc.MakeSequence(3L, "", 6, DBFieldDataType.String);
+                    ADesignerEntity.DesignerID = this.DataSvc.MakeSequence(BrandConfigSequenceDefine.ProductDesignerID, "", 6, DBFieldDataType.String);
 
 
                     parameter = parameters[0];
