@@ -135,7 +135,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             {
                 using (IDataAccess ls = DataSvc)
                 {
-                    string leditorid = DataSvc.MakeSequence(4, "", 6, DBFieldDataType.ftString);
+                    string leditorid = DataSvc.MakeSequence(BrandConfigSequenceDefine.PropEditorID, "", 6, DBFieldDataType.ftString);
                     IDataParameter[] lparams = null;
                     IDataParameter ldp = null;
                     DataSvc.CreateDBParameters(5, out lparams);
@@ -324,7 +324,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     ldp.Value = ADisplayName;
                     // AEditorID is inserted as given, with no check that such an editor exists.
                     // The returned entity carries only the new ID.
-                    string lvalueid = DataSvc.MakeSequence(4, "", 6, DBFieldDataType.ftString);
+                    string lvalueid = DataSvc.MakeSequence(BrandConfigSequenceDefine.PropEditorID, "", 6, DBFieldDataType.ftString);
                     ldp = lValueParams[4];
                     ldp.ParameterName = "m_value_id";
                     ldp.DbType = DbType.String;
