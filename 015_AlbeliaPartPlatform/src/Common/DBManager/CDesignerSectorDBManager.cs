@@ -101,7 +101,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     // The generated key is written onto the caller's entity before the transaction
                     // begins. It stays set even when Add later returns false.
-                    ADesignerSector.SectorID = DataSvc.MakeSequence(7, "", 6, DBFieldDataType.CDT_Long);
+                    ADesignerSector.SectorID = DataSvc.MakeSequence(BrandConfigSequenceDefine.SectorID, "", 6, DBFieldDataType.CDT_Long);
 
                     dbParam = lv_DBParameters[0];
                     dbParam.ParameterName = "m_brand_id";
