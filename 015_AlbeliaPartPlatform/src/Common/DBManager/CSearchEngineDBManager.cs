@@ -78,7 +78,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     // The new ID is written onto the caller's entity before the insert runs, so
                     // the entity keeps it even when the insert fails or is rolled back.
-                    ASearchEngine.EngineID = DataSvc.MakeSequence(11);
+                    ASearchEngine.EngineID = DataSvc.MakeSequence(BrandConfigSequenceDefine.EngineIDID);
 
                     lm_IDataParameter = MyDataParameters[0];
                     lm_IDataParameter.ParameterName = "m_brand_id";
