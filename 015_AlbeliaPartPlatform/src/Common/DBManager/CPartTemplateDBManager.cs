@@ -76,7 +76,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     {
                         // The template ID is generated on the server; any template ID in the
                         // incoming row is not used for the insert.
-                        String lTemplateID = DataSvc.MakeSequence(22, "",
+                        String lTemplateID = DataSvc.MakeSequence(BrandConfigSequenceDefine.PartTemplateID, "",
                                                                  6, DBFieldDataType.ftString);
                         lParam = lParams[0];
                         lParam.ParameterName = "m_brand_id";
