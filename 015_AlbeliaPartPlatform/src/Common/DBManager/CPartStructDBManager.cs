@@ -400,7 +400,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                      // A fresh sequence value becomes the element id. Remove and SaveStructItem
                      // locate the row by this key.
-                     p_partStructItem.Element_ID = long.Parse(m_DataSvc.MakeSequence(1, "", 0,
+                     p_partStructItem.Element_ID = long.Parse(m_DataSvc.MakeSequence(BrandConfigSequenceDefine.StructElementID, "", 0,
                         DBFieldDataType.ftInteger));
                     dr["m_element_id"] = p_partStructItem.Element_ID;
                     dr["m_elementdefine_id"] = AElementDefine.ID;
