@@ -851,7 +851,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 vValues.Remove(0, vValues.Length);
 
                 int vRecState = ExConvert.ToInt32(vRow["m_rec_state"]);
-                if (vRecState == 1)
+                if (vRecState == CBaseEntity.RecStatusDelete)
                 {
                     vSQL = string.Format("delete from {0}  where m_sync_id = ? ", ATable.TableName);
                     DataSvc.CreateDBParameters(1, out vRequestData);
@@ -1209,7 +1209,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                             OleColumnItem_RecState.ParameterName = "m_rec_state";
                             OleColumnItem_RecState.DbType = DbType.Int64;
-                            OleColumnItem_RecState.Value = 0;
+                            OleColumnItem_RecState.Value = CBaseEntity.RecStatusNormal;
 
                             result = DataSvc.Insert(TCommonTableName.T_Brand_Milestone, vColValue) > 0;
                         }
@@ -1320,7 +1320,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                             OleColumnItem_RecState.ParameterName = "m_rec_state";
                             OleColumnItem_RecState.DbType = DbType.Int64;
-                            OleColumnItem_RecState.Value = 0;
+                            OleColumnItem_RecState.Value = CBaseEntity.RecStatusNormal;
 
                             result = (DataSvc.Insert(TCommonTableName.T_Brand_Milestone, vColValue) > 0);
                         }
@@ -1536,7 +1536,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                                 OleColumnItem_RecState.ParameterName = "m_rec_state";
                                 OleColumnItem_RecState.DbType = DbType.Int64;
-                                OleColumnItem_RecState.Value = 0;
+                                OleColumnItem_RecState.Value = CBaseEntity.RecStatusNormal;
 
                                 result = (DataSvc.Update(TCommonTableName.T_Brand_MilestoneDetail, vSQL, vColValue, vRequestData) > 0);
                             }
@@ -1568,7 +1568,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                                 OleColumnItem_RecState.ParameterName = "m_rec_state";
                                 OleColumnItem_RecState.DbType = DbType.Int64;
-                                OleColumnItem_RecState.Value = 0;
+                                OleColumnItem_RecState.Value = CBaseEntity.RecStatusNormal;
 
                                 result = (DataSvc.Insert(TCommonTableName.T_Brand_MilestoneDetail, vColValue) > 0);
                             }
@@ -1630,7 +1630,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                                 OleColumnItem_RecState.ParameterName = "m_rec_state";
                                 OleColumnItem_RecState.DbType = DbType.Int64;
-                                OleColumnItem_RecState.Value = 0;
+                                OleColumnItem_RecState.Value = CBaseEntity.RecStatusNormal;
 
                                 result = (DataSvc.Update(TCommonTableName.T_Brand_MilestoneDetail, vSQL, vColValue, vRequestData) > 0);
                             }
@@ -1662,7 +1662,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                                 OleColumnItem_RecState.ParameterName = "m_rec_state";
                                 OleColumnItem_RecState.DbType = DbType.Int64;
-                                OleColumnItem_RecState.Value = 0;
+                                OleColumnItem_RecState.Value = CBaseEntity.RecStatusNormal;
 
                                 result = (DataSvc.Insert(TCommonTableName.T_Brand_MilestoneDetail, vColValue) > 0);
                             }
