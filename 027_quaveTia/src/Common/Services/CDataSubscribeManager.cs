@@ -207,7 +207,7 @@ namespace quaveTia.Common.Services
                 {
                     State = ExConvert.ToInt32(Row[GlobalNameDef.RecStateColName]);
                 }
-                if (State == 1)
+                if (State == CBaseEntity.RecStatusDelete)
                 {
                     // Zero affected rows counts as failure, so deleting a row that is already
                     // absent stops the batch.
