@@ -158,7 +158,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                     pm = pms[1];
                                     pm.ParameterName = "m_rec_state";
                                     pm.DbType = DbType.Int32;
-                                    pm.Value = 0;
+                                    pm.Value = CBaseEntity.RecStatusNormal;
 
                                     result = DataSvc.Insert("T_BrandList", pms, ref AErrorObj) > 0;
 
