@@ -77,7 +77,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // the row.
                     parameterValue.ParameterName = "m_rec_state";
                     parameterValue.DbType = DbType.Int16;
-                    parameterValue.Value = 0;
+                    parameterValue.Value = CBaseEntity.RecStatusNormal;
                     this.DataSvc.BeginTrans(ref AErrorObj);
                     // If the transaction cannot begin, false is returned and AErrorObj holds the
                     // cause; this path writes no log.
@@ -198,7 +198,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         parameterValue = parameters[0];
                         parameterValue.ParameterName = "m_rec_state";
                         parameterValue.DbType = DbType.Int16;
-                        parameterValue.Value = 1;
+                        parameterValue.Value = CBaseEntity.RecStatusDelete;
                         this.DataSvc.CreateDBParameters(3, out whereValues);
                         // Bound by position to the three placeholders: brand, designer, then
                         // parameter.
