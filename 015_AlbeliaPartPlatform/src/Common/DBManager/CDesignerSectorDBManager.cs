@@ -180,7 +180,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     dbParam.DbType = System.Data.DbType.Int16;
                     // New rows start at record state 0. Remove changes it to 1 instead of deleting
                     // the row.
-                    dbParam.Value = 0;
+                    dbParam.Value = CBaseEntity.RecStatusNormal;
 
                     //DbsTrans
                     DataSvc.BeginTrans(ref AErrorObj);
@@ -252,7 +252,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     DataSvc.CreateDBParameters(1, out lv_ParametersOfChange);
                     lv_ParametersOfChange[0].ParameterName = "m_rec_state";
                     lv_ParametersOfChange[0].DbType = System.Data.DbType.Int16;
-                    lv_ParametersOfChange[0].Value = 1;
+                    lv_ParametersOfChange[0].Value = CBaseEntity.RecStatusDelete;
 
                     IDataParameter[] lv_ParametersOfWhere = null;
                     DataSvc.CreateDBParameters(3, out lv_ParametersOfWhere);
