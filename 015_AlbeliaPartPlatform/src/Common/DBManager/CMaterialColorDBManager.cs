@@ -176,7 +176,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     m_DataSvc.CreateDBParameters(1, out updateValues);
                     updateValues[0].ParameterName = "m_rec_state";
                     updateValues[0].DbType = DbType.Int16;
-                    updateValues[0].Value = 1;
+                    updateValues[0].Value = CBaseEntity.RecStatusDelete;
                     
                     IDataParameter[] whereValues = null;
                     m_DataSvc.CreateDBParameters(2, out whereValues);
