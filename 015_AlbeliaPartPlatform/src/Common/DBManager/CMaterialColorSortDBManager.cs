@@ -135,7 +135,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // value the child count in GetList leaves out.
                         itemprams[0].ParameterName = "m_rec_state";
                         itemprams[0].DbType = DbType.Int16;
-                        itemprams[0].Value = 1;
+                        itemprams[0].Value = CBaseEntity.RecStatusDelete;
 
                         // Where parameters get no name or type; they bind by position to the ?
                         // placeholders, brand ID first, then sort ID.
