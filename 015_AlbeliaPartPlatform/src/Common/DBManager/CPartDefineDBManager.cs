@@ -383,7 +383,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 DataSvc.CreateDBParameters(1, out p_NewParams);
                 p_NewParams[0].ParameterName = "m_rec_state";
                 p_NewParams[0].DbType = DbType.String;
-                p_NewParams[0].Value = 1; //记录标志
+                p_NewParams[0].Value = CBaseEntity.RecStatusDelete; //记录标志
 
                 IDataParameter[] p_Params = null;
                 DataSvc.CreateDBParameters(2, out p_Params);
@@ -473,7 +473,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 DataSvc.CreateDBParameters(1, out p_NewParams);
                 p_NewParams[0].ParameterName = "m_rec_state";
                 p_NewParams[0].DbType = DbType.String;
-                p_NewParams[0].Value = 1; //记录标志
+                p_NewParams[0].Value = CBaseEntity.RecStatusDelete; //记录标志
 
                 IDataParameter[] p_Params = null;
                 DataSvc.CreateDBParameters(2, out p_Params);
@@ -527,7 +527,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 DataSvc.CreateDBParameters(1, out p_NewParams);
                 p_NewParams[0].ParameterName = "m_rec_state";
                 p_NewParams[0].DbType = DbType.String;
-                p_NewParams[0].Value = 1; //记录标志
+                p_NewParams[0].Value = CBaseEntity.RecStatusDelete; //记录标志
 
                 IDataParameter[] p_Params = null;
                 DataSvc.CreateDBParameters(2, out p_Params);
@@ -571,7 +571,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 DataSvc.CreateDBParameters(1, out p_NewParams);
                 p_NewParams[0].ParameterName = "m_rec_state";
                 p_NewParams[0].DbType = DbType.String;
-                p_NewParams[0].Value = 1; //记录标志 
+                p_NewParams[0].Value = CBaseEntity.RecStatusDelete; //记录标志 
 
                 IDataParameter[] p_Params = null;
                 DataSvc.CreateDBParameters(2, out p_Params);
