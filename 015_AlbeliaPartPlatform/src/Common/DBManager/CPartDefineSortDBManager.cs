@@ -160,7 +160,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // counts as a live row.
                         v_UpdateValueArray[0].ParameterName = "m_rec_state";
                         v_UpdateValueArray[0].DbType = DbType.Int16;
-                        v_UpdateValueArray[0].Value = 1; //逻辑删除
+                        v_UpdateValueArray[0].Value = CBaseEntity.RecStatusDelete; //逻辑删除
 
                         m_DataSvc.CreateDBParameters(2, out v_ConditionValue);
                         v_ConditionValue[0].Value = m_BrandID;
