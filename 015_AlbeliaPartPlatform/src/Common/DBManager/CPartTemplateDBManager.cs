@@ -106,7 +106,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // 0 marks the new row live for every query in this class.
                         lParam.ParameterName = "m_rec_state";
                         lParam.DbType = DbType.Int16;
-                        lParam.Value = 0;
+                        lParam.Value = CBaseEntity.RecStatusNormal;
 
                         // Insert, commit and cancel all report through AErrorObj, so each step
                         // checks IsOK before going on.
@@ -207,7 +207,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         // makes a soft-deleted template live again.
                         lParam.ParameterName = "m_rec_state";
                         lParam.DbType = DbType.Int16;
-                        lParam.Value = 0;
+                        lParam.Value = CBaseEntity.RecStatusNormal;
 
 
 
@@ -294,7 +294,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         lParam = lValueParams[4];
                         lParam.ParameterName = "m_rec_state";
                         lParam.DbType = DbType.Int16;
-                        lParam.Value = 0;
+                        lParam.Value = CBaseEntity.RecStatusNormal;
 
 
 
@@ -373,7 +373,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 lParam.ParameterName = "m_rec_state";
                 lParam.DbType = DbType.Int16;
                 // 1 is the value every query in this class excludes.
-                lParam.Value = 1;
+                lParam.Value = CBaseEntity.RecStatusDelete;
 
                 DataSvc.CreateDBParameters(3, out lKeyParams);
                 lKeyParams[0].Value = ABrandID;
@@ -439,7 +439,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 lParam = lValueParams[0];
                 lParam.ParameterName = "m_rec_state";
                 lParam.DbType = DbType.Int16;
-                lParam.Value = 1;
+                lParam.Value = CBaseEntity.RecStatusDelete;
 
                 DataSvc.CreateDBParameters(2, out lKeyParams);
                 lKeyParams[0].Value = ABrandID;
