@@ -292,7 +292,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // the row.
                     _parameter.ParameterName = "m_rec_state";
                     _parameter.DbType = DbType.Int16;
-                    _parameter.Value = 0;
+                    _parameter.Value = CBaseEntity.RecStatusNormal;
 
                     _parameter = _parameters[9];
                     _parameter.ParameterName = "m_index";
@@ -387,7 +387,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     DataSvc.CreateDBParameters(1, out _parametersValue);
                     _parametersValue[0].ParameterName = "m_rec_state";
                     _parametersValue[0].DbType = DbType.Int16;
-                    _parametersValue[0].Value = 1;
+                    _parametersValue[0].Value = CBaseEntity.RecStatusDelete;
                     DataSvc.CreateDBParameters(2, out _parametersFilter);
                     _parametersFilter[0].Value = m_BrandID;
                     _parametersFilter[1].Value = AProductCatalog.CatalogID;
@@ -406,7 +406,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             DataSvc.CreateDBParameters(1, out _parametersValue);
                             _parametersValue[0].ParameterName = "m_rec_state";
                             _parametersValue[0].DbType = DbType.Int16;
-                            _parametersValue[0].Value = 1;
+                            _parametersValue[0].Value = CBaseEntity.RecStatusDelete;
 
                             DataSvc.CreateDBParameters(2, out _parametersFilter);
                             _parametersFilter[0].Value = m_BrandID;
@@ -619,7 +619,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     _parameter = _parameters[4];
                     _parameter.ParameterName = "m_rec_state";
                     _parameter.DbType = DbType.Int16;
-                    _parameter.Value = 0;
+                    _parameter.Value = CBaseEntity.RecStatusNormal;
                     DataSvc.BeginTrans(ref AErrorObj);
                     if (AErrorObj.IsOK)
                     {
@@ -747,7 +747,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     // T_ProductCatalog_Designer.
                     _parametersValue[0].ParameterName = "m_rec_state";
                     _parametersValue[0].DbType = DbType.String;
-                    _parametersValue[0].Value = 1;
+                    _parametersValue[0].Value = CBaseEntity.RecStatusDelete;
                     DataSvc.CreateDBParameters(3, out _parametersFilter);
                     // The brand here is the service brand, while AddDesigner and SaveDesigner take
                     // it from the designer entity. The two must agree for this filter to hit a
