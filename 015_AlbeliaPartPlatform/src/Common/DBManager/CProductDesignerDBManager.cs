@@ -436,7 +436,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                 parameter.DbType = System.Data.DbType.Int16;
                                 // 1 is the value written as the soft-delete mark throughout this
                                 // class.
-                                parameter.Value = 1;
+                                parameter.Value = CBaseEntity.RecStatusDelete;
 
                                 this.DataSvc.CreateDBParameters(2, out whereParams);
                                 whereParams[0].Value = this.m_BrandID;
@@ -455,7 +455,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                                         parameter = parameters[0];
                                         parameter.ParameterName = "m_rec_state";
                                         parameter.DbType = System.Data.DbType.Int16;
-                                        parameter.Value = 1;
+                                        parameter.Value = CBaseEntity.RecStatusDelete;
 
                                         this.DataSvc.CreateDBParameters(2, out whereParams);
                                         whereParams[0].Value = this.m_BrandID;
@@ -540,7 +540,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 parameter = parameters[0];
                 parameter.ParameterName = "m_rec_state";
                 parameter.DbType = System.Data.DbType.Int16;
-                parameter.Value = 1;
+                parameter.Value = CBaseEntity.RecStatusDelete;
 
                 this.DataSvc.CreateDBParameters(2, out whereParams);
                 whereParams[0].Value = this.BrandID;
@@ -584,7 +584,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 parameter = parameters[0];
                 parameter.ParameterName = "m_rec_state";
                 parameter.DbType = System.Data.DbType.Int16;
-                parameter.Value = 1;
+                parameter.Value = CBaseEntity.RecStatusDelete;
 
                 this.DataSvc.CreateDBParameters(2, out whereParams);
                 whereParams[0].Value = this.BrandID;
@@ -624,7 +624,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 parameter = parameters[0];
                 parameter.ParameterName = "m_rec_state";
                 parameter.DbType = System.Data.DbType.Int16;
-                parameter.Value = 1;
+                parameter.Value = CBaseEntity.RecStatusDelete;
 
                 this.DataSvc.CreateDBParameters(2, out whereParams);
                 whereParams[0].Value = this.BrandID;
