@@ -160,7 +160,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     ldp = lparams[4];
                     ldp.ParameterName = "m_rec_state";
                     ldp.DbType = DbType.Byte;
-                    ldp.Value = 0;
+                    ldp.Value = CBaseEntity.RecStatusNormal;
                     // If BeginTrans fails there is no transaction to cancel, which is why that
                     // branch only sets the result.
                     DataSvc.BeginTrans(ref AErrorObj);
@@ -332,7 +332,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     ldp = lValueParams[5];
                     ldp.ParameterName = "m_rec_state";
                     ldp.DbType = DbType.Byte;
-                    ldp.Value = 0;
+                    ldp.Value = CBaseEntity.RecStatusNormal;
                     DataSvc.BeginTrans(ref AErrorObj);
                     if (AErrorObj.IsOK)
                     {
@@ -467,7 +467,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                         lUpFields[0].ParameterName = "m_rec_state";
                         lUpFields[0].DbType = DbType.Int16;
                         // State 1 marks the row as removed; inserts write 0.
-                        lUpFields[0].Value = 1;
+                        lUpFields[0].Value = CBaseEntity.RecStatusDelete;
                         DataSvc.CreateDBParameters(2, out lWhereFields);
                         lWhereFields[0].Value = m_BrandID;
                         lWhereFields[1].Value = AEditor.EditorID;
@@ -538,7 +538,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     DataSvc.CreateDBParameters(1, out lUpFields);
                     lUpFields[0].ParameterName = "m_rec_state";
                     lUpFields[0].DbType = DbType.Int16;
-                    lUpFields[0].Value = 1;
+                    lUpFields[0].Value = CBaseEntity.RecStatusDelete;
                     DataSvc.CreateDBParameters(2, out lWhereFields);
                     lWhereFields[0].Value = m_BrandID;
                     lWhereFields[1].Value = AValueItem.ID;
@@ -604,7 +604,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     DataSvc.CreateDBParameters(1, out lUpFields);
                     lUpFields[0].ParameterName = "m_rec_state";
                     lUpFields[0].DbType = DbType.Int16;
-                    lUpFields[0].Value = 1;
+                    lUpFields[0].Value = CBaseEntity.RecStatusDelete;
                     DataSvc.CreateDBParameters(2, out lWhereFields);
                     lWhereFields[0].Value = m_BrandID;
                     lWhereFields[1].Value = AEditor_id;
