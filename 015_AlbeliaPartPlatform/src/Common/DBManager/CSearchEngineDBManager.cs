@@ -126,7 +126,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     lm_IDataParameter.ParameterName = "m_rec_state";
                     lm_IDataParameter.DbType = DbType.Int16;
                     // 0 marks a live record. Remove sets 1 instead of deleting the row.
-                    lm_IDataParameter.Value = 0;
+                    lm_IDataParameter.Value = CBaseEntity.RecStatusNormal;
 
 
                     // If the transaction cannot start, the method returns false without writing to
@@ -198,7 +198,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     MyUpdateDataParameters[0].ParameterName = "m_rec_state";
                     MyUpdateDataParameters[0].DbType = DbType.Int16;
-                    MyUpdateDataParameters[0].Value = 1;
+                    MyUpdateDataParameters[0].Value = CBaseEntity.RecStatusDelete;
 
 
 
