@@ -98,7 +98,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             vField = vColorInsFieldParams[4];
                             vField.ParameterName = "m_rec_state";
                             vField.DbType = DbType.Byte;
-                            vField.Value = 0;
+                            vField.Value = CBaseEntity.RecStatusNormal;
 
                             vField = vColorInsFieldParams[5];
                             vField.ParameterName = "m_row_version";
