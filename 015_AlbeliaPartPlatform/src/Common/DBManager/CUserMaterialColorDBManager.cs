@@ -132,7 +132,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 IDataParameter[] lFields = null;
                 DataSvc.CreateDBParameters(2, out lFields);
                 lFields[0].ParameterName = "m_rec_state";
-                lFields[0].Value = 1;
+                lFields[0].Value = CBaseEntity.RecStatusDelete;
                 lFields[1].ParameterName = "m_row_version";
                 lFields[1].Value = DateTime.Now.Ticks;
                 IDataParameter[] lParams = null;
