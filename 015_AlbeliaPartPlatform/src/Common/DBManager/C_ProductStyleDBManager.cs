@@ -165,7 +165,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                         vWorkParameter.ParameterName = "m_rec_state";
                         vWorkParameter.DbType = DbType.Int16;
-                        vWorkParameter.Value = 1;
+                        vWorkParameter.Value = CBaseEntity.RecStatusDelete;
 
                         DataSvc.CreateDBParameters(2, out vWhereParames);
                         vWhereParames[0].Value = ABrandID;
@@ -687,7 +687,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                         vWorkParameter.ParameterName = "m_rec_state";
                         vWorkParameter.DbType = DbType.Int16;
-                        vWorkParameter.Value = 1;
+                        vWorkParameter.Value = CBaseEntity.RecStatusDelete;
 
                         this.DataSvc.CreateDBParameters(2, out vWhereParames);
                         vWhereParames[0].Value = ABrandID;
@@ -747,7 +747,7 @@ namespace Albelia.PartPlatform.Common.DBManager
 
             vWorkParameter.ParameterName = "m_rec_state";
             vWorkParameter.DbType = DbType.Int16;
-            vWorkParameter.Value = 1;
+            vWorkParameter.Value = CBaseEntity.RecStatusDelete;
             DataSvc.CreateDBParameters(2, out vWhereParames);
             vWhereParames[0].Value = ABrandID;
             vWhereParames[1].Value = AStyleID;
@@ -858,7 +858,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             vParam = vParams[0];
             vParam.ParameterName = "m_rec_state";
             vParam.DbType = DbType.Int16;
-            vParam.Value = 1;
+            vParam.Value = CBaseEntity.RecStatusDelete;
 
             DataSvc.CreateDBParameters(5, out vWhereParams);
             vWhereParams[0].Value = ARow["m_brand_id",DataRowVersion.Original];
