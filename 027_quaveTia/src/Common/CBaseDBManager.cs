@@ -340,13 +340,13 @@ namespace quaveTia.Common
             string[] lvConditionKeys = ParseSQLString(ASQL);
             if (lvConditionKeys != null && lvConditionKeys.Length > 0)
             {
-                string lvTest;
+                string lvParamName;
                 IExDataParameter lvTemp;
                 IDataParameter lvPararmeter;
                 foreach (string lvKey in lvConditionKeys)
                 {
-                    lvTest = lvKey.Trim(new char[] { ':' });
-                    lvTemp = AParams.Find(lvTest.Trim());
+                    lvParamName = lvKey.Trim(new char[] { ':' });
+                    lvTemp = AParams.Find(lvParamName.Trim());
                     if (lvTemp != null)
                     {
                         lvPararmeter = new OleDbParameter();
