@@ -386,8 +386,8 @@ namespace quaveTia.Common
         {
             List<string> lvRetKeys = new List<string>();
             string pattern = @"(:\w+)\s*";
-            MatchCollection lvGuessIDs = Regex.Matches(ASQL, pattern);
-            foreach (Match math in lvGuessIDs)
+            MatchCollection lvMatches = Regex.Matches(ASQL, pattern);
+            foreach (Match math in lvMatches)
                 lvRetKeys.Add(math.ToString());
             return lvRetKeys.ToArray();
         }
