@@ -751,12 +751,10 @@ namespace Albelia.Common.Services
 
         public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj)
         {
-            bool vResult = false;
             // The out parameter is cleared first so it is assigned even if the manager fails.
             AResultTable = null;
 
-            vResult = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
-            return vResult;
+            return m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
         }
 
         public bool BatchRemove(ref IErrorMsg AErrorObj)

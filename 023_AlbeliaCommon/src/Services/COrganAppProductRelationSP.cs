@@ -220,11 +220,9 @@ namespace Albelia.Common.Services
 
         public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj)
         {
-            bool ret = false;
             AResultTable = null;
 
-            ret = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
-            return ret;
+            return m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
         }
 
         public bool BatchSave(ref IErrorMsg AErrorObj)

@@ -253,12 +253,10 @@ namespace Albelia.Common.Services
 
         public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj)
         {
-            bool result = false;
             // Assigned first because an out parameter cannot be passed by ref until it has a
             // value.
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
-            return result;
+            return m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
         }
 
         public bool BatchSave(ref IErrorMsg AErrorObj)

@@ -259,11 +259,9 @@ namespace Albelia.Common.Services
 
         public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj)
         {
-            bool result = false;
             // An out parameter must be assigned before it can be passed on by ref.
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
-            return result;
+            return m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
         }
 
         public bool BatchSave(ref IErrorMsg AErrorObj)

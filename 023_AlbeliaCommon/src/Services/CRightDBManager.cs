@@ -225,10 +225,8 @@ namespace Albelia.Common.Services
 
         public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable, ref IErrorMsg AErrorObj)
         {
-            bool result = false;
             AResultTable = null;
-            result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
-            return result;
+            return m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
         }
 
         public bool BatchRemove(ref IErrorMsg AErrorObj)

@@ -360,13 +360,9 @@ namespace Albelia.Common.Services
         public bool BatchAdd(DataTable AParentTable, ExDataTable AParentIDTable, out ExDataTable AResultTable,
                              ref IErrorMsg AErrorObj)
         {
-            bool Result = false;
-
             // Cleared before the manager fills it, so on failure the caller may get null.
             AResultTable = null;
-            Result = m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
-
-            return Result;
+            return m_BatchCommitManager.BatchAdd(this, AParentTable, AParentIDTable, out AResultTable, ref AErrorObj);
         }
 
         /// <summary>
