@@ -45,11 +45,9 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// </summary>
         private Boolean GetTable(string ATableName, string AFilterExp, out DataTable ATable, ref IErrorMsg AErrorObj)
         {
-            Boolean Result = false;
             ATable = null;
             CMemDBManager MyMemDBManager = FindMemDBManager();
-            Result = MyMemDBManager.GetTable(AFilterExp, ATableName, out ATable, ref AErrorObj);
-            return Result;
+            return MyMemDBManager.GetTable(AFilterExp, ATableName, out ATable, ref AErrorObj);
         }
 
 
