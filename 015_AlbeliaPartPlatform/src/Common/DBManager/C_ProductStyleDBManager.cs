@@ -819,10 +819,8 @@ namespace Albelia.PartPlatform.Common.DBManager
         }
         private bool _InsertSize(DataRow ARow)
         {
-            bool vResult = false;
             IDataParameter[] vParams = DataSvc.GetInsertFields("T_FactoryStyle_Size", ARow);     
-            vResult = DataSvc.Insert("T_FactoryStyle_Size", vParams) > 0;
-            return vResult;
+            return DataSvc.Insert("T_FactoryStyle_Size", vParams) > 0;
 
         }
         private bool _UpdateSize(DataRow ARow)
