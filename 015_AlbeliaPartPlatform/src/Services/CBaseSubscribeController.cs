@@ -188,22 +188,18 @@ namespace Albelia.PartPlatform.Services
         /// </summary>
         private bool DeletePriceData(string ATableName, string ABrandID)
         {
-            bool vResult = false;
             string vFilter = string.Format("{0} = ?", "m_brand_id");
             IDataParameter[] vParams = null;
             this.DataSvc.CreateDBParameters(1, out vParams);
             vParams[0].Value = ABrandID;
-            vResult = (this.DataSvc.Delete(ATableName, vFilter, vParams) > 0);
-            return vResult;
+            return (this.DataSvc.Delete(ATableName, vFilter, vParams) > 0);
         }
 
         private bool DeleteData(string ATableName)
         {
-            bool vResult = false;
             string vFilter = "";
             IDataParameter[] vParams = null;
-            vResult = (this.DataSvc.Delete(ATableName, vFilter, vParams) > 0);
-            return vResult;
+            return (this.DataSvc.Delete(ATableName, vFilter, vParams) > 0);
         }
         #endregion
 
