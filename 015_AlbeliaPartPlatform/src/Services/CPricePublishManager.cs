@@ -123,12 +123,10 @@ namespace Albelia.PartPlatform.Services
         /// <returns></returns>
         public override byte[] GetSourceData(string ABrandID, ref byte[] ARequestData)
         {
-            byte[] result = null;
             // An empty dataset is still serialised and returned when no table was produced.
             ExDataSet dSource = new ExDataSet();
             GetSourceDataTable(ABrandID, ref ARequestData, dSource);
-            result = dSource.Vdata;
-            return result;
+            return dSource.Vdata;
         }
 
         /// <summary>
