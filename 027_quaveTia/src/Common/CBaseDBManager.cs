@@ -284,10 +284,8 @@ namespace quaveTia.Common
         /// </summary>
         public byte[] Select(string ASQL, byte[] AParamData, ref byte[] ASysData)
         {
-            byte[] lvRetData = null;
             IDataParameterList lvDBParams = CDataParameterList.SetData(AParamData);
-            lvRetData = Select(ASQL, lvDBParams, ref ASysData);
-            return lvRetData;
+            return Select(ASQL, lvDBParams, ref ASysData);
         }
 
         /// <summary>
