@@ -440,20 +440,16 @@ namespace quaveTia.Common
         /// <returns>an array of Systems.Data.ClientDataRow</returns>
         public IClientDataRow[] Select(string AConditionExp)
         {
-            IClientDataRow[] rows = null;
             // Uses DataTable.Select filter syntax. Results come in table order, not in the view's
             // sort order. An empty array means no row matched.
             DataRow[] rowlist = m_Table.Select(AConditionExp);
-            rows = GetDataRows(rowlist);
-            return rows;
+            return GetDataRows(rowlist);
         }
 
         public IClientDataRow[] Select_Sort(string AConditionExp, string ASort)
         {
-            IClientDataRow[] rows = null;
             DataRow[] rowlist = m_Table.Select(AConditionExp, ASort);
-            rows = GetDataRows(rowlist);
-            return rows;
+            return GetDataRows(rowlist);
         }
 
         /// <summary>
@@ -465,10 +461,8 @@ namespace quaveTia.Common
         /// <returns>an array of Systems.Data.ClientDataRow</returns>
         public IClientDataRow[] SelectByStates(string AConditionExp, string ASort, DataViewRowState ARowStates)
         {
-            IClientDataRow[] rows = null;
             DataRow[] rowlist = m_Table.Select(AConditionExp, ASort, ARowStates);
-            rows = GetDataRows(rowlist);
-            return rows;
+            return GetDataRows(rowlist);
         }
 
         /// <summary>
@@ -615,11 +609,9 @@ namespace quaveTia.Common
         /// <returns></returns>
         public byte[] GetChangeData()
         {
-            byte[] retBytes = null;
             ExDataTable retTable = new ExDataTable();
             retTable.CustomCopy(m_Table);
-            retBytes = retTable.Delta;
-            return retBytes;
+            return retTable.Delta;
         }
 
         /// <summary>
