@@ -96,9 +96,7 @@ namespace quaveTia.Common.Services
         /// <returns></returns>
         private String GetDBName(DataRow ARow)
         {
-            String Result = String.Empty;
-            Result = ARow[TDBDataPackField.DBName].ToString();
-            return Result;
+            return ARow[TDBDataPackField.DBName].ToString();
         }
 
         /// <summary>
