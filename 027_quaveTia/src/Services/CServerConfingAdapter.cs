@@ -90,9 +90,7 @@ namespace quaveTia.Services
 
         private IDataAccess GetDataSvc(ISysConfigRole ASysConfigRole, String ACatalog, ref IErrorMsg AErrorObj) 
         {
-            IDataAccess Result = null;
-            Result = ASysConfigRole.AppRole.DataSvcManager.GetDataSvc(ASysConfigRole.AppName, ACatalog, ref AErrorObj);
-            return Result;
+            return ASysConfigRole.AppRole.DataSvcManager.GetDataSvc(ASysConfigRole.AppName, ACatalog, ref AErrorObj);
         }
 
 
