@@ -723,13 +723,13 @@ namespace quaveTia.Common
             {
                 // PageSize must be above 0 here, since the total exceeds it and is divided by it.
                 // Example: 250 rows at 100 per page gives 3 pages, and the last one holds 50 rows.
-                int ARow = ATotalAmount / PageSize;
+                int APageCount = ATotalAmount / PageSize;
                 if (ATotalAmount % PageSize > 0)//除不尽的要单独处理，例如123/10=12余3，要分为13页
                 {
-                    ARow++;
+                    APageCount++;
                 }
 
-                for (int ALoop = 0; ALoop < ARow; ALoop++)
+                for (int ALoop = 0; ALoop < APageCount; ALoop++)
                 {
                     CDataTablePage AddPage = new CDataTablePage();
                     AddPage.PageCode = ALoop;
