@@ -89,8 +89,8 @@ namespace Albelia.Common.Services
                         // Each group takes its code from the group-code sequence. A value that
                         // does not parse, or is not positive, skips the row without inserting it
                         // and without failing the batch.
-                        string infoSectionID = DataSvc.MakeSequence(UserSequenceDefine.UserGroupCode);
-                        long.TryParse(infoSectionID, out ID);
+                        string groupCode = DataSvc.MakeSequence(UserSequenceDefine.UserGroupCode);
+                        long.TryParse(groupCode, out ID);
                         if (ID > 0)
                         {
                             // Set before the insert fields are built so that the code is part of
@@ -592,8 +592,8 @@ namespace Albelia.Common.Services
             foreach (DataRow row in ATable.Rows)
             {
                 long ID = 0;
-                string infoSectionID = DataSvc.MakeSequence(UserSequenceDefine.UserGroupCode);
-                long.TryParse(infoSectionID, out ID);
+                string groupCode = DataSvc.MakeSequence(UserSequenceDefine.UserGroupCode);
+                long.TryParse(groupCode, out ID);
                 if (ID == 0)
                 {
                     ret = false;
