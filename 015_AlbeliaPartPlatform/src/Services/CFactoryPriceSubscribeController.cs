@@ -172,8 +172,8 @@ namespace Albelia.PartPlatform.Services
             LogManagerHelper log = new LogManagerHelper();
 
             // Nothing happens when AParamData does not deserialize to a parameter list.
-            IDataParameterList identifyList = CDataParameterList.SetData(AParamData);
-            if (identifyList != null)
+            IDataParameterList paramList = CDataParameterList.SetData(AParamData);
+            if (paramList != null)
             {
                 ExecCommit(AData, ref ARequestTableData, ref ASysData);
             }
