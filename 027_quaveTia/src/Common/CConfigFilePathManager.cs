@@ -54,10 +54,7 @@ namespace quaveTia.Common
         /// <returns></returns>
         private string _GetUserFilePath(string ASource)
         {
-            String m_FilePath = String.Empty;
-            m_FilePath = String.Format("{0}.user", Path.GetFileNameWithoutExtension(ASource));
-
-            return m_FilePath;
+            return String.Format("{0}.user", Path.GetFileNameWithoutExtension(ASource));
         }
         /// <summary>
         /// 构建系统配置文件总目录（指：Config）
