@@ -280,8 +280,6 @@ namespace quaveTia.Services
 
         protected CErrorMsg GetErrorObj(ref IErrorMsg AErrorObj)
         {
-            CErrorMsg Result = null;
-
             if (AErrorObj == null)
             {
                 AErrorObj = new CErrorMsg();
@@ -291,9 +289,7 @@ namespace quaveTia.Services
                 m_ErrorManager.ClearAllError(ref AErrorObj);
             }
 
-            Result = (CErrorMsg)AErrorObj;
-
-            return Result;
+            return (CErrorMsg)AErrorObj;
         }
 
         /// <summary>
