@@ -45,14 +45,11 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// </summary>
         private bool GetTable(string ATableName, string AFilterExp, out DataTable ATable, ref IErrorMsg AErrorObj)
         {
-            bool blnRtn = false;
             ATable = null;
             CMemDBManager aMem = FindMemDBManager();
             // CMemDBManager.GetTable takes the filter before the table name, the reverse of this
             // method's parameter order.
-            blnRtn = aMem.GetTable(AFilterExp, ATableName, out ATable, ref AErrorObj);
-
-            return blnRtn;
+            return aMem.GetTable(AFilterExp, ATableName, out ATable, ref AErrorObj);
         }
 
         /// <summary>
