@@ -52,10 +52,10 @@ namespace quaveTia.Services
 			//获取调用者的名称
 			StackTrace loStackTrance = new StackTrace();
 			Type loCallerType = loStackTrance.GetFrame( 1).GetMethod().DeclaringType;
-			object[] loSecs = loCallerType.GetCustomAttributes( false );
+			object[] loAttributes = loCallerType.GetCustomAttributes( false );
 			// Only attributes declared on the type itself are searched, not inherited ones; the
 			// first match wins.
-			foreach ( object lobj in loSecs)  
+			foreach ( object lobj in loAttributes)  
 			{
 				if( lobj is quaveTia.Common.Attribute.CApplicationAttribute)
 				{
@@ -76,8 +76,8 @@ namespace quaveTia.Services
 		{
 			IAppRole loAppRole = null;
 
-			object[] loSecs = AType.GetCustomAttributes( false );
-			foreach ( object lobj in loSecs)  
+			object[] loAttributes = AType.GetCustomAttributes( false );
+			foreach ( object lobj in loAttributes)  
 			{
 				if( lobj is quaveTia.Common.Attribute.CApplicationAttribute)
 				{
