@@ -139,10 +139,10 @@ namespace quaveTia.Common
 		public bool WriteSystemLog( string AOPKey )
 		{
 			bool lb_ret = false;
-			IAppConfigManager loCof =  m_SysConfigRole.PlatformConfigManager.GetPlatformConfig(m_SysConfigRole, m_UserInfo);
-			if (loCof != null)
+			IAppConfigManager loConfig =  m_SysConfigRole.PlatformConfigManager.GetPlatformConfig(m_SysConfigRole, m_UserInfo);
+			if (loConfig != null)
 			{
-				if ( loCof.IsWriteLocalSystemLog  || loCof.IsWriteRemoteSystemLog)
+				if ( loConfig.IsWriteLocalSystemLog  || loConfig.IsWriteRemoteSystemLog)
 				{
 					byte[] AData = DataWrapSvc.GetLoginInfo();
 					if( CheckMethodParameters( new object[] { AData} ) )
@@ -160,12 +160,12 @@ namespace quaveTia.Common
 						{
 							// With remote writing off, the remote service still gets the entry
 							// through SetLogInfo, but the result is not taken from it.
-							if(!loCof.IsWriteRemoteSystemLog)
+							if(!loConfig.IsWriteRemoteSystemLog)
 								loRemoteService.SetLogInfo(ref Vdata, ref Edata);
 							else
 								lb_ret = loRemoteService.WriteSystemLog( ref Vdata, ref Edata );
 						}
-						if ( loCof.IsWriteLocalSystemLog )
+						if ( loConfig.IsWriteLocalSystemLog )
 						{
 							ILocalSystemLogService loLocalService = FindLocalSysLogService();
 							lb_ret = loLocalService.WriteSystemLog( ref Vdata, ref Edata );
