@@ -98,8 +98,7 @@ namespace Albelia.PartPlatform.Services
                         //得到品牌版本信息数据表
                         ExDataTable aClientBrandVersion = (ExDataTable)aVersionDataSet.Tables["T_Brand_Milestone"];
 
-                        ExDataTable T = aClientBrandVersion;
-                        SetPrimaryKey(T, new string[] { "m_brand_id" });
+                        SetPrimaryKey(aClientBrandVersion, new string[] { "m_brand_id" });
 
                         //删除版本信息数据表
                         aVersionDataSet.Tables.Remove("T_Brand_Milestone");
@@ -133,8 +132,7 @@ namespace Albelia.PartPlatform.Services
                                     #region
 
                                     aEnableTable = GetTableListTable(aUserTable, aBrandID);
-                                    ExDataTable T1 = aEnableTable;
-                                    SetPrimaryKey(T1, new string[] { TDataRequestTableField.Name });
+                                    SetPrimaryKey(aEnableTable, new string[] { TDataRequestTableField.Name });
 
                                     if ((aEnableTable == null) || (aEnableTable.Rows.Count == 0))
                                     {
@@ -268,11 +266,9 @@ namespace Albelia.PartPlatform.Services
             }
 
             // Rows.Find below needs both tables keyed on m_brand_id.
-            DataTable T = AServerBrandVersion;
-            SetPrimaryKey(T, new string[] { "m_brand_id" });
+            SetPrimaryKey(AServerBrandVersion, new string[] { "m_brand_id" });
 
-            ExDataTable T1 = AClientBrandVersion;
-            SetPrimaryKey(T1, new string[] { "m_brand_id" });
+            SetPrimaryKey(AClientBrandVersion, new string[] { "m_brand_id" });
 
             string aBrandID;
             DataRow aNewRow;
@@ -400,11 +396,9 @@ namespace Albelia.PartPlatform.Services
 
             if (CheckMethodParameters(ARequestTable, AEnableTable))
             {
-                ExDataTable T = ARequestTable;
-                SetPrimaryKey(T, new string[] { TDataRequestTableField.Name });
+                SetPrimaryKey(ARequestTable, new string[] { TDataRequestTableField.Name });
 
-                ExDataTable T1 = AEnableTable;
-                SetPrimaryKey(T1, new string[] { TDataRequestTableField.Name });
+                SetPrimaryKey(AEnableTable, new string[] { TDataRequestTableField.Name });
 
                 if ((AEnableTable != null) && (AEnableTable.Rows.Count > 0))
                 {
@@ -558,8 +552,7 @@ namespace Albelia.PartPlatform.Services
             // With no schema rows, no query is built and null is returned.
             if ((aSchemaTable != null) && (aSchemaTable.Rows.Count > 0))
             {
-                ExDataTable T = aSchemaTable;
-                SetPrimaryKey(T, new string[] { SchemaTableFieldDefine.FieldName });
+                SetPrimaryKey(aSchemaTable, new string[] { SchemaTableFieldDefine.FieldName });
 
                 string aRowVerColName = GetRowVerColName(aSchemaTable);
                 string aFieldNameList = GetFieldNameList(aSchemaTable);
@@ -670,8 +663,7 @@ namespace Albelia.PartPlatform.Services
             DataSvc.GetSpecifyTableSchemaInfo(aTableName, out aSchemaTable);
             if ((aSchemaTable != null) && (aSchemaTable.Rows.Count > 0))
             {
-                ExDataTable T = aSchemaTable;
-                SetPrimaryKey(T, new string[] { SchemaTableFieldDefine.FieldName });
+                SetPrimaryKey(aSchemaTable, new string[] { SchemaTableFieldDefine.FieldName });
 
                 string aRowVerColName = GetRowVerColName(aSchemaTable);
                 List<IDataParameter> aParamList = null;
@@ -831,8 +823,7 @@ namespace Albelia.PartPlatform.Services
                 long ARecordCount = DataSvc.GetDataTable(sql_text, ref m_FilterTable, AParams);
                 if (ARecordCount > 0)
                 {
-                    DataTable T = m_FilterTable;
-                    SetPrimaryKey(T, new string[] { BrandDownloadFilterTableFieldDefine.Name });
+                    SetPrimaryKey(m_FilterTable, new string[] { BrandDownloadFilterTableFieldDefine.Name });
                 }
             }
 
