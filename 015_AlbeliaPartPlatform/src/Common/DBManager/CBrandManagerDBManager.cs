@@ -1119,8 +1119,7 @@ namespace Albelia.PartPlatform.Common.DBManager
             DataSvc.CreateDBParameters(1, out vRequestData);
             vRequestData[0].Value = ABrandID;
 
-            string vColumnName = TCommonFieldName.ASTERISK;
-            DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData);
+            DataSvc.Select(TCommonTableName.T_Brand_Milestone, TCommonFieldName.ASTERISK, vSQLSentence, out vTable, vRequestData);
             return vTable;
         }
 
@@ -1139,9 +1138,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                     DataSvc.CreateDBParameters(1, out vRequestData);
                     vRequestData[0].Value = ABrandID;
 
-                    string vColumnName = TCommonFieldName.ASTERISK;
                     DataTable vTable = null;
-                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData) > 0)
+                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, TCommonFieldName.ASTERISK, vSQLSentence, out vTable, vRequestData) > 0)
                     {
                         if (vTable != null && vTable.Rows.Count > 0)
                         {
@@ -1252,9 +1250,8 @@ namespace Albelia.PartPlatform.Common.DBManager
 
                     vRequestData[0].Value = ABrandID;
 
-                    string vColumnName = TCommonFieldName.ASTERISK;
                     DataTable vTable = null;
-                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData) > 0
+                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, TCommonFieldName.ASTERISK, vSQLSentence, out vTable, vRequestData) > 0
                         && m_DataSvc.BeginTrans() > 0)
                     {
                         if (vTable != null && vTable.Rows.Count > 0)
@@ -1841,9 +1838,8 @@ namespace Albelia.PartPlatform.Common.DBManager
                     DataSvc.CreateDBParameters(1, out vRequestData);
                     vRequestData[0].Value = ABrandID;
 
-                    string vColumnName = TCommonFieldName.ASTERISK;
                     DataTable vTable = null;
-                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, vColumnName, vSQLSentence, out vTable, vRequestData) > 0)
+                    if (DataSvc.Select(TCommonTableName.T_Brand_Milestone, TCommonFieldName.ASTERISK, vSQLSentence, out vTable, vRequestData) > 0)
                     {
                         if (vTable != null && vTable.Rows.Count > 0)
                         {
