@@ -275,8 +275,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 p_Param = p_Params[8];
                 p_Param.ParameterName = "m_partdefine";
                 p_Param.DbType = DbType.Binary;
-                byte[] p_Value = m_dsPartDefineInfo.Vdata;
-                p_Param.Value = p_Value;
+                p_Param.Value = m_dsPartDefineInfo.Vdata;
 
                 p_Param = p_Params[9];
                 p_Param.ParameterName = "m_designer_id";
@@ -726,8 +725,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                 p_Param = p_NewParams[5];
                 p_Param.ParameterName = "m_partdefine";
                 p_Param.DbType = DbType.Binary;
-                byte[] p_Value = m_dsPartDefineInfo.Vdata;
-                p_Param.Value = p_Value;
+                p_Param.Value = m_dsPartDefineInfo.Vdata;
 
                 p_Param = p_NewParams[6];
                 p_Param.ParameterName = "m_designer_id";
