@@ -305,8 +305,7 @@ namespace Albelia.PartPlatform.Services
                         ExDataSet lMilestoneSchema = ExDataSet.SetData(lMilestoneSchemaData);
                         if (lMilestoneSchema != null)
                         {
-                            ExDataSet lSchemaInfo = lMilestoneSchema;
-                            foreach (ExDataTable lTableData in lSchemaInfo.Tables)
+                            foreach (ExDataTable lTableData in lMilestoneSchema.Tables)
                             {
                                 this.DataSvc.CheckTableSchemaBySync(lTableData);
                             }
