@@ -60,8 +60,7 @@ namespace Albelia.PartPlatform.Services
 			DataSvc.CreateDBParameters(1, out LParams);
 			LParams[0].Value = ABrandID;
 
-			string LFields = CAny.All;
-			DataSvc.Select(BrandMilestone.CTableName, LFields, LWhere, out LDataTable, LParams);
+			DataSvc.Select(BrandMilestone.CTableName, CAny.All, LWhere, out LDataTable, LParams);
 			return LDataTable;
 		}
 
