@@ -220,18 +220,18 @@ namespace Albelia.Common.Services
             bool result = false;
             IDataParameter[] sqlParamInsert = null;
             long Rid;
-            string rol;
+            string ridText;
             DataRow tmpRow;
             foreach (DataRow row in ATable.Rows)
             {
                 Rid = 0;
                 // Each row gets a fresh ID from the UserRoleRelationID sequence before it is
                 // written.
-                rol = DataSvc.MakeSequence(UserSequenceDefine.UserRoleRelationID,
+                ridText = DataSvc.MakeSequence(UserSequenceDefine.UserRoleRelationID,
                     "", 0, DBFieldDataType.ftLong);
                 // If the sequence value does not parse, TryParse sets Rid to 0 and the row is
                 // skipped.
-                long.TryParse(rol, out Rid);
+                long.TryParse(ridText, out Rid);
                 // Rows without a positive ID are skipped silently. They get no insert and no entry
                 // in ANewIDTable, and result keeps its previous value, so a batch where every row
                 // is skipped returns false.
