@@ -304,10 +304,10 @@ namespace quaveTia.Common.Services
                     param.Value = ID;
                     DataParams.Add(param);
                 }
-                Int64 RecordsAffected0 = 0;
+                Int64 RecordsSaved = 0;
 
                 // There is no transaction here. Rows applied before a failure stay applied.
-                Result = (DataSvc.Execute(sql, out RecordsAffected0, ref m_ErrorObj, DataParams.ToArray()) > 0);
+                Result = (DataSvc.Execute(sql, out RecordsSaved, ref m_ErrorObj, DataParams.ToArray()) > 0);
                 if (!Result)
                     break;
             }
