@@ -59,8 +59,8 @@ namespace Albelia.PartPlatform.Services
             long sync_id = 0;            
             GetErrorObj(ref m_ErrorObj);
             string strSQL = string.Empty;
-            StringBuilder builder1 = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
+            StringBuilder fieldsBuilder = new StringBuilder();
+            StringBuilder valuesBuilder = new StringBuilder();
             List<IDataParameter> Params = new List<IDataParameter>();
             string pkName = string.Empty;//凯利格体系下主键只能是mid 不能是复合键
             //获取主键的名称
@@ -89,8 +89,8 @@ namespace Albelia.PartPlatform.Services
                 Params.Clear();
                 DataRow tmpRow = ATable.Rows[i];
                 sync_id = ExConvert.ToInt64(tmpRow[pkName]);
-                builder1.Remove(0, builder1.Length);
-                builder2.Remove(0, builder2.Length);
+                fieldsBuilder.Remove(0, fieldsBuilder.Length);
+                valuesBuilder.Remove(0, valuesBuilder.Length);
                 if (ATable.Columns.Contains(GlobalNameDef.RecStateColName))
                 {
                     Int32 state = ExConvert.ToInt32(tmpRow[GlobalNameDef.RecStateColName]);
@@ -108,32 +108,32 @@ namespace Albelia.PartPlatform.Services
                         // T(m_sync_id,m_name) values(?,?)".
                         if (CCommonOperation.StringEquals(strColumnName, pkName))
                         {
-                            builder1.Append("m_sync_id");
+                            fieldsBuilder.Append("m_sync_id");
                             IDataParameter param = new OleDbParameter();
                             param.DbType = CCommonOperation.GetDBParamType(ATable.Columns[j].DataType);
                             param.Value = tmpRow[pkName];
                             Params.Add(param);
-                            builder2.Append("?");
+                            valuesBuilder.Append("?");
                             // A separator is added after every column except the last, so the
                             // lists stay aligned with Params.
                             if (j < ATable.Columns.Count - 1)
                             {
-                                builder1.Append(",");
-                                builder2.Append(",");
+                                fieldsBuilder.Append(",");
+                                valuesBuilder.Append(",");
                             }
                         }
                         else
                         {
-                            builder1.Append(strColumnName);
+                            fieldsBuilder.Append(strColumnName);
                             IDataParameter param = new OleDbParameter();
                             Params.Add(param);
                             param.DbType = CCommonOperation.GetDBParamType(ATable.Columns[j].DataType);
                             param.Value = tmpRow[j];
-                            builder2.Append("?");
+                            valuesBuilder.Append("?");
                             if (j < ATable.Columns.Count - 1)
                             {
-                                builder1.Append(",");
-                                builder2.Append(",");
+                                fieldsBuilder.Append(",");
+                                valuesBuilder.Append(",");
                             }
                         }
                     }
@@ -144,40 +144,40 @@ namespace Albelia.PartPlatform.Services
                             // The key column is written again as m_sync_id. The update for the
                             // example above becomes "update T set m_sync_id = ?,m_name = ? where
                             // m_sync_id = ?".
-                            builder1.Append(string.Format("{0} = ?", "m_sync_id"));
+                            fieldsBuilder.Append(string.Format("{0} = ?", "m_sync_id"));
                             IDataParameter param = new OleDbParameter();
                             Params.Add(param);
                             param.Value = tmpRow[pkName];
                             if (j < ATable.Columns.Count - 1)
                             {
-                                builder1.Append(",");
-                                builder2.Append(",");
+                                fieldsBuilder.Append(",");
+                                valuesBuilder.Append(",");
                             }
                         }
                         else
                         {
-                            builder1.Append(string.Format("{0} = ?", strColumnName));
+                            fieldsBuilder.Append(string.Format("{0} = ?", strColumnName));
                             IDataParameter param = new OleDbParameter();
                             Params.Add(param);
                             param.DbType = CCommonOperation.GetDBParamType(ATable.Columns[j].DataType);
                             param.Value = tmpRow[j];
                             if (j < ATable.Columns.Count - 1)
                             {
-                                builder1.Append(",");
-                                builder2.Append(",");
+                                fieldsBuilder.Append(",");
+                                valuesBuilder.Append(",");
                             }
                         }
                     }
                 }
                 if (isNew)
                 {
-                    strSQL = string.Format("insert into {0}({1}) values({2}) ", ATable.TableName, builder1.ToString(), builder2.ToString());
+                    strSQL = string.Format("insert into {0}({1}) values({2}) ", ATable.TableName, fieldsBuilder.ToString(), valuesBuilder.ToString());
                 }
                 else
                 {
                     // OLE DB placeholders are positional. The WHERE value is added last so it
                     // lines up with the final "?".
-                    strSQL = string.Format("update {0} set {1} where {2} = ? ", ATable.TableName, builder1.ToString(), "m_sync_id");
+                    strSQL = string.Format("update {0} set {1} where {2} = ? ", ATable.TableName, fieldsBuilder.ToString(), "m_sync_id");
                     IDataParameter param = new OleDbParameter();
                     param.Value = sync_id;
                     Params.Add(param);
