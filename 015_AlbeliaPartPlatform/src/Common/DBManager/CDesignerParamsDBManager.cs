@@ -147,13 +147,13 @@ namespace Albelia.PartPlatform.Common.DBManager
                     {
                         DataRow row = null;
                         entityArray = new CDesignerParamDefineEntity[table.Rows.Count];
-                        CDesignerParamDefineEntity entity2 = null;
+                        CDesignerParamDefineEntity entity = null;
                         for (int i = 0; i < table.Rows.Count; i++)
                         {
                             row = table.Rows[i];
-                            entity2 = new CDesignerParamDefineEntity();
-                            entity2.RowToObject(row);
-                            entityArray[i] = entity2;
+                            entity = new CDesignerParamDefineEntity();
+                            entity.RowToObject(row);
+                            entityArray[i] = entity;
                         }
                     }
                     else
