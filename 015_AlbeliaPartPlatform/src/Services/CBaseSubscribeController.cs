@@ -110,8 +110,8 @@ namespace Albelia.PartPlatform.Services
                         SavePriceToDB(lTable, lBrandidName, lRIDName);
                         if (lSet.Tables.Contains("T_ColorPriceGrade"))
                         {
-                            ExDataTable ltable1 = (ExDataTable)lSet.Tables["T_ColorPriceGrade"];
-                            SaveColorPriceGrade(ltable1);
+                            ExDataTable lPriceGradeTable = (ExDataTable)lSet.Tables["T_ColorPriceGrade"];
+                            SaveColorPriceGrade(lPriceGradeTable);
                         }
                     }
                 }
