@@ -151,10 +151,10 @@ namespace Albelia.Common.Services
             {
                 using (IDataAccess AData = DataSvc)
                 {
-                    ExDataTable FormLoaded = QueryUserByRoleFromDB(AOrganCode, ARoleCode);
-                    if (FormLoaded != null)
+                    ExDataTable LoadedTable = QueryUserByRoleFromDB(AOrganCode, ARoleCode);
+                    if (LoadedTable != null)
                     {
-                        Result = FormLoaded.Vdata;
+                        Result = LoadedTable.Vdata;
                     }
                 }
             }
@@ -182,10 +182,10 @@ namespace Albelia.Common.Services
             {
                 using (IDataAccess AData = DataSvc)
                 {
-                    ExDataTable FormLoaded = QueryRoleByUserFromDB(AOrganCode, AUserCode);
-                    if (FormLoaded != null)
+                    ExDataTable LoadedTable = QueryRoleByUserFromDB(AOrganCode, AUserCode);
+                    if (LoadedTable != null)
                     {
-                        Result = FormLoaded.Vdata;
+                        Result = LoadedTable.Vdata;
                     }
                 }
             }
