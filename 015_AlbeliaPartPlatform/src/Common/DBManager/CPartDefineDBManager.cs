@@ -1055,9 +1055,8 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// <returns>母件定义ID构成的数组</returns>
         private DataRow[] GetPartDefinIDList(DataTable ASourceTabel)
         {
-            DataRow[] p_PossTabRows = ASourceTabel.Select(string.Format("BindIDType = '{0}'",
+            return ASourceTabel.Select(string.Format("BindIDType = '{0}'",
                 "T_Model_PartDefine"));
-            return p_PossTabRows;
         }
         #endregion
 
