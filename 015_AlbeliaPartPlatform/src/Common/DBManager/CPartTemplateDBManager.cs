@@ -763,9 +763,8 @@ namespace Albelia.PartPlatform.Common.DBManager
         /// </summary>
         private DataRow[] GetTemplateIDList(DataTable ASourceTabel)
         {
-            DataRow[] lResult = ASourceTabel.Select(String.Format("BindIDType = '{0}'",
+            return ASourceTabel.Select(String.Format("BindIDType = '{0}'",
                 "T_Model_PartTemplete"));
-            return lResult;
         }
         private bool QueryIDInfo(String ATableName, String AConditionExp, IDataParameter[] AParams,
             out DataTable AResultTable, ref IErrorMsg AErrorObj)
