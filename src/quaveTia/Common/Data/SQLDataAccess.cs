@@ -93,19 +93,19 @@ namespace quaveTia.Common.Data
             bool flag = false;
             long lRowsAffected = 0L;
             StringBuilder builder = new StringBuilder();
-            string str = ASourceSchema["TableName"].ToString();
-            string str2 = ASourceSchema["FieldName"].ToString();
+            string tableName = ASourceSchema["TableName"].ToString();
+            string fieldName = ASourceSchema["FieldName"].ToString();
             string type = ASourceSchema["Type"].ToString();
             int length = ExConvert.ToInt32(ASourceSchema["TypeSize"]);
-            bool flag3 = ExConvert.ToBoolean(ASourceSchema["IsIdentity"]);
+            bool isIdentity = ExConvert.ToBoolean(ASourceSchema["IsIdentity"]);
             int scale = ExConvert.ToInt32(ASourceSchema[SchemaTableFieldDefine.XsWidth]);
-            if (flag3)
+            if (isIdentity)
             {
-                builder.Append("alter table " + this.QuoteIdentifier(str) + " add " + this.QuoteIdentifier(str2) + " int IDENTITY(1,1)  PRIMARY KEY ");
+                builder.Append("alter table " + this.QuoteIdentifier(tableName) + " add " + this.QuoteIdentifier(fieldName) + " int IDENTITY(1,1)  PRIMARY KEY ");
             }
             else
             {
-                builder.Append("alter table " + this.QuoteIdentifier(str) + " add " + this.QuoteIdentifier(str2) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName));
+                builder.Append("alter table " + this.QuoteIdentifier(tableName) + " add " + this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName));
             }
             flag = this.Execute(builder.ToString(), out lRowsAffected, null) > 0L;
             return flag;
