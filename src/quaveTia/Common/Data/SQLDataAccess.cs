@@ -147,37 +147,37 @@ namespace quaveTia.Common.Data
                 for (int i = 0; i < ASourceTableSchema.Rows.Count; i++)
                 {
                     DataRow row = ASourceTableSchema.Rows[i];
-                    string str2 = row["FieldName"].ToString();
+                    string fieldName = row["FieldName"].ToString();
                     string type = string.Empty;
                     int size = ExConvert.ToInt32(row["TypeSize"]);
-                    bool flag2 = ExConvert.ToBoolean(row["IsIdentity"]);
-                    bool flag3 = ExConvert.ToBoolean(row["PRIMARYKEY"]);
+                    bool isIdentity = ExConvert.ToBoolean(row["IsIdentity"]);
+                    bool isPrimaryKey = ExConvert.ToBoolean(row["PRIMARYKEY"]);
                     int scale = ExConvert.ToInt32(row[SchemaTableFieldDefine.XsWidth]);
                     type = row["Type"].ToString();
                     // An m_time column expands to two columns: m_time with its own type, then an
                     // unquoted m_row_version declared as Bigint with m_time's size and scale. The
                     // comma between the two is added here. The comma after m_row_version comes
                     // from the common separator below.
-                    if (CCommonOperation.StringEquals(str2, "m_time"))
+                    if (CCommonOperation.StringEquals(fieldName, "m_time"))
                     {
-                        builder.Append(this.QuoteIdentifier(str2) + " " + this.ConvertTypeAndLength(type, size, scale, name));
+                        builder.Append(this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, size, scale, name));
                         builder.Append(", ");
-                        str2 = "m_row_version";
+                        fieldName = "m_row_version";
                         type = "Bigint";
                         builder.Append("m_row_version " + this.ConvertTypeAndLength(type, size, scale, name) + " ");
                     }
-                    else if (flag2)
+                    else if (isIdentity)
                     {
-                        builder.Append(this.QuoteIdentifier(str2) + " int IDENTITY(1,1)");
-                        if (flag3)
+                        builder.Append(this.QuoteIdentifier(fieldName) + " int IDENTITY(1,1)");
+                        if (isPrimaryKey)
                         {
                             builder.Append(" PRIMARY KEY");
                         }
-                        DataRow row2 = ASourceTableSchema.Rows.Find("m_time");
-                        if (row2 != null)
+                        DataRow timeRow = ASourceTableSchema.Rows.Find("m_time");
+                        if (timeRow != null)
                         {
-                            DataRow row3 = ASourceTableSchema.Rows.Find("m_sync_id");
-                            if (row3 == null)
+                            DataRow syncIdRow = ASourceTableSchema.Rows.Find("m_sync_id");
+                            if (syncIdRow == null)
                             {
                                 builder.Append(", ");
                                 builder.Append("m_sync_id " + this.ConvertTypeAndLength(type, size, scale, name) + " ");
@@ -186,8 +186,8 @@ namespace quaveTia.Common.Data
                     }
                     else
                     {
-                        builder.Append(this.QuoteIdentifier(str2) + " " + this.ConvertTypeAndLength(type, size, scale, name));
-                        if (flag3)
+                        builder.Append(this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, size, scale, name));
+                        if (isPrimaryKey)
                         {
                             builder.Append(" PRIMARY KEY");
                         }
