@@ -249,11 +249,11 @@ namespace quaveTia.Common.Data
                     string fieldName = row["FieldName"].ToString();
                     string type = string.Empty;
                     int size = ExConvert.ToInt32(row["TypeSize"]);
-                    bool flag2 = ExConvert.ToBoolean(row["IsIdentity"]);
-                    bool flag3 = ExConvert.ToBoolean(row["PRIMARYKEY"]);
+                    bool isIdentity = ExConvert.ToBoolean(row["IsIdentity"]);
+                    bool isPrimaryKey = ExConvert.ToBoolean(row["PRIMARYKEY"]);
                     int scale = ExConvert.ToInt32(row[SchemaTableFieldDefine.XsWidth]);
                     type = row["Type"].ToString();
-                    if (flag2)
+                    if (isIdentity)
                     {
                         builder.Append(this.QuoteIdentifier(fieldName) + " int IDENTITY(1,1)");
                     }
@@ -261,7 +261,7 @@ namespace quaveTia.Common.Data
                     {
                         builder.Append(this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, size, scale, name));
                     }
-                    if (flag3)
+                    if (isPrimaryKey)
                     {
                         builder.Append(" PRIMARY KEY");
                     }
