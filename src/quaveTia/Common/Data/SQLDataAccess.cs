@@ -342,8 +342,8 @@ namespace quaveTia.Common.Data
             long num = this.GetDataTable(strSQLCommand, ref dtbResult, p_Params);
             if ((num > 0L) && (dtbResult.Rows.Count > 0))
             {
-                int num2 = ExConvert.ToInt32(dtbResult.Rows[0][0]);
-                flag = num2 == 1;
+                int objectCount = ExConvert.ToInt32(dtbResult.Rows[0][0]);
+                flag = objectCount == 1;
             }
             return flag;
         }
