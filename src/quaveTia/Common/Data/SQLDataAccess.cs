@@ -477,8 +477,8 @@ namespace quaveTia.Common.Data
             {
                 // Unlike GetSpecifyTableSchemaInfo, this sets no table name, primary key or PK
                 // property, only DataSource.
-                byte[] buffer2 = System.BitConverter.GetBytes((int)this.CurrDataBase);
-                dtbResult.AddProperty("DataSource", buffer2);
+                byte[] dataSource = System.BitConverter.GetBytes((int)this.CurrDataBase);
+                dtbResult.AddProperty("DataSource", dataSource);
                 ADBSchemaDataSet = new ExDataSet();
                 ADBSchemaDataSet.Tables.Add(dtbResult);
                 flag = true;
