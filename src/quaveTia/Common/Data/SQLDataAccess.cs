@@ -391,13 +391,13 @@ namespace quaveTia.Common.Data
                         command.CommandText = strSQLCommand;
                         if (p_Params != null)
                         {
-                            IDataParameter[] rowArray = null;
-                            rowArray = this.CopyParameter(p_Params);
+                            IDataParameter[] copiedParams = null;
+                            copiedParams = this.CopyParameter(p_Params);
                             if (p_Params != null)
                             {
-                                for (int i = 0; i < rowArray.Length; i++)
+                                for (int i = 0; i < copiedParams.Length; i++)
                                 {
-                                    IDataParameter parameter = rowArray[i];
+                                    IDataParameter parameter = copiedParams[i];
                                     command.Parameters.Add(parameter);
                                 }
                             }
