@@ -578,11 +578,11 @@ namespace quaveTia.Common.Data
                     command.CommandText = strSQLCommand;
                     if (p_Params != null)
                     {
-                        IDataParameter[] rowArray = null;
-                        rowArray = this.CopyParameter(p_Params);
-                        foreach (IDataParameter row in rowArray)
+                        IDataParameter[] copiedParams = null;
+                        copiedParams = this.CopyParameter(p_Params);
+                        foreach (IDataParameter parameter in copiedParams)
                         {
-                            command.Parameters.Add(row);
+                            command.Parameters.Add(parameter);
                         }
                     }
                     base.m_LogManager.WriteLog("GetDataTable", strSQLCommand + "\r\n参数：" + CBaseDataSvc.GetPaParametersString(p_Params), this.HasLog);
