@@ -1048,10 +1048,10 @@ namespace quaveTia.Common.Data
                 num = -1L;
                 base.m_ErrorManager.SetDynamicErrorMsgEntity("Error_DBException", "SQLDataAccess.InitDataServices", exception.Message, exception, ref AErrorObj, false);
             }
-            catch (Exception exception2)
+            catch (Exception sysException)
             {
                 num = -1L;
-                base.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "SQLDataAccess.InitDataServices", exception2.Message, exception2, ref AErrorObj, false);
+                base.m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", "SQLDataAccess.InitDataServices", sysException.Message, sysException, ref AErrorObj, false);
             }
             return num;
         }
