@@ -1140,7 +1140,7 @@ namespace quaveTia.Common.Data
         {
             bool flag = false;
             StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
+            StringBuilder placeholderBuilder = new StringBuilder();
             IDataParameter[] p_Params = null;
             int count = ATable.Columns.Count;
             // One parameter per source column is created once and its values are overwritten for
@@ -1152,13 +1152,13 @@ namespace quaveTia.Common.Data
             {
                 DataRow row = ATable.Rows[i];
                 builder.Remove(0, builder.Length);
-                builder2.Remove(0, builder2.Length);
+                placeholderBuilder.Remove(0, placeholderBuilder.Length);
                 long ASyncID = ExConvert.ToInt64(row[ASyncFieldName]);
-                bool flag2 = !this.CheckData(ATargetTableName, ASyncID);
+                bool isNewRow = !this.CheckData(ATargetTableName, ASyncID);
                 for (int j = 0; j < ATable.Columns.Count; j++)
                 {
                     string columnName = ATable.Columns[j].ColumnName;
-                    if (flag2)
+                    if (isNewRow)
                     {
                         // The source's m_rid value goes into the local m_sync_id column created by
                         // the sync schema methods.
@@ -1172,7 +1172,7 @@ namespace quaveTia.Common.Data
                             builder.Append(this.QuoteIdentifier(columnName));
                             p_Params[j].Value = row[j];
                         }
-                        builder2.Append("?");
+                        placeholderBuilder.Append("?");
                     }
                     else if (CCommonOperation.StringEquals(columnName, "m_rid"))
                     {
@@ -1187,11 +1187,11 @@ namespace quaveTia.Common.Data
                     if (j < (ATable.Columns.Count - 1))
                     {
                         builder.Append(",");
-                        builder2.Append(",");
+                        placeholderBuilder.Append(",");
                     }
-                    else if (flag2)
+                    else if (isNewRow)
                     {
-                        strSQLCommand = string.Format("insert into {0}({1}) values({2}) ", this.QuoteIdentifier(ATable.TableName), builder.ToString(), builder2.ToString());
+                        strSQLCommand = string.Format("insert into {0}({1}) values({2}) ", this.QuoteIdentifier(ATable.TableName), builder.ToString(), placeholderBuilder.ToString());
                     }
                     else
                     {
@@ -1201,7 +1201,7 @@ namespace quaveTia.Common.Data
                 }
                 long lngRecordsAffected = 0L;
                 IDataParameter[] lExecParams = p_Params;
-                if (flag2)
+                if (isNewRow)
                 {
                     Array.Resize(ref lExecParams, count);
                 }
