@@ -1251,8 +1251,8 @@ namespace quaveTia.Common.Data
             bool flag = false;
             long lRowsAffected = 0L;
             StringBuilder builder = new StringBuilder();
-            string str = ASourceSchema["TableName"].ToString();
-            string str2 = ASourceSchema["FieldName"].ToString();
+            string tableName = ASourceSchema["TableName"].ToString();
+            string fieldName = ASourceSchema["FieldName"].ToString();
             string type = ASourceSchema["Type"].ToString();
             int scale = ExConvert.ToInt32(ASourceSchema[SchemaTableFieldDefine.XsWidth]);
             int length = 0;
@@ -1267,7 +1267,7 @@ namespace quaveTia.Common.Data
             {
                 length = ExConvert.ToInt32(ASourceSchema["TypeSize"]);
             }
-            builder.Append("alter table " + this.QuoteIdentifier(str) + " alter column " + this.QuoteIdentifier(str2) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName));
+            builder.Append("alter table " + this.QuoteIdentifier(tableName) + " alter column " + this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName));
             flag = this.Execute(builder.ToString(), out lRowsAffected, null) > 0L;
             return flag;
         }
