@@ -1277,8 +1277,8 @@ namespace quaveTia.Common.Data
             bool flag = false;
             long lRowsAffected = 0L;
             StringBuilder builder = new StringBuilder();
-            string str = ASourceSchema["TableName"].ToString();
-            string str2 = ASourceSchema["FieldName"].ToString();
+            string tableName = ASourceSchema["TableName"].ToString();
+            string fieldName = ASourceSchema["FieldName"].ToString();
             string type = ASourceSchema["Type"].ToString();
             int scale = ExConvert.ToInt32(ASourceSchema[SchemaTableFieldDefine.XsWidth]);
             int length = 0;
@@ -1292,11 +1292,11 @@ namespace quaveTia.Common.Data
             }
             if (AIsIdentity)
             {
-                builder.Append("alter table " + this.QuoteIdentifier(str) + " alter column " + this.QuoteIdentifier(str2) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName) + " IDENTITY(1,1)");
+                builder.Append("alter table " + this.QuoteIdentifier(tableName) + " alter column " + this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName) + " IDENTITY(1,1)");
             }
             else
             {
-                builder.Append("alter table " + this.QuoteIdentifier(str) + " alter column " + this.QuoteIdentifier(str2) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName));
+                builder.Append("alter table " + this.QuoteIdentifier(tableName) + " alter column " + this.QuoteIdentifier(fieldName) + " " + this.ConvertTypeAndLength(type, length, scale, ASourceDBName));
             }
             flag = this.Execute(builder.ToString(), out lRowsAffected, null) > 0L;
             this.m_IsLoadSchemaInfo = false;
