@@ -1355,14 +1355,14 @@ namespace quaveTia.Common.Data
             for (int i = 0; i < ASourceSchema.Rows.Count; i++)
             {
                 DataRow row = ASourceSchema.Rows[i];
-                string str = row[SchemaTableFieldDefine.FieldName].ToString();
-                bool flag2 = ExConvert.ToBoolean(row[SchemaTableFieldDefine.IsIdentity]);
-                if (flag2)
+                string fieldName = row[SchemaTableFieldDefine.FieldName].ToString();
+                bool isIdentity = ExConvert.ToBoolean(row[SchemaTableFieldDefine.IsIdentity]);
+                if (isIdentity)
                 {
                     if (ASourceSchema.Rows.Find("m_time") != null)
                     {
-                        DataRow row2 = ATargetTableSchema.Rows.Find("m_sync_id");
-                        if (row2 == null)
+                        DataRow syncIdRow = ATargetTableSchema.Rows.Find("m_sync_id");
+                        if (syncIdRow == null)
                         {
                             // The source row is renamed in place because AddColumn reads FieldName
                             // from the row, and its name is restored afterwards. IsIdentity is
@@ -1372,21 +1372,21 @@ namespace quaveTia.Common.Data
                             row[SchemaTableFieldDefine.FieldName] = "m_sync_id";
                             row[SchemaTableFieldDefine.IsIdentity] = false;
                             flag = this.AddColumn(row, name);
-                            row[SchemaTableFieldDefine.FieldName] = str;
+                            row[SchemaTableFieldDefine.FieldName] = fieldName;
                             row[SchemaTableFieldDefine.IsIdentity] = identityValue;
                         }
                     }
                 }
-                else if (CCommonOperation.StringEquals(str, "m_time"))
+                else if (CCommonOperation.StringEquals(fieldName, "m_time"))
                 {
-                    DataRow row3 = ATargetTableSchema.Rows.Find("m_time");
-                    if (row3 == null)
+                    DataRow targetRow = ATargetTableSchema.Rows.Find("m_time");
+                    if (targetRow == null)
                     {
                         row[SchemaTableFieldDefine.FieldName] = "m_time";
                         flag = this.AddColumn(row, name);
                     }
-                    row3 = ATargetTableSchema.Rows.Find("m_row_version");
-                    if (row3 == null)
+                    targetRow = ATargetTableSchema.Rows.Find("m_row_version");
+                    if (targetRow == null)
                     {
                         // The same source row is reused for the second column, so after this it
                         // reads m_row_version with type Bigint.
@@ -1397,29 +1397,29 @@ namespace quaveTia.Common.Data
                 }
                 else
                 {
-                    DataRow row4 = ATargetTableSchema.Rows.Find(str);
-                    if (row4 == null)
+                    DataRow targetRow = ATargetTableSchema.Rows.Find(fieldName);
+                    if (targetRow == null)
                     {
                         flag = this.AddColumn(row, name);
                     }
                     else
                     {
-                        string str2 = row["Type"].ToString();
-                        string str3 = row4["Type"].ToString();
-                        EFieldTypeCompareMode sqlCompareSql = EFieldTypeCompareMode.SqlCompareSql;
+                        string sourceType = row["Type"].ToString();
+                        string targetType = targetRow["Type"].ToString();
+                        EFieldTypeCompareMode compareMode = EFieldTypeCompareMode.SqlCompareSql;
                         // The type comparison mode follows the source database kind decoded from
                         // DataSource.
                         if (name == EDatabaseName.MSACCESS)
                         {
-                            sqlCompareSql = EFieldTypeCompareMode.SqlCompareAccess;
+                            compareMode = EFieldTypeCompareMode.SqlCompareAccess;
                         }
-                        if (this.TypeCompare(str2, str3, sqlCompareSql))
+                        if (this.TypeCompare(sourceType, targetType, compareMode))
                         {
-                            int num2 = ExConvert.ToInt32(row[SchemaTableFieldDefine.TypeSize]);
-                            int num3 = ExConvert.ToInt32(row[SchemaTableFieldDefine.Length]);
-                            int num4 = ExConvert.ToInt32(row4[SchemaTableFieldDefine.TypeSize]);
-                            int num5 = ExConvert.ToInt32(row4[SchemaTableFieldDefine.Length]);
-                            if ((num2 != num4) || (num3 != num5))
+                            int sourceTypeSize = ExConvert.ToInt32(row[SchemaTableFieldDefine.TypeSize]);
+                            int sourceLength = ExConvert.ToInt32(row[SchemaTableFieldDefine.Length]);
+                            int targetTypeSize = ExConvert.ToInt32(targetRow[SchemaTableFieldDefine.TypeSize]);
+                            int targetLength = ExConvert.ToInt32(targetRow[SchemaTableFieldDefine.Length]);
+                            if ((sourceTypeSize != targetTypeSize) || (sourceLength != targetLength))
                             {
                                 flag = this.UpdateFieldSchema(row, name);
                             }
