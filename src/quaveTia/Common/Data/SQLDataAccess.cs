@@ -1453,13 +1453,13 @@ namespace quaveTia.Common.Data
             for (int i = 0; i < ASourceSchema.Rows.Count; i++)
             {
                 DataRow row = ASourceSchema.Rows[i];
-                string str = row[SchemaTableFieldDefine.FieldName].ToString();
-                bool flag2 = ExConvert.ToBoolean(row[SchemaTableFieldDefine.IsIdentity]);
-                DataRow row2 = ATargetTableSchema.Rows.Find(str);
-                if (row2 == null)
+                string fieldName = row[SchemaTableFieldDefine.FieldName].ToString();
+                bool isIdentity = ExConvert.ToBoolean(row[SchemaTableFieldDefine.IsIdentity]);
+                DataRow targetRow = ATargetTableSchema.Rows.Find(fieldName);
+                if (targetRow == null)
                 {
                     string pKFieldName = string.Empty;
-                    if (flag2)
+                    if (isIdentity)
                     {
                         pKFieldName = this.GetPKFieldName(ATargetTableSchema);
                         if (string.IsNullOrEmpty(pKFieldName))
@@ -1472,30 +1472,30 @@ namespace quaveTia.Common.Data
                         flag = this.AddColumn(row, name);
                     }
                 }
-                else if (flag2)
+                else if (isIdentity)
                 {
-                    string str3 = this.GetPKFieldName(ATargetTableSchema);
-                    if (string.IsNullOrEmpty(str3))
+                    string targetPKFieldName = this.GetPKFieldName(ATargetTableSchema);
+                    if (string.IsNullOrEmpty(targetPKFieldName))
                     {
-                        flag = this.UpdateFieldSchema(row, name, flag2);
+                        flag = this.UpdateFieldSchema(row, name, isIdentity);
                     }
                 }
                 else
                 {
-                    string str4 = row["Type"].ToString();
-                    string str5 = row2["Type"].ToString();
-                    EFieldTypeCompareMode sqlCompareSql = EFieldTypeCompareMode.SqlCompareSql;
+                    string sourceType = row["Type"].ToString();
+                    string targetType = targetRow["Type"].ToString();
+                    EFieldTypeCompareMode compareMode = EFieldTypeCompareMode.SqlCompareSql;
                     if (name == EDatabaseName.MSACCESS)
                     {
-                        sqlCompareSql = EFieldTypeCompareMode.SqlCompareAccess;
+                        compareMode = EFieldTypeCompareMode.SqlCompareAccess;
                     }
-                    if (this.TypeCompare(str4, str5, sqlCompareSql))
+                    if (this.TypeCompare(sourceType, targetType, compareMode))
                     {
-                        int num2 = ExConvert.ToInt32(row[SchemaTableFieldDefine.TypeSize]);
-                        int num3 = ExConvert.ToInt32(row[SchemaTableFieldDefine.Length]);
-                        int num4 = ExConvert.ToInt32(row2[SchemaTableFieldDefine.TypeSize]);
-                        int num5 = ExConvert.ToInt32(row2[SchemaTableFieldDefine.Length]);
-                        if ((num2 != num4) || (num3 != num5))
+                        int sourceTypeSize = ExConvert.ToInt32(row[SchemaTableFieldDefine.TypeSize]);
+                        int sourceLength = ExConvert.ToInt32(row[SchemaTableFieldDefine.Length]);
+                        int targetTypeSize = ExConvert.ToInt32(targetRow[SchemaTableFieldDefine.TypeSize]);
+                        int targetLength = ExConvert.ToInt32(targetRow[SchemaTableFieldDefine.Length]);
+                        if ((sourceTypeSize != targetTypeSize) || (sourceLength != targetLength))
                         {
                             flag = this.UpdateFieldSchema(row, name);
                         }
