@@ -61,14 +61,14 @@ namespace Albelia.PartPlatform.Common
                             {
                                 set.Vdata = APartDefinePackageData;
                                 ExDataTable dataTable = (ExDataTable) set.Tables["T_Model_PartDefine"];
-                                foreach (DataRow row2 in dataTable.Rows)
+                                foreach (DataRow clientRow in dataTable.Rows)
                                 {
                                     // A client package can hold several T_Model_PartDefine rows,
                                     // one for each prototype and sub-part, so every row is
                                     // searched. Only a row with this part's ID and brand (compared
                                     // ignoring case) and the database's current m_time counts. The
                                     // times of sub-parts are not compared.
-                                    if (((this.ChangeTimeStampToLong((byte[]) row2["m_time"]) == dbTimeStamp) && row2["m_partdefine_id"].ToString().Equals(APartDefineID, StringComparison.OrdinalIgnoreCase)) && row2["m_brand_id"].ToString().Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
+                                    if (((this.ChangeTimeStampToLong((byte[]) clientRow["m_time"]) == dbTimeStamp) && clientRow["m_partdefine_id"].ToString().Equals(APartDefineID, StringComparison.OrdinalIgnoreCase)) && clientRow["m_brand_id"].ToString().Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
                                     {
                                         return CheckBrandPackageInfoResult.Newest;
                                     }
