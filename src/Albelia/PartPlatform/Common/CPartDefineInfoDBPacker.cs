@@ -237,22 +237,22 @@ namespace Albelia.PartPlatform.Common
                     if ((result > 0L) && (AV_Table.Rows.Count > 0))
                     {
                         DataRow row = AV_Table.Rows[0];
-                        DataRow row2 = this.PartDefineTlb.NewRow();
-                        this.PartDefineTlb.Rows.Add(row2);
-                        row2["m_brand_id"] = row["m_brand_id"];
-                        row2["m_partdefine_id"] = row["m_partdefine_id"];
-                        row2["m_code"] = row["m_code"];
-                        row2["m_name"] = row["m_name"];
-                        row2["m_visible"] = row["m_visible"];
-                        row2["m_pic_path"] = row["m_pic_path"];
-                        row2["m_remark"] = row["m_remark"];
-                        row2["m_partdefine"] = row["m_partdefine"];
-                        row2["m_time"] = row["m_time"];
+                        DataRow packedRow = this.PartDefineTlb.NewRow();
+                        this.PartDefineTlb.Rows.Add(packedRow);
+                        packedRow["m_brand_id"] = row["m_brand_id"];
+                        packedRow["m_partdefine_id"] = row["m_partdefine_id"];
+                        packedRow["m_code"] = row["m_code"];
+                        packedRow["m_name"] = row["m_name"];
+                        packedRow["m_visible"] = row["m_visible"];
+                        packedRow["m_pic_path"] = row["m_pic_path"];
+                        packedRow["m_remark"] = row["m_remark"];
+                        packedRow["m_partdefine"] = row["m_partdefine"];
+                        packedRow["m_time"] = row["m_time"];
                         // A DBNull m_partdefine makes this cast throw. The catch below then
                         // records the error, and the child parts, shapes and rules of this part
                         // are not packed. Its T_Model_PartDefine row stays in the package, because
                         // the row was added above before its fields were filled.
-                        byte[] bytes = (byte[]) row2["m_partdefine"];
+                        byte[] bytes = (byte[]) packedRow["m_partdefine"];
                         string mixXml = Encoding.UTF8.GetString(bytes);
                         // The prototype is packed first, then the child parts, shapes and rules.
                         // The prototype and child parts recurse through this method, so a part's
