@@ -293,10 +293,10 @@ namespace Albelia.PartPlatform.Common
                     row = this.InnerPartDefine.Rows[0];
                     // Only the first T_PartDefine row is read. A DBNull or empty m_Prototype means
                     // the part has no prototype.
-                    string str = Convert.IsDBNull(row["m_Prototype"]) ? string.Empty : row["m_Prototype"].ToString();
-                    if (str != string.Empty)
+                    string prototypeID = Convert.IsDBNull(row["m_Prototype"]) ? string.Empty : row["m_Prototype"].ToString();
+                    if (prototypeID != string.Empty)
                     {
-                        this.PackPartDefineByPartDefineID(str, ref AErrorObj);
+                        this.PackPartDefineByPartDefineID(prototypeID, ref AErrorObj);
                     }
                 }
             }
