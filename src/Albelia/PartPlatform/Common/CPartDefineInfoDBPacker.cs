@@ -330,22 +330,22 @@ namespace Albelia.PartPlatform.Common
                     }
                     else
                     {
-                        DataRow row3 = null;
-                        foreach (DataRow row2 in AV_Table.Rows)
+                        DataRow packedRow = null;
+                        foreach (DataRow sourceRow in AV_Table.Rows)
                         {
-                            row3 = this.PartStructTlb.NewRow();
-                            this.PartStructTlb.Rows.Add(row3);
-                            row3["m_brand_id"] = row2["m_brand_id"];
-                            row3["m_parentdefine_id"] = row2["m_parentdefine_id"];
-                            row3["m_element_id"] = row2["m_element_id"];
-                            row3["m_name"] = row2["m_name"];
-                            row3["m_elementdefine_id"] = row2["m_elementdefine_id"];
-                            row3["m_struct_obj"] = row2["m_struct_obj"];
-                            row3["m_remark"] = row2["m_remark"];
+                            packedRow = this.PartStructTlb.NewRow();
+                            this.PartStructTlb.Rows.Add(packedRow);
+                            packedRow["m_brand_id"] = sourceRow["m_brand_id"];
+                            packedRow["m_parentdefine_id"] = sourceRow["m_parentdefine_id"];
+                            packedRow["m_element_id"] = sourceRow["m_element_id"];
+                            packedRow["m_name"] = sourceRow["m_name"];
+                            packedRow["m_elementdefine_id"] = sourceRow["m_elementdefine_id"];
+                            packedRow["m_struct_obj"] = sourceRow["m_struct_obj"];
+                            packedRow["m_remark"] = sourceRow["m_remark"];
                             // Each child element's definition is packed recursively. A DBNull
                             // m_elementdefine_id turns into an empty string here and is looked up
                             // as that ID.
-                            this.PackPartDefineByPartDefineID(row3["m_elementdefine_id"].ToString(), ref AErrorObj);
+                            this.PackPartDefineByPartDefineID(packedRow["m_elementdefine_id"].ToString(), ref AErrorObj);
                         }
                     }
                 }
