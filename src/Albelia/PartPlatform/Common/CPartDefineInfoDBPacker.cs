@@ -372,16 +372,16 @@ namespace Albelia.PartPlatform.Common
                     long result = this.m_DataAccess.Select("T_Expert_Rule", sSelectFields, sFilterClause, out AV_Table, objParams, ref AErrorObj);
                     if ((result > 0L) && (AV_Table.Rows.Count > 0))
                     {
-                        DataRow row2 = null;
+                        DataRow packedRow = null;
                         foreach (DataRow row in AV_Table.Rows)
                         {
-                            row2 = this.Expert_RuleTlb.NewRow();
-                            this.Expert_RuleTlb.Rows.Add(row2);
-                            row2["m_brand_id"] = row["m_brand_id"];
-                            row2["m_id"] = row["m_id"];
-                            row2["m_rule_name"] = row["m_rule_name"];
-                            row2["m_partDefine_id"] = row["m_partDefine_id"];
-                            row2["m_remark"] = row["m_remark"];
+                            packedRow = this.Expert_RuleTlb.NewRow();
+                            this.Expert_RuleTlb.Rows.Add(packedRow);
+                            packedRow["m_brand_id"] = row["m_brand_id"];
+                            packedRow["m_id"] = row["m_id"];
+                            packedRow["m_rule_name"] = row["m_rule_name"];
+                            packedRow["m_partDefine_id"] = row["m_partDefine_id"];
+                            packedRow["m_remark"] = row["m_remark"];
                             // Facts are gathered per rule, so their rows follow the order of the
                             // rules in this table.
                             this.PackRuleFactAndFactItem(row["m_id"].ToString(), ref AErrorObj);
