@@ -413,33 +413,33 @@ namespace Albelia.PartPlatform.Common
                 p[0].Value = ARuleID;
                 // The join filters on the rule ID only. The brand of the copied rows comes from
                 // m_CurBrandID, not from the database.
-                string str = "select  \r\n                                    b.m_id as FactID,\r\n                                    b.m_name as FactName,\r\n                                    b.m_arg as FactArg,\r\n                                    b.m_arg_order as FactArgOrder,\r\n                                    a.m_fact_propName as FactPropName,\r\n                                    a.m_fact_propValue as FactPropValue,\r\n                                    a.m_fact_isConclusion as FactIsConclusion,\r\n                                    a.m_id as RuleFactID\r\n                                                    from (T_Expert_RuleFact as a inner join T_Expert_Fact as b \r\n\t                                    \t\t\t                                    on a.m_fact_id = b.m_id )\r\n                                                    \t\t\t                            where a.m_rule_id = ?";
+                string sSQLCommand = "select  \r\n                                    b.m_id as FactID,\r\n                                    b.m_name as FactName,\r\n                                    b.m_arg as FactArg,\r\n                                    b.m_arg_order as FactArgOrder,\r\n                                    a.m_fact_propName as FactPropName,\r\n                                    a.m_fact_propValue as FactPropValue,\r\n                                    a.m_fact_isConclusion as FactIsConclusion,\r\n                                    a.m_id as RuleFactID\r\n                                                    from (T_Expert_RuleFact as a inner join T_Expert_Fact as b \r\n\t                                    \t\t\t                                    on a.m_fact_id = b.m_id )\r\n                                                    \t\t\t                            where a.m_rule_id = ?";
                 DataTable AV_Table = null;
                 long result = 0L;
-                result = this.m_DataAccess.GetDataTable(str, ref AV_Table, ref this.m_ErrorObj, p);
+                result = this.m_DataAccess.GetDataTable(sSQLCommand, ref AV_Table, ref this.m_ErrorObj, p);
                 if (result > 0L)
                 {
                     DataRow row = null;
-                    foreach (DataRow row2 in AV_Table.Rows)
+                    foreach (DataRow sourceRow in AV_Table.Rows)
                     {
                         row = this.Expert_RuleFactTlb.NewRow();
                         this.Expert_RuleFactTlb.Rows.Add(row);
                         row["m_brand_id"] = this.m_CurBrandID;
                         row["m_rule_id"] = ARuleID;
-                        row["m_id"] = row2["RuleFactID"];
-                        row["m_fact_id"] = row2["FactID"];
-                        row["m_fact_propName"] = row2["FactPropName"];
-                        row["m_fact_propValue"] = row2["FactPropValue"];
-                        row["m_fact_isConclusion"] = row2["FactIsConclusion"];
+                        row["m_id"] = sourceRow["RuleFactID"];
+                        row["m_fact_id"] = sourceRow["FactID"];
+                        row["m_fact_propName"] = sourceRow["FactPropName"];
+                        row["m_fact_propValue"] = sourceRow["FactPropValue"];
+                        row["m_fact_isConclusion"] = sourceRow["FactIsConclusion"];
                         // One T_Expert_Fact row is added per joined row. A fact used by several
                         // rule facts therefore appears once for each of them.
                         row = this.Expert_FactItemTlb.NewRow();
                         this.Expert_FactItemTlb.Rows.Add(row);
                         row["m_brand_id"] = this.m_CurBrandID;
-                        row["m_id"] = row2["FactID"];
-                        row["m_name"] = row2["FactName"];
-                        row["m_arg"] = row2["FactArg"];
-                        row["m_arg_order"] = row2["FactArgOrder"];
+                        row["m_id"] = sourceRow["FactID"];
+                        row["m_name"] = sourceRow["FactName"];
+                        row["m_arg"] = sourceRow["FactArg"];
+                        row["m_arg_order"] = sourceRow["FactArgOrder"];
                     }
                 }
             }
