@@ -464,21 +464,21 @@ namespace Albelia.PartPlatform.Common
                     long result = this.m_DataAccess.Select("T_PartDefine_ShapeDefine", sSelectFields, sFilterClause, out AV_Table, objParams, ref AErrorObj);
                     if (result > 0L)
                     {
-                        DataRow row2 = null;
+                        DataRow packedRow = null;
                         foreach (DataRow row in AV_Table.Rows)
                         {
-                            row2 = this.ShapeDefineTlb.NewRow();
-                            this.ShapeDefineTlb.Rows.Add(row2);
-                            row2["m_brand_id"] = row["m_brand_id"];
-                            row2["m_partdefine_id"] = row["m_partdefine_id"];
-                            row2["m_shape_id"] = row["m_shape_id"];
-                            row2["m_Name"] = row["m_Name"];
-                            row2["m_displayname"] = row["m_displayname"];
-                            row2["m_program_name"] = row["m_program_name"];
-                            row2["m_plugin_id"] = row["m_plugin_id"];
-                            row2["m_description"] = row["m_description"];
-                            row2["m_remark"] = row["m_remark"];
-                            row2["m_ispath"] = row["m_ispath"];
+                            packedRow = this.ShapeDefineTlb.NewRow();
+                            this.ShapeDefineTlb.Rows.Add(packedRow);
+                            packedRow["m_brand_id"] = row["m_brand_id"];
+                            packedRow["m_partdefine_id"] = row["m_partdefine_id"];
+                            packedRow["m_shape_id"] = row["m_shape_id"];
+                            packedRow["m_Name"] = row["m_Name"];
+                            packedRow["m_displayname"] = row["m_displayname"];
+                            packedRow["m_program_name"] = row["m_program_name"];
+                            packedRow["m_plugin_id"] = row["m_plugin_id"];
+                            packedRow["m_description"] = row["m_description"];
+                            packedRow["m_remark"] = row["m_remark"];
+                            packedRow["m_ispath"] = row["m_ispath"];
                             // Parameter rows are looked up per shape with the brand taken from the
                             // shape row, which the filter above has already matched against the
                             // current brand.
