@@ -513,18 +513,18 @@ namespace Albelia.PartPlatform.Common
                     long result = this.m_DataAccess.Select("T_PartDefine_ShapeDefine_ParamDefine", sSelectFields, sFilterClause, out AV_Table, objParams, ref AErrorObj);
                     if (result > 0L)
                     {
-                        DataRow row2 = null;
+                        DataRow packedRow = null;
                         foreach (DataRow row in AV_Table.Rows)
                         {
-                            row2 = this.ShapeDefine_ParamDefineTlb.NewRow();
-                            this.ShapeDefine_ParamDefineTlb.Rows.Add(row2);
-                            row2["m_brand_id"] = row["m_brand_id"];
-                            row2["m_shape_id"] = row["m_shape_id"];
-                            row2["m_description"] = row["m_description"];
-                            row2["m_displayname"] = row["m_displayname"];
-                            row2["m_paramdefine_id"] = row["m_paramdefine_id"];
-                            row2["m_name"] = row["m_name"];
-                            row2["m_value"] = row["m_value"];
+                            packedRow = this.ShapeDefine_ParamDefineTlb.NewRow();
+                            this.ShapeDefine_ParamDefineTlb.Rows.Add(packedRow);
+                            packedRow["m_brand_id"] = row["m_brand_id"];
+                            packedRow["m_shape_id"] = row["m_shape_id"];
+                            packedRow["m_description"] = row["m_description"];
+                            packedRow["m_displayname"] = row["m_displayname"];
+                            packedRow["m_paramdefine_id"] = row["m_paramdefine_id"];
+                            packedRow["m_name"] = row["m_name"];
+                            packedRow["m_value"] = row["m_value"];
                         }
                     }
                     else
