@@ -36,12 +36,12 @@ namespace quaveTia.Common.Data
         /// </summary>
         private bool CheckModifyState(DataRow ARow, int AIndex)
         {
-            bool flag = false;
+            bool isChanged = false;
             if (ARow.RowState == DataRowState.Modified)
             {
-                flag = !object.Equals(ARow[AIndex, DataRowVersion.Original], ARow[AIndex, DataRowVersion.Current]);
+                isChanged = !object.Equals(ARow[AIndex, DataRowVersion.Original], ARow[AIndex, DataRowVersion.Current]);
             }
-            return flag;
+            return isChanged;
         }
 
         /// <summary>
