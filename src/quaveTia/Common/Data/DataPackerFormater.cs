@@ -50,13 +50,13 @@ namespace quaveTia.Common.Data
         /// </summary>
         public byte[] DataPack(ref ExDataTable p_ExDataTable, EditState p_EditState)
         {
-            long num = 0L;
-            int num2 = 0;
-            int num3 = 0;
-            long num4 = 0L;
-            byte[][] bufferArray = new byte[p_ExDataTable.Rows.Count][];
-            byte[][] buffer2 = null;
-            byte[] buffer3 = null;
+            long fieldsLength = 0L;
+            int tableNameLength = 0;
+            int namesLength = 0;
+            long rowsLength = 0L;
+            byte[][] packedRows = new byte[p_ExDataTable.Rows.Count][];
+            byte[][] rowParts = null;
+            byte[] packet = null;
             DataRow row = null;
             StringBuilder builder = new StringBuilder();
             ExDataTable table = new ExDataTable((IDataPackerFormatter)null);
@@ -75,7 +75,7 @@ namespace quaveTia.Common.Data
                 {
                     this.DataStruct.FieldsCount = p_ExDataTable.Columns.Count;
                 }
-                buffer2 = new byte[this.DataStruct.FieldsCount + 2][];
+                rowParts = new byte[this.DataStruct.FieldsCount + 2][];
                 this.DataStruct.FieldsType = new byte[this.DataStruct.FieldsCount];
                 this.DataStruct.FieldsName = null;
                 int typeIndex = 0;
@@ -172,9 +172,9 @@ namespace quaveTia.Common.Data
                 }
                 // This is a byte count, not a character count, since non-ASCII names take several
                 // UTF-8 bytes. It goes in front of the names as a 4-byte int.
-                num3 = Encoding.UTF8.GetByteCount(s);
-                this.DataStruct.FieldsName = new byte[num3 + 4];
-                BitConverter.GetBytes(num3).CopyTo(this.DataStruct.FieldsName, 0);
+                namesLength = Encoding.UTF8.GetByteCount(s);
+                this.DataStruct.FieldsName = new byte[namesLength + 4];
+                BitConverter.GetBytes(namesLength).CopyTo(this.DataStruct.FieldsName, 0);
                 Encoding.UTF8.GetBytes(s).CopyTo(this.DataStruct.FieldsName, 4);
                 // A blank or whitespace-only table name is sent as the single flag byte 1, with no
                 // length or text. A name is sent as flag 0, a 16-bit byte length and the UTF-8
@@ -186,14 +186,14 @@ namespace quaveTia.Common.Data
                 }
                 else
                 {
-                    num2 = Encoding.UTF8.GetByteCount(p_ExDataTable.TableName);
-                    this.DataStruct.TableName = new byte[num2 + 3];
+                    tableNameLength = Encoding.UTF8.GetByteCount(p_ExDataTable.TableName);
+                    this.DataStruct.TableName = new byte[tableNameLength + 3];
                     this.DataStruct.TableName[0] = 0;
-                    BitConverter.GetBytes((short)num2).CopyTo(this.DataStruct.TableName, 1);
+                    BitConverter.GetBytes((short)tableNameLength).CopyTo(this.DataStruct.TableName, 1);
                     Encoding.UTF8.GetBytes(p_ExDataTable.TableName).CopyTo(this.DataStruct.TableName, 3);
                 }
-                byte[] buffer4 = null;
-                byte[] buffer5 = null;
+                byte[] fieldBytes = null;
+                byte[] valueBytes = null;
                 // In this mode the packet holds only the change set from GetChanges. A null or
                 // empty change set returns null instead of a packet.
                 if (p_EditState == EditState.ds_AllChanged)
@@ -234,7 +234,7 @@ namespace quaveTia.Common.Data
                 this.DataStruct.AttachData = table.GetAttachData();
                 for (int k = 0; k < table.Rows.Count; k++)
                 {
-                    num = 0L;
+                    fieldsLength = 0L;
                     int slot = 2;
                     row = table.Rows[k];
                     for (int m = 0; m < table.Columns.Count; m++)
@@ -247,43 +247,43 @@ namespace quaveTia.Common.Data
                                 // starts with flag 0.
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    string str2 = string.Empty;
-                                    str2 = this.GetFieldValue(row, m).ToString().Trim();
-                                    buffer5 = Encoding.UTF8.GetBytes(str2);
+                                    string valueText = string.Empty;
+                                    valueText = this.GetFieldValue(row, m).ToString().Trim();
+                                    valueBytes = Encoding.UTF8.GetBytes(valueText);
                                     // Text fields are flag 0, a 16-bit length and the UTF-8 bytes,
                                     // 3 + length in all; "abc" takes 6 bytes. The 16-bit prefix
                                     // can express at most 65535 bytes. Values are trimmed, so
                                     // leading and trailing whitespace does not survive.
-                                    buffer4 = new byte[2 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                    fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(bool))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer4 = new byte[2];
-                                    buffer4[0] = 0;
+                                    fieldBytes = new byte[2];
+                                    fieldBytes[0] = 0;
                                     // True is sent as 1 and false as 0 after the flag.
                                     if ((bool)this.GetFieldValue(row, m))
                                     {
-                                        buffer4[1] = 1;
+                                        fieldBytes[1] = 1;
                                     }
                                     else
                                     {
-                                        buffer4[1] = 0;
+                                        fieldBytes[1] = 0;
                                     }
                                 }
                             }
@@ -291,306 +291,306 @@ namespace quaveTia.Common.Data
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer4 = new byte[2];
-                                    buffer4[0] = 0;
-                                    buffer4[1] = (byte)this.GetFieldValue(row, m);
+                                    fieldBytes = new byte[2];
+                                    fieldBytes[0] = 0;
+                                    fieldBytes[1] = (byte)this.GetFieldValue(row, m);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(char))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
                                     // A char is sent as its two UTF-16 bytes after the flag.
-                                    buffer5 = BitConverter.GetBytes(Convert.ToChar(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToChar(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(DateTime))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    string str3 = string.Empty;
+                                    string valueText = string.Empty;
                                     // DateTime, decimal, double, float and TimeSpan values are
                                     // sent as their ToString text in the current culture.
                                     // lngDataUnPack parses them with its own current culture, so
                                     // both ends need the same culture settings.
-                                    str3 = this.GetFieldValue(row, m).ToString().Trim();
-                                    buffer5 = Encoding.UTF8.GetBytes(str3);
-                                    buffer4 = new byte[2 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                    valueText = this.GetFieldValue(row, m).ToString().Trim();
+                                    valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                    fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(decimal))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    string str4 = string.Empty;
-                                    str4 = this.GetFieldValue(row, m).ToString().Trim();
-                                    buffer5 = Encoding.UTF8.GetBytes(str4);
-                                    buffer4 = new byte[2 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                    string valueText = string.Empty;
+                                    valueText = this.GetFieldValue(row, m).ToString().Trim();
+                                    valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                    fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(double))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    string str5 = string.Empty;
-                                    str5 = this.GetFieldValue(row, m).ToString().Trim();
-                                    buffer5 = Encoding.UTF8.GetBytes(str5);
-                                    buffer4 = new byte[2 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                    string valueText = string.Empty;
+                                    valueText = this.GetFieldValue(row, m).ToString().Trim();
+                                    valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                    fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(short))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
                                     // Fixed-size numbers are written as raw BitConverter bytes
                                     // after the flag: 2 for short, 4 for int, 8 for long.
-                                    buffer5 = BitConverter.GetBytes(Convert.ToInt16(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToInt16(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(int))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer5 = BitConverter.GetBytes(Convert.ToInt32(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToInt32(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(long))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer5 = BitConverter.GetBytes(Convert.ToInt64(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToInt64(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(sbyte))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer5 = new byte[] { (byte)Convert.ToSByte(this.GetFieldValue(row, m)) };
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = new byte[] { (byte)Convert.ToSByte(this.GetFieldValue(row, m)) };
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(float))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    string str6 = string.Empty;
-                                    str6 = this.GetFieldValue(row, m).ToString().Trim();
-                                    buffer5 = Encoding.UTF8.GetBytes(str6);
-                                    buffer4 = new byte[2 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                    string valueText = string.Empty;
+                                    valueText = this.GetFieldValue(row, m).ToString().Trim();
+                                    valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                    fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(TimeSpan))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    string str7 = string.Empty;
-                                    str7 = this.GetFieldValue(row, m).ToString().Trim();
-                                    buffer5 = Encoding.UTF8.GetBytes(str7);
-                                    buffer4 = new byte[2 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                    string valueText = string.Empty;
+                                    valueText = this.GetFieldValue(row, m).ToString().Trim();
+                                    valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                    fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(ushort))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer5 = BitConverter.GetBytes(Convert.ToUInt16(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToUInt16(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(uint))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer5 = BitConverter.GetBytes(Convert.ToUInt32(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToUInt32(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(ulong))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
-                                    buffer5 = BitConverter.GetBytes(Convert.ToUInt64(this.GetFieldValue(row, m)));
-                                    buffer4 = new byte[buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                    valueBytes = BitConverter.GetBytes(Convert.ToUInt64(this.GetFieldValue(row, m)));
+                                    fieldBytes = new byte[valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(byte[]))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
                                     // Binary values use a 32-bit length, so they are not held to
                                     // the 16-bit limit of text fields. The layout is flag, 4-byte
                                     // length, data; 10 bytes of data take 15.
-                                    buffer5 = (byte[])this.GetFieldValue(row, m);
-                                    buffer4 = new byte[4 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((uint)buffer5.Length).CopyTo(buffer4, 1);
-                                    Array.Copy(buffer5, 0, buffer4, 5, buffer5.Length);
+                                    valueBytes = (byte[])this.GetFieldValue(row, m);
+                                    fieldBytes = new byte[4 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((uint)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    Array.Copy(valueBytes, 0, fieldBytes, 5, valueBytes.Length);
                                 }
                             }
                             else if (table.Columns[m].DataType == typeof(object))
                             {
                                 if (Convert.IsDBNull(this.GetFieldValue(row, m)))
                                 {
-                                    buffer4 = new byte[1];
-                                    buffer4[0] = 1;
+                                    fieldBytes = new byte[1];
+                                    fieldBytes[0] = 1;
                                 }
                                 else
                                 {
                                     // Values in an object column must be byte[] or DBNull;
                                     // anything else fails the cast.
-                                    buffer5 = (byte[])this.GetFieldValue(row, m);
-                                    buffer4 = new byte[4 + buffer5.Length + 1];
-                                    buffer4[0] = 0;
-                                    BitConverter.GetBytes((uint)buffer5.Length).CopyTo(buffer4, 1);
-                                    buffer5.CopyTo(buffer4, 5);
+                                    valueBytes = (byte[])this.GetFieldValue(row, m);
+                                    fieldBytes = new byte[4 + valueBytes.Length + 1];
+                                    fieldBytes[0] = 0;
+                                    BitConverter.GetBytes((uint)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                    valueBytes.CopyTo(fieldBytes, 5);
                                 }
                             }
                             // Slots 0 and 1 hold the state byte and the row length, so the packed
                             // fields fill the slots from 2 on.
-                            buffer2[slot++] = buffer4;
-                            num += buffer4.Length;
+                            rowParts[slot++] = fieldBytes;
+                            fieldsLength += fieldBytes.Length;
                         }
                     }
                     // Each row is its field bytes plus an 8-byte length and a 1-byte state.
-                    // Example: an int value (flag + 4 bytes) and a null string (1 byte) give num =
+                    // Example: an int value (flag + 4 bytes) and a null string (1 byte) give fieldsLength =
                     // 6 and a 15-byte row.
-                    num4 = num4 + num + 8L + 1L;
+                    rowsLength = rowsLength + fieldsLength + 8L + 1L;
                     // The state byte starts as 0, the Added code, and is overwritten for
                     // Unchanged, Deleted and Modified rows.
-                    buffer2[0] = new byte[1];
+                    rowParts[0] = new byte[1];
                     //Unchanged_3, Added_0, Deleted_1, Modified_2
                     if (table.Rows[k].RowState == DataRowState.Unchanged)
                     {
-                        buffer2[0][0] = 3;
+                        rowParts[0][0] = 3;
                     }
                     else if (table.Rows[k].RowState == DataRowState.Added)
                     {
-                        buffer2[0][0] = 0;
+                        rowParts[0][0] = 0;
                     }
                     else if (table.Rows[k].RowState == DataRowState.Deleted)
                     {
-                        buffer2[0][0] = 1;
+                        rowParts[0][0] = 1;
                     }
                     else if (table.Rows[k].RowState == DataRowState.Modified)
                     {
-                        buffer2[0][0] = 2;
+                        rowParts[0][0] = 2;
                     }
                     // This counts the field bytes only, stored as an 8-byte long; the reader adds
                     // 9 to reach the next row.
-                    buffer2[1] = BitConverter.GetBytes(num);
-                    // The row is assembled in slot order (state, length, fields), num + 9 bytes in
+                    rowParts[1] = BitConverter.GetBytes(fieldsLength);
+                    // The row is assembled in slot order (state, length, fields), fieldsLength + 9 bytes in
                     // total.
-                    bufferArray[k] = CCommonOperation.CustomToArray(buffer2, num + 8L + 1L);
+                    packedRows[k] = CCommonOperation.CustomToArray(rowParts, fieldsLength + 8L + 1L);
                 }
                 long index = 0L;
                 // The fixed part is 0x14 = 20 bytes: 4 for the header size, 8 for the packet size,
@@ -606,43 +606,43 @@ namespace quaveTia.Common.Data
                 }
                 // Total packet size is the header plus every row, and the output array is
                 // allocated to exactly this size.
-                this.DataStruct.PackerSize = this.DataStruct.PackerHeaderSize + num4;
-                buffer3 = new byte[this.DataStruct.PackerSize];
+                this.DataStruct.PackerSize = this.DataStruct.PackerHeaderSize + rowsLength;
+                packet = new byte[this.DataStruct.PackerSize];
                 //这里是包头大小
-                BitConverter.GetBytes(this.DataStruct.PackerHeaderSize).CopyTo(buffer3, 0);
+                BitConverter.GetBytes(this.DataStruct.PackerHeaderSize).CopyTo(packet, 0);
                 //偏移4byte 这里是包大小
                 index += 4L;
-                BitConverter.GetBytes(this.DataStruct.PackerSize).CopyTo(buffer3, index);
+                BitConverter.GetBytes(this.DataStruct.PackerSize).CopyTo(packet, index);
                 //偏移12byte 这是行数
                 index += 8L;
-                BitConverter.GetBytes(this.DataStruct.RowCount).CopyTo(buffer3, index);
+                BitConverter.GetBytes(this.DataStruct.RowCount).CopyTo(packet, index);
                 //偏移16byte
                 index += 4L;
                 //这是列数
-                BitConverter.GetBytes(this.DataStruct.FieldsCount).CopyTo(buffer3, index);
+                BitConverter.GetBytes(this.DataStruct.FieldsCount).CopyTo(packet, index);
                 //偏移20byte
                 index += 4L;
                 //这是字段类型
-                this.DataStruct.FieldsType.CopyTo(buffer3, index);
+                this.DataStruct.FieldsType.CopyTo(packet, index);
                 index += this.DataStruct.FieldsType.Length;
                 //这是字段名
-                this.DataStruct.FieldsName.CopyTo(buffer3, index);
+                this.DataStruct.FieldsName.CopyTo(packet, index);
                 index += this.DataStruct.FieldsName.Length;
                 //这是表名
-                this.DataStruct.TableName.CopyTo(buffer3, index);
+                this.DataStruct.TableName.CopyTo(packet, index);
                 index += this.DataStruct.TableName.Length;
                 if (this.DataStruct.AttachData != null)
                 {
-                    this.DataStruct.AttachData.CopyTo(buffer3, index);
+                    this.DataStruct.AttachData.CopyTo(packet, index);
                     index += this.DataStruct.AttachData.Length;
                 }
                 // Rows follow straight after the header and any attached data.
                 if (table.Rows.Count > 0)
                 {
-                    CCommonOperation.CustomCopyTo(bufferArray, 0, ref buffer3, index);
+                    CCommonOperation.CustomCopyTo(packedRows, 0, ref packet, index);
                 }
             }
-            return buffer3;
+            return packet;
         }
 
         private object GetFieldValue(DataRow ARow, int AIndex)
