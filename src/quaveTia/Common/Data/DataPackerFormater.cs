@@ -675,10 +675,10 @@ namespace quaveTia.Common.Data
         /// </summary>
         public long lngDataUnPack(byte[] p_DataArr, ref ExDataTable p_ExDataTable)
         {
-            long num1 = -1L;
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
+            long result = -1L;
+            int tableNameLength = 0;
+            int tableNameOffset = 0;
+            int namesLength = 0;
             if (p_DataArr != null)
             {
                 try
@@ -702,48 +702,48 @@ namespace quaveTia.Common.Data
                     // is read; a negative field count also throws here.
                     CheckRange(p_DataArr, 20L, this.DataStruct.FieldsCount);
                     this.DataStruct.FieldsType = new byte[this.DataStruct.FieldsCount];
-                    num4 = BitConverter.ToInt32(p_DataArr, 20 + this.DataStruct.FieldsCount);
+                    namesLength = BitConverter.ToInt32(p_DataArr, 20 + this.DataStruct.FieldsCount);
                     // 24 is the 20-byte fixed header plus the 4-byte name length.
-                    CheckRange(p_DataArr, 24L + this.DataStruct.FieldsCount, num4);
-                    this.DataStruct.FieldsName = new byte[num4];
-                    Array.Copy(p_DataArr, 24 + this.DataStruct.FieldsCount, this.DataStruct.FieldsName, 0, num4);
+                    CheckRange(p_DataArr, 24L + this.DataStruct.FieldsCount, namesLength);
+                    this.DataStruct.FieldsName = new byte[namesLength];
+                    Array.Copy(p_DataArr, 24 + this.DataStruct.FieldsCount, this.DataStruct.FieldsName, 0, namesLength);
                     // Names come back in packet order and are matched to the type bytes by
                     // position.
-                    string str = Encoding.UTF8.GetString(this.DataStruct.FieldsName);
-                    string[] strArray = CCommonOperation.CustomSplit(str, ";");
+                    string namesText = Encoding.UTF8.GetString(this.DataStruct.FieldsName);
+                    string[] fieldNames = CCommonOperation.CustomSplit(namesText, ";");
                     // This is the offset of the table-name flag: 20 fixed bytes, the type bytes,
                     // the 4-byte name length and the names. Example: 3 columns with 11 bytes of
                     // names gives 24 + 3 + 11 = 38.
-                    num3 = (0x18 + this.DataStruct.FieldsCount) + num4;
-                    if (p_DataArr[num3] == 0)
+                    tableNameOffset = (0x18 + this.DataStruct.FieldsCount) + namesLength;
+                    if (p_DataArr[tableNameOffset] == 0)
                     {
-                        // The 16-bit name length is followed by the text, which starts at num3 +
+                        // The 16-bit name length is followed by the text, which starts at tableNameOffset +
                         // 3.
-                        num2 = BitConverter.ToInt16(p_DataArr, num3 + 1);
-                        CheckRange(p_DataArr, num3 + 3L, num2);
-                        this.DataStruct.TableName = new byte[num2];
-                        Array.Copy(p_DataArr, num3 + 3, this.DataStruct.TableName, 0, num2);
+                        tableNameLength = BitConverter.ToInt16(p_DataArr, tableNameOffset + 1);
+                        CheckRange(p_DataArr, tableNameOffset + 3L, tableNameLength);
+                        this.DataStruct.TableName = new byte[tableNameLength];
+                        Array.Copy(p_DataArr, tableNameOffset + 3, this.DataStruct.TableName, 0, tableNameLength);
                         p_ExDataTable.TableName = Encoding.UTF8.GetString(this.DataStruct.TableName);
-                        num3 += 3;
+                        tableNameOffset += 3;
                     }
                     else
                     {
                         // The packet carries no name, so the table keeps the TableName it already
                         // had.
-                        num3++;
+                        tableNameOffset++;
                     }
                     // Whatever lies between the end of the table name and PackerHeaderSize is the
-                    // attached data. With no table name, num2 is still 0 and num3 already points
+                    // attached data. With no table name, tableNameLength is still 0 and tableNameOffset already points
                     // past the flag byte. Example: header 47, three columns, 11 bytes of names and
-                    // a 6-byte table name give num3 = 24 + 3 + 11 + 3 = 41. Then 47 - 41 - 6 = 0,
+                    // a 6-byte table name give tableNameOffset = 24 + 3 + 11 + 3 = 41. Then 47 - 41 - 6 = 0,
                     // so nothing is attached.
-                    if (((this.DataStruct.PackerHeaderSize - num3) - num2) > 0)
+                    if (((this.DataStruct.PackerHeaderSize - tableNameOffset) - tableNameLength) > 0)
                     {
-                        int num5 = num3 + num2;
-                        int num6 = this.DataStruct.PackerHeaderSize - num5;
-                        CheckRange(p_DataArr, num5, num6);
-                        byte[] data = new byte[num6];
-                        Array.Copy(p_DataArr, num5, data, 0, num6);
+                        int attachOffset = tableNameOffset + tableNameLength;
+                        int attachLength = this.DataStruct.PackerHeaderSize - attachOffset;
+                        CheckRange(p_DataArr, attachOffset, attachLength);
+                        byte[] data = new byte[attachLength];
+                        Array.Copy(p_DataArr, attachOffset, data, 0, attachLength);
                         p_ExDataTable.SetAttachData(data);
                     }
                     for (int i = 0; i < this.DataStruct.FieldsCount; i++)
@@ -751,108 +751,108 @@ namespace quaveTia.Common.Data
                         this.DataStruct.FieldsType[i] = p_DataArr[20 + i];
                         if (this.DataStruct.FieldsType[i] == 0)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(bool));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(bool));
                         }
                         else if (this.DataStruct.FieldsType[i] == 1)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(byte));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(byte));
                         }
                         else if (this.DataStruct.FieldsType[i] == 2)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(char));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(char));
                         }
                         else if (this.DataStruct.FieldsType[i] == 3)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(DateTime));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(DateTime));
                         }
                         else if (this.DataStruct.FieldsType[i] == 4)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(decimal));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(decimal));
                         }
                         else if (this.DataStruct.FieldsType[i] == 5)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(double));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(double));
                         }
                         else if (this.DataStruct.FieldsType[i] == 6)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(short));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(short));
                         }
                         else if (this.DataStruct.FieldsType[i] == 7)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(int));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(int));
                         }
                         else if (this.DataStruct.FieldsType[i] == 8)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(long));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(long));
                         }
                         else if (this.DataStruct.FieldsType[i] == 9)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(sbyte));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(sbyte));
                         }
                         else if (this.DataStruct.FieldsType[i] == 10)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(float));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(float));
                         }
                         else if (this.DataStruct.FieldsType[i] == 11)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(string));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(string));
                         }
                         else if (this.DataStruct.FieldsType[i] == 12)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(TimeSpan));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(TimeSpan));
                         }
                         else if (this.DataStruct.FieldsType[i] == 13)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(ushort));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(ushort));
                         }
                         else if (this.DataStruct.FieldsType[i] == 14)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(uint));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(uint));
                         }
                         else if (this.DataStruct.FieldsType[i] == 15)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(ulong));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(ulong));
                         }
                         else if (this.DataStruct.FieldsType[i] == 0x10)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(byte[]));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(byte[]));
                         }
                         else if (this.DataStruct.FieldsType[i] == 0x11)
                         {
-                            p_ExDataTable.Columns.Add(strArray[i], typeof(object));
+                            p_ExDataTable.Columns.Add(fieldNames[i], typeof(object));
                         }
                     }
                     DataRow row = null;
                     // Rows begin at PackerHeaderSize, so that value must account for every byte
                     // before them.
-                    long num7 = this.DataStruct.PackerHeaderSize;
-                    byte num8 = 3;
+                    long rowOffset = this.DataStruct.PackerHeaderSize;
+                    byte rowState = 3;
                     for (int j = 0; j < this.DataStruct.RowCount; j++)
                     {
                         // State codes are 0 Added, 1 Deleted, 2 Modified and 3 Unchanged.
-                        num8 = p_DataArr[num7];
+                        rowState = p_DataArr[rowOffset];
                         //这是列数据长度
-                        long num9 = BitConverter.ToInt64(p_DataArr, ((int)num7) + 1);
+                        long fieldsLength = BitConverter.ToInt64(p_DataArr, ((int)rowOffset) + 1);
                         // Only the row's declared length is range-checked here. The fields below
-                        // are walked by their own flags and lengths, and num9 is used again only
+                        // are walked by their own flags and lengths, and fieldsLength is used again only
                         // to step to the next row.
-                        CheckRange(p_DataArr, num7 + 9L, num9);
+                        CheckRange(p_DataArr, rowOffset + 9L, fieldsLength);
                         row = p_ExDataTable.NewRow();
                         // Field data starts after the state byte and the 8-byte length.
                         int index = 9;
                         for (int k = 0; k < this.DataStruct.FieldsCount; k++)
                         {
-                            byte num13;
+                            byte nullFlag;
                             byte[] dst;
                             if (this.DataStruct.FieldsType[k] == 0)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer2 = new byte[1];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer2, 0L, 1L);
+                                    byte[] valueBytes = new byte[1];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 1L);
                                     // Only the byte 1 reads as true; any other value gives false.
-                                    if (buffer2[0] == 1)
+                                    if (valueBytes[0] == 1)
                                     {
                                         row[k] = true;
                                     }
@@ -871,11 +871,11 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 1)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
                                     dst = new byte[1];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), dst, 0L, 1L);
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), dst, 0L, 1L);
                                     row[k] = dst[0];
                                     index = (index + 1) + 1;
                                 }
@@ -886,12 +886,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 2)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer4 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer4, 0L, 2L);
-                                    row[k] = BitConverter.ToChar(buffer4, 0);
+                                    byte[] valueBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 2L);
+                                    row[k] = BitConverter.ToChar(valueBytes, 0);
                                     index = (index + 2) + 1;
                                 }
                                 else
@@ -901,21 +901,21 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 3)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer5 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer5, 0L, 2L);
+                                    byte[] lengthBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 2L);
                                     // For a text-encoded field, the 16-bit length is at index + 1,
                                     // the text at index + 3, and the next field at index + 3 +
                                     // length.
-                                    ushort num15 = BitConverter.ToUInt16(buffer5, 0);
-                                    dst = new byte[num15];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num15);
+                                    ushort textLength = BitConverter.ToUInt16(lengthBytes, 0);
+                                    dst = new byte[textLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 2L)) + 1, dst, 0L, (long)textLength);
                                     // Parsed with the current culture, which must match the
                                     // culture the writer formatted with.
                                     row[k] = DateTime.Parse(Encoding.UTF8.GetString(dst));
-                                    index = ((num15 + 2) + 1) + index;
+                                    index = ((textLength + 2) + 1) + index;
                                 }
                                 else
                                 {
@@ -924,16 +924,16 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 4)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer6 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer6, 0L, 2L);
-                                    ushort num16 = BitConverter.ToUInt16(buffer6, 0);
-                                    dst = new byte[num16];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num16);
+                                    byte[] lengthBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 2L);
+                                    ushort textLength = BitConverter.ToUInt16(lengthBytes, 0);
+                                    dst = new byte[textLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 2L)) + 1, dst, 0L, (long)textLength);
                                     row[k] = decimal.Parse(Encoding.UTF8.GetString(dst));
-                                    index = ((num16 + 2) + 1) + index;
+                                    index = ((textLength + 2) + 1) + index;
                                 }
                                 else
                                 {
@@ -942,16 +942,16 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 5)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer7 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer7, 0L, 2L);
-                                    ushort num17 = BitConverter.ToUInt16(buffer7, 0);
-                                    dst = new byte[num17];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num17);
+                                    byte[] lengthBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 2L);
+                                    ushort textLength = BitConverter.ToUInt16(lengthBytes, 0);
+                                    dst = new byte[textLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 2L)) + 1, dst, 0L, (long)textLength);
                                     row[k] = double.Parse(Encoding.UTF8.GetString(dst));
-                                    index = ((num17 + 2) + 1) + index;
+                                    index = ((textLength + 2) + 1) + index;
                                 }
                                 else
                                 {
@@ -960,12 +960,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 6)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer8 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer8, 0L, 2L);
-                                    row[k] = BitConverter.ToInt16(buffer8, 0);
+                                    byte[] valueBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 2L);
+                                    row[k] = BitConverter.ToInt16(valueBytes, 0);
                                     index = (index + 2) + 1;
                                 }
                                 else
@@ -975,12 +975,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 7)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer9 = new byte[4];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer9, 0L, 4L);
-                                    row[k] = BitConverter.ToInt32(buffer9, 0);
+                                    byte[] valueBytes = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 4L);
+                                    row[k] = BitConverter.ToInt32(valueBytes, 0);
                                     index = (index + 4) + 1;
                                 }
                                 else
@@ -990,12 +990,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 8)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer10 = new byte[8];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer10, 0L, 8L);
-                                    row[k] = BitConverter.ToInt64(buffer10, 0);
+                                    byte[] valueBytes = new byte[8];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 8L);
+                                    row[k] = BitConverter.ToInt64(valueBytes, 0);
                                     index = (index + 8) + 1;
                                 }
                                 else
@@ -1005,12 +1005,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 9)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer11 = new byte[1];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer11, 0L, 1L);
-                                    row[k] = (sbyte)buffer11[0];
+                                    byte[] valueBytes = new byte[1];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 1L);
+                                    row[k] = (sbyte)valueBytes[0];
                                     index = (index + 1) + 1;
                                 }
                                 else
@@ -1020,16 +1020,16 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 10)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer12 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer12, 0L, 2L);
-                                    ushort num18 = BitConverter.ToUInt16(buffer12, 0);
-                                    dst = new byte[num18];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num18);
+                                    byte[] lengthBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 2L);
+                                    ushort textLength = BitConverter.ToUInt16(lengthBytes, 0);
+                                    dst = new byte[textLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 2L)) + 1, dst, 0L, (long)textLength);
                                     row[k] = float.Parse(Encoding.UTF8.GetString(dst));
-                                    index = ((num18 + 2) + 1) + index;
+                                    index = ((textLength + 2) + 1) + index;
                                 }
                                 else
                                 {
@@ -1038,17 +1038,17 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 11)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer13 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer13, 0L, 2L);
-                                    ushort num19 = BitConverter.ToUInt16(buffer13, 0);
-                                    dst = new byte[num19];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num19);
-                                    string strA = Encoding.UTF8.GetString(dst);
-                                    { row[k] = strA; }
-                                    index = ((num19 + 2) + 1) + index;
+                                    byte[] lengthBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 2L);
+                                    ushort textLength = BitConverter.ToUInt16(lengthBytes, 0);
+                                    dst = new byte[textLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 2L)) + 1, dst, 0L, (long)textLength);
+                                    string text = Encoding.UTF8.GetString(dst);
+                                    { row[k] = text; }
+                                    index = ((textLength + 2) + 1) + index;
                                 }
                                 else
                                 {
@@ -1057,16 +1057,16 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 12)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer15 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer15, 0L, 2L);
-                                    ushort num20 = BitConverter.ToUInt16(buffer15, 0);
-                                    dst = new byte[num20];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 2L)) + 1, dst, 0L, (long)num20);
+                                    byte[] lengthBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 2L);
+                                    ushort textLength = BitConverter.ToUInt16(lengthBytes, 0);
+                                    dst = new byte[textLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 2L)) + 1, dst, 0L, (long)textLength);
                                     row[k] = TimeSpan.Parse(Encoding.UTF8.GetString(dst));
-                                    index = ((num20 + 2) + 1) + index;
+                                    index = ((textLength + 2) + 1) + index;
                                 }
                                 else
                                 {
@@ -1075,12 +1075,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 13)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer16 = new byte[2];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer16, 0L, 2L);
-                                    row[k] = BitConverter.ToUInt16(buffer16, 0);
+                                    byte[] valueBytes = new byte[2];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 2L);
+                                    row[k] = BitConverter.ToUInt16(valueBytes, 0);
                                     index = (index + 2) + 1;
                                 }
                                 else
@@ -1090,12 +1090,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 14)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer17 = new byte[4];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer17, 0L, 4L);
-                                    row[k] = BitConverter.ToUInt32(buffer17, 0);
+                                    byte[] valueBytes = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 4L);
+                                    row[k] = BitConverter.ToUInt32(valueBytes, 0);
                                     index = (index + 4) + 1;
                                 }
                                 else
@@ -1105,12 +1105,12 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 15)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer18 = new byte[8];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer18, 0L, 8L);
-                                    row[k] = BitConverter.ToUInt64(buffer18, 0);
+                                    byte[] valueBytes = new byte[8];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), valueBytes, 0L, 8L);
+                                    row[k] = BitConverter.ToUInt64(valueBytes, 0);
                                     index = (index + 8) + 1;
                                 }
                                 else
@@ -1120,19 +1120,19 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 0x10)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer19 = new byte[4];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer19, 0L, 4L);
-                                    uint num21 = BitConverter.ToUInt32(buffer19, 0);
+                                    byte[] lengthBytes = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 4L);
+                                    uint dataLength = BitConverter.ToUInt32(lengthBytes, 0);
                                     // The declared binary length is range-checked before its
                                     // buffer is allocated.
-                                    CheckRange(p_DataArr, num7 + index + 5L, num21);
-                                    dst = new byte[num21];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 4L)) + 1, dst, 0L, (long)num21);
+                                    CheckRange(p_DataArr, rowOffset + index + 5L, dataLength);
+                                    dst = new byte[dataLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 4L)) + 1, dst, 0L, (long)dataLength);
                                     row[k] = dst;
-                                    index = ((((int)num21) + 4) + 1) + index;
+                                    index = ((((int)dataLength) + 4) + 1) + index;
                                 }
                                 else
                                 {
@@ -1141,18 +1141,18 @@ namespace quaveTia.Common.Data
                             }
                             else if (this.DataStruct.FieldsType[k] == 0x11)
                             {
-                                num13 = p_DataArr[((int)num7) + index];
-                                if (num13 == 0)
+                                nullFlag = p_DataArr[((int)rowOffset) + index];
+                                if (nullFlag == 0)
                                 {
-                                    byte[] buffer20 = new byte[4];
-                                    Array.Copy(p_DataArr, (int)(num7 + index + 1L), buffer20, 0L, 4L);
-                                    uint num22 = BitConverter.ToUInt32(buffer20, 0);
-                                    CheckRange(p_DataArr, num7 + index + 5L, num22);
-                                    dst = new byte[num22];
-                                    Array.Copy(p_DataArr, ((int)(num7 + index + 4L)) + 1, dst, 0L, (long)num22);
+                                    byte[] lengthBytes = new byte[4];
+                                    Array.Copy(p_DataArr, (int)(rowOffset + index + 1L), lengthBytes, 0L, 4L);
+                                    uint dataLength = BitConverter.ToUInt32(lengthBytes, 0);
+                                    CheckRange(p_DataArr, rowOffset + index + 5L, dataLength);
+                                    dst = new byte[dataLength];
+                                    Array.Copy(p_DataArr, ((int)(rowOffset + index + 4L)) + 1, dst, 0L, (long)dataLength);
                                     // Object columns get the raw byte[] back.
                                     row[k] = dst;
-                                    index = ((((int)num22) + 4) + 1) + index;
+                                    index = ((((int)dataLength) + 4) + 1) + index;
                                 }
                                 else
                                 {
@@ -1162,7 +1162,7 @@ namespace quaveTia.Common.Data
                         }
                         // The row enters as Added, and the recorded state is applied next.
                         p_ExDataTable.Rows.Add(row);
-                        if (num8 == 2)
+                        if (rowState == 2)
                         {
                             // SetModified is only allowed on an Unchanged row, hence AcceptChanges
                             // first. The packet carries one value per field, so the restored row's
@@ -1170,7 +1170,7 @@ namespace quaveTia.Common.Data
                             p_ExDataTable.Rows[j].AcceptChanges();
                             p_ExDataTable.Rows[j].SetModified();
                         }
-                        else if (num8 == 1)
+                        else if (rowState == 1)
                         {
                             // A row deleted while still Added would be dropped from the table
                             // outright. So it is accepted first and then deleted. It then stays in
@@ -1180,23 +1180,23 @@ namespace quaveTia.Common.Data
                             p_ExDataTable.Rows[j].AcceptChanges();
                             p_ExDataTable.Rows[j].Delete();
                         }
-                        else if (num8 == 3)
+                        else if (rowState == 3)
                         {
                             // Unchanged rows are accepted; rows with state 0 stay Added.
                             p_ExDataTable.Rows[j].AcceptChanges();
                         }
-                        // The next row starts after the state byte, the 8-byte length and num9
+                        // The next row starts after the state byte, the 8-byte length and fieldsLength
                         // field bytes.
-                        num7 = (num7 + num9) + 8L + 1L;
+                        rowOffset = (rowOffset + fieldsLength) + 8L + 1L;
                     }
-                    num1 = 1L;
+                    result = 1L;
                 }
                 catch (Exception exception)
                 {
                     // On any failure the method returns -1 after logging only the exception
                     // message. The table keeps whatever columns and rows were built before the
                     // error.
-                    num1 = -1L;
+                    result = -1L;
                     // Makes sure a log folder exists under the application base directory.
                     var FPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");//创建日志目录
                     if (!System.IO.Directory.Exists(FPath))
@@ -1209,7 +1209,7 @@ namespace quaveTia.Common.Data
                     sw = null;
                 }
             }
-            return num1;
+            return result;
         }
 
         /// <summary>
