@@ -1219,11 +1219,11 @@ namespace quaveTia.Common.Data
         /// </summary>
         public byte[] NetPackToBDP(ref ExDataTable p_ExDataTable)
         {
-            int num = 0;
-            long num2 = 0L;
-            byte[][] bufferArray = new byte[p_ExDataTable.Rows.Count][];
-            byte[][] buffer2 = new byte[p_ExDataTable.Columns.Count + 1][];
-            byte[] buffer3 = null;
+            int fieldsLength = 0;
+            long rowsLength = 0L;
+            byte[][] packedRows = new byte[p_ExDataTable.Rows.Count][];
+            byte[][] rowParts = new byte[p_ExDataTable.Columns.Count + 1][];
+            byte[] packet = null;
             DataRow row = null;
             StringBuilder builder = new StringBuilder();
             if (p_ExDataTable != null)
@@ -1314,11 +1314,11 @@ namespace quaveTia.Common.Data
                 // Names are stored without a length prefix; their extent is implied only by
                 // PackerHeaderSize.
                 this.DataStruct.FieldsName = Encoding.UTF8.GetBytes(builder.ToString());
-                byte[] buffer4 = null;
-                byte[] buffer5 = null;
+                byte[] fieldBytes = null;
+                byte[] valueBytes = null;
                 for (int j = 0; j < p_ExDataTable.Rows.Count; j++)
                 {
-                    num = 0;
+                    fieldsLength = 0;
                     row = p_ExDataTable.Rows[j];
                     for (int k = 0; k < this.DataStruct.FieldsCount; k++)
                     {
@@ -1326,38 +1326,38 @@ namespace quaveTia.Common.Data
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                string str = string.Empty;
-                                str = row[k].ToString().Trim();
-                                buffer5 = Encoding.UTF8.GetBytes(str);
-                                buffer4 = new byte[2 + buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                string valueText = string.Empty;
+                                valueText = row[k].ToString().Trim();
+                                valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(bool))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer4 = new byte[2];
-                                buffer4[0] = 0;
+                                fieldBytes = new byte[2];
+                                fieldBytes[0] = 0;
                                 if (((bool)row[k]))
                                 {
-                                    buffer4[1] = 1;
+                                    fieldBytes[1] = 1;
                                 }
                                 else
                                 {
-                                    buffer4[1] = 0;
+                                    fieldBytes[1] = 0;
                                 }
                             }
                         }
@@ -1365,259 +1365,259 @@ namespace quaveTia.Common.Data
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer4 = new byte[2];
-                                buffer4[0] = 0;
-                                buffer4[1] = (byte)(row[k]);
+                                fieldBytes = new byte[2];
+                                fieldBytes[0] = 0;
+                                fieldBytes[1] = (byte)(row[k]);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(char))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToChar(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToChar(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(DateTime))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                string str2 = string.Empty;
-                                str2 = row[k].ToString().Trim();
-                                buffer5 = Encoding.UTF8.GetBytes(str2);
-                                buffer4 = new byte[2 + buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                string valueText = string.Empty;
+                                valueText = row[k].ToString().Trim();
+                                valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(decimal))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                string str3 = string.Empty;
-                                str3 = row[k].ToString().Trim();
-                                buffer5 = Encoding.UTF8.GetBytes(str3);
-                                buffer4 = new byte[2 + buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                string valueText = string.Empty;
+                                valueText = row[k].ToString().Trim();
+                                valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(double))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                string str4 = string.Empty;
-                                str4 = row[k].ToString().Trim();
-                                buffer5 = Encoding.UTF8.GetBytes(str4);
-                                buffer4 = new byte[2 + buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                string valueText = string.Empty;
+                                valueText = row[k].ToString().Trim();
+                                valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(short))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToInt16(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToInt16(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(int))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToInt32(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToInt32(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(long))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToInt64(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToInt64(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(sbyte))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes((short)Convert.ToSByte(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes((short)Convert.ToSByte(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(float))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                string str5 = string.Empty;
-                                str5 = row[k].ToString().Trim();
-                                buffer5 = Encoding.UTF8.GetBytes(str5);
-                                buffer4 = new byte[2 + buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                string valueText = string.Empty;
+                                valueText = row[k].ToString().Trim();
+                                valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(TimeSpan))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                string str6 = string.Empty;
-                                str6 = row[k].ToString().Trim();
-                                buffer5 = Encoding.UTF8.GetBytes(str6);
-                                buffer4 = new byte[2 + buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                BitConverter.GetBytes((ushort)buffer5.Length).CopyTo(buffer4, 1);
-                                Array.Copy(buffer5, 0, buffer4, 3, buffer5.Length);
+                                string valueText = string.Empty;
+                                valueText = row[k].ToString().Trim();
+                                valueBytes = Encoding.UTF8.GetBytes(valueText);
+                                fieldBytes = new byte[2 + valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                BitConverter.GetBytes((ushort)valueBytes.Length).CopyTo(fieldBytes, 1);
+                                Array.Copy(valueBytes, 0, fieldBytes, 3, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(ushort))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToUInt16(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToUInt16(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(uint))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToUInt32(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToUInt32(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(ulong))
                         {
                             if (Convert.IsDBNull(row[k]))
                             {
-                                buffer4 = new byte[1];
-                                buffer4[0] = 1;
+                                fieldBytes = new byte[1];
+                                fieldBytes[0] = 1;
                             }
                             else
                             {
-                                buffer5 = BitConverter.GetBytes(Convert.ToUInt64(row[k]));
-                                buffer4 = new byte[buffer5.Length + 1];
-                                buffer4[0] = 0;
-                                Array.Copy(buffer5, 0, buffer4, 1, buffer5.Length);
+                                valueBytes = BitConverter.GetBytes(Convert.ToUInt64(row[k]));
+                                fieldBytes = new byte[valueBytes.Length + 1];
+                                fieldBytes[0] = 0;
+                                Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
                             }
                         }
                         // Slot 0 holds the row length, so field k goes to slot k + 1.
-                        buffer2[k + 1] = buffer4;
-                        num += buffer4.Length;
+                        rowParts[k + 1] = fieldBytes;
+                        fieldsLength += fieldBytes.Length;
                     }
-                    num2 = (num2 + num) + 8L;
-                    buffer2[0] = BitConverter.GetBytes((long)num);
-                    bufferArray[j] = CCommonOperation.CustomToArray(buffer2, num + 8);
+                    rowsLength = (rowsLength + fieldsLength) + 8L;
+                    rowParts[0] = BitConverter.GetBytes((long)fieldsLength);
+                    packedRows[j] = CCommonOperation.CustomToArray(rowParts, fieldsLength + 8);
                 }
-                buffer3 = new byte[num2];
+                packet = new byte[rowsLength];
                 long index = 0L;
                 // The header here is 20 fixed bytes, plus one type byte per column, plus the name
                 // bytes.
                 this.DataStruct.PackerHeaderSize = (0x14 + this.DataStruct.FieldsType.Length) + this.DataStruct.FieldsName.Length;
-                this.DataStruct.PackerSize = this.DataStruct.PackerHeaderSize + num2;
-                buffer3 = new byte[this.DataStruct.PackerSize];
-                BitConverter.GetBytes(this.DataStruct.PackerHeaderSize).CopyTo(buffer3, 0);
+                this.DataStruct.PackerSize = this.DataStruct.PackerHeaderSize + rowsLength;
+                packet = new byte[this.DataStruct.PackerSize];
+                BitConverter.GetBytes(this.DataStruct.PackerHeaderSize).CopyTo(packet, 0);
                 index += 4L;
-                BitConverter.GetBytes(this.DataStruct.PackerSize).CopyTo(buffer3, index);
+                BitConverter.GetBytes(this.DataStruct.PackerSize).CopyTo(packet, index);
                 index += 8L;
-                BitConverter.GetBytes(this.DataStruct.RowCount).CopyTo(buffer3, index);
+                BitConverter.GetBytes(this.DataStruct.RowCount).CopyTo(packet, index);
                 index += 4L;
-                BitConverter.GetBytes(this.DataStruct.FieldsCount).CopyTo(buffer3, index);
+                BitConverter.GetBytes(this.DataStruct.FieldsCount).CopyTo(packet, index);
                 index += 4L;
-                this.DataStruct.FieldsType.CopyTo(buffer3, index);
+                this.DataStruct.FieldsType.CopyTo(packet, index);
                 index += this.DataStruct.FieldsType.Length;
-                this.DataStruct.FieldsName.CopyTo(buffer3, index);
+                this.DataStruct.FieldsName.CopyTo(packet, index);
                 index += this.DataStruct.FieldsName.Length;
                 if (p_ExDataTable.Rows.Count > 0)
                 {
-                    CCommonOperation.CustomCopyTo(bufferArray, 0, ref buffer3, index);
+                    CCommonOperation.CustomCopyTo(packedRows, 0, ref packet, index);
                 }
             }
-            return buffer3;
+            return packet;
         }
     }
 }
