@@ -139,11 +139,11 @@ namespace Albelia.BizPlatform.Common.DBManager
                                 flag = this.DataSvc.Insert("T_Part", parameters) > 0L;
                                 if (flag)
                                 {
-                                    DataRow row2 = newIDSchema.NewRow();
-                                    row2["m_OldRID"] = row["m_rid"];
-                                    row2["m_NewRID"] = this.DataSvc.GetIdentity(this.DataSvc.CurrDataBase, "T_Part", Identity_Scope.Sessoin);
-                                    newIDSchema.Rows.Add(row2);
-                                    row2.AcceptChanges();
+                                    DataRow newIDRow = newIDSchema.NewRow();
+                                    newIDRow["m_OldRID"] = row["m_rid"];
+                                    newIDRow["m_NewRID"] = this.DataSvc.GetIdentity(this.DataSvc.CurrDataBase, "T_Part", Identity_Scope.Sessoin);
+                                    newIDSchema.Rows.Add(newIDRow);
+                                    newIDRow.AcceptChanges();
                                 }
                             }
                             else if (row.RowState == DataRowState.Modified)
@@ -162,12 +162,12 @@ namespace Albelia.BizPlatform.Common.DBManager
                             else if (row.RowState == DataRowState.Deleted)
                             {
                                 base.WriteErrorLog(base.GetLocalString("SaveToDB : delete"));
-                                long num2 = ExConvert.ToInt64(row["m_rid", DataRowVersion.Original]);
-                                if (num2 > 0L)
+                                long deletedRID = ExConvert.ToInt64(row["m_rid", DataRowVersion.Original]);
+                                if (deletedRID > 0L)
                                 {
-                                    base.WriteErrorLog("Delete,RID:" + num2.ToString());
+                                    base.WriteErrorLog("Delete,RID:" + deletedRID.ToString());
                                     this.DataSvc.CreateDBParameters(1, out keyParameters);
-                                    keyParameters[0].Value = num2;
+                                    keyParameters[0].Value = deletedRID;
                                     flag = this.DataSvc.Delete("T_Part", fieldNames, keyParameters) > 0L;
                                 }
                             }
@@ -182,18 +182,18 @@ namespace Albelia.BizPlatform.Common.DBManager
                         }
                         if (flag)
                         {
-                            string str3 = string.Empty;
+                            string partDocID = string.Empty;
                             if (table.Rows[0].HasVersion(DataRowVersion.Original))
                             {
-                                str3 = table.Rows[0]["m_partdoc_id", DataRowVersion.Original].ToString();
+                                partDocID = table.Rows[0]["m_partdoc_id", DataRowVersion.Original].ToString();
                             }
                             else if (table.Rows[0].HasVersion(DataRowVersion.Current))
                             {
-                                str3 = table.Rows[0]["m_partdoc_id", DataRowVersion.Current].ToString();
+                                partDocID = table.Rows[0]["m_partdoc_id", DataRowVersion.Current].ToString();
                             }
-                            if (!string.IsNullOrEmpty(str3))
+                            if (!string.IsNullOrEmpty(partDocID))
                             {
-                                this.SetUpdateFlag(str3, true);
+                                this.SetUpdateFlag(partDocID, true);
                             }
                             this.DataSvc.CommitAndReserveService();
                             if ((newIDSchema != null) && (newIDSchema.Rows.Count > 0))
