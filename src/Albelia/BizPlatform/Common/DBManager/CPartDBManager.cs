@@ -394,7 +394,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             bool flag = false;
             IErrorMsg pErrorObj = AErrorObj;
             ExDataSet set = new ExDataSet();
-            ExDataSet set2 = new ExDataSet();
+            ExDataSet resultSet = new ExDataSet();
             ExDataTable table = null;
             ExDataTable table2 = null;
             try
@@ -402,18 +402,18 @@ namespace Albelia.BizPlatform.Common.DBManager
                 set.Delta = AVdata;
                 if (set.Tables.Count > 0)
                 {
-                    ExDataTable table3 = (ExDataTable) set.Tables["T_Part"];
-                    ExDataTable table4 = (ExDataTable) set.Tables["T_Part_Property"];
-                    string str = table3.Rows[0]["m_project_id"].ToString();
-                    string aDocID = table3.Rows[0]["m_partdoc_id"].ToString();
-                    string partID = table3.Rows[0]["m_part_id"].ToString();
+                    ExDataTable partTable = (ExDataTable) set.Tables["T_Part"];
+                    ExDataTable partPropertyTable = (ExDataTable) set.Tables["T_Part_Property"];
+                    string str = partTable.Rows[0]["m_project_id"].ToString();
+                    string aDocID = partTable.Rows[0]["m_partdoc_id"].ToString();
+                    string partID = partTable.Rows[0]["m_part_id"].ToString();
                     using (base.DataSvc)
                     {
                         this.m_ShareDBManager.InitService(base.m_UserInfo, "", this.DataSvc);
                         this.DataSvc.BeginTrans(ref pErrorObj);
                         if (pErrorObj.IsOK)
                         {
-                            if (this.m_ShareDBManager._SaveBizPart(table3, ref pErrorObj))
+                            if (this.m_ShareDBManager._SaveBizPart(partTable, ref pErrorObj))
                             {
                                 this.SetUpdateFlag(aDocID, true);
                             }
@@ -431,9 +431,9 @@ namespace Albelia.BizPlatform.Common.DBManager
                             this.DataSvc.CommitAndReserveService(ref pErrorObj);
                             if (pErrorObj.IsOK)
                             {
-                                set2.Tables.Add(table);
-                                set2.Tables.Add(table2);
-                                AVdata = set2.Vdata;
+                                resultSet.Tables.Add(table);
+                                resultSet.Tables.Add(table2);
+                                AVdata = resultSet.Vdata;
                             }
                             else
                             {
