@@ -588,8 +588,8 @@ namespace Albelia.BizPlatform.Common.DBManager
                     string whereClause = string.Empty;
                     IDataParameter[] parameters = null;
                     DataTable aTable = null;
-                    string str2 = "*";
-                    long num = this.DataSvc.Select("T_Model_PartDefine", str2, whereClause, out aTable, parameters, ref pErrorObj);
+                    string selectFieldList = "*";
+                    long num = this.DataSvc.Select("T_Model_PartDefine", selectFieldList, whereClause, out aTable, parameters, ref pErrorObj);
                     if (num > 0L)
                     {
                         if (aTable != null)
