@@ -936,9 +936,9 @@ namespace Albelia.BizPlatform.Common.DBManager
                 foreach (DataRow row in rowArray)
                 {
                     string aParentPartID = row["m_part_id"].ToString();
-                    DataRow row2 = AResultTable.NewRow();
-                    this._CopyRow(row, row2);
-                    AResultTable.Rows.Add(row2);
+                    DataRow resultRow = AResultTable.NewRow();
+                    this._CopyRow(row, resultRow);
+                    AResultTable.Rows.Add(resultRow);
                     this._FindChildProduct(aParentPartID, ref AResultTable, AProductTable);
                 }
             }
