@@ -1090,8 +1090,8 @@ namespace Albelia.BizPlatform.Common.DBManager
                             for (int i = 0; i < table.Rows.Count; i++)
                             {
                                 DataRow row = table.Rows[i];
-                                string str2 = row["m_bizpart_id"].ToString();
-                                parameters[i].Value = str2;
+                                string bizPartID = row["m_bizpart_id"].ToString();
+                                parameters[i].Value = bizPartID;
                                 if ((i > 0) && (i <= (table.Rows.Count - 1)))
                                 {
                                     builder.Append(" or ");
@@ -1106,9 +1106,9 @@ namespace Albelia.BizPlatform.Common.DBManager
                             string selectFieldList = string.Format("{0},{1}", "m_bizpart_id", "m_bitmap");
                             if (this.DataSvc.Select("T_Part", selectFieldList, builder.ToString(), out aTable, parameters, ref pErrorObj) > 0L)
                             {
-                                ExDataTable table2 = new ExDataTable();
-                                table2.Merge(aTable);
-                                return table2.Vdata;
+                                ExDataTable imageTable = new ExDataTable();
+                                imageTable.Merge(aTable);
+                                return imageTable.Vdata;
                             }
                         }
                     }
