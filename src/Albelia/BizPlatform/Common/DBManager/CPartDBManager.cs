@@ -1123,12 +1123,12 @@ namespace Albelia.BizPlatform.Common.DBManager
 
         private void ResetSingleComponent(DataTable ATable)
         {
-            string str2 = "({0} = '{1}')";
+            string filterFormat = "({0} = '{1}')";
             string fieldString = string.Empty;
             if ((ATable != null) && (ATable.Rows.Count > 0))
             {
                 string aBizPartID = ATable.Rows[0]["m_bizpart_id"].ToString();
-                fieldString = string.Format(str2, "m_bizpart_id", aBizPartID);
+                fieldString = string.Format(filterFormat, "m_bizpart_id", aBizPartID);
                 DataRow[] rowArray = ATable.Select(fieldString);
                 if (rowArray.Length > 0)
                 {
