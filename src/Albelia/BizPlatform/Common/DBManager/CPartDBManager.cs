@@ -1192,17 +1192,17 @@ namespace Albelia.BizPlatform.Common.DBManager
                         }
                         foreach (DataRow row in table.Rows)
                         {
-                            bool flag3 = ExConvert.ToBoolean(row["m_isvirtual"]);
-                            bool flag4 = ExConvert.ToBoolean(row["m_islast"]);
-                            string str3 = row["m_owner_part_id"].ToString();
-                            if (flag3 && (flag4 != false))
+                            bool isVirtual = ExConvert.ToBoolean(row["m_isvirtual"]);
+                            bool isLast = ExConvert.ToBoolean(row["m_islast"]);
+                            string ownerPartID = row["m_owner_part_id"].ToString();
+                            if (isVirtual && (isLast != false))
                             {
                                 flag = this.AddSinglePartProcessMode(row);
                             }
                             else
                             {
-                                string str4 = this.MakeStatCode(table, parentStatCode);
-                                row["m_stat_code"] = str4;
+                                string statCode = this.MakeStatCode(table, parentStatCode);
+                                row["m_stat_code"] = statCode;
                                 parameters = this.DataSvc.GetInsertFields("T_Part_Component", row);
                                 flag = this.DataSvc.Insert("T_Part_Component", parameters, ref pErrorObj) > 0L;
                             }
