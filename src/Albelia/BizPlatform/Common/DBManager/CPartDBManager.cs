@@ -1363,7 +1363,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 {
                     IDataParameter[] dBParameters = null;
                     string whereClause = string.Empty;
-                    string str2 = string.Empty;
+                    string exportSql = string.Empty;
                     if (string.IsNullOrEmpty(AOrganCode))
                     {
                         whereClause = string.Format("({0} = ?)", "m_partdoc_id");
@@ -1375,12 +1375,12 @@ namespace Albelia.BizPlatform.Common.DBManager
                             table.TableName = "T_Part_Component";
                             set.Tables.Add(table);
                         }
-                        str2 = "select t2.*,t4.m_statdetail_id \r\n                    from ((T_Part_Component as t2\r\n                    inner join T_Stat_Relation as t3\r\n                    on t2.m_code =  t3.m_component_code)\r\n                    inner join T_StatDetail as t4\r\n                    on t3.m_statdetail_id = t4.m_statdetail_id)\r\n                    where  (t4.m_name = 'report10')\r\n                    and (t2.m_partdoc_id = ?)\r\n                    order by  t4.m_statdetail_id asc";
-                        ExDataTable table2 = null;
-                        if (((this.DataSvc.GetDataTable(str2, ref table2, ref pErrorObj, dBParameters) > 0L) && (table != null)) && (table2 != null))
+                        exportSql = "select t2.*,t4.m_statdetail_id \r\n                    from ((T_Part_Component as t2\r\n                    inner join T_Stat_Relation as t3\r\n                    on t2.m_code =  t3.m_component_code)\r\n                    inner join T_StatDetail as t4\r\n                    on t3.m_statdetail_id = t4.m_statdetail_id)\r\n                    where  (t4.m_name = 'report10')\r\n                    and (t2.m_partdoc_id = ?)\r\n                    order by  t4.m_statdetail_id asc";
+                        ExDataTable exportTable = null;
+                        if (((this.DataSvc.GetDataTable(exportSql, ref exportTable, ref pErrorObj, dBParameters) > 0L) && (table != null)) && (exportTable != null))
                         {
-                            table2.TableName = "T_Export_component";
-                            set.Tables.Add(table2);
+                            exportTable.TableName = "T_Export_component";
+                            set.Tables.Add(exportTable);
                             buffer = set.Vdata;
                         }
                     }
@@ -1390,11 +1390,11 @@ namespace Albelia.BizPlatform.Common.DBManager
                         this.DataSvc.CreateDBParameters(2, out dBParameters);
                         dBParameters[0].Value = AOrganCode;
                         dBParameters[1].Value = ADocID;
-                        ExDataTable table3 = null;
-                        if (this.DataSvc.Select("T_Part_Component", "*", whereClause, out table3, dBParameters) > 0L)
+                        ExDataTable componentTable = null;
+                        if (this.DataSvc.Select("T_Part_Component", "*", whereClause, out componentTable, dBParameters) > 0L)
                         {
-                            table3.TableName = "T_Part_Component";
-                            set.Tables.Add(table3);
+                            componentTable.TableName = "T_Part_Component";
+                            set.Tables.Add(componentTable);
                         }
                     }
                 }
