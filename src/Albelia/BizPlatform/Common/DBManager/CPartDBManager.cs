@@ -1671,10 +1671,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                         aTable.TableName = PartDocumentFieldDefine.TableName;
                         set = new ExDataSet();
                         set.Tables.Add(aTable);
-                        ExDataTable table2 = this._QueryArea(AOrganCode, ADocID);
-                        if (table2 != null)
+                        ExDataTable areaTable = this._QueryArea(AOrganCode, ADocID);
+                        if (areaTable != null)
                         {
-                            set.Tables.Add(table2);
+                            set.Tables.Add(areaTable);
                         }
                     }
                 }
