@@ -23,10 +23,10 @@ namespace Albelia.BizPlatform.Common.DBManager
         {
             string str = string.Format("{0} = ?", PartDocumentFieldDefine.DocumentID);
             IDataParameter[] dBParameters = null;
-            IDataParameter[] dataParameterArray2 = null;
+            IDataParameter[] fieldParameters = null;
             IDataParameter parameter = null;
-            base.DataSvc.CreateDBParameters(1, out dataParameterArray2);
-            parameter = dataParameterArray2[0];
+            base.DataSvc.CreateDBParameters(1, out fieldParameters);
+            parameter = fieldParameters[0];
             parameter.ParameterName = "m_update_flag";
             parameter.DbType = DbType.Int32;
             if (AFlag)
@@ -39,7 +39,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             }
             base.DataSvc.CreateDBParameters(1, out dBParameters);
             dBParameters[0].Value = APartDocID;
-            return (base.DataSvc.Update(PartDocumentFieldDefine.TableName, str, dataParameterArray2, dBParameters) > 0L);
+            return (base.DataSvc.Update(PartDocumentFieldDefine.TableName, str, fieldParameters, dBParameters) > 0L);
         }
 
         public bool CheckAuthoreion(string AAuthoreion)
