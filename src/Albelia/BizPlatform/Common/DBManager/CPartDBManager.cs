@@ -232,10 +232,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                 parameter.DbType = DbType.Double;
                 parameter.Value = 0;
                 string fieldNames = string.Format("{0} = ?", "m_partdoc_id");
-                IDataParameter[] parameterArray2 = null;
-                this.DataSvc.CreateDBParameters(1, out parameterArray2);
-                parameterArray2[0].Value = APartDocID;
-                flag = this.DataSvc.Update("T_Part", fieldNames, parameters, parameterArray2) > 0L;
+                IDataParameter[] keyParameters = null;
+                this.DataSvc.CreateDBParameters(1, out keyParameters);
+                keyParameters[0].Value = APartDocID;
+                flag = this.DataSvc.Update("T_Part", fieldNames, parameters, keyParameters) > 0L;
                 if (flag)
                 {
                     this.SetUpdateFlag(APartDocID, false);
