@@ -267,11 +267,11 @@ namespace Albelia.BizPlatform.Common.DBManager
                         parameter.DbType = DbType.Double;
                         parameter.Value = row["m_money"];
                         string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
-                        IDataParameter[] parameterArray2 = null;
-                        this.DataSvc.CreateDBParameters(2, out parameterArray2);
-                        parameterArray2[0].Value = str;
-                        parameterArray2[1].Value = row["m_part_id"];
-                        flag = this.DataSvc.Update("T_Part", fieldNames, parameters, parameterArray2) > 0L;
+                        IDataParameter[] keyParameters = null;
+                        this.DataSvc.CreateDBParameters(2, out keyParameters);
+                        keyParameters[0].Value = str;
+                        keyParameters[1].Value = row["m_part_id"];
+                        flag = this.DataSvc.Update("T_Part", fieldNames, parameters, keyParameters) > 0L;
                         if (!flag)
                         {
                             break;
