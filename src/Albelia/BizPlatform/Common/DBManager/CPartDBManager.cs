@@ -866,10 +866,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                 DataTable table = this._GetProduct(ADocID, APartID);
                 if ((table != null) && (table.Rows.Count > 0))
                 {
-                    IDataParameter[] dataParameterArray2 = null;
+                    IDataParameter[] fieldParameters = null;
                     IDataParameter parameter = null;
-                    this.DataSvc.CreateDBParameters(1, out dataParameterArray2);
-                    parameter = dataParameterArray2[0];
+                    this.DataSvc.CreateDBParameters(1, out fieldParameters);
+                    parameter = fieldParameters[0];
                     parameter.ParameterName = "m_rec_state";
                     parameter.DbType = DbType.Int16;
                     if (ADelete)
@@ -881,13 +881,13 @@ namespace Albelia.BizPlatform.Common.DBManager
                         parameter.Value = 0;
                     }
                     string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
-                    IDataParameter[] parameterArray2 = null;
-                    this.DataSvc.CreateDBParameters(2, out parameterArray2);
+                    IDataParameter[] keyParameters = null;
+                    this.DataSvc.CreateDBParameters(2, out keyParameters);
                     foreach (DataRow row in table.Rows)
                     {
-                        parameterArray2[0].Value = ADocID;
-                        parameterArray2[1].Value = row["m_part_id"];
-                        this.DataSvc.Update("T_Part", fieldNames, dataParameterArray2, parameterArray2);
+                        keyParameters[0].Value = ADocID;
+                        keyParameters[1].Value = row["m_part_id"];
+                        this.DataSvc.Update("T_Part", fieldNames, fieldParameters, keyParameters);
                     }
                 }
             }
