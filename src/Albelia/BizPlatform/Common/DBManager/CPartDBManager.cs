@@ -949,19 +949,19 @@ namespace Albelia.BizPlatform.Common.DBManager
             bool flag = false;
             if (this.DataSvc != null)
             {
-                IDataParameter[] dataParameterArray2 = null;
+                IDataParameter[] fieldParameters = null;
                 IDataParameter parameter = null;
-                this.DataSvc.CreateDBParameters(1, out dataParameterArray2);
-                parameter = dataParameterArray2[0];
+                this.DataSvc.CreateDBParameters(1, out fieldParameters);
+                parameter = fieldParameters[0];
                 parameter.ParameterName = "m_part_location";
                 parameter.DbType = DbType.Binary;
                 parameter.Value = StringHelper.ToByteArray(AMatrix);
                 string fieldNames = string.Format("({0} = ?) and ({1} = ?)", "m_partdoc_id", "m_part_id");
-                IDataParameter[] parameterArray2 = null;
-                this.DataSvc.CreateDBParameters(2, out parameterArray2);
-                parameterArray2[0].Value = ADocID;
-                parameterArray2[1].Value = APartID;
-                flag = this.DataSvc.Update("T_Part", fieldNames, dataParameterArray2, parameterArray2) > 0L;
+                IDataParameter[] keyParameters = null;
+                this.DataSvc.CreateDBParameters(2, out keyParameters);
+                keyParameters[0].Value = ADocID;
+                keyParameters[1].Value = APartID;
+                flag = this.DataSvc.Update("T_Part", fieldNames, fieldParameters, keyParameters) > 0L;
             }
             return flag;
         }
