@@ -1002,14 +1002,14 @@ namespace Albelia.BizPlatform.Common.DBManager
             bool flag = false;
             if (this.DataSvc != null)
             {
-                IDataParameter[] dataParameterArray2 = null;
+                IDataParameter[] fieldParameters = null;
                 IDataParameter parameter = null;
-                this.DataSvc.CreateDBParameters(2, out dataParameterArray2);
-                parameter = dataParameterArray2[0];
+                this.DataSvc.CreateDBParameters(2, out fieldParameters);
+                parameter = fieldParameters[0];
                 parameter.ParameterName = "m_order_status";
                 parameter.DbType = DbType.Int16;
                 parameter.Value = AStatus;
-                parameter = dataParameterArray2[1];
+                parameter = fieldParameters[1];
                 parameter.ParameterName = "m_apply_date";
                 if (this.DataSvc.CurrDataBase == EDatabaseName.SQLite)
                 {
@@ -1021,10 +1021,10 @@ namespace Albelia.BizPlatform.Common.DBManager
                 }
                 parameter.Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 string fieldNames = string.Format("({0} = ?)", PartDocumentFieldDefine.DocumentID);
-                IDataParameter[] parameterArray2 = null;
-                this.DataSvc.CreateDBParameters(1, out parameterArray2);
-                parameterArray2[0].Value = ADocID;
-                flag = this.DataSvc.Update(PartDocumentFieldDefine.TableName, fieldNames, dataParameterArray2, parameterArray2) > 0L;
+                IDataParameter[] keyParameters = null;
+                this.DataSvc.CreateDBParameters(1, out keyParameters);
+                keyParameters[0].Value = ADocID;
+                flag = this.DataSvc.Update(PartDocumentFieldDefine.TableName, fieldNames, fieldParameters, keyParameters) > 0L;
             }
             return flag;
         }
