@@ -125,12 +125,12 @@ namespace Albelia.BizPlatform.Common
         {
             // m_properties holds a serialized ExDataTable. When the conversion yields null, or the
             // bytes do not decode to a table, no properties are added.
-            byte[] buffer1 = ExConvert.ToBytes(ARow["m_properties"]);
-            if (buffer1 != null)
+            byte[] propertiesData = ExConvert.ToBytes(ARow["m_properties"]);
+            if (propertiesData != null)
             {
-                ExDataTable table1 = ExDataTable.SetData(buffer1);
-                if (table1 != null)
-                    LoadPartPropFromDataRow(Properties, table1);
+                ExDataTable propertyTable = ExDataTable.SetData(propertiesData);
+                if (propertyTable != null)
+                    LoadPartPropFromDataRow(Properties, propertyTable);
             }
         }
 
