@@ -139,43 +139,43 @@ namespace Albelia.BizPlatform.Common
         /// </summary>
         private void LoadPartPropFromDataRow(IPartPropertyList APropList, ExDataTable ABizPartProps)
         {
-            CPartProperty property1 = null;
-            string text1;
-            PartPropertyType type1;
+            CPartProperty property = null;
+            string propName;
+            PartPropertyType propType;
             if (CCommonOperation.CheckMethodParameters(APropList, ABizPartProps))
             {
-                foreach (DataRow row1 in ABizPartProps.Rows)
+                foreach (DataRow propRow in ABizPartProps.Rows)
                 {
-                    text1 = row1["m_Name"].ToString();
+                    propName = propRow["m_Name"].ToString();
                     // m_type is stored as an integer and cast to PartPropertyType. Every kind
                     // takes its value from m_string_value.
-                    type1 = (PartPropertyType)ExConvert.ToInt32(row1["m_type"]);
+                    propType = (PartPropertyType)ExConvert.ToInt32(propRow["m_type"]);
 
-                    if (type1 == PartPropertyType.STRING)
+                    if (propType == PartPropertyType.STRING)
                     {
-                        property1 = new CStringProperty(text1);
-                        property1.Value = row1["m_string_value"];
+                        property = new CStringProperty(propName);
+                        property.Value = propRow["m_string_value"];
                     }
-                    else if (type1 == PartPropertyType.BOOLEAN)
+                    else if (propType == PartPropertyType.BOOLEAN)
                     {
-                        property1 = new CBooleanProperty(text1);
+                        property = new CBooleanProperty(propName);
                         // Booleans are kept as text in m_string_value, so only this kind converts
                         // the cell. STRING and NUMBER take the raw cell as it is.
-                        property1.Value = ExConvert.ToBoolean(row1["m_string_value"]);
+                        property.Value = ExConvert.ToBoolean(propRow["m_string_value"]);
                     }
-                    else if (type1 == PartPropertyType.NUMBER)
+                    else if (propType == PartPropertyType.NUMBER)
                     {
-                        property1 = new CNumberProperty(text1);
-                        property1.Value = row1["m_string_value"];
+                        property = new CNumberProperty(propName);
+                        property.Value = propRow["m_string_value"];
                     }
-                    else if (type1 == PartPropertyType.REFERENCE)
+                    else if (propType == PartPropertyType.REFERENCE)
                     {
                         // A reference property stores only the target's name at this point.
-                        property1 = new CReferenceProperty(text1);
-                        ((CReferenceProperty)property1).ReferenceName = row1["m_string_value"].ToString();
+                        property = new CReferenceProperty(propName);
+                        ((CReferenceProperty)property).ReferenceName = propRow["m_string_value"].ToString();
                     }
 
-                    APropList.Add(property1);
+                    APropList.Add(property);
                 }
 
                 // Runs once, after every row has been added, so it sees the complete property
