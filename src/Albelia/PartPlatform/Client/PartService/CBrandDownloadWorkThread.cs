@@ -247,8 +247,8 @@ namespace Albelia.PartPlatform.Client.PartService
             }
             else
             {
-                CPlatformDataSvcManager manager2 = new CPlatformDataSvcManager(this.m_SysConfigRole, ABrandID);
-                access = manager2.GetPrivateDataSvc(ABrandID);
+                CPlatformDataSvcManager platformManager = new CPlatformDataSvcManager(this.m_SysConfigRole, ABrandID);
+                access = platformManager.GetPrivateDataSvc(ABrandID);
             }
             return access;
         }
