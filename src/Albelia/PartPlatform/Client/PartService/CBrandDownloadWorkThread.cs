@@ -295,8 +295,8 @@ namespace Albelia.PartPlatform.Client.PartService
                         base.SetPrimaryKey(data, new string[] { "table_name" });
                     }
 
-                    ExDataTable table2 = this.CreateBrandVersionTableSchema();
-                    svc.CheckTableSchema(table2);
+                    ExDataTable versionTable = this.CreateBrandVersionTableSchema();
+                    svc.CheckTableSchema(versionTable);
 
                     // These tables are dropped whenever an existing brand database still has them,
                     // so any data in them is gone after this runs.
