@@ -699,9 +699,9 @@ namespace Albelia.PartPlatform.Client.PartService
                 }
                 // Rows are accepted so they serialize as unchanged.
                 table.AcceptChanges();
-                ExDataSet set2 = new ExDataSet();
-                set2.Tables.Add(table);
-                set = this.GetEnableDownloadBrandList(set2.Vdata);
+                ExDataSet brandVersionSet = new ExDataSet();
+                brandVersionSet.Tables.Add(table);
+                set = this.GetEnableDownloadBrandList(brandVersionSet.Vdata);
             }
             return set;
         }
