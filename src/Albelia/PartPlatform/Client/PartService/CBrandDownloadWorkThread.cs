@@ -763,11 +763,11 @@ namespace Albelia.PartPlatform.Client.PartService
                                 // The merged set grows with every page, so the last row of its
                                 // first table is the newest row received so far.
                                 DataTable table = set.Tables[0];
-                                DataRow row2 = table.Rows[table.Rows.Count - 1];
-                                ExDataTable table2 = ExDataTable.SetData(ARequestData);
-                                if (table2 != null && table2.Rows.Count > 0)
+                                DataRow lastRow = table.Rows[table.Rows.Count - 1];
+                                ExDataTable returnedRequestTable = ExDataTable.SetData(ARequestData);
+                                if (returnedRequestTable != null && returnedRequestTable.Rows.Count > 0)
                                 {
-                                    row = table2.Rows[0];
+                                    row = returnedRequestTable.Rows[0];
                                     // TotalAmount is read from the request data the server handed
                                     // back on the first call, so the page count is only known
                                     // after page one has arrived.
@@ -786,9 +786,9 @@ namespace Albelia.PartPlatform.Client.PartService
                                 // The next request resumes after the last row received. This
                                 // relies on each page's rows being ordered by m_row_version, with
                                 // the highest last in the first table of the merged set.
-                                row[TDataRequestTableField.LastRowVersion] = row2["m_row_version"];
+                                row[TDataRequestTableField.LastRowVersion] = lastRow["m_row_version"];
                                 row.AcceptChanges();
-                                ARequestData = table2.Vdata;
+                                ARequestData = returnedRequestTable.Vdata;
                                 // Starts at 1 because page one was already fetched above; with 3
                                 // pages this loop makes two more requests.
                                 for (int i = 1; i < pageCount; i++)
@@ -809,15 +809,15 @@ namespace Albelia.PartPlatform.Client.PartService
                                             }
                                         }
                                         table = set.Tables[0];
-                                        row2 = table.Rows[table.Rows.Count - 1];
-                                        row[TDataRequestTableField.LastRowVersion] = row2["m_row_version"];
+                                        lastRow = table.Rows[table.Rows.Count - 1];
+                                        row[TDataRequestTableField.LastRowVersion] = lastRow["m_row_version"];
                                         row.AcceptChanges();
-                                        ARequestData = table2.Vdata;
+                                        ARequestData = returnedRequestTable.Vdata;
                                         continue;
                                     }
                                     row[TDataRequestTableField.LastRowVersion] = ExConvert.ToInt32(row["m_row_version"]) + pageSize;
                                     row.AcceptChanges();
-                                    ARequestData = table2.Vdata;
+                                    ARequestData = returnedRequestTable.Vdata;
                                 }
                                 buffer = set.Vdata;
                             }
