@@ -861,10 +861,10 @@ namespace Albelia.PartPlatform.Client.PartService
             lock (m_obj)
             {
                 AsyncCallback callback = new AsyncCallback(this.RequestCompletedCallResults);
-                object obj2 = AEnableTable;
+                object state = AEnableTable;
                 // The table is passed both as the ref argument and as state, so the callback can
                 // hand it back to EndInvoke.
-                this.OnRequestDataCompleted.BeginInvoke(ref AEnableTable, callback, obj2);
+                this.OnRequestDataCompleted.BeginInvoke(ref AEnableTable, callback, state);
             }
         }
 
