@@ -24,11 +24,11 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
         public IBrandFact Items(string AName)
         {
             IBrandFact fact = null;
-            foreach (CBrandFact fact2 in this.m_BrandFacts)
+            foreach (CBrandFact brandFact in this.m_BrandFacts)
             {
-                if (fact2.Name.Equals(AName, StringComparison.OrdinalIgnoreCase))
+                if (brandFact.Name.Equals(AName, StringComparison.OrdinalIgnoreCase))
                 {
-                    fact = fact2;
+                    fact = brandFact;
                     break;
                 }
             }
