@@ -188,19 +188,19 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
                 if (((AXmlReader.NodeType == XmlNodeType.Element) && AXmlReader.Name.Equals("brand", StringComparison.OrdinalIgnoreCase)) && AXmlReader.HasAttributes)
                 {
                     string attribute = AXmlReader.GetAttribute("id");
-                    string str2 = AXmlReader.GetAttribute("facts");
-                    string[] strArray = str2.Split(new char[] { ';' });
+                    string factsText = AXmlReader.GetAttribute("facts");
+                    string[] strArray = factsText.Split(new char[] { ';' });
                     CBrandFact item = new CBrandFact();
                     item.BrandID = attribute;
                     item.Version = "1.0";
-                    foreach (string str3 in strArray)
+                    foreach (string factPair in strArray)
                     {
-                        string[] strArray2 = str3.Split(new char[] { '=' });
+                        string[] nameValue = factPair.Split(new char[] { '=' });
                         // Pieces that do not split into exactly two parts are dropped. This covers
                         // an empty piece or one with a second '='.
-                        if (strArray2.Length == 2)
+                        if (nameValue.Length == 2)
                         {
-                            item.AddFact(strArray2[0], strArray2[1]);
+                            item.AddFact(nameValue[0], nameValue[1]);
                         }
                     }
                     this.m_BrandFacts.Add(item);
