@@ -228,12 +228,12 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
                     item.Version = "2.0";
                     string attribute = AXmlReader.GetAttribute(CFactsQueryAttributeNameDictionary.Facts);
                     string[] strArray = attribute.Split(new char[] { ';' });
-                    foreach (string str2 in strArray)
+                    foreach (string factPair in strArray)
                     {
-                        string[] strArray2 = str2.Split(new char[] { '=' });
-                        if (strArray2.Length == 2)
+                        string[] nameValue = factPair.Split(new char[] { '=' });
+                        if (nameValue.Length == 2)
                         {
-                            item.AddFact(strArray2[0], strArray2[1]);
+                            item.AddFact(nameValue[0], nameValue[1]);
                         }
                     }
                     this.m_BrandFacts.Add(item);
