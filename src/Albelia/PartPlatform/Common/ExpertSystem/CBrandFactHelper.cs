@@ -260,12 +260,12 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
             CBrandFact item = new CBrandFact();
             foreach (string str in strArray)
             {
-                string[] strArray2 = str.Split(new char[] { '=' });
-                if (strArray2.Length == 2)
+                string[] nameValue = str.Split(new char[] { '=' });
+                if (nameValue.Length == 2)
                 {
                     item.BrandID = ABrandID;
                     item.Name = AName;
-                    item.AddFact(strArray2[0], strArray2[1]);
+                    item.AddFact(nameValue[0], nameValue[1]);
                 }
             }
             this.m_BrandFacts.Add(item);
