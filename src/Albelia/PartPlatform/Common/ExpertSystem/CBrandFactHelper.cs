@@ -318,11 +318,11 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
         private CBrandFact Find(string ABrandID, string AName)
         {
             CBrandFact item = null;
-            foreach (CBrandFact fact2 in this.m_BrandFacts)
+            foreach (CBrandFact brandFact in this.m_BrandFacts)
             {
-                if (fact2.Name.Equals(AName, StringComparison.OrdinalIgnoreCase) && fact2.BrandID.Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
+                if (brandFact.Name.Equals(AName, StringComparison.OrdinalIgnoreCase) && brandFact.BrandID.Equals(ABrandID, StringComparison.OrdinalIgnoreCase))
                 {
-                    item = fact2;
+                    item = brandFact;
                     break;
                 }
             }
