@@ -337,11 +337,11 @@ namespace Albelia.PartPlatform.Common.ExpertSystem
             CBrandFact item = null;
             if (!string.IsNullOrEmpty(AName))
             {
-                foreach (CBrandFact fact2 in this.m_BrandFacts)
+                foreach (CBrandFact brandFact in this.m_BrandFacts)
                 {
-                    if (fact2.Name.Equals(AName, StringComparison.OrdinalIgnoreCase))
+                    if (brandFact.Name.Equals(AName, StringComparison.OrdinalIgnoreCase))
                     {
-                        item = fact2;
+                        item = brandFact;
                         break;
                     }
                 }
