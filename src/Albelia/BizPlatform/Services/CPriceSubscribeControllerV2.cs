@@ -1052,7 +1052,7 @@ namespace Albelia.BizPlatform.Services
 
             int lColumnCount = ATable.Columns.Count;
             long lMaxRowversion = 0;
-            long lMaxRowversion2 = 0;
+            long lMaxUpsertRowversion = 0;
             ATable.DefaultView.Sort = string.Format("{0} asc", "m_row_version");
             string lSql = string.Empty;
             string lBrandID = string.Empty;
@@ -1118,8 +1118,8 @@ namespace Albelia.BizPlatform.Services
                 }
                 #endregion
 
-                long lMaxV2 = ExConvert.ToInt64(lRow["m_row_version"]);
-                lMaxRowversion2 = GetMaxValue(lMaxRowversion2, lMaxV2);
+                long lUpsertRowversion = ExConvert.ToInt64(lRow["m_row_version"]);
+                lMaxUpsertRowversion = GetMaxValue(lMaxUpsertRowversion, lUpsertRowversion);
                 // IsNew returns true only when the count query succeeds and finds no row with this
                 // m_sync_id; any other outcome takes the update path.
                 bool isNew = IsNew(ATable.TableName, lSyncID);
@@ -1210,8 +1210,8 @@ namespace Albelia.BizPlatform.Services
                     lUpdateParms.Add(lData);
                 }
 
-                long lRecordsAffected2 = 0;
-                lResult = DataSvc.Execute(lSql, out lRecordsAffected2, ref m_ErrorObj, lUpdateParms.ToArray()) > 0;
+                long lUpsertRecordsAffected = 0;
+                lResult = DataSvc.Execute(lSql, out lUpsertRecordsAffected, ref m_ErrorObj, lUpdateParms.ToArray()) > 0;
                 if (!lResult)
                 {
                     break;
@@ -1222,7 +1222,7 @@ namespace Albelia.BizPlatform.Services
             // When the newest deletion is newer than the newest insert or update, that version is
             // written back so a later max(m_row_version) still reports it. Example: upserts up to
             // 120 and a deletion at 130 would otherwise leave 120 as the local maximum.
-            if (lResult && lMaxRowversion > lMaxRowversion2)
+            if (lResult && lMaxRowversion > lMaxUpsertRowversion)
             {
                 TransactRowversion(lBrandID, ATable.TableName, lSyncID, lMaxRowversion);
             }
