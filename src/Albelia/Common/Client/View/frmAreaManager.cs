@@ -88,28 +88,28 @@ namespace Albelia.Common.Client.View
                 m_dgvArea.Rows = 201;
                 m_dgvArea.Cols = 7;
 
-                m_dgvArea.Cell(0, 1).Text = CCommonOperation.LanguageConvert("序号");
-                m_dgvArea.Cell(0, 5).Text = CCommonOperation.LanguageConvert("名称");
-                m_dgvArea.Cell(0, 6).Text = CCommonOperation.LanguageConvert("备注");
-                m_dgvArea.Cell(0, 2).Text = TAreaDefine.RID;
-                m_dgvArea.Cell(0, 4).Text = TAreaDefine.AreaID;
-                m_dgvArea.Cell(0, 3).Text = TAreaDefine.CountryID;
+                m_dgvArea.Cell(0, (int)EAreaColName.SN).Text = CCommonOperation.LanguageConvert("序号");
+                m_dgvArea.Cell(0, (int)EAreaColName.Name).Text = CCommonOperation.LanguageConvert("名称");
+                m_dgvArea.Cell(0, (int)EAreaColName.Remark).Text = CCommonOperation.LanguageConvert("备注");
+                m_dgvArea.Cell(0, (int)EAreaColName.RID).Text = TAreaDefine.RID;
+                m_dgvArea.Cell(0, (int)EAreaColName.AreaID).Text = TAreaDefine.AreaID;
+                m_dgvArea.Cell(0, (int)EAreaColName.CountryID).Text = TAreaDefine.CountryID;
 
-                m_dgvArea.Column(1).Visible = true;
-                m_dgvArea.Column(5).Visible = true;
-                m_dgvArea.Column(6).Visible = true;
+                m_dgvArea.Column((int)EAreaColName.SN).Visible = true;
+                m_dgvArea.Column((int)EAreaColName.Name).Visible = true;
+                m_dgvArea.Column((int)EAreaColName.Remark).Visible = true;
 
-                m_dgvArea.Column(2).Visible = false;
-                m_dgvArea.Column(3).Visible = false;
-                m_dgvArea.Column(4).Visible = false;
+                m_dgvArea.Column((int)EAreaColName.RID).Visible = false;
+                m_dgvArea.Column((int)EAreaColName.CountryID).Visible = false;
+                m_dgvArea.Column((int)EAreaColName.AreaID).Visible = false;
 
                 m_dgvArea.Column(0).Width = 15;
-                m_dgvArea.Column(1).Width = 30;
-                m_dgvArea.Column(3).Width = 30;
-                m_dgvArea.Column(5).Width = 180;
-                m_dgvArea.Column(6).Width = 110;
-                m_dgvArea.Column(4).Width = 60;
-                m_dgvArea.Column(2).Width = 10;
+                m_dgvArea.Column((int)EAreaColName.SN).Width = 30;
+                m_dgvArea.Column((int)EAreaColName.CountryID).Width = 30;
+                m_dgvArea.Column((int)EAreaColName.Name).Width = 180;
+                m_dgvArea.Column((int)EAreaColName.Remark).Width = 110;
+                m_dgvArea.Column((int)EAreaColName.AreaID).Width = 60;
+                m_dgvArea.Column((int)EAreaColName.RID).Width = 10;
             }
             finally
             {
@@ -226,12 +226,12 @@ namespace Albelia.Common.Client.View
         /// <param name="Area">区划</param>
         private void SetAreaGridValue(int Row, CAreaDefine Area)
         {
-            m_dgvArea.Cell(Row, 2).Text = Area.RID.ToString();
-            m_dgvArea.Cell(Row, 1).Text = Area.SN.ToString();
-            m_dgvArea.Cell(Row, 4).Text = Area.AreaID.ToString();
-            m_dgvArea.Cell(Row, 3).Text = Area.CountryID.ToString();
-            m_dgvArea.Cell(Row, 5).Text = Area.Name.ToString();
-            m_dgvArea.Cell(Row, 6).Text = Area.Remark.ToString();
+            m_dgvArea.Cell(Row, (int)EAreaColName.RID).Text = Area.RID.ToString();
+            m_dgvArea.Cell(Row, (int)EAreaColName.SN).Text = Area.SN.ToString();
+            m_dgvArea.Cell(Row, (int)EAreaColName.AreaID).Text = Area.AreaID.ToString();
+            m_dgvArea.Cell(Row, (int)EAreaColName.CountryID).Text = Area.CountryID.ToString();
+            m_dgvArea.Cell(Row, (int)EAreaColName.Name).Text = Area.Name.ToString();
+            m_dgvArea.Cell(Row, (int)EAreaColName.Remark).Text = Area.Remark.ToString();
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace Albelia.Common.Client.View
         private CAreaDefine GetAreaDefine()
         {
             CAreaDefine Result = null;
-            string AID = m_dgvArea.Cell(m_dgvArea.ActiveCell.Row, 2).Text;
+            string AID = m_dgvArea.Cell(m_dgvArea.ActiveCell.Row, (int)EAreaColName.RID).Text;
             long LongID = 0;
             // TryParse sets LongID to 0 when the cell is empty or not a number, such as a blank
             // row below the last area. Every caller checks the result for null.
@@ -327,7 +327,7 @@ namespace Albelia.Common.Client.View
                 int IntValue = 0;
                 switch (Col)
                 {
-                    case 4:
+                    case (int)EAreaColName.AreaID:
                         StringValue = m_dgvArea.Cell(Row, Col).Text;
                         // Empty or non-numeric text parses to 0, and 0 is stored if it differs
                         // from the current AreaID.
@@ -337,14 +337,14 @@ namespace Albelia.Common.Client.View
                             Area.AreaID = IntValue;
                         }
                         break;
-                    case 5:
+                    case (int)EAreaColName.Name:
                         StringValue = m_dgvArea.Cell(Row, Col).Text;
                         if (!CCommonOperation.SameText(StringValue, Area.Name))
                         {
                             Area.Name = StringValue;
                         }
                         break;
-                    case 6:
+                    case (int)EAreaColName.Remark:
                         StringValue = m_dgvArea.Cell(Row, Col).Text;
                         if (!CCommonOperation.SameText(StringValue, Area.Remark))
                         {
@@ -491,13 +491,13 @@ namespace Albelia.Common.Client.View
             int ARow = e.Row;
             // An empty RID cell marks a row not yet backed by an area. Creating one and writing
             // its keys into the hidden columns lets GetAreaDefine find it on later edits.
-            if (CCommonOperation.StringEquals(m_dgvArea.Cell(ARow, 2).Text, string.Empty))
+            if (CCommonOperation.StringEquals(m_dgvArea.Cell(ARow, (int)EAreaColName.RID).Text, string.Empty))
             {
                 CAreaDefine Area = AreaManager.Create();
-                m_dgvArea.Cell(ARow, 2).Text = Area.RID.ToString();
-                m_dgvArea.Cell(ARow, 1).Text = Area.SN.ToString();
-                m_dgvArea.Cell(ARow, 3).Text = Area.CountryID.ToString();
-                m_dgvArea.Cell(ARow, 4).Text = Area.AreaID.ToString();
+                m_dgvArea.Cell(ARow, (int)EAreaColName.RID).Text = Area.RID.ToString();
+                m_dgvArea.Cell(ARow, (int)EAreaColName.SN).Text = Area.SN.ToString();
+                m_dgvArea.Cell(ARow, (int)EAreaColName.CountryID).Text = Area.CountryID.ToString();
+                m_dgvArea.Cell(ARow, (int)EAreaColName.AreaID).Text = Area.AreaID.ToString();
                 // Shows the new area's cities in place of those of the area selected before.
                 LoadCityList(Area);
             }
@@ -602,7 +602,7 @@ namespace Albelia.Common.Client.View
                     for (int index = m_dgvArea.Selection.FirstRow; index <= m_dgvArea.Selection.LastRow; index++)
                     {
                         long AreaRID = 0;
-                        long.TryParse(m_dgvArea.Cell(index, 2).Text, out AreaRID);
+                        long.TryParse(m_dgvArea.Cell(index, (int)EAreaColName.RID).Text, out AreaRID);
                         Area = AreaManager.GetAreaByID(AreaRID);
                         if (Area != null)
                         {
