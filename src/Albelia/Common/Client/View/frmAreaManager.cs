@@ -134,34 +134,34 @@ namespace Albelia.Common.Client.View
                 // check in EditRow.
                 m_dgvCity.Cols = 9;
 
-                m_dgvCity.Cell(0, 1).Text = CCommonOperation.LanguageConvert("序号");
-                m_dgvCity.Cell(0, 5).Text = CCommonOperation.LanguageConvert("名称");
-                m_dgvCity.Cell(0, 6).Text = CCommonOperation.LanguageConvert("区号");
-                m_dgvCity.Cell(0, 7).Text = CCommonOperation.LanguageConvert("邮编");
-                m_dgvCity.Cell(0, 8).Text = CCommonOperation.LanguageConvert("备注");
-                m_dgvCity.Cell(0, 2).Text = TCityDefine.RID;
-                m_dgvCity.Cell(0, 3).Text = TCityDefine.AreaID;
-                m_dgvCity.Cell(0, 4).Text = TCityDefine.CityID;
+                m_dgvCity.Cell(0, (int)ECityColName.SN).Text = CCommonOperation.LanguageConvert("序号");
+                m_dgvCity.Cell(0, (int)ECityColName.Name).Text = CCommonOperation.LanguageConvert("名称");
+                m_dgvCity.Cell(0, (int)ECityColName.ZoneCode).Text = CCommonOperation.LanguageConvert("区号");
+                m_dgvCity.Cell(0, (int)ECityColName.Postalcode).Text = CCommonOperation.LanguageConvert("邮编");
+                m_dgvCity.Cell(0, (int)ECityColName.Remark).Text = CCommonOperation.LanguageConvert("备注");
+                m_dgvCity.Cell(0, (int)ECityColName.RID).Text = TCityDefine.RID;
+                m_dgvCity.Cell(0, (int)ECityColName.AreaID).Text = TCityDefine.AreaID;
+                m_dgvCity.Cell(0, (int)ECityColName.CityID).Text = TCityDefine.CityID;
 
-                m_dgvCity.Column(1).Visible = true;
-                m_dgvCity.Column(5).Visible = true;
-                m_dgvCity.Column(6).Visible = true;
-                m_dgvCity.Column(7).Visible = true;
-                m_dgvCity.Column(8).Visible = true;
+                m_dgvCity.Column((int)ECityColName.SN).Visible = true;
+                m_dgvCity.Column((int)ECityColName.Name).Visible = true;
+                m_dgvCity.Column((int)ECityColName.ZoneCode).Visible = true;
+                m_dgvCity.Column((int)ECityColName.Postalcode).Visible = true;
+                m_dgvCity.Column((int)ECityColName.Remark).Visible = true;
 
-                m_dgvCity.Column(2).Visible = false;
-                m_dgvCity.Column(3).Visible = false;
-                m_dgvCity.Column(4).Visible = false;
+                m_dgvCity.Column((int)ECityColName.RID).Visible = false;
+                m_dgvCity.Column((int)ECityColName.AreaID).Visible = false;
+                m_dgvCity.Column((int)ECityColName.CityID).Visible = false;
 
                 m_dgvCity.Column(0).Width = 15;
-                m_dgvCity.Column(1).Width = 30;
-                m_dgvCity.Column(5).Width = 180;
-                m_dgvCity.Column(6).Width = 80;
-                m_dgvCity.Column(7).Width = 110;
-                m_dgvCity.Column(8).Width = 110;
-                m_dgvCity.Column(2).Width = 10;
-                m_dgvCity.Column(3).Width = 10;
-                m_dgvCity.Column(4).Width = 10;
+                m_dgvCity.Column((int)ECityColName.SN).Width = 30;
+                m_dgvCity.Column((int)ECityColName.Name).Width = 180;
+                m_dgvCity.Column((int)ECityColName.ZoneCode).Width = 80;
+                m_dgvCity.Column((int)ECityColName.Postalcode).Width = 110;
+                m_dgvCity.Column((int)ECityColName.Remark).Width = 110;
+                m_dgvCity.Column((int)ECityColName.RID).Width = 10;
+                m_dgvCity.Column((int)ECityColName.AreaID).Width = 10;
+                m_dgvCity.Column((int)ECityColName.CityID).Width = 10;
             }
             finally
             {
@@ -269,14 +269,14 @@ namespace Albelia.Common.Client.View
         /// <param name="ACityDefine">城市</param>
         private void SetCityGridValue(int Row, CCityDefine ACityDefine)
         {
-            m_dgvCity.Cell(Row, 2).Text = ACityDefine.RID.ToString();
-            m_dgvCity.Cell(Row, 1).Text = ACityDefine.SN.ToString();
-            m_dgvCity.Cell(Row, 3).Text = ACityDefine.AreaID.ToString();
-            m_dgvCity.Cell(Row, 4).Text = ACityDefine.CityID.ToString();
-            m_dgvCity.Cell(Row, 5).Text = ACityDefine.Name;
-            m_dgvCity.Cell(Row, 6).Text = ACityDefine.ZoneCode;
-            m_dgvCity.Cell(Row, 7).Text = ACityDefine.PostalCode;
-            m_dgvCity.Cell(Row, 8).Text = ACityDefine.Remark;
+            m_dgvCity.Cell(Row, (int)ECityColName.RID).Text = ACityDefine.RID.ToString();
+            m_dgvCity.Cell(Row, (int)ECityColName.SN).Text = ACityDefine.SN.ToString();
+            m_dgvCity.Cell(Row, (int)ECityColName.AreaID).Text = ACityDefine.AreaID.ToString();
+            m_dgvCity.Cell(Row, (int)ECityColName.CityID).Text = ACityDefine.CityID.ToString();
+            m_dgvCity.Cell(Row, (int)ECityColName.Name).Text = ACityDefine.Name;
+            m_dgvCity.Cell(Row, (int)ECityColName.ZoneCode).Text = ACityDefine.ZoneCode;
+            m_dgvCity.Cell(Row, (int)ECityColName.Postalcode).Text = ACityDefine.PostalCode;
+            m_dgvCity.Cell(Row, (int)ECityColName.Remark).Text = ACityDefine.Remark;
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace Albelia.Common.Client.View
                 int IntValue = 0;
                 switch (Col)
                 {
-                    case 3:
+                    case (int)ECityColName.AreaID:
                         StringValue = m_dgvCity.Cell(Row, Col).Text;
                         // Empty or non-numeric text parses to 0, and 0 is stored as the ID when it
                         // differs.
@@ -379,7 +379,7 @@ namespace Albelia.Common.Client.View
                             City.AreaID = IntValue;
                         }
                         break;
-                    case 4:
+                    case (int)ECityColName.CityID:
                         StringValue = m_dgvCity.Cell(Row, Col).Text;
                         int.TryParse(StringValue, out IntValue);
                         if (IntValue != City.CityID)
@@ -387,28 +387,28 @@ namespace Albelia.Common.Client.View
                             City.CityID = IntValue;
                         }
                         break;
-                    case 5:
+                    case (int)ECityColName.Name:
                         StringValue = m_dgvCity.Cell(Row, Col).Text;
                         if (!CCommonOperation.SameText(StringValue, City.Name))
                         {
                             City.Name = StringValue;
                         }
                         break;
-                    case 6:
+                    case (int)ECityColName.ZoneCode:
                         StringValue = m_dgvCity.Cell(Row, Col).Text;
                         if (!CCommonOperation.SameText(StringValue, City.ZoneCode))
                         {
                             City.ZoneCode = StringValue;
                         }
                         break;
-                    case 7:
+                    case (int)ECityColName.Postalcode:
                         StringValue = m_dgvCity.Cell(Row, Col).Text;
                         if (!CCommonOperation.SameText(StringValue, City.PostalCode))
                         {
                             City.PostalCode = StringValue;
                         }
                         break;
-                    case 8:
+                    case (int)ECityColName.Remark:
                         StringValue = m_dgvCity.Cell(Row, Col).Text;
                         if (!CCommonOperation.SameText(StringValue, City.Remark))
                         {
@@ -508,7 +508,7 @@ namespace Albelia.Common.Client.View
         private void m_dgvCity_EditRow(object Sender, Grid.EditRowEventArgs e)
         {
             int ARow = e.Row;
-            if (CCommonOperation.StringEquals(m_dgvCity.Cell(ARow, 2).Text, string.Empty))
+            if (CCommonOperation.StringEquals(m_dgvCity.Cell(ARow, (int)ECityColName.RID).Text, string.Empty))
             {
                 // A city is created only under the selected area. With none selected the row stays
                 // without a RID.
@@ -516,10 +516,10 @@ namespace Albelia.Common.Client.View
                 if (Area != null)
                 {
                     CCityDefine City = Area.AddCity();
-                    m_dgvCity.Cell(ARow, 2).Text = City.RID.ToString();
-                    m_dgvCity.Cell(ARow, 1).Text = City.SN.ToString();
-                    m_dgvCity.Cell(ARow, 3).Text = City.AreaID.ToString();
-                    m_dgvCity.Cell(ARow, 4).Text = City.CityID.ToString();
+                    m_dgvCity.Cell(ARow, (int)ECityColName.RID).Text = City.RID.ToString();
+                    m_dgvCity.Cell(ARow, (int)ECityColName.SN).Text = City.SN.ToString();
+                    m_dgvCity.Cell(ARow, (int)ECityColName.AreaID).Text = City.AreaID.ToString();
+                    m_dgvCity.Cell(ARow, (int)ECityColName.CityID).Text = City.CityID.ToString();
                 }
             }
         }
