@@ -91,23 +91,23 @@ namespace Albelia.Common.Client.View {
                 m_dgvArea.Cols = 6;
                 // Row 0 is the header and column 0 the row-header strip. Hidden columns 2 to 4
                 // carry RID, CountryID and AreaID for lookups; GetAreaDefine reads column 4.
-                m_dgvArea.Cell(0, 1).Text = "序号".LanguageConvert();
-                m_dgvArea.Cell(0, 5).Text = "名称".LanguageConvert();
-                m_dgvArea.Cell(0, 2).Text = TAreaDefine.RID;
-                m_dgvArea.Cell(0, 4).Text = TAreaDefine.AreaID;
-                m_dgvArea.Cell(0, 3).Text = TAreaDefine.CountryID;
-                m_dgvArea.Column(1).Visible = true;
-                m_dgvArea.Column(5).Visible = true;
-                m_dgvArea.Column(2).Visible = false;
-                m_dgvArea.Column(3).Visible = false;
-                m_dgvArea.Column(4).Visible = false;
+                m_dgvArea.Cell(0, (int)EAreaColName.SN).Text = "序号".LanguageConvert();
+                m_dgvArea.Cell(0, (int)EAreaColName.Name).Text = "名称".LanguageConvert();
+                m_dgvArea.Cell(0, (int)EAreaColName.RID).Text = TAreaDefine.RID;
+                m_dgvArea.Cell(0, (int)EAreaColName.AreaID).Text = TAreaDefine.AreaID;
+                m_dgvArea.Cell(0, (int)EAreaColName.CountryID).Text = TAreaDefine.CountryID;
+                m_dgvArea.Column((int)EAreaColName.SN).Visible = true;
+                m_dgvArea.Column((int)EAreaColName.Name).Visible = true;
+                m_dgvArea.Column((int)EAreaColName.RID).Visible = false;
+                m_dgvArea.Column((int)EAreaColName.CountryID).Visible = false;
+                m_dgvArea.Column((int)EAreaColName.AreaID).Visible = false;
 
                 m_dgvArea.Column(0).Width = 15;
-                m_dgvArea.Column(1).Width = 30;
-                m_dgvArea.Column(3).Width = 30;
-                m_dgvArea.Column(5).Width = 180;
-                m_dgvArea.Column(4).Width = 60;
-                m_dgvArea.Column(2).Width = 10;
+                m_dgvArea.Column((int)EAreaColName.SN).Width = 30;
+                m_dgvArea.Column((int)EAreaColName.CountryID).Width = 30;
+                m_dgvArea.Column((int)EAreaColName.Name).Width = 180;
+                m_dgvArea.Column((int)EAreaColName.AreaID).Width = 60;
+                m_dgvArea.Column((int)EAreaColName.RID).Width = 10;
             }
             finally {
                 m_dgvArea.AutoRedraw = true;
@@ -465,7 +465,7 @@ namespace Albelia.Common.Client.View {
             CAreaDefine result = null;
             // Column 4 is the hidden AreaID column. An empty or non-numeric cell leaves areaID at
             // 0, which passes the check, so area 0 is looked up.
-            String str = m_dgvArea.Cell(m_dgvArea.ActiveCell.Row, 4).Text;
+            String str = m_dgvArea.Cell(m_dgvArea.ActiveCell.Row, (int)EAreaColName.AreaID).Text;
             Int32 areaID = 0;
             Int32.TryParse(str, out areaID);
             if (areaID >= 0) {
@@ -582,11 +582,11 @@ namespace Albelia.Common.Client.View {
 
         private void SetAreaGridValue(Int32 Row, CAreaDefine Area) {
             if (Area != null) {
-                m_dgvArea.Cell(Row, 2).Text = Area.RID.ToString();
-                m_dgvArea.Cell(Row, 1).Text = Area.SN.ToString();
-                m_dgvArea.Cell(Row, 4).Text = Area.AreaID.ToString();
-                m_dgvArea.Cell(Row, 3).Text = Area.CountryID.ToString();
-                m_dgvArea.Cell(Row, 5).Text = Area.Name.ToString();
+                m_dgvArea.Cell(Row, (int)EAreaColName.RID).Text = Area.RID.ToString();
+                m_dgvArea.Cell(Row, (int)EAreaColName.SN).Text = Area.SN.ToString();
+                m_dgvArea.Cell(Row, (int)EAreaColName.AreaID).Text = Area.AreaID.ToString();
+                m_dgvArea.Cell(Row, (int)EAreaColName.CountryID).Text = Area.CountryID.ToString();
+                m_dgvArea.Cell(Row, (int)EAreaColName.Name).Text = Area.Name.ToString();
             }
         }
 
