@@ -126,58 +126,58 @@ namespace Albelia.Common.Client.View {
                 // This is the same 18-column layout as the secondary-server grid. Hidden column 2
                 // carries the RID that GetAreaServer reads.
                 m_dgvMainServer.Cols = 18;
-                m_dgvMainServer.Cell(0, 2).Text = "RID".LanguageConvert();
-                m_dgvMainServer.Cell(0, 1).Text = "序号".LanguageConvert();
-                m_dgvMainServer.Cell(0, 3).Text = "ServeID".LanguageConvert();
-                m_dgvMainServer.Cell(0, 4).Text = "Type".LanguageConvert();
-                m_dgvMainServer.Cell(0, 5).Text = "PlatformType".LanguageConvert();
-                m_dgvMainServer.Cell(0, 8).Text = "帐号服务器".LanguageConvert();
-                m_dgvMainServer.Cell(0, 10).Text = "关键字".LanguageConvert();
-                m_dgvMainServer.Cell(0, 9).Text = "默认帐号服务器".LanguageConvert();
-                m_dgvMainServer.Cell(0, 12).Text = "IP".LanguageConvert();
-                m_dgvMainServer.Cell(0, 13).Text = "协议".LanguageConvert();
-                m_dgvMainServer.Cell(0, 14).Text = "服务端口".LanguageConvert();
-                m_dgvMainServer.Cell(0, 16).Text = "URL".LanguageConvert();
-                m_dgvMainServer.Cell(0, 17).Text = "服务器类型".LanguageConvert();
-                m_dgvMainServer.Cell(0, 11).Text = "平台类型".LanguageConvert();
-                m_dgvMainServer.Cell(0, 15).Text = "描述".LanguageConvert();
-                m_dgvMainServer.Cell(0, 6).Text = "ServerKind".LanguageConvert();
-                m_dgvMainServer.Cell(0, 7).Text = "服务器性质".LanguageConvert();
-                m_dgvMainServer.Column(12).CellType = CellTypeEnum.ComboBox;
-                m_dgvMainServer.Column(9).CellType = CellTypeEnum.CheckBox;
-                m_dgvMainServer.Column(1).Visible = true;
-                m_dgvMainServer.Column(3).Visible = false;
-                m_dgvMainServer.Column(4).Visible = false;
-                m_dgvMainServer.Column(10).Visible = true;
-                m_dgvMainServer.Column(9).Visible = true;
-                m_dgvMainServer.Column(5).Visible = false;
-                m_dgvMainServer.Column(17).Visible = true;
-                m_dgvMainServer.Column(8).Visible = false;
-                m_dgvMainServer.Column(12).Visible = true;
-                m_dgvMainServer.Column(13).Visible = true;
-                m_dgvMainServer.Column(14).Visible = true;
-                m_dgvMainServer.Column(16).Visible = true;
-                m_dgvMainServer.Column(15).Visible = true;
-                m_dgvMainServer.Column(2).Visible = false;
-                m_dgvMainServer.Column(11).Visible = true;
-                m_dgvMainServer.Column(6).Visible = false;
-                m_dgvMainServer.Column(7).Visible = false;
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.RID).Text = "RID".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.SN).Text = "序号".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.ServeID).Text = "ServeID".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.Type).Text = "Type".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.PlatformType).Text = "PlatformType".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.IsLoginServer).Text = "帐号服务器".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.ServerKey).Text = "关键字".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.IsDefault).Text = "默认帐号服务器".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.IP).Text = "IP".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.Protocol).Text = "协议".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.Port).Text = "服务端口".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.URL).Text = "URL".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.TypeName).Text = "服务器类型".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.PlatformTypeName).Text = "平台类型".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.Description).Text = "描述".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.ServerKind).Text = "ServerKind".LanguageConvert();
+                m_dgvMainServer.Cell(0, (int)EServerDefineColName.ServerKindName).Text = "服务器性质".LanguageConvert();
+                m_dgvMainServer.Column((int)EServerDefineColName.IP).CellType = CellTypeEnum.ComboBox;
+                m_dgvMainServer.Column((int)EServerDefineColName.IsDefault).CellType = CellTypeEnum.CheckBox;
+                m_dgvMainServer.Column((int)EServerDefineColName.SN).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.ServeID).Visible = false;
+                m_dgvMainServer.Column((int)EServerDefineColName.Type).Visible = false;
+                m_dgvMainServer.Column((int)EServerDefineColName.ServerKey).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.IsDefault).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.PlatformType).Visible = false;
+                m_dgvMainServer.Column((int)EServerDefineColName.TypeName).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.IsLoginServer).Visible = false;
+                m_dgvMainServer.Column((int)EServerDefineColName.IP).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.Protocol).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.Port).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.URL).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.Description).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.RID).Visible = false;
+                m_dgvMainServer.Column((int)EServerDefineColName.PlatformTypeName).Visible = true;
+                m_dgvMainServer.Column((int)EServerDefineColName.ServerKind).Visible = false;
+                m_dgvMainServer.Column((int)EServerDefineColName.ServerKindName).Visible = false;
                 m_dgvMainServer.Column(0).Width = 15;
-                m_dgvMainServer.Column(1).Width = 30;
-                m_dgvMainServer.Column(3).Width = 10;
-                m_dgvMainServer.Column(4).Width = 10;
-                m_dgvMainServer.Column(5).Width = 10;
-                m_dgvMainServer.Column(17).Width = 80;
-                m_dgvMainServer.Column(11).Width = 80;
-                m_dgvMainServer.Column(8).Width = 80;
-                m_dgvMainServer.Column(9).Width = 80;
-                m_dgvMainServer.Column(12).Width = 100;
-                m_dgvMainServer.Column(10).Width = 100;
-                m_dgvMainServer.Column(13).Width = 60;
-                m_dgvMainServer.Column(14).Width = 80;
-                m_dgvMainServer.Column(16).Width = 300;
-                m_dgvMainServer.Column(15).Width = 200;
-                m_dgvMainServer.Column(2).Width = 10;
+                m_dgvMainServer.Column((int)EServerDefineColName.SN).Width = 30;
+                m_dgvMainServer.Column((int)EServerDefineColName.ServeID).Width = 10;
+                m_dgvMainServer.Column((int)EServerDefineColName.Type).Width = 10;
+                m_dgvMainServer.Column((int)EServerDefineColName.PlatformType).Width = 10;
+                m_dgvMainServer.Column((int)EServerDefineColName.TypeName).Width = 80;
+                m_dgvMainServer.Column((int)EServerDefineColName.PlatformTypeName).Width = 80;
+                m_dgvMainServer.Column((int)EServerDefineColName.IsLoginServer).Width = 80;
+                m_dgvMainServer.Column((int)EServerDefineColName.IsDefault).Width = 80;
+                m_dgvMainServer.Column((int)EServerDefineColName.IP).Width = 100;
+                m_dgvMainServer.Column((int)EServerDefineColName.ServerKey).Width = 100;
+                m_dgvMainServer.Column((int)EServerDefineColName.Protocol).Width = 60;
+                m_dgvMainServer.Column((int)EServerDefineColName.Port).Width = 80;
+                m_dgvMainServer.Column((int)EServerDefineColName.URL).Width = 300;
+                m_dgvMainServer.Column((int)EServerDefineColName.Description).Width = 200;
+                m_dgvMainServer.Column((int)EServerDefineColName.RID).Width = 10;
             }
             finally {
                 m_MainServerControl.EndUpdate();
@@ -478,7 +478,7 @@ namespace Albelia.Common.Client.View {
             CAreaServerRelationDefine result = null;
             // The result depends on two selections: the RID in hidden column 2 of the active
             // main-server row, and the active area row. With no area it returns null.
-            String str = m_dgvMainServer.Cell(m_dgvMainServer.ActiveCell.Row, 2).Text;
+            String str = m_dgvMainServer.Cell(m_dgvMainServer.ActiveCell.Row, (int)EServerDefineColName.RID).Text;
             Int64 rid = 0;
             Int64.TryParse(str, out rid);
             CAreaDefine area = this.GetAreaDefine();
@@ -745,7 +745,7 @@ namespace Albelia.Common.Client.View {
                             this.SetAreaServerGridVaule(i, define);
                         }
                         if (m_dgvMainServer.Rows > 1) {
-                            m_dgvMainServer.Cell(1, 1).SetFocus();
+                            m_dgvMainServer.Cell(1, (int)EServerDefineColName.SN).SetFocus();
                         }
                     }
                 }
@@ -762,18 +762,18 @@ namespace Albelia.Common.Client.View {
         }
 
         private void SetAreaServerGridVaule(Int32 RowIndex, CAreaServerRelationDefine AreaServer) {
-            m_dgvMainServer.Cell(RowIndex, 2).Text = AreaServer.RID.ToString();
-            m_dgvMainServer.Cell(RowIndex, 1).Text = AreaServer.SN.ToString();
-            m_dgvMainServer.Cell(RowIndex, 15).Text = AreaServer.Description;
-            m_dgvMainServer.Cell(RowIndex, 13).Text = AreaServer.Protocol;
-            m_dgvMainServer.Cell(RowIndex, 12).Text = AreaServer.IP;
-            m_dgvMainServer.Cell(RowIndex, 14).Text = AreaServer.Port;
-            m_dgvMainServer.Cell(RowIndex, 16).Text = AreaServer.URL;
-            m_dgvMainServer.Cell(RowIndex, 17).Text = m_AppHelper.GetServerTypeName((ServerType)AreaServer.Type); ;
-            m_dgvMainServer.Cell(RowIndex, 11).Text = m_AppHelper.GetPlatformTypeName((EPlatformType)AreaServer.PlatformType);
-            m_dgvMainServer.Cell(RowIndex, 8).Text = AreaServer.IsLoginServer.ToString();
-            m_dgvMainServer.Cell(RowIndex, 9).Text = AreaServer.IsDefault.ToString();
-            m_dgvMainServer.Cell(RowIndex, 10).Text = AreaServer.ServerKey.ToString();
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.RID).Text = AreaServer.RID.ToString();
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.SN).Text = AreaServer.SN.ToString();
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.Description).Text = AreaServer.Description;
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.Protocol).Text = AreaServer.Protocol;
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.IP).Text = AreaServer.IP;
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.Port).Text = AreaServer.Port;
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.URL).Text = AreaServer.URL;
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.TypeName).Text = m_AppHelper.GetServerTypeName((ServerType)AreaServer.Type); ;
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.PlatformTypeName).Text = m_AppHelper.GetPlatformTypeName((EPlatformType)AreaServer.PlatformType);
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.IsLoginServer).Text = AreaServer.IsLoginServer.ToString();
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.IsDefault).Text = AreaServer.IsDefault.ToString();
+            m_dgvMainServer.Cell(RowIndex, (int)EServerDefineColName.ServerKey).Text = AreaServer.ServerKey.ToString();
         }
 
         private void LoadChildServer(CAreaServerRelationDefine AAreaServer) {
@@ -1599,7 +1599,7 @@ namespace Albelia.Common.Client.View {
                         for (Int32 i = m_dgvMainServer.Selection.FirstRow;
                             i <= m_dgvMainServer.Selection.LastRow; i++) {
                             Int64 rid = 0;
-                            Int64.TryParse(m_dgvMainServer.Cell(i, 2).Text, out rid);
+                            Int64.TryParse(m_dgvMainServer.Cell(i, (int)EServerDefineColName.RID).Text, out rid);
                             areaServer = area.FindAreaServer(rid);
                             area.DeleteServer(areaServer);
                         }
