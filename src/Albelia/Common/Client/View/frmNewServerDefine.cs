@@ -191,59 +191,59 @@ namespace Albelia.Common.Client.View {
                 m_dgvChildServer.Rows = 1;
                 // Hidden column 2 holds the RID that GetChildServer reads for each row.
                 m_dgvChildServer.Cols = 18;
-                m_dgvChildServer.Cell(0, 2).Text = "RID".LanguageConvert();
-                m_dgvChildServer.Cell(0, 1).Text = "序号".LanguageConvert();
-                m_dgvChildServer.Cell(0, 3).Text = "ServeID".LanguageConvert();
-                m_dgvChildServer.Cell(0, 4).Text = "Type".LanguageConvert();
-                m_dgvChildServer.Cell(0, 5).Text = "PlatformType".LanguageConvert();
-                m_dgvChildServer.Cell(0, 8).Text = "帐号服务器".LanguageConvert();
-                m_dgvChildServer.Cell(0, 12).Text = "IP".LanguageConvert();
-                m_dgvChildServer.Cell(0, 13).Text = "协议".LanguageConvert();
-                m_dgvChildServer.Cell(0, 14).Text = "服务端口".LanguageConvert();
-                m_dgvChildServer.Cell(0, 16).Text = "URL".LanguageConvert();
-                m_dgvChildServer.Cell(0, 17).Text = "服务器类型".LanguageConvert();
-                m_dgvChildServer.Cell(0, 11).Text = "平台类型".LanguageConvert();
-                m_dgvChildServer.Cell(0, 15).Text = "描述".LanguageConvert();
-                m_dgvChildServer.Cell(0, 10).Text = "关键字".LanguageConvert();
-                m_dgvChildServer.Cell(0, 9).Text = "默认帐号服务器".LanguageConvert();
-                m_dgvChildServer.Cell(0, 6).Text = "ServerKind".LanguageConvert();
-                m_dgvChildServer.Cell(0, 7).Text = "服务器性质".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.RID).Text = "RID".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.SN).Text = "序号".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.ServeID).Text = "ServeID".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.Type).Text = "Type".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.PlatformType).Text = "PlatformType".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.IsLoginServer).Text = "帐号服务器".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.IP).Text = "IP".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.Protocol).Text = "协议".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.Port).Text = "服务端口".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.URL).Text = "URL".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.TypeName).Text = "服务器类型".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.PlatformTypeName).Text = "平台类型".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.Description).Text = "描述".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.ServerKey).Text = "关键字".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.IsDefault).Text = "默认帐号服务器".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.ServerKind).Text = "ServerKind".LanguageConvert();
+                m_dgvChildServer.Cell(0, (int)EServerDefineColName.ServerKindName).Text = "服务器性质".LanguageConvert();
 
-                m_dgvChildServer.Column(12).CellType = CellTypeEnum.ComboBox;
-                m_dgvChildServer.Column(9).CellType = CellTypeEnum.CheckBox;
-                m_dgvChildServer.Column(1).Visible = true;
-                m_dgvChildServer.Column(3).Visible = false;
-                m_dgvChildServer.Column(4).Visible = false;
-                m_dgvChildServer.Column(5).Visible = false;
-                m_dgvChildServer.Column(17).Visible = true;
-                m_dgvChildServer.Column(8).Visible = false;
-                m_dgvChildServer.Column(9).Visible = true;
-                m_dgvChildServer.Column(10).Visible = true;
-                m_dgvChildServer.Column(12).Visible = true;
-                m_dgvChildServer.Column(13).Visible = true;
-                m_dgvChildServer.Column(14).Visible = true;
-                m_dgvChildServer.Column(16).Visible = true;
-                m_dgvChildServer.Column(15).Visible = true;
-                m_dgvChildServer.Column(2).Visible = false;
-                m_dgvChildServer.Column(11).Visible = true;
-                m_dgvChildServer.Column(6).Visible = false;
-                m_dgvChildServer.Column(7).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.IP).CellType = CellTypeEnum.ComboBox;
+                m_dgvChildServer.Column((int)EServerDefineColName.IsDefault).CellType = CellTypeEnum.CheckBox;
+                m_dgvChildServer.Column((int)EServerDefineColName.SN).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.ServeID).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.Type).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.PlatformType).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.TypeName).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.IsLoginServer).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.IsDefault).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.ServerKey).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.IP).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.Protocol).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.Port).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.URL).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.Description).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.RID).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.PlatformTypeName).Visible = true;
+                m_dgvChildServer.Column((int)EServerDefineColName.ServerKind).Visible = false;
+                m_dgvChildServer.Column((int)EServerDefineColName.ServerKindName).Visible = false;
                 m_dgvChildServer.Column(0).Width = 15;
-                m_dgvChildServer.Column(1).Width = 30;
-                m_dgvChildServer.Column(3).Width = 10;
-                m_dgvChildServer.Column(4).Width = 10;
-                m_dgvChildServer.Column(5).Width = 10;
-                m_dgvChildServer.Column(17).Width = 80;
-                m_dgvChildServer.Column(11).Width = 80;
-                m_dgvChildServer.Column(8).Width = 80;
-                m_dgvChildServer.Column(9).Width = 80;
-                m_dgvChildServer.Column(10).Width = 100;
-                m_dgvChildServer.Column(12).Width = 100;
-                m_dgvChildServer.Column(13).Width = 60;
-                m_dgvChildServer.Column(14).Width = 80;
-                m_dgvChildServer.Column(16).Width = 300;
-                m_dgvChildServer.Column(15).Width = 200;
-                m_dgvChildServer.Column(2).Width = 10;
+                m_dgvChildServer.Column((int)EServerDefineColName.SN).Width = 30;
+                m_dgvChildServer.Column((int)EServerDefineColName.ServeID).Width = 10;
+                m_dgvChildServer.Column((int)EServerDefineColName.Type).Width = 10;
+                m_dgvChildServer.Column((int)EServerDefineColName.PlatformType).Width = 10;
+                m_dgvChildServer.Column((int)EServerDefineColName.TypeName).Width = 80;
+                m_dgvChildServer.Column((int)EServerDefineColName.PlatformTypeName).Width = 80;
+                m_dgvChildServer.Column((int)EServerDefineColName.IsLoginServer).Width = 80;
+                m_dgvChildServer.Column((int)EServerDefineColName.IsDefault).Width = 80;
+                m_dgvChildServer.Column((int)EServerDefineColName.ServerKey).Width = 100;
+                m_dgvChildServer.Column((int)EServerDefineColName.IP).Width = 100;
+                m_dgvChildServer.Column((int)EServerDefineColName.Protocol).Width = 60;
+                m_dgvChildServer.Column((int)EServerDefineColName.Port).Width = 80;
+                m_dgvChildServer.Column((int)EServerDefineColName.URL).Width = 300;
+                m_dgvChildServer.Column((int)EServerDefineColName.Description).Width = 200;
+                m_dgvChildServer.Column((int)EServerDefineColName.RID).Width = 10;
             }
             finally {
                 m_ChildServerControl.EndUpdate();
@@ -531,7 +531,7 @@ namespace Albelia.Common.Client.View {
 
         private CServerStructDefine GetChildServer(Int32 ARowIndex) {
             CServerStructDefine result = null;
-            String str = m_dgvChildServer.Cell(ARowIndex, 2).Text;
+            String str = m_dgvChildServer.Cell(ARowIndex, (int)EServerDefineColName.RID).Text;
             Int64 rid = 0;
             Int64.TryParse(str, out rid);
             // The lookup resolves through the active main-server row, so child rows are found only
@@ -807,18 +807,18 @@ namespace Albelia.Common.Client.View {
         }
 
         private void SetChildServerGridVaule(Int32 RowIndex, CServerStructDefine AChildServer) {
-            m_dgvChildServer.Cell(RowIndex, 2).Text = AChildServer.RID.ToString();
-            m_dgvChildServer.Cell(RowIndex, 1).Text = AChildServer.SN.ToString();
-            m_dgvChildServer.Cell(RowIndex, 15).Text = AChildServer.Description;
-            m_dgvChildServer.Cell(RowIndex, 13).Text = AChildServer.Protocol;
-            m_dgvChildServer.Cell(RowIndex, 12).Text = AChildServer.IP;
-            m_dgvChildServer.Cell(RowIndex, 14).Text = AChildServer.Port;
-            m_dgvChildServer.Cell(RowIndex, 16).Text = AChildServer.URL;
-            m_dgvChildServer.Cell(RowIndex, 17).Text = m_AppHelper.GetServerTypeName((ServerType)AChildServer.Type); ;
-            m_dgvChildServer.Cell(RowIndex, 11).Text = m_AppHelper.GetPlatformTypeName((EPlatformType)AChildServer.PlatformType);
-            m_dgvChildServer.Cell(RowIndex, 8).Text = AChildServer.IsLoginServer.ToString();
-            m_dgvChildServer.Cell(RowIndex, 9).Text = AChildServer.IsDefault.ToString();
-            m_dgvChildServer.Cell(RowIndex, 10).Text = AChildServer.ServerKey;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.RID).Text = AChildServer.RID.ToString();
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.SN).Text = AChildServer.SN.ToString();
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.Description).Text = AChildServer.Description;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.Protocol).Text = AChildServer.Protocol;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.IP).Text = AChildServer.IP;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.Port).Text = AChildServer.Port;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.URL).Text = AChildServer.URL;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.TypeName).Text = m_AppHelper.GetServerTypeName((ServerType)AChildServer.Type); ;
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.PlatformTypeName).Text = m_AppHelper.GetPlatformTypeName((EPlatformType)AChildServer.PlatformType);
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.IsLoginServer).Text = AChildServer.IsLoginServer.ToString();
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.IsDefault).Text = AChildServer.IsDefault.ToString();
+            m_dgvChildServer.Cell(RowIndex, (int)EServerDefineColName.ServerKey).Text = AChildServer.ServerKey;
         }
 
         private void AddAreaServer(CServerDefine AServerDefine) {
