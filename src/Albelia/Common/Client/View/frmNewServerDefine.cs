@@ -259,75 +259,75 @@ namespace Albelia.Common.Client.View {
                 // The layout has 19 columns. Index 0 is the row header, 1 the serial number, 2 the
                 // hidden RID that every lookup reads, and 3 to 6 hidden codes.
                 m_dgvServerDefine.Cols = 19;
-                m_dgvServerDefine.Cell(0, 2).Text = "RID".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 1).Text = "序号".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 3).Text = "ServeID".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 10).Text = "关键字".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 8).Text = "帐号服务器".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 4).Text = "Type".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 5).Text = "PlatformType".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 6).Text = "ServerKind".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 7).Text = "服务器性质".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 9).Text = "默认服务器".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 12).Text = "IP".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 13).Text = "协议".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 14).Text = "服务端口".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 16).Text = "URL".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 17).Text = "服务器类型".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 11).Text = "平台类型".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 15).Text = "描述".LanguageConvert();
-                m_dgvServerDefine.Cell(0, 18).Text = "备注".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.RID).Text = "RID".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.SN).Text = "序号".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.ServeID).Text = "ServeID".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.ServerKey).Text = "关键字".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.IsLoginServer).Text = "帐号服务器".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.Type).Text = "Type".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.PlatformType).Text = "PlatformType".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.ServerKind).Text = "ServerKind".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.ServerKindName).Text = "服务器性质".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.IsDefault).Text = "默认服务器".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.IP).Text = "IP".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.Protocol).Text = "协议".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.Port).Text = "服务端口".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.URL).Text = "URL".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.TypeName).Text = "服务器类型".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.PlatformTypeName).Text = "平台类型".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.Description).Text = "描述".LanguageConvert();
+                m_dgvServerDefine.Cell(0, (int)EServerDefineColName.Remark).Text = "备注".LanguageConvert();
 
-                m_dgvServerDefine.Column(8).CellType = CellTypeEnum.CheckBox;
-                m_dgvServerDefine.Column(9).CellType = CellTypeEnum.CheckBox;
-                m_dgvServerDefine.Column(17).CellType = CellTypeEnum.ComboBox;
-                m_dgvServerDefine.Column(11).CellType = CellTypeEnum.ComboBox;
-                m_dgvServerDefine.Column(7).CellType = CellTypeEnum.ComboBox;
-                m_dgvServerDefine.Column(1).Visible = true;
-                m_dgvServerDefine.Column(3).Visible = false;
-                m_dgvServerDefine.Column(4).Visible = false;
-                m_dgvServerDefine.Column(5).Visible = false;
-                m_dgvServerDefine.Column(17).Visible = true;
-                m_dgvServerDefine.Column(10).Visible = true;
-                m_dgvServerDefine.Column(9).Visible = true;
-                m_dgvServerDefine.Column(8).Visible = true;
-                m_dgvServerDefine.Column(12).Visible = true;
-                m_dgvServerDefine.Column(13).Visible = true;
-                m_dgvServerDefine.Column(14).Visible = true;
-                m_dgvServerDefine.Column(16).Visible = true;
-                m_dgvServerDefine.Column(15).Visible = true;
-                m_dgvServerDefine.Column(18).Visible = true;
-                m_dgvServerDefine.Column(2).Visible = false;
-                m_dgvServerDefine.Column(11).Visible = true;
-                m_dgvServerDefine.Column(6).Visible = false;
-                m_dgvServerDefine.Column(7).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IsLoginServer).CellType = CellTypeEnum.CheckBox;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IsDefault).CellType = CellTypeEnum.CheckBox;
+                m_dgvServerDefine.Column((int)EServerDefineColName.TypeName).CellType = CellTypeEnum.ComboBox;
+                m_dgvServerDefine.Column((int)EServerDefineColName.PlatformTypeName).CellType = CellTypeEnum.ComboBox;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKindName).CellType = CellTypeEnum.ComboBox;
+                m_dgvServerDefine.Column((int)EServerDefineColName.SN).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServeID).Visible = false;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Type).Visible = false;
+                m_dgvServerDefine.Column((int)EServerDefineColName.PlatformType).Visible = false;
+                m_dgvServerDefine.Column((int)EServerDefineColName.TypeName).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKey).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IsDefault).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IsLoginServer).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IP).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Protocol).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Port).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.URL).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Description).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Remark).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.RID).Visible = false;
+                m_dgvServerDefine.Column((int)EServerDefineColName.PlatformTypeName).Visible = true;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKind).Visible = false;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKindName).Visible = true;
                 m_dgvServerDefine.Column(0).Width = 15;
-                m_dgvServerDefine.Column(1).Width = 30;
-                m_dgvServerDefine.Column(3).Width = 10;
-                m_dgvServerDefine.Column(4).Width = 10;
-                m_dgvServerDefine.Column(10).Width = 100;
-                m_dgvServerDefine.Column(5).Width = 10;
-                m_dgvServerDefine.Column(17).Width = 80;
-                m_dgvServerDefine.Column(11).Width = 80;
-                m_dgvServerDefine.Column(8).Width = 80;
-                m_dgvServerDefine.Column(9).Width = 80;
-                m_dgvServerDefine.Column(12).Width = 100;
-                m_dgvServerDefine.Column(13).Width = 60;
-                m_dgvServerDefine.Column(14).Width = 80;
-                m_dgvServerDefine.Column(16).Width = 300;
-                m_dgvServerDefine.Column(15).Width = 200;
-                m_dgvServerDefine.Column(18).Width = 200;
-                m_dgvServerDefine.Column(2).Width = 10;
-                m_dgvServerDefine.Column(6).Width = 10;
-                m_dgvServerDefine.Column(7).Width = 80;
+                m_dgvServerDefine.Column((int)EServerDefineColName.SN).Width = 30;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServeID).Width = 10;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Type).Width = 10;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKey).Width = 100;
+                m_dgvServerDefine.Column((int)EServerDefineColName.PlatformType).Width = 10;
+                m_dgvServerDefine.Column((int)EServerDefineColName.TypeName).Width = 80;
+                m_dgvServerDefine.Column((int)EServerDefineColName.PlatformTypeName).Width = 80;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IsLoginServer).Width = 80;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IsDefault).Width = 80;
+                m_dgvServerDefine.Column((int)EServerDefineColName.IP).Width = 100;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Protocol).Width = 60;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Port).Width = 80;
+                m_dgvServerDefine.Column((int)EServerDefineColName.URL).Width = 300;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Description).Width = 200;
+                m_dgvServerDefine.Column((int)EServerDefineColName.Remark).Width = 200;
+                m_dgvServerDefine.Column((int)EServerDefineColName.RID).Width = 10;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKind).Width = 10;
+                m_dgvServerDefine.Column((int)EServerDefineColName.ServerKindName).Width = 80;
 
                 // Combo columns 17, 11 and 7 each pair with a hidden numeric column, 4, 5 and 6,
                 // which holds the code behind the shown name.
-                FlexCell.ComboBox combobox = m_dgvServerDefine.ComboBox(17);
+                FlexCell.ComboBox combobox = m_dgvServerDefine.ComboBox((int)EServerDefineColName.TypeName);
                 m_AppHelper.SetServerTypeCombox(combobox);
-                combobox = m_dgvServerDefine.ComboBox(11);
+                combobox = m_dgvServerDefine.ComboBox((int)EServerDefineColName.PlatformTypeName);
                 m_AppHelper.SetPlatformTypeCombox(combobox);
-                combobox = m_dgvServerDefine.ComboBox(7);
+                combobox = m_dgvServerDefine.ComboBox((int)EServerDefineColName.ServerKindName);
                 m_AppHelper.SetServerKindCombox(combobox);
 
             }
@@ -499,7 +499,7 @@ namespace Albelia.Common.Client.View {
 
         private CServerDefine GetServerDefine() {
             CServerDefine result = null;
-            String str = m_dgvServerDefine.Cell(m_dgvServerDefine.ActiveCell.Row, 2).Text;
+            String str = m_dgvServerDefine.Cell(m_dgvServerDefine.ActiveCell.Row, (int)EServerDefineColName.RID).Text;
             Int64 rid = 0;
             Int64.TryParse(str, out rid);
             result = ServerManager.Find(rid);
@@ -667,24 +667,24 @@ namespace Albelia.Common.Client.View {
 
         private void SetServerDefineGridValue(Int32 Row, CServerDefine AServerDefine) {
             if (AServerDefine != null) {
-                m_dgvServerDefine.Cell(Row, 2).Text = AServerDefine.RID.ToString();
-                m_dgvServerDefine.Cell(Row, 1).Text = AServerDefine.SN.ToString();
-                m_dgvServerDefine.Cell(Row, 4).Text = AServerDefine.Type.ToString();
-                m_dgvServerDefine.Cell(Row, 17).Text = m_AppHelper.GetServerTypeName((ServerType)AServerDefine.Type);
-                m_dgvServerDefine.Cell(Row, 6).Text = AServerDefine.ServerKind.ToString();
-                m_dgvServerDefine.Cell(Row, 7).Text = m_AppHelper.GetServerKindName((EServerKind)AServerDefine.ServerKind);
-                m_dgvServerDefine.Cell(Row, 5).Text = AServerDefine.PlatformType.ToString();
-                m_dgvServerDefine.Cell(Row, 11).Text = m_AppHelper.GetPlatformTypeName((EPlatformType)AServerDefine.PlatformType);
-                m_dgvServerDefine.Cell(Row, 3).Text = AServerDefine.ServeID.ToString();
-                m_dgvServerDefine.Cell(Row, 12).Text = AServerDefine.IP.ToString();
-                m_dgvServerDefine.Cell(Row, 13).Text = AServerDefine.Protocol.ToString();
-                m_dgvServerDefine.Cell(Row, 14).Text = AServerDefine.Port.ToString();
-                m_dgvServerDefine.Cell(Row, 16).Text = AServerDefine.URL.ToString();
-                m_dgvServerDefine.Cell(Row, 8).Text = AServerDefine.IsLoginServer.ToString();
-                m_dgvServerDefine.Cell(Row, 9).Text = AServerDefine.IsDefault.ToString();
-                m_dgvServerDefine.Cell(Row, 10).Text = AServerDefine.ServerKey.ToString();
-                m_dgvServerDefine.Cell(Row, 15).Text = AServerDefine.Description.ToString();
-                m_dgvServerDefine.Cell(Row, 18).Text = AServerDefine.Remark.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.RID).Text = AServerDefine.RID.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.SN).Text = AServerDefine.SN.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.Type).Text = AServerDefine.Type.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.TypeName).Text = m_AppHelper.GetServerTypeName((ServerType)AServerDefine.Type);
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.ServerKind).Text = AServerDefine.ServerKind.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.ServerKindName).Text = m_AppHelper.GetServerKindName((EServerKind)AServerDefine.ServerKind);
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.PlatformType).Text = AServerDefine.PlatformType.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.PlatformTypeName).Text = m_AppHelper.GetPlatformTypeName((EPlatformType)AServerDefine.PlatformType);
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.ServeID).Text = AServerDefine.ServeID.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.IP).Text = AServerDefine.IP.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.Protocol).Text = AServerDefine.Protocol.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.Port).Text = AServerDefine.Port.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.URL).Text = AServerDefine.URL.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.IsLoginServer).Text = AServerDefine.IsLoginServer.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.IsDefault).Text = AServerDefine.IsDefault.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.ServerKey).Text = AServerDefine.ServerKey.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.Description).Text = AServerDefine.Description.ToString();
+                m_dgvServerDefine.Cell(Row, (int)EServerDefineColName.Remark).Text = AServerDefine.Remark.ToString();
             }
         }
 
@@ -947,8 +947,8 @@ namespace Albelia.Common.Client.View {
                     Int32 RowIndex = m_dgvServerDefine.Rows - 1;
                     // The RID goes into hidden column 2 so GetServerDefine can find the new object
                     // from this row.
-                    m_dgvServerDefine.Cell(RowIndex, 2).Text = define.RID.ToString();
-                    m_dgvServerDefine.Cell(RowIndex, 1).Text = define.SN.ToString();
+                    m_dgvServerDefine.Cell(RowIndex, (int)EServerDefineColName.RID).Text = define.RID.ToString();
+                    m_dgvServerDefine.Cell(RowIndex, (int)EServerDefineColName.SN).Text = define.SN.ToString();
                 }
             }
             finally {
@@ -965,13 +965,13 @@ namespace Albelia.Common.Client.View {
                 Int32 intValue = 0;
                 Boolean boolValue = false;
                 switch (Col) {
-                    case 10:
+                    case (int)EServerDefineColName.ServerKey:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.ServerKey)) {
                             define.ServerKey = str;
                         }
                         break;
-                    case 4:
+                    case (int)EServerDefineColName.Type:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         Int32.TryParse(str, out intValue);
                         // Type and PlatformType, cases 4 and 5, come from hidden columns that
@@ -980,31 +980,31 @@ namespace Albelia.Common.Client.View {
                             define.Type = intValue;
                         }
                         break;
-                    case 12:
+                    case (int)EServerDefineColName.IP:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.IP)) {
                             define.IP = str;
                         }
                         break;
-                    case 13:
+                    case (int)EServerDefineColName.Protocol:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.Protocol)) {
                             define.Protocol = str;
                         }
                         break;
-                    case 14:
+                    case (int)EServerDefineColName.Port:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.Port)) {
                             define.Port = str;
                         }
                         break;
-                    case 16:
+                    case (int)EServerDefineColName.URL:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.URL)) {
                             define.URL = str;
                         }
                         break;
-                    case 8:
+                    case (int)EServerDefineColName.IsLoginServer:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         // Checkbox cells hold text, and ToBool turns that text back into the flag.
                         boolValue = str.ToBool();
@@ -1012,27 +1012,27 @@ namespace Albelia.Common.Client.View {
                             define.IsLoginServer = boolValue;
                         }
                         break;
-                    case 9:
+                    case (int)EServerDefineColName.IsDefault:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         boolValue = str.ToBool();
                         if (boolValue != define.IsDefault) {
                             define.IsDefault = boolValue;
                         }
                         break;
-                    case 5:
+                    case (int)EServerDefineColName.PlatformType:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         Int32.TryParse(str, out intValue);
                         if (intValue != define.PlatformType) {
                             define.PlatformType = intValue;
                         }
                         break;
-                    case 15:
+                    case (int)EServerDefineColName.Description:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.Description)) {
                             define.Description = str;
                         }
                         break;
-                    case 18:
+                    case (int)EServerDefineColName.Remark:
                         str = m_dgvServerDefine.Cell(Row, Col).Text;
                         if (!str.SameText(define.Remark)) {
                             define.Remark = str;
@@ -1230,23 +1230,23 @@ namespace Albelia.Common.Client.View {
                         CServerDefine define = this.GetServerDefine();
                         if (define != null) {
                             switch (index) {
-                                case 17:
+                                case (int)EServerDefineColName.TypeName:
                                     // SelectedIndex is passed to CAppHelper.GetServerType, so it
                                     // relies on the item order SetServerTypeCombox gave column 17.
                                     // The code is mirrored into hidden column 4, the column
                                     // SetServerDefineEditValue parses for Type.
                                     define.Type = (Int32)m_AppHelper.GetServerType(combobox.SelectedIndex);
-                                    m_dgvServerDefine.Cell(RowIndex, 4).Text = define.Type.ToString();
+                                    m_dgvServerDefine.Cell(RowIndex, (int)EServerDefineColName.Type).Text = define.Type.ToString();
                                     break;
-                                case 11:
+                                case (int)EServerDefineColName.PlatformTypeName:
                                     define.PlatformType = (Int32)m_AppHelper.GetPlatformType(combobox.SelectedIndex);
-                                    m_dgvServerDefine.Cell(RowIndex, 5).Text = define.PlatformType.ToString();
+                                    m_dgvServerDefine.Cell(RowIndex, (int)EServerDefineColName.PlatformType).Text = define.PlatformType.ToString();
                                     break;
-                                case 7:
+                                case (int)EServerDefineColName.ServerKindName:
                                     // ServerKind is written only here; SetServerDefineEditValue
                                     // has no case for hidden column 6.
                                     define.ServerKind = (Int32)m_AppHelper.GetServerKind(combobox.SelectedIndex);
-                                    m_dgvServerDefine.Cell(RowIndex, 6).Text = define.ServerKind.ToString();
+                                    m_dgvServerDefine.Cell(RowIndex, (int)EServerDefineColName.ServerKind).Text = define.ServerKind.ToString();
                                     break;
                                 default:
                                     break;
@@ -1270,7 +1270,7 @@ namespace Albelia.Common.Client.View {
                     for (Int32 i = m_dgvServerDefine.Selection.FirstRow;
                         i <= m_dgvServerDefine.Selection.LastRow; i++) {
                         Int64 rid = 0;
-                        Int64.TryParse(m_dgvServerDefine.Cell(i, 2).Text, out rid);
+                        Int64.TryParse(m_dgvServerDefine.Cell(i, (int)EServerDefineColName.RID).Text, out rid);
                         define = this.ServerManager.Find(rid);
                         this.ServerManager.Delete(define);
                     }
