@@ -343,31 +343,31 @@ namespace Albelia.Common.Client.View {
                 m_dgvActivateBizType.Rows = 1;
                 // Hidden column 2 holds the relation RID read by GetServerBizType.
                 m_dgvActivateBizType.Cols = 7;
-                m_dgvActivateBizType.Cell(0, 1).Text = "序号".LanguageConvert();
-                m_dgvActivateBizType.Cell(0, 4).Text = "关键字".LanguageConvert();
-                m_dgvActivateBizType.Cell(0, 5).Text = "名称".LanguageConvert();
-                m_dgvActivateBizType.Cell(0, 6).Text = "备注".LanguageConvert();
-                m_dgvActivateBizType.Cell(0, 2).Text = TServerAndBizTypeRelationDefine.RID;
-                m_dgvActivateBizType.Cell(0, 3).Text = TServerAndBizTypeRelationDefine.BizTypeID;
-                m_dgvActivateBizType.Column(5).CellType = CellTypeEnum.ComboBox;
-                m_dgvActivateBizType.Column(1).Visible = true;
-                m_dgvActivateBizType.Column(4).Visible = false;
-                m_dgvActivateBizType.Column(5).Visible = true;
-                m_dgvActivateBizType.Column(6).Visible = false;
-                m_dgvActivateBizType.Column(2).Visible = false;
-                m_dgvActivateBizType.Column(3).Visible = false;
+                m_dgvActivateBizType.Cell(0, (int)EBizTypeColName.SN).Text = "序号".LanguageConvert();
+                m_dgvActivateBizType.Cell(0, (int)EBizTypeColName.Key).Text = "关键字".LanguageConvert();
+                m_dgvActivateBizType.Cell(0, (int)EBizTypeColName.Name).Text = "名称".LanguageConvert();
+                m_dgvActivateBizType.Cell(0, (int)EBizTypeColName.Remark).Text = "备注".LanguageConvert();
+                m_dgvActivateBizType.Cell(0, (int)EBizTypeColName.RID).Text = TServerAndBizTypeRelationDefine.RID;
+                m_dgvActivateBizType.Cell(0, (int)EBizTypeColName.BizTypeID).Text = TServerAndBizTypeRelationDefine.BizTypeID;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Name).CellType = CellTypeEnum.ComboBox;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.SN).Visible = true;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Key).Visible = false;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Name).Visible = true;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Remark).Visible = false;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.RID).Visible = false;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.BizTypeID).Visible = false;
                 m_dgvActivateBizType.Column(0).Width = 15;
-                m_dgvActivateBizType.Column(1).Width = 30;
-                m_dgvActivateBizType.Column(5).Width = 180;
-                m_dgvActivateBizType.Column(4).Width = 180;
-                m_dgvActivateBizType.Column(2).Width = 10;
-                m_dgvActivateBizType.Column(6).Width = 10;
-                m_dgvActivateBizType.Column(3).Width = 30;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.SN).Width = 30;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Name).Width = 180;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Key).Width = 180;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.RID).Width = 10;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.Remark).Width = 10;
+                m_dgvActivateBizType.Column((int)EBizTypeColName.BizTypeID).Width = 30;
                 // Items are filled once, when the form is built, from whatever BizTypeManager
                 // holds at that moment. Business types added later on the third tab do not show up
                 // in this combo while this form lives. If the manager is empty, the combo stays
                 // empty and AddServerBizType adds nothing.
-                FlexCell.ComboBox combobox = m_dgvActivateBizType.ComboBox(5);
+                FlexCell.ComboBox combobox = m_dgvActivateBizType.ComboBox((int)EBizTypeColName.Name);
                 if (this.BizTypeManager.Count > 0) {
                     foreach (CBizTypeDefine define in this.BizTypeManager) {
                         combobox.Items.Add(define.Name);
@@ -512,7 +512,7 @@ namespace Albelia.Common.Client.View {
 
         private CServerBiztypeRelationDefine GetServerBizType(Int32 ARowIndex) {
             CServerBiztypeRelationDefine result = null;
-            String str = m_dgvActivateBizType.Cell(ARowIndex, 2).Text;
+            String str = m_dgvActivateBizType.Cell(ARowIndex, (int)EBizTypeColName.RID).Text;
             Int64 rid = 0;
             Int64.TryParse(str, out rid);
             // The relation is looked up under the server on the active server-definition row.
@@ -722,10 +722,10 @@ namespace Albelia.Common.Client.View {
 
         private void SetServerBizTypeGridValue(Int32 Row, CServerBiztypeRelationDefine AServerBizType) {
             if (AServerBizType != null) {
-                m_dgvActivateBizType.Cell(Row, 2).Text = AServerBizType.RID.ToString();
-                m_dgvActivateBizType.Cell(Row, 1).Text = AServerBizType.SN.ToString();
-                m_dgvActivateBizType.Cell(Row, 3).Text = AServerBizType.Key;
-                m_dgvActivateBizType.Cell(Row, 5).Text = AServerBizType.BizTypeName;
+                m_dgvActivateBizType.Cell(Row, (int)EBizTypeColName.RID).Text = AServerBizType.RID.ToString();
+                m_dgvActivateBizType.Cell(Row, (int)EBizTypeColName.SN).Text = AServerBizType.SN.ToString();
+                m_dgvActivateBizType.Cell(Row, (int)EBizTypeColName.BizTypeID).Text = AServerBizType.Key;
+                m_dgvActivateBizType.Cell(Row, (int)EBizTypeColName.Name).Text = AServerBizType.BizTypeName;
             }
         }
 
@@ -1047,7 +1047,7 @@ namespace Albelia.Common.Client.View {
         private void AddServerBizType() {
             try {
                 m_ServerBizTypeControl.BeginUpdate();
-                FlexCell.ComboBox combobox = m_dgvActivateBizType.ComboBox(5);
+                FlexCell.ComboBox combobox = m_dgvActivateBizType.ComboBox((int)EBizTypeColName.Name);
                 if (combobox != null) {
                     if (combobox.Items.Count > 0) {
                         // New relations always start with the first business type, matching combo
@@ -1064,9 +1064,9 @@ namespace Albelia.Common.Client.View {
                                 if (define != null) {
                                     this.m_dgvActivateBizType.Rows = this.m_dgvActivateBizType.Rows + 1;
                                     Int32 RowIndex = this.m_dgvActivateBizType.Rows - 1;
-                                    this.m_dgvActivateBizType.Cell(RowIndex, 2).Text = define.RID.ToString();
-                                    this.m_dgvActivateBizType.Cell(RowIndex, 1).Text = define.SN.ToString();
-                                    this.m_dgvActivateBizType.Cell(RowIndex, 5).Text = bizType.Name;
+                                    this.m_dgvActivateBizType.Cell(RowIndex, (int)EBizTypeColName.RID).Text = define.RID.ToString();
+                                    this.m_dgvActivateBizType.Cell(RowIndex, (int)EBizTypeColName.SN).Text = define.SN.ToString();
+                                    this.m_dgvActivateBizType.Cell(RowIndex, (int)EBizTypeColName.Name).Text = bizType.Name;
                                 }
                             }
                         }
@@ -1086,7 +1086,7 @@ namespace Albelia.Common.Client.View {
                 String str = String.Empty;
                 Int32 intValue = 0;
                 switch (Col) {
-                    case 3:
+                    case (int)EBizTypeColName.BizTypeID:
                         str = m_dgvActivateBizType.Cell(Row, Col).Text;
                         Int32.TryParse(str, out intValue);
                         // Column 3 is the only column of this grid that is copied back into the
@@ -1308,7 +1308,7 @@ namespace Albelia.Common.Client.View {
                         CServerDefine define = this.GetServerDefine();
                         if (define != null) {
                             switch (index) {
-                                case 5:
+                                case (int)EBizTypeColName.Name:
                                     // InitActivateBizTypeGridView added the combo items in
                                     // BizTypeManager's own order, so SelectedIndex doubles as an
                                     // index into BizTypeManager. The two lists must keep the same
