@@ -387,31 +387,31 @@ namespace Albelia.Common.Client.View {
                 // Hidden column 2 holds the RID read by GetBizTypeDefine, and hidden column 3
                 // holds the BizTypeID that ComboClick fills.
                 m_dgvBusinessType.Cols = 7;
-                m_dgvBusinessType.Cell(0, 1).Text = "序号".LanguageConvert();
-                m_dgvBusinessType.Cell(0, 4).Text = "关键字".LanguageConvert();
-                m_dgvBusinessType.Cell(0, 5).Text = "名称".LanguageConvert();
-                m_dgvBusinessType.Cell(0, 6).Text = "备注".LanguageConvert();
-                m_dgvBusinessType.Cell(0, 2).Text = TBizTypeDefine.RID;
-                m_dgvBusinessType.Cell(0, 3).Text = TBizTypeDefine.BizTypeID;
+                m_dgvBusinessType.Cell(0, (int)EBizTypeColName.SN).Text = "序号".LanguageConvert();
+                m_dgvBusinessType.Cell(0, (int)EBizTypeColName.Key).Text = "关键字".LanguageConvert();
+                m_dgvBusinessType.Cell(0, (int)EBizTypeColName.Name).Text = "名称".LanguageConvert();
+                m_dgvBusinessType.Cell(0, (int)EBizTypeColName.Remark).Text = "备注".LanguageConvert();
+                m_dgvBusinessType.Cell(0, (int)EBizTypeColName.RID).Text = TBizTypeDefine.RID;
+                m_dgvBusinessType.Cell(0, (int)EBizTypeColName.BizTypeID).Text = TBizTypeDefine.BizTypeID;
                 // Column 4 is headed as the key but edited through a combo of EServerBizType
                 // names. SetBizTypeEditValue stores its text as Key, and ComboClick derives
                 // BizTypeID from the same text.
-                m_dgvBusinessType.Column(4).CellType = CellTypeEnum.ComboBox;
-                m_dgvBusinessType.Column(1).Visible = true;
-                m_dgvBusinessType.Column(4).Visible = true;
-                m_dgvBusinessType.Column(5).Visible = true;
-                m_dgvBusinessType.Column(6).Visible = true;
-                m_dgvBusinessType.Column(2).Visible = false;
-                m_dgvBusinessType.Column(3).Visible = false;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Key).CellType = CellTypeEnum.ComboBox;
+                m_dgvBusinessType.Column((int)EBizTypeColName.SN).Visible = true;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Key).Visible = true;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Name).Visible = true;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Remark).Visible = true;
+                m_dgvBusinessType.Column((int)EBizTypeColName.RID).Visible = false;
+                m_dgvBusinessType.Column((int)EBizTypeColName.BizTypeID).Visible = false;
                 m_dgvBusinessType.Column(0).Width = 15;
-                m_dgvBusinessType.Column(1).Width = 30;
-                m_dgvBusinessType.Column(5).Width = 180;
-                m_dgvBusinessType.Column(4).Width = 180;
-                m_dgvBusinessType.Column(6).Width = 110;
-                m_dgvBusinessType.Column(2).Width = 10;
-                m_dgvBusinessType.Column(3).Width = 30;
+                m_dgvBusinessType.Column((int)EBizTypeColName.SN).Width = 30;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Name).Width = 180;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Key).Width = 180;
+                m_dgvBusinessType.Column((int)EBizTypeColName.Remark).Width = 110;
+                m_dgvBusinessType.Column((int)EBizTypeColName.RID).Width = 10;
+                m_dgvBusinessType.Column((int)EBizTypeColName.BizTypeID).Width = 30;
 
-                FlexCell.ComboBox combobox = m_dgvBusinessType.ComboBox(4);
+                FlexCell.ComboBox combobox = m_dgvBusinessType.ComboBox((int)EBizTypeColName.Key);
                 if (combobox != null) {
                     combobox.Items.Clear();
                     // The items are enum member names produced by ToString, and
@@ -490,7 +490,7 @@ namespace Albelia.Common.Client.View {
 
         private CBizTypeDefine GetBizTypeDefine() {
             CBizTypeDefine result = null;
-            String str = m_dgvBusinessType.Cell(m_dgvBusinessType.ActiveCell.Row, 2).Text;
+            String str = m_dgvBusinessType.Cell(m_dgvBusinessType.ActiveCell.Row, (int)EBizTypeColName.RID).Text;
             Int64 rid = 0;
             Int64.TryParse(str, out rid);
             result = this.BizTypeManager.Find(rid);
@@ -623,12 +623,12 @@ namespace Albelia.Common.Client.View {
 
         private void SetBizTypeGridValue(Int32 Row, CBizTypeDefine ABizTypeDefine) {
             if (ABizTypeDefine != null) {
-                m_dgvBusinessType.Cell(Row, 2).Text = ABizTypeDefine.RID.ToString();
-                m_dgvBusinessType.Cell(Row, 1).Text = ABizTypeDefine.SN.ToString();
-                m_dgvBusinessType.Cell(Row, 3).Text = ABizTypeDefine.BizTypeID.ToString();
-                m_dgvBusinessType.Cell(Row, 4).Text = ABizTypeDefine.Key.ToString();
-                m_dgvBusinessType.Cell(Row, 5).Text = ABizTypeDefine.Name.ToString();
-                m_dgvBusinessType.Cell(Row, 6).Text = ABizTypeDefine.Remark.ToString();
+                m_dgvBusinessType.Cell(Row, (int)EBizTypeColName.RID).Text = ABizTypeDefine.RID.ToString();
+                m_dgvBusinessType.Cell(Row, (int)EBizTypeColName.SN).Text = ABizTypeDefine.SN.ToString();
+                m_dgvBusinessType.Cell(Row, (int)EBizTypeColName.BizTypeID).Text = ABizTypeDefine.BizTypeID.ToString();
+                m_dgvBusinessType.Cell(Row, (int)EBizTypeColName.Key).Text = ABizTypeDefine.Key.ToString();
+                m_dgvBusinessType.Cell(Row, (int)EBizTypeColName.Name).Text = ABizTypeDefine.Name.ToString();
+                m_dgvBusinessType.Cell(Row, (int)EBizTypeColName.Remark).Text = ABizTypeDefine.Remark.ToString();
             }
         }
 
@@ -879,8 +879,8 @@ namespace Albelia.Common.Client.View {
                     Int32 RowIndex = m_dgvBusinessType.Rows - 1;
                     // Only RID and SN are shown. The other cells stay blank and reach the model
                     // through CellChange as they are edited.
-                    m_dgvBusinessType.Cell(RowIndex, 2).Text = define.RID.ToString();
-                    m_dgvBusinessType.Cell(RowIndex, 1).Text = define.SN.ToString();
+                    m_dgvBusinessType.Cell(RowIndex, (int)EBizTypeColName.RID).Text = define.RID.ToString();
+                    m_dgvBusinessType.Cell(RowIndex, (int)EBizTypeColName.SN).Text = define.SN.ToString();
                 }
             }
             finally {
@@ -896,7 +896,7 @@ namespace Albelia.Common.Client.View {
                 String str = String.Empty;
                 Int32 intValue = 0;
                 switch (Col) {
-                    case 3:
+                    case (int)EBizTypeColName.BizTypeID:
                         str = m_dgvBusinessType.Cell(Row, Col).Text;
                         Int32.TryParse(str, out intValue);
                         // Each case writes only when the cell differs from the model, so
@@ -906,19 +906,19 @@ namespace Albelia.Common.Client.View {
                             define.BizTypeID = intValue;
                         }
                         break;
-                    case 5:
+                    case (int)EBizTypeColName.Name:
                         str = m_dgvBusinessType.Cell(Row, Col).Text;
                         if (!str.SameText(define.Name)) {
                             define.Name = str;
                         }
                         break;
-                    case 4:
+                    case (int)EBizTypeColName.Key:
                         str = m_dgvBusinessType.Cell(Row, Col).Text;
                         if (!str.SameText(define.Key)) {
                             define.Key = str;
                         }
                         break;
-                    case 6:
+                    case (int)EBizTypeColName.Remark:
                         str = m_dgvBusinessType.Cell(Row, Col).Text;
                         if (!str.SameText(define.Remark)) {
                             define.Remark = str;
@@ -1170,7 +1170,7 @@ namespace Albelia.Common.Client.View {
                     for (Int32 i = m_dgvBusinessType.Selection.FirstRow;
                         i <= m_dgvBusinessType.Selection.LastRow; i++) {
                         Int64 rid = 0;
-                        Int64.TryParse(m_dgvBusinessType.Cell(i, 2).Text, out rid);
+                        Int64.TryParse(m_dgvBusinessType.Cell(i, (int)EBizTypeColName.RID).Text, out rid);
                         define = this.BizTypeManager.Find(rid);
                         this.BizTypeManager.Delete(define);
                     }
@@ -1639,7 +1639,7 @@ namespace Albelia.Common.Client.View {
                                 // argument; enumType is passed only to fill the parameter.
                                 enumType = (EServerBizType)fieldInfo.GetValue(enumType);
                                 define.BizTypeID = (Int32)enumType;
-                                m_dgvBusinessType.Cell(RowIndex, 3).Text = define.BizTypeID.ToString();
+                                m_dgvBusinessType.Cell(RowIndex, (int)EBizTypeColName.BizTypeID).Text = define.BizTypeID.ToString();
                             }
                         }
                     }
