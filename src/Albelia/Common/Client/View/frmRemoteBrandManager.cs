@@ -67,25 +67,25 @@ namespace Albelia.Common.Client.View
             // the same indices, so both must change together.
             m_dgvBrand.Rows = 50;
             m_dgvBrand.Cols = 6;
-            m_dgvBrand.Cell(0, 1).Text = CCommonOperation.LanguageConvert("序号");
-            m_dgvBrand.Cell(0, 3).Text = CCommonOperation.LanguageConvert("厂牌ID");
-            m_dgvBrand.Cell(0, 4).Text = CCommonOperation.LanguageConvert("英文名称");
-            m_dgvBrand.Cell(0, 5).Text = CCommonOperation.LanguageConvert("中文名称");
-            m_dgvBrand.Cell(0, 2).Text = "m_id";
+            m_dgvBrand.Cell(0, (int)EBrandColName.SN).Text = CCommonOperation.LanguageConvert("序号");
+            m_dgvBrand.Cell(0, (int)EBrandColName.BrandID).Text = CCommonOperation.LanguageConvert("厂牌ID");
+            m_dgvBrand.Cell(0, (int)EBrandColName.Name_En).Text = CCommonOperation.LanguageConvert("英文名称");
+            m_dgvBrand.Cell(0, (int)EBrandColName.Name_Cn).Text = CCommonOperation.LanguageConvert("中文名称");
+            m_dgvBrand.Cell(0, (int)EBrandColName.RID).Text = "m_id";
 
-            m_dgvBrand.Column(1).Visible = true;
-            m_dgvBrand.Column(5).Visible = true;
-            m_dgvBrand.Column(4).Visible = true;
+            m_dgvBrand.Column((int)EBrandColName.SN).Visible = true;
+            m_dgvBrand.Column((int)EBrandColName.Name_Cn).Visible = true;
+            m_dgvBrand.Column((int)EBrandColName.Name_En).Visible = true;
             // Column 2 is hidden, and SetGridCellValue never writes to it.
-            m_dgvBrand.Column(2).Visible = false;
-            m_dgvBrand.Column(3).Visible = true;
+            m_dgvBrand.Column((int)EBrandColName.RID).Visible = false;
+            m_dgvBrand.Column((int)EBrandColName.BrandID).Visible = true;
 
             m_dgvBrand.Column(0).Width = 15;
-            m_dgvBrand.Column(1).Width = 30;
-            m_dgvBrand.Column(3).Width = 260;
-            m_dgvBrand.Column(5).Width = 180;
-            m_dgvBrand.Column(4).Width = 110;
-            m_dgvBrand.Column(2).Width = 10;
+            m_dgvBrand.Column((int)EBrandColName.SN).Width = 30;
+            m_dgvBrand.Column((int)EBrandColName.BrandID).Width = 260;
+            m_dgvBrand.Column((int)EBrandColName.Name_Cn).Width = 180;
+            m_dgvBrand.Column((int)EBrandColName.Name_En).Width = 110;
+            m_dgvBrand.Column((int)EBrandColName.RID).Width = 10;
         }
         /// <summary>
         /// 创建临时厂牌表格
@@ -132,10 +132,10 @@ namespace Albelia.Common.Client.View
         {
             // m_brand_id, m_brand_name and m_name_en must exist in the remote table; only m_sn is
             // added when missing.
-            m_dgvBrand.Cell(ARowIndex, 1).Text = ExConvert.ToInt64(ARow["m_sn"]).ToString();
-            m_dgvBrand.Cell(ARowIndex, 3).Text = ARow["m_brand_id"].ToString();
-            m_dgvBrand.Cell(ARowIndex, 5).Text = ARow["m_brand_name"].ToString();
-            m_dgvBrand.Cell(ARowIndex, 4).Text = ARow["m_name_en"].ToString();
+            m_dgvBrand.Cell(ARowIndex, (int)EBrandColName.SN).Text = ExConvert.ToInt64(ARow["m_sn"]).ToString();
+            m_dgvBrand.Cell(ARowIndex, (int)EBrandColName.BrandID).Text = ARow["m_brand_id"].ToString();
+            m_dgvBrand.Cell(ARowIndex, (int)EBrandColName.Name_Cn).Text = ARow["m_brand_name"].ToString();
+            m_dgvBrand.Cell(ARowIndex, (int)EBrandColName.Name_En).Text = ARow["m_name_en"].ToString();
         }
 
         /// <summary>
