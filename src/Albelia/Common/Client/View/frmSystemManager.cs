@@ -86,28 +86,28 @@ namespace Albelia.Common.Client.View
             // empty RID marks a new row in EditRow.
             this.m_dgvAppDefine.Rows = 201;
             this.m_dgvAppDefine.Cols = 7;
-            this.m_dgvAppDefine.Cell(0, 1).Text = CCommonOperation.LanguageConvert("序号");
-            this.m_dgvAppDefine.Cell(0, 6).Text = CCommonOperation.LanguageConvert("英文名");
-            this.m_dgvAppDefine.Cell(0, 5).Text = CCommonOperation.LanguageConvert("中文名");
-            this.m_dgvAppDefine.Cell(0, 2).Text = CCommonOperation.LanguageConvert("RID");
-            this.m_dgvAppDefine.Cell(0, 3).Text = CCommonOperation.LanguageConvert("AppID");
-            this.m_dgvAppDefine.Cell(0, 4).Text = CCommonOperation.LanguageConvert("Hasmodule");
+            this.m_dgvAppDefine.Cell(0, (int)AppDefineColName.SN).Text = CCommonOperation.LanguageConvert("序号");
+            this.m_dgvAppDefine.Cell(0, (int)AppDefineColName.NameEn).Text = CCommonOperation.LanguageConvert("英文名");
+            this.m_dgvAppDefine.Cell(0, (int)AppDefineColName.NameCn).Text = CCommonOperation.LanguageConvert("中文名");
+            this.m_dgvAppDefine.Cell(0, (int)AppDefineColName.RID).Text = CCommonOperation.LanguageConvert("RID");
+            this.m_dgvAppDefine.Cell(0, (int)AppDefineColName.AppID).Text = CCommonOperation.LanguageConvert("AppID");
+            this.m_dgvAppDefine.Cell(0, (int)AppDefineColName.Hasmodule).Text = CCommonOperation.LanguageConvert("Hasmodule");
             //显示的列
-            this.m_dgvAppDefine.Column(1).Visible = true;
-            this.m_dgvAppDefine.Column(6).Visible = true;
-            this.m_dgvAppDefine.Column(5).Visible = true;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.SN).Visible = true;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.NameEn).Visible = true;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.NameCn).Visible = true;
             //隐藏的列
-            this.m_dgvAppDefine.Column(2).Visible = false;
-            this.m_dgvAppDefine.Column(3).Visible = false;
-            this.m_dgvAppDefine.Column(4).Visible = false;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.RID).Visible = false;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.AppID).Visible = false;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.Hasmodule).Visible = false;
             //设置列宽
             this.m_dgvAppDefine.Column(0).Width = 15;
-            this.m_dgvAppDefine.Column(1).Width = 30;
-            this.m_dgvAppDefine.Column(6).Width = 200;
-            this.m_dgvAppDefine.Column(5).Width = 200;
-            this.m_dgvAppDefine.Column(2).Width = 10;
-            this.m_dgvAppDefine.Column(3).Width = 10;
-            this.m_dgvAppDefine.Column(4).Width = 10;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.SN).Width = 30;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.NameEn).Width = 200;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.NameCn).Width = 200;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.RID).Width = 10;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.AppID).Width = 10;
+            this.m_dgvAppDefine.Column((int)AppDefineColName.Hasmodule).Width = 10;
 
         }
         /// <summary>
@@ -374,12 +374,12 @@ namespace Albelia.Common.Client.View
         /// </summary>
         private void SetAppGridValue(int Row, CAppDefine AppDefine)
         {
-            this.m_dgvAppDefine.Cell(Row, 1).Text = AppDefine.SN.ToString();
-            this.m_dgvAppDefine.Cell(Row, 6).Text = AppDefine.NameEN;
-            this.m_dgvAppDefine.Cell(Row, 5).Text = AppDefine.NameCN;
-            this.m_dgvAppDefine.Cell(Row, 2).Text = AppDefine.RID.ToString();
-            this.m_dgvAppDefine.Cell(Row, 3).Text = AppDefine.AppID;
-            this.m_dgvAppDefine.Cell(Row, 4).Text = AppDefine.Hasmodule.ToString();
+            this.m_dgvAppDefine.Cell(Row, (int)AppDefineColName.SN).Text = AppDefine.SN.ToString();
+            this.m_dgvAppDefine.Cell(Row, (int)AppDefineColName.NameEn).Text = AppDefine.NameEN;
+            this.m_dgvAppDefine.Cell(Row, (int)AppDefineColName.NameCn).Text = AppDefine.NameCN;
+            this.m_dgvAppDefine.Cell(Row, (int)AppDefineColName.RID).Text = AppDefine.RID.ToString();
+            this.m_dgvAppDefine.Cell(Row, (int)AppDefineColName.AppID).Text = AppDefine.AppID;
+            this.m_dgvAppDefine.Cell(Row, (int)AppDefineColName.Hasmodule).Text = AppDefine.Hasmodule.ToString();
         }
 
 
@@ -497,14 +497,14 @@ namespace Albelia.Common.Client.View
                 // only when it differs, so leaving a cell unchanged does not touch the product.
                 switch (Col)
                 {
-                    case (6):
+                    case (int)AppDefineColName.NameEn:
                         s = this.m_dgvAppDefine.Cell(Row, Col).Text;
                         if (!CCommonOperation.StringEquals(s, d.NameEN))
                         {
                             d.NameEN = s;
                         }
                         break;
-                    case (5):
+                    case (int)AppDefineColName.NameCn:
                         s = this.m_dgvAppDefine.Cell(Row, Col).Text;
                         if (!CCommonOperation.StringEquals(s, d.NameCN))
                         {
@@ -970,12 +970,12 @@ namespace Albelia.Common.Client.View
             // An empty hidden RID marks a grid row with no product behind it. The first edit
             // creates the product and writes its RID, serial number and AppID into the row, so
             // later edits map to it.
-            if (CCommonOperation.StringEquals(this.m_dgvAppDefine.Cell(row, 2).Text, string.Empty))
+            if (CCommonOperation.StringEquals(this.m_dgvAppDefine.Cell(row, (int)AppDefineColName.RID).Text, string.Empty))
             {
                 CAppDefine m = m_ManagerPlatform.AppDefineManager.Create();
-                this.m_dgvAppDefine.Cell(row, 2).Text = m.RID.ToString();
-                this.m_dgvAppDefine.Cell(row, 1).Text = m.SN.ToString();
-                this.m_dgvAppDefine.Cell(row, 3).Text = m.AppID;
+                this.m_dgvAppDefine.Cell(row, (int)AppDefineColName.RID).Text = m.RID.ToString();
+                this.m_dgvAppDefine.Cell(row, (int)AppDefineColName.SN).Text = m.SN.ToString();
+                this.m_dgvAppDefine.Cell(row, (int)AppDefineColName.AppID).Text = m.AppID;
             }
         }
 
