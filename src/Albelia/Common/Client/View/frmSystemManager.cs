@@ -235,37 +235,37 @@ namespace Albelia.Common.Client.View
             // matching names chosen through cascading combos.
             this.m_dgvGroupPolicy.Rows = 10;
             this.m_dgvGroupPolicy.Cols = 8;
-            this.m_dgvGroupPolicy.Cell(0, 1).Text = CCommonOperation.LanguageConvert("序号");
-            this.m_dgvGroupPolicy.Cell(0, 5).Text = CCommonOperation.LanguageConvert("组名称");
-            this.m_dgvGroupPolicy.Cell(0, 6).Text = CCommonOperation.LanguageConvert("版本");
-            this.m_dgvGroupPolicy.Cell(0, 7).Text = CCommonOperation.LanguageConvert("定制组策略");
-            this.m_dgvGroupPolicy.Cell(0, 2).Text = A_GPVersionTable.GroupCode;
-            this.m_dgvGroupPolicy.Cell(0, 3).Text = A_GPDefineTable.VersionCode;
-            this.m_dgvGroupPolicy.Cell(0, 4).Text = A_GPDefineTable.Code;
-            this.m_dgvGroupPolicy.Column(5).CellType = CellTypeEnum.ComboBox;
-            this.m_dgvGroupPolicy.Column(6).CellType = CellTypeEnum.ComboBox;
-            this.m_dgvGroupPolicy.Column(7).CellType = CellTypeEnum.ComboBox;
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.SN).Text = CCommonOperation.LanguageConvert("序号");
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.GropuPolicyName).Text = CCommonOperation.LanguageConvert("组名称");
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.Version).Text = CCommonOperation.LanguageConvert("版本");
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.CustomGroupPolicyName).Text = CCommonOperation.LanguageConvert("定制组策略");
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.GroupCode).Text = A_GPVersionTable.GroupCode;
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.VersionCode).Text = A_GPDefineTable.VersionCode;
+            this.m_dgvGroupPolicy.Cell(0, (int)EAppActivateGroupPolicyColName.Code).Text = A_GPDefineTable.Code;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.GropuPolicyName).CellType = CellTypeEnum.ComboBox;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.Version).CellType = CellTypeEnum.ComboBox;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.CustomGroupPolicyName).CellType = CellTypeEnum.ComboBox;
             //显示的列
-            this.m_dgvGroupPolicy.Column(1).Visible = true;
-            this.m_dgvGroupPolicy.Column(5).Visible = true;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.SN).Visible = true;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.GropuPolicyName).Visible = true;
 
 
-            this.m_dgvGroupPolicy.Column(6).Visible = true;
-            this.m_dgvGroupPolicy.Column(7).Visible = true;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.Version).Visible = true;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.CustomGroupPolicyName).Visible = true;
             //隐藏的列
-            this.m_dgvGroupPolicy.Column(2).Visible = false;
-            this.m_dgvGroupPolicy.Column(3).Visible = false;
-            this.m_dgvGroupPolicy.Column(4).Visible = false;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.GroupCode).Visible = false;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.VersionCode).Visible = false;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.Code).Visible = false;
             //设置列宽
             this.m_dgvGroupPolicy.Column(0).Width = 15;
-            this.m_dgvGroupPolicy.Column(1).Width = 30;
-            this.m_dgvGroupPolicy.Column(5).Width = 120;
-            this.m_dgvGroupPolicy.Column(6).Width = 120;
-            this.m_dgvGroupPolicy.Column(7).Width = 120;
-            this.m_dgvGroupPolicy.Column(2).Width = 10;
-            this.m_dgvGroupPolicy.Column(3).Width = 10;
-            this.m_dgvGroupPolicy.Column(4).Width = 10;
-            ComboBox combox = this.m_dgvGroupPolicy.ComboBox(5);
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.SN).Width = 30;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.GropuPolicyName).Width = 120;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.Version).Width = 120;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.CustomGroupPolicyName).Width = 120;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.GroupCode).Width = 10;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.VersionCode).Width = 10;
+            this.m_dgvGroupPolicy.Column((int)EAppActivateGroupPolicyColName.Code).Width = 10;
+            ComboBox combox = this.m_dgvGroupPolicy.ComboBox((int)EAppActivateGroupPolicyColName.GropuPolicyName);
             combox.Items.Clear();
             // Items keep the order Load returns, because ComboClick and EditRow index
             // SystemOptionalManager with the selected position.
@@ -697,21 +697,21 @@ namespace Albelia.Common.Client.View
             // column 2 is filled.
             for (int row = 1; row < m_dgvGroupPolicy.Rows; row++)
             {
-                string s = m_dgvGroupPolicy.Cell(row, 2).Text;
+                string s = m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.GroupCode).Text;
                 if (!string.IsNullOrEmpty(s))
                 {
                     DataRow groupPolicyRow = groupPolicyTable.NewRow();
-                    s = m_dgvGroupPolicy.Cell(row, 2).Text;
+                    s = m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.GroupCode).Text;
                     int tempInt = 0;
                     // TryParse sets tempInt to 0 whenever parsing fails. A blank or non-numeric
                     // code is therefore stored as 0, and no value carries over from the column
                     // read before it.
                     int.TryParse(s, out tempInt);
                     groupPolicyRow[A_SystemOptionalTable.Code] = tempInt;
-                    s = m_dgvGroupPolicy.Cell(row, 3).Text;
+                    s = m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.VersionCode).Text;
                     int.TryParse(s, out tempInt);
                     groupPolicyRow[A_GPVersionTable.VersionCode] = tempInt;
-                    s = m_dgvGroupPolicy.Cell(row, 4).Text;
+                    s = m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.Code).Text;
                     int.TryParse(s, out tempInt);
                     groupPolicyRow[A_GPDefineTable.Code] = tempInt;
                     groupPolicyTable.Rows.Add(groupPolicyRow);
@@ -876,7 +876,7 @@ namespace Albelia.Common.Client.View
                         int versionCode = ExConvert.ToInt32(row[A_GPVersionTable.VersionCode]);
                         int code = ExConvert.ToInt32(row[A_GPDefineTable.Code]);
                         int gridRowIndex = index + 1;
-                        m_dgvGroupPolicy.Cell(gridRowIndex, 1).Text = gridRowIndex.ToString();
+                        m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.SN).Text = gridRowIndex.ToString();
                         CSystemOptionalDefine optionalDefine = this.m_ManagerPlatform.SystemOptionalManager.GetOptionalDefine(optionalCode);
                         if (optionalDefine != null)
                         {
@@ -884,26 +884,26 @@ namespace Albelia.Common.Client.View
                             // code still resolves to a definition. If the optional code no longer
                             // resolves, column 2 stays empty and GetActivateGroupPolicy skips the
                             // row, so that entry is dropped on the next save.
-                            m_dgvGroupPolicy.Cell(gridRowIndex, 2).Text = optionalCode.ToString();
-                            m_dgvGroupPolicy.Cell(gridRowIndex, 5).Text = optionalDefine.DisplayName;
+                            m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.GroupCode).Text = optionalCode.ToString();
+                            m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.GropuPolicyName).Text = optionalDefine.DisplayName;
                             // Combo lists belong to a column, not a cell, so each loaded row
                             // refills them. After the loop they hold the lists of the last
                             // resolved row.
-                            ComboBox combox = this.m_dgvGroupPolicy.ComboBox(6);
+                            ComboBox combox = this.m_dgvGroupPolicy.ComboBox((int)EAppActivateGroupPolicyColName.Version);
                             SetGPVersionCombox(optionalDefine, combox);
                             CAccountGPVersionDefine versionDefine = optionalDefine.GetVersionDefine(versionCode);
                             if (versionDefine != null)
                             {
-                                combox = this.m_dgvGroupPolicy.ComboBox(7);
+                                combox = this.m_dgvGroupPolicy.ComboBox((int)EAppActivateGroupPolicyColName.CustomGroupPolicyName);
                                 SetGPCombox(versionDefine, combox);
-                                m_dgvGroupPolicy.Cell(gridRowIndex, 3).Text = versionCode.ToString();
-                                m_dgvGroupPolicy.Cell(gridRowIndex, 6).Text = versionDefine.Name;
+                                m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.VersionCode).Text = versionCode.ToString();
+                                m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.Version).Text = versionDefine.Name;
                                 CAccountGPList gPList = versionDefine.GetList();
                                 CAccountGPDefine gpDefine = versionDefine.GetGPDefine(code);
                                 if (gpDefine != null)
                                 {
-                                    m_dgvGroupPolicy.Cell(gridRowIndex, 4).Text = code.ToString();
-                                    m_dgvGroupPolicy.Cell(gridRowIndex, 7).Text = gpDefine.Name;
+                                    m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.Code).Text = code.ToString();
+                                    m_dgvGroupPolicy.Cell(gridRowIndex, (int)EAppActivateGroupPolicyColName.CustomGroupPolicyName).Text = gpDefine.Name;
                                 }
                             }
                         }
@@ -1187,7 +1187,7 @@ namespace Albelia.Common.Client.View
             CSystemOptionalDefine define = null;
             // This parses the hidden optional code of the active row. TryParse yields 0 for an
             // empty cell, so the lookup then runs with code 0.
-            string s = this.m_dgvGroupPolicy.Cell(this.m_dgvGroupPolicy.ActiveCell.Row, 2).Text;
+            string s = this.m_dgvGroupPolicy.Cell(this.m_dgvGroupPolicy.ActiveCell.Row, (int)EAppActivateGroupPolicyColName.GroupCode).Text;
             int i = 0;
             int.TryParse(s, out i);
             define = m_ManagerPlatform.SystemOptionalManager.GetOptionalDefine(i);
@@ -1198,7 +1198,7 @@ namespace Albelia.Common.Client.View
             CAccountGPVersionDefine define = null;
             // The version code in hidden column 3 is parsed the same way, with 0 for an empty
             // cell.
-            string s = this.m_dgvGroupPolicy.Cell(this.m_dgvGroupPolicy.ActiveCell.Row, 3).Text;
+            string s = this.m_dgvGroupPolicy.Cell(this.m_dgvGroupPolicy.ActiveCell.Row, (int)EAppActivateGroupPolicyColName.VersionCode).Text;
             int i = 0;
             int.TryParse(s, out i);
             define = AOptionDefine.GetVersionDefine(i);
@@ -1211,7 +1211,7 @@ namespace Albelia.Common.Client.View
                 // ComboBox(0) is refilled from the active row just before it drops down. Column 6
                 // lists the versions of the row's optional define, and column 7 lists the policies
                 // of its version.
-                if (e.Col == 6)
+                if (e.Col == (int)EAppActivateGroupPolicyColName.Version)
                 {
                     CSystemOptionalDefine define = GetOptionalDefine();
                     if (define != null)
@@ -1229,7 +1229,7 @@ namespace Albelia.Common.Client.View
                         }
                     }
                 }
-                else if (e.Col == 7)
+                else if (e.Col == (int)EAppActivateGroupPolicyColName.CustomGroupPolicyName)
                 {
                     CSystemOptionalDefine optionalDefine = GetOptionalDefine();
                     if (optionalDefine != null)
@@ -1280,7 +1280,7 @@ namespace Albelia.Common.Client.View
         {
             int row = this.m_dgvGroupPolicy.ActiveCell.Row;
             int col = this.m_dgvGroupPolicy.ActiveCell.Col;
-            if (col == 5)
+            if (col == (int)EAppActivateGroupPolicyColName.GropuPolicyName)
             {
                 ComboBox combox = this.m_dgvGroupPolicy.ComboBox(col);
                 // The column 5 combo was filled in the order SystemOptionalManager.Load returned,
@@ -1289,12 +1289,12 @@ namespace Albelia.Common.Client.View
                 CSystemOptionalDefine optionalDefine = this.m_ManagerPlatform.SystemOptionalManager[combox.SelectedIndex];
                 if (optionalDefine != null)
                 {
-                    this.m_dgvGroupPolicy.Cell(row, 2).Text = optionalDefine.Code.ToString();
+                    this.m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.GroupCode).Text = optionalDefine.Code.ToString();
                     combox = this.m_dgvGroupPolicy.ComboBox(col + 1);
                     SetGPVersionCombox(optionalDefine, combox);
                 }
             }
-            else if (col == 6)
+            else if (col == (int)EAppActivateGroupPolicyColName.Version)
             {
                 ComboBox combox = this.m_dgvGroupPolicy.ComboBox(col);
                 CSystemOptionalDefine gvOptionalDefine = GetOptionalDefine();
@@ -1308,13 +1308,13 @@ namespace Albelia.Common.Client.View
                     gpVersionDefine = list[combox.SelectedIndex];
                     if (gpVersionDefine != null)
                     {
-                        this.m_dgvGroupPolicy.Cell(row, 3).Text = gpVersionDefine.VersionCode.ToString();
+                        this.m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.VersionCode).Text = gpVersionDefine.VersionCode.ToString();
                         combox = this.m_dgvGroupPolicy.ComboBox(col + 1);
                         SetGPCombox(gpVersionDefine, combox);
                     }
                 }
             }
-            else if (col == 7)
+            else if (col == (int)EAppActivateGroupPolicyColName.CustomGroupPolicyName)
             {
                 ComboBox combox = this.m_dgvGroupPolicy.ComboBox(col);
                 CSystemOptionalDefine gvOptionalDefine = GetOptionalDefine();
@@ -1326,7 +1326,7 @@ namespace Albelia.Common.Client.View
                     if (gpVersionDefine != null)
                     {
                         CAccountGPDefine gpDefine = gpVersionDefine.GetList()[combox.SelectedIndex];
-                        this.m_dgvGroupPolicy.Cell(row, 4).Text = gpDefine.Code.ToString();
+                        this.m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.Code).Text = gpDefine.Code.ToString();
                     }
                 }
             }
@@ -1342,14 +1342,14 @@ namespace Albelia.Common.Client.View
                 int col = this.m_dgvGroupPolicy.ActiveCell.Col;
                 // Only the first edit of an unnumbered row in the optional column numbers the row
                 // and stores its optional code.
-                if (this.m_dgvGroupPolicy.Cell(row, 1).Text.Equals(string.Empty) && col == 5)
+                if (this.m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.SN).Text.Equals(string.Empty) && col == (int)EAppActivateGroupPolicyColName.GropuPolicyName)
                 {
-                    this.m_dgvGroupPolicy.Cell(row, 1).Text = row.ToString();
+                    this.m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.SN).Text = row.ToString();
                     ComboBox combox = this.m_dgvGroupPolicy.ComboBox(col);
                     CSystemOptionalDefine optionalDefine = this.m_ManagerPlatform.SystemOptionalManager[combox.SelectedIndex];
                     if (optionalDefine != null)
                     {
-                        this.m_dgvGroupPolicy.Cell(row, 2).Text = optionalDefine.Code.ToString();
+                        this.m_dgvGroupPolicy.Cell(row, (int)EAppActivateGroupPolicyColName.GroupCode).Text = optionalDefine.Code.ToString();
                     }
                 }
             }
