@@ -130,10 +130,10 @@ namespace TalbeRex
                         l_AObj.SN = GetNewID("m_sn");
                         AddItem(l_AObj);
                         AList.Add(l_AObj);
+                        // Marks each loaded row as unchanged so the next save does not send it back
+                        // as an insert; pending edits of other rows stay.
+                        AcceptChanges(l_AObj);
                     }
-                    // Marks the loaded rows as unchanged so the next save does not send them back
-                    // as inserts.
-                    AcceptChanges();
                 }
                 m_IsLoaded = true;
             }
