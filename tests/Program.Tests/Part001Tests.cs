@@ -249,6 +249,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SplitterPart_GetsItsPositionUnderTheSpacePositionKey()
+        {
+            // A shelf on the splitter halving a box 800 high, its define declaring the key: 400 up.
+            CPartDefine shelf = NewDefine(new CPartDefineManager(null, null, null, "B1", null), "shelf");
+            shelf.AddNumberPropDefine(CPartPropKeyDefine.PropKeySpacePos, "", "", 0, true);
+            IPart part = shelf.CreatePart();
+            RootSpace root = new RootSpace();
+            root.SetSize(1000, 800, 500);
+            root.Split(new string[] { "1", "1" }, 18, eDivideOrientation.soHorz, false);
+            root.GetSplitters(0).AddPart("shelf", part);
+            root.GetSubParts(p => { });
+            Assert.Equal(400.0, part.Properties[CPartPropKeyDefine.PropKeySpacePos]);
+        }
+
+        [Fact]
         public void PartSavedToXmlAndReadBack()
         {
             UnitTest query = new UnitTest();

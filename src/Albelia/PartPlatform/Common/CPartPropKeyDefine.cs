@@ -182,7 +182,7 @@ namespace Albelia.PartPlatform.Common
         /// <summary>
         /// "用于装饰件,指附属装饰或连接的柜子(或件)等
         /// </summary>
-        public const string PropKeySpacePos = "space_pos'";
+        public const string PropKeySpacePos = "space_pos";
         /// <summary>
         /// 把上述范围坐标分出来了，另外增加了Z轴的中间值
         /// </summary>
