@@ -563,7 +563,7 @@ namespace Albelia.BizPlatform.Client.Services
                 Byte[] SysData = GetSysData(BizClass);
                 try
                 {
-                    m_DataDownSvc.GetUpdateAmount(ABrandID, ref RequestData, ref SysData);
+                    FindBrandDownloadService().GetUpdateAmount(ABrandID, ref RequestData, ref SysData);
                     // The service replaces RequestData by reference. The reply is parsed only when
                     // it is not null.
                     if (RequestData != null)
