@@ -784,6 +784,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Components_AddedUnderTwoSorts_AndBatchSavedByOne_AreListedUnderTheirOwnSortOnly()
+		{
+			CComponentSortManager sorts = (CComponentSortManager)Reopened().ComponentSortManager;
+			CComponentSort hinges = (CComponentSort)sorts.Create();
+			hinges.Code = "92";
+			hinges.Caption = "Hinges";
+			Assert.True(sorts.Add(null, hinges));
+			CComponentSort handles = (CComponentSort)sorts.Create();
+			handles.Code = "93";
+			handles.Caption = "Handles";
+			Assert.True(sorts.Add(null, handles));
+			Assert.Equal(0, hinges.Count);
+			((CComponentPrice)hinges.CreateComponent()).ComponentCode = "P92";
+			((CComponentPrice)handles.CreateComponent()).ComponentCode = "P93";
+			Assert.True(hinges.BatchSaveComponent());
+			Assert.Equal(new[] { "P92" }, Enumerable.Range(0, hinges.Count).Select(i => hinges[i].ComponentCode));
+		}
+
+		[Fact]
 		public void ColourGrades_EditedInOneSort_AreSaved_AfterAnotherSortsColoursAreRead()
 		{
 			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('T13', '', 'T02', '02', 2, 'Metals')");

@@ -298,15 +298,16 @@ namespace Albelia.PartPlatform.Client
         /// <returns></returns>
         public bool BatchSaveComponent()
         {
-            // The added items are captured before the save, so the ones this save sent are the
-            // ones appended to the cached list.
+            // The added items are captured before the save. The manager is shared by every sort,
+            // so only the ones of this sort are appended to the cached list.
             List<CComponentPrice> AChangedList = m_ComponentManager.GetChangeItems(DataRowState.Added);
             bool AResult = m_ComponentManager.BatchSave();
             if (AResult)
             {
                 foreach (CComponentPrice AChange in AChangedList)
                 {
-                    m_ComponentList.Add(AChange);
+                    if (AChange.SortID == ID)
+                        m_ComponentList.Add(AChange);
                 }
             }
             return AResult;
