@@ -408,6 +408,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void QuotePriceBill_MadeAgainAfterItsDesignBillIsRenamed_TakesTheNewName()
+		{
+			string doc = AddPricedDocument("QR");
+			string bill = Svc<IQuotePriceBillService>().CreateQuotePriceBill(doc, doc, ref m_Sys);
+			byte[] data = Table("T_PartDocument", "m_project_id,m_document_id,m_code,m_name,m_organ_code,m_customer_id,m_sum_money,m_discount_money,m_actual_money,m_shipment_address,m_undertaker,m_phone,m_mobile_phone,m_fax,m_email,m_remark,m_quote_date,m_usefullife_date,m_shipment_date",
+				Row("QR", doc, "", "Renamed", "", "", 100m, 0m, 100m, "", "Bob", "", "", "", "", "", DateTime.Today, DateTime.Today.AddDays(30), DateTime.Today)).Vdata;
+			Assert.True(Svc<IPartDocService>().Save(data, ref m_Sys), Error());
+			Assert.Equal(bill, Svc<IQuotePriceBillService>().CreateQuotePriceBill(doc, doc, ref m_Sys));
+			byte[] read = Svc<IReportService>().Select("select m_name, m_sum_money from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
+			Assert.Equal(new[] { "Renamed" }, Column(read, "m_name"));
+			Assert.Equal(new[] { "10" }, Column(read, "m_sum_money"));
+		}
+
+		[Fact]
 		public void Reports_AskedForByID_MakeTheQuoteBill_AndComeWithTheirTemplateAndPageSettings()
 		{
 			string doc = AddPricedDocument("RP");

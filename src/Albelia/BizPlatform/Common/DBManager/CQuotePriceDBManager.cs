@@ -513,9 +513,9 @@ namespace Albelia.BizPlatform.Common.DBManager
 
                         this.DataSvc.CreateDBParameters(2, out mDbParams);
                         mDbParams[0].Value = AOrganCode;
-                        // The design bill ID is read from the row's TOrderFieldDefine column, so
-                        // ATable must carry that column even when AOrganCode is empty.
-                        mDbParams[1].Value = mRow[TOrderFieldDefine.DesignBillID];
+                        // As on insert, the design bill ID is the part document's own ID when
+                        // AOrganCode is empty, else the row's TOrderFieldDefine column.
+                        mDbParams[1].Value = string.IsNullOrEmpty(AOrganCode) ? mRow[PartDocumentFieldDefine.DocumentID] : mRow[TOrderFieldDefine.DesignBillID];
                         mResult = this.DataSvc.Update(NewQuoteBillFieldDefine.TableName, mSQLCondition, mColParams, mDbParams) > 0;
 
                     }
