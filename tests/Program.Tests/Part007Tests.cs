@@ -175,6 +175,24 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ProductsView_ShowsTheFirstProductsModules()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				CAppDefine app = apps.Create();
+				app.NameEN = "Tool007";
+				app.Hasmodule = true;
+				app.CreateModule().NameEN = "Print";
+				Assert.True(apps.BatchSave());
+
+				frmSystemManager view = new frmSystemManager(new Part007App(port));
+				FlexCell.Grid modules = Part004Tests.Field<FlexCell.Grid>(view, "m_dgvModuleDefine");
+				Part004Tests.Open(view, () => Assert.Equal("Print", modules.Cell(1, 16).Text));
+			});
+		}
+
+		[Fact]
 		public void Certificates_EachProductsPolicy_IsShownAndSavedOnItsOwnRow()
 		{
 			WithServer(port =>

@@ -408,7 +408,7 @@ namespace Albelia.Common.Client.View
         }
         private void SetAppModGridValue(int RowIndex, CAppModule AppModule ,CRemoteServiceDefine AServiceDefine)
         {
-            if (CCommonOperation.CheckMethodParameters(AppModule, AServiceDefine))
+            if (CCommonOperation.CheckMethodParameters(AppModule))
             {
                 this.m_dgvModuleDefine.Cell(RowIndex, 6).Text = AppModule.SN.ToString();
                 this.m_dgvModuleDefine.Cell(RowIndex, 16).Text = AppModule.NameEN;
