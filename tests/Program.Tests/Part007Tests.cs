@@ -815,6 +815,44 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AccountsView_AnEditedAccountLeftForAnotherRow_IsOfferedForSaving_AndSavedOnYes()
+		{
+			WithServer(port =>
+			{
+				CAccountManagerPlatform platform = Session(port);
+				CAccountDefine shop = platform.AccountManager.Create();
+				shop.LoginName = "shop";
+				platform.AccountManager.Create().LoginName = "other";
+				platform.AccountManager.BatchSave();
+
+				frmAccountManager view = new frmAccountManager(new Part007App(port));
+				FlexCell.Grid accounts = Part004Tests.Field<FlexCell.Grid>(view, "GridAccount");
+				// the save prompt is answered Yes
+				Timer answer = Part017Tests.Drive<Form>(form =>
+				{
+					if (form.GetType().Name == "MessageBoxForm" && form.Tag == null)
+					{
+						form.Tag = true;
+						form.BeginInvoke(new MethodInvoker(() => form.DialogResult = DialogResult.Yes));
+					}
+					return false;
+				});
+				Part004Tests.Open(view, () =>
+				{
+					view.UpdateView();
+					int row = accounts.Cell(1, 3).Text == shop.RID.ToString() ? 1 : 2;
+					accounts.Cell(row, 21).SetFocus();
+					accounts.Cell(row, 21).Text = "东方门店";
+					accounts.Cell(3 - row, 21).SetFocus();
+				});
+				answer.Dispose();
+				CAccountManager read = Session(port).AccountManager;
+				read.Load();
+				Assert.Equal("东方门店", read.GetAccountDefineByCode(shop.AccountCode).NameCN);
+			});
+		}
+
+		[Fact]
 		public void AreasView_OpenedAndSaved_LeavesTheAreasAsTheyWere()
 		{
 			WithServer(port =>

@@ -2490,7 +2490,7 @@ namespace Albelia.Common.Client.View
         private void CheckModifiedState()
         {
             // This prompts only when the account manager reports pending changes.
-            if (m_AccountGridUpdateControl.IsUpdating && m_ManagerPlatform.AccountManager.IsModified)
+            if (!m_AccountGridUpdateControl.IsUpdating && m_ManagerPlatform.AccountManager.IsModified)
             {
                 DialogResult Result = MessageBox.Show(CCommonOperation.LanguageConvert("是否保存已修改的数据？"),
                     CCommonOperation.LanguageConvert("系统提示"),
