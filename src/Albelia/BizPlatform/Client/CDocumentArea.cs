@@ -284,7 +284,7 @@ namespace Albelia.BizPlatform.Client
             }
             set
             {
-                ACount = value;
+                // The count follows Count_list, so the value is not kept.
             }
         }
         #endregion

@@ -15,7 +15,7 @@ namespace Albelia.BizPlatform.Client
         int ACount { get; set; }
 
         /// <summary>
-        /// Count pairs with the part indexer; ACount is a separate, settable count.
+        /// Count pairs with the part indexer; ACount is a separate count, of the top-level items.
         /// </summary>
         int Count { get; }
 
