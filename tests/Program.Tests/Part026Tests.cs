@@ -326,13 +326,15 @@ namespace Program.Tests
 				Assert.False(bill.ReferOrder());
 
 				IOrderManager orders = platform.OrderManager;
+				// not audited yet
+				Assert.Equal(1, orders.QueryUnAuditOrder().Count);
 				IPartDocList waiting = orders.QueryAuditOrder();
 				Assert.Equal(1, waiting.Count);
 				Assert.True(orders.AbandonToAudit(waiting[0]));
 				Assert.Equal((int)EOrderStatus.Audited, waiting[0].OrderStatus);
 				// an audited order is not cancelled
 				Assert.False(orders.CancelOrder(waiting[0]));
-				Assert.Equal(1, orders.QueryUnAuditOrder().Count);
+				Assert.Equal(0, orders.QueryUnAuditOrder().Count);
 				Assert.Equal(0, orders.QueryAuditOrder().Count);
 
 				IDataParameterList keys = new CDataParameterList();
@@ -571,7 +573,7 @@ namespace Program.Tests
 				IOrderQueryService query = server.Lookup<IOrderQueryService>();
 				Assert.Equal("E2", Table(query.QuerySpecifityOrder("O1", "ODB1", null, ref sys)).Rows[0]["m_ccheck_code"]);
 				Assert.Equal(0, Table(query.QuerySpecifityOrder("O2", "ODB1", null, ref sys)).Rows.Count);
-				Assert.Equal(1, Table(query.QueryUnAuditOrder("O1", null, ref sys)).Rows.Count);
+				Assert.Equal(0, Table(query.QueryUnAuditOrder("O1", null, ref sys)).Rows.Count);
 				Assert.Equal(0, Table(query.QueryOrderForAudit("O1", null, ref sys)).Rows.Count);
 
 				ExDataTable bills = new ExDataTable();

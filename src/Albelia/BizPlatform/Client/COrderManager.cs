@@ -306,7 +306,7 @@ namespace Albelia.BizPlatform.Client
                 if (T != null)
                 {
                     FillData(T, null);
-                    L = QueryOrderListByStatus(EOrderStatus.Audited);
+                    L = QueryOrderListByStatus(EOrderStatus.UnAudit);
                 }
             }
             return L;

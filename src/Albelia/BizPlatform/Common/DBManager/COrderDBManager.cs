@@ -454,10 +454,10 @@ namespace Albelia.BizPlatform.Common.DBManager
 			return Query(() => QueryOrders(AOrganCode, "m_order_status", (int)EOrderStatus.Commit), ref ASysData);
 		}
 
-		/// <summary>The organ's orders done with audit (COrderManager.QueryUnAuditOrder lists the audited ones).</summary>
+		/// <summary>The organ's orders not audited yet (submitted, waiting for audit).</summary>
 		public byte[] QueryUnAuditOrder(string AOrganCode, byte[] ARole, ref byte[] ASysData)
 		{
-			return Query(() => QueryOrders(AOrganCode, "m_order_status", (int)EOrderStatus.Audit), ref ASysData);
+			return Query(() => QueryOrders(AOrganCode, "m_order_status", (int)EOrderStatus.Commit), ref ASysData);
 		}
 
 		public byte[] QuerySpecifityOrder(string AOrganCode, string AOrderID, byte[] ARole, ref byte[] ASysData)
