@@ -349,6 +349,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Orders_DeletedFromTheDesignBill_AreGoneAtTheServer()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				CPartDocument bill = (CPartDocument)NewBill(new Part026Client(port).Start(), "Porch");
+				Assert.True(bill.ReferOrder());
+				Assert.True(bill.DeleteOrder());
+				Assert.Equal(0, Rows(server, "select * from T_Order").Rows.Count);
+			});
+		}
+
+		[Fact]
 		public void Customers_AddedFoundAndSearched()
 		{
 			Part028Tests.WithServer((port, server) =>

@@ -1158,7 +1158,7 @@ namespace Albelia.BizPlatform.Client
             bool result = false;
             if (m_ApplyOrderSvc != null)
             {
-                result = m_ApplyOrderSvc.ReferOrder(ID);
+                result = m_ApplyOrderSvc.DeleteOrder(OrganCode, ID);
             }
 
             return result;
