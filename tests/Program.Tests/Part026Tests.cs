@@ -312,6 +312,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BusinessParts_TwoCabinetsAddedToANewArea_AreCountedWhenTheAreaIsRead()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Porch");
+				IDocumentArea first = bill.CreateDocArea();
+				Assert.True(bill.Add(first));
+				Assert.True(first.Load());
+				// a new area of the open bill gets two cabinets (top-level groups have no path), then its count is read
+				IDocumentArea area = bill.CreateDocArea();
+				Assert.True(bill.Add(area));
+				Assert.True(area.AddBizPart(Cabinet(area, 1)));
+				Assert.True(area.AddBizPart(Cabinet(area, 1)));
+				Assert.Equal(2, area.Count);
+			});
+		}
+
+		[Fact]
 		public void Orders_AppliedForAuditedAndQueried()
 		{
 			Part028Tests.WithServer((port, server) =>

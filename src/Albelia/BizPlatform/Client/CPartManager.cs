@@ -645,7 +645,7 @@ namespace Albelia.BizPlatform.Client
                     // The order check reads each top-level path as a whole number and stops at the
                     // first one smaller than the path before it. If paths are already ascending,
                     // the rows are used in table order without rewriting anything.
-                    if ((i > 0) && (Convert.ToInt32(drs[i]["m_part_path"]) < Convert.ToInt32(drs[i - 1]["m_part_path"])))
+                    if ((i > 0) && (ExConvert.ToInt32(drs[i]["m_part_path"]) < ExConvert.ToInt32(drs[i - 1]["m_part_path"])))
                     {
                         isNotOrder = true;
                         break;
