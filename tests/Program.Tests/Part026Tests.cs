@@ -149,6 +149,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PlatformStart_WithTwentyDailyBackups_KeepsTheDatabase()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				Part026Client.Execute(client.DB, "insert into T_Local (m_name) values ('keep')");
+				// the backups that twenty earlier days' starts left
+				for (int day = 1; day <= 20; day++)
+				{
+					File.Copy(client.DB, Path.Combine(client.BizDir, "Data", string.Format("YRSDB_202601{0:00}.mdb", day)));
+				}
+				client.Start();
+				Assert.Equal(1, Part026Client.Execute(client.DB, "update T_Local set m_name = 'kept' where m_name = 'keep'"));
+			});
+		}
+
+		[Fact]
 		public void PlatformStart_OnANewMachine_GetsItsDatabaseFromTheDatabaseManager()
 		{
 			Part028Tests.WithServer((port, server) =>

@@ -437,10 +437,10 @@ namespace Albelia.BizPlatform.Client
                 foreach (string fileItem in filelist)
                 {
                     string shortName = Path.GetFileNameWithoutExtension(fileItem);
-                    // The length test keeps Substring(0, 3) from throwing on short names.
+                    // The length test keeps Substring(0, 6) from throwing on short names.
                     if (!CCommonOperation.SameText(fileItem, ASourceFile) &&
-                        shortName.Length >= 3 &&
-                        CCommonOperation.SameText(shortName.Substring(0, 3), "YRS") &&
+                        shortName.Length >= 6 &&
+                        CCommonOperation.SameText(shortName.Substring(0, 6), "YRSDB_") &&
                         CCommonOperation.SameText(Path.GetExtension(fileItem), ".mdb"))
                     {
                         ret.Add(fileItem);
