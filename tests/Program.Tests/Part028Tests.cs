@@ -375,6 +375,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Brands_FromSeveralBrandFiles_EachKeepTheirPublishedVersion()
+		{
+			Part028Client client = new Part028Client(ServerStartTests.FreePort());
+			foreach (string[] brand in new[] { new[] { "V1", "3" }, new[] { "V2", "4" }, new[] { "V3", "5" } })
+			{
+				new CBrandManagerService(client.Role).CreateUserBrandDB(brand[0]);
+				Part028Client.BrandFile(client.BrandDir, brand[0],
+					"insert into T_BrandList (m_brand_id, m_name_en, m_brand_name) values ('" + brand[0] + "', 'Oak', 'Oak')",
+					"insert into T_Brand_Milestone (m_brand_id, m_publish_version) values ('" + brand[0] + "', " + brand[1] + ")").Dispose();
+			}
+			// the brand list merges the files' rows: each brand has the version its own file published
+			IBrandManager brands = client.Platform.Brands;
+			Assert.Equal(new long[] { 3, 4, 5 }, new[] { "V1", "V2", "V3" }.Select(id => ((CBrand)brands.Open(id)).PublishVersion).ToArray());
+		}
+
+		[Fact]
 		public void Brands_AddedAndSaved_ReachTheServersBrandList()
 		{
 			WithServer((port, server) =>

@@ -346,6 +346,7 @@ namespace Albelia.PartPlatform.Client.PartService
                                     newRow["m_brand_id"] = dr["m_brand_id"];
                                     newRow["m_name_en"] = dr["m_name_en"];
                                     newRow["m_brand_name"] = dr["m_brand_name"];
+                                    newRow["m_publish_version"] = dr["m_publish_version"];
 
                                     if (dataTable.Columns.Contains("m_is_display")) {
                                         newRow["m_is_display"] = dr["m_is_display"];
