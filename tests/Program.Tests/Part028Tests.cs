@@ -231,6 +231,20 @@ namespace Program.Tests
 			return data;
 		}
 
+		/// <summary>
+		/// ProductShow's catalog loads (CLoadGALSADEXProductCatalogService): ALoaded's, logged in at the server,
+		/// then those of AOffline with the local user working offline; what each load returned.
+		/// </summary>
+		public bool[] ProductShowCatalogs(int APort, string ALoaded, params string[] AOffline)
+		{
+			Part028Client.OwnDomain = true;
+			Part028Client show = new Part028Client(APort, "ProductShow", ELocalUserKind.LoginUser);
+			bool online = new CLoadGALSADEXProductCatalogService(show.Role).GetProductCatalogDataSet(ALoaded);
+			show.Role.UserAccountsManager.FindLocalUserInfo(show.Role.AppName).LocalUserKind = ELocalUserKind.SingleUser;
+			show.Dialogs.Dispose();
+			return new[] { online }.Concat(AOffline.Select(id => new CLoadGALSADEXProductCatalogService(show.Role).GetProductCatalogDataSet(id))).ToArray();
+		}
+
 		/// <summary>Runs AJob in a new AppDomain, its app config Config/AAppName.ycf the shipped client config at APort.</summary>
 		public static T Run<T>(int APort, string AAppName, Func<Part028Domain, T> AJob)
 		{
@@ -1295,6 +1309,19 @@ public class Rectangle : IPartShapePlugin
 			// a brand it does not have
 			Assert.Null(show.Platform.Brands.Open("B9"));
 			Assert.Empty(show.Dialogs.Shown);
+		}
+
+		[Fact]
+		public void ProductShow_OfflineCatalogLoad_ReadsOnlyTheCatalogItsBrandLoadedOnline()
+		{
+			WithServer((port, server) =>
+			{
+				string loaded = "B" + Guid.NewGuid().ToString("N"), other = "B" + Guid.NewGuid().ToString("N");
+				Sql(server, "insert into T_ProductCatalog (m_brand_id, m_catalog_id, m_code, m_name, m_index, m_visible) values ('" + loaded + "', 'C1', 'K1', 'Kitchen', 1, 1)");
+				// ProductShow logged in at the server loads one brand's catalogs, then works offline: the brand
+				// loaded online is found again, a brand never loaded online has no saved catalog
+				Assert.Equal(new[] { true, true, false }, Part028Domain.Run(port, "ProductShow", domain => domain.ProductShowCatalogs(port, loaded, loaded, other)));
+			});
 		}
 
 		[Fact]

@@ -32,8 +32,8 @@ namespace Albelia.PartPlatform.Client.PartService
             else {
                  CYPSDataSvcManager pGALSADEXDataSvcManager = new CYPSDataSvcManager(m_SysConfigRole);
                 string tempPath = Path.Combine(m_HelperContainer.SoftPathManger.GetAppPath("ProductShow"), "Temp");
-                string DataPath = Path.Combine(tempPath, "temp.dat");
-                // A missing temp.dat returns false. The file holds the last server response saved
+                string DataPath = Path.Combine(tempPath, ABrandID + ".dat");
+                // A missing file returns false. The file holds the brand's last server response saved
                 // by the base class under the ProductShow app path.
                 if (File.Exists(DataPath))
                 {

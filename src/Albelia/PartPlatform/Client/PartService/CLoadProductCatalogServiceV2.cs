@@ -75,7 +75,7 @@ namespace Albelia.PartPlatform.Client.PartService
                             {
                                 Directory.CreateDirectory(tempPath);
                             }
-                            string DataPath = Path.Combine(tempPath, "temp.dat");
+                            string DataPath = Path.Combine(tempPath, ABrandID + ".dat");
                             using (FileStream fs = new FileStream(DataPath, FileMode.Create, FileAccess.Write, FileShare.Write))
                             {
                                 fs.Write(xmlData, 0, xmlData.Length);
