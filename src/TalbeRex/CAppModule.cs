@@ -86,8 +86,8 @@ namespace TalbeRex
         #region 从入数据对象RowToObject 
 
         /// <summary>
-        /// Copies only the listed columns. m_sn and m_hascheck keep this object's own values, which
-        /// is why CAppModuleManager.GetList assigns SN afterwards. ARow must contain every listed
+        /// Copies only the listed columns. m_sn keeps this object's own value, which is why
+        /// CAppModuleManager.GetList assigns SN afterwards. ARow must contain every listed
         /// column, or the DataRow indexer throws ArgumentException.
         /// </summary>
         public override void RowToObject(DataRow ARow)
@@ -97,7 +97,7 @@ namespace TalbeRex
             Row["m_module_id"] = ARow["m_module_id"];
             Row["m_name_cn"] = ARow["m_name_cn"];
             Row["m_name_en"] = ARow["m_name_en"];
-            
+            Row["m_hascheck"] = ARow["m_hascheck"];
             Row["m_service_id"] = ARow["m_service_id"];
             Row["m_isauthorize"] = ARow["m_isauthorize"];
             Row["m_summarize"] = ARow["m_summarize"];

@@ -160,6 +160,21 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Products_AModulesCheckFlag_IsReadBackByANewSession()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				CAppDefine app = apps.Create();
+				app.NameEN = "Tool007";
+				app.Hasmodule = true;
+				app.CreateModule().Hascheck = true;
+				Assert.True(apps.BatchSave());
+				Assert.True(new Part007App(port).ManagerPlatform.AppDefineManager.Load()[0].GetList()[0].Hascheck);
+			});
+		}
+
+		[Fact]
 		public void Products_AFailedSave_KeepsThemPendingForTheNextSave()
 		{
 			int port = ServerStartTests.FreePort();

@@ -104,8 +104,8 @@ namespace Albelia.Common.Client
         #region 公共方法
 
         /// <summary>
-        /// Copies eight columns from ARow by name, so ARow must contain all of them. m_sn and
-        /// m_hascheck are not copied and keep this object's current values.
+        /// Copies nine columns from ARow by name, so ARow must contain all of them. m_sn is not
+        /// copied and keeps this object's current value.
         /// </summary>
         public override void RowToObject(DataRow ARow)
         {
@@ -114,6 +114,7 @@ namespace Albelia.Common.Client
             Row["m_module_id"] = ARow["m_module_id"];
             Row["m_name_cn"] = ARow["m_name_cn"];
             Row["m_name_en"] = ARow["m_name_en"];
+            Row["m_hascheck"] = ARow["m_hascheck"];
             Row["m_service_id"] = ARow["m_service_id"];
             Row["m_isauthorize"] = ARow["m_isauthorize"];
             Row["m_summarize"] = ARow["m_summarize"];
