@@ -803,6 +803,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ComponentSorts_AChildAddedUnderAListedSort_IsListedOnce()
+		{
+			CComponentSortManager sorts = (CComponentSortManager)Reopened().ComponentSortManager;
+			CComponentSort shelves = (CComponentSort)sorts.Create();
+			shelves.Code = "96";
+			shelves.Caption = "Shelves";
+			Assert.True(sorts.Add(null, shelves));
+			Assert.Equal(0, shelves.ChildSortCount());
+			CComponentSort boards = (CComponentSort)shelves.CreateChildren();
+			boards.Code = "961";
+			boards.Caption = "Boards";
+			Assert.True(shelves.AddChildren(boards));
+			Assert.Equal(1, shelves.ChildSortCount());
+		}
+
+		[Fact]
 		public void ColourGrades_EditedInOneSort_AreSaved_AfterAnotherSortsColoursAreRead()
 		{
 			Part013World.Execute("insert into T_Model_MaterialColorSort (m_brand_id, m_parentsort_id, m_sort_id, m_sort_code, m_minorIndex, m_caption) values ('T13', '', 'T02', '02', 2, 'Metals')");

@@ -346,10 +346,10 @@ namespace Albelia.PartPlatform.Client
         /// <returns></returns>
         public bool AddChildren(IComponentSort ASort)
         {
-            // m_SortList must already exist, for example after ChildSortCount. The cache is
-            // updated only if the manager add succeeds.
+            // On success the manager has already cached the child under this sort through
+            // AddChildToCatch, so it is added here only when not listed yet.
             bool AResult = m_SortManager.Add(this, ASort);
-            if (AResult)
+            if (AResult && !m_SortList.Contains(ASort))
             {
                 m_SortList.Add(ASort);
             }
