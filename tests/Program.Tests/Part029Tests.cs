@@ -515,6 +515,24 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void InstalledColourGrades_GoOntoTheBrandsMaterialColours()
+		{
+			AccessDataAccess offline;
+			CPriceInstallService installer = Local<CPriceInstallService>("grades", out offline);
+			long affected;
+			offline.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_name, m_pricegrade) values ('PG', 'S1', 'M1', 'White', 1)", out affected);
+			offline.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_name, m_pricegrade) values ('PG', 'S1', 'M2', 'Black', 2)", out affected);
+			// As the offline installer (010) hands on a file of all brands: the colour grades as the price publish sends them.
+			ExDataSet file = new ExDataSet();
+			file.Tables.Add(Table("T_ColorPriceGrade", "m_brand_id,m_materialcolor_id,m_code,m_name,m_pricegrade", Row("PG", "M1", "W01", "White", 3)));
+			byte[] request = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_ColorPriceGrade")).Vdata;
+			byte[] sys = null;
+			installer.ExecCommit(file.Vdata, ref request, ref sys);
+			Assert.Equal(new[] { "M1 S1 3", "M2 S1 2" }, Rows(offline, "select m_materialcolor_id || ' ' || m_sort_id || ' ' || m_pricegrade as m_row from T_Model_MaterialColor order by m_materialcolor_id", "m_row"));
+			offline.Dispose();
+		}
+
+		[Fact]
 		public void PriceCommits_OfTwoTablesAtOnce_BothLand()
 		{
 			// As 013's cost upload (CBrandPriceCommitService): a commit a table, each on a thread of its own, to the one service served.

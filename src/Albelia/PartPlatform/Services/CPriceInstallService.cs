@@ -239,8 +239,20 @@ namespace Albelia.PartPlatform.Services
             if (LDataSet.Tables.Contains("T_ColorPriceGrade"))
             {
                 ExDataTable LTable = (ExDataTable)(LDataSet.Tables["T_ColorPriceGrade"]);
-                //保存材质颜色价格等级到数据库
-                SaveColorPriceGrade(LTable);
+                //保存材质颜色价格等级到数据库: each grade goes onto the brand's material colour row
+                foreach (DataRow LRow in LTable.Rows)
+                {
+                    IDataParameter[] LValues = null;
+                    IDataParameter[] LParams = null;
+                    DataSvc.CreateDBParameters(1, out LValues);
+                    LValues[0].ParameterName = "m_pricegrade";
+                    LValues[0].DbType = DbType.Int32;
+                    LValues[0].Value = ExConvert.ToInt32(LRow["m_pricegrade"]);
+                    DataSvc.CreateDBParameters(2, out LParams);
+                    LParams[0].Value = LRow["m_brand_id"].ToString();
+                    LParams[1].Value = LRow["m_materialcolor_id"].ToString();
+                    DataSvc.Update("T_Model_MaterialColor", String.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_materialcolor_id"), LValues, LParams);
+                }
             }
         }
 
