@@ -354,6 +354,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Parts_BatchSaved_AreReportedSaved_AndQueriedByDocument()
+		{
+			string doc = AddDocument("PB", "Bill batch", "");
+			ExDataSet parts = new ExDataSet();
+			parts.Tables.Add(Table("T_Part", "m_project_id,m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_part_path,m_item_tag",
+				Row("PB", doc, doc + "1", "B", "BP1", "Y1", "", "C1", "Cabinet", 1.0, 10m, 10m, "1", "1")));
+			byte[] data = parts.Delta;
+			Assert.True(Svc<IPartService>().BatchSave(ref data, ref m_Sys), Error());
+			Assert.Equal(new[] { "Cabinet" }, Column(Svc<IPartQueryService>().QueryPartByDocID(doc, ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void Customers_AreAddedWithTheirID_AndQueriedByCodeAndWithinTheirOrgan()
 		{
 			byte[] data = Table("T_Customer", "m_rid,m_organ_code,m_customer_id,m_code,m_name,m_phone", Row(-1L, "OC", "", "K1", "Ann", "123")).Vdata;

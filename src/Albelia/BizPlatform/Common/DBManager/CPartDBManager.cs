@@ -395,8 +395,8 @@ namespace Albelia.BizPlatform.Common.DBManager
             IErrorMsg pErrorObj = AErrorObj;
             ExDataSet set = new ExDataSet();
             ExDataSet resultSet = new ExDataSet();
-            ExDataTable table = null;
-            ExDataTable table2 = null;
+            ExDataTable table = new ExDataTable();
+            ExDataTable table2 = new ExDataTable();
             try
             {
                 set.Delta = AVdata;
@@ -415,6 +415,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         {
                             if (this.m_ShareDBManager._SaveBizPart(partTable, ref pErrorObj))
                             {
+                                flag = true;
                                 this.SetUpdateFlag(aDocID, true);
                             }
                             else
