@@ -233,6 +233,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AdjustSizeModes_WhoseInsertFails_AreReportedNotSaved_AndTheirItemsAreNotInserted()
+		{
+			// the brand's mode codes are unique, so the second new mode with the same code is refused
+			m_Server.Execute("create unique index UX_AdjustSize_Mode_AF on T_AdjustSize_Mode (m_code) where m_brand_id = 'AF'");
+			ExDataTable modes = Table("T_AdjustSize_Mode", "m_rid,m_brand_id,m_adjustmode_id,m_code,m_name", Row(-1L, "AF", -5L, "M1", "Wide"), Row(-2L, "AF", -6L, "M1", "Narrow"));
+			ExDataTable items = Table("T_AdjustSize_Detail", "m_rid,m_brand_id,m_adjustmode_id,m_size_spec,m_size_sn,m_size_value", Row(-1L, "AF", -6L, "300", 1, 0.6));
+			byte[] data = Table("", "m_1,m_2", Row(modes.Delta, items.Delta)).Vdata;
+			Assert.False(Svc<IAdjustSizeModeService>().BatchSave(ref data, ref m_Sys));
+			Assert.Empty(Column(Svc<IAdjustSizeDetailQueryService>().QueryList("AF", -6L, ref m_Sys), "m_size_spec"));
+		}
+
+		[Fact]
 		public void CalculatedPriceSorts_WithTwoCalculatedPrices_AreListedOnce_ForTheirBrandOnly()
 		{
 			m_Server.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('CC', 'C1', '', '01', 'Doors')");

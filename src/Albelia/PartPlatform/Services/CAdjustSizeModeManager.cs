@@ -46,15 +46,17 @@ namespace Albelia.PartPlatform.Services
                     // Adds must run first. Inserting a new scheme rewrites the mode ID on its new
                     // items, and those items are inserted inside this call. Each step opens and
                     // commits its own transaction, so a later failure leaves earlier steps saved.
+                    // A step that fails records it in AErrorObj, and each later step then skips
+                    // its work.
                     BatchAddAdjustMode(Ads, ref AResultTable, ref AErrorObj);
                     BatchUpdateAdjustMode(Ads, ref AErrorObj);
                     BatchUpdateAdjustItem(Ads, ref AErrorObj);
                     BatchDeleteAdjustItem(Ads, ref AErrorObj);
                     BatchDeleteAdjustMode(Ads, ref AErrorObj);
 
-                    // Reached whenever no exception is raised. The results of the step methods are
-                    // not combined, so their failures show only through AErrorObj.
-                    lResult = true;
+                    // A step returns false also when it has nothing to do, so the batch succeeds
+                    // when no step recorded a failure.
+                    lResult = AErrorObj.IsOK;
                 }
 
             }
@@ -177,8 +179,9 @@ namespace Albelia.PartPlatform.Services
             }
 
             // Runs whether or not any scheme was added, so new items for existing schemes are
-            // inserted too. No BeginTrans is issued for these inserts here.
-            if (lAddItemTable != null)
+            // inserted too, but not after a failed scheme insert. No BeginTrans is issued for
+            // these inserts here.
+            if (lAddItemTable != null && AErrorObj.IsOK)
             {
                 BatchAddAdjustItem(ref lItemNewIDTable, lAddItemTable, ref AErrorObj);
             }
