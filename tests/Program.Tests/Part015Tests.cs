@@ -312,6 +312,22 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void UserMaterialColours_AreSyncedByBrandAndColour()
+		{
+			Sql("insert into T_User_MaterialColor (m_account_code, m_brand_id, m_color_id, m_color_code) values ('A1', 'B2', 'W1', '5')");
+			Sql("insert into T_User_MaterialColor (m_account_code, m_brand_id, m_color_id, m_color_code) values ('A1', 'B1', 'W2', '5')");
+			// as 028's CUserBrandService hands them on: the user's colours with their row versions
+			byte[] colours = Table("T_User_MaterialColor", "m_account_code,m_brand_id,m_color_id,m_color_code,m_time",
+				Row("A1", "B1", "W1", "12", new byte[8]), Row("A1", "B1", "W2", "12", new byte[8])).Vdata;
+			byte[] passport = null;
+			byte[] errorData;
+			Assert.True(Service<CUserBrandDBManager>().SyncMaterialColor(ref passport, colours, out errorData));
+			DataTable rows = null;
+			m_Data.GetDataTable("select m_brand_id || '/' || m_color_id || '/' || m_color_code as m_item from T_User_MaterialColor", ref rows);
+			Assert.Equal(new[] { "B1/W1/12", "B1/W2/12", "B2/W1/5" }, Column(rows, "m_item"));
+		}
+
+		[Fact]
 		public void Catalogs_KeepTheirPlinthFlag()
 		{
 			IErrorMsg error = new CErrorMsg();

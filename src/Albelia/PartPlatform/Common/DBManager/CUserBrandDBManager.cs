@@ -68,7 +68,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                     foreach (DataRow vRow in vColorTable.Rows)
                     {
                         string vColorID = vRow["m_color_id"].ToString();
-                        if (CheckColor(this.m_DataSvc, vColorID))
+                        if (CheckColor(this.m_DataSvc, vRow["m_brand_id"].ToString(), vColorID))
                         {
                             vField = vColorFieldParams[0];
                             this.SetValue("m_color_code", DbType.Int16, vRow, ref vField);
@@ -77,7 +77,7 @@ namespace Albelia.PartPlatform.Common.DBManager
                             vField.DbType = DbType.Int64;
                             vField.Value = CCommonOperation.GetRowVersion(ExConvert.ToBytes(vRow["m_time"]));
                             this.m_DataSvc.CreateDBParameters(2, out vParams);
-                            vParams[0].Value = BrandID;
+                            vParams[0].Value = vRow["m_brand_id"];
                             vParams[1].Value = vColorID;
                             iResult = this.m_DataSvc.Update("T_User_MaterialColor", vBrandColorFilter, vColorFieldParams, vParams, ref m_ErrorObj);
                         }
@@ -119,13 +119,14 @@ namespace Albelia.PartPlatform.Common.DBManager
             }
             return vResult;
         }
-        private bool CheckColor(IDataAccess ADataSvc, string AColorID)
+        private bool CheckColor(IDataAccess ADataSvc, string ABrandID, string AColorID)
         {
             bool vResult = false;
-            string vCheckFilter = string.Format("{0} = ?", "m_color_id");
+            string vCheckFilter = string.Format("({0} = ?) and ({1} = ?)", "m_brand_id", "m_color_id");
             IDataParameter[] vParams = null;
-            ADataSvc.CreateDBParameters(1, out vParams);
-            vParams[0].Value = AColorID;
+            ADataSvc.CreateDBParameters(2, out vParams);
+            vParams[0].Value = ABrandID;
+            vParams[1].Value = AColorID;
             DataTable vDataTable = null;
             string vFieldName = string.Format("{0}", "m_color_id");
             long vRowCount = ADataSvc.Select("T_User_MaterialColor", vFieldName, vCheckFilter, out vDataTable, vParams, ref this.m_ErrorObj);
