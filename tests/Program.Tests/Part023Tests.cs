@@ -316,6 +316,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ChangePassword_ByLoginName_WritesTheNewPassword()
+		{
+			byte[] sys = null;
+			CUserDBManager users = Service<CUserDBManager>();
+			byte[] data = Changes(Table(TUserInfoTable.TableName, "m_rid,m_organ_code,m_login_name,m_password,m_account_code,m_user_id,m_catalog_id", Row(-1L, "001", "bea", "old", null, null, null))).Vdata;
+			Assert.True(users.BatchSave(ref data, ref sys));
+			CDataWrapHelper request = new CDataWrapHelper();
+			request.Add(TUserInfoTable.LoginName, "bea");
+			request.Add(TUserInfoTable.UserPassword, "new");
+			Assert.True(users.ChangePassword(request.UserData, ref sys));
+			Assert.Equal(new[] { "new" }, Column(users.Select("001", ref sys), "m_password"));
+		}
+
+		[Fact]
 		public void Applications_AreSavedWithTheirModules_AndKeepTheirLicences()
 		{
 			byte[] sys = null;

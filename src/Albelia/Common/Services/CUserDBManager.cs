@@ -197,7 +197,7 @@ namespace Albelia.Common.Services
 		private bool Changepassword(string ALoginName, string APassword, ref IErrorMsg AErrorObj)
 		{
 			bool FResult = false;
-			string ASqlFilter = "{0} = ?";
+			string ASqlFilter = string.Format("{0} = ?", TUserInfoTable.LoginName);
 			IDataParameter[] AParams = null;
 
 			IDataParameter AParam = null;
