@@ -260,6 +260,17 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ServerUser_RegisteredAsAssociator_IsAMemberUser_NotTheLocalOne()
+		{
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027UserService));
+			IUserInfo member = CServerUserManager.RegisterUser(role, ESysUserType.Associator);
+			Assert.Equal(ESysUserType.Associator, member.UserType);
+			Assert.Equal("Part027User", member.UserID);
+			Assert.Null(role.UserManager.FindLocalUserInfo("Part027User"));
+			Assert.True(CServerUserManager.UnRegisterUser(member));
+		}
+
+		[Fact]
 		public void Passport_IsIssued_VerifiedOnlyWithItsLatestTicket()
 		{
 			ExDataTable login = new ExDataTable("T_Login");

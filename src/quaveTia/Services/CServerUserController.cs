@@ -131,10 +131,14 @@ namespace quaveTia.Services
         {
             IUserInfo _UserInfo = null;
 
-            // An info object is built here only for ServerLocal users.
+            // ServerLocal users get a server info object, every other type a member (associator) one.
             if (ESysUserType.ServerLocal == AUserType)
             {
                 _UserInfo = new CServerUserInfo(AppRole, this.m_HelperContainer);
+            }
+            else
+            {
+                _UserInfo = new CAssociator(AUserAccounts, APassword, AppRole, this.m_HelperContainer);
             }
             // If the account check fails, the new object is dropped and "UserAccounts is invalid."
             // is raised.
