@@ -39,6 +39,12 @@ namespace Program.Tests
 	{
 	}
 
+	[CApplication(AppName = "Part027Web", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027WebService
+	{
+	}
+
 	/// <summary>
 	/// Paging provider over an in-memory table of keys 1..Count, as a server IPagingQueryService
 	/// answers: the total, the keys after BeginKey, and the rows after LastRowVersion.
@@ -241,6 +247,19 @@ namespace Program.Tests
 				users.Add(CServerCommonUnit.GetServerUserInfo(role, typeof(Part027Service), file, out later));
 			}
 			Assert.All(users, AUser => Assert.NotNull(CServerPlatformConfigManager.GetPlatformConfig(sysRole, AUser)));
+		}
+
+		[Fact]
+		public void ServerConfig_WithAnEmptyWebServerURL_StillReadsTheLaterSettings()
+		{
+			string file = WriteServerConfig("false");
+			File.WriteAllText(file, File.ReadAllText(file).Replace("<appSettings>", "<appSettings><add key=\"WebServerURL\" value=\"\" />"));
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027WebService));
+			ISysConfigRole sysRole;
+			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027WebService), file, out sysRole);
+			IAppConfigManager config = CServerPlatformConfigManager.GetPlatformConfig(sysRole, user);
+			Assert.Equal("", config.WebServerURL);
+			Assert.Equal("127.0.0.1", config.ServerURL);
 		}
 
 		[Fact]

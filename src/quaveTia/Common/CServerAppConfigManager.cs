@@ -422,8 +422,8 @@ namespace quaveTia.Common
                         {
                             AppConfigItem.WebServerURL = ConfigurationManagerHelper.GetAppSettingsValue(m_ConfigFileName, "WebServerURL");
                             // Forces a trailing slash, so "app" becomes "app/". An empty value
-                            // makes Substring throw (start index -1), which ends up in the catch.
-                            if (!AppConfigItem.WebServerURL.Substring(AppConfigItem.WebServerURL.Length - 1, 1).Equals("/"))
+                            // stays empty, as when the key is absent.
+                            if (AppConfigItem.WebServerURL.Length > 0 && !AppConfigItem.WebServerURL.Substring(AppConfigItem.WebServerURL.Length - 1, 1).Equals("/"))
                             {
                                 AppConfigItem.WebServerURL = AppConfigItem.WebServerURL + "/";
                             }
@@ -446,9 +446,9 @@ namespace quaveTia.Common
                         {
                             AppConfigItem.LocalDirectory = ConfigurationManagerHelper.GetAppSettingsValue(m_ConfigFileName, "LocalDirectory");
                             // Forces a trailing backslash, so "D:\Lib" becomes "D:\Lib\" and a
-                            // file name can be appended directly. An empty value throws into the
-                            // catch.
-                            if (!AppConfigItem.LocalDirectory.Substring(AppConfigItem.LocalDirectory.Length - 1, 1).Equals(@"\"))
+                            // file name can be appended directly. An empty value stays empty, as
+                            // when the key is absent.
+                            if (AppConfigItem.LocalDirectory.Length > 0 && !AppConfigItem.LocalDirectory.Substring(AppConfigItem.LocalDirectory.Length - 1, 1).Equals(@"\"))
                             {
                                 AppConfigItem.LocalDirectory = AppConfigItem.LocalDirectory + @"\"; 
                             }
