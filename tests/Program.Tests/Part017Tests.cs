@@ -564,6 +564,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Login_TheAppNameDialog_HandsBackTheTypedMemberUser()
+		{
+			using (frmLogin form = new frmLogin())
+			{
+				Timer timer = Drive<frmLogin>(f =>
+				{
+					((ComboBox)Find(f, "m_cboAccounts")).Text = "user017";
+					((TextBox)Find(f, "m_txtPassword")).Text = "secret017";
+					((Button)Find(f, "m_btnOK")).PerformClick();
+					return true;
+				});
+				IUserInfo user;
+				Assert.True(form.ShowDialog("Part017", App.SysRole, ESysUserType.Associator, out user));
+				timer.Dispose();
+				Assert.Equal("user017", user.LoginName);
+			}
+		}
+
+		[Fact]
 		public void Login_StoredAccountsWithAnEmptyNameFirst_SelectTheDefaultAndThePickedAccount()
 		{
 			List<CLoginInfo> accounts = new List<CLoginInfo>();

@@ -116,8 +116,19 @@ namespace quaveTia.Client.Common
             DialogResult dlgResult = this.ShowDialog();
             if (dlgResult == DialogResult.OK)
             {
+                // The typed account goes to the application's local user, or to a new member user.
+                if (m_UserType == ESysUserType.LocalUser)
+                    m_UserInfo = m_SysConfigRole.UserAccountsManager.FindLocalUserInfo(m_AppName);
+                else
+                    m_UserInfo = new CAssociator(m_LoginInfo.LoginName, m_LoginInfo.Password, m_SysConfigRole.AppRole, m_HelperContainer);
+                if (m_UserInfo != null)
+                {
+                    m_UserInfo.LoginName = m_LoginInfo.LoginName;
+                    m_UserInfo.Password = m_LoginInfo.Password;
+                    m_UserInfo.Verify_Code = m_LoginInfo.VerifyCode;
+                }
                 AUserInfo = m_UserInfo;
-                result = true;
+                result = m_UserInfo != null;
             }
             
             return result;
