@@ -149,6 +149,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PlatformStart_WithTwentyDailyBackups_KeepsTheDatabase()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				Part026Client.Execute(client.DB, "insert into T_Local (m_name) values ('keep')");
+				// the backups that twenty earlier days' starts left
+				for (int day = 1; day <= 20; day++)
+				{
+					File.Copy(client.DB, Path.Combine(client.BizDir, "Data", string.Format("YRSDB_202601{0:00}.mdb", day)));
+				}
+				client.Start();
+				Assert.Equal(1, Part026Client.Execute(client.DB, "update T_Local set m_name = 'kept' where m_name = 'keep'"));
+			});
+		}
+
+		[Fact]
 		public void PlatformStart_OnANewMachine_GetsItsDatabaseFromTheDatabaseManager()
 		{
 			Part028Tests.WithServer((port, server) =>
@@ -312,6 +329,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BusinessParts_TwoCabinetsAddedToANewArea_AreCountedWhenTheAreaIsRead()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Porch");
+				IDocumentArea first = bill.CreateDocArea();
+				Assert.True(bill.Add(first));
+				Assert.True(first.Load());
+				// a new area of the open bill gets two cabinets (top-level groups have no path), then its count is read
+				IDocumentArea area = bill.CreateDocArea();
+				Assert.True(bill.Add(area));
+				Assert.True(area.AddBizPart(Cabinet(area, 1)));
+				Assert.True(area.AddBizPart(Cabinet(area, 1)));
+				Assert.Equal(2, area.Count);
+			});
+		}
+
+		[Fact]
 		public void Orders_AppliedForAuditedAndQueried()
 		{
 			Part028Tests.WithServer((port, server) =>
@@ -326,13 +362,15 @@ namespace Program.Tests
 				Assert.False(bill.ReferOrder());
 
 				IOrderManager orders = platform.OrderManager;
+				// not audited yet
+				Assert.Equal(1, orders.QueryUnAuditOrder().Count);
 				IPartDocList waiting = orders.QueryAuditOrder();
 				Assert.Equal(1, waiting.Count);
 				Assert.True(orders.AbandonToAudit(waiting[0]));
 				Assert.Equal((int)EOrderStatus.Audited, waiting[0].OrderStatus);
 				// an audited order is not cancelled
 				Assert.False(orders.CancelOrder(waiting[0]));
-				Assert.Equal(1, orders.QueryUnAuditOrder().Count);
+				Assert.Equal(0, orders.QueryUnAuditOrder().Count);
 				Assert.Equal(0, orders.QueryAuditOrder().Count);
 
 				IDataParameterList keys = new CDataParameterList();
@@ -343,6 +381,18 @@ namespace Program.Tests
 				keys.Add(key);
 				IPartDocList found = orders.ColligateQuery(keys);
 				Assert.Equal("Bedroom", found[0].Name);
+			});
+		}
+
+		[Fact]
+		public void Orders_DeletedFromTheDesignBill_AreGoneAtTheServer()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				CPartDocument bill = (CPartDocument)NewBill(new Part026Client(port).Start(), "Porch");
+				Assert.True(bill.ReferOrder());
+				Assert.True(bill.DeleteOrder());
+				Assert.Equal(0, Rows(server, "select * from T_Order").Rows.Count);
 			});
 		}
 
@@ -571,7 +621,7 @@ namespace Program.Tests
 				IOrderQueryService query = server.Lookup<IOrderQueryService>();
 				Assert.Equal("E2", Table(query.QuerySpecifityOrder("O1", "ODB1", null, ref sys)).Rows[0]["m_ccheck_code"]);
 				Assert.Equal(0, Table(query.QuerySpecifityOrder("O2", "ODB1", null, ref sys)).Rows.Count);
-				Assert.Equal(1, Table(query.QueryUnAuditOrder("O1", null, ref sys)).Rows.Count);
+				Assert.Equal(0, Table(query.QueryUnAuditOrder("O1", null, ref sys)).Rows.Count);
 				Assert.Equal(0, Table(query.QueryOrderForAudit("O1", null, ref sys)).Rows.Count);
 
 				ExDataTable bills = new ExDataTable();

@@ -39,6 +39,12 @@ namespace Program.Tests
 	{
 	}
 
+	[CApplication(AppName = "Part027Web", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027WebService
+	{
+	}
+
 	/// <summary>
 	/// Paging provider over an in-memory table of keys 1..Count, as a server IPagingQueryService
 	/// answers: the total, the keys after BeginKey, and the rows after LastRowVersion.
@@ -244,6 +250,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ServerConfig_WithAnEmptyWebServerURL_StillReadsTheLaterSettings()
+		{
+			string file = WriteServerConfig("false");
+			File.WriteAllText(file, File.ReadAllText(file).Replace("<appSettings>", "<appSettings><add key=\"WebServerURL\" value=\"\" />"));
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027WebService));
+			ISysConfigRole sysRole;
+			IUserInfo user = CServerCommonUnit.GetServerUserInfo(role, typeof(Part027WebService), file, out sysRole);
+			IAppConfigManager config = CServerPlatformConfigManager.GetPlatformConfig(sysRole, user);
+			Assert.Equal("", config.WebServerURL);
+			Assert.Equal("127.0.0.1", config.ServerURL);
+		}
+
+		[Fact]
 		public void ServerUser_RegisteredBySysUser_IsTheRolesLocalUser()
 		{
 			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027UserService));
@@ -257,6 +276,17 @@ namespace Program.Tests
 			Assert.Same(user, role.FindLocalUser());
 			CServerUserManager.UnRegisterUser(user);
 			Assert.Null(role.FindLocalUser());
+		}
+
+		[Fact]
+		public void ServerUser_RegisteredAsAssociator_IsAMemberUser_NotTheLocalOne()
+		{
+			IAppRole role = CServerCommonUnit.GetAppRole(typeof(Part027UserService));
+			IUserInfo member = CServerUserManager.RegisterUser(role, ESysUserType.Associator);
+			Assert.Equal(ESysUserType.Associator, member.UserType);
+			Assert.Equal("Part027User", member.UserID);
+			Assert.Null(role.UserManager.FindLocalUserInfo("Part027User"));
+			Assert.True(CServerUserManager.UnRegisterUser(member));
 		}
 
 		[Fact]

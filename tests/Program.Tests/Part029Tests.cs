@@ -233,6 +233,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AdjustSizeModes_WhoseInsertFails_AreReportedNotSaved_AndTheirItemsAreNotInserted()
+		{
+			// the brand's mode codes are unique, so the second new mode with the same code is refused
+			m_Server.Execute("create unique index UX_AdjustSize_Mode_AF on T_AdjustSize_Mode (m_code) where m_brand_id = 'AF'");
+			ExDataTable modes = Table("T_AdjustSize_Mode", "m_rid,m_brand_id,m_adjustmode_id,m_code,m_name", Row(-1L, "AF", -5L, "M1", "Wide"), Row(-2L, "AF", -6L, "M1", "Narrow"));
+			ExDataTable items = Table("T_AdjustSize_Detail", "m_rid,m_brand_id,m_adjustmode_id,m_size_spec,m_size_sn,m_size_value", Row(-1L, "AF", -6L, "300", 1, 0.6));
+			byte[] data = Table("", "m_1,m_2", Row(modes.Delta, items.Delta)).Vdata;
+			Assert.False(Svc<IAdjustSizeModeService>().BatchSave(ref data, ref m_Sys));
+			Assert.Empty(Column(Svc<IAdjustSizeDetailQueryService>().QueryList("AF", -6L, ref m_Sys), "m_size_spec"));
+		}
+
+		[Fact]
 		public void CalculatedPriceSorts_WithTwoCalculatedPrices_AreListedOnce_ForTheirBrandOnly()
 		{
 			m_Server.Execute("insert into T_ComponentSort (m_brand_id, m_sort_id, m_parentsort_id, m_code, m_caption) values ('CC', 'C1', '', '01', 'Doors')");
@@ -351,6 +363,18 @@ namespace Program.Tests
 			Assert.True(query.GetPartDocUpdateFlag(doc, ref m_Sys));
 			Assert.Equal(new[] { "Cabinet" }, Column(query.QueryPartByDocID(doc, ref m_Sys), "m_name"));
 			Assert.Equal(new[] { "Cabinet" }, Column(query.QueryPartByAreaID(doc, doc + "1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void Parts_BatchSaved_AreReportedSaved_AndQueriedByDocument()
+		{
+			string doc = AddDocument("PB", "Bill batch", "");
+			ExDataSet parts = new ExDataSet();
+			parts.Tables.Add(Table("T_Part", "m_project_id,m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_part_path,m_item_tag",
+				Row("PB", doc, doc + "1", "B", "BP1", "Y1", "", "C1", "Cabinet", 1.0, 10m, 10m, "1", "1")));
+			byte[] data = parts.Delta;
+			Assert.True(Svc<IPartService>().BatchSave(ref data, ref m_Sys), Error());
+			Assert.Equal(new[] { "Cabinet" }, Column(Svc<IPartQueryService>().QueryPartByDocID(doc, ref m_Sys), "m_name"));
 		}
 
 		[Fact]
@@ -511,6 +535,24 @@ namespace Program.Tests
 			installer.ExecCommit("PB", file.Vdata, ref request, ref sys);
 			Assert.Equal(new[] { "Drilling" }, Rows(offline, "select m_name from T_WorkingSort where m_brand_id = 'PB'", "m_name"));
 			client.Dispose();
+			offline.Dispose();
+		}
+
+		[Fact]
+		public void InstalledColourGrades_GoOntoTheBrandsMaterialColours()
+		{
+			AccessDataAccess offline;
+			CPriceInstallService installer = Local<CPriceInstallService>("grades", out offline);
+			long affected;
+			offline.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_name, m_pricegrade) values ('PG', 'S1', 'M1', 'White', 1)", out affected);
+			offline.Execute("insert into T_Model_MaterialColor (m_brand_id, m_sort_id, m_materialcolor_id, m_name, m_pricegrade) values ('PG', 'S1', 'M2', 'Black', 2)", out affected);
+			// As the offline installer (010) hands on a file of all brands: the colour grades as the price publish sends them.
+			ExDataSet file = new ExDataSet();
+			file.Tables.Add(Table("T_ColorPriceGrade", "m_brand_id,m_materialcolor_id,m_code,m_name,m_pricegrade", Row("PG", "M1", "W01", "White", 3)));
+			byte[] request = Table(TDataRequestTableField.TableName, TDataRequestTableField.Name, Row("T_ColorPriceGrade")).Vdata;
+			byte[] sys = null;
+			installer.ExecCommit(file.Vdata, ref request, ref sys);
+			Assert.Equal(new[] { "M1 S1 3", "M2 S1 2" }, Rows(offline, "select m_materialcolor_id || ' ' || m_sort_id || ' ' || m_pricegrade as m_row from T_Model_MaterialColor order by m_materialcolor_id", "m_row"));
 			offline.Dispose();
 		}
 
