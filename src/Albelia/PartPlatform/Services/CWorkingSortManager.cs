@@ -129,7 +129,7 @@ namespace Albelia.PartPlatform.Services
                                 // carries the new sort ID.
                                 NewIDRow["m_OldRID"] = ARow["m_rid"].ToString();
                                 NewIDRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.PRICE,
-                                   "T_WorkingSort", Identity_Scope.TABLE);
+                                   "T_WorkingSort", Identity_Scope.Session);
                                 NewIDRow["m_ID"] = strID;
                                 NewIDTable.Rows.Add(NewIDRow);
                             }
