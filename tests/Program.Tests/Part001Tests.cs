@@ -527,6 +527,18 @@ namespace Program.Tests
             root.GetSplitters(1).Pos = 500;
             Assert.Equal(700.0, root.GetChildSpaces(2).Size);
         }
+
+        [Fact]
+        public void SpaceSplitIntoFewerPieces_DropsASurplusPieceThatWasSplitItself()
+        {
+            RootSpace root = new RootSpace();
+            root.SetSize(1000, 800, 500);
+            root.Split(3, 0, eDivideOrientation.soVert, false);
+            root.GetChildSpaces(2).Split(2, 0, eDivideOrientation.soHorz, false);
+            root.Split(2, 0, eDivideOrientation.soVert, false);
+            Assert.Equal(2, root.SubSpaceCount);
+            Assert.Equal(new[] { 500.0, 500.0 }, new[] { root.GetChildSpaces(0).Size, root.GetChildSpaces(1).Size });
+        }
     }
 
     #region PriceTests

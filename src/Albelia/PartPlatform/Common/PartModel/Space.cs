@@ -1041,10 +1041,12 @@ namespace Albelia.PartPlatform.Common.PartModel {
             if (SubSpaceCount > 0 && GetChildSpaces(0).Orientation != AOrientation) {
                 throw new System.Exception("此空间已经被不同向分割过，不能再次被分割");
             }
-            // Surplus children are deleted from the end. Here the count is always at least three
+            // Surplus children are deleted from the end, each first cleared of the pieces it was
+            // split into, since only a leaf can be deleted. Here the count is always at least three
             // when Delete runs, so Delete never takes its two-child branch.
             if (AFactors.Count < this.SubSpaceCount) {
                 for (int i = SubSpaceCount - 1; i >= AFactors.Count; --i) {
+                    GetChildSpaces(i).Clear();
                     GetChildSpaces(i).Delete();
                 }
             }
