@@ -539,6 +539,26 @@ namespace Program.Tests
             Assert.Equal(2, root.SubSpaceCount);
             Assert.Equal(new[] { 500.0, 500.0 }, new[] { root.GetChildSpaces(0).Size, root.GetChildSpaces(1).Size });
         }
+
+        [Fact]
+        public void PathPointAddedToADefineWithNoShapes_MakesThePath()
+        {
+            ISysConfigRole role;
+            IUserInfo user = CServerCommonUnit.GetServerUserInfo(CServerCommonUnit.GetAppRole(typeof(PriceServer)), typeof(PriceServer), "", out role);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = OpenServerTables("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file);
+            Albelia.PartPlatform.Common.DBManager.CPartShapeDBManager service = new Albelia.PartPlatform.Common.DBManager.CPartShapeDBManager();
+            service.InitService(user, role, data);
+            service.InitService(user, "B1", data);
+
+            CPartShapeDefines shapes = new CPartShapeDefines(service, "D1");
+            Assert.True(shapes.AddShapePathPoint("0", "x_len", "0"));
+            Assert.Equal(new[] { "x_len" }, new[] { shapes.ShapePath.ParamDefines(1).Formula });
+            System.Data.DataTable rows = null;
+            data.GetDataTable("select m_ispath from T_PartDefine_ShapeDefine where m_partdefine_id = 'D1'", ref rows);
+            Assert.Equal(1, rows.Rows.Count);
+            System.IO.File.Delete(file);
+        }
     }
 
     #region PriceTests

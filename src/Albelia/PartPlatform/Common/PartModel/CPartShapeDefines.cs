@@ -61,7 +61,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             get
             {
-                this.CheckShapePath();
+                this.CheckShapePath(false);
                 return this.m_ShapePath;
             }
         }
@@ -209,12 +209,13 @@ namespace Albelia.PartPlatform.Common.PartModel
         }
 
         /// <summary>
-        /// Creates an empty path on the service only when there is none and the list is not empty;
-        /// Count loads the list first. With no shapes, ShapePath stays null.
+        /// Creates an empty path on the service only when there is none and the list is not empty,
+        /// or a path point is being added; Count loads the list first. With no shapes and no point
+        /// added, ShapePath stays null.
         /// </summary>
-        private void CheckShapePath()
+        private void CheckShapePath(bool AForPathPoint)
         {
-            if ((this.m_ShapePath == null) && (this.Count > 0))
+            if ((this.m_ShapePath == null) && ((this.Count > 0) || AForPathPoint))
             {
                 CPartShapeDefineEntity entity = new CPartShapeDefineEntity(this.m_PartDefineID, null, null, null, null);
                 entity.IsPath = true;
@@ -271,7 +272,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         public bool AddShapePathPoint(string AXFormula, string AYFormula, string AZFormula)
         {
             bool flag = false;
-            this.CheckShapePath();
+            this.CheckShapePath(true);
             CPluginParamDefine[] defineArray = new CPluginParamDefine[3];
             string APointName = "P" + (this.m_PathPointIndex += 1);
             if (this.AddPointFormula(ref defineArray[0], AXFormula, APointName, "X") && this.AddPointFormula(ref defineArray[1], AYFormula, APointName, "Y") && this.AddPointFormula(ref defineArray[2], AZFormula, APointName, "Z"))
