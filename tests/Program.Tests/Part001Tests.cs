@@ -398,6 +398,40 @@ namespace Program.Tests
             System.IO.File.Delete(file);
         }
 
+        /// <summary>A client's rule database: two rules of the door with their rule facts, in the given brand.</summary>
+        private static AccessDataAccess RuleData(string AFile, string ABrandID)
+        {
+            string connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AFile;
+            new ADOX.CatalogClass().Create(connection);
+            AccessDataAccess data = new AccessDataAccess(CDBInfo.CreateInstance(connection), new CHelperContainer());
+            long rows;
+            foreach (string sql in new[] {
+                "create table T_Expert_Fact (m_id integer, m_name varchar(50), m_arg varchar(50), m_arg_order integer, m_rec_state integer)",
+                "create table T_Expert_Rule (m_id integer, m_rule_name varchar(50), m_remark varchar(50), m_brand_id varchar(50), m_partDefine_id varchar(50), m_bind_object_type varchar(50), m_rec_state integer)",
+                "create table T_Expert_RuleFact (m_id integer, m_rule_id integer, m_fact_id integer, m_brand_id varchar(50), m_fact_propName varchar(50), m_fact_propValue varchar(50), m_fact_isConclusion bit, m_rec_state integer)",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (1, 'kind', 'door')",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (2, 'w', '600')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_partDefine_id, m_bind_object_type) values (10, '" + ABrandID + "', 'PD-DOOR', 'T_Model_PartDefine')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_partDefine_id, m_bind_object_type) values (11, '" + ABrandID + "', 'PD-KNOB', 'T_Model_PartDefine')",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id, m_fact_isConclusion) values (100, 10, 1, '" + ABrandID + "', 0)",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id, m_fact_isConclusion) values (101, 11, 2, '" + ABrandID + "', 0)" })
+            {
+                data.Execute(sql, out rows);
+            }
+            return data;
+        }
+
+        [Fact]
+        public void RuleFactsOfABrand_ComeBackWithoutAPartDefine()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = RuleData(file, "B1");
+            ExpertSystemConfig config = new ExpertSystemConfig("B1", new RuleFactDBHelper(data), new System.Collections.ArrayList(), new System.Collections.ArrayList());
+            System.Collections.ArrayList items = new RuleFactDBHelper(data).GetRuleFactItemsByPartDefineID("B1", null, config);
+            Assert.Equal(new long[] { 100, 101 }, items.Cast<RuleFactItem>().Select(i => i.RuleFactID).OrderBy(i => i).ToArray());
+            System.IO.File.Delete(file);
+        }
+
         [Fact]
         public void TemplatesStampTheirValuesOnParts_AndComeBackFromTheBrandFile()
         {

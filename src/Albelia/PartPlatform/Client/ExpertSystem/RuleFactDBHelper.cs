@@ -1437,8 +1437,9 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                     }
                     else
                     {
-                        DataAccessObj.CreateDBParameters(1, out vParameters);
+                        DataAccessObj.CreateDBParameters(2, out vParameters);
                         vParameters[0].Value = ABrandID;
+                        vParameters[1].Value = ABrandID;
                     }
                 }
                 else
