@@ -433,6 +433,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void RulesOfAPartDefine_AreRemovedWithoutABrand()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = RuleData(file, "");
+            ExpertSystemConfig config = new ExpertSystemConfig("", new RuleFactDBHelper(data), new System.Collections.ArrayList(), new System.Collections.ArrayList());
+            Assert.True(config.DeleRuleFactsOfPartDefineInDB("PD-DOOR"));
+            System.Data.DataTable live = null;
+            data.GetDataTable("select m_id from T_Expert_Rule where m_rec_state is null", ref live);
+            Assert.Equal(new[] { "11" }, live.Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray());
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
         public void TemplatesStampTheirValuesOnParts_AndComeBackFromTheBrandFile()
         {
             ISysConfigRole role;

@@ -1623,6 +1623,7 @@ namespace Albelia.PartPlatform.Client.ExpertSystem
                 }
                 else
                 {
+                    Sql = @"Select m_id from T_Expert_Rule where m_partDefine_id = ? and ((m_rec_state is null) or (m_rec_state <> 1))";
                     DataAccessObj.CreateDBParameters(1, out vParameters);
                 }
 
