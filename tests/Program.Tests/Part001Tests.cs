@@ -296,6 +296,38 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PartSavedUnderADecimalComma_ReadsTheSameSizesElsewhere()
+        {
+            UnitTest query = new UnitTest();
+            CPartDefine define = NewDefine(new CPartDefineManager(null, null, null, "B1", null), "cabinet");
+            query.ParDefine = define;
+            IPart part = define.CreatePart();
+            RootSpace space = new RootSpace();
+            space.SetSize(812.5, 400, 400);
+            part.RootSpace = space;
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                CPartStream writer = new CPartStream();
+                writer.WritePart(part, PartPersistentMode.Part);
+                // A part stored before with a decimal comma still reads on its machine.
+                CPartStream earlier = new CPartStream();
+                earlier.Data = writer.Data.Replace("812.5", "812,5");
+                Assert.Equal(812.5, ((RootSpace)earlier.ReadPart(define.CreatePart(), query, null).RootSpace).SpaceWidth);
+
+                System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+                CPartStream reader = new CPartStream();
+                reader.Data = writer.Data;
+                Assert.Equal(812.5, ((RootSpace)reader.ReadPart(define.CreatePart(), query, null).RootSpace).SpaceWidth);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void FactQueriesToXmlAndBack()
         {
             CBrandFactHelper facts = new CBrandFactHelper();

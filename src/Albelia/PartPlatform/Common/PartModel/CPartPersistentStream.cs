@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -235,8 +236,8 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             strName = GetName(strName);
             HaveAttritube(strName);
-            // Numbers and booleans are written with the current culture, for example 1.5 or
-            // "True", so reading must parse with the same culture.
+            // Integers and booleans are written with the current culture, for example 15 or "True";
+            // floating-point numbers are written with the invariant culture (see ToDouble).
             GetCurrentElement().SetAttribute(strName, nValue.ToString());
             return true;
         }
@@ -265,7 +266,7 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             strName = GetName(strName);
             HaveAttritube(strName);
-            GetCurrentElement().SetAttribute(strName, fValue.ToString());
+            GetCurrentElement().SetAttribute(strName, fValue.ToString(CultureInfo.InvariantCulture));
             return true;
         }
 
@@ -273,8 +274,22 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             strName = GetName(strName);
             HaveAttritube(strName);
-            GetCurrentElement().SetAttribute(strName, dValue.ToString());
+            GetCurrentElement().SetAttribute(strName, dValue.ToString(CultureInfo.InvariantCulture));
             return true;
+        }
+
+        /// <summary>
+        /// Reads a number written by WriteValue, such as "1.5". A number stored before under a
+        /// culture with a decimal comma, such as "1,5", is read with the current culture.
+        /// </summary>
+        internal static double ToDouble(string AValue)
+        {
+            double dValue;
+            if (double.TryParse(AValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dValue))
+            {
+                return dValue;
+            }
+            return Convert.ToDouble(AValue);
         }
 
         /// <summary>

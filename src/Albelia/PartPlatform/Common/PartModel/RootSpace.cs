@@ -329,15 +329,15 @@ namespace Albelia.PartPlatform.Common.PartModel
         {
             if (strPropertyName.Equals(RootSpace.PropName_Width, StringComparison.OrdinalIgnoreCase))
             {
-                m_SpaceWidth = Convert.ToDouble(strPropertyValue);
+                m_SpaceWidth = CPartPersistentStream.ToDouble(strPropertyValue);
             }
             else if (strPropertyName.Equals(RootSpace.PropName_Height, StringComparison.OrdinalIgnoreCase))
             {
-                m_SpaceHeight = Convert.ToDouble(strPropertyValue);
+                m_SpaceHeight = CPartPersistentStream.ToDouble(strPropertyValue);
             }
             else if (strPropertyName.Equals(RootSpace.PropName_Depth, StringComparison.OrdinalIgnoreCase))
             {
-                m_SpaceDepth = Convert.ToDouble(strPropertyValue);
+                m_SpaceDepth = CPartPersistentStream.ToDouble(strPropertyValue);
             }
             else
             {

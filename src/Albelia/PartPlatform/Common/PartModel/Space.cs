@@ -568,40 +568,40 @@ namespace Albelia.PartPlatform.Common.PartModel {
                 this.ScaleStr = strPropertyValue;
             }
             else if (strPropertyName.Equals(PropName_LeftThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssLeft, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssLeft, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_RightThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssRight, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssRight, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_TopThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssTop, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssTop, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BottomThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssBottom, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssBottom, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BackThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssBack, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssBack, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_FrontThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssFront, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssFront, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_LeftBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssLeft, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssLeft, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_RightBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssRight, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssRight, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_TopBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssTop, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssTop, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BottomBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssBottom, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssBottom, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_FrontBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssFront, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssFront, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BackBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssBack, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssBack, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else {
                 base.ReadProperty(strPropertyName, strPropertyValue, AReader);

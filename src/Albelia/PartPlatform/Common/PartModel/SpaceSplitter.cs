@@ -378,11 +378,11 @@ namespace Albelia.PartPlatform.Common.PartModel
             }
             else if (strPropertyName.Equals("Pos", StringComparison.OrdinalIgnoreCase))
             {
-                m_Pos = Convert.ToDouble(strPropertyValue);
+                m_Pos = CPartPersistentStream.ToDouble(strPropertyValue);
             }
             else if (strPropertyName.Equals("Thickness", StringComparison.OrdinalIgnoreCase))
             {
-                m_Thickness = Convert.ToDouble(strPropertyValue);
+                m_Thickness = CPartPersistentStream.ToDouble(strPropertyValue);
             }
             return 1;
         }
