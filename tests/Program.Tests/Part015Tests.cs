@@ -419,6 +419,14 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Config_TableListWithoutItsFilterTable_IsNoList()
+		{
+			Sql("drop table T_Brand_PublishTable");
+			byte[] sys = null;
+			Assert.Null(Service<CConfigPublishController>().GetTableList(ref sys));
+		}
+
+		[Fact]
 		public void Config_IsPublishedAndSubscribed()
 		{
 			Sql("insert into T_Brand_PublishTable (m_tablename, m_is_publish) values ('T_ProductCatalog', 1)");

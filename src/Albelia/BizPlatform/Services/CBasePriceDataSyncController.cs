@@ -54,16 +54,16 @@ namespace Albelia.BizPlatform.Services
             ExDataTable TableList = base.GetSyncRequestTable();
             DataRow TableRow;
 
+            m_ErrorManager.ClearAllError(ref m_ErrorObj);
             // The filter table must be in place before CheckTableName runs in the loop below.
             GetFilterTable(AFilterTableName);
 
             // Lists the user tables of a SQL Server database, leaving out dtproperties.
             string SQL = "select name from sysobjects where xtype='U' and name<>'dtproperties'";
             IDataParameter[] Parameters = null;
-            m_ErrorManager.ClearAllError(ref m_ErrorObj);
             DataTable Data = null;
-            long Count = DataSvc.GetDataTable(SQL, ref Data, ref m_ErrorObj, Parameters);
-            // A count of zero or less returns null.
+            long Count = m_ErrorObj.IsOK ? DataSvc.GetDataTable(SQL, ref Data, ref m_ErrorObj, Parameters) : -1;
+            // A count of zero or less, or a failed filter query (its error kept), returns null.
             if (Count > 0)
             {
                 if (Data != null && Data.Rows.Count > 0)

@@ -58,18 +58,19 @@ namespace Albelia.PartPlatform.Services
             ExDataSet esResult = new ExDataSet();
             ExDataTable SchemaTable = base.GetSyncRequestTable();
 
+            m_ErrorManager.ClearAllError(ref m_ErrorObj);
+
             GetFilterTable(AFilterTableName);
 
             // xtype 'U' limits the query to user tables, and dtproperties is excluded by name.
             String SQL = @"select name from sysobjects where xtype='U' and name<>'dtproperties'";
             IDataParameter[] parameters = null;
 
-            m_ErrorManager.ClearAllError(ref m_ErrorObj);
-
             DataTable dt = null;
-            long v_i = DataSvc.GetDataTable(SQL, ref dt, ref m_ErrorObj, parameters);
-            // A failed query returns null. A query with no rows returns the empty request table
-            // without a SchemaInfo property.
+            long v_i = m_ErrorObj.IsOK ? DataSvc.GetDataTable(SQL, ref dt, ref m_ErrorObj, parameters) : -1;
+            // A failed query, of the filter table or of the table list, returns null with its error
+            // kept. A query with no rows returns the empty request table without a SchemaInfo
+            // property.
             if (v_i > 0)
             {
                 if ((dt != null) && (dt.Rows.Count > 0))
