@@ -251,6 +251,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Products_WithNoStoredGroupPolicy_GiveAnEmptyTableOfThePolicysColumns()
+		{
+			WithServer(port =>
+			{
+				CAccountManagerPlatform platform = Session(port);
+				CAccountApp product = platform.AccountManager.Create().AddUserApp();
+				ExDataTable none = product.GetGroupPolicy();
+				// the bytes a group policy editor hands back for saving
+				CDataWrapHelper policy = new CDataWrapHelper();
+				policy.Add(CChildAccountLoginGroupPolicyPropertyName.AutoBindMachine, true);
+				product.GroupPolicy = policy.UserData;
+				Func<DataTable, string[]> columns = ATable => ATable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+				Assert.Equal(columns(product.GetGroupPolicy()), columns(none));
+				Assert.Empty(none.Rows);
+				platform.AccountManager.CancelEdit();
+			});
+		}
+
+		[Fact]
 		public void Views_OpenOverThePlatform_AsTheirConstructorsImply()
 		{
 			WithServer(port => OpenViews(new Part007App(port)));

@@ -623,11 +623,11 @@ namespace Albelia.Common.Client
             {
                 dResult = ExDataTable.SetData(this.GroupPolicy);
             }
-            // With no stored bytes, or bytes that yield no table, a freshly constructed table is
-            // returned instead of null.
+            // With no stored bytes, or bytes that yield no table, an empty policy table (the form
+            // a group policy editor's bytes take) is returned instead of null.
             if (dResult == null)
             {
-                dResult = CAccountBrandManager.ConstructUserBrandTable();
+                dResult = ExDataTable.SetData(new CDataWrapHelper().UserData);
             }
             return dResult;
         }
