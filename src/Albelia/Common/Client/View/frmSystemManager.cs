@@ -950,7 +950,7 @@ namespace Albelia.Common.Client.View
             {
                 CAppDefine appDefine = GetAppDefine();
                 string s = GetModuleID();
-                CAppModule module = GetModule(appDefine, s);
+                CAppModule module = (appDefine != null) ? GetModule(appDefine, s) : null;
                 if (appDefine != null && module != null)
                 {
                     appDefine.DeleteModule(module);
