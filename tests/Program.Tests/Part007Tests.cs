@@ -627,6 +627,46 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ServersView_ABusinessTypePickedAfterTheTypesAreReloaded_IsTheOnePicked()
+		{
+			WithServer(port =>
+			{
+				CAccountManagerPlatform platform = Session(port);
+				CBizTypeDefine[] types = new[] { "A", "B", "C" }.Select(n => { CBizTypeDefine t = platform.BizTypeManager.Create(); t.Name = n; return t; }).ToArray();
+				Assert.True(platform.BizTypeManager.BatchSave());
+				CServerDefine server = platform.ServerManager.Create();
+				server.ServerKey = "S1";
+				server.CreateServerType(types[2]);
+				Assert.True(platform.ServerManager.BatchSave());
+
+				Part007App app = new Part007App(port);
+				using (Client.CToolShell shell = new Client.CToolShell(app))
+				{
+					shell.Show();
+					shell.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "服务器定义").PerformClick();
+					TabControl tabs = (TabControl)Part017Tests.Find(shell, "tabControl1");
+					// another session deletes type A; the business type tab reloads the types
+					CBizTypeManager other = Session(port).BizTypeManager;
+					Assert.True(other.Delete(other[0]));
+					Assert.True(other.BatchSave());
+					tabs.SelectedTab = (TabPage)Part017Tests.Find(shell, "tpBizTypeDefine");
+					((ToolStrip)Part017Tests.Find(shell, "toolStrip6")).Items["m_btnRefreshByBizType"].PerformClick();
+					tabs.SelectedTab = (TabPage)Part017Tests.Find(shell, "tpServerDefine");
+					// B is picked for the server's business type
+					FlexCell.Grid grid = (FlexCell.Grid)Part017Tests.Find(shell, "m_dgvActivateBizType");
+					DataGridView view = (DataGridView)grid.Controls[0];
+					view.CurrentCell = view.Rows[0].Cells[(int)EBizTypeColName.Name - 1];
+					view.BeginEdit(true);
+					ComboBox list = grid.Controls.OfType<ComboBox>().Single(c => c.Visible);
+					list.SelectedIndex = list.Items.IndexOf("B");
+					typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+					CServerDefine shown = app.ManagerPlatform.ServerManager.QueryServerDefine(server.ServeID);
+					Assert.Equal(types[1].BizTypeID, shown.QueryBizTypeList()[0].BizTypeID);
+				}
+			});
+		}
+
+		[Fact]
 		public void RemoteServices_AreListedByUserTypePlatformAndProduct()
 		{
 			WithServer(port =>

@@ -363,10 +363,10 @@ namespace Albelia.Common.Client.View {
                 m_dgvActivateBizType.Column((int)EBizTypeColName.RID).Width = 10;
                 m_dgvActivateBizType.Column((int)EBizTypeColName.Remark).Width = 10;
                 m_dgvActivateBizType.Column((int)EBizTypeColName.BizTypeID).Width = 30;
-                // Items are filled once, when the form is built, from whatever BizTypeManager
-                // holds at that moment. Business types added later on the third tab do not show up
-                // in this combo while this form lives. If the manager is empty, the combo stays
-                // empty and AddServerBizType adds nothing.
+                // Items are filled from whatever BizTypeManager holds, here and again each time
+                // the server tab is selected, so business types added, deleted or reloaded on the
+                // third tab show up there. If the manager is empty, the combo stays empty and
+                // AddServerBizType adds nothing.
                 FlexCell.ComboBox combobox = m_dgvActivateBizType.ComboBox((int)EBizTypeColName.Name);
                 if (this.BizTypeManager.Count > 0) {
                     foreach (CBizTypeDefine define in this.BizTypeManager) {
@@ -1150,6 +1150,13 @@ namespace Albelia.Common.Client.View {
                 this.LoadAreaList();
             }
             else if (tabControl1.SelectedTab.Name.SameText(this.tpServerDefine.Name)) {
+                FlexCell.ComboBox combobox = m_dgvActivateBizType.ComboBox((int)EBizTypeColName.Name);
+                combobox.Items.Clear();
+                if (this.BizTypeManager.Count > 0) {
+                    foreach (CBizTypeDefine define in this.BizTypeManager) {
+                        combobox.Items.Add(define.Name);
+                    }
+                }
                 this.LoadServerDefine();
             }
             else if (tabControl1.SelectedTab.Name.SameText(this.tpBizTypeDefine.Name)) {
@@ -1309,8 +1316,9 @@ namespace Albelia.Common.Client.View {
                         if (define != null) {
                             switch (index) {
                                 case (int)EBizTypeColName.Name:
-                                    // InitActivateBizTypeGridView added the combo items in
-                                    // BizTypeManager's own order, so SelectedIndex doubles as an
+                                    // The combo items are added in BizTypeManager's own order
+                                    // (InitActivateBizTypeGridView, then each selection of the
+                                    // server tab), so SelectedIndex doubles as an
                                     // index into BizTypeManager. The two lists must keep the same
                                     // order and length for the pick to land on the right business
                                     // type.

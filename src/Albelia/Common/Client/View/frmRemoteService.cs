@@ -403,7 +403,15 @@ namespace Albelia.Common.Client.View
         /// </summary>
         public override void UpdateView()
         {
-
+            // The business types may have been added, deleted or reloaded in the server view
+            // since the form was built, so the combo is filled again from BizTypeManager.
+            FlexCell.ComboBox vcboBizType = m_dgvRemoteService.ComboBox((int)ERemoteServiceCol.rscBizTypeName);
+            vcboBizType.Items.Clear();
+            this.BizTypeManager.Load();
+            foreach (CBizTypeDefine vBizTypeDefine in this.BizTypeManager)
+            {
+                vcboBizType.Items.Add(vBizTypeDefine.Name);
+            }
         }
 
         /// <summary>
@@ -741,7 +749,7 @@ namespace Albelia.Common.Client.View
                             break;
                         case (int)ERemoteServiceCol.rscBizTypeName:
                             // The combo's items were filled in BizTypeManager order in
-                            // InitRemoteServiceView, so SelectedIndex doubles as an index into
+                            // InitRemoteServiceView or UpdateView, so SelectedIndex doubles as an index into
                             // BizTypeManager. Reordering either side maps a pick to the wrong biz
                             // type.
                             CBizTypeDefine vBizTypeDefine = this.BizTypeManager[vComboBox.SelectedIndex];
