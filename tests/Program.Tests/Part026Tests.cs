@@ -691,6 +691,38 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BusinessPartProperties_OneFailingToSave_KeepsTheOthersEdits()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				Part026Client client = new Part026Client(port);
+				client.Start();
+				ISysConfigRole role = CPublicConfingManager.QueryConfigRole(client.App, EPlatformType.BizPlatform);
+				CBizPartPropManager props = new CBizPartPropManager(role, null);
+				CErrorMsg error = null;
+				IBizPartProperty colour = props.CreatePartProp("P3");
+				colour.Name = "colour";
+				colour.ValueType = PartPropertyType.String;
+				colour.StringValue = "oak";
+				Assert.True(props.Add(colour, ref error));
+				IBizPartProperty size = props.CreatePartProp("P3");
+				size.Name = "size";
+				size.ValueType = PartPropertyType.String;
+				size.StringValue = "small";
+				Assert.True(props.Add(size, ref error));
+				colour.StringValue = "walnut";
+				// the part's property names are unique, so naming the size like the colour is refused
+				long affected;
+				server.Execute("create unique index UX_Part_Property_P3 on T_Part_Property (m_part_id, m_name)", out affected);
+				size.Name = "colour";
+				Assert.False(props.Save(size));
+				Assert.Equal("walnut", colour.StringValue);
+				Assert.True(props.Save(colour));
+				Assert.Equal("walnut", new CBizPartPropManager(role, null).QueryPartProp("P3")[0].StringValue);
+			});
+		}
+
+		[Fact]
 		public void ProcessModes_AddedAndChanged_AndReadAsRootsAndLeafComponents()
 		{
 			using (Part029Server server = new Part029Server())

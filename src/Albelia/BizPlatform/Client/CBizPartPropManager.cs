@@ -210,14 +210,14 @@ namespace Albelia.BizPlatform.Client
             // 服务端成功执行
             if (result)
             {
-                // The item is accepted only after the server reports success. On failure, pending
-                // changes are rejected before the error is checked.
+                // The item is accepted only after the server reports success. On failure, the
+                // item's pending changes are rejected before the error is checked.
                 AcceptChanges(partProp);
             }
             else
             {
                 // 回退事物
-                RejectChanges();
+                partProp.Row.RejectChanges();
                 CheckError(m_ErrorObj);
             }
 
