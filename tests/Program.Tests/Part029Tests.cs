@@ -446,6 +446,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void QuotePriceBill_UpdatedFromItsDesignBill_KeepsItsQuoteID()
+		{
+			AccessDataAccess data;
+			Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager quotes = Local<Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager>("quotes", out data);
+			long affected;
+			data.Execute("insert into T_NewQuotePriceBill (m_organ_code, m_design_bill_id, m_quotebill_id, m_name) values ('OU', 'DU', 'OU001', 'Hall')", out affected);
+			ExDataTable bill = Table("T_PartDocument", "m_organ_code,m_design_bill_id,m_customer_id,m_code,m_name,m_undertaker,m_phone,m_mobile_phone,m_fax,m_email,m_sum_money,m_discount_money,m_actual_money,m_shipment_address,m_remark,m_quote_date,m_usefullife_date",
+				Row("OU", "DU", "", "C1", "Hall renamed", "Bob", "", "", "", "", 100m, 0m, 100m, "", "", DateTime.Today, DateTime.Today.AddDays(30)));
+			Assert.True(quotes.UpdateQuoteBill("OU", bill, "DU"), Error());
+			Assert.Equal(new[] { "OU001 Hall renamed" }, Rows(data, "select m_quotebill_id || ' ' || m_name as m_row from T_NewQuotePriceBill", "m_row"));
+			data.Dispose();
+		}
+
+		[Fact]
 		public void Reports_AskedForByID_MakeTheQuoteBill_AndComeWithTheirTemplateAndPageSettings()
 		{
 			string doc = AddPricedDocument("RP");

@@ -459,14 +459,13 @@ namespace Albelia.BizPlatform.Common.DBManager
                     mConditoinParams[0].Value = AOrganCode;
                     mConditoinParams[1].Value = ADocID;
 
-                    // The values come from the insert-field builder. Each update therefore draws
-                    // from both sequences, writes a newly generated quote ID and RID, and stamps
-                    // the quote and validity dates from the current time.
+                    // The values come from the update-field builder, so the quote keeps its
+                    // organ code, design bill ID, quote ID and RID, and the dates come from the row.
                     string mBillCode = string.Empty;
                     string mBillID = string.Empty;
 
                     //设置字段值
-                    mDbParams = GetNewQuotePriceBillFields(AOrganCode, mRow, out mBillID, out mBillCode);
+                    mDbParams = _GetUpdateQuotePriceBillFields(AOrganCode, mRow);
 
                     //保存                                    
                     mResult = this.DataSvc.Update(NewQuoteBillFieldDefine.TableName, mSQLCondition, mDbParams, mConditoinParams) > 0;
