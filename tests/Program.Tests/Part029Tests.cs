@@ -366,6 +366,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PartComponents_AreQueriedWhole_AndByTheirLeaves()
+		{
+			m_Server.Execute("insert into T_Part_Component (m_bizpart_id, m_part_id, m_name, m_islast) values ('BC1', 'K1', 'Carcass', 0)");
+			m_Server.Execute("insert into T_Part_Component (m_bizpart_id, m_part_id, m_parent_part_id, m_name, m_islast) values ('BC1', 'K2', 'K1', 'Panel', 1)");
+			IPartQueryService query = Svc<IPartQueryService>();
+			Assert.Equal(new[] { "Carcass", "Panel" }, Column(query.QueryPartComponent("BC1", ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "Panel" }, Column(query.QueryPartComponentByLeaf("BC1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void Parts_BatchSaved_AreReportedSaved_AndQueriedByDocument()
 		{
 			string doc = AddDocument("PB", "Bill batch", "");

@@ -786,18 +786,18 @@ namespace Albelia.BizPlatform.Common.DBManager
                 string whereClause = string.Format("({0} = ?)", "m_bizpart_id");
                 if (!string.IsNullOrEmpty(AOrganCode))
                 {
-                    whereClause = string.Format("({0} like ?) and ({1} = ?) and ({2} = ?)", new object[] { "m_organ_code", "m_bizpart_id", "m_islast" });
-                    this.DataSvc.CreateDBParameters(3, out dBParameters);
+                    whereClause = string.Format(AIsLeaf ? "({0} like ?) and ({1} = ?) and ({2} = ?)" : "({0} like ?) and ({1} = ?)", new object[] { "m_organ_code", "m_bizpart_id", "m_islast" });
+                    this.DataSvc.CreateDBParameters(AIsLeaf ? 3 : 2, out dBParameters);
                     dBParameters[0].Value = AOrganCode + "%";
                     dBParameters[1].Value = ABizPartID;
-                    dBParameters[2].Value = true;
+                    if (AIsLeaf) dBParameters[2].Value = true;
                 }
                 else
                 {
-                    whereClause = string.Format("({0} = ?) and ({1} = ?)", "m_bizpart_id", "m_islast");
-                    this.DataSvc.CreateDBParameters(2, out dBParameters);
+                    whereClause = string.Format(AIsLeaf ? "({0} = ?) and ({1} = ?)" : "({0} = ?)", "m_bizpart_id", "m_islast");
+                    this.DataSvc.CreateDBParameters(AIsLeaf ? 2 : 1, out dBParameters);
                     dBParameters[0].Value = ABizPartID;
-                    dBParameters[1].Value = true;
+                    if (AIsLeaf) dBParameters[1].Value = true;
                 }
                 string selectFieldList = "*";
                 using (base.DataSvc)
