@@ -1213,14 +1213,14 @@ namespace Albelia.BizPlatform.Client
                         The_BizPart.ParentPart = AParentBizPart;
 
                         // A part whose parent ID is empty or equal to its own ID goes into the
-                        // result list. Any other part adds a new CPart under the parent's Part.
+                        // result list. Any other part is added as an element of its parent.
                         if (The_BizPart.ParentPartID.Equals(The_BizPart.ID, StringComparison.OrdinalIgnoreCase) || The_BizPart.ParentPartID.Equals(string.Empty) )
                         {
                             AList.Add(The_BizPart);
                         }
                         else
                         {
-                            AParentBizPart.Part.AddElement(The_Part);
+                            AParentBizPart.AddElement(The_BizPart);
                             The_BizPart.ParentPart = AParentBizPart;
                         }
 
