@@ -1208,6 +1208,39 @@ public class WidthEngine : ISearchEnginePlugin
 				Assert.Empty(client.Dialogs.Shown);
 			});
 		}
+
+		[Fact]
+		public void BrandCopy_CancelledWhileTheServerWorks_AbortsTheCopyAndReportsTheCancel()
+		{
+			// a server that takes the copy call and has not answered yet
+			System.Net.Sockets.TcpListener server = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			server.Start();
+			System.Net.Sockets.Socket call = null;
+			try
+			{
+				Part028Client client = new Part028Client(((System.Net.IPEndPoint)server.LocalEndpoint).Port);
+				Type type = typeof(CBrandManagerService).Assembly.GetType("Albelia.PartPlatform.Client.PartService.CBrandCopyWorkThread");
+				System.Reflection.BindingFlags inner = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				object copy = Activator.CreateInstance(type, inner, null, new object[] { client.Role }, null);
+				System.Threading.ManualResetEvent ended = new System.Threading.ManualResetEvent(false);
+				bool ok = true;
+				type.GetMethod("BeginBrandCopy", inner).Invoke(copy, new object[] { "B1", "B2", new BrandCopyCompletedCallBack((AIsOk, AMsg, AThreadID) => { ok = AIsOk; ended.Set(); }) });
+				Assert.True(server.Server.Poll(20000000, System.Net.Sockets.SelectMode.SelectRead));
+				call = server.AcceptSocket();
+				Assert.True(call.Poll(20000000, System.Net.Sockets.SelectMode.SelectRead));
+				// the user cancels: the copy's thread is told, the copy ends as not done
+				int cancelled = 0;
+				type.GetMethod("Cancel").Invoke(copy, new object[] { new CancelBrandCopyEvent(AThreadID => cancelled = AThreadID) });
+				Assert.Equal(type.GetMethod("GetThreadID", inner).Invoke(copy, null), cancelled);
+				Assert.True(ended.WaitOne(20000));
+				Assert.False(ok);
+			}
+			finally
+			{
+				if (call != null) call.Close();
+				server.Stop();
+			}
+		}
 	
 		[Fact]
 		public void Shapes_OfAPartDefine_AreBuiltForItsPartsFromTheirFormulas()

@@ -96,8 +96,8 @@ namespace Albelia.PartPlatform.Client.PartService
         /// <param name="ACancelEvent"></param>
         public void Cancel(CancelBrandCopyEvent ACancelEvent) {
             if (m_CommThread != null) {
-                // Acts only when ThreadState is exactly Running.
-                if (m_CommThread.ThreadState == ThreadState.Running) {
+                // Acts only when ThreadState, the thread's Background flag aside, is exactly Running.
+                if ((m_CommThread.ThreadState & ~ThreadState.Background) == ThreadState.Running) {
                     m_CommThread.Abort();
                     ACancelEvent(m_CommThread.ManagedThreadId);
                     m_SourceBrandID = "";
