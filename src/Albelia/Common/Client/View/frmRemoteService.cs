@@ -404,10 +404,9 @@ namespace Albelia.Common.Client.View
         public override void UpdateView()
         {
             // The business types may have been added, deleted or reloaded in the server view
-            // since the form was built, so the combo is filled again from BizTypeManager.
+            // (the same BizTypeManager) since the form was built, so the combo is filled again.
             FlexCell.ComboBox vcboBizType = m_dgvRemoteService.ComboBox((int)ERemoteServiceCol.rscBizTypeName);
             vcboBizType.Items.Clear();
-            this.BizTypeManager.Load();
             foreach (CBizTypeDefine vBizTypeDefine in this.BizTypeManager)
             {
                 vcboBizType.Items.Add(vBizTypeDefine.Name);
