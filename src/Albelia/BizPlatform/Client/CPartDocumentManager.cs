@@ -240,8 +240,8 @@ namespace Albelia.BizPlatform.Client
             }
             else
             {
-                // Rolls back pending changes of every document in the table, not only this one.
-                RejectChanges();
+                // Rolls back the pending changes of this document only.
+                LocPartDoc.Row.RejectChanges();
                 CheckError(m_ErrorObj);
             }
             return Result;

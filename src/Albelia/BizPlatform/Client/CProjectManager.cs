@@ -292,9 +292,8 @@ namespace Albelia.BizPlatform.Client
             }
             else
             {
-                // On failure every pending change in the table is rolled back, not only this
-                // project's.
-                this.RejectChanges();
+                // On failure this project's pending changes are rolled back.
+                AProj.Row.RejectChanges();
                 CheckError(m_ErrorObj);
             }
             return Result;
