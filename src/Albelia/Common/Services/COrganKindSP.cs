@@ -90,7 +90,7 @@ namespace Albelia.Common.Services
                         NewIDRow["m_OldRID"] = OneRow[TOrganKindDefine.RID];
                         // The identity must be read right after this row's insert, before the next
                         // insert replaces it.
-                        NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganKindDefine.TableName, Identity_Scope.isTable);
+                        NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganKindDefine.TableName, Identity_Scope.Session);
                         NewIDRow["m_ID"] = NewCode;
 
                         NewIDTable.Rows.Add(NewIDRow);
@@ -323,7 +323,7 @@ namespace Albelia.Common.Services
 
                     NewIDRow["m_OldRID"] = OneRow[TOrganKindDefine.RID];
                     // Read right after this row's insert so the identity belongs to this row.
-                    NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganKindDefine.TableName, Identity_Scope.isTable);
+                    NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TOrganKindDefine.TableName, Identity_Scope.Session);
                     NewIDRow["m_ID"] = NewCode;
 
                     NewIDTable.Rows.Add(NewIDRow);

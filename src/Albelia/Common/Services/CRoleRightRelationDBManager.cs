@@ -275,7 +275,7 @@ namespace Albelia.Common.Services
                         // child rows.
                         lvNewIdRow["m_OldRID"] = lvRow[TRoleRightsRelationTable.RID];
                         lvNewIdRow["m_NewRID"] = DataSvc.GetIdentity(
-                            DataSvc.CurrDataBase, TRoleRightsRelationTable.TableName, Identity_Scope.IdentityCurrent);
+                            DataSvc.CurrDataBase, TRoleRightsRelationTable.TableName, Identity_Scope.Session);
 
                         ANewIDTable.Rows.Add(lvNewIdRow);
                     }

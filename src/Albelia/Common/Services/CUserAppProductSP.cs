@@ -220,7 +220,7 @@ namespace Albelia.Common.Services
                                     // The identity must be read right after this row's insert,
                                     // before the next one, so that the new RID pairs with the
                                     // client m_rid above.
-                                    lvNewIdRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserAppProductTable.TableName, Identity_Scope.IdentityCurrent);
+                                    lvNewIdRow["m_NewRID"] = this.DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserAppProductTable.TableName, Identity_Scope.Session);
                                     lvNewIdRow["m_ID"] = lvID;
 
                                     lvNewIdRow["m_user_id"] = lvUserID;

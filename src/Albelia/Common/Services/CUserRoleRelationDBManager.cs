@@ -267,7 +267,7 @@ namespace Albelia.Common.Services
                         // Read right after this row's insert, before the next one replaces the
                         // identity.
                         NewIDRow["m_NewRID"] = DataSvc.GetIdentity(DataSvc.CurrDataBase, TUserRoleRelationTable.TableName,
-                                                    Identity_Scope.isTable);
+                                                    Identity_Scope.Session);
                         NewIDRow["m_ID"] = NewID;
                         NewIDRow[TUserRoleRelationTable.AccountCode] = AccountCode;
 

@@ -118,7 +118,7 @@ namespace Albelia.PartPlatform.Services
 						// Read straight after this row's Insert, so the identity belongs to the
 						// row just added. It is paired with the client's m_rid so the caller can
 						// match temporary rows to stored ones.
-						NewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.EPPSDB, "T_Price_CalculateMode", Identity_Scope.TABLE_SCOPE);
+						NewRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.EPPSDB, "T_Price_CalculateMode", Identity_Scope.Session);
 						NewRow["m_ID"] = ANewIDValue.ToString();
 						strNewIDTable.Rows.Add(NewRow);
 					}

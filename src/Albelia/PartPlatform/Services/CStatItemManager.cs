@@ -58,7 +58,7 @@ namespace Albelia.PartPlatform.Services
 
                             DataRow vNewIDRow = vNewIDTable.NewRow();
                             vNewIDRow["m_OldRID"] = vRow["m_rid"].ToString();
-                            vNewIDRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Albelia_PartPlatform, "T_StatDetail", Identity_Scope.OnlyCurrentIdentity);
+                            vNewIDRow["m_NewRID"] = DataSvc.GetIdentity(EDatabaseName.Albelia_PartPlatform, "T_StatDetail", Identity_Scope.Session);
                             vNewIDRow["m_ParentID"] = vRow["m_statsort_id"];
                             vNewIDRow["m_ID"] = vNewID;
                             vNewIDTable.Rows.Add(vNewIDRow);
