@@ -296,6 +296,38 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PartSavedUnderADecimalComma_ReadsTheSameSizesElsewhere()
+        {
+            UnitTest query = new UnitTest();
+            CPartDefine define = NewDefine(new CPartDefineManager(null, null, null, "B1", null), "cabinet");
+            query.ParDefine = define;
+            IPart part = define.CreatePart();
+            RootSpace space = new RootSpace();
+            space.SetSize(812.5, 400, 400);
+            part.RootSpace = space;
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                CPartStream writer = new CPartStream();
+                writer.WritePart(part, PartPersistentMode.Part);
+                // A part stored before with a decimal comma still reads on its machine.
+                CPartStream earlier = new CPartStream();
+                earlier.Data = writer.Data.Replace("812.5", "812,5");
+                Assert.Equal(812.5, ((RootSpace)earlier.ReadPart(define.CreatePart(), query, null).RootSpace).SpaceWidth);
+
+                System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+                CPartStream reader = new CPartStream();
+                reader.Data = writer.Data;
+                Assert.Equal(812.5, ((RootSpace)reader.ReadPart(define.CreatePart(), query, null).RootSpace).SpaceWidth);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void FactQueriesToXmlAndBack()
         {
             CBrandFactHelper facts = new CBrandFactHelper();
@@ -395,6 +427,53 @@ namespace Program.Tests
             Assert.Equal(new List<long> { 10 }, navigator.MatchRule((CRuleTag)null, "B1", "kind=door;w=600;h=1", true).RuleIDList);
             navigator.Reset();
             Assert.Equal(new List<string> { "PD-DOOR" }, navigator.MatchRule(new List<string> { "pd-door" }, "B1", "kind=door", false).BindIDList);
+            System.IO.File.Delete(file);
+        }
+
+        /// <summary>A client's rule database: two rules of the door with their rule facts, in the given brand.</summary>
+        private static AccessDataAccess RuleData(string AFile, string ABrandID)
+        {
+            string connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AFile;
+            new ADOX.CatalogClass().Create(connection);
+            AccessDataAccess data = new AccessDataAccess(CDBInfo.CreateInstance(connection), new CHelperContainer());
+            long rows;
+            foreach (string sql in new[] {
+                "create table T_Expert_Fact (m_id integer, m_name varchar(50), m_arg varchar(50), m_arg_order integer, m_rec_state integer)",
+                "create table T_Expert_Rule (m_id integer, m_rule_name varchar(50), m_remark varchar(50), m_brand_id varchar(50), m_partDefine_id varchar(50), m_bind_object_type varchar(50), m_rec_state integer)",
+                "create table T_Expert_RuleFact (m_id integer, m_rule_id integer, m_fact_id integer, m_brand_id varchar(50), m_fact_propName varchar(50), m_fact_propValue varchar(50), m_fact_isConclusion bit, m_rec_state integer)",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (1, 'kind', 'door')",
+                "insert into T_Expert_Fact (m_id, m_name, m_arg) values (2, 'w', '600')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_partDefine_id, m_bind_object_type) values (10, '" + ABrandID + "', 'PD-DOOR', 'T_Model_PartDefine')",
+                "insert into T_Expert_Rule (m_id, m_brand_id, m_partDefine_id, m_bind_object_type) values (11, '" + ABrandID + "', 'PD-KNOB', 'T_Model_PartDefine')",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id, m_fact_isConclusion) values (100, 10, 1, '" + ABrandID + "', 0)",
+                "insert into T_Expert_RuleFact (m_id, m_rule_id, m_fact_id, m_brand_id, m_fact_isConclusion) values (101, 11, 2, '" + ABrandID + "', 0)" })
+            {
+                data.Execute(sql, out rows);
+            }
+            return data;
+        }
+
+        [Fact]
+        public void RuleFactsOfABrand_ComeBackWithoutAPartDefine()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = RuleData(file, "B1");
+            ExpertSystemConfig config = new ExpertSystemConfig("B1", new RuleFactDBHelper(data), new System.Collections.ArrayList(), new System.Collections.ArrayList());
+            System.Collections.ArrayList items = new RuleFactDBHelper(data).GetRuleFactItemsByPartDefineID("B1", null, config);
+            Assert.Equal(new long[] { 100, 101 }, items.Cast<RuleFactItem>().Select(i => i.RuleFactID).OrderBy(i => i).ToArray());
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
+        public void RulesOfAPartDefine_AreRemovedWithoutABrand()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = RuleData(file, "");
+            ExpertSystemConfig config = new ExpertSystemConfig("", new RuleFactDBHelper(data), new System.Collections.ArrayList(), new System.Collections.ArrayList());
+            Assert.True(config.DeleRuleFactsOfPartDefineInDB("PD-DOOR"));
+            System.Data.DataTable live = null;
+            data.GetDataTable("select m_id from T_Expert_Rule where m_rec_state is null", ref live);
+            Assert.Equal(new[] { "11" }, live.Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray());
             System.IO.File.Delete(file);
         }
 
@@ -526,6 +605,38 @@ namespace Program.Tests
             Assert.Equal(300.0, root.GetSplitters(1).Pos);
             root.GetSplitters(1).Pos = 500;
             Assert.Equal(700.0, root.GetChildSpaces(2).Size);
+        }
+
+        [Fact]
+        public void SpaceSplitIntoFewerPieces_DropsASurplusPieceThatWasSplitItself()
+        {
+            RootSpace root = new RootSpace();
+            root.SetSize(1000, 800, 500);
+            root.Split(3, 0, eDivideOrientation.soVert, false);
+            root.GetChildSpaces(2).Split(2, 0, eDivideOrientation.soHorz, false);
+            root.Split(2, 0, eDivideOrientation.soVert, false);
+            Assert.Equal(2, root.SubSpaceCount);
+            Assert.Equal(new[] { 500.0, 500.0 }, new[] { root.GetChildSpaces(0).Size, root.GetChildSpaces(1).Size });
+        }
+
+        [Fact]
+        public void PathPointAddedToADefineWithNoShapes_MakesThePath()
+        {
+            ISysConfigRole role;
+            IUserInfo user = CServerCommonUnit.GetServerUserInfo(CServerCommonUnit.GetAppRole(typeof(PriceServer)), typeof(PriceServer), "", out role);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mdb");
+            AccessDataAccess data = OpenServerTables("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file);
+            Albelia.PartPlatform.Common.DBManager.CPartShapeDBManager service = new Albelia.PartPlatform.Common.DBManager.CPartShapeDBManager();
+            service.InitService(user, role, data);
+            service.InitService(user, "B1", data);
+
+            CPartShapeDefines shapes = new CPartShapeDefines(service, "D1");
+            Assert.True(shapes.AddShapePathPoint("0", "x_len", "0"));
+            Assert.Equal(new[] { "x_len" }, new[] { shapes.ShapePath.ParamDefines(1).Formula });
+            System.Data.DataTable rows = null;
+            data.GetDataTable("select m_ispath from T_PartDefine_ShapeDefine where m_partdefine_id = 'D1'", ref rows);
+            Assert.Equal(1, rows.Rows.Count);
+            System.IO.File.Delete(file);
         }
     }
 

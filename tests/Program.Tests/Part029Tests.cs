@@ -366,6 +366,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PartComponents_AreQueriedWhole_AndByTheirLeaves()
+		{
+			m_Server.Execute("insert into T_Part_Component (m_bizpart_id, m_part_id, m_name, m_islast) values ('BC1', 'K1', 'Carcass', 0)");
+			m_Server.Execute("insert into T_Part_Component (m_bizpart_id, m_part_id, m_parent_part_id, m_name, m_islast) values ('BC1', 'K2', 'K1', 'Panel', 1)");
+			IPartQueryService query = Svc<IPartQueryService>();
+			Assert.Equal(new[] { "Carcass", "Panel" }, Column(query.QueryPartComponent("BC1", ref m_Sys), "m_name"));
+			Assert.Equal(new[] { "Panel" }, Column(query.QueryPartComponentByLeaf("BC1", ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void Parts_BatchSaved_AreReportedSaved_AndQueriedByDocument()
 		{
 			string doc = AddDocument("PB", "Bill batch", "");
@@ -443,6 +453,20 @@ namespace Program.Tests
 			byte[] read = Svc<IReportService>().Select("select m_name, m_sum_money from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
 			Assert.Equal(new[] { "Renamed" }, Column(read, "m_name"));
 			Assert.Equal(new[] { "10" }, Column(read, "m_sum_money"));
+		}
+
+		[Fact]
+		public void QuotePriceBill_UpdatedFromItsDesignBill_KeepsItsQuoteID()
+		{
+			AccessDataAccess data;
+			Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager quotes = Local<Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager>("quotes", out data);
+			long affected;
+			data.Execute("insert into T_NewQuotePriceBill (m_organ_code, m_design_bill_id, m_quotebill_id, m_name) values ('OU', 'DU', 'OU001', 'Hall')", out affected);
+			ExDataTable bill = Table("T_PartDocument", "m_organ_code,m_design_bill_id,m_customer_id,m_code,m_name,m_undertaker,m_phone,m_mobile_phone,m_fax,m_email,m_sum_money,m_discount_money,m_actual_money,m_shipment_address,m_remark,m_quote_date,m_usefullife_date",
+				Row("OU", "DU", "", "C1", "Hall renamed", "Bob", "", "", "", "", 100m, 0m, 100m, "", "", DateTime.Today, DateTime.Today.AddDays(30)));
+			Assert.True(quotes.UpdateQuoteBill("OU", bill, "DU"), Error());
+			Assert.Equal(new[] { "OU001 Hall renamed" }, Rows(data, "select m_quotebill_id || ' ' || m_name as m_row from T_NewQuotePriceBill", "m_row"));
+			data.Dispose();
 		}
 
 		[Fact]

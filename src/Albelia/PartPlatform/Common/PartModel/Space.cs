@@ -568,40 +568,40 @@ namespace Albelia.PartPlatform.Common.PartModel {
                 this.ScaleStr = strPropertyValue;
             }
             else if (strPropertyName.Equals(PropName_LeftThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssLeft, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssLeft, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_RightThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssRight, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssRight, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_TopThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssTop, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssTop, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BottomThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssBottom, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssBottom, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BackThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssBack, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssBack, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_FrontThickness, StringComparison.OrdinalIgnoreCase)) {
-                SetInnerSideThickness(eSpaceSide.rssFront, Convert.ToDouble(strPropertyValue));
+                SetInnerSideThickness(eSpaceSide.rssFront, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_LeftBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssLeft, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssLeft, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_RightBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssRight, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssRight, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_TopBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssTop, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssTop, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BottomBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssBottom, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssBottom, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_FrontBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssFront, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssFront, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else if (strPropertyName.Equals(PropName_BackBlank, StringComparison.OrdinalIgnoreCase)) {
-                SetBlankSideThickness(eSpaceSide.rssBack, Convert.ToDouble(strPropertyValue));
+                SetBlankSideThickness(eSpaceSide.rssBack, CPartPersistentStream.ToDouble(strPropertyValue));
             }
             else {
                 base.ReadProperty(strPropertyName, strPropertyValue, AReader);
@@ -1041,10 +1041,12 @@ namespace Albelia.PartPlatform.Common.PartModel {
             if (SubSpaceCount > 0 && GetChildSpaces(0).Orientation != AOrientation) {
                 throw new System.Exception("此空间已经被不同向分割过，不能再次被分割");
             }
-            // Surplus children are deleted from the end. Here the count is always at least three
+            // Surplus children are deleted from the end, each first cleared of the pieces it was
+            // split into, since only a leaf can be deleted. Here the count is always at least three
             // when Delete runs, so Delete never takes its two-child branch.
             if (AFactors.Count < this.SubSpaceCount) {
                 for (int i = SubSpaceCount - 1; i >= AFactors.Count; --i) {
+                    GetChildSpaces(i).Clear();
                     GetChildSpaces(i).Delete();
                 }
             }
