@@ -170,6 +170,20 @@ namespace Program.Tests
 	{
 	}
 
+	/// <summary>A server of its own for the log test with a remote log service that cannot be created.</summary>
+	[CApplication(AppName = "Part027RemoteLog", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027RemoteLogMiddleWareSvc : Part027MiddleWareSvc
+	{
+	}
+
+	/// <summary>A server of its own for the log test without a local log service.</summary>
+	[CApplication(AppName = "Part027NoLog", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027NoLogMiddleWareSvc : Part027MiddleWareSvc
+	{
+	}
+
 	/// <summary>A batch-commit master as the server's services are, keeping what reaches it.</summary>
 	public class Part027BatchMaster : IBatchCommitMaster
 	{
@@ -662,6 +676,40 @@ namespace Program.Tests
 				Assert.Equal("127.0.0.1", saved.Rows[0]["m_login_server"]);
 			}
 			File.Delete(file);
+		}
+
+		[Fact]
+		public void SystemLog_WithARemoteLogServiceThatCannotBeCreated_IsStillWrittenLocally()
+		{
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				InServerFolder(() =>
+				{
+					string config = WriteServerConfig("false", file);
+					File.WriteAllText(config, File.ReadAllText(config).Replace("</RemoteObjectSettings>",
+						"<Object Name=\"IRemoteSystemLogService\" Type=\"Local\" ServerType=\"Local\" Uri=\"Missing027@quaveTia.Common.CSystemLogDBManager\" /></RemoteObjectSettings>"));
+					Part027MiddleWareSvc service = new Part027RemoteLogMiddleWareSvc();
+					service.Open(config);
+					Assert.True(service.WriteSystemLog(LoginInfo().Vdata, "OP_RemoteLog"));
+				});
+				IDataParameter[] key;
+				data.CreateDBParameters(1, out key);
+				key[0].Value = "OP_RemoteLog";
+				DataTable saved;
+				Assert.Equal(1, data.Select("T_System_Log", "*", "m_op_key = ?", out saved, key));
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void SystemLog_WithLocalLoggingOnButNoLocalLogService_ReportsNotWritten()
+		{
+			string config = WriteServerConfig("false");
+			File.WriteAllText(config, File.ReadAllText(config).Replace("<Object Name=\"ILocalSystemLogService\"", "<Object Name=\"INoLocalSystemLogService\""));
+			Part027MiddleWareSvc service = new Part027NoLogMiddleWareSvc();
+			service.Open(config);
+			Assert.False(service.WriteSystemLog(LoginInfo().Vdata, "OP_NoLog"));
 		}
 
 		[Fact]

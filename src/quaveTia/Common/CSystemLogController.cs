@@ -63,7 +63,7 @@ namespace quaveTia.Common
 				if (loSvcConfig != null)
 				{
 					m_RemoteSysLogSvc = (IRemoteSystemLogService)this.GetServiceObject( loSvcConfig, typeof( IRemoteSystemLogService ) );
-					if (loSvcConfig.ObjectType == ServiceComponentType.Local)
+					if (m_RemoteSysLogSvc != null && loSvcConfig.ObjectType == ServiceComponentType.Local)
 					{
 						IDataAccess loDataAccess = new SQLDataAccess( loSvcConfig.DBInfo, m_HelperContainer );
 						m_RemoteSysLogSvc.InitService( m_UserInfo, m_SysConfigRole, loDataAccess );
@@ -168,7 +168,8 @@ namespace quaveTia.Common
 						if ( loConfig.IsWriteLocalSystemLog )
 						{
 							ILocalSystemLogService loLocalService = FindLocalSysLogService();
-							lb_ret = loLocalService.WriteSystemLog( ref Vdata, ref Edata );
+							if (loLocalService != null)
+								lb_ret = loLocalService.WriteSystemLog( ref Vdata, ref Edata );
 						}
 					}
 				}
