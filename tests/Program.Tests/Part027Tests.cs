@@ -145,6 +145,15 @@ namespace Program.Tests
 		public int Nothing() { return 0; }
 	}
 
+	/// <summary>The sync services of Part027SyncServices whose commit service throws for every page.</summary>
+	public class Part027FailingSyncServices : Part027SyncServices, IDataSubscribeService
+	{
+		void IDataSubscribeService.ExecCommit(byte[] AParamData, byte[] AData, ref byte[] ARequestTableData, ref byte[] ASysData)
+		{
+			throw new InvalidOperationException("commit failed");
+		}
+	}
+
 	[CApplication(AppName = "Part027Middle", AppType = EAppType.Server)]
 	[CPlatform(EPlatformType.BizPlatform)]
 	public class Part027MiddleWareSvc : CBaseMiddleWareSvc
@@ -524,6 +533,31 @@ namespace Program.Tests
 			Assert.True(done.WaitOne(20000));
 			engine.EndTask();
 			Assert.Equal(Enumerable.Range(1, 450).Select(i => (long)i), services.Committed);
+		}
+
+		[Fact]
+		public void DataSync_WhenTheCommitServiceThrows_ReportsTheTableAsFailed()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			CDataSyncEngine engine = new CDataSyncEngine(sysRole, user, new CDataParameterList());
+			engine.RegisterDataSyncService(new Part027FailingSyncServices());
+			ManualResetEvent done = new ManualResetEvent(false);
+			bool reported = true;
+			engine.RegisterSyncCompletedEvent((AIsOk, AError) => { reported = AIsOk; done.Set(); });
+			ExDataTable enable = new ExDataTable(TDataRequestTableField.TableName);
+			enable.Columns.Add(TDataRequestTableField.Name, typeof(string));
+			foreach (string name in new string[] { TDataRequestTableField.LastRowVersion, TDataRequestTableField.ProviderMaxRowVersion, TDataRequestTableField.Amount, TDataRequestTableField.TotalAmount })
+			{
+				enable.Columns.Add(name, typeof(long));
+			}
+			enable.Rows.Add("T_Item", 0L, 0L, 0L, 0L);
+
+			engine.Start(enable, true);
+			Assert.True(done.WaitOne(20000));
+			engine.EndTask();
+			Assert.False(reported);
 		}
 
 		[Fact]

@@ -50,6 +50,9 @@ namespace quaveTia.Common
                 public byte[] Data;
                 public byte[] RequestData;
                 public ECompleteState CompleteState = ECompleteState.Transfers;
+                // Shared by the pages of one table and its Completed marker: a failed page's
+                // error is kept here, and the marker reports the table with it.
+                public IErrorMsg ErrorObj;
             }
             /// <summary>
             /// Completed means every page of one table has been queued; Transfers means the entry
@@ -470,6 +473,7 @@ namespace quaveTia.Common
                                 break;
                             }
                             TotalPage = PagingController.GetPageAmount(TDataRequestTableField.LastRowVersion);
+                            IErrorMsg TableErrorObj = new CErrorMsg();
                             try
                             {
                                 if (TotalPage > 0)
@@ -483,6 +487,7 @@ namespace quaveTia.Common
                                             TransactCommitDataObj = new CCommitDataObject();
                                             TransactCommitDataObj.Data = DataStream;
                                             TransactCommitDataObj.RequestData = RequestDataStream;
+                                            TransactCommitDataObj.ErrorObj = TableErrorObj;
                                             lock (m_obj)
                                             {
                                                 TransactCommitDataObj.CompleteState = ECompleteState.Transfers;
@@ -500,7 +505,7 @@ namespace quaveTia.Common
                             {
                                 PagingController.Clear();
                                 PagingController = null;
-                                _SetTransfersCompleted(MutexObj);
+                                _SetTransfersCompleted(MutexObj, TableErrorObj);
                             }
                         }
                     }
@@ -510,11 +515,12 @@ namespace quaveTia.Common
             /// Queues a marker with null Data, so the publisher raises the completion callback
             /// instead of committing.
             /// </summary>
-            private void _SetTransfersCompleted(ManualResetEvent AManualResetEvent)
+            private void _SetTransfersCompleted(ManualResetEvent AManualResetEvent, IErrorMsg ATableErrorObj)
             {
                         CCommitDataObject CommitDataObj = new CCommitDataObject();
                         CommitDataObj.Data = null;
                         CommitDataObj.CompleteState = ECompleteState.Completed;
+                        CommitDataObj.ErrorObj = ATableErrorObj;
                         lock (m_obj)
                         {
                             m_CommitDataQueue.Enqueue(CommitDataObj);
@@ -575,15 +581,15 @@ namespace quaveTia.Common
                         {
                             if (CommitDataObj.CompleteState == ECompleteState.Completed)
                             {
-                                    // Reported once per finished table, always as success with a
-                                    // new, empty error object.
-                                    OnAsyncCallPublishCompleted(true, AErrorObj);
+                                    // Reported once per finished table, as failed with the errors
+                                    // of its pages when a page's commit threw.
+                                    OnAsyncCallPublishCompleted(CommitDataObj.ErrorObj.IsOK, CommitDataObj.ErrorObj);
                             }
                             else
                             {
                                 // RequestData is passed by ref, so whatever the service writes
                                 // back lands only on this entry.
-                                CommitPartitionData(CommitDataObj.Data, ref CommitDataObj.RequestData);
+                                CommitPartitionData(CommitDataObj.Data, ref CommitDataObj.RequestData, CommitDataObj.ErrorObj);
                             }
                         }
                     }
@@ -619,10 +625,11 @@ namespace quaveTia.Common
             }
             /// <summary>
             /// Does nothing without a service. Exceptions from ExecCommit go to ErrorTransact and
-            /// are not thrown, and SysData is handed back through TransactSysData even when the
-            /// commit fails. A new service is created for every page.
+            /// are not thrown; they are also kept on ATableErrorObj for the table's completion.
+            /// SysData is handed back through TransactSysData even when the commit fails. A new
+            /// service is created for every page.
             /// </summary>
-            private void CommitPartitionData(byte[] AData,ref Byte[] ARequestData)
+            private void CommitPartitionData(byte[] AData,ref Byte[] ARequestData, IErrorMsg ATableErrorObj)
             {
                 IDataSubscribeService PublishSvc = FindDataSubscribeSvc();
                 if (PublishSvc != null)
@@ -639,6 +646,7 @@ namespace quaveTia.Common
                         catch (Exception E)
                         {
                             ErrorTransact(E, ref ErrorObj);
+                            ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", E.Message, E, ref ATableErrorObj);
                         }
                         finally
                         {
