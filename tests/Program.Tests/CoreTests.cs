@@ -48,6 +48,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TableWithDeletedRowPackedToBdp()
+        {
+            ExDataTable source = new ExDataTable("T_Item");
+            source.Columns.Add("m_id", typeof(int));
+            source.Columns.Add("m_name", typeof(string));
+            source.Rows.Add(1, "board");
+            source.Rows.Add(2, "door");
+            source.AcceptChanges();
+            source.Rows[1].Delete();
+
+            byte[] packet = new DataPackerFormater().NetPackToBDP(ref source);
+
+            Assert.Equal(2, BitConverter.ToInt32(packet, 12));
+            Assert.Equal((long)packet.Length, BitConverter.ToInt64(packet, 4));
+            Assert.Contains("door", System.Text.Encoding.UTF8.GetString(packet));
+        }
+
+        [Fact]
         public void ErrorsCollectedAndCarriedAsBytes()
         {
             ErrorManagerHelper manager = new ErrorManagerHelper();

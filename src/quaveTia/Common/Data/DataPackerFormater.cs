@@ -1324,7 +1324,7 @@ namespace quaveTia.Common.Data
                     {
                         if (p_ExDataTable.Columns[k].DataType == typeof(string))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1332,7 +1332,7 @@ namespace quaveTia.Common.Data
                             else
                             {
                                 string valueText = string.Empty;
-                                valueText = row[k].ToString().Trim();
+                                valueText = this.GetFieldValue(row, k).ToString().Trim();
                                 valueBytes = Encoding.UTF8.GetBytes(valueText);
                                 fieldBytes = new byte[2 + valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
@@ -1342,7 +1342,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(bool))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1351,7 +1351,7 @@ namespace quaveTia.Common.Data
                             {
                                 fieldBytes = new byte[2];
                                 fieldBytes[0] = 0;
-                                if (((bool)row[k]))
+                                if (((bool)this.GetFieldValue(row, k)))
                                 {
                                     fieldBytes[1] = 1;
                                 }
@@ -1363,7 +1363,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(byte))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1372,19 +1372,19 @@ namespace quaveTia.Common.Data
                             {
                                 fieldBytes = new byte[2];
                                 fieldBytes[0] = 0;
-                                fieldBytes[1] = (byte)(row[k]);
+                                fieldBytes[1] = (byte)(this.GetFieldValue(row, k));
                             }
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(char))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToChar(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToChar(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1392,7 +1392,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(DateTime))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1400,7 +1400,7 @@ namespace quaveTia.Common.Data
                             else
                             {
                                 string valueText = string.Empty;
-                                valueText = row[k].ToString().Trim();
+                                valueText = this.GetFieldValue(row, k).ToString().Trim();
                                 valueBytes = Encoding.UTF8.GetBytes(valueText);
                                 fieldBytes = new byte[2 + valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
@@ -1410,7 +1410,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(decimal))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1418,7 +1418,7 @@ namespace quaveTia.Common.Data
                             else
                             {
                                 string valueText = string.Empty;
-                                valueText = row[k].ToString().Trim();
+                                valueText = this.GetFieldValue(row, k).ToString().Trim();
                                 valueBytes = Encoding.UTF8.GetBytes(valueText);
                                 fieldBytes = new byte[2 + valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
@@ -1428,7 +1428,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(double))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1436,7 +1436,7 @@ namespace quaveTia.Common.Data
                             else
                             {
                                 string valueText = string.Empty;
-                                valueText = row[k].ToString().Trim();
+                                valueText = this.GetFieldValue(row, k).ToString().Trim();
                                 valueBytes = Encoding.UTF8.GetBytes(valueText);
                                 fieldBytes = new byte[2 + valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
@@ -1446,14 +1446,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(short))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToInt16(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToInt16(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1461,14 +1461,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(int))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToInt32(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToInt32(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1476,14 +1476,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(long))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToInt64(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToInt64(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1491,14 +1491,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(sbyte))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes((short)Convert.ToSByte(row[k]));
+                                valueBytes = BitConverter.GetBytes((short)Convert.ToSByte(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1506,7 +1506,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(float))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1514,7 +1514,7 @@ namespace quaveTia.Common.Data
                             else
                             {
                                 string valueText = string.Empty;
-                                valueText = row[k].ToString().Trim();
+                                valueText = this.GetFieldValue(row, k).ToString().Trim();
                                 valueBytes = Encoding.UTF8.GetBytes(valueText);
                                 fieldBytes = new byte[2 + valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
@@ -1524,7 +1524,7 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(TimeSpan))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
@@ -1532,7 +1532,7 @@ namespace quaveTia.Common.Data
                             else
                             {
                                 string valueText = string.Empty;
-                                valueText = row[k].ToString().Trim();
+                                valueText = this.GetFieldValue(row, k).ToString().Trim();
                                 valueBytes = Encoding.UTF8.GetBytes(valueText);
                                 fieldBytes = new byte[2 + valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
@@ -1542,14 +1542,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(ushort))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToUInt16(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToUInt16(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1557,14 +1557,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(uint))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToUInt32(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToUInt32(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
@@ -1572,14 +1572,14 @@ namespace quaveTia.Common.Data
                         }
                         else if (p_ExDataTable.Columns[k].DataType == typeof(ulong))
                         {
-                            if (Convert.IsDBNull(row[k]))
+                            if (Convert.IsDBNull(this.GetFieldValue(row, k)))
                             {
                                 fieldBytes = new byte[1];
                                 fieldBytes[0] = 1;
                             }
                             else
                             {
-                                valueBytes = BitConverter.GetBytes(Convert.ToUInt64(row[k]));
+                                valueBytes = BitConverter.GetBytes(Convert.ToUInt64(this.GetFieldValue(row, k)));
                                 fieldBytes = new byte[valueBytes.Length + 1];
                                 fieldBytes[0] = 0;
                                 Array.Copy(valueBytes, 0, fieldBytes, 1, valueBytes.Length);
