@@ -66,6 +66,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ClientConnectWithoutServerEndPointFails()
+        {
+            quaveTia.Common.Net.CNetClient client = new quaveTia.Common.Net.CNetClient(null, "", "127.0.0.1", System.Net.Sockets.ProtocolType.Tcp, 8085, null);
+            client.IpServerEP = null;
+
+            Assert.Throws<ArgumentNullException>(() => client.Connect());
+        }
+
+        [Fact]
         public void ErrorsCollectedAndCarriedAsBytes()
         {
             ErrorManagerHelper manager = new ErrorManagerHelper();

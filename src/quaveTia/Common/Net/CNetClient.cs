@@ -196,7 +196,8 @@ namespace quaveTia.Common.Net
         public void Connect()
         {
             // A socket that is still connected is shut down and closed first. One that is not
-            // connected is simply replaced. Exceptions are not passed on to the caller.
+            // connected is simply replaced. An exception from the setup or BeginConnect is passed
+            // on to the caller, since no connect is then under way.
             try
             {
                 if (m_ClientSock != null)
@@ -222,6 +223,7 @@ namespace quaveTia.Common.Net
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         /// <summary>

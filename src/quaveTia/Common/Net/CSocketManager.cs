@@ -110,8 +110,8 @@ namespace quaveTia.Common.Net
         }
 
         /// <summary>
-        /// Any exception is swallowed here. A failed connect shows only as a missing completion
-        /// event, never as an error to the caller.
+        /// An exception from the setup or BeginConnect drops the client's handler and is passed on
+        /// to the caller. A connect that starts but fails shows only as a missing completion event.
         /// </summary>
         private void CreateConnect(CNetClient ANetClient)
         {
@@ -147,6 +147,7 @@ namespace quaveTia.Common.Net
             catch (Exception)
             {
                 m_ClientCallbacks.Remove(ANetClient);
+                throw;
             }
         }
 
