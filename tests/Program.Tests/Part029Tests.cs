@@ -388,6 +388,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ExportParts_OfADocumentWithinItsOrgan_ComeBackWithTheirComponents()
+		{
+			m_Server.Execute("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_bizpart_id, m_part_id, m_name) values ('OX', 'DX', 'BX1', 'KX1', 'Shelf')");
+			Assert.True(Svc<IPartService>().CheckAuthoreion("albelia"));
+			byte[] data = Svc<IOrderProductQueryService>().FindExportPart("OX", "DX", ref m_Sys);
+			Assert.NotNull(data);
+			Assert.Equal(new[] { "Shelf" }, ExDataSet.SetData(data).Tables["T_Part_Component"].Rows.Cast<DataRow>().Select(r => r["m_name"].ToString()).ToArray());
+		}
+
+		[Fact]
 		public void Customers_AreAddedWithTheirID_AndQueriedByCodeAndWithinTheirOrgan()
 		{
 			byte[] data = Table("T_Customer", "m_rid,m_organ_code,m_customer_id,m_code,m_name,m_phone", Row(-1L, "OC", "", "K1", "Ann", "123")).Vdata;

@@ -1396,6 +1396,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         {
                             componentTable.TableName = "T_Part_Component";
                             set.Tables.Add(componentTable);
+                            buffer = set.Vdata;
                         }
                     }
                 }
