@@ -388,6 +388,23 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void Parts_RemovedAsADeltaOfDeletedRows_AreGoneFromTheirDocument()
+		{
+			string doc = AddDocument("PR", "Bill remove", "");
+			IPartService parts = Svc<IPartService>();
+			Assert.True(parts.CheckAuthoreion("albelia"));
+			ExDataTable table = Table("T_Part", "m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_part_path,m_item_tag",
+				Row(doc, doc + "1", "B", "BR1", "BR1", "", "C1", "Cabinet", 1.0, 10m, 10m, "1", "1"));
+			byte[] data = table.Vdata;
+			Assert.True(parts.Add(ref data, ref m_Sys), Error());
+			m_Server.Execute("insert into T_Part_Component (m_partdoc_id, m_bizpart_id, m_part_id, m_name) values ('" + doc + "', 'BR1', 'KR1', 'Panel')");
+			table.AcceptChanges();
+			table.Rows[0].Delete();
+			Assert.True(parts.RemoveV1(table.Delta, ref m_Sys), Error());
+			Assert.Empty(Column(Svc<IPartQueryService>().QueryPartByDocID(doc, ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void ExportParts_OfADocumentWithinItsOrgan_ComeBackWithTheirComponents()
 		{
 			m_Server.Execute("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_bizpart_id, m_part_id, m_name) values ('OX', 'DX', 'BX1', 'KX1', 'Shelf')");

@@ -554,7 +554,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 }
                 if (table.Rows.Count > 0)
                 {
-                    string aDocID = table.Rows[0]["m_partdoc_id"].ToString();
+                    string aDocID = table.Rows[0]["m_partdoc_id", DataRowVersion.Original].ToString();
                     this.SetUpdateFlag(aDocID, true);
                 }
                 this.DataSvc.CommitAndReserveService(ref pErrorObj);
