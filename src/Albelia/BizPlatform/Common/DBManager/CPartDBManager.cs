@@ -311,7 +311,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 if (set.Tables.Contains("T_Part_Component"))
                 {
                     DataTable aTable = set.Tables["T_Part_Component"];
-                    flag = this.SaveComponentStatCode(aTable);
+                    flag = this.SaveComponentStatCode(aTable) && (flag || (table == null) || (table.Rows.Count == 0));
                 }
             }
             catch (Exception exception)
