@@ -388,6 +388,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PartDocuments_AddedTogether_WhereALaterOneIsRefused_HandBackTheIDsOfThoseAdded()
+		{
+			m_Server.Execute("create trigger T_PartDocument_Refused before insert on T_PartDocument when new.m_name = 'Refused' begin select raise(abort, 'refused'); end");
+			string columns = "m_rid,m_project_id,m_document_id,m_code,m_name,m_organ_code,m_customer_id,m_order_status,m_sum_money,m_discount_money,m_actual_money,m_shipment_address,m_undertaker,m_phone,m_mobile_phone,m_fax,m_email,m_remark,m_cbill_code,m_quote_date,m_usefullife_date,m_shipment_date";
+			byte[] data = Table("T_PartDocument", columns,
+				Row(-1L, "PF", "", "", "Kept", "", "", (short)3, 100m, 0m, 100m, "", "Bob", "", "", "", "", "", "", DateTime.Today, DateTime.Today, DateTime.Today),
+				Row(-2L, "PF", "", "", "Refused", "", "", (short)3, 100m, 0m, 100m, "", "Bob", "", "", "", "", "", "", DateTime.Today, DateTime.Today, DateTime.Today)).Vdata;
+			Assert.False(Svc<IPartDocService>().Add(ref data, ref m_Sys));
+			string id = Column(data, "m_ID").Single();
+			Assert.Equal(new[] { "Kept" }, Column(Svc<IPartDocQueryService>().QuerySpecifityDocument("", id, ref m_Sys), "m_name"));
+		}
+
+		[Fact]
 		public void Parts_RemovedAsADeltaOfDeletedRows_AreGoneFromTheirDocument()
 		{
 			string doc = AddDocument("PR", "Bill remove", "");

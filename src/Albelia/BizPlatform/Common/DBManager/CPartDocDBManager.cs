@@ -115,8 +115,8 @@ namespace Albelia.BizPlatform.Common.DBManager
 
             ExDataTable tmpStatusDataTable = new ExDataTable();
             // This table collects, for each inserted row, the old row ID, the new identity, the
-            // document ID and the quote code. On success it replaces the caller's Vdata so the
-            // client can match its rows to the generated values.
+            // document ID and the quote code. It replaces the caller's Vdata so the client can
+            // match its committed rows to the generated values.
             ExDataTable tmpNewIDTable = base.GetNewIDSchema("T_PartDocument");
 
             IErrorMsg tmpError = AErrorObj;
@@ -326,14 +326,15 @@ namespace Albelia.BizPlatform.Common.DBManager
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_SysException", e.Message, e, ref tmpError);
             }
 
-            if (aResult)
+            // After a failure Vdata still maps the rows committed before it, so the caller can
+            // take their new IDs; it is cleared only when no row was committed, so the caller
+            // never gets back its own input.
+            if (tmpNewIDTable.Rows.Count > 0)
             {
                 Vdata = tmpNewIDTable.Vdata;
             }
             else
             {
-                // On any failure Vdata is cleared, so the caller never gets back its own input or
-                // a partial ID map.
                 Vdata = null;
             }
             return aResult;
@@ -932,9 +933,8 @@ namespace Albelia.BizPlatform.Common.DBManager
                 using (IDataAccess tmpDataSvc = DataSvc)
                 {
                     aResult = AddToDB(ref Vdata, ref tmpError);
-                    // On success Vdata holds the serialized old-to-new ID map built by AddToDB,
-                    // not the rows that were sent in.
-                    if (!aResult) { Vdata = null; }
+                    // Vdata holds the serialized old-to-new ID map built by AddToDB of the rows
+                    // it committed, not the rows that were sent in.
                 }
             }
             catch (Exception e)
