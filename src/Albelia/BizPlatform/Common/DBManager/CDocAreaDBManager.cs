@@ -30,9 +30,9 @@ namespace Albelia.BizPlatform.Common.DBManager
         /// <returns></returns>
         private bool AddDocumentArea(ref byte[] Vdata, ref IErrorMsg AErrorObj)
         {
-            // Inserts each row of Vdata as a new area. On success Vdata is replaced by a relation
-            // table holding, per inserted row, the client's old m_rid, the new identity, the
-            // document id and the new area id. On failure Vdata becomes null.
+            // Inserts each row of Vdata as a new area. Vdata is replaced by a relation table
+            // holding, per inserted row, the client's old m_rid, the new identity, the document
+            // id and the new area id. When no row was inserted Vdata becomes null.
             Boolean result = false;
 
             IErrorMsg lErrorMsg = AErrorObj;
@@ -43,6 +43,7 @@ namespace Albelia.BizPlatform.Common.DBManager
             if (lData.Rows.Count <= 0)
             {
                 result = false;
+                Vdata = null;
                 m_ErrorManager.SetDynamicErrorMsgEntity("Error_AddDocumentArea", "Need data.", null, ref lErrorMsg);
                 return result;
             }
@@ -105,8 +106,8 @@ namespace Albelia.BizPlatform.Common.DBManager
                     // 开始事务
                     DataSvc.BeginTrans(ref lErrorMsg);
                     // Every row runs in its own transaction and is committed on its own. If a
-                    // later row breaks the loop, the earlier rows stay in the table while Vdata
-                    // comes back null.
+                    // later row breaks the loop, the earlier rows stay in the table and Vdata
+                    // comes back with their relation rows.
                     if (AErrorObj.IsOK)
                     {
                         // SQL---------------------数据库操作
@@ -149,8 +150,9 @@ namespace Albelia.BizPlatform.Common.DBManager
                 }
 
                 // Each row overwrites result, so only the outcome of the last row handled decides
-                // it. A skipped row followed by a successful one still gives true.
-                if (result)
+                // it. A skipped row followed by a successful one still gives true. The relation
+                // rows of the committed areas go back even when result is false.
+                if (RelationTab.Rows.Count > 0)
                 {
                     Vdata = RelationTab.Vdata;
                 }
@@ -671,13 +673,9 @@ namespace Albelia.BizPlatform.Common.DBManager
             {
                 using (this.DataSvc)
                 {
+                    // The caller gets null instead of its input rows, or the old-to-new id
+                    // mapping of the areas that were committed.
                     result = AddDocumentArea(ref ADocumentArea, ref lErrorMsg);
-                    if (!result)
-                    {
-                        // On failure the caller gets null instead of its input rows. On success it
-                        // gets the old-to-new id mapping.
-                        ADocumentArea = null;
-                    }
                 }
             }
             catch (System.Exception ex)

@@ -148,9 +148,9 @@ namespace Albelia.BizPlatform.Common.DBManager
 			}
 
 			// The caller gets back the mapping from its temporary m_rid values to the stored row
-			// ids and generated project IDs, but only when Result is true. Otherwise Vdata is
-			// cleared, even if some rows were already committed.
-			if(Result)
+			// ids and generated project IDs of the rows committed, also when Result is false.
+			// Vdata is cleared only when no row was committed.
+			if(NewDataIDSchema.Rows.Count > 0)
 				Vdata		=	NewDataIDSchema.Vdata;
 			else
 				Vdata		=	null;
@@ -616,10 +616,8 @@ namespace Albelia.BizPlatform.Common.DBManager
 				using(IDataAccess LocalDataSvc = DataSvc)
 				{
 					Result	=	AddToDB(ref Vdata,ref ErrorObj);
-					// Vdata is cleared on failure so the caller never mistakes its own input for
-					// the returned ID mapping.
-					if(!Result)
-						Vdata	=	null;
+					// AddToDB leaves Vdata null or the ID mapping of the rows it committed, so
+					// the caller never mistakes its own input for the returned ID mapping.
 				}
 			}
 			catch(System.Exception e)
