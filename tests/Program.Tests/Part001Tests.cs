@@ -734,6 +734,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void BrandPriceManager_AccountWithoutItsOwnSizes_TakesTheBaseBrandsAndKeepsACopy()
+        {
+            long rows;
+            // Mode 7's sizes are the base brand's alone.
+            m_Data.Execute("update T_AdjustSize_Detail set m_brand_id = 'albelia'", out rows);
+            CBrandPriceManager manager = new CBrandPriceManager(m_SysRole, "A1", m_Data);
+            CErrorMsg error = new CErrorMsg();
+            IPart door = NewPart("albelia", "DOOR", 720, 2000);
+            door.Properties.Add("color", "W1");
+            manager.CalculatePartPrice("A1", ref door, ref error);
+            // D2 720 is adjusted to 800 by the base brand's sizes: 1.6 m2 at 150.
+            Assert.Equal(240.0, (double)door.Properties["_Price"], 6);
+            // The account now holds its copy of mode 7's sizes.
+            System.Data.DataTable copy = null;
+            m_Data.GetDataTable("select m_size_value from T_AdjustSize_Detail where m_brand_id = 'A1' and m_adjustmode_id = 7 order by m_size_value", ref copy);
+            Assert.Equal(new[] { 600.0, 800.0 }, copy.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDouble(r[0])).ToArray());
+        }
+
+        [Fact]
         public void BrandPriceManager_SizeAdjustmentWithoutSizes_PricesTheGivenSize()
         {
             long rows;

@@ -1503,7 +1503,7 @@ namespace Albelia.PartPlatform.Services
                         string sFieldNames = "*";
                         Int64 iResult = this.DataSvc.Select("T_AdjustSize_Detail", sFieldNames, sFilter, out AdtbResult, lParameters, ref lErrorMsg);
 
-                        if (iResult > 0)
+                        if (iResult > 0 && AdtbResult.Rows.Count > 0)
                         {
                             bResult = true;
                             if (ABrandID.Equals("albelia", StringComparison.OrdinalIgnoreCase))
@@ -1563,17 +1563,17 @@ namespace Albelia.PartPlatform.Services
                         lDbParameter = lDataParam[0];
                         base.SetValue("m_brand_id", DbType.String, AdrItem, ref lDbParameter);
                         lDbParameter = lDataParam[1];
-                        base.SetValue("m_pricepart_id", DbType.String, AdrItem, ref lDbParameter);
+                        base.SetValue("m_adjustmode_id", DbType.Int64, AdrItem, ref lDbParameter);
                         lDbParameter = lDataParam[2];
                         base.SetValue("m_size_spec", DbType.String, AdrItem, ref lDbParameter);
                         lDbParameter = lDataParam[3];
-                        // m_size_sn is written as Int32 and m_size_value as Double. The other
-                        // columns go as strings.
+                        // m_adjustmode_id is written as Int64, m_size_sn as Int32 and m_size_value
+                        // as Double. The other columns go as strings.
                         base.SetValue("m_size_sn", DbType.Int32, AdrItem, ref lDbParameter);
                         lDbParameter = lDataParam[4];
                         base.SetValue("m_size_value", DbType.Double, AdrItem, ref lDbParameter);
 
-                        Int64 iResult = this.DataSvc.Insert("T_Price_AdjustSize_Detail", lDataParam, ref lErrorMsg);
+                        Int64 iResult = this.DataSvc.Insert("T_AdjustSize_Detail", lDataParam, ref lErrorMsg);
                         if (iResult > 0)
                         {
                             bResult = true;
