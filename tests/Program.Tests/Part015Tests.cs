@@ -501,6 +501,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void YcmBrandData_WithoutManufacturerRows_StillInstallsItsGoods()
+		{
+			// The maker's goods and their sort, but no T_Manufacturer row for maker 5.
+			Sql("insert into T_GoodsSort (m_ID, m_Name) values (7, 'Doors')");
+			Sql("insert into T_Goods (m_Name, m_ManufacturerID, m_SortID) values ('Door', 5, 7)");
+			CYCMBrandDataPublishManager publisher = new CYCMBrandDataPublishManager();
+			((CBaseDomainController)publisher).InitService(m_Role, m_Data);
+			// The request as 010's publish makes it: its rows accepted.
+			ExDataTable tables = Table(TDataRequestTableField.TableName, "m_name,FieldName", Row("T_Manufacturer", "m_ID"), Row("T_GoodsSort", ""), Row("T_Goods", "m_ManufacturerID"));
+			tables.AcceptChanges();
+			byte[] request = tables.Vdata;
+			byte[] data = publisher.CollectData("5", ref request);
+			AccessDataAccess client = Other(true);
+			CYCMBrandDataSubscribeManager subscriber = new CYCMBrandDataSubscribeManager();
+			((CBaseDomainController)subscriber).InitService(m_Role, client);
+			byte[] sys = null;
+			Assert.True(subscriber.ExecCommit("5", data, ref request, ref sys));
+			DataTable goods = null;
+			client.GetDataTable("select g.m_Name || '/' || s.m_Name as m_item from T_Goods g join T_GoodsSort s on s.m_ID = g.m_SortID", ref goods);
+			Assert.Equal(new[] { "Door/Doors" }, Column(goods, "m_item"));
+		}
+
+		[Fact]
 		public void YcmGoodsSorts_GivenNewKeysOnInstall_KeepTheirGoods()
 		{
 			// The client already holds a sort, so each installed sort gets the next key: Windows 1 -> 2, Doors 2 -> 3.

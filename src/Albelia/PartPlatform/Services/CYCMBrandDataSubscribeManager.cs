@@ -134,7 +134,7 @@ namespace Albelia.PartPlatform.Services
         }
         private bool InsertManufacturer(ExDataTable ABrandTable, ExDataTable AGoodsTable)
         {
-            bool vResult = false;
+            bool vResult = true;
             string vSql = null;
             ExDataTable vTable = null;
             string vOldID = null;
@@ -184,7 +184,7 @@ namespace Albelia.PartPlatform.Services
         }
         private bool InsertGoodsSort(ExDataTable AGoodsSortTable, ExDataTable AGoodsTable)
         {
-            bool vResult = false;
+            bool vResult = true;
             string vSql = null;
             ExDataTable vTable = null;
             string vOldID = null;
@@ -252,8 +252,8 @@ namespace Albelia.PartPlatform.Services
                 ExDataTable vManufacturerTable = (ExDataTable)vDataSet.Tables["T_Manufacturer"];
                 ExDataTable vGoodsSortTable = (ExDataTable)vDataSet.Tables["T_GoodsSort"];
                 ExDataTable vGoodsTable = (ExDataTable)vDataSet.Tables["T_Goods"];
-                if (InsertManufacturer(vManufacturerTable, vGoodsTable) &&
-                    InsertGoodsSort(vGoodsSortTable, vGoodsTable) &&
+                if ((vManufacturerTable == null || InsertManufacturer(vManufacturerTable, vGoodsTable)) &&
+                    (vGoodsSortTable == null || InsertGoodsSort(vGoodsSortTable, vGoodsTable)) &&
                     InsertGoods(vGoodsTable))
                 {
                     vRet = true;
