@@ -510,6 +510,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void QuotePriceBill_MadeAfterAnAreaQuoteFailed_ListsItsOwnParts()
+		{
+			AccessDataAccess data;
+			Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager quotes = Local<Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager>("quotes91", out data);
+			long affected;
+			foreach (string doc in new[] { "DA", "DB" })
+			{
+				data.Execute("insert into T_PartDocument (m_project_id, m_document_id, m_code, m_name, m_customer_id, m_sum_money, m_discount_money, m_actual_money) values ('P" + doc + "', '" + doc + "', 'C" + doc + "', 'Bill " + doc + "', '', 0, 0, 0)", out affected);
+				data.Execute("insert into T_PartDocument_Area (m_project_id, m_document_id, m_area_id, m_name) values ('P" + doc + "', '" + doc + "', '" + doc + "1', 'Hall')", out affected);
+				data.Execute("insert into T_Part (m_partdoc_id, m_area_id, m_part_id, m_parent_part_id, m_code, m_name, m_amount, m_price, m_money, m_part_path, m_is_quoteprice) values ('" + doc + "', '" + doc + "1', '" + doc + "P', '', 'K1', 'Part of " + doc + "', 1, 10, 10, '1', 1)", out affected);
+			}
+			// the area quote of DA fails while it writes its area rows
+			data.Execute("drop table T_AreaQuotePrice", out affected);
+			byte[] sys = null;
+			Assert.Equal("", quotes.CreateQuotePriceBillByArea("DA", "DA", ref sys));
+			string bill = quotes.CreateQuotePriceBill("DB", "DB", ref sys);
+			Assert.False(string.IsNullOrEmpty(bill), Error());
+			Assert.Contains("Part of DB", Rows(data, "select m_name from T_QuotePriceDetail where m_quotebill_id = '" + bill + "'", "m_name"));
+			Assert.DoesNotContain("Part of DA", Rows(data, "select m_name from T_QuotePriceDetail", "m_name"));
+			data.Dispose();
+		}
+
+		[Fact]
 		public void Reports_AskedForByID_MakeTheQuoteBill_AndComeWithTheirTemplateAndPageSettings()
 		{
 			string doc = AddPricedDocument("RP");

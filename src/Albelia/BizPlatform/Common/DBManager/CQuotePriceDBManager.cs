@@ -1347,78 +1347,82 @@ namespace Albelia.BizPlatform.Common.DBManager
             IErrorMsg mErrorObj = this.GetErrorObj(ref m_ErrorObj);
             bool mResultValue = false;
 
-            //取得源数据 
-            byte[] mErrorData = null;
-            // This path reads the document through its serialized byte form. _CreateQuotePriceBill
-            // reads it straight from the database instead.
-            byte[] mDocFormWCFData = GetPartDocSvc().QuerySpecifityDocument(AOrganCode, ADocID, ref mErrorData);
-
-            if (CheckMethodParameters(mDocFormWCFData))
+            try
             {
-                ExDataTable mMasterTable = ExDataTable.SetData(mDocFormWCFData);
-                ExDataTable mNewTable = null;
-                SQuoteBill mQuoteBill = new SQuoteBill();
+                //取得源数据 
+                byte[] mErrorData = null;
+                // This path reads the document through its serialized byte form. _CreateQuotePriceBill
+                // reads it straight from the database instead.
+                byte[] mDocFormWCFData = GetPartDocSvc().QuerySpecifityDocument(AOrganCode, ADocID, ref mErrorData);
 
-                //首先判断单据是否存在
-                if (IsExistQuoteBill(AOrganCode, ADocID, out mQuoteBill))
+                if (CheckMethodParameters(mDocFormWCFData))
                 {
-                    //更新单据信息
-                    _SaveQuoteBill(AOrganCode, mMasterTable, ref mErrorObj);
+                    ExDataTable mMasterTable = ExDataTable.SetData(mDocFormWCFData);
+                    ExDataTable mNewTable = null;
+                    SQuoteBill mQuoteBill = new SQuoteBill();
 
-                    //无论原告单据是否存在，先将单据明细删除（区域报价单明细）
-                    mResultValue = DeleteAreaQuoteDetail(mQuoteBill);
-                }
-                else
-                {
-                    //倘若报价单不存在，则生成新的报价单信息                
-                    mResultValue = _AddQuoteBill(AOrganCode, mMasterTable, out mNewTable, ref mQuoteBill, ref mErrorObj);
-                }
-
-                //生成工程报价单成功后。开始生成工程报价单明细。
-                if (mResultValue)
-                {
-                    //获取工程设计单明细结构
-                    DataTable mDesigBill = GetDesigBill(AOrganCode, ADocID);
-                    DataTable mAreaList = GetAreaList(AOrganCode, ADocID);
-
-                    if (mAreaList != null && mAreaList.Rows.Count > 0)
+                    //首先判断单据是否存在
+                    if (IsExistQuoteBill(AOrganCode, ADocID, out mQuoteBill))
                     {
-                        foreach (DataRow mAreaRow in mAreaList.Rows)
-                        {
-                            string mAreaID = mAreaRow["m_area_id"].ToString();
-                            string mSQLSortByPath = string.Format("{0} asc", "m_part_path");
-                            string mSQLCondition = string.Format("{0} = '{1}'", "m_area_id", mAreaID);
-                            DataRow[] mDetailRows = mDesigBill.Select(mSQLCondition, mSQLSortByPath);
+                        //更新单据信息
+                        _SaveQuoteBill(AOrganCode, mMasterTable, ref mErrorObj);
 
-                            if (mDetailRows.Length > 0)
+                        //无论原告单据是否存在，先将单据明细删除（区域报价单明细）
+                        mResultValue = DeleteAreaQuoteDetail(mQuoteBill);
+                    }
+                    else
+                    {
+                        //倘若报价单不存在，则生成新的报价单信息                
+                        mResultValue = _AddQuoteBill(AOrganCode, mMasterTable, out mNewTable, ref mQuoteBill, ref mErrorObj);
+                    }
+
+                    //生成工程报价单成功后。开始生成工程报价单明细。
+                    if (mResultValue)
+                    {
+                        //获取工程设计单明细结构
+                        DataTable mDesigBill = GetDesigBill(AOrganCode, ADocID);
+                        DataTable mAreaList = GetAreaList(AOrganCode, ADocID);
+
+                        if (mAreaList != null && mAreaList.Rows.Count > 0)
+                        {
+                            foreach (DataRow mAreaRow in mAreaList.Rows)
                             {
-                                decimal mMoney = 0;
-                                mResultValue = StatBillDetail(mQuoteBill, mAreaRow, mDetailRows, out mMoney);
-                                // The area's money is added before the failure check. On failure
-                                // the loop stops and no total is saved, so the partial sum is not
-                                // used.
-                                mTotalMoney += mMoney;
-                                if (!mResultValue)
+                                string mAreaID = mAreaRow["m_area_id"].ToString();
+                                string mSQLSortByPath = string.Format("{0} asc", "m_part_path");
+                                string mSQLCondition = string.Format("{0} = '{1}'", "m_area_id", mAreaID);
+                                DataRow[] mDetailRows = mDesigBill.Select(mSQLCondition, mSQLSortByPath);
+
+                                if (mDetailRows.Length > 0)
                                 {
-                                    break;
+                                    decimal mMoney = 0;
+                                    mResultValue = StatBillDetail(mQuoteBill, mAreaRow, mDetailRows, out mMoney);
+                                    // The area's money is added before the failure check. On failure
+                                    // the loop stops and no total is saved, so the partial sum is not
+                                    // used.
+                                    mTotalMoney += mMoney;
+                                    if (!mResultValue)
+                                    {
+                                        break;
+                                    }
                                 }
                             }
-                        }
-                        if (mResultValue)
-                        {
-                            //然后保存总金额
-                            _SaveQuoteSumMoney(mQuoteBill, mTotalMoney);
-                            //生成成功后将主表上的报价单金额保存.并将单据ID保存至mResult       
-                            mResult = mQuoteBill.QuoteBillID;
+                            if (mResultValue)
+                            {
+                                //然后保存总金额
+                                _SaveQuoteSumMoney(mQuoteBill, mTotalMoney);
+                                //生成成功后将主表上的报价单金额保存.并将单据ID保存至mResult       
+                                mResult = mQuoteBill.QuoteBillID;
+                            }
                         }
                     }
                 }
             }
-
-            // Reached only when no exception escapes, because there is no finally here. If an
-            // exception is thrown, m_DesigBillDetail stays filled, and the next GetDesigBill call
-            // returns those parts without querying.
-            ClearDesigBill();
+            finally
+            {
+                // Empties the part cache even when an exception is thrown, so the next run loads
+                // parts for its own document.
+                ClearDesigBill();
+            }
             return mResult;
             #endregion
         }
