@@ -510,6 +510,26 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void QuotePriceBill_BySort_CountsARootOnce_WhenItsChildIsInAnotherSort()
+		{
+			string doc = AddDocument("QS", "Bill QS", "");
+			byte[] data = Table("T_PartDocument_Area", "m_rid,m_project_id,m_document_id,m_name,m_designer_setting", Row(-1L, "QS", doc, "Hall", new byte[0])).Vdata;
+			Assert.True(Svc<IDocAreaService>().Add(ref data, ref m_Sys), Error());
+			string area = Column(data, "m_ID").Single();
+			// a cabinet (100, its door's price included) in sort 1 and its door (30) in sort 2
+			data = Table("T_Part", "m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_unit,m_part_path,m_item_tag,m_is_quoteprice,m_quote_sort",
+				Row(doc, area, "B", "BP1", "QS1", "", "C1", "Cabinet", 1.0, 100m, 100m, "pc", "1", "1", true, 1),
+				Row(doc, area, "B", "BP1", "QS2", "QS1", "C2", "Door", 1.0, 30m, 30m, "pc", "1.1", "2", true, 2)).Vdata;
+			Assert.True(Svc<IPartService>().Add(ref data, ref m_Sys), Error());
+			string bill = Svc<IQuotePriceBillService>().CreateQuotePriceBillBySort(doc, doc, ref m_Sys);
+			Assert.False(string.IsNullOrEmpty(bill), Error());
+			IReportService reports = Svc<IReportService>();
+			byte[] read = reports.Select("select m_sum_money from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
+			// the same total as the quote without sorts: the cabinet once
+			Assert.Equal(new[] { "100" }, Column(read, "m_sum_money"));
+		}
+
+		[Fact]
 		public void QuotePriceBill_MadeAfterAnAreaQuoteFailed_ListsItsOwnParts()
 		{
 			AccessDataAccess data;

@@ -1183,9 +1183,6 @@ namespace Albelia.BizPlatform.Common.DBManager
                     {
                         break;
                     }
-                    // The area total is the sum of the group subtotals, and each group subtotal is
-                    // rooted within its own group.
-                    ASumMoney += mMoney;
                 }
             }
             if (mResult)
@@ -1198,6 +1195,14 @@ namespace Albelia.BizPlatform.Common.DBManager
                 mNewRow[TQuotePriceBillDetail.AreaID] = mAreaID;
                 mNewRow[TQuotePriceBillDetail.AreaName] = mAreaName;
                 mNewRow[TQuotePriceBillDetail.Name] = GetLocalString("区域合计");
+                // The area total counts each root of the area's parts once, as the unsorted path
+                // does, even when the root's descendants fall into several sort groups.
+                Dictionary<string, decimal> mDictionary = new Dictionary<string, decimal>();
+                foreach (DataRow mRow in ADetailRows)
+                {
+                    FindRootPart(mRow["m_part_id"].ToString(), ref mDictionary);
+                }
+                ASumMoney = CalculateSumMoney(mDictionary);
                 mNewRow[TQuotePriceBillDetail.Money] = ASumMoney;
                 mDetail.Rows.Add(mNewRow);
                 mResult = InsertDetailRow(mNewRow);
@@ -1279,8 +1284,8 @@ namespace Albelia.BizPlatform.Common.DBManager
                 mNewRow[TQuotePriceBillDetail.Name] = GetLocalString("分类合计");
                 // Each sort group collects its own roots, so a root whose descendants fall into
                 // two groups is counted in both. Example: root A (100) in one sort and its child B
-                // (30) in another gives group subtotals 100 and 100 and an area total of 200. The
-                // unsorted path gives 100.
+                // (30) in another gives group subtotals 100 and 100. The area total counts A once,
+                // 100, as the unsorted path does.
                 AMoney = CalculateSumMoney(mDictionary);
                 mNewRow[TQuotePriceBillDetail.Money] = AMoney;
                 mDetail.Rows.Add(mNewRow);
