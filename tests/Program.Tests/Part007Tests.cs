@@ -251,6 +251,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ProductsView_SaveOnTheEmptyRowBelowTheProducts_WritesThePendingEdits()
+		{
+			WithServer(port =>
+			{
+				CAppDefineManager apps = new Part007App(port).ManagerPlatform.AppDefineManager;
+				apps.Create().NameEN = "Tool007";
+				Assert.True(apps.BatchSave());
+
+				Part007App app = new Part007App(port);
+				using (Client.CToolShell shell = new Client.CToolShell(app))
+				{
+					shell.Show();
+					shell.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "系统管理").PerformClick();
+					app.ManagerPlatform.AppDefineManager[0].NameEN = "Renamed";
+					// the row under the only product has no product behind it
+					((FlexCell.Grid)Part017Tests.Find(shell, "m_dgvAppDefine")).Cell(2, 1).SetFocus();
+					((ToolStrip)Part017Tests.Find(shell, "toolStrip2")).Items["m_btnSaveApp"].PerformClick();
+				}
+				Assert.Equal("Renamed", new Part007App(port).ManagerPlatform.AppDefineManager.Load().Cast<CAppDefine>().Single().NameEN);
+			});
+		}
+
+		[Fact]
 		public void Products_WithNoStoredGroupPolicy_GiveAnEmptyTableOfThePolicysColumns()
 		{
 			WithServer(port =>

@@ -677,9 +677,12 @@ namespace Albelia.Common.Client.View
             data = GetDefaultBrand();
             dataHelper.Add(CAppPublicGroupPolicyPropertyName.DefaultBrandList, data);
             CAppDefine appDefine = GetAppDefine();
-            // This replaces the product's policy blob. BatchSave then writes all pending product
-            // changes in the manager, not just this one.
-            appDefine.GroupPolicy = dataHelper.UserData;
+            // This replaces the product's policy blob; a row with no product behind it has none.
+            // BatchSave then writes all pending product changes in the manager, not just this one.
+            if (appDefine != null)
+            {
+                appDefine.GroupPolicy = dataHelper.UserData;
+            }
             //保存修改信息
             m_ManagerPlatform.AppDefineManager.BatchSave();
 
