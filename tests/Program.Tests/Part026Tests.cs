@@ -329,6 +329,32 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void BusinessParts_RecreatedWithoutTheirElements_AndSavedWithQuoteFlags_LoseThemAtTheServer()
+		{
+			Part028Tests.WithServer((port, server) =>
+			{
+				CBizPlatform platform = new Part026Client(port).Start();
+				IPartDocument bill = NewBill(platform, "Study");
+				IDocumentArea area = bill.CreateDocArea();
+				Assert.True(bill.Add(area));
+				Assert.True(area.Load());
+				IBizPart cabinet = Cabinet(area, 1);
+				Assert.True(area.AddBizPart(cabinet));
+				// the designer re-creates the cabinet from a group with no elements: its side and door are deleted
+				cabinet.ReCreate(Part("C1", "Cabinet", EProductKind.ProductGroup));
+				Assert.Equal(0, cabinet.ElementCount);
+				Assert.True(area.SaveBizPart(area, true, false, false, cabinet));
+
+				IProjectManager again = new Part026Client(port).Start().ProjectManager;
+				Assert.True(again.Load());
+				IDocumentArea read = again.QueryProjectByID(bill.ProjectID).QuerySpecifityDocument(bill.ID)[0];
+				Assert.True(read.Load());
+				Assert.Equal(1, read.Count);
+				Assert.Equal(0, read[0].ElementCount);
+			});
+		}
+
+		[Fact]
 		public void BusinessParts_TwoCabinetsAddedToANewArea_AreCountedWhenTheAreaIsRead()
 		{
 			Part028Tests.WithServer((port, server) =>

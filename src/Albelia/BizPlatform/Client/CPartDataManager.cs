@@ -2058,12 +2058,12 @@ namespace Albelia.BizPlatform.Client
             ExDataTable bizPartTable = (ExDataTable)bizpart.Row.Table;
             ExDataTable GenTable = new ExDataTable();
             // An empty filter returns every current row, and the sort passes them in m_item_tag
-            // order.
+            // order. The copy holds no deleted row and no change, so the delta is the part's table's.
             DataRow[] DeleteRows = bizPartTable.Select("", "m_item_tag ASC");
             GenTable.CustomImportRow(DeleteRows[0].Table.Columns, DeleteRows);
 
             byte[] result = null;
-            result = GenTable.Delta;
+            result = bizPartTable.Delta;
 
             return result;
         }
