@@ -186,9 +186,9 @@ namespace Albelia.BizPlatform.Client.Services
             {
                 GetLocalTableLastTime(m_BrandID, ref EnableTable);
             }
-            catch (System.Threading.ThreadAbortException ThreadAbortExc)
+            catch (System.Exception ee)
             {
-                ErrorTransact(ThreadAbortExc);
+                ErrorTransact(ee);
             }
             finally
             {
