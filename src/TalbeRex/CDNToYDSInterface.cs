@@ -265,8 +265,8 @@ namespace TalbeRex
                 str = str + "<Depth>" + this.GetPropValue(aPart, "y_len") + "</Depth>";
                 str = str + "<BOK>" + Path.Combine(this.ResourcePath(), this.GetPropValue(aPart, "bok", false)) + "</BOK>";
                 str = str + "<BOK2D>" + Path.Combine(this.ResourcePath(), this.GetPropValue(aPart, "bok2d", false)) + "</BOK2D>";
-                str = str + "</Part></XML>";
             }
+            str = str + "</Part></XML>";
             return str;
         }
 

@@ -234,9 +234,9 @@ namespace Program.Tests
 					string sink = design.ObjectInfos(string.Empty, "K1", string.Empty);
 					Assert.Equal("<XML><Part><Version>1</Version><ID>" + Regex.Match(sink, "<ID>(.+)</ID>").Groups[1].Value + "</ID><Name></Name>"
 						+ "<Width>0</Width><Height>0</Height><Depth>0</Depth>" + files, sink);
-					// no such resource or style: no part
-					Assert.Equal("<XML><Part><Version>1</Version>", design.ObjectInfos(string.Empty, "K9", string.Empty));
-					Assert.Equal("<XML><Part><Version>1</Version>", design.ObjectInfos("S9", "K3", string.Empty));
+					// no such resource or style: no part, and the XML still closes
+					Assert.Equal("<XML><Part><Version>1</Version></Part></XML>", design.ObjectInfos(string.Empty, "K9", string.Empty));
+					Assert.Equal("<XML><Part><Version>1</Version></Part></XML>", design.ObjectInfos("S9", "K3", string.Empty));
 					// the part of a define
 					Assert.Equal("600", design.GetPartPropValue(door.ID, "x_len"));
 					IYDSIO io = design.IOInfos(door.ID);
