@@ -145,6 +145,15 @@ namespace Program.Tests
 		public int Nothing() { return 0; }
 	}
 
+	/// <summary>The sync services of Part027SyncServices whose commit service throws for every page.</summary>
+	public class Part027FailingSyncServices : Part027SyncServices, IDataSubscribeService
+	{
+		void IDataSubscribeService.ExecCommit(byte[] AParamData, byte[] AData, ref byte[] ARequestTableData, ref byte[] ASysData)
+		{
+			throw new InvalidOperationException("commit failed");
+		}
+	}
+
 	[CApplication(AppName = "Part027Middle", AppType = EAppType.Server)]
 	[CPlatform(EPlatformType.BizPlatform)]
 	public class Part027MiddleWareSvc : CBaseMiddleWareSvc
@@ -167,6 +176,20 @@ namespace Program.Tests
 	[CApplication(AppName = "Part027Log", AppType = EAppType.Server)]
 	[CPlatform(EPlatformType.BizPlatform)]
 	public class Part027LogMiddleWareSvc : Part027MiddleWareSvc
+	{
+	}
+
+	/// <summary>A server of its own for the log test with a remote log service that cannot be created.</summary>
+	[CApplication(AppName = "Part027RemoteLog", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027RemoteLogMiddleWareSvc : Part027MiddleWareSvc
+	{
+	}
+
+	/// <summary>A server of its own for the log test without a local log service.</summary>
+	[CApplication(AppName = "Part027NoLog", AppType = EAppType.Server)]
+	[CPlatform(EPlatformType.BizPlatform)]
+	public class Part027NoLogMiddleWareSvc : Part027MiddleWareSvc
 	{
 	}
 
@@ -513,6 +536,31 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void DataSync_WhenTheCommitServiceThrows_ReportsTheTableAsFailed()
+		{
+			IUserInfo user;
+			ISysConfigRole sysRole;
+			RegisterServer(typeof(Part027PolicyService), out user, out sysRole);
+			CDataSyncEngine engine = new CDataSyncEngine(sysRole, user, new CDataParameterList());
+			engine.RegisterDataSyncService(new Part027FailingSyncServices());
+			ManualResetEvent done = new ManualResetEvent(false);
+			bool reported = true;
+			engine.RegisterSyncCompletedEvent((AIsOk, AError) => { reported = AIsOk; done.Set(); });
+			ExDataTable enable = new ExDataTable(TDataRequestTableField.TableName);
+			enable.Columns.Add(TDataRequestTableField.Name, typeof(string));
+			foreach (string name in new string[] { TDataRequestTableField.LastRowVersion, TDataRequestTableField.ProviderMaxRowVersion, TDataRequestTableField.Amount, TDataRequestTableField.TotalAmount })
+			{
+				enable.Columns.Add(name, typeof(long));
+			}
+			enable.Rows.Add("T_Item", 0L, 0L, 0L, 0L);
+
+			engine.Start(enable, true);
+			Assert.True(done.WaitOne(20000));
+			engine.EndTask();
+			Assert.False(reported);
+		}
+
+		[Fact]
 		public void MiddleWare_Init_RegistersTheServer_AndTakesTheTicketServiceOnlyWhenEnabled()
 		{
 			Part027MiddleWareSvc service = new Part027MiddleWareSvc();
@@ -662,6 +710,40 @@ namespace Program.Tests
 				Assert.Equal("127.0.0.1", saved.Rows[0]["m_login_server"]);
 			}
 			File.Delete(file);
+		}
+
+		[Fact]
+		public void SystemLog_WithARemoteLogServiceThatCannotBeCreated_IsStillWrittenLocally()
+		{
+			string file;
+			using (AccessDataAccess data = OpenServerData(out file))
+			{
+				InServerFolder(() =>
+				{
+					string config = WriteServerConfig("false", file);
+					File.WriteAllText(config, File.ReadAllText(config).Replace("</RemoteObjectSettings>",
+						"<Object Name=\"IRemoteSystemLogService\" Type=\"Local\" ServerType=\"Local\" Uri=\"Missing027@quaveTia.Common.CSystemLogDBManager\" /></RemoteObjectSettings>"));
+					Part027MiddleWareSvc service = new Part027RemoteLogMiddleWareSvc();
+					service.Open(config);
+					Assert.True(service.WriteSystemLog(LoginInfo().Vdata, "OP_RemoteLog"));
+				});
+				IDataParameter[] key;
+				data.CreateDBParameters(1, out key);
+				key[0].Value = "OP_RemoteLog";
+				DataTable saved;
+				Assert.Equal(1, data.Select("T_System_Log", "*", "m_op_key = ?", out saved, key));
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void SystemLog_WithLocalLoggingOnButNoLocalLogService_ReportsNotWritten()
+		{
+			string config = WriteServerConfig("false");
+			File.WriteAllText(config, File.ReadAllText(config).Replace("<Object Name=\"ILocalSystemLogService\"", "<Object Name=\"INoLocalSystemLogService\""));
+			Part027MiddleWareSvc service = new Part027NoLogMiddleWareSvc();
+			service.Open(config);
+			Assert.False(service.WriteSystemLog(LoginInfo().Vdata, "OP_NoLog"));
 		}
 
 		[Fact]

@@ -388,6 +388,46 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void PartDocuments_AddedTogether_WhereALaterOneIsRefused_HandBackTheIDsOfThoseAdded()
+		{
+			m_Server.Execute("create trigger T_PartDocument_Refused before insert on T_PartDocument when new.m_name = 'Refused' begin select raise(abort, 'refused'); end");
+			string columns = "m_rid,m_project_id,m_document_id,m_code,m_name,m_organ_code,m_customer_id,m_order_status,m_sum_money,m_discount_money,m_actual_money,m_shipment_address,m_undertaker,m_phone,m_mobile_phone,m_fax,m_email,m_remark,m_cbill_code,m_quote_date,m_usefullife_date,m_shipment_date";
+			byte[] data = Table("T_PartDocument", columns,
+				Row(-1L, "PF", "", "", "Kept", "", "", (short)3, 100m, 0m, 100m, "", "Bob", "", "", "", "", "", "", DateTime.Today, DateTime.Today, DateTime.Today),
+				Row(-2L, "PF", "", "", "Refused", "", "", (short)3, 100m, 0m, 100m, "", "Bob", "", "", "", "", "", "", DateTime.Today, DateTime.Today, DateTime.Today)).Vdata;
+			Assert.False(Svc<IPartDocService>().Add(ref data, ref m_Sys));
+			string id = Column(data, "m_ID").Single();
+			Assert.Equal(new[] { "Kept" }, Column(Svc<IPartDocQueryService>().QuerySpecifityDocument("", id, ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void Parts_RemovedAsADeltaOfDeletedRows_AreGoneFromTheirDocument()
+		{
+			string doc = AddDocument("PR", "Bill remove", "");
+			IPartService parts = Svc<IPartService>();
+			Assert.True(parts.CheckAuthoreion("albelia"));
+			ExDataTable table = Table("T_Part", "m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_part_path,m_item_tag",
+				Row(doc, doc + "1", "B", "BR1", "BR1", "", "C1", "Cabinet", 1.0, 10m, 10m, "1", "1"));
+			byte[] data = table.Vdata;
+			Assert.True(parts.Add(ref data, ref m_Sys), Error());
+			m_Server.Execute("insert into T_Part_Component (m_partdoc_id, m_bizpart_id, m_part_id, m_name) values ('" + doc + "', 'BR1', 'KR1', 'Panel')");
+			table.AcceptChanges();
+			table.Rows[0].Delete();
+			Assert.True(parts.RemoveV1(table.Delta, ref m_Sys), Error());
+			Assert.Empty(Column(Svc<IPartQueryService>().QueryPartByDocID(doc, ref m_Sys), "m_name"));
+		}
+
+		[Fact]
+		public void ExportParts_OfADocumentWithinItsOrgan_ComeBackWithTheirComponents()
+		{
+			m_Server.Execute("insert into T_Part_Component (m_organ_code, m_partdoc_id, m_bizpart_id, m_part_id, m_name) values ('OX', 'DX', 'BX1', 'KX1', 'Shelf')");
+			Assert.True(Svc<IPartService>().CheckAuthoreion("albelia"));
+			byte[] data = Svc<IOrderProductQueryService>().FindExportPart("OX", "DX", ref m_Sys);
+			Assert.NotNull(data);
+			Assert.Equal(new[] { "Shelf" }, ExDataSet.SetData(data).Tables["T_Part_Component"].Rows.Cast<DataRow>().Select(r => r["m_name"].ToString()).ToArray());
+		}
+
+		[Fact]
 		public void Customers_AreAddedWithTheirID_AndQueriedByCodeAndWithinTheirOrgan()
 		{
 			byte[] data = Table("T_Customer", "m_rid,m_organ_code,m_customer_id,m_code,m_name,m_phone", Row(-1L, "OC", "", "K1", "Ann", "123")).Vdata;
@@ -466,6 +506,49 @@ namespace Program.Tests
 				Row("OU", "DU", "", "C1", "Hall renamed", "Bob", "", "", "", "", 100m, 0m, 100m, "", "", DateTime.Today, DateTime.Today.AddDays(30)));
 			Assert.True(quotes.UpdateQuoteBill("OU", bill, "DU"), Error());
 			Assert.Equal(new[] { "OU001 Hall renamed" }, Rows(data, "select m_quotebill_id || ' ' || m_name as m_row from T_NewQuotePriceBill", "m_row"));
+			data.Dispose();
+		}
+
+		[Fact]
+		public void QuotePriceBill_BySort_CountsARootOnce_WhenItsChildIsInAnotherSort()
+		{
+			string doc = AddDocument("QS", "Bill QS", "");
+			byte[] data = Table("T_PartDocument_Area", "m_rid,m_project_id,m_document_id,m_name,m_designer_setting", Row(-1L, "QS", doc, "Hall", new byte[0])).Vdata;
+			Assert.True(Svc<IDocAreaService>().Add(ref data, ref m_Sys), Error());
+			string area = Column(data, "m_ID").Single();
+			// a cabinet (100, its door's price included) in sort 1 and its door (30) in sort 2
+			data = Table("T_Part", "m_partdoc_id,m_area_id,m_brand_id,m_bizpart_id,m_part_id,m_parent_part_id,m_code,m_name,m_amount,m_price,m_money,m_unit,m_part_path,m_item_tag,m_is_quoteprice,m_quote_sort",
+				Row(doc, area, "B", "BP1", "QS1", "", "C1", "Cabinet", 1.0, 100m, 100m, "pc", "1", "1", true, 1),
+				Row(doc, area, "B", "BP1", "QS2", "QS1", "C2", "Door", 1.0, 30m, 30m, "pc", "1.1", "2", true, 2)).Vdata;
+			Assert.True(Svc<IPartService>().Add(ref data, ref m_Sys), Error());
+			string bill = Svc<IQuotePriceBillService>().CreateQuotePriceBillBySort(doc, doc, ref m_Sys);
+			Assert.False(string.IsNullOrEmpty(bill), Error());
+			IReportService reports = Svc<IReportService>();
+			byte[] read = reports.Select("select m_sum_money from T_NewQuotePriceBill where m_quotebill_id = :quotebill_id", Params("quotebill_id", bill).GetDataPacker(), ref m_Sys);
+			// the same total as the quote without sorts: the cabinet once
+			Assert.Equal(new[] { "100" }, Column(read, "m_sum_money"));
+		}
+
+		[Fact]
+		public void QuotePriceBill_MadeAfterAnAreaQuoteFailed_ListsItsOwnParts()
+		{
+			AccessDataAccess data;
+			Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager quotes = Local<Albelia.BizPlatform.Common.DBManager.CQuotePriceDBManager>("quotes91", out data);
+			long affected;
+			foreach (string doc in new[] { "DA", "DB" })
+			{
+				data.Execute("insert into T_PartDocument (m_project_id, m_document_id, m_code, m_name, m_customer_id, m_sum_money, m_discount_money, m_actual_money) values ('P" + doc + "', '" + doc + "', 'C" + doc + "', 'Bill " + doc + "', '', 0, 0, 0)", out affected);
+				data.Execute("insert into T_PartDocument_Area (m_project_id, m_document_id, m_area_id, m_name) values ('P" + doc + "', '" + doc + "', '" + doc + "1', 'Hall')", out affected);
+				data.Execute("insert into T_Part (m_partdoc_id, m_area_id, m_part_id, m_parent_part_id, m_code, m_name, m_amount, m_price, m_money, m_part_path, m_is_quoteprice) values ('" + doc + "', '" + doc + "1', '" + doc + "P', '', 'K1', 'Part of " + doc + "', 1, 10, 10, '1', 1)", out affected);
+			}
+			// the area quote of DA fails while it writes its area rows
+			data.Execute("drop table T_AreaQuotePrice", out affected);
+			byte[] sys = null;
+			Assert.Equal("", quotes.CreateQuotePriceBillByArea("DA", "DA", ref sys));
+			string bill = quotes.CreateQuotePriceBill("DB", "DB", ref sys);
+			Assert.False(string.IsNullOrEmpty(bill), Error());
+			Assert.Contains("Part of DB", Rows(data, "select m_name from T_QuotePriceDetail where m_quotebill_id = '" + bill + "'", "m_name"));
+			Assert.DoesNotContain("Part of DA", Rows(data, "select m_name from T_QuotePriceDetail", "m_name"));
 			data.Dispose();
 		}
 

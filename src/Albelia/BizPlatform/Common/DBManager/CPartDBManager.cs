@@ -311,7 +311,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 if (set.Tables.Contains("T_Part_Component"))
                 {
                     DataTable aTable = set.Tables["T_Part_Component"];
-                    flag = this.SaveComponentStatCode(aTable);
+                    flag = this.SaveComponentStatCode(aTable) && (flag || (table == null) || (table.Rows.Count == 0));
                 }
             }
             catch (Exception exception)
@@ -554,7 +554,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                 }
                 if (table.Rows.Count > 0)
                 {
-                    string aDocID = table.Rows[0]["m_partdoc_id"].ToString();
+                    string aDocID = table.Rows[0]["m_partdoc_id", DataRowVersion.Original].ToString();
                     this.SetUpdateFlag(aDocID, true);
                 }
                 this.DataSvc.CommitAndReserveService(ref pErrorObj);
@@ -1396,6 +1396,7 @@ namespace Albelia.BizPlatform.Common.DBManager
                         {
                             componentTable.TableName = "T_Part_Component";
                             set.Tables.Add(componentTable);
+                            buffer = set.Vdata;
                         }
                     }
                 }
